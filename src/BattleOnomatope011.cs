@@ -1,0 +1,61 @@
+using UnityEngine;
+using System.Collections;
+using Holoville.HOTween;
+
+public class BattleOnomatope011 : MonoBehaviour
+{
+    [SerializeField]
+    private MotionObject shakeText;
+    [SerializeField]
+    private UISprite text;
+
+
+    public BattleOnomatope011() {}
+
+
+    //==================================================
+    // Mono Func.
+    //==================================================
+    public void Awake()
+    {
+        gameObject.SetActive(false);
+    }
+
+    public void OnEnable()
+    {
+        AnimationPlay();
+    }
+
+
+    //==================================================
+    // Animation
+    //==================================================
+    void AnimationPlay()
+    {
+        shakeText.gameObject.SetActive(false);
+        shakeText.gameObject.transform.localScale = Vector3.one;
+
+        text.alpha = 1;
+
+
+        StartCoroutine(coRouteAnimation());
+    }
+
+
+    //------------------------------
+    // Animation Main 
+    //------------------------------
+    IEnumerator coRouteAnimation()
+    {
+        //1フレーム待ち
+        yield return null;
+
+        shakeText.gameObject.SetActive(true);
+        // A 0.2s shake, then the 0.2s fade that starts at 0.4s.
+        shakeText.Shake(10f, null, 0.2f);
+
+        yield return new WaitForSeconds(0.4f);
+
+        HOTween.To(text, 0.2f, new TweenParms().Prop("alpha", 0f).Ease(EaseType.Linear));
+    }
+}

@@ -1,0 +1,62 @@
+using UnityEngine;
+
+/// <summary>
+/// Harite combo setting. Like the elbow attack, it has no enemy start override and reuses the iron
+/// pole routine.
+/// </summary>
+public class CoHarite : ComboSetting
+{
+	readonly shielded_float 	_HitLen				= -1f;		// コンボが当たった時の硬直
+	readonly shielded_int		_comboHitNum	= 1;		// コンボのヒット回数
+
+	/// <summary>
+	/// コンボの種類獲得.
+	/// </summary>
+	public override Niku.Models.Data.ComboData.Type type { get { return Niku.Models.Data.ComboData.Type.Harite; } }
+	
+	/// <summary>
+	/// コンボヒット時の硬直フレーム数取得.
+	/// </summary>
+	/// <param name="_rank">防御力ランク</param>
+	/// <returns>硬直フレーム数</returns>
+	public override float GetComboHitLen(int _rank)
+	{
+		// The rank is ignored, so every defense rank gets the same stored value.
+		return _HitLen;
+	}
+	
+	/// <summary>
+	/// 弱点付き敵かどうか.
+	/// </summary>
+	public override bool isBossWeakHit { get { return false; } }
+
+	/// <summary>
+	/// 宿主KO時のリアクション取得.
+	/// </summary>
+	public override NIKU_ENUMS.BOSS_KO_TYPE GetBossKoType { get { return NIKU_ENUMS.BOSS_KO_TYPE.DOWN; } }
+
+	/// <summary>
+	/// 攻撃モーション設定.
+	/// </summary>
+	public override bool isAttackPose { get { return false; } }
+
+	/// <summary>
+	/// コンボのヒット回数取得.
+	/// </summary>
+	public override int GetComboHitNum { get { return _comboHitNum; } }
+
+	/// <summary>
+	/// コンボ開始.
+	/// </summary>
+	public override bool isComboStart(int _myid, int _hitid)
+	{
+		// The type is passed so the shared iron pole routine knows this is Harite and not another
+		// move that uses it.
+		return SeqBattle.Instance.ComboIronPoleAttackStart(_myid, type);
+	}
+
+	/// <summary>
+	/// Overrides the debug asset id count to 2 for this move.
+	/// </summary>
+	protected override int debugAssetIdCount { get { return 2; } }
+}

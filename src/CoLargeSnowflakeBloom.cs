@@ -1,0 +1,78 @@
+using Niku.Threads;
+
+using Niku;
+using Niku.Models.Data;
+
+/// <summary>
+/// 雪花開放パネポチャコンボ
+/// </summary>
+public class CoLargeSnowflakeBloom : ComboSetting
+{
+	/// <summary>
+	/// The same -1 is returned for every rank because GetComboHitLen ignores its argument.
+	/// </summary>
+	private readonly shielded_float	_HitLen	    = (shielded_float)(-1);
+	/// <summary>
+	/// This combo counts as one hit.
+	/// </summary>
+	private readonly shielded_int	_comboHitNum = (shielded_int)1;
+
+	public override Niku.Models.Data.ComboData.Type type {
+		get { return Niku.Models.Data.ComboData.Type.LargeSnowflakeBloom; }
+	}
+	
+	// 個別ロジック
+	public override float GetComboHitLen(int _rank)
+	{
+		return _HitLen;
+	}
+	
+	/// <summary>
+	/// This combo does not count against a boss weak point, and it knocks the boss DOWN.
+	/// </summary>
+	public override bool isBossWeakHit
+	{
+		get { return false; }
+	}
+
+	public override NIKU_ENUMS.BOSS_KO_TYPE GetBossKoType
+	{
+		get { return NIKU_ENUMS.BOSS_KO_TYPE.DOWN; }
+	}
+
+  public override bool isAttackPose
+  {
+    get{ return false; }
+  }
+
+  public override int GetComboHitNum
+  {
+    get{ return _comboHitNum; }
+  }
+
+	public override bool isComboStart(int _myid, int _hitid)
+	{
+		return SeqBattle.Instance.ComboLargeSnowflakeBloomStart(_myid, type);
+	}
+
+	public override void isEnemyComboStart(int _enemyId)
+	{
+		SeqBattle.Instance.EnemyComboLargeSnowflakeBloomStart(_enemyId);
+	}
+
+	/// <summary>
+	/// オートデバッグ用の状態異常タイプ.
+	/// </summary>
+	public override AddStatusType debugAddStatusType
+	{
+		get{ return AddStatusType.Freeze; }
+	}
+
+	/// <summary>
+	/// オートデバッグ用の状態異常の持続ターン数.
+	/// </summary>
+	public override int debugAddStatusTurn
+	{
+		get{ return 1; }
+	}
+}

@@ -1,0 +1,63 @@
+using Niku.Models.Data;
+
+/// <summary>
+/// Combo setting for MeteorFall; a hit length of -1, one hit, BLOW knockout on bosses, no
+/// weak-point hit and no attack pose.
+/// </summary>
+public class CoMeteorFall : ComboSetting
+{
+	private readonly shielded_float _HitLen = -1f;
+	private readonly shielded_int _comboHitNum = 1;
+
+	public override ComboData.Type type
+	{
+		get
+		{
+			return ComboData.Type.MeteorFall;
+		}
+	}
+
+	public override float GetComboHitLen(int _rank)
+	{
+		return _HitLen ;
+	}
+	public override bool isBossWeakHit
+	{
+		get
+		{
+			return false;
+		}
+	}
+	public override NIKU_ENUMS.BOSS_KO_TYPE GetBossKoType
+	{
+		get
+		{
+			return NIKU_ENUMS.BOSS_KO_TYPE.BLOW;
+		}
+	}
+	public override bool isAttackPose
+	{
+		get
+		{
+			return false;
+		}
+	}
+
+	public override int GetComboHitNum
+	{
+		get
+		{
+			return _comboHitNum;
+		}
+	}
+	public override bool isComboStart(int _myid, int _hitid)
+	{
+		// Returns whatever the battle sequence reports, so a false result leaves the combo
+		// unstarted.
+		return SeqBattle.Instance.ComboMeteorFallStart(_myid,type);
+	}
+	public override void isEnemyComboStart(int _enemyId)
+	{
+		SeqBattle.Instance.EnemyComboMeteorFallStart(_enemyId);
+	}
+}

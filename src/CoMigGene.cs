@@ -1,0 +1,60 @@
+using Niku.Models.Data;
+
+/// <summary>
+/// Combo setting for MigGene; a hit length of -1, one hit, DOWN knockout, no weak-point hit.
+/// </summary>
+public class CoMigGene : ComboSetting
+{
+	private readonly shielded_float _HitLen = -1f;
+	private readonly shielded_int _comboHitNum = 1;
+
+	public override ComboData.Type type
+	{
+		get
+		{
+			return ComboData.Type.MigGene;
+		}
+	}
+	public override float GetComboHitLen(int _rank)
+	{
+		return _HitLen ;
+	}
+	public override bool isBossWeakHit
+	{
+		get
+		{
+			return false;
+		}
+	}
+	public override NIKU_ENUMS.BOSS_KO_TYPE GetBossKoType
+	{
+		get
+		{
+			return NIKU_ENUMS.BOSS_KO_TYPE.DOWN;
+		}
+	}
+	public override bool isAttackPose
+	{
+		get
+		{
+			return false;
+		}
+	}
+
+	public override int GetComboHitNum
+	{
+		get
+		{
+			return _comboHitNum;
+		}
+	}
+	public override bool isComboStart(int _myid, int _hitid)
+	{
+		// A false result from the sequence means the combo did not begin.
+		return SeqBattle.Instance.ComboMigGeneStart(_myid,type);
+	}
+	public override void isEnemyComboStart(int _enemyId)
+	{
+		SeqBattle.Instance.EnemyComboMigGeneStart(_enemyId);
+	}
+}

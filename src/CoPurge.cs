@@ -1,0 +1,70 @@
+using Niku.Threads;
+
+using Niku;
+using Niku.Models.Data;
+
+/// <summary>
+/// This is the Purge combo, with a fixed hit range of 140 that does not depend on rank.
+/// </summary>
+public class CoPurge : ComboSetting
+{
+	/// <summary>
+	/// This range of 140 is returned for every rank.
+	/// </summary>
+	private readonly shielded_float	_HitLen	    = (shielded_float)140f;
+	private readonly shielded_int	_comboHitNum = (shielded_int)1;
+
+	public override Niku.Models.Data.ComboData.Type type {
+		get { return Niku.Models.Data.ComboData.Type.Purge; }
+	}
+	
+	// 個別ロジック
+	public override float GetComboHitLen(int _rank)
+	{
+		return _HitLen;
+	}
+	
+	/// <summary>
+	/// This combo counts against a boss weak point and knocks the boss DOWN.
+	/// </summary>
+	public override bool isBossWeakHit
+	{
+		get { return true; }
+	}
+
+	public override NIKU_ENUMS.BOSS_KO_TYPE GetBossKoType
+	{
+		get { return NIKU_ENUMS.BOSS_KO_TYPE.DOWN; }
+	}
+
+  public override bool isAttackPose
+  {
+    get{ return false; }
+  }
+
+  public override int GetComboHitNum
+  {
+    get{ return _comboHitNum; }
+  }
+
+	/// <summary>
+	/// The result of the battle sequence's start call is passed straight back to the caller.
+	/// </summary>
+	public override bool isComboStart(int _myid, int _hitid)
+	{
+		return SeqBattle.Instance.ComboPurgeStart(_myid, type);
+	}
+
+	public override void isEnemyComboStart(int _enemyId)
+	{
+		SeqBattle.Instance.EnemyComboPurgeStart(_enemyId);
+	}
+
+	/// <summary>
+	/// オートデバッグ用の攻撃エフェクト数.
+	/// </summary>
+	protected override int debugAssetIdCount
+	{
+		get{ return 2; }
+	}
+}

@@ -1,0 +1,58 @@
+using Niku.Models.Data;
+
+/// <summary>
+/// RotatingFollowUpAttack matches FollowUpAttack in every flag but starts its own sequence.
+/// </summary>
+public class CoRotatingFollowUpAttack : ComboSetting
+{
+	private readonly shielded_float _HitLen = -1f;
+	private readonly shielded_int _comboHitNum = 1;
+
+	public override ComboData.Type type
+	{
+		get
+		{
+			return ComboData.Type.RotatingFollowUpAttack;
+		}
+	}
+	public override float GetComboHitLen(int _rank)
+	{
+		return _HitLen ;
+	}
+	public override bool isBossWeakHit
+	{
+		get
+		{
+			return true;
+		}
+	}
+	public override NIKU_ENUMS.BOSS_KO_TYPE GetBossKoType
+	{
+		get
+		{
+			return NIKU_ENUMS.BOSS_KO_TYPE.DOWN;
+		}
+	}
+	public override bool isAttackPose
+	{
+		get
+		{
+			return true;
+		}
+	}
+
+	public override int GetComboHitNum
+	{
+		get
+		{
+			return _comboHitNum;
+		}
+	}
+	/// <summary>
+	/// Player start only; enemy use falls to the base behaviour.
+	/// </summary>
+	public override bool isComboStart(int _myid, int _hitid)
+	{
+		return SeqBattle.Instance.ComboRotatingFollowUpAttackStart(_myid,type);
+	}
+}

@@ -1,0 +1,49 @@
+using System;
+
+using UnityEngine;
+
+using Niku.Models.Data;
+using NIKU_ENUMS;
+
+
+/// <summary>
+/// スペースファルコン
+/// </summary>
+public class CoSpaceFalcon : ComboSetting
+{
+    // そのうち固定値からの計算になるかもしれないので、子供クラスで設定する形にしておく。
+    readonly shielded_float _HitLen = -1;   // デザイナーお任せ
+    shielded_int _comboHitNum = 1;
+
+
+    public override ComboData.Type type { get { return ComboData.Type.SpaceFalcon; } }
+    /// <summary>
+    /// Returns one fixed reach for every rank.
+    /// </summary>
+    public override float GetComboHitLen(int _rank) { return _HitLen; }
+    public override bool isBossWeakHit { get { return false; } }
+    /// <summary>
+    /// Bosses are knocked out with BLOW.
+    /// </summary>
+    public override BOSS_KO_TYPE GetBossKoType { get { return BOSS_KO_TYPE.BLOW; } }
+    public override bool isAttackPose { get { return false; } }
+    public override int GetComboHitNum { get { return (int)_comboHitNum; } }
+    /// <summary>
+    /// Requests the Trail back aura instead of the base class's default.
+    /// </summary>
+    public override ComboSetting.BackAuraEffectType GetBackAuraEffectType { get { return ComboSetting.BackAuraEffectType.Trail; } }
+
+
+    /// <summary>
+    /// Returns the battle sequence's result; _hitid is unused.
+    /// </summary>
+    public override bool isComboStart(int _myid, int _hitid)
+    {
+        return SeqBattle.Instance.ComboSpaceFalconStart(_myid, type);
+    }
+
+    public override void isEnemyComboStart(int _enemyId)
+    {
+        SeqBattle.Instance.EnemyComboSpaceFalconStart(_enemyId);
+    }
+}

@@ -1,0 +1,68 @@
+using Niku.Threads;
+
+using Niku;
+using Niku.Models.Data;
+
+/// <summary>
+/// ヒタラギポチャコンボ
+/// </summary>
+public class CoToppogiAttack : ComboSetting
+{
+	/// <summary>
+	/// This fixed range of 11 is returned for every rank.
+	/// </summary>
+	private readonly shielded_float	_HitLen	    = (shielded_float)11f;
+	/// <summary>
+	/// This combo counts as one hit.
+	/// </summary>
+	private readonly shielded_int	_comboHitNum = (shielded_int)1;
+
+	public override Niku.Models.Data.ComboData.Type type {
+		get { return Niku.Models.Data.ComboData.Type.ToppogiAttack; }
+	}
+	
+	// 個別ロジック
+	public override float GetComboHitLen(int _rank)
+	{
+		return _HitLen;
+	}
+	
+	/// <summary>
+	/// This combo counts against a boss weak point and knocks the boss DOWN.
+	/// </summary>
+	public override bool isBossWeakHit
+	{
+		get { return true; }
+	}
+
+	public override NIKU_ENUMS.BOSS_KO_TYPE GetBossKoType
+	{
+		get { return NIKU_ENUMS.BOSS_KO_TYPE.DOWN; }
+	}
+
+  /// <summary>
+  /// This is the only combo in the group that uses the attack pose.
+  /// </summary>
+  public override bool isAttackPose
+  {
+    get{ return true; }
+  }
+
+  public override int GetComboHitNum
+  {
+    get{ return _comboHitNum; }
+  }
+
+	/// <summary>
+	/// The result of the battle sequence's start call is passed straight back to the caller.
+	/// </summary>
+	public override bool isComboStart(int _myid, int _hitid)
+	{
+		return SeqBattle.Instance.ComboToppogiAttackStart(_myid, type);
+	}
+
+	public override void isEnemyComboStart(int _enemyId)
+	{
+		SeqBattle.Instance.EnemyComboToppogiAttackStart(_enemyId);
+	}
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class EvilGodPowerFlagPool : AbilityMultiFlagPool
+{
+	[SerializeField]
+	private ParticleSystem backFire;
+
+	[SerializeField]
+	private ParticleSystem backFireAdditive;
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+using UI;
+
+/// <summary>
+/// Adds no members; it lets GachaBanner accept this type as its main banner button.
+/// </summary>
+public class GachaBannerButton : AbstractSwipeBannerButton
+{
+}

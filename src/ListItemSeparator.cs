@@ -1,0 +1,7 @@
+using UnityEngine;
+using Beltelio.Scene;
+
+public abstract class ListItemSeparator : BaseScript
+{
+    public virtual void Setup(object parameter){}
+}

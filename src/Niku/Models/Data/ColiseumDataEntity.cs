@@ -1,0 +1,10 @@
+namespace Niku.Models.Data
+{
+	/// <summary>
+	/// An arena identified by id and name.
+	/// </summary>
+	public interface ColiseumDataEntity : IdentifiableEntity
+	{
+		string name { get; set; }
+	}
+}

@@ -1,0 +1,36 @@
+using System;
+using System.Collections.Generic;
+
+namespace Niku.Models.Data
+{
+    [Serializable]
+    public class ColiseumGradeRewardData : ColiseumGradeRewardDataGenerated
+    {
+        public ColiseumGradeRewardData()
+        {
+        }
+
+        // マスタ処理
+        public static void SetDataList(List<ColiseumGradeRewardData> dataList)
+        {
+            masterDataManager.SetDataListById(dataList);
+        }
+
+        public static ColiseumGradeRewardData GetDataById(int id)
+        {
+            return masterDataManager.GetDataById<ColiseumGradeRewardData>(id);
+        }
+
+        public static List<ColiseumGradeRewardData> GetDataList()
+        {
+            return masterDataManager.GetIdDataList<ColiseumGradeRewardData>();
+        }
+
+        public static ColiseumGradeRewardData GetDataByShougoPoint(int shougoPoint)
+        {
+            // Throws if the grade map is empty; this assumes reward ids match grade map ids.
+            var gradeId = ColiseumGradeMapData.GetColiseumGradeMapDataByPoint(shougoPoint).id;
+            return GetDataList().Find(aData => aData.id == gradeId);
+        }
+    }
+}

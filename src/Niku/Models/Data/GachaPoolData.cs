@@ -1,0 +1,14 @@
+using UnityEngine;
+using System;
+
+namespace Niku.Models.Data
+{
+	/// <summary>
+	/// Gacha pool record with no members beyond the generated base.
+	/// </summary>
+	[Serializable]
+	public class GachaPoolData : GachaPoolDataGenerated
+	{
+
+	}
+}

@@ -1,0 +1,12 @@
+using System;
+
+namespace Niku.Models.Data
+{
+	/// <summary>
+	/// Login campaign count entry; all fields come from the generated base.
+	/// </summary>
+	[Serializable]
+	public class LoginCampaignCountData : LoginCampaignCountDataGenerated
+	{
+    }
+}

@@ -1,0 +1,14 @@
+using System;
+using TypeExtender;
+
+
+namespace Niku.Models.Data
+{
+	/// <summary>
+	/// Everything comes from the generated base class.
+	/// </summary>
+	[Serializable]
+	public class MasterDataTableVersion : MasterDataTableVersionGenerated
+	{
+	}
+}

@@ -1,0 +1,25 @@
+using System;
+using Niku.Models;
+using Beltelio;
+using Beltelio.Loading;
+using Niku.Utils;
+using Datastore;
+using CodeStage.AntiCheat.ObscuredTypes;
+using m = Niku.Models.MasterDataUpdatePageModel.MasterDataUpdateCore;
+
+namespace Niku.Models.Data
+{
+    /// <summary>
+    /// Player arena team record; no members beyond the generated base.
+    /// </summary>
+    [Serializable]
+    public class PlayerColiseumDeckData : PlayerColiseumDeckDataGenerated
+    {
+        /// <summary>
+        /// Initializes a new instance of the <see cref="PlayerColiseumDeckData"/> class.
+        /// </summary>
+        public PlayerColiseumDeckData()
+        {
+        }
+    }
+}

@@ -1,0 +1,15 @@
+using System;
+
+namespace Niku.Models.Data
+{
+	/// <summary>
+	/// Holds no members beyond the generated base.
+	/// </summary>
+	[Serializable]
+	public class PlayerHeroCollectionsData : PlayerHeroCollectionsDataGenerated
+	{
+		public PlayerHeroCollectionsData()
+		{
+		}
+	}
+}

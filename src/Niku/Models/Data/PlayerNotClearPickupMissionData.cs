@@ -1,0 +1,15 @@
+using System;
+
+namespace Niku.Models.Data
+{
+    /// <summary>
+    /// Serializable wrapper with no added behaviour.
+    /// </summary>
+    [Serializable]
+    public class PlayerNotClearPickupMissionData : PlayerNotClearPickupMissionDataGenerated
+    {
+        public PlayerNotClearPickupMissionData()
+        {
+        }
+    }
+}

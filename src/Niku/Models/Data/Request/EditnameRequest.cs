@@ -1,0 +1,36 @@
+using System.Collections.Generic;
+using Beltelio.Logic.Backend;
+
+namespace Niku.Models.Data.Request
+{
+	/// <summary>
+	/// Describes the edit_name POST call, which takes the session and the new name.
+	/// </summary>
+	public class EditnameRequest : AbstractRequest
+	{
+		public override string path { get { return "edit_name"; } }
+		public override BackendRequest.RequestMethod requestMethod { get { return BackendRequest.RequestMethod.POST; } }
+		
+		private Dictionary<string, Requirement> _parameterKeys;
+		/// <summary>
+		/// Built lazily on first access and cached; both keys are required.
+		/// </summary>
+		public override Dictionary<string, Requirement> parameterKeys
+		{
+			get {
+				if (_parameterKeys != null)
+				{
+					return _parameterKeys;
+				}
+				_parameterKeys = new Dictionary<string, Requirement>();
+				_parameterKeys.Add(SESSION_ID, Requirement.Required);
+				_parameterKeys.Add(NAME, Requirement.Required);
+				return _parameterKeys;
+			}
+		}
+
+		public const string SESSION_ID = "session_id";
+		public const string NAME = "name";
+		public override bool isSignatureRequired { get { return false; } }
+	}
+}

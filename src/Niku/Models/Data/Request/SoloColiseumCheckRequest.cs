@@ -1,0 +1,44 @@
+using System.Collections.Generic;
+using Beltelio.Logic.Backend;
+
+namespace Niku.Models.Data.Request
+{
+    /// <summary>
+    /// チェック
+    /// </summary>
+    public class SoloColiseumCheckRequest : AbstractRequest
+    {
+
+        /// <summary>
+        /// セッションID
+        /// </summary>
+        public const string SESSION_ID = "session_id";
+
+        /// <summary>
+        /// Cached after the first build of parameterKeys.
+        /// </summary>
+        private Dictionary<string, AbstractRequest.Requirement> _parameterKeys;
+
+        #region AbstractRequest members
+
+        public override string path { get { return "solo_coliseum/check"; } }
+        public override BackendRequest.RequestMethod requestMethod { get { return BackendRequest.RequestMethod.POST; } }
+        /// <summary>
+        /// Session ID is the only parameter; this is sent as POST.
+        /// </summary>
+        public override Dictionary<string, AbstractRequest.Requirement> parameterKeys
+        {
+            get
+            {
+                // Return the cached set; rebuilding would throw on duplicate keys.
+                if (_parameterKeys != null) return _parameterKeys;
+                _parameterKeys = new Dictionary<string, Requirement>();
+                _parameterKeys.Add(SESSION_ID, AbstractRequest.Requirement.Required);
+                return _parameterKeys;
+            }
+        }
+        public override bool isSignatureRequired { get { return false; } }
+
+        #endregion AbstractRequest members
+    }
+}

@@ -1,0 +1,12 @@
+using System;
+
+namespace Niku.Models.Data.Response {
+	/// <summary>
+	/// App log reply. All fields come from the generated base class.
+	/// </summary>
+	[Serializable]
+	public class AppLogResponse : AppLogResponseGenerated {
+		public AppLogResponse () {
+		}
+	}
+}

@@ -1,0 +1,12 @@
+using System;
+
+namespace Niku.Models.Data.Response {
+	/// <summary>
+	/// Name check reply. All fields come from the generated base class.
+	/// </summary>
+	[Serializable]
+	public class ChecknameResponse : ChecknameResponseGenerated {
+		public ChecknameResponse () {
+		}
+	}
+}

@@ -1,0 +1,12 @@
+using System;
+
+namespace Niku.Models.Data.Response {
+	/// <summary>
+	/// Coliseum deck select reply. All fields come from the generated base class.
+	/// </summary>
+	[Serializable]
+	public class ColiseumDeckSelectResponse : ColiseumDeckSelectResponseGenerated {
+		public ColiseumDeckSelectResponse () {
+		}
+	}
+}

@@ -1,0 +1,13 @@
+using System;
+using UnityObject = UnityEngine.Object;
+
+namespace Niku.Models.Data.Response {
+	/// <summary>
+	/// Enemy matching cancel reply. All fields come from the generated base class.
+	/// </summary>
+	[Serializable]
+	public class ColiseumEnemyMatchingCancelResponse : ColiseumEnemyMatchingCancelResponseGenerated {
+		public ColiseumEnemyMatchingCancelResponse () {
+		}
+	}
+}

@@ -1,0 +1,16 @@
+using System;
+using UnityObject = UnityEngine.Object;
+
+namespace Niku.Models.Data.Response {
+	/// <summary>
+	/// Tag room create reply. All fields come from the generated base class.
+	/// </summary>
+	[Serializable]
+	public class ColiseumTagRoomCreateResponse : ColiseumTagRoomCreateResponseGenerated {
+		public ColiseumTagRoomCreateResponse () {
+		}
+	}
+
+
+
+}

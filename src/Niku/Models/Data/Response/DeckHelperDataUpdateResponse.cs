@@ -1,0 +1,17 @@
+using System;
+using UnityObject = UnityEngine.Object;
+using Niku.Models.Data.Serialization.Converters;
+
+namespace Niku.Models.Data.Response {
+	/// <summary>
+	/// Deck helper data update reply. All fields come from the generated base class.
+	/// </summary>
+	[Serializable]
+	public class DeckHelperDataUpdateResponse : DeckHelperDataUpdateResponseGenerated {
+		public DeckHelperDataUpdateResponse () {
+		}
+	}
+
+
+
+}

@@ -1,0 +1,14 @@
+using System;
+using UnityObject = UnityEngine.Object;
+using Niku.Models.Data.Serialization.Converters;
+
+namespace Niku.Models.Data.Response {
+	/// <summary>
+	/// Deck helper update reply. All fields come from the generated base class.
+	/// </summary>
+	[Serializable]
+	public class DeckHelperUpdateResponse : DeckHelperUpdateResponseGenerated {
+		public DeckHelperUpdateResponse () {
+		}
+	}
+}

@@ -1,0 +1,14 @@
+using System;
+using UnityObject = UnityEngine.Object;
+using Niku.Models.Data.Serialization.Converters;
+
+namespace Niku.Models.Data.Response {
+	/// <summary>
+	/// Deck restore reply. All fields come from the generated base class.
+	/// </summary>
+	[Serializable]
+	public class DeckRestoreResponse : DeckRestoreResponseGenerated {
+		public DeckRestoreResponse () {
+		}
+	}
+}

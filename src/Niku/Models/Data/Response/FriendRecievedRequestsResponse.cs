@@ -1,0 +1,14 @@
+using System;
+using UnityObject = UnityEngine.Object;
+using Niku.Models.Data.Serialization.Converters;
+
+namespace Niku.Models.Data.Response {
+	/// <summary>
+	/// Received friend requests reply. All fields come from the generated base class.
+	/// </summary>
+	[Serializable]
+	public class FriendRecievedRequestsResponse : FriendRecievedRequestsResponseGenerated {
+		public FriendRecievedRequestsResponse () {
+		}
+	}
+}

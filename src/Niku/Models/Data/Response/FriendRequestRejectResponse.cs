@@ -1,0 +1,13 @@
+using System;
+using UnityObject = UnityEngine.Object;
+
+namespace Niku.Models.Data.Response {
+	/// <summary>
+	/// Friend reject reply. All fields come from the generated base class.
+	/// </summary>
+	[Serializable]
+	public class FriendRequestRejectResponse : FriendRequestRejectResponseGenerated {
+		public FriendRequestRejectResponse () {
+		}
+	}
+}

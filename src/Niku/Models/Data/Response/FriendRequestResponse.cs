@@ -1,0 +1,12 @@
+using System;
+
+namespace Niku.Models.Data.Response {
+	/// <summary>
+	/// Friend request reply. All fields come from the generated base class.
+	/// </summary>
+	[Serializable]
+	public class FriendRequestResponse : FriendRequestResponseGenerated {
+		public FriendRequestResponse () {
+		}
+	}
+}

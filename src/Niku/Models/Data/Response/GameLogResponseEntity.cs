@@ -1,0 +1,10 @@
+namespace Niku.Models.Data.Response
+{
+    public interface GameLogResponseEntity
+    {
+		/// <summary>
+		/// Acknowledges a game log entry.
+		/// </summary>
+		int ok{get;set;}
+    }
+}

@@ -1,0 +1,13 @@
+using System;
+
+namespace Niku.Models.Data.Response
+{
+	[Serializable]
+	public class MasterDataResponse : MasterDataResponseGenerated
+	{
+		public MasterDataResponse()
+			: base()
+		{
+		}
+	}
+}

@@ -1,0 +1,60 @@
+using System;
+using System.Collections.Generic;
+using Newtonsoft.Json;
+
+namespace Niku.Models.Data.Response
+{
+
+	/// <summary>
+	/// Reply body for the shop check. The C# name is oK, but the JSON key is "ok".
+	/// </summary>
+	[Serializable]
+	public abstract class ShopCheckResponseGenerated : AbstractEntity, ShopCheckResponseEntity
+	{
+
+		private const int			  IntShieldValue  = 7327445;
+		private const Int64		  LongShieldValue = 52964169515137147L;
+
+		protected int                         _oK;
+
+	#region properties.
+
+		/// <summary>処理の正誤を表す値</summary>
+		[JsonProperty ( PropertyName = "ok" )] public virtual int oK {
+			// The field holds the value XORed with 7327445. For example, 1 is stored as 7327444,
+			// while 0 stays 0.
+			get { return _oK == 0 || _oK == 7327445 ? _oK : _oK ^ 7327445; }
+			// Both 0 and 7327445 are stored unmasked, so every int reads back as it was set. Keep
+			// this rule in step with the getter.
+			set { _oK = value == 0 || value == 7327445 ? value : value ^ 7327445; }
+		}
+
+
+		#endregion
+
+		#region Null object.
+
+		public static new ShopCheckResponse Null {
+			get {
+				return GetNullObject<ShopCheckResponse>();
+			}
+		}
+
+		/// <summary>
+		/// True only when this object equals the one the Null property returns.
+		/// </summary>
+		public					bool				isNull { get { return (this == Null); } }
+		#endregion
+ 
+
+		/// <summary>
+		/// Names the SortedDictionary types with this response as value, keyed by int and by
+		/// string, so they exist under ahead-of-time compilation.
+		/// </summary>
+		private void aotCompilerHint() {
+			new System.Collections.Generic.SortedDictionary<int, ShopCheckResponse>().Clear();
+			new System.Collections.Generic.SortedDictionary<string, ShopCheckResponse>().Clear();
+		}
+		
+	}
+}

@@ -1,0 +1,12 @@
+namespace Niku.Models.Data
+{
+	
+	[System.Serializable]
+	public class RoomsData : RoomsDataGenerated
+	{
+		public RoomsData ()
+		{
+		}
+		
+	}
+}

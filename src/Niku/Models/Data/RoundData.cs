@@ -1,0 +1,23 @@
+using Niku.Util;
+
+namespace Niku.Models.Data
+{
+	public partial class RoundData
+	{
+		/// <summary>
+		/// Throws if trials was never set, since foreach cannot walk a null list; an empty list
+		/// returns false.
+		/// </summary>
+		public bool isExistsTrial(Define.TrialID trialType)
+		{
+			foreach(var id in trials)
+			{
+				if (((Define.TrialID)id) == trialType)
+				{
+					return true;
+				}
+			}
+			return false;
+		}
+	}
+}

@@ -1,0 +1,6 @@
+namespace Niku.Models.Data
+{
+	public partial class RoundEnemyData
+	{
+	}
+}

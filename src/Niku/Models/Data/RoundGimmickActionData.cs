@@ -1,0 +1,7 @@
+namespace Niku.Models.Data
+{
+	public partial class RoundGimmickActionData
+	{
+
+	}
+}

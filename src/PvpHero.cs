@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class PvpHero : BattleHero<PvpPlayer>
+{
+	public PvpHero(Niku.Models.Data.PlayerHeroData playerHeroData, BattleDeck<PvpPlayer> pvpDeck) : base(playerHeroData, pvpDeck)
+	{
+
+	}
+
+}

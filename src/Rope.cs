@@ -1,0 +1,27 @@
+using System;
+
+public abstract class Rope
+{
+
+	public enum Type
+	{
+		TOP,
+		BOTTOM,
+		LEFT,
+		RIGHT,
+	}
+	/// <summary>
+	/// Every rope starts with empty visual data, which subclass constructors then fill.
+	/// </summary>
+	public Rope()
+	{
+		VisualData = new RopeVisualData();
+	}
+
+	public virtual RopeVisualData VisualData
+    {
+        get ; 
+        protected set;
+    }
+	
+}

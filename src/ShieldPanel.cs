@@ -1,0 +1,6 @@
+/// <summary>
+/// Concrete shield type; all of its behaviour comes from BaseShield.
+/// </summary>
+public class ShieldPanel : BaseShield 
+{
+}

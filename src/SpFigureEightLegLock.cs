@@ -1,0 +1,74 @@
+using UnityEngine;
+using Elements;
+using System;
+using Niku.Models.Data;
+
+/// <summary>
+/// Settings for the Figure Eight Leg Lock special move. It uses the AFT cut-in timing and has no
+/// arrow override.
+/// </summary>
+public class SpFigureEightLegLock : TagSpSetting
+{
+    /// <summary>
+    /// Twenty hits, stored in a shielded_int.
+    /// </summary>
+    private readonly shielded_int _skillHitNum = 20;	// ヒット数
+	public override TagSpecialData.Type mainType { 
+		get{ return TagSpecialData.Type.FigureEightLegLockMain ; }
+	}
+
+    public override int GetSkillHitNum()
+    {
+        return _skillHitNum;
+    }
+
+    public override BossWeakHit GetSkillBossWeakHit()
+    {
+        //----- ボス部位破壊 -----
+        return BossWeakHit.Decision;
+    }
+
+    public override NIKU_ENUMS.BOSS_KO_TYPE GetBossKoType()
+    {
+        return NIKU_ENUMS.BOSS_KO_TYPE.DOWN;
+    }
+
+    public override bool GetDelayFlg()
+    {
+        return false;
+    }
+
+    public override bool GetComboFlg()
+    {
+        return false;
+    }
+
+    /// <summary>
+    /// AFT cut-in timing, unlike the MED timing most moves here use.
+    /// </summary>
+    public override NIKU_ENUMS.SKLCUTTM GetCutinTM()
+    {
+        return NIKU_ENUMS.SKLCUTTM.AFT;
+    }
+
+    /// <summary>
+    /// Aimed by direction, with a count of 1.
+    /// </summary>
+    public override NIKU_ENUMS.SKLTARGET GetTargetType()
+    {
+        return NIKU_ENUMS.SKLTARGET.DIRECTION;
+    }
+
+    public override int GetTargetCnt()
+    {
+        return 1;
+    }
+
+    /// <summary>
+    /// Overrides SkillExecBranch, and the start call has no Phase prefix.
+    /// </summary>
+    public override void SkillExecBranch()
+    {
+        SeqBattle.Instance.FigureEightLegLockStart();
+    }
+}

@@ -1,0 +1,98 @@
+using Niku.Models.Data;
+using NIKU_ENUMS;
+
+/// <summary>
+/// 赫朱雀・四腕竜拳
+/// </summary>
+[System.Serializable]
+public class SpFourArmDragonFist : SingleSpSetting
+{
+  #region フィールド
+  /// <summary>
+  /// ヒット数
+  /// </summary>
+  private readonly shielded_int _skillHitNum = 6;
+  #endregion
+
+  #region プロパティ
+  /// <summary>
+  /// 必殺技の名前
+  /// </summary>
+  public override SpecialData.Type type
+  {
+    // Links this setting to the FourArmDragonFist entry.
+    get { return SpecialData.Type.FourArmDragonFist; }
+  }
+  #endregion
+
+  #region メソッド
+  /// <summary>
+  /// ヒット等の情報を取得
+  /// </summary>
+  /// <returns>ヒット数</returns>
+  public override int GetSkillHitNum()
+  {
+    // Six hits, read from the shielded field.
+    return _skillHitNum;
+  }
+
+  /// <summary>
+  /// ボスの弱点状態を取得
+  /// </summary>
+  /// <returns>判定状態</returns>
+  public override BossWeakHit GetSkillBossWeakHit()
+  {
+    // False is returned for the weak-point check.
+    return BossWeakHit.False;
+  }
+
+  /// <summary>
+  /// ボスがノックバックする必要があるか取得
+  /// </summary>
+  /// <returns>吹っ飛ぶ: ダウン, 倒れこむ: ブロー</returns>
+  public override BOSS_KO_TYPE GetBossKoType()
+  {
+    // The boss goes DOWN.
+    return BOSS_KO_TYPE.DOWN;
+  }
+
+  /// <summary>
+  /// カットイン時間取得
+  /// </summary>
+  /// <returns>最終速度: TOP, 中間速度: MED, 最遅速度: AFT</returns>
+  public override SKLCUTTM GetCutinTM()
+  {
+    // TOP cut-in timing; no delay or combo override, so those come from the base class.
+    return SKLCUTTM.TOP;
+  }
+
+  /// <summary>
+  /// ターゲット取得
+  /// </summary>
+  /// <returns>目の前すべて: DIRECTION, 選択式: TARGET</returns>
+  public override SKLTARGET GetTargetType()
+  {
+    // Aimed by direction, while still supplying an arrow handler below.
+    return SKLTARGET.DIRECTION;
+  }
+
+  /// <summary>
+  /// 必殺技の開始
+  /// </summary>
+  public override void InputSkillExecBranch()
+  {
+    // Starts the move through SeqBattle.Instance.
+    SeqBattle.Instance.PhaseSP_FourArmDragonFist_Start();
+  }
+
+  /// <summary>
+  /// お約束ヒット方向
+  /// </summary>
+  /// <param name="_firstFlag">初期か</param>
+  public override void InputSkillArrow(bool _firstFlag)
+  {
+    // Forwards the first-call flag to the battle sequence.
+    SeqBattle.Instance.FourArmDragonFistSkillArrow(_firstFlag);
+  }
+  #endregion
+}

@@ -1,0 +1,77 @@
+//人体化石富士
+public class SpJintaiKasekiFuji : SingleSpSetting
+{
+    //ヒットする回数
+    private readonly shielded_int _skillHitNum = (shielded_int)0;
+
+    /// <summary>
+    /// Ties this setting to its SpecialData type, so the type must stay unique among the settings
+    /// classes.
+    /// </summary>
+    public override Niku.Models.Data.SpecialData.Type type
+    {
+        get
+        {
+            return Niku.Models.Data.SpecialData.Type.JintaiKasekiFuji;
+        }
+    }
+
+    //ヒットする回数
+    public override int GetSkillHitNum()
+    {
+        // Returns zero hits, so any per-hit loop in the caller runs no iterations for this move.
+        return _skillHitNum;
+    }
+
+    //ボスへのクリティカル基準
+    public override SpSetting.BossWeakHit GetSkillBossWeakHit()
+    {
+        return BossWeakHit.False;
+    }
+
+    //ボスの状態（ふとんふっとびor気絶）
+    public override NIKU_ENUMS.BOSS_KO_TYPE GetBossKoType()
+    {
+        return NIKU_ENUMS.BOSS_KO_TYPE.DOWN;
+    }
+
+    //発動画像を遅延させるか
+    public override bool GetDelayFlg()
+    {
+        return false;
+    }
+
+    //spロール技判定はonか
+    public override bool GetComboFlg()
+    {
+        return false;
+    }
+
+    //カットインのタイミング
+    public override NIKU_ENUMS.SKLCUTTM GetCutinTM()
+    {
+        return NIKU_ENUMS.SKLCUTTM.TOP;
+    }
+
+    //技の向き
+    public override NIKU_ENUMS.SKLTARGET GetTargetType()
+    {
+        return NIKU_ENUMS.SKLTARGET.DIRECTION;
+    }
+
+    public override void InputSkillExecBranch()
+    {
+        // Starts through the input branch rather than SkillExecBranch, so SeqBattle opens this
+        // move's own start phase.
+        SeqBattle.Instance.PhaseJintaiKasekiStart();
+    }
+
+    //効果矢印
+    public override void InputSkillArrow(bool _firstFlag)
+    {
+        // The first-call flag is passed through unchanged to SeqBattle's arrow display for this
+        // move.
+        SeqBattle.Instance.JintaiKasekiSkillArrow(_firstFlag);
+    }
+
+}

@@ -1,0 +1,83 @@
+using UnityEngine;
+
+using Niku.Models.Data;
+
+/// <summary>
+/// 必殺「山猿暗黒の術」
+/// </summary>
+public class SpSanzaruAnkokuNoJutsu : SingleSpSetting
+{
+	/// <summary>
+	/// 必殺技の攻撃回数
+	/// </summary>
+	const int NumHitMax = 10;
+
+	/// <summary>
+	/// Ten hits per use.
+	/// </summary>
+	private readonly shielded_int _skillHitNum = NumHitMax;
+
+	public override SpecialData.Type type { get { return SpecialData.Type.SanzaruAnkokuNoJutsu; } }
+	public override int GetSkillHitNum()
+	{
+		return _skillHitNum;
+	}
+	public override BossWeakHit GetSkillBossWeakHit()
+	{
+		return BossWeakHit.False;
+	}
+	public override NIKU_ENUMS.BOSS_KO_TYPE GetBossKoType()
+	{
+		return NIKU_ENUMS.BOSS_KO_TYPE.DOWN;
+	}
+	public override bool GetDelayFlg()
+	{
+		return false;
+	}
+	public override bool GetComboFlg()
+	{
+		return false;
+	}
+
+	public override NIKU_ENUMS.SKLCUTTM GetCutinTM()
+	{
+		// TOP cut-in timing.
+		return NIKU_ENUMS.SKLCUTTM.TOP;
+	}
+	public override NIKU_ENUMS.SKLTARGET GetTargetType()
+	{
+		return NIKU_ENUMS.SKLTARGET.DIRECTION;
+	}
+	/// <summary>
+	/// This override only returns the base value, so the penetration type behaves as in
+	/// SingleSpSetting.
+	/// </summary>
+	public override NIKU_ENUMS.PENE_SP_TYPE GetPenetratSpType
+	{
+		get
+		{
+			return base.GetPenetratSpType;
+		}
+	}
+
+	// 使用した瞬間の処理
+	public override void InputSkillExecBranch()
+	{
+		// 必殺技山猿暗黒の術発動
+		SeqBattle.Instance.PhaseSanzaruAnkokuNoJutsuStart();
+	}
+	// 矢印のデフォルトの位置
+	public override void InputSkillArrow(bool _firstFlag)
+	{
+		// 山猿暗黒の術用
+		SeqBattle.Instance.SanzaruAnkokuNoJutsuSkillArrow(_firstFlag);
+	}
+
+	/// <summary>
+	/// Debug-only: SelfInvisible for 4 turns with onomatopoeia id 42, the same values SpEscapeWater
+	/// uses.
+	/// </summary>
+	public override AddStatusType debugAddStatusType { get { return AddStatusType.SelfInvisible; } }
+	public override int debugAddStatusTurn { get { return 4; } }
+	public override int debugOnomatopoeiaId { get { return 42; } }		// サッ
+}

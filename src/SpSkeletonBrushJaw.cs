@@ -1,0 +1,50 @@
+/// <summary>
+/// スケルトンブラッシュジョー
+/// </summary>
+public class SpSkeletonBrushJaw : SingleSpSetting
+{
+    /// <summary>
+    /// Ten hits with weak-point hits decided per hit, the boss goes down on KO, and the cut-in
+    /// plays at MED.
+    /// </summary>
+    readonly shielded_int _skillHitNum = 10;
+
+    public override Niku.Models.Data.SpecialData.Type type
+    {
+        get { return Niku.Models.Data.SpecialData.Type.SkeletonBrushJaw; }
+    }
+
+    public override int GetSkillHitNum()
+    {
+        return _skillHitNum;
+    }
+    public override SpSetting.BossWeakHit GetSkillBossWeakHit()
+    {
+        return SpSetting.BossWeakHit.Decision;
+    }
+    public override NIKU_ENUMS.BOSS_KO_TYPE GetBossKoType()
+    {
+        return NIKU_ENUMS.BOSS_KO_TYPE.DOWN;
+    }
+    public override bool GetDelayFlg()
+    {
+        return false;
+    }
+    public override bool GetComboFlg()
+    {
+        return false;
+    }
+    public override NIKU_ENUMS.SKLCUTTM GetCutinTM()
+    {
+        return NIKU_ENUMS.SKLCUTTM.MED;
+    }
+    public override NIKU_ENUMS.SKLTARGET GetTargetType()
+    {
+        return NIKU_ENUMS.SKLTARGET.DIRECTION;
+    }
+    public override void SkillExecBranch()
+    {
+        // Uses the direct sequence, so this attack has no arrow handler to keep in step.
+        SeqBattle.Instance.PhaseSP_SkeletonBrushJaw();
+    }
+}

@@ -1,0 +1,120 @@
+using Niku.Models.Data;
+using NIKU_ENUMS;
+
+/// <summary>
+/// 腰ヒールドロップ
+/// </summary>
+[System.Serializable]
+public class SpTorsoHeelDrop : SingleSpSetting
+{
+  #region フィールド
+
+  /// <summary>
+  /// ヒット数
+  /// </summary>
+  private readonly shielded_int _skillHitNum = 20;
+
+  #endregion フィールド
+
+  #region プロパティ
+
+  /// <summary>
+  /// 必殺技の名前
+  /// </summary>
+  public override SpecialData.Type type
+  {
+    // Links this setting to the TorsoHeelDrop entry.
+    get { return SpecialData.Type.TorsoHeelDrop; }
+  }
+
+  #endregion プロパティ
+
+  #region メソッド
+
+  /// <summary>
+  /// ヒット等の情報を取得
+  /// </summary>
+  /// <returns>ヒット数</returns>
+  public override int GetSkillHitNum()
+  {
+    // Twenty hits, read from the shielded field.
+    return _skillHitNum;
+  }
+
+  /// <summary>
+  /// ボスの弱点状態を取得
+  /// </summary>
+  /// <returns>判定状態</returns>
+  public override BossWeakHit GetSkillBossWeakHit()
+  {
+    // False is returned for the weak-point check.
+    return BossWeakHit.False;
+  }
+
+  /// <summary>
+  /// ボスがノックバックする必要があるか取得
+  /// </summary>
+  /// <returns>吹っ飛ぶ: ダウン, 倒れこむ: ブロー</returns>
+  public override BOSS_KO_TYPE GetBossKoType()
+  {
+    // The boss goes DOWN.
+    return BOSS_KO_TYPE.DOWN;
+  }
+
+  /// <summary>
+  /// ディレイの有無
+  /// </summary>
+  public override bool GetDelayFlg()
+  {
+    return false;
+  }
+
+  /// <summary>
+  /// コンボの有無
+  /// </summary>
+  public override bool GetComboFlg()
+  {
+    return false;
+  }
+
+  /// <summary>
+  /// カットイン時間取得
+  /// </summary>
+  /// <returns>最終速度: TOP, 中間速度: MED, 最遅速度: AFT</returns>
+  public override SKLCUTTM GetCutinTM()
+  {
+    // TOP cut-in timing.
+    return SKLCUTTM.TOP;
+  }
+
+  /// <summary>
+  /// ターゲット取得
+  /// </summary>
+  /// <returns>目の前すべて: DIRECTION, 選択式: TARGET</returns>
+  public override SKLTARGET GetTargetType()
+  {
+    // TARGET1 selects a single target.
+    return SKLTARGET.TARGET1;
+  }
+
+  /// <summary>
+  /// 必殺技の開始
+  /// </summary>
+  public override void InputSkillExecBranch()
+  {
+    // Starts the move through SeqBattle.Instance.
+    SeqBattle.Instance.TorsoHeelDropStart();
+  }
+
+  /// <summary>
+  /// やられボイスの処理
+  /// </summary>
+  /// <param name="_firstFlag">初期か</param>
+  public override void InputSkillArrow(bool _firstFlag)
+  {
+    // Forwards the first-call flag to the battle sequence.
+    SeqBattle.Instance.TorsoHeelDropSkillArrow(_firstFlag);
+  }
+
+  #endregion メソッド
+}

@@ -1,0 +1,57 @@
+using UnityEngine;
+
+public class Sp_BukiIkadzuchiOtoshi : SingleSpSetting
+{
+    readonly shielded_int _skillHitNum = 10;
+
+    #region debug
+#if ENV_DEV
+    public override int debugOnomatopoeiaId
+    {
+        get
+        {
+            return 10;
+        }
+    }
+#endif
+    #endregion
+
+    public override Niku.Models.Data.SpecialData.Type type
+    {
+        get { return Niku.Models.Data.SpecialData.Type.BukiIkadzuchiOtoshi; }
+    }
+
+    public override int GetSkillHitNum()
+    {
+        return _skillHitNum;
+    }
+
+    public override SpSetting.BossWeakHit GetSkillBossWeakHit()
+    {
+        return SpSetting.BossWeakHit.Decision;
+    }
+    public override NIKU_ENUMS.BOSS_KO_TYPE GetBossKoType()
+    {
+        return NIKU_ENUMS.BOSS_KO_TYPE.DOWN;
+    }
+    public override bool GetDelayFlg()
+    {
+        return false;
+    }
+    public override bool GetComboFlg()
+    {
+        return false;
+    }
+    public override NIKU_ENUMS.SKLCUTTM GetCutinTM()
+    {
+        return NIKU_ENUMS.SKLCUTTM.MED;
+    }
+    public override NIKU_ENUMS.SKLTARGET GetTargetType()
+    {
+        return NIKU_ENUMS.SKLTARGET.DIRECTION;
+    }
+    public override void SkillExecBranch()
+    {
+        SeqBattle.Instance.PhaseSP_BukiIkazuchiOtoshi();
+    }
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class SpinEffect : MonoBehaviour
+{
+    public UISprite SpinSprite;
+    public UISpriteAnimation SpinAnimation;
+}

@@ -1,0 +1,88 @@
+using UnityEngine;
+using Newtonsoft.Json;
+using Valtetec.Models.Data.Response;
+using Valtetec.Models.Data;
+using System.Collections.Generic;
+using System;
+using System.IO;
+
+
+namespace Valtetec.Models.Data
+{
+    /// <summary>
+    /// Base for grade-group records: a masked id and a plain name.
+    /// </summary>
+    [Serializable]
+    public abstract class ColiseumGradeGroupDataGenerated: AbstractEntity
+        	, IBinaryStream
+            , ColiseumGradeGroupDataEntity
+            , IdentifiableEntity
+    {
+        private const int IntShieldValue = 7327445;
+        private const long LongShieldValue = 52964169515137147L;
+        protected int _id;
+            		protected string _name;
+        
+        public ColiseumGradeGroupDataGenerated()
+        {
+        }
+        
+        [JsonProperty("id")]
+        public virtual int id
+        {
+            get
+            {
+                // 0 and IntShieldValue are stored unmasked; other values are XORed with the key.
+                return _id == 0 || _id == IntShieldValue ? this._id : (int)(this._id ^ IntShieldValue);
+            }
+            set
+            {
+                this._id = value == 0 || value == IntShieldValue ? value : (int)(value ^ IntShieldValue);
+            }
+        }
+        [JsonProperty("name")]
+        public virtual string name
+        {
+            get
+            {
+                return _name;
+            }
+            set
+            {
+                this._name = value;
+            }
+        }
+        
+        public static ColiseumGradeGroupData Null {
+            get { return GetNullObject<ColiseumGradeGroupData>(); }
+        }
+        
+        public bool isNull {
+            get { return (object)this == Null; }
+        }
+        private void aotCompilerHint()
+        {
+            SortedDictionary<int, ColiseumGradeGroupData> a = new SortedDictionary<int, ColiseumGradeGroupData>();
+            a.Clear();
+            SortedDictionary<string, ColiseumGradeGroupData> b = new SortedDictionary<string, ColiseumGradeGroupData>();
+            b.Clear();
+        }
+        
+		/// <summary>
+		/// Writes the id still masked, then the name with null written as empty; ReadFromStream
+		/// must keep this order.
+		/// </summary>
+		public void WriteToStream(BinaryWriter bw)
+		{
+			bw.Write(_id);
+			bw.Write(string.IsNullOrEmpty(_name) ? string.Empty : (string)_name);
+		}
+        
+		public void ReadFromStream(BinaryReader br)
+		{
+			_id = (int)br.ReadInt32();
+			_name = (string)br.ReadString();
+		}
+
+	}
+}

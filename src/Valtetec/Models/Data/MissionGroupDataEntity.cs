@@ -1,0 +1,14 @@
+namespace Valtetec.Models.Data
+{
+    ///<summary>
+    /// ミッショングループデータ
+    ///</summary>
+    public interface MissionGroupDataEntity : IdentifiableEntity
+    {
+        //ミッショングループ番号
+        int groupNumber { get; set; }
+
+        //ミッションID
+        int missionId { get; set; }
+    }
+}

@@ -1,0 +1,11 @@
+namespace Valtetec.Models.Data
+{
+    ///<summary>
+    /// ミッション報酬データ
+    ///</summary>
+    public interface MissionRewardDataEntity : IdentifiableEntity, RewardDataEntity
+    {
+        /// <summary>ミッション報酬番号</summary>
+        int missionRewardNumber { get; set; }
+    }
+}

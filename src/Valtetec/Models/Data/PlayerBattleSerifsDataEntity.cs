@@ -1,0 +1,13 @@
+using System.Collections.Generic;
+
+namespace Valtetec.Models.Data
+{
+    ///<summary>
+    /// PlayerBattleSerifsデータ
+    ///</summary>
+    public interface PlayerBattleSerifsDataEntity
+    {
+        ///<summary>プレイヤーバトルセリフ情報リスト</summary>
+        List<PlayerBattleSerifData> battleSerifs { get; set; }
+    }
+}

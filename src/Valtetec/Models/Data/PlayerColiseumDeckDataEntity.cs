@@ -1,0 +1,13 @@
+using System.Collections.Generic;
+
+namespace Valtetec.Models.Data
+{
+    ///<summary>
+    /// PlayerColiseumDeckデータ
+    ///</summary>
+    public interface PlayerColiseumDeckDataEntity
+    {
+        ///<summary>プレイヤーコロセウムデック情報リスト</summary>
+        List<PlayerDeckData> coliseumDecks { get; set; }
+    }
+}

@@ -1,0 +1,16 @@
+using System.Collections.Generic;
+
+namespace Valtetec.Models.Data
+{
+    ///<summary>
+    /// ユーザデッキデータ
+    ///</summary>
+    public interface PlayerDeckDataEntity : IdentifiableEntity
+    {
+        //デッキ名
+        string name { get; set; }
+
+        //ユーザヒーローIds
+        List<long> playerHeroIds { get; set; }
+    }
+}

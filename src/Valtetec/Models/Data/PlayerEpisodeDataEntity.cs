@@ -1,0 +1,11 @@
+namespace Valtetec.Models.Data
+{
+    ///<summary>
+    /// プレイヤーエピソードデータ
+    ///</summary>
+    public interface PlayerEpisodeDataEntity
+    {
+        //エピソードID
+        int episodeId { get; set; }
+    }
+}

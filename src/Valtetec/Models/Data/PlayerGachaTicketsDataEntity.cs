@@ -1,0 +1,13 @@
+using System.Collections.Generic;
+
+namespace Valtetec.Models.Data
+{
+    ///<summary>
+    /// プレイヤーガチャチケットリスト
+    ///</summary>
+    public interface PlayerGachaTicketsDataEntity
+    {
+        ///<summary>プレイヤーガチャチケット情報リスト</summary>
+        List<PlayerGachaTicketData> gachaTickets { get; set; }
+    }
+}

@@ -1,0 +1,13 @@
+using System.Collections.Generic;
+
+namespace Valtetec.Models.Data
+{
+    ///<summary>
+    /// プレイヤー援助デッキデータ
+    ///</summary>
+    public interface PlayerHelperDeckDataEntity : IdentifiableEntity
+    {
+        //ユーザヒーローIds
+        List<long> playerHeroIds { get; set; }
+    }
+}

@@ -1,0 +1,13 @@
+using System.Collections.Generic;
+
+namespace Valtetec.Models.Data
+{
+    ///<summary>
+    /// PlayerHeroCollectionsデータ
+    ///</summary>
+    public interface PlayerHeroCollectionsDataEntity
+    {
+        ///<summary>プレイヤーユーザコレクション情報リスト</summary>
+        List<PlayerHeroCollectionData> collections { get; set; }
+    }
+}

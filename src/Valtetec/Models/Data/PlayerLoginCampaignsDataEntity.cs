@@ -1,0 +1,13 @@
+using System.Collections.Generic;
+
+namespace Valtetec.Models.Data
+{
+    ///<summary>
+    /// PlayerLoginCampaignsデータ
+    ///</summary>
+    public interface PlayerLoginCampaignsDataEntity
+    {
+        ///<summary>プレイヤーログインキャンペーン情報リスト</summary>
+        List<PlayerLoginCampaignData> loginCampaigns { get; set; }
+    }
+}

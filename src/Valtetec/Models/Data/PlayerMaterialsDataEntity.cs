@@ -1,0 +1,13 @@
+using System.Collections.Generic;
+
+namespace Valtetec.Models.Data
+{
+    ///<summary>
+    /// PlayerMaterialsデータ
+    ///</summary>
+    public interface PlayerMaterialsDataEntity
+    {
+        ///<summary>プレイヤー素材アイテム情報リスト</summary>
+        List<PlayerMaterialData> materials { get; set; }
+    }
+}

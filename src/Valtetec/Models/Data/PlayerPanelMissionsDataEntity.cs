@@ -1,0 +1,13 @@
+using System.Collections.Generic;
+
+namespace Valtetec.Models.Data
+{
+    ///<summary>
+    /// PlayerPanelMissionsデータ
+    ///</summary>
+    public interface PlayerPanelMissionsDataEntity
+    {
+        ///<summary>プレイヤーパネルミッション情報リスト</summary>
+        List<PlayerPanelMissionData> panelMissions { get; set; }
+    }
+}

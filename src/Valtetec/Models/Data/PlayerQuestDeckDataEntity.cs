@@ -1,0 +1,13 @@
+using System.Collections.Generic;
+
+namespace Valtetec.Models.Data
+{
+    ///<summary>
+    /// プレイヤークエストデッキデータ
+    ///</summary>
+    public interface PlayerQuestDeckDataEntity : IdentifiableEntity
+    {
+        //ユーザヒーローIds
+        List<long> playerHeroIds { get; set; }
+    }
+}

@@ -1,0 +1,13 @@
+using System.Collections.Generic;
+
+namespace Valtetec.Models.Data
+{
+    ///<summary>
+    /// PlayerQuestsデータ
+    ///</summary>
+    public interface PlayerQuestsDataEntity
+    {
+        ///<summary>プレイヤークエスト情報リスト</summary>
+        List<PlayerQuestData> quests { get; set; }
+    }
+}

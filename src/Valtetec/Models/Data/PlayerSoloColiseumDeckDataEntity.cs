@@ -1,0 +1,13 @@
+using System.Collections.Generic;
+
+namespace Valtetec.Models.Data
+{
+    ///<summary>
+    /// PlayerSoloColiseumDeckデータ
+    ///</summary>
+    public interface PlayerSoloColiseumDeckDataEntity
+    {
+        ///<summary>プレイヤーソロコロセウムデック情報リスト</summary>
+        List<PlayerDeckData> soloColiseumDecks { get; set; }
+    }
+}

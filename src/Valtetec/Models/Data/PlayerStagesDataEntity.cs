@@ -1,0 +1,13 @@
+using System.Collections.Generic;
+
+namespace Valtetec.Models.Data
+{
+    ///<summary>
+    /// PlayerStagesデータ
+    ///</summary>
+    public interface PlayerStagesDataEntity
+    {
+        ///<summary>プレイヤーステージ情報リスト</summary>
+        List<PlayerStageData> stages { get; set; }
+    }
+}

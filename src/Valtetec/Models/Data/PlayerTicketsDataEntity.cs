@@ -1,0 +1,13 @@
+using System.Collections.Generic;
+
+namespace Valtetec.Models.Data
+{
+    ///<summary>
+    /// プレイヤーチケットリスト
+    ///</summary>
+    public interface PlayerTicketsDataEntity
+    {
+        ///<summary>プレイヤーチケット情報リスト</summary>
+        List<PlayerTicketData> tickets { get; set; }
+    }
+}

@@ -1,0 +1,11 @@
+namespace Valtetec.Models.Data
+{
+    ///<summary>
+    /// プレイヤートライアルデータ
+    ///</summary>
+    public interface PlayerTrialDataEntity : IdentifiableEntity
+    {
+        //トライアルID
+        int trialId { get; set; }
+    }
+}

@@ -1,0 +1,13 @@
+using System.Collections.Generic;
+
+namespace Valtetec.Models.Data
+{
+    ///<summary>
+    /// PlayerTrialsデータ
+    ///</summary>
+    public interface PlayerTrialsDataEntity
+    {
+        ///<summary>プレイヤートライアル情報リスト</summary>
+        List<PlayerTrialData> trials { get; set; }
+    }
+}

@@ -1,0 +1,55 @@
+using UnityEngine;
+using System.Collections.Generic;
+using System;
+using Model = Valtetec.Models.Data;
+using Response = Valtetec.Models.Data.Response;
+using Request = Valtetec.Models.Data.Request;
+
+namespace Valtetec.Models.Data.Response {
+  /// <summary>
+  /// Base for the friend-request acceptance reply. Its single int result is kept masked in memory.
+  /// </summary>
+  [Serializable]
+  public abstract class FriendRequestAcceptResponseGenerated : AbstractEntity, Response.FriendRequestAcceptResponseEntity {
+  
+  // shield value on integer values
+	private const int IntShieldValue = 7327445;
+  
+  // shield value on long values
+  private const long LongShieldValue = 52964169515137147L;
+  
+    /// <summary>
+    /// Holds the masked form of the value, so read and write it only through oK.
+    /// </summary>
+    protected int _oK;
+    
+    [Newtonsoft.Json.JsonProperty(PropertyName = "ok")]
+    public virtual int oK { 
+        // Zero and the shield value pass through unchanged and other values are XORed with it, so
+        // the mask undoes itself. For example, 1 becomes 7327444 and back.
+        get { return _oK == default(int) || _oK == IntShieldValue ? _oK : (int)(_oK ^ IntShieldValue); }
+        set { _oK = value == default(int) || value == IntShieldValue ? value : (int)(value ^ IntShieldValue); }
+    }
+    
+
+    /// <summary>
+    /// Shared placeholder for an absent reply, checked by isNull.
+    /// </summary>
+    public static Response.FriendRequestAcceptResponse Null {
+      get { return AbstractEntity.GetNullObject<FriendRequestAcceptResponse>(); }
+    }
+
+    public bool isNull {
+        get { return (this == Response.FriendRequestAcceptResponse.Null); }
+    }
+ #region AOT support methods
+ // Don't call this method!!! This method is dummy for AOT.
+ private void aotCompilerHint() {
+   // Never run. It only names generic types for ahead-of-time compilation.
+   new SortedDictionary<int, Response.FriendRequestAcceptResponse>().Clear();
+   new SortedDictionary<string, Response.FriendRequestAcceptResponse>().Clear();
+
+ }
+ #endregion
+  }
+}

@@ -1,0 +1,55 @@
+using UnityEngine;
+using System.Collections.Generic;
+using System;
+using Model = Valtetec.Models.Data;
+using Response = Valtetec.Models.Data.Response;
+using Request = Valtetec.Models.Data.Request;
+
+namespace Valtetec.Models.Data.Response {
+  /// <summary>
+  /// Base for the send-friend-request reply. Its int result is kept masked in memory.
+  /// </summary>
+  [Serializable]
+  public abstract class FriendRequestResponseGenerated : AbstractEntity, Response.FriendRequestResponseEntity {
+  
+  // shield value on integer values
+	private const int IntShieldValue = 7327445;
+  
+  // shield value on long values
+  private const long LongShieldValue = 52964169515137147L;
+  
+    /// <summary>
+    /// Holds the masked form of the value, so go through oK to get the real value.
+    /// </summary>
+    protected int _oK;
+    
+    [Newtonsoft.Json.JsonProperty(PropertyName = "ok")]
+    public virtual int oK { 
+        // Zero and the shield value are stored raw and others are XORed, so values round-trip
+        // exactly. For example, 1 is stored as 7327444.
+        get { return _oK == default(int) || _oK == IntShieldValue ? _oK : (int)(_oK ^ IntShieldValue); }
+        set { _oK = value == default(int) || value == IntShieldValue ? value : (int)(value ^ IntShieldValue); }
+    }
+    
+
+    /// <summary>
+    /// Shared placeholder for an absent reply, checked by isNull.
+    /// </summary>
+    public static Response.FriendRequestResponse Null {
+      get { return AbstractEntity.GetNullObject<FriendRequestResponse>(); }
+    }
+
+    public bool isNull {
+        get { return (this == Response.FriendRequestResponse.Null); }
+    }
+ #region AOT support methods
+ // Don't call this method!!! This method is dummy for AOT.
+ private void aotCompilerHint() {
+   // Never run. It only names generic types for ahead-of-time compilation.
+   new SortedDictionary<int, Response.FriendRequestResponse>().Clear();
+   new SortedDictionary<string, Response.FriendRequestResponse>().Clear();
+
+ }
+ #endregion
+  }
+}

@@ -1,0 +1,116 @@
+using UnityEngine;
+using System.Collections.Generic;
+using System;
+using Model = Valtetec.Models.Data;
+using Response = Valtetec.Models.Data.Response;
+using Request = Valtetec.Models.Data.Request;
+
+namespace Valtetec.Models.Data.Response {
+  /// <summary>
+  /// Base for the step-style summon draw reply. It has the same fields as the plain draw plus the
+  /// next step map.
+  /// </summary>
+  [Serializable]
+  public abstract class GachaDrawStepResponseGenerated : AbstractEntity, Response.GachaDrawStepResponseEntity {
+  
+  // shield value on integer values
+	private const int IntShieldValue = 7327445;
+  
+  // shield value on long values
+  private const long LongShieldValue = 52964169515137147L;
+  
+    protected PlayerNormalData _player;
+    protected List<PlayerHeroData> _heros;
+    protected List<int> _rateUpHeroIds;
+    /// <summary>
+    /// Holds the masked form of the value, so use isDrawAgain and do not read this field.
+    /// </summary>
+    protected int _isDrawAgain;
+    protected PlayerGachaTicketData _playerGachaTicket;
+    protected List<RewardData> _gachaBonuses;
+    protected GotKajibaPointData _gotKajibaPoint;
+    /// <summary>
+    /// The only field this reply adds over the plain draw reply. It is read from
+    /// "next_gacha_step_number_map".
+    /// </summary>
+    protected GachaStepNumberMapData _nextGachaStepNumberMap;
+    protected List<PlayerHeroCollectionData> _heroCollections;
+    
+    [Newtonsoft.Json.JsonProperty(PropertyName = "player")]
+    public virtual PlayerNormalData player { 
+        get { return _player; }
+        set { _player = value; }
+    }
+    
+    [Newtonsoft.Json.JsonProperty(PropertyName = "heros")]
+    public virtual List<PlayerHeroData> heros { 
+        get { return _heros; }
+        set { _heros = value; }
+    }
+    
+    [Newtonsoft.Json.JsonProperty(PropertyName = "rate_up_hero_ids")]
+    public virtual List<int> rateUpHeroIds { 
+        get { return _rateUpHeroIds; }
+        set { _rateUpHeroIds = value; }
+    }
+    
+    [Newtonsoft.Json.JsonProperty(PropertyName = "is_draw_again")]
+    public virtual int isDrawAgain { 
+        // Zero and the shield value bypass the XOR and any other value is XORed with it, so the
+        // value round-trips. For example, 1 is stored as 7327444.
+        get { return _isDrawAgain == default(int) || _isDrawAgain == IntShieldValue ? _isDrawAgain : (int)(_isDrawAgain ^ IntShieldValue); }
+        set { _isDrawAgain = value == default(int) || value == IntShieldValue ? value : (int)(value ^ IntShieldValue); }
+    }
+    
+    [Newtonsoft.Json.JsonProperty(PropertyName = "player_gacha_ticket")]
+    public virtual PlayerGachaTicketData playerGachaTicket { 
+        get { return _playerGachaTicket; }
+        set { _playerGachaTicket = value; }
+    }
+    
+    [Newtonsoft.Json.JsonProperty(PropertyName = "gacha_bonuses")]
+    public virtual List<RewardData> gachaBonuses { 
+        get { return _gachaBonuses; }
+        set { _gachaBonuses = value; }
+    }
+    
+    [Newtonsoft.Json.JsonProperty(PropertyName = "got_kajiba_point")]
+    public virtual GotKajibaPointData gotKajibaPoint { 
+        get { return _gotKajibaPoint; }
+        set { _gotKajibaPoint = value; }
+    }
+    
+    [Newtonsoft.Json.JsonProperty(PropertyName = "next_gacha_step_number_map")]
+    public virtual GachaStepNumberMapData nextGachaStepNumberMap { 
+        get { return _nextGachaStepNumberMap; }
+        set { _nextGachaStepNumberMap = value; }
+    }
+    
+    [Newtonsoft.Json.JsonProperty(PropertyName = "hero_collections")]
+    public virtual List<PlayerHeroCollectionData> heroCollections { 
+        get { return _heroCollections; }
+        set { _heroCollections = value; }
+    }
+    
+
+    /// <summary>
+    /// Shared placeholder for an absent reply, checked by isNull.
+    /// </summary>
+    public static Response.GachaDrawStepResponse Null {
+      get { return AbstractEntity.GetNullObject<GachaDrawStepResponse>(); }
+    }
+
+    public bool isNull {
+        get { return (this == Response.GachaDrawStepResponse.Null); }
+    }
+ #region AOT support methods
+ // Don't call this method!!! This method is dummy for AOT.
+ private void aotCompilerHint() {
+   // Never run. It only names generic types for ahead-of-time compilation.
+   new SortedDictionary<int, Response.GachaDrawStepResponse>().Clear();
+   new SortedDictionary<string, Response.GachaDrawStepResponse>().Clear();
+
+ }
+ #endregion
+  }
+}

@@ -1,0 +1,16 @@
+using System;
+using Newtonsoft.Json;
+
+/// ゲームログ送信のレスポンス
+///
+namespace Valtetec.Models.Data.Response {
+	/// <summary>
+	/// Concrete type over the generated base with no extra members.
+	/// </summary>
+	[Serializable]
+	public class GameLogResponse : GameLogResponseGenerated {
+		//=====================================================
+		/** コンストラクター */
+		public GameLogResponse() {}
+	}
+}

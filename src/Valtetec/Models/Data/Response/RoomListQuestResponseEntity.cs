@@ -1,0 +1,11 @@
+using System.Collections.Generic;
+
+namespace Valtetec.Models.Data.Response {
+	/// <summary>
+	/// List of quest rooms. It has the same shape as the other room list replies.
+	/// </summary>
+	public interface RoomListQuestResponseEntity {
+		List<RoomData> rooms { get; set; }
+	}
+
+}

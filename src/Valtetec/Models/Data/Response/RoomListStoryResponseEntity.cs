@@ -1,0 +1,12 @@
+using Valtetec.Models.Data;
+using System.Collections.Generic;
+
+namespace Valtetec.Models.Data.Response {
+	/// <summary>
+	/// List of story rooms. It has the same shape as the other room list replies.
+	/// </summary>
+	public interface RoomListStoryResponseEntity {
+		List<RoomData> rooms { get; set; }
+	}
+
+}

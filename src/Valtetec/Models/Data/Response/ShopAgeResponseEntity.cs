@@ -1,0 +1,9 @@
+namespace Valtetec.Models.Data.Response {
+	public interface ShopAgeResponseEntity {
+		/// <summary>
+		/// This member is spelled oK, not ok as in the other flag-only replies.
+		/// </summary>
+		int oK { get; set; }
+	}
+
+}

@@ -1,0 +1,12 @@
+using System.Collections.Generic;
+
+namespace Valtetec.Models.Data.Response
+{
+    /// <summary>
+    /// Reply holding the story data entries.
+    /// </summary>
+    public interface StoryDataResponseEntity
+    {
+        List<StoryData> storyDataResponses { get; set; }
+    }
+}
