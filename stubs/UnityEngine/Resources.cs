@@ -1,0 +1,26 @@
+// Stand-in for UnityEngine.Resources: the build ships no assets, so loads find nothing.
+using System;
+using System.Linq;
+
+namespace UnityEngine
+{
+	public static class Resources
+	{
+		public static Object Load(string path) { return null; }
+		public static Object Load(string path, Type systemTypeInstance) { return null; }
+		public static T Load<T>(string path) where T : Object { return null; }
+		public static T[] LoadAll<T>(string path) where T : Object { return new T[0]; }
+
+		/// <summary>Every live object of the type, inactive ones included.</summary>
+		public static Object[] FindObjectsOfTypeAll(Type type)
+		{
+			if (typeof(GameObject).IsAssignableFrom(type)) return EngineLoop.LiveObjects().ToArray();
+			return EngineLoop.LiveObjects().SelectMany(g => g.components).Where(c => !c.destroyed && type.IsInstanceOfType(c)).ToArray();
+		}
+
+		public static T[] FindObjectsOfTypeAll<T>() where T : Object { return FindObjectsOfTypeAll(typeof(T)).Cast<T>().ToArray(); }
+
+		public static AsyncOperation UnloadUnusedAssets() { var op = new AsyncOperation(); op.Complete(); return op; }
+		public static void UnloadAsset(Object assetToUnload) { }
+	}
+}
