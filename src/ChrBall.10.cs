@@ -1,6 +1,5 @@
 using NORVIRIX;
 using Beltelio;
-using SmartPool;
 using System.Collections;
 using UnityEngine;
 

@@ -1,12 +1,10 @@
 using NORVIRIX;
 using Beltelio;
-using Logger;
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using Utage;
 
 public partial class ChrBall : UIPartsBase
 {

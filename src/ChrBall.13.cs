@@ -4,8 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Random = UnityEngine.Random;
-using ValtetecEase.EasingHelpers;
-using ValtetecBonus;
 using NORVIRIX;
 
 // 弾に関わるクラス
@@ -91,7 +89,7 @@ using NORVIRIX;
 	private IEnumerator _PipeChairStrike_Return( PipeChairStrikeInfo _execInfo )
 	{
 		// 少し休む
-		yield return NORVIRIX.YieldInstructionCache.WaitForFixedUpdate;
+		yield return YieldInstructionCache.WaitForFixedUpdate;
 
 		// もとの位置まで戻る
 		Vector3 startPos = _execInfo.myStatus.nowpos;
@@ -129,7 +127,7 @@ using NORVIRIX;
 	private IEnumerator StartCombo_Warsman( WarsmanInfo _execInfo )
 	{
 		// 少し休み
-		yield return NORVIRIX.YieldInstructionCache.WaitForFixedUpdate;
+		yield return YieldInstructionCache.WaitForFixedUpdate;
 
 		bool createEffectFlg = WarsmanCreateEffect( _execInfo );
 
@@ -182,7 +180,7 @@ using NORVIRIX;
 	private IEnumerator WarsmanAtkJump( WarsmanInfo _execInfo )
 	{
 		// 少し休み
-		yield return NORVIRIX.YieldInstructionCache.WaitForFixedUpdate;
+		yield return YieldInstructionCache.WaitForFixedUpdate;
 
 		// フラグを設定する
 		_execInfo.myStatus.setStatusFlag( SeqMain.STATUS_FLAG_COMBOPOS );
@@ -224,7 +222,7 @@ using NORVIRIX;
 	private IEnumerator WarsmanSetBearClow( WarsmanInfo _execInfo )
 	{
 		// 少し休み
-		yield return NORVIRIX.YieldInstructionCache.WaitForFixedUpdate;
+		yield return YieldInstructionCache.WaitForFixedUpdate;
 
 		// 自分の一の上にだす
 		Vector3 myJumpPos = _execInfo.myPos + (Vector3)GetOffsetPos();
@@ -254,7 +252,7 @@ using NORVIRIX;
 
 	private IEnumerator WarsmanMoveTargetCusor( WarsmanInfo _execInfo )
 	{
-		yield return NORVIRIX.YieldInstructionCache.WaitForFixedUpdate;
+		yield return YieldInstructionCache.WaitForFixedUpdate;
 
 		// 移動するー
 		Vector2	stPos = (Vector2)_execInfo.myPos + GetOffsetPos();
@@ -288,7 +286,7 @@ using NORVIRIX;
 	private IEnumerator WarsmanTargetToBaerClow( WarsmanInfo _execInfo )
 	{
 		// 少し休み
-		yield return NORVIRIX.YieldInstructionCache.WaitForFixedUpdate;
+		yield return YieldInstructionCache.WaitForFixedUpdate;
 
 		// 再度計算し直し
 		float bearClowAngle = ValtetecMath.GetPoint2AngF( _execInfo.BearClowEffect.localPosition , _execInfo.TargetPos );
@@ -336,7 +334,7 @@ using NORVIRIX;
 	private IEnumerator WarsmanBearClowHitDamage( WarsmanInfo _execInfo )
 	{
 		// 少し休み
-		yield return NORVIRIX.YieldInstructionCache.WaitForFixedUpdate;
+		yield return YieldInstructionCache.WaitForFixedUpdate;
 
 		// 目標地と位置にいるものに、吹き飛ばしダメージ
 		if( _execInfo.TargetId != -1 )
@@ -363,7 +361,7 @@ using NORVIRIX;
 	private IEnumerator WarsmanAtkLanding( WarsmanInfo _execInfo )
 	{
 		// 少し休み
-		yield return NORVIRIX.YieldInstructionCache.WaitForFixedUpdate;
+		yield return YieldInstructionCache.WaitForFixedUpdate;
 
 		// Yの高さでな、タイムラグを作ろう
 		Vector2 stOffsetPos = GetOffsetPos();
@@ -421,7 +419,7 @@ using NORVIRIX;
 	private IEnumerator StartCombo_SlingBlade( SlingBladeInfo _execInfo )
 	{
 		// 少し休み
-		yield return NORVIRIX.YieldInstructionCache.WaitForFixedUpdate;
+		yield return YieldInstructionCache.WaitForFixedUpdate;
 
 		// アタッターゲット
 		_execInfo.TargetId = SeqBattle.GetHomingAttackTarget();
@@ -463,7 +461,7 @@ using NORVIRIX;
 	private IEnumerator SlingBladeTargetToCursor( SlingBladeInfo _execInfo )
 	{
 		// 少し休み
-		yield return NORVIRIX.YieldInstructionCache.WaitForFixedUpdate;
+		yield return YieldInstructionCache.WaitForFixedUpdate;
 
 		// ターゲットカーソル位置を設定する。
 		if( ( _execInfo.TargetCursor = TargetAimManager.GetIdleObj(_execInfo.myChrId) ) != null && _execInfo.TargetId != -1 )
@@ -477,7 +475,7 @@ using NORVIRIX;
 	private IEnumerator SlingBladeDashToTarget( SlingBladeInfo _execInfo )
 	{
 		// 少し休み
-		yield return NORVIRIX.YieldInstructionCache.WaitForFixedUpdate;
+		yield return YieldInstructionCache.WaitForFixedUpdate;
 
 		// 向かう角度を計算する
 		float targetAngle = ValtetecMath.GetPoint2AngF( _execInfo.myPos , _execInfo.TargetPos );
@@ -532,7 +530,7 @@ using NORVIRIX;
 	private IEnumerator SlingBladeHalfSpin( SlingBladeInfo _execInfo )
 	{
 		// 少し休み
-		yield return NORVIRIX.YieldInstructionCache.WaitForFixedUpdate;
+		yield return YieldInstructionCache.WaitForFixedUpdate;
 
 		// フラグを設定する
 		_execInfo.myStatus.setStatusFlag( SeqMain.STATUS_FLAG_COMBOPOS );
@@ -581,7 +579,7 @@ using NORVIRIX;
 	private IEnumerator SlingBladeJumpingPress( SlingBladeInfo _execInfo )
 	{
 		// 少し休み
-		yield return NORVIRIX.YieldInstructionCache.WaitForFixedUpdate;
+		yield return YieldInstructionCache.WaitForFixedUpdate;
 
 		// 移動
 		Vector3 stPos = _execInfo.myPos;
@@ -614,7 +612,7 @@ using NORVIRIX;
 	private IEnumerator SlingBladeAtkReturnPosition( SlingBladeInfo _execInfo )
 	{
 		// 少し休み
-		yield return NORVIRIX.YieldInstructionCache.WaitForFixedUpdate;
+		yield return YieldInstructionCache.WaitForFixedUpdate;
 
 		// フラグを設定する
 		_execInfo.myStatus.clrStatusFlag( SeqMain.STATUS_FLAG_COMBOPOS );
@@ -658,7 +656,7 @@ using NORVIRIX;
 	private IEnumerator StartCombo_CrowFeatherFireball( CrowFeatherFireballInfo _execInfo )
 	{
 		// 少し休み
-		yield return NORVIRIX.YieldInstructionCache.WaitForFixedUpdate;
+		yield return YieldInstructionCache.WaitForFixedUpdate;
 
 		// 1. リソース生成
 		bool createEffectFlg = false;
@@ -701,7 +699,7 @@ using NORVIRIX;
 	private IEnumerator CrowFeatherFireballCreateEffect( CrowFeatherFireballInfo _execInfo , Action< bool > _callback )
 	{
 		// 少し休み
-		yield return NORVIRIX.YieldInstructionCache.WaitForFixedUpdate;
+		yield return YieldInstructionCache.WaitForFixedUpdate;
 
 		// 必要なオブジェクトを、生成
 		_execInfo.FireballEffect = 
@@ -746,7 +744,7 @@ using NORVIRIX;
 	/// <returns></returns>
 	private IEnumerator CrowFeatherFireballApperFireball( CrowFeatherFireballInfo _execInfo )
 	{
-		yield return NORVIRIX.YieldInstructionCache.WaitForFixedUpdate;
+		yield return YieldInstructionCache.WaitForFixedUpdate;
 
 		_execInfo.FireballEffect.localPosition = _execInfo.myPos;
 		_execInfo.FireballEffect.SetActive( true );
@@ -760,7 +758,7 @@ using NORVIRIX;
 	private IEnumerator CrowFeatherFireballAttackFireball( CrowFeatherFireballInfo _execInfo )
 	{
 		// 少し休み
-		yield return NORVIRIX.YieldInstructionCache.WaitForFixedUpdate;
+		yield return YieldInstructionCache.WaitForFixedUpdate;
 
 		Vector3	stPos = _execInfo.myPos;
 
@@ -817,7 +815,7 @@ using NORVIRIX;
 	private IEnumerator _Handshake_StartCombo( HandshakeInfo _execInfo )
 	{
 		// 少し休み
-		yield return NORVIRIX.YieldInstructionCache.WaitForFixedUpdate;
+		yield return YieldInstructionCache.WaitForFixedUpdate;
 
 		// リソースの登録について
 		bool isResourceSetupFlag = _Handshake_ResourceSetup( _execInfo );
@@ -928,7 +926,7 @@ using NORVIRIX;
 	private IEnumerator _Handshake_Ready( HandshakeInfo _execInfo )
 	{
 		// 少し休み
-		yield return NORVIRIX.YieldInstructionCache.WaitForFixedUpdate;
+		yield return YieldInstructionCache.WaitForFixedUpdate;
 
 		// 移動開始の位置を取ります。
 		Vector3	myStartPos = _execInfo.myStatus.nowpos;
@@ -969,7 +967,7 @@ using NORVIRIX;
 			// 少しした座標を、ターゲットの座標に設定する。
 			_execInfo.HandshakeObject.localPosition = ValtetecMath.GetMedPoint( _execInfo.myPos , _execInfo.TargetPos );
 
-			yield return NORVIRIX.YieldInstructionCache.WaitForFixedUpdate;
+			yield return YieldInstructionCache.WaitForFixedUpdate;
 		}
 
 		// ダメージを殴る
@@ -986,7 +984,7 @@ using NORVIRIX;
 	private IEnumerator _Handshake_Return( HandshakeInfo _execInfo )
 	{
 		// 少し休み
-		yield return NORVIRIX.YieldInstructionCache.WaitForFixedUpdate;
+		yield return YieldInstructionCache.WaitForFixedUpdate;
 
 		// もとの位置まで戻る
 		Vector3 startPos = _execInfo.myPos;

@@ -5,7 +5,7 @@ using System.Linq;
 using UnityEngine;
 using Beltelio;
 using NORVIRIX;
-using NIKU_ENUMS;
+using static NIKU_ENUMS;
 
 public partial class ChrBall : UIPartsBase {
     #region "ユース頸木(Kubikase)"

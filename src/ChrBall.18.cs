@@ -1,5 +1,4 @@
 using NORVIRIX;
-using History;
 using Beltelio;
 using System.Collections;
 using System.Collections.Generic;

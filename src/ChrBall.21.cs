@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using At.Logging;
 using Niku.Models.Data;
 using UnityEngine;
 

@@ -9,7 +9,6 @@ using System.Collections;
 using System.Collections.Generic;
 using Holoville.HOTween;
 
-using At.Pkgs.Logging;
 
 /**
  * キャラクターのビジュアル部分を更新するクラス

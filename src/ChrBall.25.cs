@@ -2,11 +2,9 @@ using System.Linq;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Niku.Extensions;
 using Niku.Models;
 using Niku.Models.Data;
 using NORVIRIX;
-using Uni;
 
 public partial class ChrBall : UIPartsBase
 {

@@ -10,24 +10,10 @@ using System.Collections.Generic;
 public partial class ChrBall : UIPartsBase
 {
     #region Constants
-    /// <summary>回転弾の拡散角度</summary>
-    private const float SPREAD_BULLET_ANGLE = 360f;
-    /// <summary>ポラネルの攻撃半径</summary>
-    private const float PolaNailAttackRadius = 100f;
 
-    /// <summary>オーラ系の攻撃時間。基本値。</summary>
-    private const float AURA_BASE_TIME = 0.6f;
     #endregion // Constants
 
-    /// <summary>キャラクターのTransform</summary>
-    public Transform G_TransChara;
-    /// <summary>自分のインデックス</summary>
-    public int G_ObjIndex;
-    /// <summary>キャラクターの待ち時間(必殺技等に使用)</summary>
-    public float G_MoveWait;
 
-    /// <summary>アルファ値(1 ~ 0)</summary>
-    public float alpha { get; set; }
 
     /// <summary>
     /// 影法師 体当たり 撃弾用エフェクト生成

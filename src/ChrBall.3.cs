@@ -4,8 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 using Niku.Models.Data;
 using NORVIRIX;
-using Sprites;
-using CallBackList;
 
 //////////
 //プレイヤー側の攻撃系キャラスクリプト

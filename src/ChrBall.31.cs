@@ -7,16 +7,8 @@ using NORVIRIX;
 public partial class ChrBall : UIPartsBase
 {
 
-	public Transform G_BallHeadTrn{get;set;}
-	public Transform G_TransChrBase;
-	private const float DH_BULLETSTART_HEIGHT = 1000f;
-	private const float PolaNailAttackRadius = 100.0f;
-	private const float AURA_BASE_TIME = 0.6f;
 
-	private float G_AtkComFrame;
-	public int G_ObjIndex;
 
-	public float G_MoveWait;
 
 	private IEnumerator _ThunderSpear_JumpToTarget(ThunderSpearInfo execInfo)
 	{

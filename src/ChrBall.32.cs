@@ -2,9 +2,7 @@ using System;
 using System.Collections;
 using UnityEngine;
 using NORVIRIX;
-using Niku.NORVIRIX;
-using NIKU_ENUMS;
-using Niku.Core;
+using static NIKU_ENUMS;
 using Beltelio;
 using Niku.Models.Data;
 

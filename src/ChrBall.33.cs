@@ -2,11 +2,9 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using At.Pkgs.Logging;
 using UnityEngine;
 using Beltelio;
 using Niku.Models.Data;
-using Niku.Renderers.Battle;
 
 public partial class ChrBall : UIPartsBase {
 

@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Niku.Knowledge;
-using Niku.SkillEffect;
 
 /// <summary>
 /// かららんとしたキャラ単体を扱うクラス

@@ -1,4 +1,3 @@
-using At.Pkgs.Logging;
 using System.Collections;
 using UnityEngine;
 using NORVIRIX;

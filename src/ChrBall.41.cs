@@ -1,8 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
-using TMTkSys;
 using UnityEngine;
-using KMath;
 using UnityEngine.UI;
 
 // ==================================================================

@@ -3,18 +3,10 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using NORVIRIX;
-using NORVIRIX.BaseTweenerExtensions;
-using At.Common;
-using At.Extension;
 using Beltelio;
-using NIKU_DATA;
-using NIKU_ENUMS;
-using LibSM.DTransMenu;
-using LibSM;
+using static NIKU_ENUMS;
 using System;
-using MobageAdSDKClient;
 using Niku.Models.Data;
-using Niku.Master.Data;
 
 public partial class ChrBall : UIPartsBase {
 	#region ChrBall 制御関係

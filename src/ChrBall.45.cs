@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using Beltelio;
 using UnityEngine;
-using NIKU_ENUMS;
+using static NIKU_ENUMS;
 
 public partial class ChrBall : UIPartsBase
 {

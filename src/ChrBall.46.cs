@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using PvpProperty;
 
 public partial class ChrBall : UIPartsBase
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using UnityEngine;
-using UI.ChrBall.Const;
 
 public partial class ChrBall : UIPartsBase {
   public void InitChara( NIKU_ENUMS.DISPPAT _modeid ) {

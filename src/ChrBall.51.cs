@@ -1,6 +1,3 @@
-using Arena.Scripts.Commons;
-using Constants;
-using Ring.Scripts.Services;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,8 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using AltitudeSamples.Scene;
-using At.Pkgs.Logging;
 using NORVIRIX;
 using UnityEngine;
 

@@ -2,7 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Niku.Models.Data;
-using NIKU_ENUMS;
+using static NIKU_ENUMS;
 using UnityEngine;
 
 public partial class ChrBall : UIPartsBase {

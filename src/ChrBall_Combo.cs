@@ -7,15 +7,8 @@ using UnityEngine;
 
 public partial class ChrBall
 {
-    private const float PolaNailAttackRadius = 100f;
-    public ComboSkillEffect<GameObject> effectObject;
 
-    private float G_AtkComFrame;
-    private int G_AtkComIndex;
-    private int G_AtkComCnt;
 
-    public int G_ObjIndex;
-    public float G_MoveWait;
 
     #region スカルクラッシュ
 

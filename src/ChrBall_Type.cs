@@ -25,16 +25,8 @@ public partial class ChrBall : UIPartsBase
 
 	public UIAtlas[] G_StatusIcon;
 
-	public GameObject G_BaseFixIconEffectObj;
 
-	public GameObject G_LockonArrowObj;
 
-	public GameObject G_ChargeEffectObj;
 
-	public GameObject G_LaunchEffectObj;
 
-	/// <summary>
-	/// Set together with G_LockonArrowObj and cleared together with it.
-	/// </summary>
-	private SkillArrow G_LockonArrow;
 }

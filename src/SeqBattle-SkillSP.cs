@@ -3,10 +3,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using ExitGames.Client.Photon;
-using App.Config;
-using App.Lib;
-using App.Model;
-using App.Network.ResponseType;
 using NORVIRIX;
 
 public partial class SeqBattle : UIBase

@@ -1,15 +1,10 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Battle;
-using Daikon;
 using NORVIRIX;
 using Beltelio;
 using Niku.Models.Data;
 using UnityEngine;
-using BattleUnityAssetAuthParameterAdj;
-using EffekseerFramework;
-using UnityExtension;
 
 public partial class SeqBattle :UIBase
 {

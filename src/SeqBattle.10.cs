@@ -5,8 +5,6 @@ using System;
 using System.Xml.Serialization;
 using Niku.Models.Data;
 using Beltelio;
-using Beltelio.EffectController;
-using Niku.ExternalData.Helpers;
 
 // = + = + = + = + = + = + = + = + = + = //
 // バトルのシーケンス

@@ -1,9 +1,8 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using NIKU_ENUMS;
+using static NIKU_ENUMS;
 using NORVIRIX;
-using NikuEase = NORVIRIX.Easing;
 using Beltelio;
 
 /// <summary>

@@ -1,8 +1,7 @@
 using System;
 using NORVIRIX;
 using Beltelio;
-using NIKU_ENUMS;
-using Rucksack;
+using static NIKU_ENUMS;
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;

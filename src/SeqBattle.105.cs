@@ -2,15 +2,11 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using Model;
-using DeviceKit;
 
 
-using At.Pkgs.Common;
 
 
 using NORVIRIX;
-using At.Pkgs.DeviceKit;
 using Beltelio;
 
 public partial class SeqBattle : UIBase

@@ -3,33 +3,16 @@ using UnityEngine;
 using System.Linq;
 using System.Collections;
 using System.Collections.Generic;
-using SkillSystem2;
 using NORVIRIX;
-using Cute;
 using Beltelio;
 
 public partial class SeqBattle : UIBase
 {
     #region Constants
-    private const float PB_1ST_JUMP_HEIGHT = 10f;
-    private const float KMO_TURN_ROT = -90f;
-    private const float KUMO_SPD_WAIT = 0.6f;
-    private const float SD_ROT_ATACKJUMP4 = 75f;
-    private const float SD_ROT_RETURNJUMP = 360f;
-    private const float MIXER_SCA_UP_MOVE = 1.25f;
-    private const float PHANTOM_FALL_SCALE = 1.75f;
-    private const float ARROW_LX3 = 700f;
-    public const float K_FIXED_DELTA_TIME = 0.0234375f;
     #endregion
     #region Reference Variables
-    private Transform G_Transform;
-    private BoundEffect G_BoundEffect;
-    private InGameUIManager G_IngameUIManager;
     #endregion
     #region Attach Variables
-    public static SeqBattle Instance { get; }
-    protected RingStatus G_Ring;
-    private int G_SklUseID;
     #endregion
    
     IEnumerator _RockingKoushienStadium_OneStep(RockingKoushienStadiumInfo execInfo, int _index)

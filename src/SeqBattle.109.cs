@@ -2,13 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using GX3;
-using DS.BD;
-using DS.BD.BattleBG;
-using DS.BD.BattleBG.FX;
 using Beltelio;
-using MGF.Device.Consts;
-using MGF.Network.WebAPI;
 
 public partial class SeqBattle : UIBase
 {

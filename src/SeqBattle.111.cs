@@ -1,12 +1,9 @@
-using HutongGames.PlayMaker;
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System;
 using Beltelio;
-using BattleRankingData = Gaia.RankingData;
-using Gaia;
 using NORVIRIX;
 
 /// <summary>

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using At.Pkgs.Logging;
 
 public partial class SeqBattle : UIBase
 {

@@ -11,27 +11,12 @@ using NORVIRIX;
 /// 
 /// </summary>
 public partial class SeqBattle : UIBase {
-  const float KMO_TURN_ROT = -90f; //行動パターン対応角度
-  const float KUMO_SPD_WAIT = 0.6f; //共通定型分岐時間（全て無問題の場合の値）
-  const float _SMP_HIT_AREA = 263f;
 
-  BoundEffect G_BoundEffect;
 
-  protected RingStatus G_Ring = null;
 
-  int G_SklHitID, G_SklUseID;
 
-  bool SortFlag;
 
-  public static SeqBattle Instance {
-    get;
-    private set;
-  }
 
-  public Vector2 ArrowVector {
-    get;
-    private set;
-  }
 
   #region SP197 [麦わらの回転切り]
   /// <summary>

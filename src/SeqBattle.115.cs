@@ -3,18 +3,10 @@ using System.Collections;
 using System.Collections.Generic;
 using NORVIRIX;
 using Beltelio;
-using Niku.Net;
-using Niku.Platform;
-using Niku.Platform.Crypto;
-using Niku.Tools;
 using UnityEngine;
 
 public partial class SeqBattle : UIBase
 {
-    public static SeqBattle Instance
-    {
-        get { return G_instance; }
-    }
 
     private System.Collections.IEnumerator _PhaseSP_SDPicture()
     {
@@ -708,28 +700,6 @@ public partial class SeqBattle : UIBase
         SetPhaseSts(PHASE_STS.SKLEXECWAIT);
         StartCoroutine(_PhaseBakuretu());
     }
-    private static SeqBattle G_instance = null;
 
-    private Transform G_Transform = null;
-    private BoundEffect G_BoundEffect;
-    private ChrBall[] G_ChrBall = null;
-    private ChrLife[] G_ChrLife = null;
-    protected RingStatus G_Ring;
-    private int G_SklUseID;
 
-    private const double AS_SHOT_RANGE          = 1000;     //!<  アスエスオートショット射程範囲
-    /// <summary>
-    /// Used as the alternative bounce turn angle.
-    /// </summary>
-    private const float KMO_TURN_ROT            = -90f;     //!< 回転した場合のHITチェック
-    private const float KUMO_ROT_MOVERT2Z       = -30f;     //!< 振り返し時の絵の角度
-    private const float KUMO_ROT_DOWNPC         = -360;     //!< 振り返し時の絵の角度
-    private const float SD_OFS_JUMPHEIGHT       = 350f;     //!< ロリスキャットの高さ
-    private const float SD_HIT_PHOTOSIZE        = 25f;      //!< キャラの高さ
-    private const float SD_PHOTO_LIMITPOSY      = 248f;     //!< ロリスキャット画面端
-    private const double SD_LEN_FLASHPOINT      = 110f;     //!< ダッシュ移動の距離
-    private const int SD_INI_RENDERQUE          = 4290;     //!< 初期のレンダーキュー
-    private const int SD_ATK_RENDERQUE          = 3501;     //!< アタック時のレンダーキュー
-    private const float SD_ROT_ATACKJUMP4       = 75f;      //!< アタック時のスキルぐるぐる
-    private const float SD_ROT_RETURNJUMP       = 360f;     //!< 戻りの時のスキルぐるぐる
 }

@@ -1,7 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using NIKU_ENUMS;
+using static NIKU_ENUMS;
 using Beltelio;
 
 using System;

@@ -1,10 +1,8 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using FirstWind;
 using Beltelio;
 using Niku;
-using Niku.Helpers;
 using Niku.Models.Data;
 using UnityEngine;
 

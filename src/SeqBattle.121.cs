@@ -2,13 +2,9 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
-using DB = DBDataManager;
 using RC = RingCashManager;
-using LSC = LoveScoutCashManager;
-using LLIP = LoveLiveInfoPanel;
 
-using NIKU;
-using NIKU_ENUMS;
+using static NIKU_ENUMS;
 
 using NORVIRIX;
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using NORVIRIX;
 using Beltelio;
 using UnityEngine;
-using ModelData;
 
 public partial class SeqBattle : UIBase {
 

@@ -4,8 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using NORVIRIX;
 using Beltelio;
-using NIKU_ENUMS;
-using UISystem;
+using static NIKU_ENUMS;
 using UnityEngine;
 
 //---------------------------------------------------------------

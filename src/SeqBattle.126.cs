@@ -2,9 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using NORVIRIX;
 using Beltelio;
-using Beltelio.Server.Xml;
-using NIKU_ENUMS;
-using TouchScript.Gestures;
+using static NIKU_ENUMS;
 using UnityEngine;
 
 public partial class SeqBattle : UIBase

@@ -5,7 +5,6 @@ using System;
 using System.Linq;
 using NORVIRIX;
 using Beltelio;
-using At.Pkgs.Logging;
 
 public partial class SeqBattle : UIBase
 {

@@ -2,14 +2,10 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using At;
-using GameDataEnums;
 using Beltelio;
 using UnityEngine;
-using GACHA_ENUMS;
-using NIKU_ENUMS;
+using static NIKU_ENUMS;
 using NORVIRIX;
-using NRC;
 
 public partial class SeqBattle : UIBase {
 

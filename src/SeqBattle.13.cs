@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using NIKU_ENUMS;
+using static NIKU_ENUMS;
 using Niku.Models.Data;
 
 public partial class SeqBattle : UIBase

@@ -1,18 +1,8 @@
 using Beltelio;
-using Mobage.Common.DataType;
-using Mobage.Communication;
-using Mobage.Communication.Json;
-using Mobage.Communication.Json.Unity;
-using Mobage.Notification;
-using Mobage.Notification.Json;
-using NGUI.Scripts.Extension;
-using Photon;
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityStandardAssets.ImageEffects;
-using UnityStandardAssets.ImageEffects.NORVIRIX;
 
 public partial class SeqBattle : UIBase
 {

@@ -1,8 +1,5 @@
-using GameDataEnum;
-using GameDefine;
 using Holoville.HOTween;
 using Beltelio;
-using SecurityDataEnum;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -2,17 +2,11 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Prj;
 using Niku;
 using Niku.Models.Data;
-using Dev.GalraniaTest;
-using Dev.Animation;
 using Beltelio;
 using NORVIRIX;
-using Prj.MyRoom;
 
-using MagiaSakusutemo;
-using Prj.MyRoom.UI;
 
 public partial class SeqBattle : UIBase
 {

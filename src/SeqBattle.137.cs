@@ -1,8 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections;
-using NIKU_ENUMS;
-using External.UTF8Ex;
+using static NIKU_ENUMS;
 using Niku.Models.Data;
 
 using NORVIRIX;

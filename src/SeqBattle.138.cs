@@ -2,8 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System;
 using Beltelio;
-using Niku.Data;
-using Niku.Game.LightPref;
 using Niku;
 using Holoville.HOTween;
 using System.Collections.Generic;

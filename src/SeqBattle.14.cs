@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using Beltelio;
-using NIKU_ENUMS;
+using static NIKU_ENUMS;
 using Niku.Models.Data;
 
 public partial class SeqBattle : UIBase

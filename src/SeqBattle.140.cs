@@ -5,7 +5,6 @@ using System.Collections.Generic;
 
 using Niku.Models.Data;
 
-using GX;
 using NORVIRIX;
 
 public partial class SeqBattle : UIBase {

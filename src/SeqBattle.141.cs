@@ -1,6 +1,5 @@
 using NORVIRIX;
 using Beltelio;
-using Mobage;
 using Niku;
 using Niku.Models;
 using Niku.Models.Data;

@@ -1,11 +1,6 @@
 using UnityEngine;
-using Boomlagoon.JSON;
-using Niku.Event;
 using Niku.Models;
-using Niku.Models.Logics;
 using Niku.Models.Data;
-using Niku.Models.Data.SpecialSkill;
-using Niku.Models.Constant;
 
 public partial class SeqBattle
 {

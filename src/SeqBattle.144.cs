@@ -1,21 +1,10 @@
 using System.Collections;
 using System.Collections.Generic;
 using Niku.Models.Data;
-using Niku.Models.Extensions;
 using UnityEngine;
 
 public partial class SeqBattle : UIBase
 {
-	/// <summary>
-	/// [実行情報格納クラス]
-	/// 回転加速災禍の回転木馬
-	/// </summary>
-	public class DisasterMerryGoRoundInfo : SpAttackVarMobileBase
-	{
-		public SpSkillEffect<DisasterMerryGoRoundCharaAnim> lightningEff;   // エフェクト: 雷
-		public SpSkillEffect<DisasterMerryGoRoundCharaAnim> thunderEff;     // エフェクト: 稲妻
-		public SpSkillEffect<GameObject> skillEfc;                          // エフェクト: 回転
-	}
 
 	/// <summary>
 	/// Runs the whole special in a fixed order: heal, cut-in, fuse and spin, bounce across the

@@ -3,37 +3,19 @@ using System.Collections;
 using System.Collections.Generic;
 using NORVIRIX;
 using Holoville.HOTween;
-using HSBS.Models;
 using Beltelio;
-using Niku.Formulas;
 using Niku.Models.Data;
-using Niku.Scripts.Data;
-using Niku.Team;
-using Niku.Utils;
 using UnityEngine;
 
 public partial class SeqBattle : UIBase
 {
-    private const float KMO_TURN_ROT = -90f;
 
-    private const float DEVIL_WAIT_TIME = 0.05f;
-    private const float KUMO_SPD_WAIT = 0.6f;
 
-    private const float JRS_RCVSTAND_X = -100f;
-    private const float ARROW_LX3 = 700f;
 
-    private Transform G_Transform;
 
-    public static SeqBattle Instance { get; private set; }
 
-    public Niku.Models.Data.TagSpecialData.Type G_SkillType2;
 
-    private int G_SklHitID;
-    private int G_SklHitIDSub;
-    private int G_SklUseID;
-    private int G_TagRunID;
 
-    private bool SortFlag;
 
     public void PhaseMuscleKingdomStart()
     {

@@ -3,11 +3,8 @@ using System.Collections;
 using System.Collections.Generic;
 using Holoville.HOTween;
 using NORVIRIX;
-using NORVIRIX.UI;
-using NIKU_ENUMS;
+using static NIKU_ENUMS;
 using Niku.Models.Data;
-using Niku.Models.Exceptions;
-using Niku.Models.Managers;
 
 public partial class SeqBattle : UIBase
 {

@@ -1,14 +1,8 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Net.Photon.Battle;
 using Beltelio;
-using Niku.Models.Application;
 using Niku.Models.Data;
-using Niku.BattleServerModel.Talent;
-using Niku.Services.Battle.Master;
-using Niku.Scripts.Util;
-using At.Pkgs.Logging;
 using UnityEngine;
 
 

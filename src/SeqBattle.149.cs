@@ -1,10 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Niku.Data;
-using Niku.Models.Protocol;
 using Niku.Models.Data;
-using Niku.Models.Data.Maps;
 using Beltelio;
 using NORVIRIX;
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using At.Pkgs.Logging;
 using Niku.Models.Data;
 using static Ring;
 using Beltelio;

@@ -4,10 +4,8 @@ using System.Collections.Generic;
 using NORVIRIX;
 using Beltelio;
 using System;
-using NIKU_ENUMS;
-using MyBattleDefine;
+using static NIKU_ENUMS;
 using Niku.Models.Data;
-using at;
 public partial class SeqBattle : UIBase
 {
 

@@ -1,14 +1,11 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using DG.Tweening;
 using NORVIRIX;
 using Beltelio;
 using UnityEngine;
 using UnityEngine.Video;
-using Niku.SpecialSkill;
 using Niku.Models.Data;
-using Niku.Models.Server;
 
 
 public partial class SeqBattle : UIBase

@@ -1,6 +1,5 @@
 using NORVIRIX;
 using Beltelio;
-using Niku.Extensions;
 using Niku.Models.Data;
 using System.Collections;
 using System.Collections.Generic;

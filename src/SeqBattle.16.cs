@@ -3,10 +3,8 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Beltelio;
-using NikuMath = Niku.Maths.NikuMath;
 using Niku.Models.Data;
 using BulletProperty = Niku.Models.Data.BulletData.BulletProperty;
-using NIKU_ENUMS = NIKU_SD_PARAM.NIKU_ENUMS;
 using Hit_int = System.Int32;
 
 public partial class SeqBattle : UIBase {
@@ -992,30 +990,5 @@ public partial class SeqBattle : UIBase {
         G_ChrBall[tmpmyid].SetCombo_OgeretsuSappou();
     }
 
-    // 仕様が若干変わったので、丸コピ
-    public struct MantarouAirHitInfo
-    {
-        public ChrStatus RcvStatus { get; private set; }
-        public float Angle { get; private set; }
-        public bool IsInnerCircle { get; private set; }
 
-        public MantarouAirHitInfo(ChrStatus rcvStatus, float angle, bool isInnerCircle)
-        {
-            RcvStatus = rcvStatus;
-            Angle = angle;
-            IsInnerCircle = isInnerCircle;
-        }
-    }
-
-    public struct MurderMistHitInfo
-    {
-        public ChrStatus RcvStatus { get; private set; }
-        public float Distance { get; private set; }
-
-        public MurderMistHitInfo(ChrStatus rcvStatus, float distance)
-        {
-            RcvStatus = rcvStatus;
-            Distance = distance;
-        }
-    }
 }

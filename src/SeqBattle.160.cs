@@ -3,11 +3,7 @@ using System.Collections.Generic;
 using System;
 using System.Security.Cryptography;
 using UnityEngine;
-using Niku.Network;
-using Niku.UI;
-using Niku.Scene;
 using Niku.Models.Data;
-using MobageAdSDK;
 
 /// <summary>
 /// Seqバトル.cs

@@ -10,7 +10,6 @@ using System.Collections.Generic;
 using System.Linq;
 using ExitGames.Client.Photon;
 using Niku.Models.Data;
-using Photon;
 using UnityEngine;
 #endregion
 
@@ -520,8 +519,6 @@ AuthModel.PlayData.roundMoveFlag = true;
 	//外部状態取得
 	public bool				SeqBattlePrefabsLoaded	{ get { return G_SeqBattlePrefabsLoadF; } }
 
-	//リングステータスを取得
-	public RingStatus		RingStatus	{ get { return G_Ring; } }
 	//アローベクトルを取得
 	public Vector2			ArrowVector	{ get { return (G_VectST==G_VectED) ? Vector2.up : G_VectST - G_VectED; } }
 

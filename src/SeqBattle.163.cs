@@ -2,18 +2,13 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
-using Niku.Notification.Response;
 using UnityEngine.UI;
-using App.XPromotion;
-using App.Ring;
-using At.Pkgs.Logging;
-using Ginger.Mobages;
 using Niku.Models.Data;
 
 //===========================================================================
 /* バトル処理のシーケンス管理クラス */
 //===========================================================================
-public class SeqBattle : UIBase
+public partial class SeqBattle : UIBase
 {
 	//--------------------------------------------------------------------------
 	/* [+]フォールバック的な処理 */

@@ -2,9 +2,7 @@ using System;
 using System.Collections.Generic;
 using Beltelio;
 using Niku.Models.Data;
-using Niku.Models.Data.Extensions;
 using UnityEngine;
-using UI;
 
 public partial class SeqBattle : UIBase
 {

@@ -2,9 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using System;
 using Niku.Models.Data;
-using Niku.Utils.Data;
-using Gimmick;
-using HikakinBoss.Bullet;
 using Beltelio;
 /// <summary>
 /// 戦闘状態管理 2020508

@@ -9,16 +9,8 @@ public partial class SeqBattle : UIBase
     #region SP_ATTACK_INFO_CLASS
 
     /// 強化奇襲
-    private class HellGuilotineKaiInfo : SeqBattle.BusterInfo
+    private partial class HellGuilotineKaiInfo : SeqBattle.BusterInfo
     {
-        /// <summary>
-        /// Only rank 4 is listed, so AreaDamageRadius throws KeyNotFoundException for any other
-        /// skillRank.
-        /// </summary>
-        private static readonly Dictionary<int, float> HitAreaRadiusDict = new Dictionary<int, float>()
-        {
-            { 4, 250 }
-        };
         /// <summary>
         /// This is a fixed hit count, whatever the rank.
         /// </summary>
@@ -584,77 +576,6 @@ public partial class SeqBattle : UIBase
         public int allDamage { get; set; } // 総ダメージ
     }
 
-    private class HaitenDengakuInfo : SpAttackVar1vs1
-    {
-        // ターゲットの移動、回転方向の定数
-        public const int SideNone = 0;
-        public const int SideLeft = 1;
-        public const int SideRight = -1;
-
-        // Animationパラメーリング
-        public const float JumpHeightRate = 3f;
-        public const float JumpRotValue = 360.0f;
-        public const float JumpTimeValue = 0.4f;
-        public const float AttackHeightRate = 0.8f;
-        public const float AttackRotValue = 360.0f;
-        public const float AttackTimeValue = 0.15f;
-        public const float FinishHeightRate = 1.2f;
-        public const float FinishMoveRate = 1f;
-        public const float FinishRotValue = 720.0f;
-        public const float FinishTimeValue = 0.4f;
-        public const float DamageRotValue = 90.0f;
-        public const float DamageMoveRate = 0.7f;
-        public const float DamageTimeValue = 0.15f;
-        public const int DamageBoundCnt = 4;
-        public const float DamageBoundRate = 0.4f;
-
-        //ChrStatus クラスのsizeがキャラの高さのxであることが判明した為
-        //そのフィールドから高さを求める。よって、横は参照しない。
-        public float atkChrSize;//投げるキャラと交代できるキャラ、もしくは交代できないがそれ系必殺技を所持しているキャラの高さ
-        public float rcvChrSize;//投げられるキャラの高さ
-
-        private int firstTargetSide;
-
-        /// <summary>
-        /// All four direction properties derive from this one side value. The attacker and receiver
-        /// get opposite signs for rotation and for movement.
-        /// </summary>
-        public int TargetSide
-        {
-            get { return firstTargetSide; }
-            set { firstTargetSide = value; }
-        }
-        public int AttackerRotDir
-        {
-            get { return firstTargetSide * -1; }
-        }
-        public int AttackerMoveDir
-        {
-            get { return firstTargetSide; }
-        }
-
-        public int ReceiverRotDir                       // ここを左右正反対という意味ではなかった。修正
-        {
-            get { return firstTargetSide; }             // 座標系見方が違う
-        }
-        public int ReceiverMoveDir
-        {
-            get { return firstTargetSide * -1; }
-        }
-
-        public override void Initialize( int _atkId, int _rcvId )
-        {
-            base.Initialize( _atkId, _rcvId );
-
-            // 必要な値を準備
-            atkChrSize = this.atkStatus.sizeH * 2;
-
-            rcvChrSize = this.rcvStatus.sizeH * 2;
-
-            // When the two x values are equal the target counts as on the left.
-            TargetSide = (atkStatus.nowpos.x <= rcvStatus.nowpos.x) ? SideLeft : SideRight;
-        }
-    }
 
     private class MountainDropKaiExecutionData
         : SpAttackVar1vs1
@@ -1032,7 +953,7 @@ public partial class SeqBattle : UIBase
         }
     }
 
-    private class ElbowRushExecutionData : SpAttackVar1vs1
+    private partial class ElbowRushExecutionData : SpAttackVar1vs1
     {
         public const float HitEffectScale = 0.5f;
         public Vector3 atkStartPos;

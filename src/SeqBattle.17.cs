@@ -1,17 +1,8 @@
-using header;
 using Niku.Models.Data;
 using System;
 using UnityEngine;
-using BattleMainRule;
-using BATTLE_DefaultParam;
 using System.Linq;
-using COMBO_PARAM;
-using At.Pkgs.Logging;
-using At.Pkgs.Abstraction;
-using At.Pkgs.XmlNonAlloc;
-using At.Pkgs.Optimization;
-using Niku.Models.Definitions;
-using NIKU_ENUMS;
+using static NIKU_ENUMS;
 
 using DispPat = NIKU_ENUMS.DISPPAT;
 using ComboType = Niku.Models.Data.ComboData.Type;
@@ -22,29 +13,8 @@ using ComboType = Niku.Models.Data.ComboData.Type;
 
 public partial class SeqBattle : UIBase
 {
-    /// <summary>
-    /// Indexed by character id, in parallel with G_Ring.ChrList, so G_ChrBall[id] and
-    /// ChrList[id].chrBall are expected to be the same ball.
-    /// </summary>
-    private ChrBall[] G_ChrBall;  //ボールインスタンス確保
-    protected RingStatus G_Ring;
 
-    /// <summary>
-    /// Used by _WingCutterHit as a 0.6 factor on the receiver's sizeH, so the hit effect sits 60%
-    /// of the way from the centre to the edge.
-    /// </summary>
-    private const float KUMO_SPD_WAIT = 0.6f;
     #region Singleton
-    /// <summary>
-    /// Returns null if the current instance is not a SeqBattle, because of the "as" cast.
-    /// </summary>
-    public static SeqBattle Instance
-    {
-        get
-        {
-            return instance as SeqBattle;
-        }
-    }
     #endregion
 
     /// <summary>

@@ -1,5 +1,4 @@
 using Niku;
-using Niku.Constant.Master;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -8,7 +7,7 @@ using UnityEngine;
 
 public partial class SeqBattle : UIBase
 {
-    private class PerfectionBusterInfo : SpAttackVar1vs1
+    private partial class PerfectionBusterInfo : SpAttackVar1vs1
     {
         public static readonly Color ColorGold = new Color(1f, 1f, 0f);
 
@@ -1009,7 +1008,7 @@ public partial class SeqBattle : UIBase
     }
 
 
-    private class BerlinBHitCheck
+    private partial class BerlinBHitCheck
     {
         public int id;
         public Vector2 angle_pos;

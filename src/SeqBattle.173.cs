@@ -1,10 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using At.Pkgs.Consts;
-using At.Pkgs.Modules;
 
-using At.Pkgs.Logging;
-using k = At.Pkgs.Logging.KLogger;
 
 /// <summary>
 /// 戦闘

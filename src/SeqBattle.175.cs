@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using At.Pkgs.Logging;
 using UnityEngine;
 
 public partial class SeqBattle : UIBase {

@@ -5,13 +5,9 @@
  *************************************************************************/
 using System;
 using System.Collections.Generic;
-using LevelStatus = SkillLevelRewardManager.LevelStatus;
 using UnityEngine;
-using At.Pkgs.Logging;
 
-using Logger = At.Pkgs.Logging.Logger;
 using Timer = System.Timers.Timer;
-using TQ;
 
 public partial class SeqBattle : UIBase {
     /// <summary>

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using System.Linq;
 using System;
-using StateManager;
 
 //=============================================================================
 // バトルシーン
@@ -13,7 +12,7 @@ public partial class SeqBattle : UIBase
 	//-----------------------------------------------------
 	// 審兵千滅落とし
 	//-----------------------------------------------------
-	private class JudgmentPenaltyKaiInfo : SpAttackVar1vs1
+	private partial class JudgmentPenaltyKaiInfo : SpAttackVar1vs1
 	{
 		public List<ChrStatus> hitAllChrList = new List<ChrStatus>();
 		/// <summary>
@@ -742,7 +741,7 @@ public partial class SeqBattle : UIBase
 	//-----------------------------------------------------
 	// 絶対零度
 	//-----------------------------------------------------
-	private class AbsoluteZeroInfo : SpAttackVar1vs1
+	private partial class AbsoluteZeroInfo : SpAttackVar1vs1
 	{
 		// data
 		public SpSkillEffect<AbsoluteZeroBlizzard> blizzardEffect;

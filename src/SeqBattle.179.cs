@@ -3,16 +3,13 @@ using System.Collections.Generic;
 using UnityEngine;
 using Niku;
 using Holoville.HOTween;
-using At.Pkgs.Logging;
-using LitJson;
-using JsonData = LitJson.JsonData;
 
 /*
  * バトルシーケンスの本体
  */
 public partial class SeqBattle : UIBase
 {
-    private class GaonTomboData : SpAttackVar2vs2
+    private partial class GaonTomboData : SpAttackVar2vs2
     {
         /// <summary>
         /// 発射方向
@@ -384,7 +381,7 @@ public partial class SeqBattle : UIBase
     /// <summary>
     /// 自機アラシ CRASH専用クラス
     /// </summary>
-    private class JikiArashiCrashConstant
+    private partial class JikiArashiCrashConstant
     {
         // ジャンプの高さ
         public static readonly Vector2 jumpHeight = new Vector2( 0, 1000 );

@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using UnityEngine.UI;
 using Niku.Models.Data;
-using Niku.Models.Helpers;
 using Beltelio;
 
 public partial class SeqBattle : UIBase

@@ -6,8 +6,6 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using Niku.Models.Data;
-using AppAnalytics;
-using Gamelogic;
 using TurnFlags = System.Int64;
 
 public partial class SeqBattle : UIBase {

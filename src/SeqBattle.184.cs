@@ -7,9 +7,7 @@ using UnityEngine;
 using NORVIRIX;
 using Beltelio;
 
-using NIKU_ENUMS;
-using NIKU_SCENE;
-using NIKU_UIINFO;
+using static NIKU_ENUMS;
 
 /// <summary>
 /// Class of SeqBattle.
@@ -175,8 +173,8 @@ public partial class SeqBattle : UIBase
             float targetY;
 
             //　リングの上で移動する
-            targetX = (float)NORVIRIX.NikuMath.GetRandFLogic(100f, JRS_RCVSTAND_X);
-            targetY = (float)NORVIRIX.NikuMath.GetRandFLogic(100f, JRS_RCVSTAND_X);
+            targetX = (float)NikuMath.GetRandFLogic(100f, JRS_RCVSTAND_X);
+            targetY = (float)NikuMath.GetRandFLogic(100f, JRS_RCVSTAND_X);
             targetPositions.Add(NIKU.RING_CENTER_POS3 + new Vector3(targetX, targetY, 0.0f));
 
             //　向きを変える（X座標から判定）

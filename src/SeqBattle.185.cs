@@ -5,10 +5,8 @@ using UnityEngine;
 using UnityEngine.Assertions;
 
 using NORVIRIX;
-using NIKU;
 
-using NIKU_ENUMS;
-using NIKU_SP_SKILL;
+using static NIKU_ENUMS;
 
 //
 // SP技演出用の便利クラス

@@ -2,14 +2,10 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using DG.Tweening;
-using UIBattle.Bullet;
 using System;
 
 using CommonState = Bullet.BulletStateMachine.CommonState;
-using GameDefine;
 using Beltelio;
-using At.Pkgs.Logging;
 
 public partial class SeqBattle : UIBase
 {

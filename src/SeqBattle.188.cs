@@ -1,11 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using DesignSheetData;
-using DO;
-using DO_UI;
 using Beltelio;
-using M2DX;
 using UnityEngine;
 
 public partial class SeqBattle : UIBase

@@ -4,16 +4,9 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Beltelio;
-using battleLogic;
-using DH_Seq_battle;
 
 
-using SkillCommand;
-using Fever;
-using BulletCommand;
 
-using DH_database_local;
-using DH_coop_client;
 
 public partial class SeqBattle : UIBase
 {

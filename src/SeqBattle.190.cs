@@ -4,7 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
-using Niku.Models.Logic;
 using Niku.Models.Data;
 
 public partial class SeqBattle : UIBase

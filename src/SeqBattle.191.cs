@@ -7,15 +7,9 @@ using System;
 using System.Runtime.CompilerServices;
 using System.Linq;
 using UnityEngine.UI;
-using HttpClients;
-using P = ActualBattleMainP;
-using NIKU_ENUMS;
-using NIKU_UTIL;
-using NIKU_DEFINES;
-using PvP;
+using static NIKU_ENUMS;
 using Beltelio;
 
-using EL = ExclusiveControl.ExclusiveLogic;
 
 //*************************************************************************
 //１バトル(リング１つ)の空間

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Niku.Libraries.Audio;
 using Niku.Models.Data;
 public partial class SeqBattle : UIBase
 {

@@ -1,13 +1,9 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using NetProtocol;
-using nIdler;
 using NORVIRIX;
-using NIKU;
-using NIKU_ENUMS;
+using static NIKU_ENUMS;
 using Holoville.HOTween;
-using BattleEffectPlatform.BoundEffect;
 /// <summary>
 /// SP「五芒星型宇宙船（ペンタゴニックスペースシャトル）」のルーティンをまとめたクラス
 /// </summary>

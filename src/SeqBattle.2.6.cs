@@ -1,6 +1,5 @@
 using NORVIRIX;
 using Beltelio;
-using Niku.Core;
 using System.Collections;
 using UnityEngine;
 

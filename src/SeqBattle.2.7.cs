@@ -3,10 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using Niku.Models;
 using Niku.Models.Data;
-using Niku.Models.Data.SpecialSkill;
-using Niku.Event;
-using Boomlagoon.JSON;
-using DBC = DataBaseCategory;
 using NORVIRIX;
 
 public partial class SeqBattle

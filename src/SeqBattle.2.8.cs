@@ -6,33 +6,6 @@ using UnityEngine;
 
 public partial class SeqBattle : UIBase
 {
-	/// <summary>
-	/// [実行情報格納クラス]
-	/// 新・デスウォッチ・ブランディング
-	/// </summary>
-	public class NewDeathWatchBrandingInfo : SpAttackVar2vsBase
-	{
-		// ブースト関連
-		public bool isWeakPoint;
-		/// <summary>
-		/// Damage for the main target, taking the weak-point check into account; the sub target
-		/// uses its own skill damage instead.
-		/// </summary>
-		public int skillDmg;
-
-		// 取得した値
-		public Vector2 tagTestPos1;
-
-		// データ出力
-		public override void DebugDump()
-		{
-			base.DebugDump();
-
-			// Adds the tagTestPos1 fields to the base class dump output.
-			this.DumpData("Sub Position X", tagTestPos1.x);
-			this.DumpData("Sub Position Y", tagTestPos1.y);
-		}
-	}
 
     #region 公開関数
 	/// <summary>

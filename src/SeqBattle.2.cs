@@ -3,7 +3,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using Beltelio;
 using Niku.Models.Data;
-using Niku.Models.Payloads;
 
 public partial class SeqBattle : UIBase
 {
@@ -71,7 +70,6 @@ public partial class SeqBattle : UIBase
 	public shielded_int G_BothSideRoundTurnNum = 0; //!< どっちかが死ぬまでのターン数
 	private bool SortFlag = true;
 	private shielded_int G_AbilityRecoveryNum = 0;
-	private readonly List<int> G_SkillHitIdList = new List<int>();
 	private int G_SummonSlotID = -1;
 	protected string efcnum = string.Empty;
 	// 絆
@@ -89,7 +87,6 @@ public partial class SeqBattle : UIBase
 	private int _TatsumakiLastHitId = -1;
 	private bool _TatsumakiFirstHit = true;
 	private Dictionary<int, float> rankDrillScaleDict = new Dictionary<int, float>() { { 1, 1f }, { 2, 1.25f }, { 3, 1.5f }, { 4, 1.75f } };
-	private Dictionary<int, float> _OverHeatJunkCrush_HitArea = new Dictionary<int, float>() { { 1, 100f }, { 2, 125f }, { 3, 155f }, { 4, 200f } };
 	private readonly Dictionary<int, int> _piranian_bound_count = new Dictionary<int, int>() { { 1, 4 }, { 2, 5 }, { 3, 6 }, { 4, 7 } };
 	private readonly Dictionary<int, Vector3> _siberianMainRotorScale = new Dictionary<int, Vector3>() { { 1, new Vector3(1.15f, 1.15f, 1f) }, { 2, new Vector3(1.45f, 1.45f, 1f) }, { 3, new Vector3(1.75f, 1.75f, 1f) }, { 4, new Vector3(2f, 2f, 1f) } };
 	private readonly Dictionary<int, float> _siberianMainRotorHitArea = new Dictionary<int, float>() { { 1, 85f }, { 2, 110f }, { 3, 130f }, { 4, 150f } };

@@ -3,21 +3,9 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System;
-using Rubik;
-using Niku.Managers;
-using NIKU_ENUMS = Niku.Managers.NIKU_ENUMS;
 using Holoville.HOTween;
 using Niku.Models.Data;
-using Niku.Managers.Btl.Param;
-using Niku.Managers.Btl.Param.Tokusei;
 using Beltelio;
-using Niku.View;
-using At.Pkgs.Logging;
-using Net;
-using MasterData;
-using Niku.Net.ClosedApp;
-using Niku.UI;
-using BattleSnapshot;
 
 public partial class SeqBattle : UIBase
 {

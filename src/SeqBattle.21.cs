@@ -1,14 +1,8 @@
-using Cute;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using At.Pkgs.Logging;
 using UnityEngine;
-using MOBAGE.libmobage;
-using IndividualBattleUtility;
 using Newtonsoft.Json.Linq;
-using SpTutorial;
-using Niku.Asset;
 using Beltelio;
 
 public partial class SeqBattle : UIBase

@@ -1,5 +1,3 @@
-using CodeStage.AntiCheat.ObscuredTypes;
-using Niku.Data;
 using Niku.Models.Data;
 using System;
 using System.Diagnostics;

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using At.Pkgs.Logging;
 using ExitGames.Client.Photon;
 using Niku.Models.Data;
 using UnityEngine;

@@ -3,24 +3,15 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Diagnostics;
 using Beltelio;
-using Mobage;
 using Niku.Models.Data;
 using UnityEngine;
 using Debug = UnityEngine.Debug;
 
 public partial class SeqBattle : UIBase
 {
-	public static SeqBattle Instance { get; private set; }
 
-	// ステータス
-	protected RingStatus G_Ring;
 
-	private BoundEffect G_BoundEffect;
-	private ChrBall[] G_ChrBall;
-	public List<NikuValueSort> G_SortIdWork;
 
-	[NonSerialized]
-	public bool G_BossKoAnimeFlag = false;
 
 	/// <summary>
 	/// Each swing goes in the opposite direction from the last, and width and time shrink by the
@@ -63,12 +54,8 @@ public partial class SeqBattle : UIBase
 		}
 	}
 
-	private const int LINK_CORE_SIZEY = 18;
-	private const int LINK_LINE_SIZEH = 16;
 
-	private const int KIZUNA_DROPITEM_ROTVAL = 100;
 
-	private const float SD_ROT_RETURNJUMP = 360f;
 
 	private void CommonUpdateTargetAim(int _atkId, List<int> _targetIdList)
 	{
@@ -384,8 +371,6 @@ public partial class SeqBattle : UIBase
 		}
 	}
 
-	private const double AS_SHOT_RANGE = 1000.0; // 当たり発生時作業用エアーショットの到達距離
-	private const double BLK_MOVE_SPEED = 55.0; // 計算用ブロック移動量
 
 	private void _SPMovement_SkillHit(SPMovementInfo info, int _atkid, int _atkChkID, ChrStatus atkStatus, int _hitid, int _hitChkID, ChrStatus rcvStatus)
 	{
@@ -499,7 +484,6 @@ public partial class SeqBattle : UIBase
 		return result;
 	}
 
-	private int debugAttackBattleDamage = 0;
 
 	private void _SPMovement_ChkOverlapClear(SPMovementInfo info, ChrStatus _mysts, ChrStatus _otsts)
 	{

@@ -2,12 +2,9 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using Beltelio;
-using Galvitia;
 using NORVIRIX;
-using PartyMode;
-using Niku.General;
 using Niku.Models.Data;
-using NIKU_ENUMS;
+using static NIKU_ENUMS;
 
 public partial class SeqBattle : UIBase
 {

@@ -2,12 +2,8 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 
-using NetProtocol;
-using nIdler;
 using NORVIRIX;
-using NIKU;
-using NIKU_ENUMS;
-using BattleEffectPlatform.BoundEffect;
+using static NIKU_ENUMS;
 
 /// <summary>
 /// SP「ハロウィンバックドロップ」のルーティンをまとめたクラス

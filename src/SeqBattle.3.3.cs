@@ -2,7 +2,6 @@ using System.Collections;
 using UnityEngine;
 using Niku;
 using Niku.Models;
-using Niku.Models.Logics;
 using NORVIRIX;
 
 public partial class SeqBattle

@@ -2,12 +2,8 @@ using UnityEngine;
 using System.Collections;
 using System;			// Action<>
 using System.Collections.Generic;
-using NIKU_SCRIPT;
-using NIKU_ENUMS;
+using static NIKU_ENUMS;
 using Beltelio;
-using Photon;
-using GameDataEditor;
-using Story;
 
 // 画面制御 for Single_Game_Battle scene
 public partial class SeqBattle : UIBase

@@ -5,7 +5,6 @@ using System.Linq;
 using NORVIRIX;
 using Beltelio;
 using Niku.Models.Data;
-using Niku.Models.Data.Enums;
 using UnityEngine;
 
 // シーケンス：バトル

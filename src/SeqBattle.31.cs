@@ -6,12 +6,8 @@ using UnityEngine;
 using UnityEngine.Events;
 using Niku;
 using Niku.Models.Data;
-using Core.MonoBehaviours;
 using Beltelio;
-using Core.Settings;
-using UniRx;
 using NORVIRIX;
-using Niku.Scripts;
 
 public partial class SeqBattle : UIBase
 {

@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using NORVIRIX;
 using Beltelio;
-using NIKU_ENUMS;
+using static NIKU_ENUMS;
 using UnityEngine;
 
 public partial class SeqBattle : UIBase

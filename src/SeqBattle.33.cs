@@ -8,30 +8,6 @@ public partial class SeqBattle : UIBase
 {
 	#region BOSS
 	
-		private class TypeCSampleInfo
-	{
-    	public int atkId;
-    	public int rcvId;
-
-    	public ChrStatus atkStatus;
-    	public ChrStatus rcvStatus;
-
-    	public ChrBall    rcvBall;
-
-    	public int totalDamage = 0;
-	    public bool isHitWeakPoint = false;
-	    
-    	public void Initialize(int atkChr, int rcvChr)
-    	{
-	        atkId = atkChr;
-	        rcvId = rcvChr;
-
-	        atkStatus = AT.G_Ring.ChrList[atkId];
-	        rcvStatus = AT.G_Ring.ChrList[rcvId];
-
-	        rcvBall = AT.G_ChrBall[rcvId];
-    	}
-		}
 	
 	private IEnumerator PhaseSPTypeCSampleCo()
 	{

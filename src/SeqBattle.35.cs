@@ -5,7 +5,7 @@ using System.Collections.Generic;
 using Beltelio;
 using Holoville.HOTween;
 using Holoville.HOTween.Core;
-using NIKU_ENUMS;
+using static NIKU_ENUMS;
 public partial class SeqBattle : UIBase	//BattleProc SeqBattle
 {
     #region 各キャラ演出

@@ -1,8 +1,6 @@
 using NORVIRIX;
-using NIKU_COMMON;
-using NIKU_ENUMS;
+using static NIKU_ENUMS;
 using Beltelio;
-using PerformanceMonitor;
 using System;
 using System.Collections;
 using System.Collections.Generic;

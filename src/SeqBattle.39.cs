@@ -2,13 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using Zalrovel.Game;
-using Zalrovel.Game.VFX;
-using Zalrovel.Game.MobRegist;
-using State = StateManager.State;
-using PHASE_STS = StateManager.PHASE_STS;
 using NORVIRIX;
-using At.Pkgs.Logging;
 using Type = Niku.Models.Data.SpecialData.Type;
 
 public partial class SeqBattle : UIBase

@@ -2,12 +2,9 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using MiniJSON;
-using HOTween;
-using Logger;
 using Niku;
-using Cutin;
 
-using NIKU_ENUMS;
+using static NIKU_ENUMS;
 using Niku.Models.Data;
 
 public partial class SeqBattle : UIBase

@@ -1,6 +1,3 @@
-using Battle;
-using Gimmicks;
-using Gimmicks.Events;
 using NORVIRIX;
 using Beltelio;
 using System;

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System;
 using NORVIRIX;
-using GameSystem;
 using Holoville.HOTween;
 using Niku.Models.Data;
 

@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections;
 using Niku;
-using Niku.Models.Logics;
 using Niku.Models.Data;
 using NORVIRIX;
 

@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Logics;
-using Logics.TimerEvents;
 
 public partial class SeqBattle : UIBase
 {

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using NORVIRIX;
-using FarmAPI;
 using Beltelio;
 
 public partial class SeqBattle : UIBase{

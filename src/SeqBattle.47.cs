@@ -1,10 +1,9 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using GameUtil;
 using NORVIRIX;
 using Beltelio;
-using NIKU_ENUMS;
+using static NIKU_ENUMS;
 using UnityEngine;
 
 public partial class SeqBattle : UIBase

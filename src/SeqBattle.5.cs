@@ -1,12 +1,6 @@
 using Beltelio;
-using Beltelio.Net;
-using Beltelio.Net.OUJ;
 using Beltelio.UI;
 using Niku.Models.Data;
-using Niku.Models.Data.Bases;
-using Niku.Zoo;
-using Rubicon;
-using Rubicon.Internal.Utils;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,6 +1,6 @@
 using NORVIRIX;
 using Beltelio;
-using NIKU_ENUMS;
+using static NIKU_ENUMS;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;

@@ -3,7 +3,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using NIKU_ENUMS;
+using static NIKU_ENUMS;
 using NORVIRIX;
 
 public partial class SeqBattle : UIBase

@@ -1,24 +1,9 @@
-using At.Pkgs.Logging;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Niku.Models.View;
 using Niku.Models.Data;
 using UnityEngine;
 using UnityEngine.UI;
-using Khronos;
-using Niku.Core.SceneManagers.Constants;
-using Niku.Core.SceneManagers.Interfaces;
-using Niku.Core.SceneManagers.ValueObject;
-using Niku.Models.Facade.DataStreams.Batch.RaidBoss.Interfaces;
-using Niku.Models.Facade.DataStreams.Batch.UserRaidBosses.Interfaces;
-using Niku.Services.Modules.FusionService.Interfaces;
-using Niku.Services.Modules.MasterData.Data.MenuAction;
-using Niku.Services.Modules.MasterData.Data.MenuInfo;
-using Niku.Services.Modules.MasterData.Interfaces;
-using Niku.SharedModels.Facade.Masterdata;
-using Niku.Core.UTage.Models;
-using MobageAdSDK;
 
 ///<summary>
 ///シーケンス「戦闘画面」

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System;
 using NORVIRIX;
 using Beltelio;
-using At.Pkgs.Logging;
 
 public partial class SeqBattle : UIBase
 {

@@ -1,11 +1,6 @@
 using System.Collections.Generic;
-using DeviceKit;
-using GameMessage;
 using Niku.Common;
-using Niku.Foundation;
 using Niku.Models.Data;
-using Niku.Models.Random;
-using SpecialAbility;
 using UnityEngine;
 using System.Collections;
 using System.Linq;

@@ -7,7 +7,6 @@ using UnityEngine;
 using NORVIRIX;
 using Niku;
 using Niku.Common;
-using GRRingDefine;
 
 public partial class SeqBattle : UIBase
 {

@@ -1,12 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
-using It.Util;
 using Beltelio;
-using OSNLiveContents.Liver.Common;
 using UnityEngine;
-using At.Pkgs.ActSta.Util;
-using It.Model.Mst.Entity;
-using It.Util.Packages.ObjectMatch;
 
 public partial class SeqBattle : UIBase
 {

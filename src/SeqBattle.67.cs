@@ -6,7 +6,7 @@ using NORVIRIX;
 using Beltelio;
 using Object = UnityEngine.Object;
 using Debug = UnityEngine.Debug;
-using NIKU_ENUMS;
+using static NIKU_ENUMS;
 using UnityEngine;
 using Random = UnityEngine.Random;
 using Stopwatch = System.Diagnostics.Stopwatch;

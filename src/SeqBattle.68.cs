@@ -1,7 +1,6 @@
 using System.Collections;
 using UnityEngine;
 using NORVIRIX;
-using SELL_C;
 
 public partial class SeqBattle : UIBase {
 

@@ -3,10 +3,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 
-using Niku.Dummy;
-using NIKU_ENUMS;
-using AtPkgsLogging;
-using LionExtentions;
+using static NIKU_ENUMS;
 using NORVIRIX;
 using Beltelio;
 

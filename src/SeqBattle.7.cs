@@ -4,16 +4,9 @@ using System.Collections.Generic;
 
 using Holoville.HOTween;
 using Holoville.HOTween.Plugins;
-using At.Pkgs.Logging;
 using Beltelio;
 
-using UIDefine = AppDefine.UIDefine;
-using NIKU_ENUMS = NikuDefine.ENUMS;
-using PARAM_ENUMS = StageParameter.ENUMS;
-using GLOBALS_ENUMS = NikuDefine.RING_STATUS_GLOBALS_ENUMS;
-using VOICE_DEFINE = NikuDefine.VOICE_DEFINE;
 using Niku.Models.Data;
-using Niku.Models.Extensions;
 using System.Linq;
 
 public partial class SeqBattle : UIBase {

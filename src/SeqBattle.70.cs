@@ -6,13 +6,8 @@ using System.Linq;
 
 using Holoville.HOTween;
 
-using NetProtocol;
-using nIdler;
 using NORVIRIX;
-using NIKU;
-using NIKU_ENUMS;
-using ModelManager;
-using BattleEffectPlatform.BoundEffect;
+using static NIKU_ENUMS;
 
 using SkullHarvesterExecInfo  = SeqBattle.SkullHarvesterInfo;
 using SkullHarvesterChrStatus = SeqBattle.SkullHarvesterChrStatusWrapper;

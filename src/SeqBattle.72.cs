@@ -4,21 +4,10 @@ using UnityEngine;
 
 public partial class SeqBattle : UIBase
 {
-    private const float PB_1ST_JUMP_HEIGHT = 10f;
-    private const float KMO_TURN_ROT       = -90f;
-    private const float DEVIL_WAIT_TIME    = 0.05f;
-    private const float KUMO_SPD_WAIT      = 0.6f;
-
-    private BoundEffect         G_BoundEffect;
-    private ChrBall[]           G_ChrBall;
-    private ChrLife[]           G_ChrLife;
-    protected RingStatus        G_Ring;
-
-    private int                 G_SklHitID;
-    private int                 G_SklUseID;
 
 
-    public static SeqBattle Instance { get; }
+
+
 
     private System.Collections.IEnumerator
     OKANSheetSqueezeAtkReturnJump(OKANSheetSqueezeInfo _sklInfo)

@@ -4,8 +4,6 @@ using System.Linq;
 using UnityEngine;
 using Niku;
 using Niku.Models.Data;
-using I2.Loc;
-using Onchan;
 using Beltelio;
 using NORVIRIX;
 

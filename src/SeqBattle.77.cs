@@ -1,7 +1,5 @@
 using System.Collections;
-using GameDefine;
 using NORVIRIX;
-using LogicCore;
 using UnityEngine;
 
 public partial class SeqBattle : UIBase

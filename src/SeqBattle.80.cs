@@ -1,8 +1,7 @@
 using System.Collections;
 using UnityEngine;
-using DeviceKit;
 using NORVIRIX;
-using NIKU_ENUMS;
+using static NIKU_ENUMS;
 
 public partial class SeqBattle : UIBase
 {

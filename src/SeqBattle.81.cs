@@ -116,14 +116,14 @@ public partial class SeqBattle : UIBase
         {
             // BackOut overshoots past endPos before settling, which gives the ropes a springy
             // snap.
-            var p = (Vector2)NORVIRIX.NikuEase.Lerp(startPos, endPos, _t, NORVIRIX.NikuEase.EASING.BackOut);
+            var p = (Vector2)NikuEase.Lerp(startPos, endPos, _t, NikuEase.EASING.BackOut);
             execInfo.RingRope.script.PullRope(execInfo.Side, p);
 
-            var p2 = (Vector2)NORVIRIX.NikuEase.Lerp(startPos, endAtkPos, _t, NORVIRIX.NikuEase.EASING.BackOut);
+            var p2 = (Vector2)NikuEase.Lerp(startPos, endAtkPos, _t, NikuEase.EASING.BackOut);
             execInfo.atkStatus.setNowPos(p2);
             execInfo.atkBall.SetPos(p2);
 
-            var radV = NORVIRIX.NikuEase.Lerp(45f, 0f, _t, NORVIRIX.NikuEase.EASING.BackOut) * execInfo.directionModifier;
+            var radV = NikuEase.Lerp(45f, 0f, _t, NikuEase.EASING.BackOut) * execInfo.directionModifier;
             execInfo.atkBall.SetOffsetRotZ(radV);
 
 
@@ -162,7 +162,7 @@ public partial class SeqBattle : UIBase
             execInfo.RingRope.script.PullIndividualRope((TortureSlash2Rope.RopeType)sideIndex + 1, p2);
             execInfo.RingRope.script.PullIndividualRope((TortureSlash2Rope.RopeType)sideIndex + 3, p2);
 
-            float degree = NORVIRIX.NikuEase.Lerp(0, 360 * 3.5f, _t, NORVIRIX.NikuEase.EASING.QuadIn) * execInfo.directionModifier;
+            float degree = NikuEase.Lerp(0, 360 * 3.5f, _t, NikuEase.EASING.QuadIn) * execInfo.directionModifier;
             execInfo.PiranianBrace.localRotation = Quaternion.Euler(Vector3.forward * degree);
 
             // Each frame plays at most one sound, and the threshold then moves up by
@@ -192,7 +192,7 @@ public partial class SeqBattle : UIBase
 
         yield return Fade.FloatFade(_t =>
         {
-            var atkRadV = NORVIRIX.NikuEase.Lerp(0, -45f, _t, NORVIRIX.NikuEase.EASING.QuadOut) * execInfo.directionModifier;
+            var atkRadV = NikuEase.Lerp(0, -45f, _t, NikuEase.EASING.QuadOut) * execInfo.directionModifier;
             execInfo.atkBall.SetOffsetRotZ(atkRadV);
         }, 0.3f);
 
@@ -203,10 +203,10 @@ public partial class SeqBattle : UIBase
 
         yield return Fade.FloatFade(_t =>
         {
-            var atkRadV = NORVIRIX.NikuEase.Lerp(-45f, 0f, _t, NORVIRIX.NikuEase.EASING.BackOut) * execInfo.directionModifier;
+            var atkRadV = NikuEase.Lerp(-45f, 0f, _t, NikuEase.EASING.BackOut) * execInfo.directionModifier;
             execInfo.atkBall.SetOffsetRotZ(atkRadV);
 
-            var rcvV = NORVIRIX.NikuEase.Lerp(0, 90f, _t, NORVIRIX.NikuEase.EASING.BackOut) * execInfo.directionModifier;
+            var rcvV = NikuEase.Lerp(0, 90f, _t, NikuEase.EASING.BackOut) * execInfo.directionModifier;
             execInfo.rcvBall.SetOffsetRotZ(rcvV);
 
             // The enemy swings around the attacker at their combined size. The rotated x goes into
@@ -236,14 +236,14 @@ public partial class SeqBattle : UIBase
 
         yield return StartCoroutine(Fade.FloatFade(_t =>
         {
-            var p = (Vector2)NORVIRIX.NikuEase.Lerp(startPos, endPos, _t, NORVIRIX.NikuEase.EASING.Linear);
+            var p = (Vector2)NikuEase.Lerp(startPos, endPos, _t, NikuEase.EASING.Linear);
             execInfo.atkStatus.setNowPos(p);
             execInfo.atkBall.SetPos(p);
 
             execInfo.rcvStatus.setNowPos(p);
             execInfo.rcvBall.SetPos(p);
 
-            var radV = NORVIRIX.NikuEase.Lerp(0, 180f, _t, NORVIRIX.NikuEase.EASING.Linear) * execInfo.directionModifier;
+            var radV = NikuEase.Lerp(0, 180f, _t, NikuEase.EASING.Linear) * execInfo.directionModifier;
             execInfo.atkBall.SetOffsetRotZ(radV);
             execInfo.rcvBall.SetOffsetRotZ(radV + 90f * execInfo.directionModifier);
 
@@ -253,11 +253,11 @@ public partial class SeqBattle : UIBase
             // with ease-in, ending just above the coil.
             if (_t <= 0.5f)
             {
-                upOffset = NORVIRIX.NikuEase.Lerp(0, 500f, _t * 2f, NORVIRIX.NikuEase.EASING.QuadOut);
+                upOffset = NikuEase.Lerp(0, 500f, _t * 2f, NikuEase.EASING.QuadOut);
             }
             else
             {
-                upOffset = NORVIRIX.NikuEase.Lerp(500f, atkRcvDistance, (_t - 0.5f) * 2, NORVIRIX.NikuEase.EASING.QuadIn);
+                upOffset = NikuEase.Lerp(500f, atkRcvDistance, (_t - 0.5f) * 2, NikuEase.EASING.QuadIn);
             }
 
             var atkOffsetPos = Vector2.up * upOffset;
@@ -302,11 +302,11 @@ public partial class SeqBattle : UIBase
         // the air, so the landing and the launch overlap.
         StartCoroutine(NORVIRIX.Fade.FloatFade(_t =>
         {
-            var p = (Vector2)NORVIRIX.NikuEase.Lerp(endPos, landingPos, _t, NORVIRIX.NikuEase.EASING.Linear);
+            var p = (Vector2)NikuEase.Lerp(endPos, landingPos, _t, NikuEase.EASING.Linear);
             execInfo.atkStatus.setNowPos(p);
             execInfo.atkBall.SetPos(p);
 
-            var radV = NORVIRIX.NikuEase.Lerp(180f, 0f, _t, NORVIRIX.NikuEase.EASING.Linear) * execInfo.directionModifier;
+            var radV = NikuEase.Lerp(180f, 0f, _t, NikuEase.EASING.Linear) * execInfo.directionModifier;
             execInfo.atkBall.SetOffsetRotZ(radV);
 
             float upOffset = atkRcvDistance;
@@ -315,11 +315,11 @@ public partial class SeqBattle : UIBase
             {
                 // The same kind of arc applies to the attacker alone: up to 250, then down to 0 at
                 // the landing point.
-                upOffset = NORVIRIX.NikuEase.Lerp(atkRcvDistance, 250f, _t * 2f, NORVIRIX.NikuEase.EASING.QuadOut);
+                upOffset = NikuEase.Lerp(atkRcvDistance, 250f, _t * 2f, NikuEase.EASING.QuadOut);
             }
             else
             {
-                upOffset = NORVIRIX.NikuEase.Lerp(250f, 0, (_t - 0.5f) * 2, NORVIRIX.NikuEase.EASING.QuadIn);
+                upOffset = NikuEase.Lerp(250f, 0, (_t - 0.5f) * 2, NikuEase.EASING.QuadIn);
             }
 
             var atkOffsetPos = Vector2.up * upOffset;
@@ -338,7 +338,7 @@ public partial class SeqBattle : UIBase
         StartCoroutine(execInfo.rcvBall.ShadowScaleOut(0.4f, 0, 0, 0,NORVIRIX.Easing.QuadOut));
         yield return Fade.FloatFade(_t =>
         {
-            float addYpos = NORVIRIX.NikuEase.Lerp(0, 800f, _t, NORVIRIX.NikuEase.EASING.QuadOut);
+            float addYpos = NikuEase.Lerp(0, 800f, _t, NikuEase.EASING.QuadOut);
             
             var p = springPos + execInfo.Spring.script.GetUpperCoilFillPoint() * 1f;
             execInfo.RingRope.script.PullIndividualRope((TortureSlash2Rope.RopeType)sideIndex + 0, p);
@@ -361,16 +361,16 @@ public partial class SeqBattle : UIBase
 
         yield return StartCoroutine(Fade.FloatFade(_t =>
         {
-            var p = (Vector2)NORVIRIX.NikuEase.Lerp(startPos, endPos, _t, NORVIRIX.NikuEase.EASING.Linear);
+            var p = (Vector2)NikuEase.Lerp(startPos, endPos, _t, NikuEase.EASING.Linear);
             execInfo.atkStatus.setNowPos(p);
             execInfo.atkBall.SetPos(p);
 
             // The squash only starts in the last quarter of the fade. The (_t - 0.75) * 4 term
             // reaches 0.5 at _t = 0.875 and 1 at _t = 1, where the scale is 0.8.
-            float bodyScale = NORVIRIX.NikuEase.Lerp(1f, 0.8f, (_t - 0.75f) * 4f, NORVIRIX.NikuEase.EASING.QuadOut);
+            float bodyScale = NikuEase.Lerp(1f, 0.8f, (_t - 0.75f) * 4f, NikuEase.EASING.QuadOut);
             execInfo.atkBall.SetBodyScale(new Vector2(1f, bodyScale));
 
-            float upOffset = NORVIRIX.NikuEase.LerpWave(0, 300, _t, NORVIRIX.NikuEase.EASING.QuadOut, NORVIRIX.NikuEase.EASING.QuadInOut, 1, 0);
+            float upOffset = NikuEase.LerpWave(0, 300, _t, NikuEase.EASING.QuadOut, NikuEase.EASING.QuadInOut, 1, 0);
             // Lower the body by the height lost to the squash so the feet stay on the coil. For
             // example, sizeH 100 at scale 0.8 drops the body by 20.
             execInfo.atkBall.SetOffsetPos(Vector2.up * (upOffset - (execInfo.atkStatus.sizeH * (1 - bodyScale))));
@@ -413,10 +413,10 @@ public partial class SeqBattle : UIBase
 
             // The * 4 finishes the stretch back to full height in the first quarter of the 0.5
             // second fade, about 0.125 seconds. The rest of the fade is only the rise.
-            float bodyScale = NORVIRIX.NikuEase.Lerp(0.8f, 1f, (_t) * 4f, NORVIRIX.NikuEase.EASING.BackOut);
+            float bodyScale = NikuEase.Lerp(0.8f, 1f, (_t) * 4f, NikuEase.EASING.BackOut);
             execInfo.atkBall.SetBodyScale(new Vector2(1f, bodyScale));
 
-            float upOffset = NORVIRIX.NikuEase.Lerp(0, 800f,_t , NORVIRIX.NikuEase.EASING.QuadOut);
+            float upOffset = NikuEase.Lerp(0, 800f,_t , NikuEase.EASING.QuadOut);
             execInfo.atkBall.SetOffsetPos(Vector2.up * (upOffset - (execInfo.atkStatus.sizeH * (1 - bodyScale))));
 
         }, 0.5f);

@@ -4,10 +4,6 @@ using System;
 using System.Collections.Generic;
 using Beltelio;
 using NORVIRIX;
-using Niku.Core;
-using AppTransition;
-using IntEx;
-using App;
 using Niku.Models.Data;
 
 public partial class SeqBattle

@@ -3,7 +3,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Niku.Models;
-using NIKU_ENUMS;
+using static NIKU_ENUMS;
 using Niku.Models.Data;
 
 public partial class SeqBattle : UIBase

@@ -1,15 +1,12 @@
 using Beltelio;
 using NORVIRIX;
-using Common.Logger;
-using SystemVC;
 using Niku.Models.Data;
-using At.Pkgs.Logging;
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
-using NIKU_ENUMS;
+using static NIKU_ENUMS;
 
 public partial class SeqBattle : UIBase
 {

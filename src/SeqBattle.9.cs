@@ -2,10 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using System;
 using System.Linq;
-using Photon;
-using SimpleJSON;
 using Niku.Models.Data;
-using Assets.DataDefine;
 
 /// <summary>
 /// この処理は、

@@ -1,14 +1,9 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using DG.Tweening;
-using NIKU_ENUMS;
+using static NIKU_ENUMS;
 using Beltelio;
 using NORVIRIX;
-using Battle;
-using SP;
-using NORVIRIX.AssetBundle;
-using ChrAni;
 
 public partial class SeqBattle : UIBase
 {

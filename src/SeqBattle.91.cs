@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using At.Pkgs.Logging;
 using NORVIRIX;
 using Beltelio;
 using UnityEngine;

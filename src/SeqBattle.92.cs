@@ -1,10 +1,6 @@
 #define AT_USE_DEBUGLOG
-using App;
-using At.Pkgs.Logging;
 using NORVIRIX;
 using Beltelio;
-using Nike3;
-using NikeCutin;
 using System.Collections;
 using UnityEngine;
 

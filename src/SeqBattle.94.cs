@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using NORVIRIX;
 using Beltelio;
 using UnityEngine;
-using UnityEngineExtensions;
 
 public partial class SeqBattle : UIBase
 {

@@ -2,22 +2,9 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using Anim;
-using At.Pkgs.Logging;
-using EasingCore;
-using Extensions;
-using GameGlobal;
-using GameGlobalData;
-using GameMaster;
 using NORVIRIX;
 using Beltelio;
-using Mana;
-using MathSupport;
-using Motion;
-using OutGame;
-using Tuning;
 using UnityEngine;
-using Server = GameGlobal.Server;
 public partial class SeqBattle : UIBase {
 	private IEnumerator _TripleBeefcake_GoryEspecialHold(TripleBeefcakeInfo execInfo) {
 		execInfo.atkBall.SetPriority(700);

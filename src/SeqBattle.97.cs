@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
-using battle;
 using ExitGames.Client.Photon;
 
 /// <summary>
@@ -10,29 +9,14 @@ using ExitGames.Client.Photon;
 /// </summary>
 public partial class SeqBattle : UIBase
 {
-    const float KUMO_SPD_WAIT = 0.6f;
-    const float KUMO_ROT_MOVERT2Z = -30.0f;
-    const float KUMO_ROT_DOWNPC = -360.0f;
 
-    const float SD_OFS_JUMPHEIGHT = 350;
-    const float SD_ROT_RETURNJUMP = 360f;
 
-    const float MIXER_SCA_UP_MOVE = 1.25f;
 
-    const float TESLACOIL_STRETCH_MOVE = 0.06f;
 
-    const string _blood_effect_name = "Particle_Blood";
 
-    public static SeqBattle Instance { get; }
 
-    private BoundEffect G_BoundEffect;
-    private ChrBall[] G_ChrBall;
-    private ChrLife[] G_ChrLife;
 
-    protected RingStatus G_Ring;
 
-    private int G_SklHitID;
-    private int G_SklUseID;
 
     #region // Hell Severe Punishment Part1
 

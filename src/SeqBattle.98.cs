@@ -1,6 +1,3 @@
-using CLNetwork;
-using GX3;
-using Gsc.Network.Message.BattleLog;
 using Beltelio;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,10 +1,8 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using com.dalsaria.usermodel;
 using Beltelio;
-using Key;
-using NIKU_ENUMS;
+using static NIKU_ENUMS;
 using UnityEngine;
 
 public partial class SeqBattle : UIBase {

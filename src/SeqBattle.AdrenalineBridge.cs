@@ -3,7 +3,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Niku.Models.Data;
-using NIKU_ENUMS;
+using static NIKU_ENUMS;
 using NORVIRIX;
 
 public partial class SeqBattle {

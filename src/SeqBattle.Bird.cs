@@ -1,8 +1,6 @@
-using Niku.GameSystems.Utility;
 using Niku.Models.Data;
 using System;
 using System.Collections;
-using UI.Utility;
 using UnityEngine;
 
 public partial class SeqBattle : UIBase

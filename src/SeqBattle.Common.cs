@@ -2,7 +2,6 @@ using System.Collections;
 using UnityEngine;
 using System.Collections.Generic;
 using Beltelio;
-using NikuBattle.Common.View;
 
 public partial class SeqBattle : UIBase
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using UnityEngine;
 using Beltelio;
-using Ring;
 
 public partial class SeqBattle : UIBase
 {

@@ -1,6 +1,4 @@
 #define AT_USE_DEBUGLOG
-using At.Pkgs.Logging;
-using Nike3;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;

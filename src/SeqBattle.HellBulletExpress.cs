@@ -1,7 +1,4 @@
 #define AT_USE_DEBUGLOG
-using App;
-using At.Pkgs.Logging;
-using Nike3;
 using System.Collections;
 using UnityEngine;
 

@@ -3,8 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using NORVIRIX;
 using Beltelio;
-using ModelManager;
-using Sp2;
 public partial class SeqBattle : UIBase
 {
 	//**************************************************

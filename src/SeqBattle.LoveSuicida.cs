@@ -1,7 +1,6 @@
 using System.Collections;
 using UnityEngine;
 using Beltelio;
-using Ring;
 
 
 public partial class SeqBattle : UIBase

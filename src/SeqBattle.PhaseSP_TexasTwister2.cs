@@ -3,7 +3,6 @@ using Beltelio;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Types;
 using UnityEngine;
 
 public partial class SeqBattle : UIBase

@@ -1,5 +1,4 @@
 using System.Collections;
-using NiKu;
 using UnityEngine;
 
 public partial class SeqBattle : UIBase

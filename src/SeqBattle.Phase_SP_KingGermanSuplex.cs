@@ -1,4 +1,3 @@
-using NiKu;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;

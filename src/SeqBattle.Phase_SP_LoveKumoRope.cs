@@ -1,5 +1,4 @@
 using Beltelio;
-using NiKu;
 using System.Collections;
 using UnityEngine;
 

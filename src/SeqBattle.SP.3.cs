@@ -2,10 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using HutongGames.PlayMaker;
 using Niku.Models.Data;
-using NikuServiceClients;
-using Niku.Models.Services.Protocol;
 using FSM = Beltelio.FSM;
 
 public partial class SeqBattle{

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using NIKU_ENUMS;
+using static NIKU_ENUMS;
 
 public partial class SeqBattle : UIBase
 {
@@ -429,19 +429,6 @@ public partial class SeqBattle : UIBase
         yield return YieldInstructionCache.WaitForFixedUpdate;
     }
 
-    public class SkullStaplerInfo : SpAttackVar1vsBase
-    {
-        //敵とオフセット
-        public Vector3 enTargetOffset;
-
-        //私の投げられ先 
-        public float tmpTargetX;                 
-        //投げる距離
-        public float dirThrow;
-        //半径
-        public float hankeiR;
-
-    }
 
     #endregion
 

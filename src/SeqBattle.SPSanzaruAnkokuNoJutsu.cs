@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using NORVIRIX;
 using Beltelio;
-using NIKU_ENUMS;
+using static NIKU_ENUMS;
 using UnityEngine;
 
 public partial class SeqBattle : UIBase

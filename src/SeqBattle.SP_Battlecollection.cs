@@ -7,12 +7,8 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using NIKU_ENUMS;
-using At.Pkgs.Logging;
+using static NIKU_ENUMS;
 using NORVIRIX;
-using CutInAnime;
-using Extension;
-using xwText;
 
 public partial class SeqBattle : UIBase
 {

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 using UnityEngine;
 
-using NIKU_ENUMS;
+using static NIKU_ENUMS;
 
 using Niku.Models.Data;
 using Beltelio;

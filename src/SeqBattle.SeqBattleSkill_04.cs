@@ -1,5 +1,4 @@
 using System.Collections;
-using Entity;
 using NORVIRIX;
 using Beltelio;
 using UnityEngine;

@@ -2,13 +2,9 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using NORVIRIX;
-using Niku.Mobile.LockOn;
 using UnityEngine;
 using Beltelio;
-using Live.Jinja.HACK;
 using Niku.Models.Data;
-using Niku.Models.Data.Effect;
-using Niku.Models.Data.Skill;
 public partial class SeqBattle : UIBase
 {
 	private IEnumerator _PhaseSP_BerlinA()

@@ -4,8 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 using Beltelio;
 using Niku.Models.Data;
-using Niku.SceneToken;
-using Niku.Views;
 
 public partial class SeqBattle : UIBase
 {

@@ -4,9 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Beltelio;
 using Niku.Models.Data;
-using Constant;
 using NORVIRIX;
-using NORVIRIX.Extensions;
 
 public partial class SeqBattle : UIBase
 {

@@ -1,4 +1,3 @@
-using ModelManager;
 using System;
 using System.Collections;
 using System.Collections.Generic;

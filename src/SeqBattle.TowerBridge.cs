@@ -1,8 +1,6 @@
 using System.Collections;
 using UnityEngine;
-using NBattle;
 using NORVIRIX;
-using NikuNuma;
 
 public partial class SeqBattle : UIBase
 {

@@ -2,7 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using Niku.Models.Data;
-using NIKU_ENUMS;
+using static NIKU_ENUMS;
 
 public partial class SeqBattle {
 

@@ -2,9 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using Beltelio;
-using Sp2;
 using NORVIRIX;
-using ModelManager;
 public partial class SeqBattle : UIBase
 {
 	//**************************************************

@@ -985,7 +985,6 @@ public partial class SeqBattle : UIBase
 	bool _AreaDisplayOnTarget = false;
 
     bool waitForRoundGimmick = true;
-    bool isEnemyTurnFinished;
     bool isWaitingForGigantificationAnimation;
 
     public Dictionary<int, PVP_KIZUNABOX_PARAM> G_PvpKizunaBoxParam;
@@ -1080,13 +1079,7 @@ public partial class SeqBattle : UIBase
 	CoopConnectionStatus	K_CoopConnectionState;
 	bool __isProcessingPlayerLeft = false;
 
-	MultiplayerSession K_MultiplayerSession;
 	Queue<TurnInfo> _cachedTurnInfos;
-	float K_TurnTimeLeft;
-	int K_TurnStartedTime;
-	bool K_IsTurnTimeoutTimerStarted;
-	MultiplayerTurnEndSyncState K_MultiplayerTurnEndSyncState;
-	bool enemySpecialWasShot;
 
 	/// <summary>
 	/// This is static, so one reference is shared by every SeqBattle. It outlives any single object

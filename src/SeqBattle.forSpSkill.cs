@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using NORVIRIX.PauseEngine;
 using NORVIRIX;
 
 public partial class SeqBattle : UIBase

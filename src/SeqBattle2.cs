@@ -1,7 +1,4 @@
-using DG.Tweening;
 using NORVIRIX;
-using MTUnityPlugins;
-using MsgPack.Serialization;
 using System;
 using System.Collections;
 using System.Collections.Generic;

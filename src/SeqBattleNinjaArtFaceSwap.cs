@@ -2,9 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using System.Collections;
 using Beltelio;
-using ModelManager;
-using SeqBattleDeclare;
-using Gengine;
 
 public partial class SeqBattle : UIBase
 {

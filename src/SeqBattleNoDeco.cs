@@ -5,13 +5,8 @@ using System.Linq;
 using UnityEngine;
 
 using Beltelio;
-using ModelManager;
 
-using NKFriend;
-using RingUtility;
-using AnimationUtility;
 using Niku.Models.Data;
-using Niku.Models.Data.Cache;
 
 public partial class SeqBattle : UIBase
 {

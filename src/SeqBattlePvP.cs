@@ -1,9 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Domain.LogicModel;
 using Niku;
-using Niku.Manager;
 using Niku.Models.Data;
 using UnityEngine;
 

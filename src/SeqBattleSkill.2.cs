@@ -1,4 +1,3 @@
-using ModelManager;
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -1,11 +1,8 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using At.Pkgs.Logging;
 using UnityEngine;
 using Beltelio;
-using com.mobage.ad;
-using com.mobage.unity.android;
 
 public partial class SeqBattle : UIBase
 {

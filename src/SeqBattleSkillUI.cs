@@ -5,7 +5,6 @@ using System.Xml.Serialization;
 using System.Linq;
 using System.Collections.Generic;
 
-using Utage;
 using NORVIRIX;
 using Beltelio;
 

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Beltelio;
-using NIKU_ENUMS;
+using static NIKU_ENUMS;
 
 // -----------------------------------------
 // SP Skill functions

@@ -4,8 +4,7 @@ using System.Collections.Generic;
 
 using Beltelio;
 
-using NIKU_DATA;
-using NIKU_ENUMS;
+using static NIKU_ENUMS;
 
 using NORVIRIX;
 

@@ -3,7 +3,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 
-using NIKU_ENUMS;
+using static NIKU_ENUMS;
 
 using Beltelio;
 using Niku;

@@ -1146,22 +1146,14 @@ public partial class SeqBattle
 
 		public UnityEngine.Vector3 rcvSavePos;
 
-		public bool isHitWeakPoint;
 
-		public int hitDamage;
 
-		public SeqBattle.SpSkillEffect<PerfectionBusterBGChange> bgChangeEffect;
 
-		public SeqBattle.SpSkillEffect<PerfectionBusterAnime> kanAnimeEffect;
 
-		public SeqBattle.SpSkillEffect<UnityEngine.GameObject> flashEffect;
 
 		public SeqBattle.SpSkillEffect<ShineImageChara> shineImage;
 
-		public SeqBattle.SpSkillEffect<UnityEngine.GameObject> bombEffect;
 
-		public float standWidth;
 
-		public string characterAtlasName;
 	}
 }

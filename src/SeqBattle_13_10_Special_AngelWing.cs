@@ -1,12 +1,9 @@
 using Beltelio;
-using Niku.Services.Api;
-using Niku.SoundManagerV2.AudioSource;
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using NORVIRIX;
-using Rayark;
 
 public partial class SeqBattle : UIBase
 {

@@ -1,9 +1,6 @@
-using Battle.SEQ.SKILL;
-using CharacterData;
-using FieldDungeonSystem;
 using NORVIRIX;
 using Beltelio;
-using NIKU_ENUMS;
+using static NIKU_ENUMS;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,13 +1,8 @@
 using System;
 using System.Collections.Generic;
-using Net;
 using UnityEngine;
-using UI;
 using Point = UnityEngine.Vector2;
-using Std;
-using Effect;
 using Niku.Models.Data;
-using HTween.Interfaces;
 
 //--------------------------------------
 // バトルシーケンス 共通系

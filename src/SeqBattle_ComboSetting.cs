@@ -1,8 +1,5 @@
 using UnityEngine;
-using com.melnevex.library;
 using Niku.Models.Data;
-using AssetBundles;
-using Niku.Models.Data.Log;
 
 /// <summary>
 /// Combo settings for PuppetDoll: rank-scaled reach from 64 to 102, weak-point hits on bosses, BLOW

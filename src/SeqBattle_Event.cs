@@ -2,13 +2,9 @@ using System.Collections.Generic;
 using System.Text;
 using UnityEngine;
 
-using Mobage.ServiceClient;
 using System.Collections;
 using System;
-using At.Pkgs.Logging;
 
-using Niku.Constants.MasterDataTable;
-using Niku.Utils;
 using Niku.Models.Data;
 
 public partial class SeqBattle {

@@ -1,6 +1,5 @@
 using Niku;
 using Niku.Models.Data;
-using Niku.Ring.Battle.Models;
 using Niku.Util;
 using UnityEngine;
 

@@ -3,7 +3,7 @@ using System.Collections;
 using System.Linq;
 using System.Collections.Generic;
 using NORVIRIX;
-using NIKU_ENUMS;
+using static NIKU_ENUMS;
 
 public partial class SeqBattle : UIBase
 {

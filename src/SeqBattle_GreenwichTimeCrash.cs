@@ -1,4 +1,3 @@
-using Niku.Ring.Battle.Models;
 using UnityEngine;
 
 public partial class SeqBattle : UIBase

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
-using NIKU_ENUMS;
-using Niku.Ring.Battle.Models;
+using static NIKU_ENUMS;
 using UnityEngine;
 
 public partial class SeqBattle : UIBase

@@ -5,11 +5,9 @@ using System;
 using NORVIRIX;
 
 using Beltelio;
-using NIKU_ENUMS;
-using Niku.Graph;
+using static NIKU_ENUMS;
 using Niku.Models;
 using Niku.Models.Data;
-using Niku.UserGate.Request;
 
 
 public partial class SeqBattle : UIBase 

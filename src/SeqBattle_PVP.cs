@@ -1,12 +1,8 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using IdleGame.Common;
 using Beltelio;
 using Niku.Models.Data;
-using Niku.Models.Manager;
-using Niku.Models.Managers;
-using Niku.utils;
 using UnityEngine;
 
 //---------------------------------

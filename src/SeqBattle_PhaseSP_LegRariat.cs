@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using NORVIRIX;
-using NIKU_ENUMS;
+using static NIKU_ENUMS;
 
 /// <summary>
 /// バトル画面のSeq

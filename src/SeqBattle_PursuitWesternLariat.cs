@@ -1,11 +1,8 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using KanJPStoreSDK;
 using Beltelio;
-using brameren.Util;
 using NORVIRIX;
-using At.Pkgs.Logging;
 
 
 public partial class SeqBattle : UIBase

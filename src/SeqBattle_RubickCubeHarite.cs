@@ -1,10 +1,7 @@
 using UnityEngine;
 using System.Collections;
-using KanJPStoreSDK;
 using Beltelio;
-using brameren.Util;
 using NORVIRIX;
-using At.Pkgs.Logging;
 
 
 public partial class SeqBattle : UIBase {

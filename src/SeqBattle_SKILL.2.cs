@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using NORVIRIX;
-using At.Pkgs.Log;
 
 // プレイヤーのスキル処理
 public partial class SeqBattle : UIBase

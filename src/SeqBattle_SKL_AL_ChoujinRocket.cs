@@ -1,7 +1,6 @@
 using System.Collections;
 using UnityEngine;
 
-using Niku.Models.Data.SpecialData;
 
 public
 

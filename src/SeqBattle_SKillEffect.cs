@@ -2,8 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System;
 using System.Collections.Generic;
-using NIKU_ENUMS;
-using Nekomimi;
+using static NIKU_ENUMS;
 
 /// <summary> SeqBattleのスキル演出関連クラスファイルです。</summary>
 public partial class SeqBattle : UIBase {

@@ -7,34 +7,12 @@ using Beltelio;
 
 public partial class SeqBattle : UIBase
 {
-    // ---------------------------------------------------------------
-    //  定数
-    // ---------------------------------------------------------------
 
-    const int KIZUNA_DROPITEM_ROTVAL = 100;
 
-    const float SD_ROT_ATACKJUMP4 = 75;
 
-    // ---------------------------------------------------------------
-    //  変数
-    // ---------------------------------------------------------------
 
-    public static SeqBattle Instance
-    {
-        get { return G_Instance; }
-    }
 
-    Transform G_Transform;
-    BoundEffect G_BoundEffect;
-    ChrBall[]  G_ChrBall;
-    ChrLife[]  G_ChrLife;
 
-    protected RingStatus G_Ring;
-
-    int G_SklHitID = -1;            // スキルを受けたチャーラ
-    int G_SklUseID = -1;            // スキルを使用したチャーラ
-
-    int _OverHeatJunkCrushTotalDamage = 0;
 
     Dictionary< int, float > _OverHeatJunkCrush_HitArea = new Dictionary<int, float> {
         { 1, 100.0f },

@@ -1,13 +1,9 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using NIKU_ENUMS;
+using static NIKU_ENUMS;
 using NORVIRIX;
-using RingUtils;
-using ArrayExtensions;
-using SmartPh;
 using Beltelio;
-using Debug = At.Pkgs.Logging.Debug;
 
 /// <summary>
 /// Phase SP_スキル演出定義

@@ -2,10 +2,8 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Beltelio;
-using ModelManager;
 using UnityEngine;
 using NORVIRIX;
-using At.Pkgs.Logging;
 
 public partial class SeqBattle : UIBase
 {

@@ -4,7 +4,6 @@ using UnityEngine;
 using System.Xml.Serialization;
 using Holoville.HOTween;
 using Beltelio;
-using RenderHeads.Media.AVProVideo;
 using NORVIRIX;
 
 public partial class SeqBattle : UIBase

@@ -5,12 +5,9 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-using DB = DBDataManager;
 using RC = RingCashManager;
-using LSC = LoveScoutCashManager;
 
-using NIKU;
-using NIKU_ENUMS;
+using static NIKU_ENUMS;
 
 using NORVIRIX;
 using Beltelio;

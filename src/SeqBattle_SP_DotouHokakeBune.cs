@@ -1,4 +1,3 @@
-using At.Pkgs.Logging;
 using Beltelio;
 using System.Collections;
 using System.Collections.Generic;

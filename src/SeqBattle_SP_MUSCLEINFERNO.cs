@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using Beltelio;
-using At.Pkgs.Logging;
 
 public partial class SeqBattle : UIBase
 {

@@ -1,9 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using CLL.Utility;
-using CLL.Battle;
-using CLL.UI;
 
 public partial class SeqBattle : UIBase
 {

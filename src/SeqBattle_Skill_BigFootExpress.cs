@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using Niku.Models.Data;
-using GalteTix.Structures;
 using Beltelio;
 
 public partial class SeqBattle : UIBase

@@ -1,7 +1,6 @@
 using System.Collections;
 using UnityEngine;
 using Niku.Models.Data;
-using GalteTix.Structures;
 using Beltelio;
 
 public partial class SeqBattle : UIBase

@@ -2,8 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using Niku.Models.Data;
-using Niku.Models.Data.Enum;
-using GalteTix.Extensions;
 using Beltelio;
 
 public partial class SeqBattle : UIBase

@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using Beltelio;
-using Niku.Const.Data;
 using NORVIRIX;
 
 public partial class SeqBattle

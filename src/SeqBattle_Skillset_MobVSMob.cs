@@ -3,10 +3,8 @@ using System.Linq;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using At.Pkgs.Logging;
 using NORVIRIX;
-using NIKU_ENUMS;
-using DATATABLES;
+using static NIKU_ENUMS;
 
 public partial class SeqBattle : UIBase
 {

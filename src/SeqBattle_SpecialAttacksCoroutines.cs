@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using Beltelio;
 using NORVIRIX;
-using Niku.Data;
 using Niku.Models.Data;
 
 public partial class SeqBattle

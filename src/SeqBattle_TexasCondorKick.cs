@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Niku.Ring.Battle.Models;
 using UnityEngine;
 
 

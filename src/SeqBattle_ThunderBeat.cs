@@ -2,7 +2,7 @@ using System.Collections;
 using UnityEngine;
 using NORVIRIX;
 using Beltelio;
-using NIKU_ENUMS;
+using static NIKU_ENUMS;
 
 public partial class SeqBattle : UIBase
 {

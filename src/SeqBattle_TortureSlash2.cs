@@ -1,6 +1,4 @@
 using System.Collections;
-using gs.Utils;
-using Network;
 using UnityEngine;
 using Beltelio;
 

@@ -2,11 +2,8 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Niku.RingEvents;
-using Niku.Models.DataModel;
 using Niku.Models.Data;
 using Beltelio;
-using PlayerPrefsBackup;
 
 public partial class SeqBattle : UIBase
 {
@@ -21,45 +18,10 @@ public partial class SeqBattle : UIBase
 	bool enemySpecialWasShot { get; set; }
 
 	#region properties
-	PvpSession K_PvpSession
-	{
-		// Throws outside PVP, so read it only after checking isPvpMode or K_IsPvpMode.
-		get
-		{
-			if (!isPvpMode)
-			{
-				throw new InvalidOperationException();
-			}
 
-			return BattleSessionManager.instance.pvpSession;
-		}
-	}
 
-	bool K_IsPvpMode { get { return this.K_SessionMode == SessionMode.PVP; } }
 
-	/// <summary>
-	/// Throws outside co-op; K_IsMyTurn reaches it whenever an ally has the phase, so that getter
-	/// is only usable in co-op.
-	/// </summary>
-	CoopSession K_CoopSession
-	{
-		get
-		{
-			if (this.K_SessionMode != SessionMode.COOP)
-			{
-				throw new System.InvalidOperationException();
-			}
 
-			return BattleSessionManager.instance.coopSession;
-		}
-	}
-
-	bool K_IsCoopMode { get { return this.K_SessionMode == SessionMode.COOP; } }
-
-	public static bool isPvpMode
-	{
-		get { return BattleSessionManager.instance.battleMode == SessionMode.PVP; }
-	}
 
 	/// <summary>
 	/// Whole seconds for the turn limit; PVP and co-op read their own section data, every other
@@ -84,76 +46,17 @@ public partial class SeqBattle : UIBase
 		}
 	}
 
-	/// <summary>
-	/// False when there is no ring or the acting slot is not a player character; otherwise compares
-	/// the local player with the real owner of the acting co-op hero.
-	/// </summary>
-	public bool K_IsMyTurn
-	{
-		get
-		{
-			if (G_Ring == null || !ChkCharaPlayer(G_Ring.G_PhaseID))
-			{
-				return false;
-			}
 
-			return K_MultiplayerSession.playerId == K_CoopSession.playerDeck.GetCoopHeroByBattleCharaId(G_Ring.G_PhaseID).realOwnerBattlePlayer.playerId;
-		}
-	}
 
-	public bool K_IsMultiplayerMode
-	{
-		get
-		{
-			return K_SessionMode == SessionMode.COOP || K_SessionMode == SessionMode.PVP;
-		}
-	}
-
-	/// <summary>
-	/// Solo play never times out here, whatever K_TurnTimeLeft holds.
-	/// </summary>
-	bool K_IsTurnTimeout 
-	{
-		get
-		{
-			return this.K_IsMultiplayerMode && this.K_TurnTimeLeft <= 0; 
-		}
-	}
-	bool K_WasTurnTimeout { get; set; }
-	/// <summary>
-	/// The countdown is drawn only in PVP against another player, not in solo PVP.
-	/// </summary>
-	bool K_ShowTurnTimeLeft { get { return (this.K_IsPvpMode && !this.K_PvpSession.isSoloPvp); } }
 
 	#endregion properties
 
-	public static SeqBattle Instance { get; private set; }
 
 	public RingStatus RingStatus { get { return G_Ring; }  }
 
-	protected RingStatus G_Ring;
-	ChrBall[] G_ChrBall;
-	ChrLife[] G_ChrLife;
-	public ChrInfo[] G_ChrInfo;
 
-	public PHASE_STS G_PhaseSts;
-	public bool KKDSuccessFlag;
-	public bool G_SkillTagFlag;
-	public SpecialData.Type G_SkillType1;
-	bool G_HeroDetailActionFlag;
-	public bool G_EnemyFirstFlag;
 
-	int G_SklHitID;
-	int G_SklHitIDSub;
-	int G_SklUseID;
-	int G_TagRunID;
-	int G_TagChrCnt;
-	public bool IsCtypeSkillFlag { get; set; }
-	public shielded_int G_TurnNum;
-	public shielded_int G_RoundTurnNum;
-	public shielded_int G_BothSideRoundTurnNum;
 
-	bool SortFlag;
 	readonly List<int> G_SkillHitIdList = new List<int>();
 
 	/// <summary>

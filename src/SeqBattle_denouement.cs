@@ -1,6 +1,5 @@
-using NIKU_ENUMS;
+using static NIKU_ENUMS;
 using Niku.Models.Data;
-using Niku.Ring.Battle.Models;
 using UnityEngine;
 
 // 09002 ジャッジメントペナルティ

@@ -1,7 +1,5 @@
 using Beltelio;
-using BeltelioPlatformExtension;
 using Niku.Models.Data;
-using Niku.Views.MasterMaintenance;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using units2;
 using System.Collections;
 using NORVIRIX;
 using System.Collections.Generic;

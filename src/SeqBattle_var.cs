@@ -1,6 +1,4 @@
 using UnityEngine;
-using NIKU = NikuManager;
-using SchJudge;
 using System;
 using System.Collections.Generic;
 

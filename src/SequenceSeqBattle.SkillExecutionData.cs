@@ -2,8 +2,6 @@ using System;
 using UnityEngine;
 using System.Collections.Generic;
 using System.Linq;
-using SkillDefinitions;
-using Skills.SixDisasters;
 using Niku.Models.Data;
 
 public partial class SeqBattle : UIBase

@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using Niku.Models.Data;
-using Megumin;
 
 /// <summary>
 /// ステージ読み込み&保持管理クラス

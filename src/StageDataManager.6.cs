@@ -3,9 +3,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Niku.Common;
-using Niku.Consts;
 using Niku.Models.Data;
-using Niku.ProcessInputInfo;
 
 /// <summary>
 /// ステージ情報管理

@@ -1,10 +1,8 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System.Linq;
-using Niku.Entity;
 using Niku.Models.Data;
 using System;
-using At.Public.Common.SaveLoad.DataContracts;
 
 public partial class StageDataManager : MonoBehaviour
 {
