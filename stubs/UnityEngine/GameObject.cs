@@ -271,6 +271,7 @@ namespace UnityEngine
 		{
 			for (var type = from.GetType(); type != null && type != typeof(Component); type = type.BaseType)
 			{
+				if (type == typeof(MonoBehaviour)) continue;
 				foreach (var f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
 					if (f.IsInitOnly || f.IsLiteral) continue;
