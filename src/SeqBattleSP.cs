@@ -5,6 +5,14 @@ using UnityEngine;
 
 public partial class SeqBattle : UIBase
 {
+	/// <summary>
+	/// 固定秒数待つ: the extension MonoBehaviourExtensions.WaitForFixedSeconds, callable without "this.".
+	/// </summary>
+	Coroutine WaitForFixedSeconds(float duration)
+	{
+		return MonoBehaviourExtensions.WaitForFixedSeconds(this, duration);
+	}
+
 	IEnumerator GarlicCologneGarlicAction(GarlicCologneInfo _spInfo)
 	{
 		yield return YieldInstructionCache.WaitForFixedUpdate;

@@ -1,0 +1,2 @@
+// ValtetecEase is the other name of NikuEase: the same Lerp, LerpWave, EASING and EASINGWAVE.
+global using ValtetecEase = NikuEase;
