@@ -1,6 +1,5 @@
 using UnityEngine;
 using Beltelio;
-using Beltelio.Net;
 using Beltelio.Logic.Backend;
 using Niku.Models.Data;
 

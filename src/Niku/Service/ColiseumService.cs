@@ -1,8 +1,6 @@
 using Beltelio;
-using MobageAdSDK;
 using Niku;
 using Niku.Models.Data;
-using Niku.Service.ServiceHelper;
 using UnityEngine;
 
 using Niku.Models.Data.Request;

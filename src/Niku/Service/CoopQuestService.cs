@@ -5,7 +5,6 @@ namespace Niku.Service {
     using Niku.Models.Data.Request;
     using Niku.Models.Data.Response;
     using UnityEngine;
-    using LogicInfoQuest = Niku.Models.Logic.Info.LogicInfoQuest;
 
     public class CoopQuestService : CoopQuestServiceGenerated
     {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Niku.Util;
-using Niku.Manager;
 using Niku.Models.Data;
 using Niku.Models.Data.Response;
 

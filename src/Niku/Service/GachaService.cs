@@ -1,9 +1,9 @@
 using System;
 using Beltelio.Logic.Backend;
-using Niku.Event.Request;
 using Niku.Models.Data;
 using Niku.Models.Data.Request;
 using Niku.Models.Data.Response;
+using Valtetec.Models.Data.Response;
 
 namespace Niku.Service
 {

@@ -1,8 +1,8 @@
 using UnityEngine;
 using Niku.Util;
-using Niku.Manager;
 using Niku.Models.Data;
 using Niku.Models.Data.Response;
+using Valtetec.Models.Data.Response;
 
 namespace Niku.Service{
 /// <summary>

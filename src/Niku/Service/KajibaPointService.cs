@@ -3,9 +3,8 @@ using Beltelio.Logic.Backend;
 using Niku.Models.Data.Request;
 using Niku.Models.Data.Response;
 using Niku.Models.Data;
-using Niku.Models.State;
-using Niku.Models.Definition;
 using System;
+using Valtetec.Service;
 
 namespace Niku.Service{
 	/// <summary>

@@ -3,8 +3,7 @@ using Beltelio.Logic.Backend;
 using Niku.Models.Data.Request;
 using Niku.Models.Data.Response;
 using Niku.Models.Data;
-using Niku.Models.State;
-using Niku.Models.Definition;
+using Valtetec.Service;
 
 namespace Niku.Service{
 	/// <summary>

@@ -1,4 +1,5 @@
 using Niku.Models.Data;
+using Valtetec.Service;
 
 namespace Niku.Service
 {

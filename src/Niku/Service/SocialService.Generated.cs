@@ -1,3 +1,4 @@
+using Valtetec.Service;
 namespace Niku.Service
 {
     /// <summary>

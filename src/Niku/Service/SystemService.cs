@@ -5,13 +5,9 @@ using Beltelio;
 using Beltelio.Logic.Backend;
 
 using Niku.Common;
-using Niku.Constants;
-using Niku.Framework.Util;
 using Niku.Models.Data;
 using Niku.Models.Data.Request;
 using Niku.Models.Data.Response;
-using Niku.Models.Enums;
-using Niku.Models.Interface;
 
 using UnityEngine;
 using Beltelio.Util;

@@ -1,8 +1,6 @@
-using DeckType = Niku.Consts.DeckType;
-using ErrorCode = Niku.Errors.ErrorCode;
 using Niku.Models.Data;
 using Niku.Models.Data.Response;
-using Niku.Models.Client.Json;
+using Valtetec.Models.Data.Response;
 
 namespace Niku.Service
 {

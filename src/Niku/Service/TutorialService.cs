@@ -1,6 +1,5 @@
 using UnityEngine;
 using Niku.Models.Data;
-using MasterData;
 using Beltelio.Logic.Backend;
 
 namespace Niku.Service

@@ -1,7 +1,9 @@
 using UnityEngine;
 using Valtetec.Models.Data;
-using Valtetec.Models.Data.Request;
 using Valtetec.Models.Data.Response;
+using Niku.Models.Data;
+using Niku.Models.Data.Response;
+using Niku.Service;
 
 namespace Valtetec.Service
 {

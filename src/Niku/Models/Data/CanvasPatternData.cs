@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
+using Valtetec.Models.Data;
 
 namespace Niku.Models.Data
 {

@@ -3,6 +3,7 @@ using System.Linq;
 using System.Collections.Generic;
 using UnityEngine;
 using Beltelio.Util;
+using Valtetec.Models.Data;
 
 namespace Niku.Models.Data
 {

@@ -1,10 +1,9 @@
+using Valtetec.Models.Data;
 namespace Niku.Models.Data {
 	using UnityEngine;
 	using System;
 	using System.Linq;
 	using System.Collections.Generic;
-	using Dev = Beltelio.TsubopediUtil;
-	using DB = Niku.Databank.Data;
 	
 	/// <summary>
 	/// コロシアムステージデータ

@@ -1,8 +1,6 @@
 namespace Niku.Models.Data {
 	using UnityEngine;
 	using System;
-	using Dev = Beltelio.TsubopediUtil;
-	using DB = Niku.Databank.Data;
 	
 	/// <summary>
 	/// コロシアムタッグ試合部屋情報クラス

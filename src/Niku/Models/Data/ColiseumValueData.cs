@@ -2,8 +2,6 @@ namespace Niku.Models.Data {
 	using UnityEngine;
 	using System;
 	using System.Collections.Generic;
-	using Dev = Beltelio.TsubopediUtil;
-	using DB = Niku.Databank.Data;
 	
 	/// <summary>
 	/// コロシアム調整用パラメータ

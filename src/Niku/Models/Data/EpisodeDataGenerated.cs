@@ -2,9 +2,6 @@ namespace Niku.Models.Data {
 	using System;
 	using System.IO;
 	using System.Collections.Generic;
-	using At.Data.Utils;
-	using At.Diagnostics;
-	using Niku.Game.Core;
 	using Newtonsoft.Json;
 	using Newtonsoft.Json.Serialization;
 

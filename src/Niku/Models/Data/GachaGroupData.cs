@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Beltelio;
 using Beltelio.Util;
 using UnityEngine;
+using Valtetec.Models.Data;
 
 namespace Niku.Models.Data
 {

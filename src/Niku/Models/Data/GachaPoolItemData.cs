@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using Valtetec.Models.Data;
 
 namespace Niku.Models.Data
 {

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using Beltelio;
 using UnityEngine;
+using Valtetec.Models.Data;
 
 namespace Niku.Models.Data
 {

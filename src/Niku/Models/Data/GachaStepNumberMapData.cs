@@ -1,4 +1,5 @@
 using System;
+using Valtetec.Models.Data;
 
 namespace Niku.Models.Data
 {

@@ -1,3 +1,4 @@
+using Valtetec.Models.Data;
 // Generated from CsSpreadSheetGenerator's Data.txt
 namespace Niku.Models.Data {
     using System;

@@ -1,6 +1,6 @@
 using System;
 using Niku.Models.Data;
-using Niku.Models.Parameter;
+using Valtetec.Models.Data;
 
 namespace Niku.Models.Data
 {

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
-using Niku.Models.Parameter;
 using Beltelio.Util;
+using Valtetec.Models.Data;
 
 namespace Niku.Models.Data
 {

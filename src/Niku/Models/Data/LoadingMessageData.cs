@@ -1,8 +1,8 @@
 using System;
 using System.Collections.Generic;
 using Niku.Models.Data;
-using Niku.Models.Parameter;
 using UnityEngine;
+using Valtetec.Models.Data;
 
 namespace Niku.Models.Data
 {

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Valtetec.Models.Data;
 
 namespace Niku.Models.Data
 {

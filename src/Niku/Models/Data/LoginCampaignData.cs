@@ -2,11 +2,10 @@ using Niku.Service;
 using Niku.Models.Data.Response;
 using System;
 using System.Collections.Generic;
-using Cherry;
 using Beltelio;
 using Beltelio.Util;
-using TypeExtender;
 using UnityEngine;
+using Valtetec.Models.Data;
 
 namespace Niku.Models.Data
 {

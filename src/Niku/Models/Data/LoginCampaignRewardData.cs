@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using TypeExtender;
+using Valtetec.Models.Data;
 
 namespace Niku.Models.Data
 {

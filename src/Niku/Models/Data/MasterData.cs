@@ -4,8 +4,7 @@ using System.Linq;
 using Beltelio;
 using Beltelio.Util;
 using UnityEngine;
-using TypeExtender;
-using Cherry;
+using Valtetec.Models.Data;
 
 namespace Niku.Models.Data
 {

@@ -1,5 +1,4 @@
 using System;
-using TypeExtender;
 
 
 namespace Niku.Models.Data

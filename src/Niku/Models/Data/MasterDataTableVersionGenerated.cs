@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using Niku.Models.Data;
 using Newtonsoft.Json;
+using Valtetec.Models.Data;
 
 namespace Niku.Models.Data {
 	/// <summary>

@@ -1,8 +1,8 @@
 using System;
 using System.Collections.Generic;
 using Beltelio;
-using TypeExtender;
 using UnityEngine;
+using Valtetec.Models.Data;
 
 namespace Niku.Models.Data
 {

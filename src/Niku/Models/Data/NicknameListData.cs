@@ -4,6 +4,7 @@ using System.Linq;
 using Beltelio;
 using Beltelio.Util;
 using UnityEngine;
+using Valtetec.Models.Data;
 
 namespace Niku.Models.Data
 {

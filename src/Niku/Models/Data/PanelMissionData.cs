@@ -2,11 +2,7 @@ using System;
 using System.Collections.Generic;
 using Niku.Models;
 using Beltelio;
-using Beltelio.Loading;
-using Niku.Utils;
-using Datastore;
-using CodeStage.AntiCheat.ObscuredTypes;
-using m = Niku.Models.MasterDataUpdatePageModel.MasterDataUpdateCore;
+using Valtetec.Models.Data;
 
 namespace Niku.Models.Data
 {

@@ -3,11 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Niku.Models;
 using Beltelio;
-using Beltelio.Loading;
-using Niku.Utils;
-using Datastore;
-using CodeStage.AntiCheat.ObscuredTypes;
-using m = Niku.Models.MasterDataUpdatePageModel.MasterDataUpdateCore;
 
 namespace Niku.Models.Data
 {

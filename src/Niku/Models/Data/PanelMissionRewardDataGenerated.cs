@@ -7,11 +7,9 @@ using Niku.Models.Data.Request;
 using Niku.Models.Data.Response;
 using System;
 using System.Collections.Generic;
-using At.Pkgs.Logging;
 using UnityEngine;
 
 using System.IO;
-using MsgPack;
 using Newtonsoft.Json;
 
 	/// <summary>
@@ -19,7 +17,7 @@ using Newtonsoft.Json;
 	/// binary stream in that masked form, so the stream holds masked values, not the plain ones.
 	/// </summary>
 	[global::System.SerializableAttribute]
-	public abstract class PanelMissionRewardDataGenerated : global::Niku.Models.Data.AbstractEntity, global::Niku.Models.Data.PanelMissionRewardDataEntity, global::Niku.Models.Data.IdentifiableEntity, global::Niku.Models.Data.RewardDataEntity, global::System.IO.IBinaryStream
+	public abstract class PanelMissionRewardDataGenerated : global::Niku.Models.Data.AbstractEntity, global::Valtetec.Models.Data.PanelMissionRewardDataEntity, global::Niku.Models.Data.IdentifiableEntity, global::Valtetec.Models.Data.RewardDataEntity, global::System.IO.IBinaryStream
 	{
 		/// <summary>
 		/// Mask for every int field. A stored value v is held as v ^ IntShieldValue, except 0 and

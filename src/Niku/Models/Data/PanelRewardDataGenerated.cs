@@ -7,11 +7,9 @@ using Niku.Models.Data.Request;
 using Niku.Models.Data.Response;
 using System;
 using System.Collections.Generic;
-using At.Pkgs.Logging;
 using UnityEngine;
 
 using System.IO;
-using MsgPack;
 using Newtonsoft.Json;
 
 	/// <summary>
@@ -19,7 +17,7 @@ using Newtonsoft.Json;
 	/// reward, with panelRewardNumber in the sixth position.
 	/// </summary>
 	[global::System.SerializableAttribute]
-	public abstract class PanelRewardDataGenerated : global::Niku.Models.Data.AbstractEntity, global::Niku.Models.Data.PanelRewardDataEntity, global::Niku.Models.Data.IdentifiableEntity, global::Niku.Models.Data.RewardDataEntity, global::System.IO.IBinaryStream
+	public abstract class PanelRewardDataGenerated : global::Niku.Models.Data.AbstractEntity, global::Valtetec.Models.Data.PanelRewardDataEntity, global::Niku.Models.Data.IdentifiableEntity, global::Valtetec.Models.Data.RewardDataEntity, global::System.IO.IBinaryStream
 	{
 		/// <summary>
 		/// Int fields are stored as v ^ IntShieldValue, except 0 and IntShieldValue, which are

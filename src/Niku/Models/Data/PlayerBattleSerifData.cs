@@ -4,11 +4,6 @@ using System.Linq;
 using UnityEngine;
 using Niku.Models;
 using Beltelio;
-using Beltelio.Loading;
-using Niku.Utils;
-using Datastore;
-using CodeStage.AntiCheat.ObscuredTypes;
-using m = Niku.Models.MasterDataUpdatePageModel.MasterDataUpdateCore;
 
 namespace Niku.Models.Data
 {

@@ -8,10 +8,8 @@ using Niku.Models.Data.Response;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
-using At.Pkgs.Logging;
 using UnityEngine;
 
-using MsgPack;
 using Newtonsoft.Json;
 
 	/// <summary>
@@ -19,7 +17,7 @@ using Newtonsoft.Json;
 	/// stored as it is.
 	/// </summary>
 	[global::System.SerializableAttribute]
-	public abstract class PlayerBattleSerifDataGenerated : global::Niku.Models.Data.AbstractEntity, global::Niku.Models.Data.PlayerBattleSerifDataEntity, global::Niku.Models.Data.IdentifiableEntity
+	public abstract class PlayerBattleSerifDataGenerated : global::Niku.Models.Data.AbstractEntity, global::Valtetec.Models.Data.PlayerBattleSerifDataEntity, global::Niku.Models.Data.IdentifiableEntity
 	{
 		/// <summary>
 		/// A stored int is v ^ IntShieldValue, except that 0 and the mask are kept unchanged.

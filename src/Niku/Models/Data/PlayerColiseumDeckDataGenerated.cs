@@ -7,10 +7,8 @@ using Niku.Models.Data.Request;
 using Niku.Models.Data.Response;
 using System;
 using System.Collections.Generic;
-using At.Pkgs.Logging;
 using UnityEngine;
 
-using MsgPack;
 using Newtonsoft.Json;
 
 	/// <summary>
@@ -18,7 +16,7 @@ using Newtonsoft.Json;
 	/// PlayerDeckData.
 	/// </summary>
 	[global::System.SerializableAttribute]
-	public abstract class PlayerColiseumDeckDataGenerated : global::Niku.Models.Data.AbstractEntity, global::Niku.Models.Data.PlayerColiseumDeckDataEntity
+	public abstract class PlayerColiseumDeckDataGenerated : global::Niku.Models.Data.AbstractEntity, global::Valtetec.Models.Data.PlayerColiseumDeckDataEntity
 	{
 		private const int IntShieldValue =  7327445;
 		private const long LongShieldValue =  52964169515137147L;

@@ -1,11 +1,6 @@
 using System;
 using Niku.Models;
 using Beltelio;
-using Beltelio.Loading;
-using Niku.Utils;
-using Datastore;
-using CodeStage.AntiCheat.ObscuredTypes;
-using m = Niku.Models.MasterDataUpdatePageModel.MasterDataUpdateCore;
 
 namespace Niku.Models.Data
 {

@@ -7,17 +7,15 @@ using Niku.Models.Data.Request;
 using Niku.Models.Data.Response;
 using System;
 using System.Collections.Generic;
-using At.Pkgs.Logging;
 using UnityEngine;
 
-using MsgPack;
 using Newtonsoft.Json;
 
 	/// <summary>
 	/// Arena grade record for a player. Every int field is masked in memory.
 	/// </summary>
 	[global::System.SerializableAttribute]
-	public abstract class PlayerColiseumGradeDataGenerated : global::Niku.Models.Data.AbstractEntity, global::Niku.Models.Data.PlayerColiseumGradeDataEntity, global::Niku.Models.Data.IdentifiableEntity
+	public abstract class PlayerColiseumGradeDataGenerated : global::Niku.Models.Data.AbstractEntity, global::Valtetec.Models.Data.PlayerColiseumGradeDataEntity, global::Niku.Models.Data.IdentifiableEntity
 	{
 		/// <summary>
 		/// Each int is stored as v ^ IntShieldValue, except 0 and the mask, which stay as they are.

@@ -2,11 +2,6 @@ using System;
 using System.Collections.Generic;
 using Niku.Models;
 using Beltelio;
-using Beltelio.Loading;
-using Niku.Utils;
-using Datastore;
-using CodeStage.AntiCheat.ObscuredTypes;
-using m = Niku.Models.MasterDataUpdatePageModel.MasterDataUpdateCore;
 
 namespace Niku.Models.Data
 {

@@ -7,10 +7,8 @@ using Niku.Models.Data.Request;
 using Niku.Models.Data.Response;
 using System;
 using System.Collections.Generic;
-using At.Pkgs.Logging;
 using UnityEngine;
 
-using MsgPack;
 using Newtonsoft.Json;
 
 	/// <summary>

@@ -7,10 +7,8 @@ using Niku.Models.Data.Request;
 using Niku.Models.Data.Response;
 using System;
 using System.Collections.Generic;
-using At.Pkgs.Logging;
 using UnityEngine;
 
-using MsgPack;
 using Newtonsoft.Json;
 
 	/// <summary>
@@ -18,7 +16,7 @@ using Newtonsoft.Json;
 	/// IdentifiableEntity.
 	/// </summary>
 	[global::System.SerializableAttribute]
-	public abstract class PlayerEpisodeDataGenerated : global::Niku.Models.Data.AbstractEntity, global::Niku.Models.Data.PlayerEpisodeDataEntity
+	public abstract class PlayerEpisodeDataGenerated : global::Niku.Models.Data.AbstractEntity, global::Valtetec.Models.Data.PlayerEpisodeDataEntity
 	{
 		/// <summary>
 		/// episodeId is stored as v ^ IntShieldValue, except 0 and the mask, which are kept

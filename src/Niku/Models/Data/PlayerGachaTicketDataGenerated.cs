@@ -7,17 +7,15 @@ using Niku.Models.Data.Request;
 using Niku.Models.Data.Response;
 using System;
 using System.Collections.Generic;
-using At.Pkgs.Logging;
 using UnityEngine;
 
-using MsgPack;
 using Newtonsoft.Json;
 
 	/// <summary>
 	/// Gacha ticket holding for a player. The id, ticket id and amount are all masked in memory.
 	/// </summary>
 	[global::System.SerializableAttribute]
-	public abstract class PlayerGachaTicketDataGenerated : global::Niku.Models.Data.AbstractEntity, global::Niku.Models.Data.PlayerGachaTicketDataEntity, global::Niku.Models.Data.IdentifiableEntity
+	public abstract class PlayerGachaTicketDataGenerated : global::Niku.Models.Data.AbstractEntity, global::Valtetec.Models.Data.PlayerGachaTicketDataEntity, global::Niku.Models.Data.IdentifiableEntity
 	{
 		/// <summary>
 		/// Each int is stored as v ^ IntShieldValue, except that 0 and the mask are kept unchanged.

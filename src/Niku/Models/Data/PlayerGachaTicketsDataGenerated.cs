@@ -7,17 +7,15 @@ using Niku.Models.Data.Request;
 using Niku.Models.Data.Response;
 using System;
 using System.Collections.Generic;
-using At.Pkgs.Logging;
 using UnityEngine;
 
-using MsgPack;
 using Newtonsoft.Json;
 
 	/// <summary>
 	/// Wrapper for the player's ticket list found under "gacha_tickets".
 	/// </summary>
 	[global::System.SerializableAttribute]
-	public abstract class PlayerGachaTicketsDataGenerated : global::Niku.Models.Data.AbstractEntity, global::Niku.Models.Data.PlayerGachaTicketsDataEntity
+	public abstract class PlayerGachaTicketsDataGenerated : global::Niku.Models.Data.AbstractEntity, global::Valtetec.Models.Data.PlayerGachaTicketsDataEntity
 	{
 		private const int IntShieldValue =  7327445;
 		private const long LongShieldValue =  52964169515137147L;

@@ -7,10 +7,8 @@ using Niku.Models.Data.Request;
 using Niku.Models.Data.Response;
 using System;
 using System.Collections.Generic;
-using At.Pkgs.Logging;
 using UnityEngine;
 
-using MsgPack;
 using Newtonsoft.Json;
 
 	/// <summary>
@@ -18,7 +16,7 @@ using Newtonsoft.Json;
 	/// through PlayerMinimumDataEntity.
 	/// </summary>
 	[global::System.SerializableAttribute]
-	public abstract class PlayerHelperDataGenerated : global::Niku.Models.Data.AbstractEntity, global::Niku.Models.Data.PlayerHelperDataEntity, global::Niku.Models.Data.IdentifiableEntity, global::Niku.Models.Data.PlayerMinimumDataEntity
+	public abstract class PlayerHelperDataGenerated : global::Niku.Models.Data.AbstractEntity, global::Valtetec.Models.Data.PlayerHelperDataEntity, global::Niku.Models.Data.IdentifiableEntity, global::Valtetec.Models.Data.PlayerMinimumDataEntity
 	{
 		/// <summary>
 		/// The id, rank and playerCode are stored as v ^ IntShieldValue, except 0 and the mask,

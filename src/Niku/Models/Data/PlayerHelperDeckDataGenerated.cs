@@ -7,17 +7,15 @@ using Niku.Models.Data.Request;
 using Niku.Models.Data.Response;
 using System;
 using System.Collections.Generic;
-using At.Pkgs.Logging;
 using UnityEngine;
 
-using MsgPack;
 using Newtonsoft.Json;
 
 	/// <summary>
 	/// Deck record used for helper play: a masked id and the list of player hero ids.
 	/// </summary>
 	[global::System.SerializableAttribute]
-	public abstract class PlayerHelperDeckDataGenerated : global::Niku.Models.Data.AbstractEntity, global::Niku.Models.Data.PlayerHelperDeckDataEntity, global::Niku.Models.Data.IdentifiableEntity
+	public abstract class PlayerHelperDeckDataGenerated : global::Niku.Models.Data.AbstractEntity, global::Valtetec.Models.Data.PlayerHelperDeckDataEntity, global::Niku.Models.Data.IdentifiableEntity
 	{
 		/// <summary>
 		/// The id is stored as v ^ IntShieldValue, except 0 and the mask, which are kept unchanged.

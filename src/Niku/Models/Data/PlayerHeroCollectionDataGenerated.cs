@@ -7,17 +7,15 @@ using Niku.Models.Data.Request;
 using Niku.Models.Data.Response;
 using System;
 using System.Collections.Generic;
-using At.Pkgs.Logging;
 using UnityEngine;
 
-using MsgPack;
 using Newtonsoft.Json;
 
 	/// <summary>
 	/// One hero collection entry for a player: a masked id, a hero id and a status.
 	/// </summary>
 	[global::System.SerializableAttribute]
-	public abstract class PlayerHeroCollectionDataGenerated : global::Niku.Models.Data.AbstractEntity, global::Niku.Models.Data.PlayerHeroCollectionDataEntity, global::Niku.Models.Data.IdentifiableEntity
+	public abstract class PlayerHeroCollectionDataGenerated : global::Niku.Models.Data.AbstractEntity, global::Valtetec.Models.Data.PlayerHeroCollectionDataEntity, global::Niku.Models.Data.IdentifiableEntity
 	{
 		/// <summary>
 		/// Each int is stored as v ^ IntShieldValue, except 0 and the mask, which are kept

@@ -1,10 +1,8 @@
-using Niku.Api.Modules;
 using Niku.Models.Data;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using Beltelio.Util;
-using Niku.Models.Services;
 using UnityEngine;
 
 namespace Niku.Models.Data

@@ -1,8 +1,6 @@
 using UnityEngine;
-using Niku.Api.Modules;
 using System;
 using System.Collections.Generic;
-using Niku.Models.Services;
 
 namespace Niku.Models.Data
 {

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Niku.Models.Data.Response;
+using Valtetec.Models.Data;
 
 namespace Niku.Models.Data
 {

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Niku.Models.Data;
 using Niku.Models.Data.Response;
 using Newtonsoft.Json;
+using Valtetec.Models.Data;
 
 namespace Niku.Models.Data
 {

@@ -1,6 +1,7 @@
 using System;
 using Newtonsoft.Json;
 using Niku.Models.Data.Response;
+using Valtetec.Models.Data;
 namespace Niku.Models.Data
 {
     /// <summary>

@@ -1,5 +1,6 @@
 using System;
 using Newtonsoft.Json;
+using Valtetec.Models.Data;
 namespace Niku.Models.Data
 {
     /// <summary>

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 namespace Niku.Models.Data
 {
     [System.Serializable]
-    public class RopePatternData : RopePatternDataGenerated
+    public partial class RopePatternData : RopePatternDataGenerated
     {
         public RopePatternData ()
         {

@@ -1,3 +1,4 @@
+using Valtetec.Models.Data;
 /*
  * DO NOT EDIT
  * This class auto generated from entity

@@ -1,11 +1,12 @@
 using System;
 using System.Collections.Generic;
 using Newtonsoft.Json;
+using Valtetec.Models.Data;
 
 namespace Niku.Models.Data
 {
     [System.Serializable]
-    public class RoundData : RoundDataGenerated
+    public partial class RoundData : RoundDataGenerated
     {
         /// <summary>
         /// Filled on the first read of ropePatternDataList, which also sets maxRopeTurnNo.

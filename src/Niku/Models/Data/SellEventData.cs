@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using Niku.Models.TermInterface;
+using Valtetec.Models.Data;
 
 namespace Niku.Models.Data {
 	[Serializable]

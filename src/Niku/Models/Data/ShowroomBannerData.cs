@@ -1,6 +1,7 @@
 using System;
 
 using Beltelio.Util;
+using Valtetec.Models.Data;
 
 namespace Niku.Models.Data {
 	/// <summary> ショールーム画面の下部のバナー表示情報 </summary>

@@ -6,6 +6,7 @@ using System.Collections.Generic;
 /// SpecialRewardsCSVデータ拡張.
 /// 
 using System;
+using Valtetec.Models.Data;
 namespace Niku.Models.Data
 {
 	/// <summary>

@@ -1,6 +1,7 @@
 using Niku.Models.Data;
 using System;
 using System.Collections.Generic;
+using Valtetec.Models.Data;
 
 /// 
 /// StageClearCountRewardCSVデータ拡張.

@@ -1,3 +1,4 @@
+using Valtetec.Models.Data;
 namespace Niku.Models.Data
 {
     /// <summary>

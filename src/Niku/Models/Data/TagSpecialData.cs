@@ -2,9 +2,8 @@ using UnityEngine;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
 using System.Linq;
-using Niku.Models.Domains.TagSpecial;
-using Niku.Models.Utilities;
 using System;
+using Valtetec.Models.Data;
 
 namespace Niku.Models.Data {
 	[System.Serializable]

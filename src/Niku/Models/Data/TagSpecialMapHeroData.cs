@@ -1,8 +1,7 @@
 using System.Collections.Generic;
 using System;
+using Valtetec.Models.Data;
 
-using Niku.Models.Domains.StagePlayer;
-using Niku.Models.Utilities;
 
 namespace Niku.Models.Data {
 	[System.Serializable]

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using Niku.Models.Domains.Mission;
+using Valtetec.Models.Data;
 
 namespace Niku.Models.Data {
 

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Valtetec.Models.Data;
 namespace Niku.Models.Data {
 	[System.Serializable]
 	public class TicketData : TicketDataGenerated {

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using Valtetec.Models.Data;
 namespace Niku.Models.Data {
 
 	[System.Serializable]

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
-using Niku.Models.Domains.StagePlayer;
+using Valtetec.Models.Data;
 
 namespace Niku.Models.Data {
 

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Niku.Models.Api;
 namespace Niku.Models.Data {
 
 	[System.Serializable]

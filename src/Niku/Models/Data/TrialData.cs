@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 
-using Niku.Models.Domains.StagePlayer;
 
 namespace Niku.Models.Data {
 

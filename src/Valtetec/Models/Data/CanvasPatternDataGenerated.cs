@@ -5,6 +5,7 @@ using Valtetec.Models.Data;
 using System.Collections.Generic;
 using System;
 using System.IO;
+using Niku.Models.Data;
 
 
 namespace Valtetec.Models.Data

@@ -5,6 +5,8 @@ using Valtetec.Models.Data;
 using System.Collections.Generic;
 using System;
 using System.IO;
+using Niku.Models.Data;
+using Niku.Models.Data.Response;
 
 
 namespace Valtetec.Models.Data

@@ -1,3 +1,5 @@
+using Niku.Models.Data;
+using Niku.Models.Data.Response;
 namespace Valtetec.Models.Data
 {
     using System;
@@ -7,7 +9,6 @@ namespace Valtetec.Models.Data
 
     using Valtetec.Models;
     using Valtetec.Models.Data;
-    using Valtetec.Models.Data.Request;
     using Valtetec.Models.Data.Response;
 
 /// <summary>

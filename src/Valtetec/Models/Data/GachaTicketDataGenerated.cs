@@ -1,3 +1,4 @@
+using Niku.Models.Data;
 namespace Valtetec.Models.Data
 {
     using System;
@@ -7,7 +8,6 @@ namespace Valtetec.Models.Data
 
     using Valtetec.Models;
     using Valtetec.Models.Data;
-    using Valtetec.Models.Data.Request;
     using Valtetec.Models.Data.Response;
 
 /// <summary>

@@ -1,3 +1,4 @@
+using Niku.Models.Data;
 namespace Valtetec.Models.Data {
 	/// <summary>
 	/// Server row of hero introduction text. Integer fields are held XOR-masked with IntShieldValue

@@ -1,3 +1,4 @@
+using Niku.Models.Data;
 namespace Valtetec.Models.Data {
 	/// <summary>
 	/// Hero dialogue line row. Same masking and cache format rules as the other generated entities.

@@ -1,3 +1,4 @@
+using Niku.Models.Data;
 namespace Valtetec.Models.Data {
 	/// <summary>
 	/// Exchange item bought with kajiba points. It has no binary stream methods, so it is loaded

@@ -1,3 +1,4 @@
+using Niku.Models.Data;
 namespace Valtetec.Models.Data {
 	/// <summary>
 	/// One entry of a point exchange list, which wraps an exchange item with per-list settings. It
@@ -60,7 +61,7 @@ namespace Valtetec.Models.Data {
 			}
 		}
 		[Newtonsoft.Json.JsonProperty("is_new")]
-		[Newtonsoft.Json.JsonConverter(typeof(Valtetec.Models.Data.Response.BoolConverter))]
+		[Newtonsoft.Json.JsonConverter(typeof(Niku.Models.Data.Response.BoolConverter))]
 		public virtual bool isNew {
 			get {
 				return _isNew;

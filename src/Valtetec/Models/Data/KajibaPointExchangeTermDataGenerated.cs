@@ -1,3 +1,4 @@
+using Niku.Models.Data;
 namespace Valtetec.Models.Data {
 	/// <summary>
 	/// Exchange period with start and end times, also exposed as a TermEntity. It is JSON-only.
@@ -31,7 +32,7 @@ namespace Valtetec.Models.Data {
 		/// Dates are parsed by the project's DateTimeConverter, so their format and kind come from
 		/// that converter. They are not masked.
 		/// </summary>
-		[Newtonsoft.Json.JsonConverter(typeof(Valtetec.Models.Data.Response.DateTimeConverter))]
+		[Newtonsoft.Json.JsonConverter(typeof(Niku.Models.Data.Response.DateTimeConverter))]
 		[Newtonsoft.Json.JsonProperty("start_at")]
 		public virtual global::System.DateTime startAt {
 			get {
@@ -41,7 +42,7 @@ namespace Valtetec.Models.Data {
 				_startAt = value;
 			}
 		}
-		[Newtonsoft.Json.JsonConverter(typeof(Valtetec.Models.Data.Response.DateTimeConverter))]
+		[Newtonsoft.Json.JsonConverter(typeof(Niku.Models.Data.Response.DateTimeConverter))]
 		[Newtonsoft.Json.JsonProperty("end_at")]
 		public virtual global::System.DateTime endAt {
 			get {

@@ -1,3 +1,4 @@
+using Niku.Models.Data;
 namespace Valtetec.Models.Data {
 	/// <summary>
 	/// Bond evolution from one hero to another, with a link to a material set. It is JSON-loaded
@@ -62,7 +63,7 @@ namespace Valtetec.Models.Data {
 			}
 		}
 		[Newtonsoft.Json.JsonProperty("over_limit")]
-		[Newtonsoft.Json.JsonConverter(typeof(Valtetec.Models.Data.Response.BoolConverter))]
+		[Newtonsoft.Json.JsonConverter(typeof(Niku.Models.Data.Response.BoolConverter))]
 		public virtual bool overLimit {
 			get {
 				return _overLimit;
@@ -72,7 +73,7 @@ namespace Valtetec.Models.Data {
 			}
 		}
 		[Newtonsoft.Json.JsonProperty("is_slide")]
-		[Newtonsoft.Json.JsonConverter(typeof(Valtetec.Models.Data.Response.BoolConverter))]
+		[Newtonsoft.Json.JsonConverter(typeof(Niku.Models.Data.Response.BoolConverter))]
 		public virtual bool isSlide {
 			get {
 				return _isSlide;
@@ -82,7 +83,7 @@ namespace Valtetec.Models.Data {
 			}
 		}
 		[Newtonsoft.Json.JsonProperty("publish_at")]
-		[Newtonsoft.Json.JsonConverter(typeof(Valtetec.Models.Data.Response.DateTimeConverter))]
+		[Newtonsoft.Json.JsonConverter(typeof(Niku.Models.Data.Response.DateTimeConverter))]
 		public virtual global::System.DateTime publishAt {
 			get {
 				return _publishAt;

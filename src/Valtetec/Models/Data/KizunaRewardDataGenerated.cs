@@ -1,3 +1,4 @@
+using Niku.Models.Data;
 namespace Valtetec.Models.Data {
 	/// <summary>
 	/// Result of a bond reward, with the player and up to two rewards. It is JSON-only, with no

@@ -1,3 +1,4 @@
+using Niku.Models.Data;
 namespace Valtetec.Models.Data {
 	/// <summary>
 	/// One row of a hero level table: the level and its exp, per type. It is binary-cached.

@@ -1,3 +1,4 @@
+using Niku.Models.Data;
 namespace Valtetec.Models.Data {
 	/// <summary>
 	/// Login bonus day, which extends RewardData with an id and a message id. Item fields live in

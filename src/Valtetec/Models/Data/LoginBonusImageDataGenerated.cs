@@ -1,3 +1,4 @@
+using Niku.Models.Data;
 namespace Valtetec.Models.Data
 {
 	/// <summary>
@@ -40,7 +41,7 @@ namespace Valtetec.Models.Data
 		}
 		
 		[Newtonsoft.Json.JsonPropertyAttribute("start_at")]
-		[Newtonsoft.Json.JsonConverterAttribute(typeof(Valtetec.Models.Data.Response.DateTimeConverter))]
+		[Newtonsoft.Json.JsonConverterAttribute(typeof(Niku.Models.Data.Response.DateTimeConverter))]
 		public virtual System.DateTime startAt
 		{
 			get
@@ -54,7 +55,7 @@ namespace Valtetec.Models.Data
 		}
 		
 		[Newtonsoft.Json.JsonPropertyAttribute("end_at")]
-		[Newtonsoft.Json.JsonConverterAttribute(typeof(Valtetec.Models.Data.Response.DateTimeConverter))]
+		[Newtonsoft.Json.JsonConverterAttribute(typeof(Niku.Models.Data.Response.DateTimeConverter))]
 		public virtual System.DateTime endAt
 		{
 			get

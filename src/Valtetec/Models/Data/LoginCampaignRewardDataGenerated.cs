@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
+using Niku.Models.Data;
 
 namespace Valtetec.Models.Data {
 	[System.Serializable]

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Niku.Models.Data;
 
 namespace Valtetec.Models.Data
 {

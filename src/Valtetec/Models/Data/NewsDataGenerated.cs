@@ -1,3 +1,5 @@
+using Niku.Models.Data;
+using Niku.Models.Data.Response;
 namespace Valtetec.Models.Data {
 	using Newtonsoft.Json;
 	using System;

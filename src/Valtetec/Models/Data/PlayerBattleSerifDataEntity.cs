@@ -1,4 +1,5 @@
 using System;
+using Niku.Models.Data;
 
 namespace Valtetec.Models.Data
 {

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Valtetec.Models;
 using System;
+using Niku.Models.Data;
 
 namespace Valtetec.Models.Data
 {

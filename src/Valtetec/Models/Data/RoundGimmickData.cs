@@ -3,6 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Valtetec.Models;
 using System;
+using Niku.Models.Data;
 
 namespace Valtetec.Models.Data
 {

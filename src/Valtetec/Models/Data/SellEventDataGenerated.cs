@@ -2,6 +2,8 @@ using System;
 using System.IO;
 using System.Collections.Generic;
 using Valtetec.Models.Data.Response;
+using Niku.Models.Data;
+using Niku.Models.Data.Response;
 
 
 namespace Valtetec.Models.Data {

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Collections.Generic;
 using Valtetec.Models.Data.Response;
+using Niku.Models.Data;
 
 
 namespace Valtetec.Models.Data {
@@ -182,7 +183,7 @@ namespace Valtetec.Models.Data {
         /// 落下必殺フラグ
         /// </summary>
         [Newtonsoft.Json.JsonProperty("fall_flag")]
-        [Newtonsoft.Json.JsonConverter(typeof(Valtetec.Models.Data.Response.BoolConverter))]
+        [Newtonsoft.Json.JsonConverter(typeof(Niku.Models.Data.Response.BoolConverter))]
         public virtual Boolean fallFlag {
             // Uses BoolConverter from the Response namespace, written out by its full name.
             get { return _fallFlag; }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Valtetec.Models.Data.Response;
+using Niku.Models.Data;
 
 
 namespace Valtetec.Models.Data {

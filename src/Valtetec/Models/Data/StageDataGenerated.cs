@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using Newtonsoft.Json;
 using Valtetec.Models.Data;
+using Niku.Models.Data;
 
 namespace Valtetec.Models.Data
 {

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using Newtonsoft.Json;
 using Valtetec.Models.Data;
+using Niku.Models.Data;
 
 namespace Valtetec.Models.Data
 {

@@ -5,6 +5,8 @@ using UnityEngine;
 using Newtonsoft.Json;
 using Valtetec.Models.Data;
 using Valtetec.Models.Data.Response;
+using Niku.Models.Data;
+using Niku.Models.Data.Response;
 
 namespace Valtetec.Models.Data {
     /// <summary>

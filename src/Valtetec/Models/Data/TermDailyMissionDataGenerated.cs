@@ -5,6 +5,7 @@ using UnityEngine;
 using Newtonsoft.Json;
 using Valtetec.Models.Data;
 using Valtetec.Models.Data.Response;
+using Niku.Models.Data;
 
 namespace Valtetec.Models.Data {
     /// <summary>

@@ -1,4 +1,3 @@
-using Beltelio.Logic.Api.Utils;
 using Beltelio.Logic.Backend;
 using Niku.Models.Data.Request;
 using Niku.Models.Data.Response;

@@ -1,6 +1,5 @@
 using System;
 using Newtonsoft.Json;
-using MiniJSON;
 using Beltelio.Logic.Backend;
 
 namespace Niku.Models.Data.Response {

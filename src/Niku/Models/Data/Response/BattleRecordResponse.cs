@@ -1,6 +1,6 @@
 using System;
 using UnityObject = UnityEngine.Object;
-using Niku.Models.Data.Serialization.Converters;
+using Valtetec.Models.Data.Response;
 
 namespace Niku.Models.Data.Response {
 	/// <summary>

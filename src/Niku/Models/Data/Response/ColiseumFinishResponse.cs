@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using Niku.Models.Data.Serialization;
+using Valtetec.Models.Data.Response;
 
 namespace Niku.Models.Data.Response {
 	/// <summary>

@@ -1,6 +1,5 @@
 using System;
 using UnityObject = UnityEngine.Object;
-using Niku.Models.Data.Serialization.Converters;
 
 namespace Niku.Models.Data.Response {
 	/// <summary>

@@ -1,5 +1,6 @@
 using System;
 using UnityObject = UnityEngine.Object;
+using Valtetec.Models.Data.Response;
 
 namespace Niku.Models.Data.Response {
 	/// <summary>

@@ -1,7 +1,7 @@
 using System;
 using UnityObject = UnityEngine.Object;
 using System.Collections.Generic;
-using Niku.Models.Data.Serialization.Converters;
+using Valtetec.Models.Data.Response;
 
 namespace Niku.Models.Data.Response {
 	/// <summary>

@@ -1,4 +1,5 @@
 using System;
+using Valtetec.Models.Data.Response;
 
 namespace Niku.Models.Data.Response {
 	/// <summary>

@@ -5,6 +5,7 @@ using Niku.Models.Data;
 using Niku.Models.Data.Response;
 using Niku.Util;
 using Newtonsoft.Json;
+using Valtetec.Models.Data.Response;
 
 namespace Niku.Models.Data.Response
 {

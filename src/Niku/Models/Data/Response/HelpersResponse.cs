@@ -9,7 +9,7 @@ namespace Niku.Models.Data.Response
 			: base()
 		{
 			// Starts as an empty list so callers can iterate before deserialization fills it.
-			helpers = new System.Collections.Generic.List<Niku.Models.Data.Response.FriendData>();
+			helpers = new System.Collections.Generic.List<Niku.Models.Data.FriendData>();
 		}
 	}
 }

@@ -3,9 +3,9 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using MobageAd;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
+using Valtetec.Models.Data.Response;
 namespace Niku.Models.Data.Response
 {
     /// <summary>

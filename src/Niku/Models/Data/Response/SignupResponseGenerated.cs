@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Newtonsoft.Json;
+using Valtetec.Models.Data.Response;
 
 namespace Niku.Models.Data.Response
 {

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System;
-using At.Json;
+using Valtetec.Models.Data.Response;
 
 namespace Niku.Models.Data.Response
 {

@@ -1,7 +1,8 @@
 using System;
 using System.Collections.Generic;
 using Newtonsoft.Json;
-using Valtetec.Models.Data.Request;
+using Niku.Models.Data;
+using Niku.Models.Data.Response;
 
 /// 利用規約のレスポンス
 ///

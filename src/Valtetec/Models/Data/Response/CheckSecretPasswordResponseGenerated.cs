@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using Newtonsoft.Json;
+using Niku.Models.Data;
+using Niku.Models.Data.Response;
 
 /// シークレットパスワード確認のレスポンス
 ///

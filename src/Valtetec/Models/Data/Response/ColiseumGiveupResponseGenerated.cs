@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using Newtonsoft.Json;
+using Niku.Models.Data;
+using Niku.Models.Data.Response;
 
 /// コロシアム（敵探し）マッチングで大幅待機した際の敗北のレスポンス
 ///

@@ -3,7 +3,8 @@ using System.Collections.Generic;
 using System;
 using Model = Valtetec.Models.Data;
 using Response = Valtetec.Models.Data.Response;
-using Request = Valtetec.Models.Data.Request;
+using Niku.Models.Data;
+using Niku.Models.Data.Response;
 
 namespace Valtetec.Models.Data.Response {
   /// <summary>
@@ -11,7 +12,7 @@ namespace Valtetec.Models.Data.Response {
   /// and its properties map to JSON keys through Newtonsoft.Json.
   /// </summary>
   [Serializable]
-  public abstract class EquipLotteryResponseGenerated : AbstractEntity, Response.EquipLotteryResponseEntity {
+  public abstract class EquipLotteryResponseGenerated : AbstractEntity, Niku.Models.Data.Response.EquipLotteryResponseEntity {
   
   // shield value on integer values
 	private const int IntShieldValue = 7327445;
@@ -122,7 +123,7 @@ namespace Valtetec.Models.Data.Response {
     /// Shared placeholder that stands for an absent reply, so callers can test for it instead of
     /// holding null.
     /// </summary>
-    public static Response.EquipLotteryResponse Null {
+    public static Niku.Models.Data.Response.EquipLotteryResponse Null {
       get { return AbstractEntity.GetNullObject<EquipLotteryResponse>(); }
     }
 
@@ -131,15 +132,15 @@ namespace Valtetec.Models.Data.Response {
     /// empty.
     /// </summary>
     public bool isNull {
-        get { return (this == Response.EquipLotteryResponse.Null); }
+        get { return (this == Niku.Models.Data.Response.EquipLotteryResponse.Null); }
     }
  #region AOT support methods
  // Don't call this method!!! This method is dummy for AOT.
  private void aotCompilerHint() {
    // These never run. Naming the generic types here keeps them available when the game is compiled
    // ahead of time.
-   new SortedDictionary<int, Response.EquipLotteryResponse>().Clear();
-   new SortedDictionary<string, Response.EquipLotteryResponse>().Clear();
+   new SortedDictionary<int, Niku.Models.Data.Response.EquipLotteryResponse>().Clear();
+   new SortedDictionary<string, Niku.Models.Data.Response.EquipLotteryResponse>().Clear();
 
  }
  #endregion

@@ -3,7 +3,8 @@ using System.Collections.Generic;
 using System;
 using Model = Valtetec.Models.Data;
 using Response = Valtetec.Models.Data.Response;
-using Request = Valtetec.Models.Data.Request;
+using Niku.Models.Data;
+using Niku.Models.Data.Response;
 
 namespace Valtetec.Models.Data.Response {
   /// <summary>
@@ -11,7 +12,7 @@ namespace Valtetec.Models.Data.Response {
   /// refreshed holdings.
   /// </summary>
   [Serializable]
-  public abstract class EquipUpdateResponseGenerated : AbstractEntity, Response.EquipUpdateResponseEntity {
+  public abstract class EquipUpdateResponseGenerated : AbstractEntity, Niku.Models.Data.Response.EquipUpdateResponseEntity {
   
   // shield value on integer values
 	private const int IntShieldValue = 7327445;
@@ -94,7 +95,7 @@ namespace Valtetec.Models.Data.Response {
     /// <summary>
     /// Shared placeholder for an absent reply. It is compared against in isNull.
     /// </summary>
-    public static Response.EquipUpdateResponse Null {
+    public static Niku.Models.Data.Response.EquipUpdateResponse Null {
       get { return AbstractEntity.GetNullObject<EquipUpdateResponse>(); }
     }
 
@@ -102,14 +103,14 @@ namespace Valtetec.Models.Data.Response {
     /// Compares this instance with the shared Null object.
     /// </summary>
     public bool isNull {
-        get { return (this == Response.EquipUpdateResponse.Null); }
+        get { return (this == Niku.Models.Data.Response.EquipUpdateResponse.Null); }
     }
  #region AOT support methods
  // Don't call this method!!! This method is dummy for AOT.
  private void aotCompilerHint() {
    // Never run. Keeps these generic instantiations for ahead-of-time compilation.
-   new SortedDictionary<int, Response.EquipUpdateResponse>().Clear();
-   new SortedDictionary<string, Response.EquipUpdateResponse>().Clear();
+   new SortedDictionary<int, Niku.Models.Data.Response.EquipUpdateResponse>().Clear();
+   new SortedDictionary<string, Niku.Models.Data.Response.EquipUpdateResponse>().Clear();
 
  }
  #endregion

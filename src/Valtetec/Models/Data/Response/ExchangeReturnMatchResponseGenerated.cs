@@ -3,7 +3,8 @@ using System.Collections.Generic;
 using System;
 using Model = Valtetec.Models.Data;
 using Response = Valtetec.Models.Data.Response;
-using Request = Valtetec.Models.Data.Request;
+using Niku.Models.Data;
+using Niku.Models.Data.Response;
 
 namespace Valtetec.Models.Data.Response {
   /// <summary>
@@ -11,7 +12,7 @@ namespace Valtetec.Models.Data.Response {
   /// rematch points.
   /// </summary>
   [Serializable]
-  public abstract class ExchangeReturnMatchResponseGenerated : AbstractEntity, Response.ExchangeReturnMatchResponseEntity {
+  public abstract class ExchangeReturnMatchResponseGenerated : AbstractEntity, Niku.Models.Data.Response.ExchangeReturnMatchResponseEntity {
   
   // shield value on integer values
 	private const int IntShieldValue = 7327445;
@@ -41,19 +42,19 @@ namespace Valtetec.Models.Data.Response {
     /// <summary>
     /// Shared placeholder for an absent reply, used by isNull.
     /// </summary>
-    public static Response.ExchangeReturnMatchResponse Null {
+    public static Niku.Models.Data.Response.ExchangeReturnMatchResponse Null {
       get { return AbstractEntity.GetNullObject<ExchangeReturnMatchResponse>(); }
     }
 
     public bool isNull {
-        get { return (this == Response.ExchangeReturnMatchResponse.Null); }
+        get { return (this == Niku.Models.Data.Response.ExchangeReturnMatchResponse.Null); }
     }
  #region AOT support methods
  // Don't call this method!!! This method is dummy for AOT.
  private void aotCompilerHint() {
    // Never run. It only names generic types for ahead-of-time compilation.
-   new SortedDictionary<int, Response.ExchangeReturnMatchResponse>().Clear();
-   new SortedDictionary<string, Response.ExchangeReturnMatchResponse>().Clear();
+   new SortedDictionary<int, Niku.Models.Data.Response.ExchangeReturnMatchResponse>().Clear();
+   new SortedDictionary<string, Niku.Models.Data.Response.ExchangeReturnMatchResponse>().Clear();
 
  }
  #endregion

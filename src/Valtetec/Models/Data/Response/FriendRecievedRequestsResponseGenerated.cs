@@ -3,14 +3,15 @@ using System.Collections.Generic;
 using System;
 using Model = Valtetec.Models.Data;
 using Response = Valtetec.Models.Data.Response;
-using Request = Valtetec.Models.Data.Request;
+using Niku.Models.Data;
+using Niku.Models.Data.Response;
 
 namespace Valtetec.Models.Data.Response {
   /// <summary>
   /// Base for the reply listing incoming friend requests, one FriendData per sender.
   /// </summary>
   [Serializable]
-  public abstract class FriendRecievedRequestsResponseGenerated : AbstractEntity, Response.FriendRecievedRequestsResponseEntity {
+  public abstract class FriendRecievedRequestsResponseGenerated : AbstractEntity, Niku.Models.Data.Response.FriendRecievedRequestsResponseEntity {
   
   // shield value on integer values
 	private const int IntShieldValue = 7327445;
@@ -33,19 +34,19 @@ namespace Valtetec.Models.Data.Response {
     /// <summary>
     /// Shared placeholder for an absent reply, checked by isNull.
     /// </summary>
-    public static Response.FriendRecievedRequestsResponse Null {
+    public static Niku.Models.Data.Response.FriendRecievedRequestsResponse Null {
       get { return AbstractEntity.GetNullObject<FriendRecievedRequestsResponse>(); }
     }
 
     public bool isNull {
-        get { return (this == Response.FriendRecievedRequestsResponse.Null); }
+        get { return (this == Niku.Models.Data.Response.FriendRecievedRequestsResponse.Null); }
     }
  #region AOT support methods
  // Don't call this method!!! This method is dummy for AOT.
  private void aotCompilerHint() {
    // Never run. It only names generic types for ahead-of-time compilation.
-   new SortedDictionary<int, Response.FriendRecievedRequestsResponse>().Clear();
-   new SortedDictionary<string, Response.FriendRecievedRequestsResponse>().Clear();
+   new SortedDictionary<int, Niku.Models.Data.Response.FriendRecievedRequestsResponse>().Clear();
+   new SortedDictionary<string, Niku.Models.Data.Response.FriendRecievedRequestsResponse>().Clear();
 
  }
  #endregion

@@ -3,14 +3,15 @@ using System.Collections.Generic;
 using System;
 using Model = Valtetec.Models.Data;
 using Response = Valtetec.Models.Data.Response;
-using Request = Valtetec.Models.Data.Request;
+using Niku.Models.Data;
+using Niku.Models.Data.Response;
 
 namespace Valtetec.Models.Data.Response {
   /// <summary>
   /// Base for the reject-all-requests reply. Its single int result is kept masked in memory.
   /// </summary>
   [Serializable]
-  public abstract class FriendRequestRejectAllResponseGenerated : AbstractEntity, Response.FriendRequestRejectAllResponseEntity {
+  public abstract class FriendRequestRejectAllResponseGenerated : AbstractEntity, Niku.Models.Data.Response.FriendRequestRejectAllResponseEntity {
   
   // shield value on integer values
 	private const int IntShieldValue = 7327445;
@@ -35,19 +36,19 @@ namespace Valtetec.Models.Data.Response {
     /// <summary>
     /// Shared placeholder for an absent reply, checked by isNull.
     /// </summary>
-    public static Response.FriendRequestRejectAllResponse Null {
+    public static Niku.Models.Data.Response.FriendRequestRejectAllResponse Null {
       get { return AbstractEntity.GetNullObject<FriendRequestRejectAllResponse>(); }
     }
 
     public bool isNull {
-        get { return (this == Response.FriendRequestRejectAllResponse.Null); }
+        get { return (this == Niku.Models.Data.Response.FriendRequestRejectAllResponse.Null); }
     }
  #region AOT support methods
  // Don't call this method!!! This method is dummy for AOT.
  private void aotCompilerHint() {
    // Never run. It only names generic types for ahead-of-time compilation.
-   new SortedDictionary<int, Response.FriendRequestRejectAllResponse>().Clear();
-   new SortedDictionary<string, Response.FriendRequestRejectAllResponse>().Clear();
+   new SortedDictionary<int, Niku.Models.Data.Response.FriendRequestRejectAllResponse>().Clear();
+   new SortedDictionary<string, Niku.Models.Data.Response.FriendRequestRejectAllResponse>().Clear();
 
  }
  #endregion

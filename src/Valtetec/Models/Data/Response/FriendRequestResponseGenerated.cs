@@ -3,14 +3,15 @@ using System.Collections.Generic;
 using System;
 using Model = Valtetec.Models.Data;
 using Response = Valtetec.Models.Data.Response;
-using Request = Valtetec.Models.Data.Request;
+using Niku.Models.Data;
+using Niku.Models.Data.Response;
 
 namespace Valtetec.Models.Data.Response {
   /// <summary>
   /// Base for the send-friend-request reply. Its int result is kept masked in memory.
   /// </summary>
   [Serializable]
-  public abstract class FriendRequestResponseGenerated : AbstractEntity, Response.FriendRequestResponseEntity {
+  public abstract class FriendRequestResponseGenerated : AbstractEntity, Niku.Models.Data.Response.FriendRequestResponseEntity {
   
   // shield value on integer values
 	private const int IntShieldValue = 7327445;
@@ -35,19 +36,19 @@ namespace Valtetec.Models.Data.Response {
     /// <summary>
     /// Shared placeholder for an absent reply, checked by isNull.
     /// </summary>
-    public static Response.FriendRequestResponse Null {
+    public static Niku.Models.Data.Response.FriendRequestResponse Null {
       get { return AbstractEntity.GetNullObject<FriendRequestResponse>(); }
     }
 
     public bool isNull {
-        get { return (this == Response.FriendRequestResponse.Null); }
+        get { return (this == Niku.Models.Data.Response.FriendRequestResponse.Null); }
     }
  #region AOT support methods
  // Don't call this method!!! This method is dummy for AOT.
  private void aotCompilerHint() {
    // Never run. It only names generic types for ahead-of-time compilation.
-   new SortedDictionary<int, Response.FriendRequestResponse>().Clear();
-   new SortedDictionary<string, Response.FriendRequestResponse>().Clear();
+   new SortedDictionary<int, Niku.Models.Data.Response.FriendRequestResponse>().Clear();
+   new SortedDictionary<string, Niku.Models.Data.Response.FriendRequestResponse>().Clear();
 
  }
  #endregion

@@ -3,14 +3,15 @@ using System.Collections.Generic;
 using System;
 using Model = Valtetec.Models.Data;
 using Response = Valtetec.Models.Data.Response;
-using Request = Valtetec.Models.Data.Request;
+using Niku.Models.Data;
+using Niku.Models.Data.Response;
 
 namespace Valtetec.Models.Data.Response {
   /// <summary>
   /// Base for the friend-search reply. It holds the one player that was found.
   /// </summary>
   [Serializable]
-  public abstract class FriendSearchResponseGenerated : AbstractEntity, Response.FriendSearchResponseEntity {
+  public abstract class FriendSearchResponseGenerated : AbstractEntity, Niku.Models.Data.Response.FriendSearchResponseEntity {
   
   // shield value on integer values
 	private const int IntShieldValue = 7327445;
@@ -33,19 +34,19 @@ namespace Valtetec.Models.Data.Response {
     /// <summary>
     /// Shared placeholder for an absent reply, checked by isNull.
     /// </summary>
-    public static Response.FriendSearchResponse Null {
+    public static Niku.Models.Data.Response.FriendSearchResponse Null {
       get { return AbstractEntity.GetNullObject<FriendSearchResponse>(); }
     }
 
     public bool isNull {
-        get { return (this == Response.FriendSearchResponse.Null); }
+        get { return (this == Niku.Models.Data.Response.FriendSearchResponse.Null); }
     }
  #region AOT support methods
  // Don't call this method!!! This method is dummy for AOT.
  private void aotCompilerHint() {
    // Never run. It only names generic types for ahead-of-time compilation.
-   new SortedDictionary<int, Response.FriendSearchResponse>().Clear();
-   new SortedDictionary<string, Response.FriendSearchResponse>().Clear();
+   new SortedDictionary<int, Niku.Models.Data.Response.FriendSearchResponse>().Clear();
+   new SortedDictionary<string, Niku.Models.Data.Response.FriendSearchResponse>().Clear();
 
  }
  #endregion

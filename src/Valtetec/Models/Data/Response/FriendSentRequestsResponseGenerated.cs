@@ -3,7 +3,8 @@ using System.Collections.Generic;
 using System;
 using Model = Valtetec.Models.Data;
 using Response = Valtetec.Models.Data.Response;
-using Request = Valtetec.Models.Data.Request;
+using Niku.Models.Data;
+using Niku.Models.Data.Response;
 
 namespace Valtetec.Models.Data.Response {
   /// <summary>
@@ -11,7 +12,7 @@ namespace Valtetec.Models.Data.Response {
   /// the received list does.
   /// </summary>
   [Serializable]
-  public abstract class FriendSentRequestsResponseGenerated : AbstractEntity, Response.FriendSentRequestsResponseEntity {
+  public abstract class FriendSentRequestsResponseGenerated : AbstractEntity, Niku.Models.Data.Response.FriendSentRequestsResponseEntity {
   
   // shield value on integer values
 	private const int IntShieldValue = 7327445;
@@ -35,19 +36,19 @@ namespace Valtetec.Models.Data.Response {
     /// <summary>
     /// Shared placeholder for an absent reply, checked by isNull.
     /// </summary>
-    public static Response.FriendSentRequestsResponse Null {
+    public static Niku.Models.Data.Response.FriendSentRequestsResponse Null {
       get { return AbstractEntity.GetNullObject<FriendSentRequestsResponse>(); }
     }
 
     public bool isNull {
-        get { return (this == Response.FriendSentRequestsResponse.Null); }
+        get { return (this == Niku.Models.Data.Response.FriendSentRequestsResponse.Null); }
     }
  #region AOT support methods
  // Don't call this method!!! This method is dummy for AOT.
  private void aotCompilerHint() {
    // Never run. It only names generic types for ahead-of-time compilation.
-   new SortedDictionary<int, Response.FriendSentRequestsResponse>().Clear();
-   new SortedDictionary<string, Response.FriendSentRequestsResponse>().Clear();
+   new SortedDictionary<int, Niku.Models.Data.Response.FriendSentRequestsResponse>().Clear();
+   new SortedDictionary<string, Niku.Models.Data.Response.FriendSentRequestsResponse>().Clear();
 
  }
  #endregion

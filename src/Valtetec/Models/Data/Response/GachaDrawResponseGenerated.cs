@@ -3,7 +3,8 @@ using System.Collections.Generic;
 using System;
 using Model = Valtetec.Models.Data;
 using Response = Valtetec.Models.Data.Response;
-using Request = Valtetec.Models.Data.Request;
+using Niku.Models.Data;
+using Niku.Models.Data.Response;
 
 namespace Valtetec.Models.Data.Response {
   /// <summary>
@@ -11,7 +12,7 @@ namespace Valtetec.Models.Data.Response {
   /// data.
   /// </summary>
   [Serializable]
-  public abstract class GachaDrawResponseGenerated : AbstractEntity, Response.GachaDrawResponseEntity {
+  public abstract class GachaDrawResponseGenerated : AbstractEntity, Niku.Models.Data.Response.GachaDrawResponseEntity {
   
   // shield value on integer values
 	private const int IntShieldValue = 7327445;
@@ -92,19 +93,19 @@ namespace Valtetec.Models.Data.Response {
     /// <summary>
     /// Shared placeholder for an absent reply, checked by isNull.
     /// </summary>
-    public static Response.GachaDrawResponse Null {
+    public static Niku.Models.Data.Response.GachaDrawResponse Null {
       get { return AbstractEntity.GetNullObject<GachaDrawResponse>(); }
     }
 
     public bool isNull {
-        get { return (this == Response.GachaDrawResponse.Null); }
+        get { return (this == Niku.Models.Data.Response.GachaDrawResponse.Null); }
     }
  #region AOT support methods
  // Don't call this method!!! This method is dummy for AOT.
  private void aotCompilerHint() {
    // Never run. It only names generic types for ahead-of-time compilation.
-   new SortedDictionary<int, Response.GachaDrawResponse>().Clear();
-   new SortedDictionary<string, Response.GachaDrawResponse>().Clear();
+   new SortedDictionary<int, Niku.Models.Data.Response.GachaDrawResponse>().Clear();
+   new SortedDictionary<string, Niku.Models.Data.Response.GachaDrawResponse>().Clear();
 
  }
  #endregion

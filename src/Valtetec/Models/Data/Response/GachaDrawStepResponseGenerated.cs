@@ -3,7 +3,8 @@ using System.Collections.Generic;
 using System;
 using Model = Valtetec.Models.Data;
 using Response = Valtetec.Models.Data.Response;
-using Request = Valtetec.Models.Data.Request;
+using Niku.Models.Data;
+using Niku.Models.Data.Response;
 
 namespace Valtetec.Models.Data.Response {
   /// <summary>
@@ -11,7 +12,7 @@ namespace Valtetec.Models.Data.Response {
   /// next step map.
   /// </summary>
   [Serializable]
-  public abstract class GachaDrawStepResponseGenerated : AbstractEntity, Response.GachaDrawStepResponseEntity {
+  public abstract class GachaDrawStepResponseGenerated : AbstractEntity, Niku.Models.Data.Response.GachaDrawStepResponseEntity {
   
   // shield value on integer values
 	private const int IntShieldValue = 7327445;
@@ -96,19 +97,19 @@ namespace Valtetec.Models.Data.Response {
     /// <summary>
     /// Shared placeholder for an absent reply, checked by isNull.
     /// </summary>
-    public static Response.GachaDrawStepResponse Null {
+    public static Niku.Models.Data.Response.GachaDrawStepResponse Null {
       get { return AbstractEntity.GetNullObject<GachaDrawStepResponse>(); }
     }
 
     public bool isNull {
-        get { return (this == Response.GachaDrawStepResponse.Null); }
+        get { return (this == Niku.Models.Data.Response.GachaDrawStepResponse.Null); }
     }
  #region AOT support methods
  // Don't call this method!!! This method is dummy for AOT.
  private void aotCompilerHint() {
    // Never run. It only names generic types for ahead-of-time compilation.
-   new SortedDictionary<int, Response.GachaDrawStepResponse>().Clear();
-   new SortedDictionary<string, Response.GachaDrawStepResponse>().Clear();
+   new SortedDictionary<int, Niku.Models.Data.Response.GachaDrawStepResponse>().Clear();
+   new SortedDictionary<string, Niku.Models.Data.Response.GachaDrawStepResponse>().Clear();
 
  }
  #endregion

@@ -1,5 +1,6 @@
 using System;
 using Newtonsoft.Json;
+using Niku.Models.Data;
 
 /// ガチャ一覧のレスポンス
 ///

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System;
 using Model = Valtetec.Models.Data;
 using Response = Valtetec.Models.Data.Response;
-using Request = Valtetec.Models.Data.Request;
+using Niku.Models.Data;
 
 namespace Valtetec.Models.Data.Response {
   /// <summary>
@@ -11,7 +11,7 @@ namespace Valtetec.Models.Data.Response {
   /// list.
   /// </summary>
   [Serializable]
-  public abstract class GachaListResponseGenerated : AbstractEntity, Response.GachaListResponseEntity {
+  public abstract class GachaListResponseGenerated : AbstractEntity, Niku.Models.Data.Response.GachaListResponseEntity {
   
   // shield value on integer values
 	private const int IntShieldValue = 7327445;

@@ -3,14 +3,14 @@ using System.Collections.Generic;
 using System;
 using Model = Valtetec.Models.Data;
 using Response = Valtetec.Models.Data.Response;
-using Request = Valtetec.Models.Data.Request;
+using Niku.Models.Data;
 
 namespace Valtetec.Models.Data.Response {
   /// <summary>
   /// Base for the ticket summon listing reply. Here "gachas" is a list of groups.
   /// </summary>
   [Serializable]
-  public abstract class GachaListTicketResponseGenerated : AbstractEntity, Response.GachaListTicketResponseEntity {
+  public abstract class GachaListTicketResponseGenerated : AbstractEntity, Niku.Models.Data.Response.GachaListTicketResponseEntity {
   
   // shield value on integer values
 	private const int IntShieldValue = 7327445;

@@ -1,3 +1,4 @@
+using Niku.Models.Data;
 namespace Valtetec.Models.Data.Response {
 	/// <summary>
 	/// Reply to giving up a quest. It returns the player and the stage state after the quest is

@@ -1,3 +1,4 @@
+using Niku.Models.Data;
 namespace Valtetec.Models.Data.Response {
 	/// <summary>
 	/// Reply to quest start. It matches TutorialStartResponseEntity and adds the return-match point

@@ -1,3 +1,4 @@
+using Niku.Models.Data;
 namespace Valtetec.Models.Data.Response {
 	/// <summary>
 	/// Reply to creating a room. It returns the room and the session TTL for the player in that

@@ -1,5 +1,6 @@
 using Valtetec.Models.Data;
 using System.Collections.Generic;
+using Niku.Models.Data;
 
 namespace Valtetec.Models.Data.Response {
 	/// <summary>

@@ -1,4 +1,5 @@
 using Valtetec.Models.Data;
+using Niku.Models.Data;
 
 namespace Valtetec.Models.Data.Response {
 	/// <summary>

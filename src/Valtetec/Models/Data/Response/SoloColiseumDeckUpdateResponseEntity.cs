@@ -1,3 +1,4 @@
+using Niku.Models.Data;
 namespace Valtetec.Models.Data.Response {
 	/// <summary>
 	/// Reply to a solo coliseum deck update. It returns the updated deck.

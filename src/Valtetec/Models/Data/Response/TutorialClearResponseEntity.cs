@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Niku.Models.Data;
 
 namespace Valtetec.Models.Data.Response {
 	/// <summary>

@@ -1,3 +1,4 @@
+using Niku.Models.Data;
 namespace Valtetec.Models.Data.Response {
 	/// <summary>
 	/// Reply to a user info request. It holds the large form of the player data.
