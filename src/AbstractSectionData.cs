@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using Valtetec.Models;
 using Valtetec.Models.Data;
+using Niku.Models.Data;
 
 /// <summary>
 /// Abstract section data.

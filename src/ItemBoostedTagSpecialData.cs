@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using Niku.Models.Data;
+using Valtetec.Models.Data;
 
 /// <summary>
 /// Tag special copied from master data whose value is scaled by the special rates of the equipped

@@ -5,19 +5,13 @@ using System.IO;
 using System.Text;
 using System.Collections.Generic;
 using System.Linq;
-using Candlelight;
 using MiniJSON;
-using Mobage.Ad;
-using GooglePlayGames.OurUtils;
 using Niku;
 using Niku.Models;
 using Niku.Models.Data;
 using Beltelio;
 using Beltelio.Util;
 using UnityEngine;
-using Beltelio.Util.Json;
-using DebugHttpLogger;
-using LogLib;
 
 public class MasterDataManager : AbstractDataManager
 {

@@ -3,6 +3,7 @@ using Beltelio.Util;
 using Niku.Models.Data;
 using Niku.Models.Data.Response;
 using Niku.Service;
+using Valtetec.Service;
 
 /// <summary>
 /// MypageApiで利用するデータ

@@ -1,10 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Candlelight;
 using Niku;
 using UnityEngine;
-using Candlelight.UI;
 
 public class NewNewsManager
 {

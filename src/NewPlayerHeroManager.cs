@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Candlelight;
 using MiniJSON;
 using Niku;
 using Niku.Models;

@@ -1,13 +1,8 @@
-using Candlelight;
-using Candlelight.UI;
 using Niku;
 using Niku.Models;
 using Niku.Models.Data;
-using Mobage.Ad;
-using Parameters;
 using System;
 using System.Collections.Generic;
-using UI;
 using UnityEngine;
 
 public class PlayerDataManager : AbstractDataManager

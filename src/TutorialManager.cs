@@ -3,9 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using Niku;
 using Niku.Models.Data;
-using Niku.Utils;
 using UnityEngine;
-using Mobage;
 
 /// <summary>
 /// チュートリアルマネージャ

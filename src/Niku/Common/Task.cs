@@ -17,7 +17,7 @@ namespace Niku.Common
 		System.Action onFinish;
 
 		/// <summary>
-		/// ERROR stops at the first failure. SUCCESS_OR_ERROR keeps going only while steps fail and
+		/// ERROR stops at the first failure. SUCCESS keeps going only while steps fail and
 		/// stops at the first success. Any other value runs every step.
 		/// </summary>
 		public FinishCondition finishCondition = FinishCondition.ERROR;
@@ -131,7 +131,7 @@ namespace Niku.Common
 
 		bool IsNext(Metadata metadata)
 		{
-			if (this.finishCondition == FinishCondition.SUCCESS_OR_ERROR) {
+			if (this.finishCondition == FinishCondition.SUCCESS) {
 				return !metadata.isSuccess;
 
 			} else if (this.finishCondition == FinishCondition.ERROR) {

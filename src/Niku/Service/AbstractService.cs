@@ -17,5 +17,6 @@ namespace Niku.Service
 		protected static SectionDataManager sectionDataManager { get { return SectionDataManager.instance; } }
 		protected static RetryTokenManager retryTokenManager { get { return RetryTokenManager.instance; } }
 		protected static MyPageApiManager myPageApiManager { get { return MyPageApiManager.instance; } }
+		protected static ApplicationLogic instance { get { return ApplicationLogic.instance; } }
 	}
 }

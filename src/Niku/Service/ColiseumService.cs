@@ -133,7 +133,7 @@ namespace Niku.Service
 
             ApplicationLogic.instance.Execute<ColiseumMatchingResponse>(request, delegate(Metadata metadata)
             {
-                BattleLogger.WriteResponseData(metadata);
+                BattleLogger.WriteResponseData<ColiseumMatchingResponse>(metadata);
                 if (metadata.isSuccess)
                 {
                     metadata.GetResponseContents<ColiseumMatchingResponse>(
@@ -161,7 +161,7 @@ namespace Niku.Service
 
             ApplicationLogic.instance.Execute<ColiseumCreateSuccessResponse>(request, delegate(Metadata metadata)
             {
-                BattleLogger.WriteResponseData(metadata);
+                BattleLogger.WriteResponseData<ColiseumCreateSuccessResponse>(metadata);
                 if (metadata.isSuccess)
                 {
                     metadata.GetResponseContents<ColiseumCreateSuccessResponse>(
@@ -187,7 +187,7 @@ namespace Niku.Service
 
             ApplicationLogic.instance.Execute<ColiseumTagMatchingCancelResponse>(request, delegate(Metadata metadata)
             {
-                BattleLogger.WriteResponseData(metadata);
+                BattleLogger.WriteResponseData<ColiseumTagMatchingCancelResponse>(metadata);
                 if (metadata.isSuccess)
                 {
                     metadata.GetResponseContents<ColiseumTagMatchingCancelResponse>(
@@ -195,7 +195,7 @@ namespace Niku.Service
                         {
                             // Cancelling matchmaking returns the updated player; it is applied
                             // before onSuccess so the callback sees current values.
-                            playerDataManager.SetPlayerNormalData(response.player, isApplyVariableData: true);
+                            playerDataManager.SetPlayerNormalData(response.player, true);
                             onSuccess(response);
                         }
                     );
@@ -216,14 +216,14 @@ namespace Niku.Service
 
             ApplicationLogic.instance.Execute<ColiseumEnemyMatchingCancelResponse>(request, delegate(Metadata metadata)
             {
-                BattleLogger.WriteResponseData(metadata);
+                BattleLogger.WriteResponseData<ColiseumEnemyMatchingCancelResponse>(metadata);
                 if (metadata.isSuccess)
                 {
                     metadata.GetResponseContents<ColiseumEnemyMatchingCancelResponse>(
                         delegate(ColiseumEnemyMatchingCancelResponse response)
                         {
                             // Applied before onSuccess for the same reason as the team cancel.
-                            playerDataManager.SetPlayerNormalData(response.player, isApplyVariableData: true);
+                            playerDataManager.SetPlayerNormalData(response.player, true);
                             onSuccess(response);
                         }
                     );
@@ -244,7 +244,7 @@ namespace Niku.Service
 
             ApplicationLogic.instance.Execute<ColiseumStopResponse>(request, delegate(Metadata metadata)
             {
-                BattleLogger.WriteResponseData(metadata);
+                BattleLogger.WriteResponseData<ColiseumStopResponse>(metadata);
                 if (metadata.isSuccess)
                 {
                     metadata.GetResponseContents<ColiseumStopResponse>(
@@ -252,7 +252,7 @@ namespace Niku.Service
                         {
                             // Stopping returns the player as the server now sees it; store it
                             // before handing control back.
-                            playerDataManager.SetPlayerNormalData(response.player, isApplyVariableData: true);
+                            playerDataManager.SetPlayerNormalData(response.player, true);
                             onSuccess(response);
                         }
                     );
@@ -276,13 +276,13 @@ namespace Niku.Service
 
             ApplicationLogic.instance.Execute<ColiseumStartResponse>(request, delegate(Metadata metadata)
             {
-                BattleLogger.WriteResponseData(metadata);
+                BattleLogger.WriteResponseData<ColiseumStartResponse>(metadata);
                 if (metadata.isSuccess)
                 {
                     metadata.GetResponseContents<ColiseumStartResponse>(
                         delegate(ColiseumStartResponse response)
                         {
-                            playerDataManager.SetPlayerNormalData(response.player, isApplyVariableData: true);
+                            playerDataManager.SetPlayerNormalData(response.player, true);
                             // The hash stored here is the session key that later Finish and Giveup
                             // calls send back as coliseum_hash, so it must be written before
                             // onSuccess lets the battle begin.
@@ -343,7 +343,7 @@ namespace Niku.Service
 
             ApplicationLogic.instance.Execute<ColiseumRemoveMatchingRoomResponse>(request, delegate(Metadata metadata)
             {
-                BattleLogger.WriteResponseData(metadata);
+                BattleLogger.WriteResponseData<ColiseumRemoveMatchingRoomResponse>(metadata);
                 if (metadata.isSuccess)
                 {
                     metadata.GetResponseContents<ColiseumRemoveMatchingRoomResponse>(
@@ -376,7 +376,7 @@ namespace Niku.Service
 
             ApplicationLogic.instance.Execute<ColiseumFinishResponse>(request, delegate(Metadata metadata)
             {
-                BattleLogger.WriteResponseData(metadata);
+                BattleLogger.WriteResponseData<ColiseumFinishResponse>(metadata);
                 if (metadata.isSuccess)
                 {
                     metadata.GetResponseContents<ColiseumFinishResponse>(
@@ -385,7 +385,7 @@ namespace Niku.Service
                             // Player, medals and grade are all refreshed before onSuccess, because
                             // the result screen reads them from the stores rather than from the
                             // response.
-                            playerDataManager.SetPlayerNormalData(response.player, isApplyVariableData: true);
+                            playerDataManager.SetPlayerNormalData(response.player, true);
                             PlayerMedalData.PutDataList(response.medals);
                             PlayerColiseumGradeData.PutPlayerColiseumGradeData(response.coliseumGrade);
 
@@ -419,7 +419,7 @@ namespace Niku.Service
 
             ApplicationLogic.instance.Execute<ColiseumGiveupResponse>(request, delegate(Metadata metadata)
             {
-                BattleLogger.WriteResponseData(metadata);
+                BattleLogger.WriteResponseData<ColiseumGiveupResponse>(metadata);
                 if (metadata.isSuccess)
                 {
                     metadata.GetResponseContents<ColiseumGiveupResponse>(
@@ -427,7 +427,7 @@ namespace Niku.Service
                         {
                             // A surrender only refreshes the player; medals and grade are not
                             // updated here, unlike Finish.
-                            playerDataManager.SetPlayerNormalData(response.player, isApplyVariableData: true);
+                            playerDataManager.SetPlayerNormalData(response.player, true);
                             onSuccess(response);
                         }
                     );
@@ -448,7 +448,7 @@ namespace Niku.Service
             ApplicationLogic.instance.Execute<ColiseumGradeRewardResponse>(request, delegate(Metadata metadata)
             {
                 // Only the response is logged; the request has no parameters to record.
-                BattleLogger.WriteResponseData(metadata);
+                BattleLogger.WriteResponseData<ColiseumGradeRewardResponse>(metadata);
                 if (metadata.isSuccess)
                 {
                     metadata.GetResponseContents<ColiseumGradeRewardResponse>(
@@ -477,7 +477,7 @@ namespace Niku.Service
 
             ApplicationLogic.instance.Execute<SoloColiseumCheckResponse>(request, delegate(Metadata metadata)
             {
-                BattleLogger.WriteResponseData(metadata);
+                BattleLogger.WriteResponseData<SoloColiseumCheckResponse>(metadata);
                 if (metadata.isSuccess)
                 {
                     metadata.GetResponseContents<SoloColiseumCheckResponse>(
@@ -503,7 +503,7 @@ namespace Niku.Service
 
             ApplicationLogic.instance.Execute<SoloColiseumStartResponse>(request, delegate(Metadata metadata)
             {
-                BattleLogger.WriteResponseData(metadata);
+                BattleLogger.WriteResponseData<SoloColiseumStartResponse>(metadata);
                 if (metadata.isSuccess)
                 {
                     metadata.GetResponseContents<SoloColiseumStartResponse>(
@@ -512,7 +512,7 @@ namespace Niku.Service
                             // Solo start mirrors ColiseumStart: the hash and reward counts are
                             // stored for the later SoloColiseumGiveup and SoloColiseumFinish
                             // calls, but with the default Execute overload.
-                            playerDataManager.SetPlayerNormalData(response.player, isApplyVariableData: true);
+                            playerDataManager.SetPlayerNormalData(response.player, true);
                             sectionDataManager.pvpSectionData.coliseumHash = response.coliseumHash;
                             sectionDataManager.pvpSectionData.winRewardMedalCount = response.winRewardMedalCount;
                             sectionDataManager.pvpSectionData.loseRewardMedalCount = response.loseRewardMedalCount;
@@ -543,14 +543,14 @@ namespace Niku.Service
 
             ApplicationLogic.instance.Execute<SoloColiseumGiveupResponse>(request, delegate(Metadata metadata)
             {
-                BattleLogger.WriteResponseData(metadata);
+                BattleLogger.WriteResponseData<SoloColiseumGiveupResponse>(metadata);
                 if (metadata.isSuccess)
                 {
                     metadata.GetResponseContents<SoloColiseumGiveupResponse>(
                         delegate(SoloColiseumGiveupResponse response)
                         {
                             // As with the team surrender, only the player is refreshed.
-                            playerDataManager.SetPlayerNormalData(response.player, isApplyVariableData: true);
+                            playerDataManager.SetPlayerNormalData(response.player, true);
                             onSuccess(response);
                         }
                     );
@@ -576,7 +576,7 @@ namespace Niku.Service
 
             ApplicationLogic.instance.Execute<SoloColiseumFinishResponse>(request, delegate(Metadata metadata)
             {
-                BattleLogger.WriteResponseData(metadata);
+                BattleLogger.WriteResponseData<SoloColiseumFinishResponse>(metadata);
                 if (metadata.isSuccess)
                 {
                     metadata.GetResponseContents<SoloColiseumFinishResponse>(
@@ -584,7 +584,7 @@ namespace Niku.Service
                         {
                             // Same store updates as ColiseumFinish, in the same order, before
                             // onSuccess.
-                            playerDataManager.SetPlayerNormalData(response.player, isApplyVariableData: true);
+                            playerDataManager.SetPlayerNormalData(response.player, true);
                             PlayerMedalData.PutDataList(response.medals);
                             PlayerColiseumGradeData.PutPlayerColiseumGradeData(response.coliseumGrade);
 

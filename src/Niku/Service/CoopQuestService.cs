@@ -273,7 +273,7 @@ namespace Niku.Service {
                 else {
                     onFailure.Invoke(metadata.error);
                 }
-            }, shouldRetryCoopQuestStartOnError);
+            }, checkCanRetryFunc: shouldRetryCoopQuestStartOnError);
         }
 
         /// <summary>

@@ -147,7 +147,7 @@ namespace Niku.Service
                         // ticket and collection caches are updated. DecideEffect runs only after
                         // all of those, and onSuccess comes last.
                         sectionDataManager.gachaSectionData.gachaDrawResponse = response;
-                        playerDataManager.SetPlayerNormalData(response.player, needAddRequestData: true);
+                        playerDataManager.SetPlayerNormalData(response.player, true);
                         PlayerHeroData.PutDataList(response.heros);
                         PlayerGachaTicketData.PutData(response.playerGachaTicket);
                         PlayerHeroCollectionData.PutDataList(response.heroCollections);
@@ -246,7 +246,7 @@ namespace Niku.Service
                         // screen and DecideEffect path serve both kinds of draw.
                         sectionDataManager.gachaSectionData.gachaDrawResponse = GachaDrawResponse.Create(
                                 response.player, response.heros, response.isDrawAgain, response.gotKajibaPoint, response.gachaBonuses);
-                        playerDataManager.SetPlayerNormalData(response.player, needAddRequestData: true);
+                        playerDataManager.SetPlayerNormalData(response.player, true);
                         PlayerHeroData.PutDataList(response.heros);
                         PlayerGachaTicketData.PutData(response.playerGachaTicket);
                         PlayerHeroCollectionData.PutDataList(response.heroCollections);

@@ -50,8 +50,8 @@ namespace Niku.Service{
 		public override void KajibaPointExchange(int exchangeItemMapId, string kajibaToken, OnSuccessKajibaPointExchange onSuccess, OnFailureKajibaPointExchange onFailure)
 		{
 			var request = new KajibaPointExchangeRequest();
-			request.parameters[KajibaPointExchangeRequest.ExchangeParamKeys.EXCHANGE_ITEM_MAP_ID] = exchangeItemMapId;
-			request.parameters[KajibaPointExchangeRequest.ExchangeParamKeys.KAJIBA_TOKEN] = kajibaToken;
+			request.parameters[KajibaPointExchangeRequest.EXCHANGE_ITEM_MAP_ID] = exchangeItemMapId;
+			request.parameters[KajibaPointExchangeRequest.KAJIBA_TOKEN] = kajibaToken;
 			instance.Execute<KajibaPointExchangeResponse>(request, (metadata) => {
 				if (metadata.isSuccess) {
 					metadata.GetResponseContents<KajibaPointExchangeResponse>((response) => {

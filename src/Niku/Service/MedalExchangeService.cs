@@ -24,7 +24,7 @@ namespace Niku.Service{
 		public override void MedalExchangeList(int medalExchangeType, OnSuccessMedalExchangeList onSuccess, OnFailureMedalExchangeList onFailure)
 		{
 			var request = new MedalExchangeListRequest();
-			request.parameters[MedalExchangeListRequest.ExchangeParamKeys.MEDAL_EXCHANGE_TYPE] = medalExchangeType;
+			request.parameters[MedalExchangeListRequest.MEDAL_EXCHANGE_TYPE] = medalExchangeType;
 			instance.Execute<MedalExchangeListResponse>(request, (metadata) => {
 				if (metadata.isSuccess) {
 					metadata.GetResponseContents<MedalExchangeListResponse>((response) => {
@@ -48,7 +48,7 @@ namespace Niku.Service{
 		public override void MedalExchange(int medalExchangeItemId, OnSuccessMedalExchange onSuccess, OnFailureMedalExchange onFailure)
 		{
 			var request = new MedalExchangeRequest();
-			request.parameters[MedalExchangeRequest.ExchangeParamKeys.MEDAL_EXCHANGE_ITEM_ID] = medalExchangeItemId;
+			request.parameters[MedalExchangeRequest.MEDAL_EXCHANGE_ITEM_ID] = medalExchangeItemId;
 			instance.Execute<MedalExchangeResponse>(request, (metadata) => {
 				if (metadata.isSuccess) {
 					metadata.GetResponseContents<MedalExchangeResponse>((response) => {

@@ -64,7 +64,7 @@ namespace Niku.Service{
 		public override void MessageBoxRead(int id, OnSuccessMessageBoxRead onSuccess, OnFailureMessageBoxRead onFailure)
 		{
 			var request = new MessageBoxReadRequest();
-			request.parameters[MessageBoxReadRequest.ExchangeParamKeys.ID] = id;
+			request.parameters[MessageBoxReadRequest.ID] = id;
 			instance.Execute<MessageBoxReadResponse>(request, (metadata) => {
 				if (metadata.isSuccess) {
 					metadata.GetResponseContents<MessageBoxReadResponse>((response) => {
@@ -93,7 +93,7 @@ namespace Niku.Service{
 			var request = new MessageBoxMultiReadRequest();
 			// ids is a single string holding several message ids. It is sent as given, with no
 			// parsing here.
-			request.parameters[MessageBoxMultiReadRequest.ExchangeParamKeys.IDS] = ids;
+			request.parameters[MessageBoxMultiReadRequest.IDS] = ids;
 			instance.Execute<MessageBoxMultiReadResponse>(request, (metadata) => {
 				if (metadata.isSuccess) {
 					metadata.GetResponseContents<MessageBoxMultiReadResponse>((response) => {
@@ -118,7 +118,7 @@ namespace Niku.Service{
 		public override void MessageBoxRemove(string ids, OnSuccessMessageBoxRemove onSuccess, OnFailureMessageBoxRemove onFailure)
 		{
 			var request = new MessageBoxRemoveRequest();
-			request.parameters[MessageBoxRemoveRequest.ExchangeParamKeys.IDS] = ids;
+			request.parameters[MessageBoxRemoveRequest.IDS] = ids;
 			instance.Execute<MessageBoxRemoveResponse>(request, (metadata) => {
 				if (metadata.isSuccess) {
 					metadata.GetResponseContents<MessageBoxRemoveResponse>((response) => {
@@ -137,7 +137,7 @@ namespace Niku.Service{
 		public override void Mission(int missionType, OnSuccessMission onSuccess, OnFailureMission onFailure)
 		{
 			var request = new MissionRequest();
-			request.parameters[MissionRequest.ExchangeParamKeys.MISSION_TYPE] = missionType;
+			request.parameters[MissionRequest.MISSION_TYPE] = missionType;
 			instance.Execute<MissionResponse>(request, (metadata) => {
 				if (metadata.isSuccess) {
 					metadata.GetResponseContents<MissionResponse>((response) => {
@@ -157,8 +157,8 @@ namespace Niku.Service{
 			var request = new MissionRewardRequest();
 			// Both the mission id and the mission type are sent. The type is passed through
 			// unchanged from the caller.
-			request.parameters[MissionRewardRequest.ExchangeParamKeys.ID] = id;
-			request.parameters[MissionRewardRequest.ExchangeParamKeys.MISSION_TYPE] = missionType;
+			request.parameters[MissionRewardRequest.ID] = id;
+			request.parameters[MissionRewardRequest.MISSION_TYPE] = missionType;
 			instance.Execute<MissionRewardResponse>(request, (metadata) => {
 				if (metadata.isSuccess) {
 					metadata.GetResponseContents<MissionRewardResponse>((response) => {
@@ -183,8 +183,8 @@ namespace Niku.Service{
 		public override void MissionAchieve(int missionType, int missionId, OnSuccessMissionAchieve onSuccess, OnFailureMissionAchieve onFailure)
 		{
 			var request = new MissionAchieveRequest();
-			request.parameters[MissionAchieveRequest.ExchangeParamKeys.MISSION_TYPE] = missionType;
-			request.parameters[MissionAchieveRequest.ExchangeParamKeys.MISSION_ID] = missionId;
+			request.parameters[MissionAchieveRequest.MISSION_TYPE] = missionType;
+			request.parameters[MissionAchieveRequest.MISSION_ID] = missionId;
 			instance.Execute<MissionAchieveResponse>(request, (metadata) => {
 				if (metadata.isSuccess) {
 					metadata.GetResponseContents<MissionAchieveResponse>((response) => {
@@ -215,8 +215,8 @@ namespace Niku.Service{
 		public override void HeroBoxExtend(string extendToken, int crystalAmount, OnSuccessHeroBoxExtend onSuccess, OnFailureHeroBoxExtend onFailure)
 		{
 			var request = new HeroBoxExtendRequest();
-			request.parameters[HeroBoxExtendRequest.ExchangeParamKeys.EXTEND_TOKEN] = extendToken;
-			request.parameters[HeroBoxExtendRequest.ExchangeParamKeys.CRYSTAL_AMOUNT] = crystalAmount;
+			request.parameters[HeroBoxExtendRequest.EXTEND_TOKEN] = extendToken;
+			request.parameters[HeroBoxExtendRequest.CRYSTAL_AMOUNT] = crystalAmount;
 			instance.Execute<HeroBoxExtendResponse>(request, (metadata) => {
 				if (metadata.isSuccess) {
 					metadata.GetResponseContents<HeroBoxExtendResponse>((response) => {
@@ -248,7 +248,7 @@ namespace Niku.Service{
 		public override void StaminaHeal(string staminaToken, OnSuccessStaminaHeal onSuccess, OnFailureStaminaHeal onFailure)
 		{
 			var request = new StaminaHealRequest();
-			request.parameters[StaminaHealRequest.ExchangeParamKeys.STAMINA_TOKEN] = staminaToken;
+			request.parameters[StaminaHealRequest.STAMINA_TOKEN] = staminaToken;
 			instance.Execute<StaminaHealResponse>(request, (metadata) => {
 				if (metadata.isSuccess) {
 					metadata.GetResponseContents<StaminaHealResponse>((response) => {
@@ -266,7 +266,7 @@ namespace Niku.Service{
 		public override void PanelMissionAchieve(int panelMissionId, OnSuccessPanelMissionAchieve onSuccess, OnFailurePanelMissionAchieve onFailure)
 		{
 			var request = new PanelMissionAchieveRequest();
-			request.parameters[PanelMissionAchieveRequest.ExchangeParamKeys.PANEL_MISSION_ID] = panelMissionId;
+			request.parameters[PanelMissionAchieveRequest.PANEL_MISSION_ID] = panelMissionId;
 			instance.Execute<PanelMissionAchieveResponse>(request, (metadata) => {
 				if (metadata.isSuccess) {
 					metadata.GetResponseContents<PanelMissionAchieveResponse>((response) => {
@@ -289,7 +289,7 @@ namespace Niku.Service{
 		public override void ExchangeReturnMatch(string returnMatchToken, OnSuccessExchangeReturnMatch onSuccess, OnFailureExchangeReturnMatch onFailure)
 		{
 			var request = new ExchangeReturnMatchRequest();
-			request.parameters[ExchangeReturnMatchRequest.ExchangeParamKeys.RETURN_MATCH_TOKEN] = returnMatchToken;
+			request.parameters[ExchangeReturnMatchRequest.RETURN_MATCH_TOKEN] = returnMatchToken;
 			instance.Execute<ExchangeReturnMatchResponse>(request, (metadata) => {
 				if (metadata.isSuccess) {
 					metadata.GetResponseContents<ExchangeReturnMatchResponse>((response) => {

@@ -11,6 +11,7 @@ using Niku.Models.Data.Response;
 
 using UnityEngine;
 using Beltelio.Util;
+using Valtetec.Models.Data.Response;
 
 namespace Niku.Service
 {
@@ -39,7 +40,7 @@ namespace Niku.Service
             ignoreErrorHandleTmp = ignoreErrorHandle;
             // The branch follows the configured platformCode, not the runtime platform. Any value
             // other than iOS gets the Android version check.
-            if (Config.platformCode == (int)Platform.IOS)
+            if (Config.platformCode == Config.PlatformCodeIOS)
             {
                 IOSVersion((response) =>
                 {
@@ -68,7 +69,7 @@ namespace Niku.Service
             AndroidRequiredVersionRequest request = new AndroidRequiredVersionRequest();
             request.ignoreErrorHandle = ignoreErrorHandleTmp;
 
-            ApplicationLogic.instance.Execute(
+            ApplicationLogic.instance.Execute<RequiredVersionResponse>(
                 request,
                 (metadata) =>
                 {
@@ -96,7 +97,7 @@ namespace Niku.Service
             IOSRequiredVersionRequest request = new IOSRequiredVersionRequest();
             request.ignoreErrorHandle = ignoreErrorHandleTmp;
 
-            ApplicationLogic.instance.Execute(
+            ApplicationLogic.instance.Execute<RequiredVersionResponse>(
                 request,
                 (metadata) =>
                 {
@@ -413,7 +414,7 @@ namespace Niku.Service
             AgreementRequest request = new AgreementRequest();
             request.parameters["agreement_id"] = agreementId;
             
-            ApplicationLogic.instance.Execute(
+            ApplicationLogic.instance.Execute<AgreementResponse>(
                 request,
                 (metadata) =>
                 {
@@ -444,7 +445,7 @@ namespace Niku.Service
         {
             RequestChallengeRequest request = new RequestChallengeRequest();
 
-                ApplicationLogic.instance.Execute(
+                ApplicationLogic.instance.Execute<RequestChallengeResponse>(
                     request,
                     (metadata) =>
                     {
@@ -495,7 +496,7 @@ namespace Niku.Service
             request.parameters["platform"] = platform;
             request.parameters["version"] = version;
 
-            ApplicationLogic.instance.Execute(
+            ApplicationLogic.instance.Execute<SignupResponse>(
                 request,
                 (metadata) =>
                 {
@@ -537,7 +538,7 @@ namespace Niku.Service
             request.parameters["platform"] = platform;
             request.parameters["version"] = version;
 
-            ApplicationLogic.instance.Execute(
+            ApplicationLogic.instance.Execute<LoginResponse>(
                 request,
                 (metadata) =>
                 {
@@ -635,7 +636,7 @@ namespace Niku.Service
 		{
 			LoginBonusRequest request = new LoginBonusRequest ();
 
-			ApplicationLogic.instance.Execute (
+			ApplicationLogic.instance.Execute<LoginBonusResponse> (
 				request,
 				(metadata) => {
 					if (metadata.isSuccess) {
@@ -664,7 +665,7 @@ namespace Niku.Service
 			LoginCampaignRequest request = new LoginCampaignRequest ();
 			request.parameters["login_campaign_ids"] = loginCampaignIds;
 			
-			ApplicationLogic.instance.Execute (
+			ApplicationLogic.instance.Execute<LoginCampaignResponse> (
 				request,
 				(metadata) => {
 					if (metadata.isSuccess) {
@@ -695,7 +696,7 @@ namespace Niku.Service
 		{
 			UserinfoRequest request = new UserinfoRequest ();
 
-			ApplicationLogic.instance.Execute (
+			ApplicationLogic.instance.Execute<UserinfoResponse> (
 				request,
 				(metadata) => {
 					if (metadata.isSuccess) {
@@ -728,7 +729,7 @@ namespace Niku.Service
 			EditnameRequest request = new EditnameRequest ();
 			request.parameters ["name"] = name;
 
-			ApplicationLogic.instance.Execute (
+			ApplicationLogic.instance.Execute<EditnameResponse> (
 				request,
 				(metadata) => {
 					if (metadata.isSuccess) {
@@ -761,7 +762,7 @@ namespace Niku.Service
 			ChecknameRequest request = new ChecknameRequest ();
 			request.parameters ["name"] = name;
 
-			ApplicationLogic.instance.Execute (
+			ApplicationLogic.instance.Execute<ChecknameResponse> (
 				request,
 				(metadata) => {
 					if (metadata.isSuccess) {
@@ -786,7 +787,7 @@ namespace Niku.Service
 		{
 			RequestTransferRequest request = new RequestTransferRequest ();
 
-			ApplicationLogic.instance.Execute (
+			ApplicationLogic.instance.Execute<RequestTransferResponse> (
 				request,
 				(metadata) => {
 					if (metadata.isSuccess) {
@@ -810,7 +811,7 @@ namespace Niku.Service
 			TransferRequest request = new TransferRequest ();
 			request.parameters ["transfer_session_id"] = transferSessionId;
 
-			ApplicationLogic.instance.Execute (
+			ApplicationLogic.instance.Execute<TransferResponse> (
 				request,
 				(metadata) => {
 					if (metadata.isSuccess) {
@@ -839,7 +840,7 @@ namespace Niku.Service
 			request.parameters ["sns_type"] = snsType;
 			request.parameters ["sns_id"] = snsId;
 
-			ApplicationLogic.instance.Execute (
+			ApplicationLogic.instance.Execute<RegisterSNSTransferResponse> (
 				request,
 				(metadata) => {
 					if (metadata.isSuccess) {
@@ -864,7 +865,7 @@ namespace Niku.Service
 			request.parameters ["sns_type"] = snsType;
 			request.parameters ["sns_id"] = snsId;
 			
-			ApplicationLogic.instance.Execute (
+			ApplicationLogic.instance.Execute<SNSTransferResponse> (
 				request,
 				(metadata) => {
 					if (metadata.isSuccess) {
@@ -921,7 +922,7 @@ namespace Niku.Service
 			SaveApnsTokenRequest request = new SaveApnsTokenRequest();
 			request.parameters["token"] = token;
 
-			ApplicationLogic.instance.Execute (
+			ApplicationLogic.instance.Execute<SaveApnsTokenResponse> (
 				request,
 				(metadata) => {
 					if (metadata.isSuccess) {
@@ -943,7 +944,7 @@ namespace Niku.Service
 			DebugScreen.Log("SaveGcmToken token=" + token);
 			SaveGcmTokenRequest request = new SaveGcmTokenRequest();
 			request.parameters["token"] = token;
-			ApplicationLogic.instance.Execute (
+			ApplicationLogic.instance.Execute<SaveGcmTokenResponse> (
 				request,
 				(metadata) => {
 					if (metadata.isSuccess) {
@@ -973,7 +974,7 @@ namespace Niku.Service
 			request.parameters ["serial_code"] = serialCode;
 
 
-			ApplicationLogic.instance.Execute (
+			ApplicationLogic.instance.Execute<SerialResponse> (
 				request,
 				(metadata) => {
 					if (metadata.isSuccess) {
@@ -1002,7 +1003,7 @@ namespace Niku.Service
 			InviteCodeRequest request = new InviteCodeRequest ();
 			request.parameters ["invite_code"] = inviteCode;
 
-			ApplicationLogic.instance.Execute (
+			ApplicationLogic.instance.Execute<InviteCodeResponse> (
 				request,
 				(metadata) => {
 					if (metadata.isSuccess) {
@@ -1030,7 +1031,7 @@ namespace Niku.Service
 		{
 			NewsRequest request = new NewsRequest ();
 
-			ApplicationLogic.instance.Execute (
+			ApplicationLogic.instance.Execute<NewsResponse> (
 				request,
 				(metadata) => {
 					if (metadata.isSuccess) {
@@ -1055,7 +1056,7 @@ namespace Niku.Service
 		{
 			PhotonAppkeyRequest request = new PhotonAppkeyRequest ();
 
-			ApplicationLogic.instance.Execute (
+			ApplicationLogic.instance.Execute<PhotonAppkeyResponse> (
 				request,
 				(metadata) => {
 					if (metadata.isSuccess) {
@@ -1086,7 +1087,7 @@ namespace Niku.Service
 			request.parameters ["error_message"] = errorMessage;
 			request.parameters ["operation_code"] = operationCode;
 
-			ApplicationLogic.instance.Execute (
+			ApplicationLogic.instance.Execute<PhotonErrorResponse> (
 				request,
 				(metadata) => {
 					if (metadata.isSuccess) {
@@ -1114,7 +1115,7 @@ namespace Niku.Service
 			InvitedLogRequest request = new InvitedLogRequest ();
 			request.parameters ["app"] = app;
 
-			ApplicationLogic.instance.Execute (
+			ApplicationLogic.instance.Execute<InvitedLogResponse> (
 				request,
 				(metadata) => {
 					if (metadata.isSuccess) {
@@ -1143,7 +1144,7 @@ namespace Niku.Service
 			request.parameters ["game_log"] = gameLog;
 			request.parameters ["reference_code"] = referenceCode;
 
-			ApplicationLogic.instance.Execute (
+			ApplicationLogic.instance.Execute<GameLogResponse> (
 				request,
 				(metadata) => {
 					if (metadata.isSuccess) {
@@ -1177,6 +1178,28 @@ namespace Niku.Service
 			ClientError(errorMessage, null, null);
 		}
 
+		public override void ClientError(
+			string errorMessage,
+			OnSuccessClientError onSuccess,
+			OnFailureClientError onFailure)
+		{
+			ClientErrorRequest request = new ClientErrorRequest ();
+			request.parameters [ClientErrorRequest.ERROR_MESSAGE] = errorMessage;
+
+			ApplicationLogic.instance.Execute<ClientErrorResponse> (
+				request,
+				(metadata) => {
+					if (metadata.isSuccess) {
+						metadata.GetResponseContents<ClientErrorResponse> ((response) => {
+							if (onSuccess != null) onSuccess (response);
+						});
+					} else if (onFailure != null) {
+						onFailure (metadata.error);
+					}
+				}
+			);
+		}
+
 		#endregion client_error
 
 		#region ping
@@ -1188,7 +1211,7 @@ namespace Niku.Service
 		{
 			PingRequest request = new PingRequest ();
 
-			ApplicationLogic.instance.Execute (
+			ApplicationLogic.instance.Execute<PingResponse> (
 				request,
 				(metadata) => {
 					if (metadata.isSuccess) {
@@ -1217,7 +1240,7 @@ namespace Niku.Service
 			request.parameters ["secret_question_id"] = secretQuestionId;
 			request.parameters ["secret_answer"] = secretAnswer;
 
-			ApplicationLogic.instance.Execute (
+			ApplicationLogic.instance.Execute<EditSecretPasswordResponse> (
 				request,
 				(metadata) => {
 					if (metadata.isSuccess) {
@@ -1243,7 +1266,7 @@ namespace Niku.Service
 			CheckSecretPasswordRequest request = new CheckSecretPasswordRequest ();
 
 
-			ApplicationLogic.instance.Execute (
+			ApplicationLogic.instance.Execute<CheckSecretPasswordResponse> (
 				request,
 				(metadata) => {
 					if (metadata.isSuccess) {
@@ -1267,7 +1290,7 @@ namespace Niku.Service
 			OnFailureBattleRecord onFailure)
 		{
 			BattleRecordRequest request = new BattleRecordRequest();
-			ApplicationLogic.instance.Execute (
+			ApplicationLogic.instance.Execute<BattleRecordResponse> (
 				request,
 				(metadata) => {
 					if (metadata.isSuccess) {
@@ -1295,7 +1318,7 @@ namespace Niku.Service
 			StoryDataRequest request = new StoryDataRequest ();
 			request.parameters ["story_number"] = storyNumber;
 
-			ApplicationLogic.instance.Execute (
+			ApplicationLogic.instance.Execute<StoryDataResponse> (
 				request,
 				(metadata) => {
 					if (metadata.isSuccess) {
@@ -1324,7 +1347,7 @@ namespace Niku.Service
 			MasterDataVersionErrorRequest request = new MasterDataVersionErrorRequest ();
 			request.parameters ["table_name"] = tableName;
 			
-			ApplicationLogic.instance.Execute (
+			ApplicationLogic.instance.Execute<MasterDataVersionErrorResponse> (
 				request,
 				(metadata) => {
 					if (metadata.isSuccess) {
@@ -1355,7 +1378,7 @@ namespace Niku.Service
 			request.parameters ["deck_id"] = deckId;
 			request.parameters ["name"] = name;
 
-			ApplicationLogic.instance.Execute (
+			ApplicationLogic.instance.Execute<EditDeckNameResponse> (
 				request,
 				(metadata) => {
 					if (metadata.isSuccess) {
@@ -1364,13 +1387,13 @@ namespace Niku.Service
 							// sent. Any other type is not stored locally, but onSuccess is still
 							// called.
 							switch (deckType) {
-							case (int)DeckType.Normal:
+							case (int)AbstractEditDeckSelectPageScene.EditDeckType.Quest:
 								PlayerRegularDeckData.PutPlayerDeckData (response.playerDeck);
 								break;
-							case (int)DeckType.Coliseum:
+							case (int)AbstractEditDeckSelectPageScene.EditDeckType.Coliseum:
 								PlayerColiseumTagDeckData.PutPlayerDeckData (response.playerDeck);
 								break;
-							case (int)DeckType.ColiseumAlone:
+							case (int)AbstractEditDeckSelectPageScene.EditDeckType.SoloColiseum:
 								PlayerColiseumSingleDeckData.PutPlayerDeckData (response.playerDeck);
 								break;
 							}
@@ -1398,7 +1421,7 @@ namespace Niku.Service
 			request.parameters ["store_review_term_id"] = storeReviewTermId;
 			request.parameters ["rate"] = rate;
 
-			ApplicationLogic.instance.Execute (
+			ApplicationLogic.instance.Execute<ReviewRateResponse> (
 				request,
 				(metadata) => {
 					if (metadata.isSuccess) {
@@ -1423,7 +1446,7 @@ namespace Niku.Service
 			request.parameters ["store_review_term_id"] = storeReviewTermId;
 			request.parameters ["message"] = message;
 
-			ApplicationLogic.instance.Execute (
+			ApplicationLogic.instance.Execute<ReviewMessageResponse> (
 				request,
 				(metadata) => {
 					if (metadata.isSuccess) {
@@ -1457,7 +1480,7 @@ namespace Niku.Service
 			request.parameters ["id"] = id;
 			
 			// Logging is fire-and-forget. The onSuccess and onFailure passed in are never called.
-			ApplicationLogic.instance.Execute (
+			ApplicationLogic.instance.Execute<AppLogResponse> (
 				request,
 				//ログ送るだけなのでFailureもSuccessも何もしない
 				(metadata) => {

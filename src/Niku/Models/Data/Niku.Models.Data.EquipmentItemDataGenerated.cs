@@ -8,7 +8,7 @@ namespace Niku.Models.Data
 	/// while the strings are held as plain text.
 	/// </summary>
 	[System.Serializable]
-	public abstract class EquipmentItemDataGenerated : AbstractEntity, global::Gaia4NetWrapper.IBinaryStream, global::Niku.Models.Data.EquipmentItemDataEntity, global::Gaia4NetWrapper.IdentifiableEntity
+	public abstract class EquipmentItemDataGenerated : AbstractEntity, global::IBinaryStream, global::Niku.Models.Data.EquipmentItemDataEntity, global::Niku.Models.Data.IdentifiableEntity
 	{
 		private const int IntShieldValue = 7327445;
 		private const long LongShieldValue = 52964169515137147L;

@@ -8,7 +8,7 @@ namespace Niku.Models.Data
 	/// All fields are scrambled ints.
 	/// </summary>
 	[System.Serializable]
-	public abstract class EquipmentMaterialDataGenerated : AbstractEntity, global::Gaia4NetWrapper.IBinaryStream, global::Niku.Models.Data.EquipmentMaterialDataEntity, global::Gaia4NetWrapper.IdentifiableEntity
+	public abstract class EquipmentMaterialDataGenerated : AbstractEntity, global::IBinaryStream, global::Niku.Models.Data.EquipmentMaterialDataEntity, global::Niku.Models.Data.IdentifiableEntity
 	{
 		private const int IntShieldValue = 7327445;
 		private const long LongShieldValue = 52964169515137147L;

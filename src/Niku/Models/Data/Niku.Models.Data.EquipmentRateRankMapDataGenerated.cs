@@ -7,7 +7,7 @@ namespace Niku.Models.Data
 	/// Maps a bombe rank to a player rank. Both are stored XOR-scrambled.
 	/// </summary>
 	[System.Serializable]
-	public abstract class EquipmentRateRankMapDataGenerated : AbstractEntity, global::Gaia4NetWrapper.IBinaryStream, global::Niku.Models.Data.EquipmentRateRankMapDataEntity, global::Gaia4NetWrapper.IdentifiableEntity
+	public abstract class EquipmentRateRankMapDataGenerated : AbstractEntity, global::IBinaryStream, global::Niku.Models.Data.EquipmentRateRankMapDataEntity, global::Niku.Models.Data.IdentifiableEntity
 	{
 		private const int IntShieldValue = 7327445;
 		private const long LongShieldValue = 52964169515137147L;

@@ -8,7 +8,7 @@ namespace Niku.Models.Data
 	/// only filled from JSON.
 	/// </summary>
 	[System.Serializable]
-	public abstract class ErrorDataGenerated : AbstractEntity, global::Niku.Models.Data.ErrorDataEntity, global::Gaia4NetWrapper.IdentifiableEntity
+	public abstract class ErrorDataGenerated : AbstractEntity, global::Niku.Models.Data.ErrorDataEntity, global::Niku.Models.Data.IdentifiableEntity
 	{
 		private const int IntShieldValue = 7327445;
 		private const long LongShieldValue = 52964169515137147L;

@@ -8,7 +8,7 @@ namespace Niku.Models.Data
 	/// DateTime values, not scrambled.
 	/// </summary>
 	[System.Serializable]
-	public abstract class EventScheduleDataGenerated : AbstractEntity, global::Gaia4NetWrapper.IBinaryStream, global::Niku.Models.Data.EventScheduleDataEntity, global::Gaia4NetWrapper.IdentifiableEntity, global::Gaia4NetWrapper.TermEntity
+	public abstract class EventScheduleDataGenerated : AbstractEntity, global::IBinaryStream, global::Niku.Models.Data.EventScheduleDataEntity, global::Niku.Models.Data.IdentifiableEntity, global::Niku.Models.Data.TermEntity
 	{
 		private const int IntShieldValue = 7327445;
 		private const long LongShieldValue = 52964169515137147L;

@@ -7,7 +7,7 @@ namespace Niku.Models.Data
 	/// Amount of one material required for an evolution type. All fields are scrambled ints.
 	/// </summary>
 	[System.Serializable]
-	public abstract class EvolutionMaterialDataGenerated : AbstractEntity, global::Gaia4NetWrapper.IBinaryStream, global::Niku.Models.Data.EvolutionMaterialDataEntity, global::Gaia4NetWrapper.IdentifiableEntity
+	public abstract class EvolutionMaterialDataGenerated : AbstractEntity, global::IBinaryStream, global::Niku.Models.Data.EvolutionMaterialDataEntity, global::Niku.Models.Data.IdentifiableEntity
 	{
 		private const int IntShieldValue = 7327445;
 		private const long LongShieldValue = 52964169515137147L;

@@ -7,7 +7,7 @@ namespace Niku.Models.Data
 	/// Money cost of an evolution by type and rarity. All fields are scrambled ints.
 	/// </summary>
 	[System.Serializable]
-	public abstract class EvolutionMoneyDataGenerated : AbstractEntity, global::Gaia4NetWrapper.IBinaryStream, global::Niku.Models.Data.EvolutionMoneyDataEntity, global::Gaia4NetWrapper.IdentifiableEntity
+	public abstract class EvolutionMoneyDataGenerated : AbstractEntity, global::IBinaryStream, global::Niku.Models.Data.EvolutionMoneyDataEntity, global::Niku.Models.Data.IdentifiableEntity
 	{
 		private const int IntShieldValue = 7327445;
 		private const long LongShieldValue = 52964169515137147L;

@@ -7,7 +7,7 @@ namespace Niku.Models.Data
 	/// Friend entry that extends the helper player data with a last play date and a new flag.
 	/// </summary>
 	[System.Serializable]
-	public class FriendDataGenerated : global::Niku.Models.Data.PlayerHelperData, global::Niku.Models.Data.FriendDataEntity, global::Gaia4NetWrapper.IdentifiableEntity, global::Valtetec.Models.Data.PlayerHelperDataEntity, global::Valtetec.Models.Data.PlayerMinimumDataEntity
+	public class FriendDataGenerated : global::Niku.Models.Data.PlayerHelperData, global::Niku.Models.Data.FriendDataEntity, global::Niku.Models.Data.IdentifiableEntity, global::Valtetec.Models.Data.PlayerHelperDataEntity, global::Valtetec.Models.Data.PlayerMinimumDataEntity
 	{
 		private const int IntShieldValue = 7327445;
 		private const long LongShieldValue = 52964169515137147L;

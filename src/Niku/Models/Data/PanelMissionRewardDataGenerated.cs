@@ -17,7 +17,7 @@ using Newtonsoft.Json;
 	/// binary stream in that masked form, so the stream holds masked values, not the plain ones.
 	/// </summary>
 	[global::System.SerializableAttribute]
-	public abstract class PanelMissionRewardDataGenerated : global::Niku.Models.Data.AbstractEntity, global::Valtetec.Models.Data.PanelMissionRewardDataEntity, global::Niku.Models.Data.IdentifiableEntity, global::Valtetec.Models.Data.RewardDataEntity, global::System.IO.IBinaryStream
+	public abstract class PanelMissionRewardDataGenerated : global::Niku.Models.Data.AbstractEntity, global::Valtetec.Models.Data.PanelMissionRewardDataEntity, global::Niku.Models.Data.IdentifiableEntity, global::Valtetec.Models.Data.RewardDataEntity, global::IBinaryStream
 	{
 		/// <summary>
 		/// Mask for every int field. A stored value v is held as v ^ IntShieldValue, except 0 and

@@ -17,7 +17,7 @@ using Newtonsoft.Json;
 	/// reward, with panelRewardNumber in the sixth position.
 	/// </summary>
 	[global::System.SerializableAttribute]
-	public abstract class PanelRewardDataGenerated : global::Niku.Models.Data.AbstractEntity, global::Valtetec.Models.Data.PanelRewardDataEntity, global::Niku.Models.Data.IdentifiableEntity, global::Valtetec.Models.Data.RewardDataEntity, global::System.IO.IBinaryStream
+	public abstract class PanelRewardDataGenerated : global::Niku.Models.Data.AbstractEntity, global::Valtetec.Models.Data.PanelRewardDataEntity, global::Niku.Models.Data.IdentifiableEntity, global::Valtetec.Models.Data.RewardDataEntity, global::IBinaryStream
 	{
 		/// <summary>
 		/// Int fields are stored as v ^ IntShieldValue, except 0 and IntShieldValue, which are

@@ -1,0 +1,11 @@
+using Valtetec.Models.Data;
+
+namespace Niku.Models.Data
+{
+	/// <summary>
+	/// Tag match deck of the player.
+	/// </summary>
+	public interface PlayerColiseumTagDeckDataEntity : PlayerDeckDataEntity
+	{
+	}
+}

@@ -1,0 +1,79 @@
+// Stand-in for UnityEngine.WWW: sends a real HTTP request through HttpClient on a worker task;
+// isDone turns true when the reply is in. POST when post data is given, GET otherwise.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net.Http;
+using System.Threading.Tasks;
+
+namespace UnityEngine
+{
+	public class WWW : IDisposable
+	{
+		static readonly HttpClient client = new HttpClient();
+
+		readonly Task task;
+		byte[] _bytes = new byte[0];
+		string _error;
+		Dictionary<string, string> _responseHeaders = new Dictionary<string, string>();
+
+		public ThreadPriority threadPriority { get; set; }
+		public string url { get; private set; }
+
+		public WWW(string url) : this(url, null, null) { }
+
+		public WWW(string url, byte[] postData, Dictionary<string, string> headers)
+		{
+			this.url = url;
+			var message = new HttpRequestMessage(postData == null ? HttpMethod.Get : HttpMethod.Post, url);
+			if (postData != null)
+			{
+				message.Content = new ByteArrayContent(postData);
+				message.Content.Headers.TryAddWithoutValidation("Content-Type", "application/x-www-form-urlencoded");
+			}
+			if (headers != null)
+			{
+				foreach (var pair in headers)
+				{
+					if (!message.Headers.TryAddWithoutValidation(pair.Key, pair.Value) && message.Content != null)
+						message.Content.Headers.TryAddWithoutValidation(pair.Key, pair.Value);
+				}
+			}
+			task = Send(message);
+		}
+
+		async Task Send(HttpRequestMessage message)
+		{
+			try
+			{
+				using (var response = await client.SendAsync(message).ConfigureAwait(false))
+				{
+					_bytes = await response.Content.ReadAsByteArrayAsync().ConfigureAwait(false);
+					var headers = new Dictionary<string, string>();
+					foreach (var h in response.Headers.Concat(response.Content.Headers))
+						headers[h.Key] = string.Join(", ", h.Value);
+					_responseHeaders = headers;
+					if (!response.IsSuccessStatusCode)
+						_error = (int)response.StatusCode + " " + response.ReasonPhrase;
+				}
+			}
+			catch (Exception e)
+			{
+				_error = e.GetBaseException().Message;
+			}
+		}
+
+		public bool isDone { get { return task.IsCompleted; } }
+		public string error { get { return isDone ? _error : null; } }
+		public byte[] bytes { get { return isDone ? _bytes : new byte[0]; } }
+		public string text { get { return System.Text.Encoding.UTF8.GetString(bytes); } }
+		public Dictionary<string, string> responseHeaders { get { return isDone ? _responseHeaders : new Dictionary<string, string>(); } }
+
+		public static string EscapeURL(string s)
+		{
+			return Uri.EscapeDataString(s).Replace("%20", "+");
+		}
+
+		public void Dispose() { }
+	}
+}
