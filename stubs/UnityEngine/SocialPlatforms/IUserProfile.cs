@@ -5,11 +5,13 @@ namespace UnityEngine.SocialPlatforms
 	{
 		string userName { get; }
 		string id { get; }
+		UserState state { get; }
 	}
 
 	public interface ILocalUser : IUserProfile
 	{
 		bool authenticated { get; }
+		void Authenticate(System.Action<bool> callback);
 	}
 }
 
@@ -19,5 +21,6 @@ namespace UnityEngine.SocialPlatforms.Impl
 	{
 		public string userName { get; set; } = "";
 		public string id { get; set; } = "";
+		public UserState state { get; set; } = UserState.Offline;
 	}
 }
