@@ -1,6 +1,5 @@
 using UnityEngine;
 using ExitGames.Client.Photon;
-using AtPhoton;
 
 public abstract class ByteStreamSerializable : IByteStreamSerializable {
 	//--------------

@@ -5,7 +5,6 @@ using UnityEngine;
 using Niku.Models.Data;
 using System.Linq;
 using NORVIRIX;
-using Photon;
 using Battle2;
 /**
  * Skill実装用メソッドと付随Method

@@ -114,7 +114,7 @@ public class GameContextController : MonoBehaviour
         // The shooter queues its own shot locally as well, because the event it raises is not sent
         // back to the sender.
         _eventQueue.Enqueue(newTurnInfo);
-        _client.OpRaiseEvent((byte)GameEventCode.NEXT_TURN, newTurnInfo.Serialize(), true, null);
+        _client.OpRaiseEvent((byte)NikuPhotonEventCode.NEXT_TURN, newTurnInfo.Serialize(), true, null);
     }
 
     public void FinalizeMyTurn()
@@ -130,7 +130,7 @@ public class GameContextController : MonoBehaviour
         turnCount++;
         deck.Highlight(currentTurnBallIdx);
 
-        _client.OpRaiseEvent((byte)GameEventCode.TURN_END, turnEndInfo.Serialize(), true, null);
+        _client.OpRaiseEvent((byte)NikuPhotonEventCode.TURN_END, turnEndInfo.Serialize(), true, null);
         
         // Checking against its own snapshot adds no error for the shooter but still runs the same
         // test-reset path.
@@ -301,18 +301,18 @@ public class GameContextController : MonoBehaviour
 
     private void OnEvent(EventData eventData)
     {
-        switch ((GameEventCode)eventData.Code)
+        switch ((NikuPhotonEventCode)eventData.Code)
         {
-            case GameEventCode.NEXT_TURN:
+            case NikuPhotonEventCode.NEXT_TURN:
                 _eventQueue.Enqueue(new GameNextTurnInfo(eventData.Parameters[ExitGames.Client.Photon.LoadBalancing.ParameterCode.Data] as byte[]));
                 break;
 
-            case GameEventCode.TURN_END:
+            case NikuPhotonEventCode.TURN_END:
                 _eventQueue.Enqueue(new GameTurnEndInfo(eventData.Parameters[ExitGames.Client.Photon.LoadBalancing.ParameterCode.Data] as byte[]));
                 break;
 
             // Photon's built-in Leave event code shares this switch with the game's own codes.
-            case (GameEventCode)ExitGames.Client.Photon.LoadBalancing.EventCode.Leave:
+            case (NikuPhotonEventCode)ExitGames.Client.Photon.LoadBalancing.EventCode.Leave:
                 var leaverID = (int)eventData.Parameters[ExitGames.Client.Photon.LoadBalancing.ParameterCode.ActorNr];
                 _stringBuilder.AppendLine("INFO: PLAYER_" + leaverID + " HAS DISCONNECTED");
 

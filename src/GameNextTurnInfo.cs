@@ -1,6 +1,5 @@
 using UnityEngine;
 using Niku.Common;
-using AtPhoton;
 using Niku.Types;
 using Niku.Models.Data;
 using Niku.Models.Logic;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Niku.Common;
-using AtPhoton;
 using Niku.Types;
 
 /// <summary>

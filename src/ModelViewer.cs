@@ -10,7 +10,6 @@ using Holoville.HOTween;
 using LCL.Serialization;
 //
 // net common
-using Photon;
 using Niku.Models;
 using Niku.Models.Data;
 /// MessagePanelSystem

@@ -202,7 +202,7 @@ public abstract class MultiplayerSession
     {
         switch (photonEvent.Code)
         {
-            case (byte)MultiplayerEvent.S2C_START_GAME:
+            case (byte)MultiplayerEvent.START_GAME:
                 ParseStartGameEvent(photonEvent);
                 break;
 
@@ -214,7 +214,7 @@ public abstract class MultiplayerSession
                 ParseTurnFinishEvent(photonEvent);
                 break;
 
-            case (byte)MultiplayerEvent.GAME_STATE_SYNCED:
+            case (byte)MultiplayerEvent.STATE_SYNCED:
                 ParseStateSyncedEvent(photonEvent);
                 break;
 
@@ -260,14 +260,14 @@ public abstract class MultiplayerSession
         
         _lastUpdate = UnityEngine.Time.realtimeSinceStartup;
 
-        TurnInfo turnInfo = new TurnInfo(syncCount, TurnInfoType.ONGOING, startPoint, endPoint, useSkill, tagSkillDeckNumber, -1, -1, 1f);
+        TurnInfo turnInfo = new TurnInfo(syncCount, TurnInfoType.UPDATE, startPoint, endPoint, useSkill, tagSkillDeckNumber, -1, -1, 1f);
         ExitGames.Client.Photon.LoadBalancing.RaiseEventOptions raiseEventOptions = new ExitGames.Client.Photon.LoadBalancing.RaiseEventOptions();
         OpRaiseEncryptedEvent((byte)MultiplayerEvent.TURN_INFO, turnInfo.rawBytes, true, raiseEventOptions);
     }
 
     public void ExecuteMyTurn(UnityEngine.Vector2 startPoint, UnityEngine.Vector2 endPoint, bool useSkill, int tagSkillDeckNumber = -1, float boostDamageRate = 1f)
     {
-        TurnInfo turnInfo = new TurnInfo(syncCount, TurnInfoType.END, startPoint, endPoint, useSkill, tagSkillDeckNumber, -1, -1, boostDamageRate);
+        TurnInfo turnInfo = new TurnInfo(syncCount, TurnInfoType.EXECUTE, startPoint, endPoint, useSkill, tagSkillDeckNumber, -1, -1, boostDamageRate);
         ExitGames.Client.Photon.LoadBalancing.RaiseEventOptions raiseEventOptions = new ExitGames.Client.Photon.LoadBalancing.RaiseEventOptions();
         raiseEventOptions.CachingOption = ExitGames.Client.Photon.LoadBalancing.EventCaching.AddToRoomCacheGlobal;
         OpRaiseEncryptedEvent((byte)MultiplayerEvent.TURN_INFO, turnInfo.rawBytes, true, raiseEventOptions);
@@ -275,7 +275,7 @@ public abstract class MultiplayerSession
 
     public void ExecuteTimeout()
     {
-        TurnInfo turnInfo = new TurnInfo(syncCount, TurnInfoType.TIME_OUT, UnityEngine.Vector2.zero, UnityEngine.Vector2.zero, false, -1, -1, -1, 1f);
+        TurnInfo turnInfo = new TurnInfo(syncCount, TurnInfoType.TIMEOUT, UnityEngine.Vector2.zero, UnityEngine.Vector2.zero, false, -1, -1, -1, 1f);
         ExitGames.Client.Photon.LoadBalancing.RaiseEventOptions raiseEventOptions = new ExitGames.Client.Photon.LoadBalancing.RaiseEventOptions();
         raiseEventOptions.CachingOption = ExitGames.Client.Photon.LoadBalancing.EventCaching.AddToRoomCacheGlobal;
         OpRaiseEncryptedEvent((byte)MultiplayerEvent.TURN_INFO, turnInfo.rawBytes, true, raiseEventOptions);

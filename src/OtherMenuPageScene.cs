@@ -2,7 +2,6 @@ using Feed;
 using Beltelio;
 using Beltelio.Ad;
 using Beltelio.Caching;
-using Beltelio.PhotonUtils;
 using Beltelio.Scene;
 using Beltelio.Social.Net;
 using Beltelio.Util;

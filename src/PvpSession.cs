@@ -222,19 +222,19 @@ public class PvpSession : MultiplayerSession
         base.OnEvent(photonEvent);
         switch (photonEvent.Code)
         {
-            case (byte)PvpEventType.TagMatchReady:
+            case (byte)PvpEvent.TAG_MATCH_READY:
                 ParsePlayerTagMatchReadyEvent(photonEvent);
                 break;
-            case (byte)PvpEventType.EnemyMatchStart:
+            case (byte)PvpEvent.ENEMY_MATCH_START:
                 ParseEnemyMatchStartEvent(photonEvent);
                 break;
-            case (byte)PvpEventType.SynchronizePvpDeck:
+            case (byte)PvpEvent.ENEMY_MATCH_SYNC_DECK:
                 ParseSynchronizePvpDeckEvent(photonEvent);
                 break;
-            case (byte)PvpEventType.Timeout:
+            case (byte)PvpEvent.TIMEOUT_PLAYER:
                 ParseTimeoutPlayerEvent(photonEvent);
                 break;
-            case (byte)PvpEventType.BattleFinish:
+            case (byte)PvpEvent.BATTLE_FINISH:
                 ParseBattleFinishEvent(photonEvent);
                 break;
         }
@@ -561,7 +561,7 @@ public class PvpSession : MultiplayerSession
 
         RaiseEventOptions eventOptions = new RaiseEventOptions();
         eventOptions.Receivers = ReceiverGroup.All;
-        return OpRaiseEncryptedEvent((byte)PvpEventType.TagMatchReady, stream.Flush(), true, eventOptions);
+        return OpRaiseEncryptedEvent((byte)PvpEvent.TAG_MATCH_READY, stream.Flush(), true, eventOptions);
     }
 
     /// <summary>
@@ -599,7 +599,7 @@ public class PvpSession : MultiplayerSession
 
         RaiseEventOptions eventOptions = new RaiseEventOptions();
         eventOptions.Receivers = ReceiverGroup.All;
-        return OpRaiseEncryptedEvent((byte)PvpEventType.EnemyMatchStart, stream.Flush(), true, eventOptions);
+        return OpRaiseEncryptedEvent((byte)PvpEvent.ENEMY_MATCH_START, stream.Flush(), true, eventOptions);
     }
     private void ParseEnemyMatchStartEvent(EventData photonEvent)
     {
@@ -670,7 +670,7 @@ public class PvpSession : MultiplayerSession
     {
         RaiseEventOptions eventOptions = new RaiseEventOptions();
         eventOptions.Receivers = ReceiverGroup.All;
-        return _client.OpRaiseEvent((byte)PvpEventType.SynchronizePvpDeck, null, true, eventOptions);
+        return _client.OpRaiseEvent((byte)PvpEvent.ENEMY_MATCH_SYNC_DECK, null, true, eventOptions);
     }
     private void ParseSynchronizePvpDeckEvent(EventData photonEvent)
     {
@@ -794,7 +794,7 @@ public class PvpSession : MultiplayerSession
         RaiseEventOptions eventOptions = new RaiseEventOptions();
         eventOptions.Receivers = ReceiverGroup.All;
         eventOptions.CachingOption = EventCaching.AddToRoomCache;
-        _client.OpRaiseEvent((byte)MultiplayerEventType.TurnFinish, syncState.rawBytes, true, eventOptions);
+        _client.OpRaiseEvent((byte)MultiplayerEvent.TURN_FINISH, syncState.rawBytes, true, eventOptions);
     }
     protected override void ParseTurnFinishEvent(EventData photonEvent)
     {
@@ -853,7 +853,7 @@ public class PvpSession : MultiplayerSession
         myPlayer.isBattleClear = true;
         RaiseEventOptions eventOptions = new RaiseEventOptions();
         eventOptions.CachingOption = EventCaching.AddToRoomCache;
-        _client.OpRaiseEvent ((byte)PvpEventType.BattleFinish, myPlayer.playerId, true, eventOptions);
+        _client.OpRaiseEvent ((byte)PvpEvent.BATTLE_FINISH, myPlayer.playerId, true, eventOptions);
         ResetCallbacks();
     }
 
@@ -1016,7 +1016,7 @@ public class PvpSession : MultiplayerSession
                     eventOptions.Receivers = ReceiverGroup.All;
                     eventOptions.CachingOption = EventCaching.AddToRoomCache;
                     _client.OpRaiseEvent(
-                        (byte)MultiplayerEventType.TurnFinish,
+                        (byte)MultiplayerEvent.TURN_FINISH,
                         _turnFinishSyncStateForRetry.rawBytes,
                         true,
                         eventOptions);
@@ -1040,7 +1040,7 @@ public class PvpSession : MultiplayerSession
         eventOptions.Receivers = ReceiverGroup.All;
         eventOptions.CachingOption = EventCaching.AddToRoomCacheGlobal;
         _client.OpRaiseEvent(
-            (byte)PvpEventType.Timeout,
+            (byte)PvpEvent.TIMEOUT_PLAYER,
             timeoutPlayer.playerId,
             true,
             eventOptions);

@@ -13,7 +13,6 @@ using Mobage.Multiplay.Model;
 using Niku;
 using niku;
 using niku.Drawing;
-using Photon;
 using RPG;
 using SBSimulate;
 using UnityEngine;

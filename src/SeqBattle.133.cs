@@ -6,7 +6,6 @@ using Mobage.Communication.Json.Unity;
 using Mobage.Notification;
 using Mobage.Notification.Json;
 using NGUI.Scripts.Extension;
-using Photon;
 using System;
 using System.Collections;
 using System.Collections.Generic;

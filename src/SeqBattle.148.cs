@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Net.Photon.Battle;
 using Beltelio;
 using Niku.Models.Application;
 using Niku.Models.Data;

@@ -10,7 +10,6 @@ using System.Collections.Generic;
 using System.Linq;
 using ExitGames.Client.Photon;
 using Niku.Models.Data;
-using Photon;
 using UnityEngine;
 #endregion
 

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using NIKU_SCRIPT;
 using NIKU_ENUMS;
 using Beltelio;
-using Photon;
 using GameDataEditor;
 using Story;
 

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using System;
 using System.Linq;
-using Photon;
 using SimpleJSON;
 using Niku.Models.Data;
 using Assets.DataDefine;
