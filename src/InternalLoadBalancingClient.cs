@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using ExitGames.Client.Photon.LoadBalancing;
 using ExitGames.Client.Photon;
-using GameDataEditor;
 using System;
 
 public class InternalLoadBalancingClient : LoadBalancingClient
