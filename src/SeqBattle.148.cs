@@ -2,12 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Beltelio;
-using Niku.Models.Application;
 using Niku.Models.Data;
-using Niku.BattleServerModel.Talent;
-using Niku.Services.Battle.Master;
-using Niku.Scripts.Util;
-using At.Pkgs.Logging;
 using UnityEngine;
 
 
