@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System;
-using NIKU_ENUMS;
+using static NIKU_ENUMS;
 
 /// <summary>
 /// Strikes a target swingCount times with an up and down tentacle pair, then tosses it with a final

@@ -2,7 +2,6 @@ using System;
 using Niku.Models.Data.Request;
 using Niku.Models.Data;
 using Beltelio.Logic.Backend;
-using BridaFen;
 
 public	static class	ApiErrorHandler
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Collections.Generic;
-using Niku.App.Models.Entity;
 using Niku.Models.Data.Request;
 using Niku.Models.Data.Response;
 using Niku.Service;
@@ -9,7 +8,6 @@ using Beltelio;
 using Beltelio.Logic.Backend;
 using Beltelio.Util;
 using Niku.Models.Data;
-using Vallaza.DataCompressor;
 
 /// <summary>
 /// アプリケーションロジック

@@ -1,6 +1,5 @@
 using UnityEngine;
-using NIKU_ENUMS;
-using COMBO_PARAM;
+using static NIKU_ENUMS;
 
 /// <summary>
 /// Holds no members; the battle rules live in the SeqBattle partial class.

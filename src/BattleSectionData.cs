@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using UnityEngine;
-using WarsAPI;
 
 public class BattleSectionData : AbstractSectionData
 {

@@ -1,4 +1,3 @@
-using Bro;
 using System.Collections.Generic;
 using System.Collections;
 using System;

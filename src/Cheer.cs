@@ -1,12 +1,5 @@
 using UnityEngine;
 
-using Logic.CFC;
-using Logic;
-using Nal;
-using Nal.UI;
-using Nal.Sound;
-using CFC_LOGIC;
-using BG;
 
 
 /// <summary>

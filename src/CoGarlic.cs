@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Niku.Inspector;
 using Niku.Models.Data;
 using System.Xml.Serialization;
 

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Niku.Threads;
 
 using Niku;
 using Niku.Models.Data;

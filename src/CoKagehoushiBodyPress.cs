@@ -1,7 +1,7 @@
 using System;
 
 using Niku.Models.Data;
-using NIKU_ENUMS;
+using static NIKU_ENUMS;
 
 
 /// <summary>

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 using Niku.Models.Data;
-using NIKU_ENUMS;
+using static NIKU_ENUMS;
 
 
 /// <summary>

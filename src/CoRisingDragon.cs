@@ -3,7 +3,7 @@ using System;
 using UnityEngine;
 
 using Niku.Models.Data;
-using NIKU_ENUMS;
+using static NIKU_ENUMS;
 
 
 /// <summary>

@@ -1,4 +1,3 @@
-using Niku.Threads;
 
 using Niku;
 using Niku.Models.Data;

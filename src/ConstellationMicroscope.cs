@@ -1,6 +1,5 @@
 using System.Collections;
 using Beltelio;
-using Beltelio.CodeFriendly.Ext;
 using Beltelio.Scene;
 using UnityEngine;
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using Build.MaintenanceMode;
 using NORVIRIX;
 
 public class DevilSharkBullet : MonoBehaviour

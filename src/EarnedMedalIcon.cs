@@ -1,10 +1,8 @@
 using UnityEngine;
 using Niku;
 using Niku.Common;
-using Niku.Constant;
 using Niku.Service;
 using Niku.Models.Data;
-using Niku.Constant.Keys;
 
 public class EarnedMedalIcon : ListItemBase
 {

@@ -1,4 +1,3 @@
-using DataElements;
 using Beltelio;
 using System.Collections;
 using System.Text;

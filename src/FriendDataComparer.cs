@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Dig.ExtensionMethod;
 using Niku.Models.Data;
 using UnityEngine;
 using Beltelio;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UI;
 
 /// <summary>
 /// Adds no members; it lets GachaBanner accept this type as its main banner button.

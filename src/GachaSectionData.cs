@@ -1,7 +1,6 @@
 using UnityEngine;
 
 using System.Collections.Generic;
-using Niku.Models.Master;
 using Niku.Models.Data;
 using Niku.Models.Data.Response;
 

@@ -1,10 +1,7 @@
 using UnityEngine;
 using Niku.Common;
 using AtPhoton;
-using Niku.Types;
 using Niku.Models.Data;
-using Niku.Models.Logic;
-using Niku.Models.Simulation;
 
 /// <summary>
 /// Payload for the start of a turn: seed, shot strength and direction.

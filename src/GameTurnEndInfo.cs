@@ -1,7 +1,6 @@
 using UnityEngine;
 using Niku.Common;
 using AtPhoton;
-using Niku.Types;
 
 /// <summary>
 /// Payload at the end of a turn: positions, enemy HP and score.

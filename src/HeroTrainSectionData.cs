@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using System.Linq;
 
-using Niku.Models.Master;
 using Niku.Models.Data;
 using Niku.Models.Data.Response;
 

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Coliseum;
 using Beltelio;
 using Niku.Models.Data;
 using UnityEngine;

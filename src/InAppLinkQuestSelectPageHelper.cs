@@ -1,4 +1,3 @@
-using Niku.Models.ApiParam;
 using Niku.Models.Data;
 using System.Collections.Generic;
 

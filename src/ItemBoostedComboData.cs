@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using Niku.Models.Data;
-using Niku.Models.Parameter;
 
 /// <summary>
 /// Combo copied from master data whose attack is scaled by the combo rates of the equipped items;

@@ -4,15 +4,8 @@ using UnityEngine;
 using Holoville.HOTween;
 using Holoville.HOTween.Plugins;
 
-using Niku.UI;
 using Niku.Models;
 using Niku.Models.Data;
-using Sphere;
-using Ring;
-using Pelvetia;
-using Pelvetia.Data;
-using Pelvetia.Utility.Unity;
-using Pelvetia.Unity;
 
 public class KumoRope : MonoBehaviour
 {

@@ -1,7 +1,6 @@
 using Beltelio;
 using System.Collections.Generic;
 using UnityEngine;
-using DebugHttpLogger;
 
 public class MemCacheManager
 {

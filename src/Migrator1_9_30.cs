@@ -1,4 +1,3 @@
-using Beltelio.Util.Json;
 
 // 1.9.30で追加した「マッチング中キャンセルでペナルティ」をなかったことにするための対応
 public class Migrator1_9_30 : IMigrator

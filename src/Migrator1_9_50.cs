@@ -1,4 +1,3 @@
-using Beltelio.Util.Json;
 
 //1.9.50で男の娘の性別を9に変更修正を行ったため、マスター強制更新をかける
 public class Migrator1_9_50 : IMigrator

@@ -1,5 +1,4 @@
 using System;
-using Beltelio.Util.Json;
 
 /// <summary>
 /// Runs on every version update. Clearing the master data cache forces a full download after each

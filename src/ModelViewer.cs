@@ -1,4 +1,3 @@
-using Piece.Service.API;
 using At.Pkgs.Logging;
 #region common using
 // 基本
@@ -7,14 +6,12 @@ using UnityEngine;
 /// HOTween
 using Holoville.HOTween;
 /// LCL
-using LCL.Serialization;
 //
 // net common
 using Photon;
 using Niku.Models;
 using Niku.Models.Data;
 /// MessagePanelSystem
-using Niku.MessagePanel;
 using Myd = Piece.ViewModel.Definition.MyDefinition;
 using SharedHeap = At.Pkgs.SharedHeap.SharedHeap;
 using Sh = Piece.ViewModel.Static;

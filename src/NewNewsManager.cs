@@ -4,7 +4,6 @@ using System.Linq;
 using Candlelight;
 using Niku;
 using UnityEngine;
-using Candlelight.UI;
 
 public class NewNewsManager
 {

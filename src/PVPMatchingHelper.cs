@@ -2,7 +2,6 @@ using Niku.Models.Data;
 using Beltelio.Util;
 using Beltelio;
 using Niku.Service;
-using Niku.Models.Reward;
 using Niku.Models.Data.Response;
 
 

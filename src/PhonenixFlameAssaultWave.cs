@@ -3,13 +3,6 @@ using System.Collections.Generic;
 
 using UnityEngine;
 
-using Logic.CFC;
-using Logic;
-using Nal;
-using Nal.UI;
-using Nal.Sound;
-using CFC_LOGIC;
-using BG;
 
 
 /// <summary>

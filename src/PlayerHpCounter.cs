@@ -1,6 +1,4 @@
 using UnityEngine;
-using qm_debug;
-using NIKU_INGAME;
 
 /// <summary>
 /// Renders hit points as one sprite per decimal digit, named by appending the digit character to

@@ -1,5 +1,4 @@
 using Beltelio.Scene;
-using NIKU_INGAME;
 using Niku.Models.Data;
 using UnityEngine;
 
@@ -7,7 +6,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 
-using biribiri_async;
 using NORVIRIX;
 
 using Holoville.HOTween;

@@ -1,6 +1,5 @@
 using System.Collections;
 using Holoville.HOTween;
-using Niku.Enums;
 using Niku.Models.Data;
 using UnityEngine;
 

@@ -2,9 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using System.Collections;
 using System.Collections.Generic;
-using Niku.Constants;
-using Niku.Libs.Assets;
-using Niku.Libs.Assets.Enums;
 
 /// <summary>
 // 爆弾

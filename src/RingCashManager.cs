@@ -1,9 +1,5 @@
 using UnityEngine;
-using Niku.Libs.Sqlites.Data.Master;
-using Niku.Constants;
-using Niku.Libs.Sqlites.Structs;
 using Niku.Models.Data;
-using Niku.Libs.Assets;
 
 /// <summary>
 /// Static facade that forwards each lookup to either the PvP or the PvE cache. The cache is chosen

@@ -1,8 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using EventData;
-using GameDataEditor;
-using Niku.Containers;
 using Niku.Models.Data;
 using UnityEngine;
 

@@ -2,13 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using System.Collections;
 using Beltelio;
-using Niku.Libraries.IAP;
-using Niku.Libraries.InfomationList;
-using Niku.Libraries.Loader;
 using Niku;
-using Niku.Libraries.InputAdapter;
-using Niku.Libraries.Audio;
-using Niku.Libraries.SendMail;
 
 /// <summary>
 /// Short exit screen that waits about one second after opening and then quits the application.

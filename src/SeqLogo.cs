@@ -1,13 +1,8 @@
 using Beltelio;
-using Niku.Libraries.IAP;
-using Niku.Libraries.Loader;
-using Niku.Libraries.LVL;
 using UnityEngine;
 using Niku;
-using Niku.Libraries.InfomationList;
 using System.Collections;
 using System.Collections.Generic;
-using Niku.Libraries.Audio;
 
 /// <summary>
 /// Boot screen that shows the logo, checks the asset version, loads resources and then moves to the

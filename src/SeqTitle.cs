@@ -1,14 +1,8 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Niku.Libraries.Audio;
-using Niku.Libraries.IAP;
 using Niku;
-using Niku.Libraries.InfomationList;
 using Beltelio;
-using Niku.Libraries.NetworkCore;
-using Niku.Libraries.NetworkCore.Packet;
-using Niku.Libraries.Loader;
 
 public class SeqTitle : UIBase
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Niku.Xml.Model;
 
 public class SoundManagerInspector : NikuDataInspector
 {

@@ -1,6 +1,4 @@
 using UnityEngine;
-using Component.RingEffect;
-using Component.Chara.Effect;
 
 /// <summary>
 /// 一対一で処理を行うエフェクト定義クラス

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Niku.Models.Data;
-using Component.RingEffect;
-using Component.Chara.Effect;
 
 /// <summary>
 /// 一対一(一対なし）で処理を行うエフェクト定義クラス

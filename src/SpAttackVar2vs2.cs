@@ -1,6 +1,4 @@
 using UnityEngine;
-using Component.RingEffect;
-using Component.Chara.Effect;
 using Niku.Models.Data;
 
 /// <summary>

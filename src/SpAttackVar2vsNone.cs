@@ -1,7 +1,5 @@
 using UnityEngine;
 using Niku.Models.Data;
-using Component.RingEffect;
-using Component.Chara.Effect;
 
 /// <summary>
 /// 二対(なし)で処理を行うエフェクト定義クラス

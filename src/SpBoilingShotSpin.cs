@@ -1,5 +1,5 @@
 using UnityEngine;
-using NIKU_ENUMS;
+using static NIKU_ENUMS;
 using Niku.Models.Data;
 
 /// <summary>

@@ -1,6 +1,6 @@
 using System;
 using Niku.Models.Data;
-using NIKU_ENUMS;
+using static NIKU_ENUMS;
 
 /// <summary>
 /// 呪いのローラー

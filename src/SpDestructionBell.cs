@@ -1,5 +1,4 @@
 using UnityEngine;
-using Elements;
 using System;
 using System.Collections.Generic;
 using Niku.Models.Data;

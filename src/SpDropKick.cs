@@ -1,7 +1,6 @@
 using System;
-using NIKU_ENUMS;
+using static NIKU_ENUMS;
 using Niku.Models.Data;
-using Packet;
 
 /// <summary>
 /// ドロップキック

@@ -1,5 +1,5 @@
 using Niku.Models.Data;
-using NIKU_ENUMS;
+using static NIKU_ENUMS;
 
 /// <summary>
 /// 眉間の皴

@@ -1,5 +1,5 @@
 using Niku.Models.Data;
-using NIKU_ENUMS;
+using static NIKU_ENUMS;
 
 /// <summary>
 /// 赫朱雀・四腕竜拳

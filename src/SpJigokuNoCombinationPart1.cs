@@ -1,4 +1,3 @@
-using Foundation.Sound;
 using Niku.Models.Data;
 using UnityEngine;
 

@@ -1,5 +1,5 @@
 using Niku.Models.Data;
-using NIKU_ENUMS;
+using static NIKU_ENUMS;
 
 /// <summary>
 /// 片腕肩投げ

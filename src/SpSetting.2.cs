@@ -4,14 +4,6 @@ using UnityEngine.SceneManagement;
 using At.Pkgs.Logging;
 using Niku.Models;
 using Niku.Models.Data;
-using NKAddStatusData;
-using MoveData;
-using GameCommonDefine;
-using COMMON_DATA_ARGS;
-using COMMON_DATA_APP;
-using commonSrist;
-using strEquipment;
-using StockTemp;
 using Type = Niku.Models.Data.SpecialData.Type;
 ///////////////////////////////////////////////////////////////
 // マウンテンドロップ

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Elements;
 using System;
 using Niku.Models.Data;
 

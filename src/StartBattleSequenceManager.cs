@@ -1,11 +1,9 @@
 using UnityEngine;
 using System;
 using At.Pkgs.Extensions;
-using Niku.Shared.Define;
 using Niku.Models.Data;
 using Niku.Models.Data.Response;
 using Niku.Service;
-using Niku.Component.Story;
 
 public class StartBattleSequenceManager : AbstractSequenceManager {
 	public static StartBattleSequenceManager instance { get {return SingletonContainer.GetInstance<StartBattleSequenceManager>();} }

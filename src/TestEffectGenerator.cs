@@ -1,7 +1,6 @@
 using UnityEngine;
 using Niku;
 using Niku.Models.Data;
-using Niku.Libraries.Audio;
 
 public class TestEffectGenerator
 {

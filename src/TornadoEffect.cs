@@ -1,7 +1,6 @@
 using System.Collections;
 using UnityEngine;
 using Holoville.HOTween;
-using CommonInGame;
 
 /// <summary>
 /// Loops a tornado built from at least 11 stacked parts. Each cycle, every part slides and grows

@@ -2,7 +2,6 @@ using System.Collections;
 using UnityEngine;
 using Holoville.HOTween;
 using Beltelio;
-using CommonInGame;
 
 /// <summary>
 /// A one-shot hit burst that replays every time the object is enabled.

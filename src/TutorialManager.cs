@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using Niku;
 using Niku.Models.Data;
-using Niku.Utils;
 using UnityEngine;
 using Mobage;
 

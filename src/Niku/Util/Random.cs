@@ -1,5 +1,4 @@
 using UnityEngine;
-using Niku.Misc;
 
 namespace Niku.Util
 {
