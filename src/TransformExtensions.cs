@@ -36,6 +36,18 @@ public static class TransformExtensions
 	}
 
     /// <summary>
+    /// The GameObjects of the direct children, without their own children.
+    /// </summary>
+	public static System.Collections.Generic.List<GameObject> GetChildrenWithoutGrandchildren(this Transform thisValue)
+	{
+		var children = new System.Collections.Generic.List<GameObject>();
+		for (int i = 0; i < thisValue.childCount; i++) {
+			children.Add(thisValue.GetChild(i).gameObject);
+		}
+		return children;
+	}
+
+    /// <summary>
     /// SNR002でのAssetを等倍表示にするための拡大率を与える
     /// </summary>
     /// <param name="thisValue"></param>

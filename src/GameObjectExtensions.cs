@@ -1,0 +1,37 @@
+using UnityEngine;
+
+/// <summary>
+/// GameObject拡張メソッド集
+/// </summary>
+public static class GameObjectExtensions
+{
+	/// <summary>
+	/// The component of the type on the object, added when it has none.
+	/// </summary>
+	public static T SafeGetComponent<T>(this GameObject thisValue) where T : Component
+	{
+		T component = thisValue.GetComponent<T>();
+		return (component != null) ? component : thisValue.AddComponent<T>();
+	}
+
+	/// <summary>
+	/// Puts the object under the given component's transform.
+	/// </summary>
+	public static void SetParent(this GameObject thisValue, Component parent)
+	{
+		thisValue.transform.parent = (parent != null) ? parent.transform : null;
+	}
+
+	/// <summary>
+	/// The parent's GameObject, or null at the top of the hierarchy.
+	/// </summary>
+	public static GameObject GetParent(this GameObject thisValue)
+	{
+		return thisValue.transform.parent.GetGameObject();
+	}
+
+	public static GameObject GetParent(this Component thisValue)
+	{
+		return thisValue.gameObject.GetParent();
+	}
+}
