@@ -1,9 +1,6 @@
 using UnityEngine;
 using Niku.Common;
-using Niku.Types;
 using Niku.Models.Data;
-using Niku.Models.Logic;
-using Niku.Models.Simulation;
 
 /// <summary>
 /// Payload for the start of a turn: seed, shot strength and direction.
