@@ -5,9 +5,8 @@ using Beltelio.Logic.Backend;
 using Niku.Models.Data.Request;
 using Niku.Models.Data.Response;
 using Niku.Models.Data;
-using Niku.Models.State;
-using Niku.Models.Definition;
 using System;
+using Valtetec.Service;
 
 namespace Niku.Service{
 	/// <summary>
@@ -25,7 +24,7 @@ namespace Niku.Service{
 		public override void MedalExchangeList(int medalExchangeType, OnSuccessMedalExchangeList onSuccess, OnFailureMedalExchangeList onFailure)
 		{
 			var request = new MedalExchangeListRequest();
-			request.parameters[MedalExchangeListRequest.ExchangeParamKeys.MEDAL_EXCHANGE_TYPE] = medalExchangeType;
+			request.parameters[MedalExchangeListRequest.MEDAL_EXCHANGE_TYPE] = medalExchangeType;
 			instance.Execute<MedalExchangeListResponse>(request, (metadata) => {
 				if (metadata.isSuccess) {
 					metadata.GetResponseContents<MedalExchangeListResponse>((response) => {
@@ -49,7 +48,7 @@ namespace Niku.Service{
 		public override void MedalExchange(int medalExchangeItemId, OnSuccessMedalExchange onSuccess, OnFailureMedalExchange onFailure)
 		{
 			var request = new MedalExchangeRequest();
-			request.parameters[MedalExchangeRequest.ExchangeParamKeys.MEDAL_EXCHANGE_ITEM_ID] = medalExchangeItemId;
+			request.parameters[MedalExchangeRequest.MEDAL_EXCHANGE_ITEM_ID] = medalExchangeItemId;
 			instance.Execute<MedalExchangeResponse>(request, (metadata) => {
 				if (metadata.isSuccess) {
 					metadata.GetResponseContents<MedalExchangeResponse>((response) => {
