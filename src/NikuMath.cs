@@ -1250,7 +1250,7 @@ public partial class NikuMath : MonoBehaviour {
 	/// <param name="_t"></param>
 	/// <param name="_ease"></param>
 	/// <returns></returns>
-    public static float LerpWave(float _from, float _to, float _t, EASINGWAVE _ease)
+    public static float LerpWave(float _from, float _to, float _t, EASINGWAVE _ease = EASINGWAVE.LinearWave)
     {
         return Mathf.Lerp(_from, _to, EaseFuncWave(_ease).Invoke(_t));
     }
