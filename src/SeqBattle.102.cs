@@ -147,7 +147,7 @@ public partial class SeqBattle : UIBase
 
 		_spInfo.atkLife.DispDamageAnime( true );
 		this.BoilingLariatAllEffectsOnOff( true, _spInfo.atkId );
-		this.DispSpChrEffectJump( true, _spInfo.atkId, _spInfo.rcvId );
+		DispSpChrEffectJump( true, _spInfo.atkId, _spInfo.rcvId );
 
 		// The receiver's pose, rotation, offset and effects are restored only if it survived. A
 		// defeated receiver is left as it is.
@@ -177,7 +177,7 @@ public partial class SeqBattle : UIBase
 		// The phase stays SKLEXECWAIT for the whole coroutine and becomes TURNEND only after the
 		// finish step has run.
 		this.SetPhaseSts( PHASE_STS.SKLEXECWAIT );
-		this.StartSP( SP_STARTMODE.MODE1VSALL );
+		StartSP( SP_STARTMODE.MODE1VSALL );
 		StartCoroutine( this._PhaseSP_DoubleBurial() );
 	}
 

@@ -112,7 +112,7 @@ public partial class SeqBattle : UIBase
 
     private void KillerKeyLockSetup(KillerKeyLockInfo _spInfo)
     {
-        this.StartSP(SP_STARTMODE.MODE1VS1, true);
+        StartSP(SP_STARTMODE.MODE1VS1, true);
         this._DispSpChrEffectDefaultChrId(false, _spInfo.atkId, _spInfo.rcvId);
 
         this.KillerKeyLockAllEffectsOnOff(false, _spInfo.atkId, _spInfo.rcvId);
@@ -509,7 +509,7 @@ public partial class SeqBattle : UIBase
         this.SetPhaseSts(PHASE_STS.SKLEXECWAIT);
 
         var _sklInfo = new ManjiKatameInfo(this.G_SklUseID, this.G_SklHitID);
-        this.StartSP(SP_STARTMODE.MODE1VS1, true);
+        StartSP(SP_STARTMODE.MODE1VS1, true);
 
         StartCoroutine(_PhaseSP_ManjiKatame(_sklInfo));
     }

@@ -99,7 +99,7 @@ public partial class SeqBattle : UIBase {
 	{
 		ChrStatus atkStatus = this.G_Ring.ChrList[_atkid];
 		ChrStatus rcvStatus = this.G_Ring.ChrList[_hitid];
-		if (!this.isTargetChr(_hitid)) {
+		if (!isTargetChr(_hitid)) {
 			return;
 		}
 		if (rcvStatus.isInCounterExe) {
@@ -267,7 +267,7 @@ public partial class SeqBattle : UIBase {
 	{
 		ChrStatus atkStatus = this.G_Ring.ChrList[_atkid];
 		ChrStatus rcvStatus = this.G_Ring.ChrList[_hitid];
-		if (!this.isTargetChr(_hitid)) {
+		if (!isTargetChr(_hitid)) {
 			return;
 		}
 		if (rcvStatus.isInCounterExe) {
@@ -312,7 +312,7 @@ public partial class SeqBattle : UIBase {
 	{
 		// Scans all 20 character slots; ids at 20 and above belong to bullets.
 		for (int i = 0; i < 20; i++) {
-			if (!this.isTargetChr(i)) {
+			if (!isTargetChr(i)) {
 				continue;
 			}
 			ChrStatus rcvStatus = this.G_Ring.ChrList[i];
@@ -386,7 +386,7 @@ public partial class SeqBattle : UIBase {
 	private Vector2 DeathShootingArrowCheckWeakPointHit(int chkId, Vector2 chkPos, Vector2 _bulletStPos, Vector2 _bulletEdPos, double _bulletAngle, float _bulletSize)
 	{
 		ChrStatus rcvStatus = this.G_Ring.ChrList[chkId];
-		if (!this.hasActiveWeakPoint(chkId)) {
+		if (!hasActiveWeakPoint(chkId)) {
 			return chkPos;
 		}
 		foreach (Vector2 weakPos in rcvStatus.AllWeakHitPos) {
@@ -443,7 +443,7 @@ public partial class SeqBattle : UIBase {
 		Vector2 effectPos = (rcvStatus.nowpos2 + hitPos) * 0.5f;
 		this.SetComboHitEffect(atkStatus.chrid, rcvStatus.chrid, effectPos, isHitWeak, rcvStatus);
 		// Knockback is skipped on a target running a counter, but the damage below still applies.
-		if (!this.ChkCounterExec(rcvStatus.getChrid())) {
+		if (!ChkCounterExec(rcvStatus.getChrid())) {
 			rcvStatus.chrBall.SetKnockBack();
 		}
 		SoundManagerUI.Instance.PlaySE(SeId.SE_22, 1f);
@@ -490,7 +490,7 @@ public partial class SeqBattle : UIBase {
 		this.SetHitDmagePos(rcvInfo.RcvStatus.chrid, atkStatus.chrid, viewDamage, true, false, true);
 		// Knockback only for a target still alive after the damage above and not running a
 		// counter.
-		if (rcvInfo.RcvStatus.isEnemyAlive && !this.ChkCounterExec(rcvInfo.RcvId)) {
+		if (rcvInfo.RcvStatus.isEnemyAlive && !ChkCounterExec(rcvInfo.RcvId)) {
 			rcvInfo.RcvStatus.chrBall.SetKnockBack();
 		}
 	}
@@ -694,7 +694,7 @@ public partial class SeqBattle : UIBase {
 		ChrStatus atkStatus = this.G_Ring.ChrList[atkId];
 		ChrStatus shooterStatus = this.G_Ring.ChrList[shooterId];
 		for (int i = 0; i < 20; i++) {
-			if (!this.isTargetChr(i)) {
+			if (!isTargetChr(i)) {
 				continue;
 			}
 			ChrStatus rcvStatus = this.G_Ring.ChrList[i];
@@ -712,7 +712,7 @@ public partial class SeqBattle : UIBase {
 			}
 			SoundManagerUI.Instance.PlaySE(SeId.SE_22, 1f);
 			bool isWeakPointHit = false;
-			if (this.hasActiveWeakPoint(i)) {
+			if (hasActiveWeakPoint(i)) {
 				// A weak point counts when it lies within lineWidth plus 24 of the segment; the 24
 				// is a fixed margin, not the target's size.
 				isWeakPointHit = rcvStatus.AllWeakHitPos.Exists((Vector2 _wPos) => {

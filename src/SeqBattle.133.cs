@@ -27,9 +27,9 @@ public partial class SeqBattle : UIBase
 		ChrStatus EnSts = this.G_Ring.ChrList[this.G_SklHitID];
 		ChrStatus MySts = this.G_Ring.ChrList[this.G_SklUseID];
 		GameObject tmpefec = this._GetSpOtherEffectPrefab("SatanCross", "1");
-		bool isWeakHit = this.ChkHitWeak(this.G_SklHitID, this.G_SklUseID, -1, true, false, false);
+		bool isWeakHit = ChkHitWeak(this.G_SklHitID, this.G_SklUseID, -1, true, false, false);
 		int skldmg = this.GetSkillDamageWeakCheck(this.G_SklHitID, isWeakHit);
-		this.StartSP(NIKU_ENUMS.SP_STARTMODE.MODE1VS1, true);
+		StartSP(NIKU_ENUMS.SP_STARTMODE.MODE1VS1, true);
 		Vector3 enpos = EnSts.nowpos;
 		Vector3 mypos = MySts.nowpos;
 		RingCamera.ZoomINCHR(this.G_SklHitID, this.G_SklUseID, 0.25f, null);
@@ -50,7 +50,7 @@ public partial class SeqBattle : UIBase
 		}, true, true);
 		MyBall.SetCharaDispOFF();
 		MyBall.SetShadowOFF();
-		if (this.ChkMyClientEnemy(this.G_SklUseID))
+		if (ChkMyClientEnemy(this.G_SklUseID))
 		{
 			this.G_ChrLife[this.G_SklUseID].SetGuageDispOFF();
 		}
@@ -137,7 +137,7 @@ public partial class SeqBattle : UIBase
 		}, 0.3f, false));
 		EnBall.ChgChrIdleOFF();
 		EnBall.SetOffsetMove(_stPos, _edPos, 3f);
-		if (this.ChkMyClientEnemy(this.G_SklHitID))
+		if (ChkMyClientEnemy(this.G_SklHitID))
 		{
 			this.G_ChrLife[this.G_SklHitID].SetGuageDispOFF();
 		}
@@ -160,7 +160,7 @@ public partial class SeqBattle : UIBase
 		{
 			tri_alldmg += r;
 		}));
-		this.SetCharaPat(this.G_SklHitID, NIKU_ENUMS.DISPPAT.DMAGE);
+		SetCharaPat(this.G_SklHitID, NIKU_ENUMS.DISPPAT.DMAGE);
 		while (!this._WaitCutinEnd())
 		{
 			yield return YieldInstructionCache.WaitForFixedUpdate;
@@ -214,7 +214,7 @@ public partial class SeqBattle : UIBase
 			EnBall.SetOffsetPos(NORVIRIX.Fade.Lerp(_bound_stpos, _bound_edpos, _t, NORVIRIX.Easing.QuadIn));
 		}, 0.1f, false));
 		EnBall.ChgChrIdleOFF();
-		if (this.ChkMyClientEnemy(this.G_SklHitID))
+		if (ChkMyClientEnemy(this.G_SklHitID))
 		{
 			this.G_ChrLife[this.G_SklHitID].SetGuageDispON();
 		}
@@ -226,7 +226,7 @@ public partial class SeqBattle : UIBase
 		this.SetHitDmagePos(this.G_SklHitID, this.G_SklUseID, tri_alldmg - _bkupDamage, false, false, true);
 		int _EnHp = EnSts.getHitpoint();
 		// A computer-controlled target at zero HP that is not an L boss gets flag 1024 set.
-		if (this.ChkCharaCom(this.G_SklHitID) && _EnHp <= 0 && !EnSts.isLBoss)
+		if (ChkCharaCom(this.G_SklHitID) && _EnHp <= 0 && !EnSts.isLBoss)
 		{
 			EnSts.setStatusFlag(1024uL);
 		}
@@ -244,7 +244,7 @@ public partial class SeqBattle : UIBase
 		MyBall.SetCharaDispON();
 		MyBall.SetShadowON();
 		MyBall.BackFireReStart();
-		if (this.ChkMyClientEnemy(this.G_SklUseID))
+		if (ChkMyClientEnemy(this.G_SklUseID))
 		{
 			this.G_ChrLife[this.G_SklUseID].SetGuageDispON();
 		}
@@ -280,7 +280,7 @@ public partial class SeqBattle : UIBase
 		// keeps its pose.
 		if (EnSts.chkAliveChara(false) && !EnSts.chkDeadChara(false) && !EnSts.chkLeaveChara())
 		{
-			this.SetCharaPat(this.G_SklHitID, NIKU_ENUMS.DISPPAT.WAIT);
+			SetCharaPat(this.G_SklHitID, NIKU_ENUMS.DISPPAT.WAIT);
 			EnBall.SetCommonJumpTurn(EnSts.nowpos2, EnSts.nowpos2, 64f * RingCashManager.GetCharaSize(this.G_SklHitID), 5f, 90f, 0f, 0);
 			while (EnBall.GetConf() != ChrBall.CONF_STS.CONF_READY)
 			{
@@ -324,7 +324,7 @@ public partial class SeqBattle : UIBase
 	private void _PhaseCanvasSyurikenStart()
 	{
 		this.G_ChrBall[this.G_Ring.G_PhaseID].SetOffsetRotZ(0f, false);
-		this.SetCharaPat(this.G_Ring.G_PhaseID, NIKU_ENUMS.DISPPAT.WAIT);
+		SetCharaPat(this.G_Ring.G_PhaseID, NIKU_ENUMS.DISPPAT.WAIT);
 		this.G_ChrBall[this.G_SklUseID].ChgChrIdleOFF();
 		this.AnotherEffectsDispOnOff(false, new List<int>
 		{
@@ -333,7 +333,7 @@ public partial class SeqBattle : UIBase
 		// The user id is switched to the phase character only after the previous user's effects
 		// are hidden.
 		this.G_SklUseID = this.G_Ring.G_PhaseID;
-		this.StartSP(NIKU_ENUMS.SP_STARTMODE.MODE1VSALL, false);
+		StartSP(NIKU_ENUMS.SP_STARTMODE.MODE1VSALL, false);
 		this.SetPhaseSts(SeqBattle.PHASE_STS.SKLEXECWAIT);
 		base.StartCoroutine(this._PhaseSP_CanvasSyuriken());
 	}
@@ -375,7 +375,7 @@ public partial class SeqBattle : UIBase
 			}
 			yield return YieldInstructionCache.WaitForFixedUpdate;
 		}
-		tmpgo = this.GetSkillEffect();
+		tmpgo = GetSkillEffect();
 		BulletManager.SetComboGameObject(_SyurikenBulletID, tmpgo);
 		GameObject _checkBulletObj = null;
 		_checkBulletObj = BulletManager.GetBulletObj(_SyurikenBulletID);
@@ -450,11 +450,11 @@ public partial class SeqBattle : UIBase
 					{
 						if (!HitManager.chkHit(_bulletHitID, ii))
 						{
-							bool isWeakHit = this.ChkHitWeak(ii, this.G_SklUseID, -1, true, false, false);
+							bool isWeakHit = ChkHitWeak(ii, this.G_SklUseID, -1, true, false, false);
 							int skldmg = this.GetSkillDamageWeakCheck(ii, isWeakHit);
 							HitManager.setHit(_bulletHitID, ii, tmpBulletPos);
 							damage = (int)this.ACTUAL_SP_UpdateDmage(ii, this.G_SklUseID, skldmg, -1, NIKU_ENUMS.HIT_COUNT_TYPE.LAST);
-							this.SetCharaPat(ii, NIKU_ENUMS.DISPPAT.DMAGE);
+							SetCharaPat(ii, NIKU_ENUMS.DISPPAT.DMAGE);
 							this._SetSkillHitEffect(this.G_SklUseID, ii, (Vector2)this.G_Ring.ChrList[ii].nowpos, 0.25f, false, isWeakHit, this.G_Ring.ChrList[this.G_SklUseID], 1f, 1f, false);
 							this.SetHitDmagePos(ii, -1, damage, false, false, true);
 							this.G_ChrBall[ii].SetKnockBack();

@@ -101,8 +101,8 @@ public partial class SeqBattle : UIBase
         _execInfo.rcvStatus.setNowPos(_execInfo.atkStatus.nowpos + offsetVec);
 
         // 掴み攻撃者・被攻撃者の掴み状態を解除
-        this.SetCharaPat(this.G_SklUseID, NIKU_ENUMS.DISPPAT.WAIT);
-        this.SetCharaPat(this.G_SklHitID, NIKU_ENUMS.DISPPAT.WAIT);
+        SetCharaPat(this.G_SklUseID, NIKU_ENUMS.DISPPAT.WAIT);
+        SetCharaPat(this.G_SklHitID, NIKU_ENUMS.DISPPAT.WAIT);
         _execInfo.atkBall.ChgChrIdleOFF();
         _execInfo.rcvBall.ChgChrIdleOFF();
     }
@@ -161,7 +161,7 @@ public partial class SeqBattle : UIBase
             // Skip the skill user and the held fighter itself. Distance is measured from the held
             // fighter, not from the attacker.
             if (i == G_SklUseID || i == myStatus.chrid) continue;
-            if (!this.isTargetChr(i)) continue;
+            if (!isTargetChr(i)) continue;
 
             var distance = Vector2.Distance(chStatus.nowpos, _execInfo.rcvStatus.nowpos);
             // Out of range clears the hit record, so the same fighter can be hit again when the
@@ -268,7 +268,7 @@ public partial class SeqBattle : UIBase
             _execInfo.AddBadStatusToHitEnemy();
 
             // MyClientEnemy?独自対応
-            if (this.ChkMyClientEnemy(G_SklHitID))
+            if (ChkMyClientEnemy(G_SklHitID))
             {
                 _execInfo.rcvStatus.chrLife.SetGuageDispON();
             }
@@ -351,11 +351,11 @@ public partial class SeqBattle : UIBase
 
         yield return this.StartCoroutine(this.StartToEndCutinCo(null, null, null));
 
-        if (this.ChkMyClientEnemy(this.G_SklHitID))
+        if (ChkMyClientEnemy(this.G_SklHitID))
         {
             this.G_ChrLife[this.G_SklHitID].SetGuageDispOFF();
         }
-        if (this.ChkMyClientEnemy(this.G_SklUseID))
+        if (ChkMyClientEnemy(this.G_SklUseID))
         {
             this.G_ChrLife[this.G_SklUseID].SetGuageDispOFF();
         }
@@ -383,7 +383,7 @@ public partial class SeqBattle : UIBase
             EnBall.SetOffsetRotZ(NORVIRIX.Fade.Lerp(0f, rightOrLeft * 5f, t, NORVIRIX.Easing.QuadOut));
         }, 0.1f));
 
-        this.SetCharaPat(this.G_SklHitID, NIKU_ENUMS.DISPPAT.DMAGE);
+        SetCharaPat(this.G_SklHitID, NIKU_ENUMS.DISPPAT.DMAGE);
 
         yield return this.WaitForFixedSeconds(0.3f);
 
@@ -401,18 +401,18 @@ public partial class SeqBattle : UIBase
             EnBall.SetOffsetRotZ(NORVIRIX.Fade.Lerp(5f, 0f, t, NORVIRIX.Easing.Linear));
         }, 0.1f));
 
-        if (this.ChkMyClientEnemy(this.G_SklUseID))
+        if (ChkMyClientEnemy(this.G_SklUseID))
         {
             this.G_ChrLife[this.G_SklUseID].SetGuageDispON();
         }
-        if (this.ChkMyClientEnemy(this.G_SklHitID))
+        if (ChkMyClientEnemy(this.G_SklHitID))
         {
             this.G_ChrLife[this.G_SklHitID].SetGuageDispON();
         }
         this.G_BoundEffect.SetBoundEx(40d, 0.5f, false, 15, false);
         SoundManagerUI.Instance.PlaySE(SeId.SE_29, 1f);
         this._StartSkillOnomatopoeia(this.G_SklUseID, rightOrLeft * 30f, 50f, false, 1f, 1f);
-        var tmpweak = this.ChkHitWeak(this.G_SklHitID, this.G_Ring.G_PhaseID, -1, true);
+        var tmpweak = ChkHitWeak(this.G_SklHitID, this.G_Ring.G_PhaseID, -1, true);
         var skldmg = GetSkillDamageWeakCheck(this.G_SklHitID, tmpweak);
         var alldmg = (int)ACTUAL_SP_UpdateDmage(this.G_SklHitID, this.G_SklUseID, skldmg, -1);
         this._SetSkillHitEffect(
@@ -463,7 +463,7 @@ public partial class SeqBattle : UIBase
             !this.G_Ring.ChrList[this.G_SklHitID].chkLeaveChara();
         if (isBouned)
         {
-            this.SetCharaPat(this.G_SklHitID, NIKU_ENUMS.DISPPAT.WAIT);
+            SetCharaPat(this.G_SklHitID, NIKU_ENUMS.DISPPAT.WAIT);
         }
 
         this.G_Ring.ChrList[this.G_SklHitID].clrStatusFlag(134217728ul);
@@ -492,7 +492,7 @@ public partial class SeqBattle : UIBase
     private void _PhaseIceRockGyro()
     {
         this.G_SklUseID = this.G_Ring.G_PhaseID;
-        this.StartSP(NIKU_ENUMS.SP_STARTMODE.MODE1VSALL);
+        StartSP(NIKU_ENUMS.SP_STARTMODE.MODE1VSALL);
         // A zero-length aim vector is nudged 1 unit down so a direction can still be derived from
         // it.
         if (this.G_VectED.x - this.G_VectST.x == 0f && this.G_VectED.y - this.G_VectST.y == 0f)
@@ -548,7 +548,7 @@ public partial class SeqBattle : UIBase
             {
                 continue;
             }
-            if (this.ChkTeamAtack(_chrid))
+            if (ChkTeamAtack(_chrid))
             {
                 continue;
             }

@@ -144,9 +144,9 @@ public partial class SeqBattle : UIBase
 
     private void _PhaseFinaleOfClumblingJusticeStart()
     {
-        this.StartSP(NIKU_ENUMS.SP_STARTMODE.MODE2VSALL, false);
-        this.SetCharaPat(this.G_SklUseID, NIKU_ENUMS.DISPPAT.WAIT);
-        this.SetCharaPat(this.G_TagRunID, NIKU_ENUMS.DISPPAT.WAIT);
+        StartSP(NIKU_ENUMS.SP_STARTMODE.MODE2VSALL, false);
+        SetCharaPat(this.G_SklUseID, NIKU_ENUMS.DISPPAT.WAIT);
+        SetCharaPat(this.G_TagRunID, NIKU_ENUMS.DISPPAT.WAIT);
         this.G_ChrBall[this.G_SklUseID].SetOffsetRotZ(0f, false);
         this.G_ChrBall[this.G_TagRunID].SetOffsetRotZ(0f, false);
         this.SetPhaseSts(PHASE_STS.SKLEXECWAIT);
@@ -284,7 +284,7 @@ public partial class SeqBattle : UIBase
         double setAngle = NikuMath.GetPoint2Ang((Vector2)_sklInfo.atkMainPos, chrStatus.nowpos2);
         _sklInfo.atkMainStatus.setMoveDir(setAngle);
         _sklInfo.atkMainStatus.setSklPow(1.0);
-        double setSpeed = (double)this.GetBaseSpd() * 1.0 * 0.5;
+        double setSpeed = (double)GetBaseSpd() * 1.0 * 0.5;
         _sklInfo.atkMainStatus.setMoveSpd(setSpeed);
         // setMoveDir was already called above. This second call's return value decides whether the
         // displayed facing must flip.
@@ -532,7 +532,7 @@ public partial class SeqBattle : UIBase
         // targets are collected.
         for (int i = 0; i < 20; i++)
         {
-            if (this.isTargetChr(i))
+            if (isTargetChr(i))
             {
                 if (i != _sklInfo.rcvMainId && i != _sklInfo.rcvSubId)
                 {

@@ -175,7 +175,7 @@ public partial class SeqBattle : UIBase
 		SeqBattle.BuildingDemolitionDropParames parames = new SeqBattle.BuildingDemolitionDropParames(mainId, tagId);
 		parames.mainId = mainId;
 		parames.tagId = tagId;
-		this.StartSP(NIKU_ENUMS.SP_STARTMODE.MODE2VS1, true);
+		StartSP(NIKU_ENUMS.SP_STARTMODE.MODE2VS1, true);
 		// The weakness check is done before any animation so that the hit effects can show the
 		// weak-hit flag.
 		int skillDamage = this.BuildingDemolitionDropWeaknessHit(parames);
@@ -218,7 +218,7 @@ public partial class SeqBattle : UIBase
 	/// </summary>
 	private int BuildingDemolitionDropWeaknessHit(SeqBattle.BuildingDemolitionDropParames _parames)
 	{
-		bool weakHit = this.ChkHitWeak(this.G_SklHitID, this.G_SklUseID, -1, true, false, false);
+		bool weakHit = ChkHitWeak(this.G_SklHitID, this.G_SklUseID, -1, true, false, false);
 		int skillDamageWeakCheck = this.GetSkillDamageWeakCheck(this.G_SklHitID, weakHit);
 		_parames.weakHitFlag = weakHit;
 		return skillDamageWeakCheck;
@@ -236,13 +236,13 @@ public partial class SeqBattle : UIBase
 
 	private void BuildingDemolitionDropDispLifeGuage(bool _flag)
 	{
-		if (this.ChkMyClientEnemy(this.G_SklUseID))
+		if (ChkMyClientEnemy(this.G_SklUseID))
 		{
 			this.G_ChrLife[this.G_SklUseID].SetGaugeDisp(_flag);
 			this.G_ChrLife[this.G_TagRunID].SetGaugeDisp(_flag);
 		}
 		// The target's gauge is touched only while it is still alive.
-		if (this.ChkMyClientEnemy(this.G_SklHitID) && this.isChrAlive(this.G_SklHitID))
+		if (ChkMyClientEnemy(this.G_SklHitID) && this.isChrAlive(this.G_SklHitID))
 		{
 			this.G_ChrLife[this.G_SklHitID].SetGaugeDisp(_flag);
 		}
@@ -266,7 +266,7 @@ public partial class SeqBattle : UIBase
 		_parames.rcvMainBall.SetOffsetRotZ(0f, false);
 		_parames.rcvMainBall.SetShadowON();
 		_parames.atkMainBall.SetShadowON();
-		this.SetCharaPat(this.G_SklHitID, NIKU_ENUMS.DISPPAT.DMAGE);
+		SetCharaPat(this.G_SklHitID, NIKU_ENUMS.DISPPAT.DMAGE);
 		yield return base.StartCoroutine(NORVIRIX.Fade.FloatFade(delegate(float _t)
 		{
 			_parames.atkMainStatus.setNowPos(NORVIRIX.Fade.Lerp(posInitMain, posAttackStartMain, _t, NORVIRIX.Easing.Linear), false);
@@ -447,7 +447,7 @@ public partial class SeqBattle : UIBase
 			_parames.rcvMainBall.SetOffsetRotZ(0f, false);
 			_parames.rcvMainBall.SetHeadOnlyAngle(0f);
 			_parames.rcvMainBall.SetBodyOnlyAngle(0f);
-			this.SetCharaPat(this.G_SklHitID, NIKU_ENUMS.DISPPAT.WAIT);
+			SetCharaPat(this.G_SklHitID, NIKU_ENUMS.DISPPAT.WAIT);
 			_parames.rcvMainBall.ChgChrIdleON();
 		}
 		_parames.atkMainBall.ChgChrIdleON();

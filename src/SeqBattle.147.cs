@@ -249,9 +249,9 @@ public partial class SeqBattle : UIBase
     /// </summary>
     public void TagFormationBStart()
     {
-        this.StartSP(SP_STARTMODE.MODE2VS2, false);
-        this.SetCharaPat(G_SklUseID, DISPPAT.WAIT);
-        this.SetCharaPat(G_TagRunID, DISPPAT.WAIT);
+        StartSP(SP_STARTMODE.MODE2VS2, false);
+        SetCharaPat(G_SklUseID, DISPPAT.WAIT);
+        SetCharaPat(G_TagRunID, DISPPAT.WAIT);
         this.G_ChrBall[G_SklUseID].ClearOffsetRotZ();
         this.G_ChrBall[G_TagRunID].ClearOffsetRotZ();
         SetPhaseSts(PHASE_STS.SKLEXECWAIT);

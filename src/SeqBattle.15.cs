@@ -340,7 +340,7 @@ public partial class SeqBattle : UIBase
 		ChrStatus _revcref = G_Ring.ChrList[_rcvId];
 
 		//ダウン中はあたり無し
-		if (this.isTargetChr(_rcvId) == false) return;
+		if (isTargetChr(_rcvId) == false) return;
 
 		if (G_Ring.ChrList[_rcvId].isInCounterExe == true) return;
 
@@ -970,7 +970,7 @@ public partial class SeqBattle : UIBase
 			// Filtering on chrid comes first, so non-target characters are skipped before any
 			// other test.
 			if (_c_ref.chrid != _targetId) continue;
-			if (this.isTargetChr(loop) == false) continue; // ダウン中はあたり無し
+			if (isTargetChr(loop) == false) continue; // ダウン中はあたり無し
 
 			if (G_Ring.ChrList[loop].isInCounterExe == true) continue;
 

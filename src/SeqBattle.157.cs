@@ -846,7 +846,7 @@ public partial class SeqBattle : UIBase
     /// </summary>
     private void PhaseEightLegLockStart()
     {
-        this.SetCharaPat(this.G_SklUseID, NIKU_ENUMS.DISPPAT.WAIT);
+        SetCharaPat(this.G_SklUseID, NIKU_ENUMS.DISPPAT.WAIT);
         this.G_ChrBall[this.G_SklUseID].SetOffsetRotZ(0.0f, false);
         this.SetPhaseSts(SeqBattle.PHASE_STS.SKLEXECWAIT);
         StartCoroutine(this.PhaseEightLegLockMain());

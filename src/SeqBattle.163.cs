@@ -83,7 +83,7 @@ public partial class SeqBattle : UIBase
 				G_ChrBall[i].transform.parent = G_BallBase;
 				G_ChrBall[i].transform.localScale = new Vector3( 1, 1, 1 );
 				G_ChrBall[i].ObjectID = i;
-				G_ChrBall[i].TargetGameObj = this.Instance.gameObject;
+				G_ChrBall[i].TargetGameObj = Instance.gameObject;
 
 		   	}
 		}
@@ -182,7 +182,7 @@ public partial class SeqBattle : UIBase
 				// CHRINFO_POS_OX * i, so slot 2 is two offsets to the right of slot 0.
 				G_ChrInfo[i].transform.localPosition = new Vector3( CHRINFO_POS_SX + ( CHRINFO_POS_OX * i ), CHRINFO_POS_SY, 0 );
 				G_ChrInfo[i].ChrInfoObjIndex = i+1;
-				G_ChrInfo[i].TargetGameObj = this.Instance.gameObject;
+				G_ChrInfo[i].TargetGameObj = Instance.gameObject;
 			}
 		}
 
@@ -876,7 +876,7 @@ public partial class SeqBattle : UIBase
             //キャラ位置ソート
             SetCircleRarity();
 
-            while (this.CheckCircleRarityInitialize() == false)
+            while (CheckCircleRarityInitialize() == false)
 			{
 				yield return YieldInstructionCache.WaitForFixedUpdate;
 			}

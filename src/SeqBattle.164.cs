@@ -70,7 +70,7 @@ public partial class SeqBattle : UIBase
 		this.G_ChrBall[chid].SetCharaDispON();
 		// Fighters that are enemies of this client get a gauge sized by character size with an HP
 		// value. The client's own side gets the player style.
-		if (this.ChkMyClientEnemy(chid))
+		if (ChkMyClientEnemy(chid))
 		{
 			this.G_ChrLife[chid].EnemyGuageSetUp(charaSize, _hp);
 		}
@@ -174,7 +174,7 @@ public partial class SeqBattle : UIBase
 			}
 			else
 			{
-				if (this.ChkMyClientPlayer(atkid))
+				if (ChkMyClientPlayer(atkid))
 				{
 					Singleton<SoundManagerUI>.Instance.PlaySE(SeId.SE_20, 1f);
 				}
@@ -515,7 +515,7 @@ public partial class SeqBattle : UIBase
 						// sorted index 0 gives 4 * 88 = 352 and index 87 gives 4. The factor 4
 						// leaves room between neighbours.
 						this.G_ChrBall[num4].SetPriority(4 * (88 - num3));
-						if (this.ChkSpFilter())
+						if (ChkSpFilter())
 						{
 							// Moves the gauge 700 below its depth value while the special filter
 							// is on, so index 3 gives 34 - 700 = -666.
@@ -688,7 +688,7 @@ public partial class SeqBattle : UIBase
 					else
 					{
 						this.G_ChrBall[num5].SetPriority(4 * (88 - num4));
-						if (this.ChkSpFilter())
+						if (ChkSpFilter())
 						{
 							this.G_ChrLife[num5].SetPriority(2 * (20 - num4) - 700);
 						}
@@ -918,21 +918,21 @@ public partial class SeqBattle : UIBase
 		{
 			return;
 		}
-		if (this.ChkMyClientEnemy(this.G_Ring.G_PhaseID))
+		if (ChkMyClientEnemy(this.G_Ring.G_PhaseID))
 		{
 			return;
 		}
 		int num = 0;
 		for (int i = 0; i < 4; i++)
 		{
-			int chrId = this.GetINFO2CHR(i, this.GetMyClientTeam());
+			int chrId = this.GetINFO2CHR(i, GetMyClientTeam());
 			if (this.G_Ring.ChrList[chrId].isInSkill)
 			{
-				this.SetIconBlightON(i);
+				SetIconBlightON(i);
 			}
 			else
 			{
-				this.SetIconBlightOFF(i);
+				SetIconBlightOFF(i);
 			}
 			if (chrId != this.G_Ring.G_PhaseID)
 			{
@@ -942,13 +942,13 @@ public partial class SeqBattle : UIBase
 					// mode, it needs this tag and a special or KKD ball.
 					if ((SeqBattle.isNotPvpMode && this._ChkSkillActTag(chrId, false, false) && this.G_Ring.ChrList[chrId].getSkillCnt(false) == 0) || (SeqBattle.isPvpMode && this._ChkSkillActTag(chrId, false, false) && (this.G_Ring.ChrList[chrId].chkSpecialBall() || this.G_Ring.ChrList[chrId].chkKKDBall())))
 					{
-						this.SetIconBlightON(i);
+						SetIconBlightON(i);
 						// num numbers the link lines in the order they are turned on.
 						this._SetLinkLineON(this.G_Ring.G_PhaseID, chrId, num++, true);
 					}
 					else
 					{
-						this.SetIconBlightOFF(i);
+						SetIconBlightOFF(i);
 					}
 				}
 			}

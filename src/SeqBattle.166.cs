@@ -327,7 +327,7 @@ public partial class SeqBattle : UIBase
 			int dmg = (int)st.BatStatusFlagDictionary[NIKU_ENUMS.CHR_STS_ICON_EFECT_TYPE.POISON].DAMAGE;
 			// 猛毒ダメージ減少
 			dmg = (int)(dmg * st.PoisonReductionDamageRate());
-			this.SetCharaExDmage(id, dmg, -1);
+			SetCharaExDmage(id, dmg, -1);
 		}
 		
 		if (st.BatStatusFlagDictionary[NIKU_ENUMS.CHR_STS_ICON_EFECT_TYPE.SLASHFIXEDAREAPURSUIT].FLAG)
@@ -354,7 +354,7 @@ public partial class SeqBattle : UIBase
 				HitEffectManager.Instance.SetHitEffectPos(HitEffectManager.HIT_TYPE_STS.HITEFFECT_02, pos.x, pos.y, 0.2f, (float)NikuMath.GetRandFloat(0, SD_ROT_RETURNJUMP));
 				
 				var dmg = (int)st.BatStatusFlagDictionary[NIKU_ENUMS.CHR_STS_ICON_EFECT_TYPE.SLASHFIXEDAREAPURSUIT].DAMAGE;
-				this.SetCharaExDmage(_cs.chrid, dmg, -1);
+				SetCharaExDmage(_cs.chrid, dmg, -1);
 			});
 		}
 	}
@@ -458,7 +458,7 @@ public partial class SeqBattle : UIBase
 			HitEffectManager.Instance.SetHitEffectPos(HitEffectManager.HIT_TYPE_STS.HITEFFECT_01, pos.x, pos.y, 0.2f, (float)NikuMath.GetRandFloat(0, SD_ROT_RETURNJUMP));
 
 			int dmg = (int)s.smashPursuitStatusInfo.DAMAGE;
-			this.SetCharaExDmage(s.chrid, dmg, -1);
+			SetCharaExDmage(s.chrid, dmg, -1);
 			s.chrBall.SetKnockBack();
 
 			Beltelio.Singleton<SoundManagerUI>.Instance.PlaySE(SeId.SE_20, 1.0f);
@@ -489,7 +489,7 @@ public partial class SeqBattle : UIBase
 			HitEffectManager.Instance.SetHitEffectPos(HitEffectManager.HIT_TYPE_STS.HITEFFECT_01, pos.x, pos.y, 0.2f, (float)NikuMath.GetRandFloat(0, SD_ROT_RETURNJUMP), 0, 0.5f, 0.5f);
 
 			int dmg = (int)s.dingPursuitStatusInfo.DAMAGE;
-			this.SetCharaExDmage(s.chrid, dmg, -1);
+			SetCharaExDmage(s.chrid, dmg, -1);
 			s.chrBall.SetKnockBack();
 
 			Beltelio.Singleton<SoundManagerUI>.Instance.PlaySE(SeId.SE_154, 1.0f);
@@ -516,7 +516,7 @@ public partial class SeqBattle : UIBase
 			HitEffectManager.Instance.SetHitEffectPos(HitEffectManager.HIT_TYPE_STS.HITEFFECT_02, pos.x, pos.y, 0.2f, (float)NikuMath.GetRandFloat(0, SD_ROT_RETURNJUMP));
 
 			int dmg = (int)s.slashPursuitStatusInfo.DAMAGE;
-			this.SetCharaExDmage(s.chrid, dmg, -1);
+			SetCharaExDmage(s.chrid, dmg, -1);
 			s.chrBall.SetKnockBack();
 
 			Beltelio.Singleton<SoundManagerUI>.Instance.PlaySE(SeId.SE_20, 1.0f);
@@ -793,11 +793,11 @@ public partial class SeqBattle : UIBase
 				// PvE it always goes to the player life.
 				if (isPvpMode && GetCharaTeam(chrId) != GetMyClientTeam ())
 				{
-					this.UpdateEnemyLifePvP (add);
+					UpdateEnemyLifePvP (add);
 				}
 				else
 				{
-					this.UpdatePlayerLife (add, chrId, SeqBattle.SeqBattle_LogConst.RecoverType.Ability, true);
+					UpdatePlayerLife (add, chrId, SeqBattle.SeqBattle_LogConst.RecoverType.Ability, true);
 				}
 			}
 		}
@@ -873,14 +873,14 @@ public partial class SeqBattle : UIBase
 		_updateSpObjErase();
 		_updatePlayerSpObjErase();
 		if (!this._ChkExObjEndAnim()) { return; }
-		if (this.CheckDamageAnimetion()) { return; }
+		if (CheckDamageAnimetion()) { return; }
 
 		for(int i = 0; i < ChrInfo.CHRSLOTMAX; ++i) { G_ChrLife[i].SetClearDamageAnime(); }
-		this.EndSP();
+		EndSP();
 
 		if (isNotPvpMode)
 		{
-			if (this.ChkAllKill(0))
+			if (ChkAllKill(0))
 			{
 				this.K_CoopTurnEndSetPhaseSts(PHASE_STS.LOSE);
 			}

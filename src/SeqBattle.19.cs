@@ -30,7 +30,7 @@ public partial class SeqBattle : UIBase
 		// Only the first target that passes every check is hit per call (the loop breaks after
 		// it), so one bullet damages at most one character each time this runs.
 		for (int i = 0; i < 20; i++) {
-			if (!this.isTargetChr(i)) {
+			if (!isTargetChr(i)) {
 				continue;
 			}
 
@@ -323,13 +323,13 @@ public partial class SeqBattle : UIBase
 		for (int i = 0; i < 20; i++) {
 			// As in the piercing hit above, at most one target is damaged per call because of the
 			// break below.
-			if (!this.isComboTargetChr(i, true)) {
+			if (!isComboTargetChr(i, true)) {
 				continue;
 			}
 
 			// Same key scheme as above: bullet hits are stored at 20 plus the bullet id.
 			int hitNum = 20 + _bulletId;
-			if (!this.isValidHitBullet(_bulletId, hitNum, i)) {
+			if (!isValidHitBullet(_bulletId, hitNum, i)) {
 				continue;
 			}
 
@@ -391,7 +391,7 @@ public partial class SeqBattle : UIBase
 	private Vector2 ComboBulletPiercingBulletCheckWeakPointHit(int chkId, Vector2 chkPos, Vector2 _bulletStPos, Vector2 _bulletEdPos, double _bulletAngle, float _bulletSize)
 	{
 		ChrStatus _chkStatus = this.G_Ring.ChrList [chkId];
-		if (!this.hasActiveWeakPoint(chkId)) {
+		if (!hasActiveWeakPoint(chkId)) {
 			return chkPos;
 		}
 

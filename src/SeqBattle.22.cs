@@ -447,7 +447,7 @@ public partial class SeqBattle : UIBase
                 }
 
                 //連打中のチャラは除外
-                if (charaStatus.chkComboUse() == false && this.ChkWallBound(charaStatus.getChrid(), false, true, NIKU_ENUMS.NIKUDIR.NONE) != NIKU_ENUMS.NIKUDIR.NONE)
+                if (charaStatus.chkComboUse() == false && ChkWallBound(charaStatus.getChrid(), false, true, NIKU_ENUMS.NIKUDIR.NONE) != NIKU_ENUMS.NIKUDIR.NONE)
                 {
                     isStackRefresh = true;
                     fl = true;
@@ -480,7 +480,7 @@ public partial class SeqBattle : UIBase
                     continue;
                 }
 
-                this.ChkWallBound(charaStatus.getChrid(), false, true, NIKU_ENUMS.NIKUDIR.NONE);
+                ChkWallBound(charaStatus.getChrid(), false, true, NIKU_ENUMS.NIKUDIR.NONE);
 
             }
         }
@@ -578,7 +578,7 @@ public partial class SeqBattle : UIBase
         bool isAntiGimmick = this._isAntiGimmick(_myid, EnemyTrapData.Type.Counter, ref isSkillisAntiGmc);
 
         if (this.G_Ring.ChrList[_otid].isInCounter == false ||
-            this.ChkSkillExec(_myid) == true || isAntiGimmick == true)
+            ChkSkillExec(_myid) == true || isAntiGimmick == true)
         {
             fl = true;
         }
@@ -783,9 +783,9 @@ public partial class SeqBattle : UIBase
         {
             chkid = this.G_Ring.GetBossSlotL();
         }
-        if (chkid == -1 && this.GetMBossCount() > 0)
+        if (chkid == -1 && GetMBossCount() > 0)
         {
-            chkid = this.GetMBossSlot();
+            chkid = GetMBossSlot();
             if (chkid != -1)
             {
                 if (this.G_Ring.ChrList[chkid].chkUseChara() == false ||
@@ -819,7 +819,7 @@ public partial class SeqBattle : UIBase
         bool fl = true;
         if (isPvpMode == true)
         {
-            if (this.GetMyClientTeam() == NIKU_ENUMS.BTL_TEAM.PLAYER)
+            if (GetMyClientTeam() == NIKU_ENUMS.BTL_TEAM.PLAYER)
             {
                 fl = false;
             }
@@ -1125,7 +1125,7 @@ public partial class SeqBattle : UIBase
         ComboData.Type comboType = RingCashManager.GetCharaComboType(_atkid, boostChar); //1~4
         int cmbsize = _getComboLen(_atkid, _defid, comboType, _puncheF);
 
-        if (this._isHitWeakComboType(comboType) == true && this.ChkHitWeak(_defid, _atkid, cmbsize))
+        if (this._isHitWeakComboType(comboType) == true && ChkHitWeak(_defid, _atkid, cmbsize))
         {
             _weak = true;
 
@@ -1148,7 +1148,7 @@ public partial class SeqBattle : UIBase
         ComboData.Type comboType = RingCashManager.GetCharaComboType(_atkid, boostChar); //1~4
         int cmbsize = _getComboLen(_atkid, _defid, comboType, _puncheF);
 
-        if (this._isHitWeakComboType(comboType) == true && this.ChkHitWeakBullet(_defid, _atkid, _check_pos, cmbsize))
+        if (this._isHitWeakComboType(comboType) == true && ChkHitWeakBullet(_defid, _atkid, _check_pos, cmbsize))
         {
             _weak = true;
 
@@ -1170,7 +1170,7 @@ public partial class SeqBattle : UIBase
 
         ComboData.Type comboType = RingCashManager.GetCharaComboType(_atkid, boostChar); //1~4
 
-        if (this._isHitWeakComboType(comboType) == true && this.ChkHitWeakBullet(_defid, _atkid, _check_pos, _hitLength))
+        if (this._isHitWeakComboType(comboType) == true && ChkHitWeakBullet(_defid, _atkid, _check_pos, _hitLength))
         {
             _weak = true;
 
@@ -1216,7 +1216,7 @@ public partial class SeqBattle : UIBase
     private shielded_int GetAtackDmage(int _atkid, int _defid, ref bool _weak, bool _counterF = false)
     {
         int dmg = this.G_Ring.ChrList[_atkid].getAtkPow();     //カウンターは弾く。下弾く処理あるんで通常通り
-        if (this.ChkHitWeak(_defid, _atkid, -1, false, _counterF, false) == true)
+        if (ChkHitWeak(_defid, _atkid, -1, false, _counterF, false) == true)
         {
             _weak = true;
 

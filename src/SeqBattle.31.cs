@@ -180,7 +180,7 @@ public partial class SeqBattle : UIBase
         var bloodPrefab = _GetSpCommonEffectPrefab(_blood_effect_name);
 
         StartSP(NIKU_ENUMS.SP_STARTMODE.MODE1VS1, true);
-        var isHitWeak = this.ChkHitWeak(G_SklHitID, G_SklUseID, -1, true, false, false);
+        var isHitWeak = ChkHitWeak(G_SklHitID, G_SklUseID, -1, true, false, false);
         var skldmg = GetSkillDamageWeakCheck(G_SklHitID, isHitWeak);
 
         myBall.ChgChrIdleOFF();
@@ -776,7 +776,7 @@ public partial class SeqBattle : UIBase
         var EnSts = G_Ring.ChrList[G_SklHitID];
         var MySts = G_Ring.ChrList[G_SklUseID];
 
-        var isHitWeakPoint = this.ChkHitWeak(G_SklHitID, G_SklUseID, -1, true, false, false);
+        var isHitWeakPoint = ChkHitWeak(G_SklHitID, G_SklUseID, -1, true, false, false);
 
         StartSP(NIKU_ENUMS.SP_STARTMODE.MODE1VS1, true);
 

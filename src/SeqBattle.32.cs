@@ -195,7 +195,7 @@ public partial class SeqBattle : UIBase
         GameObject siberianSkillEffect = null;
 
         siberianSkillEffect =
-            GameObject.Instantiate(this.GetSkillEffect(), Vector3.zero, Quaternion.LookRotation(Vector3.forward)) as GameObject; //!< Skill FX.
+            GameObject.Instantiate(GetSkillEffect(), Vector3.zero, Quaternion.LookRotation(Vector3.forward)) as GameObject; //!< Skill FX.
 
         if (siberianSkillEffect != null)
         {

@@ -528,7 +528,7 @@ public partial class SeqBattle : UIBase
         G_SklUseID = G_Ring.G_PhaseID;
         ChrStatus sklChrStatus = G_Ring.ChrList[G_SklUseID];
 
-        this.StartSP(NIKU_ENUMS.SP_STARTMODE.MODE1VSALL, false);         // SP ブレイク無効
+        StartSP(NIKU_ENUMS.SP_STARTMODE.MODE1VSALL, false);         // SP ブレイク無効
         sklChrStatus.chrBall.BottomFireON();
 
         // A zero-length swipe has no direction, so the end point is nudged down by one unit to
@@ -882,7 +882,7 @@ public partial class SeqBattle : UIBase
     void _PhaseCrowFeatherFireBall()
     {
         G_SklUseID = G_Ring.G_PhaseID;
-        this.StartSP(NIKU_ENUMS.SP_STARTMODE.MODE1VSALL, false);        // SP ブレイク無効
+        StartSP(NIKU_ENUMS.SP_STARTMODE.MODE1VSALL, false);        // SP ブレイク無効
         // Same zero-length guard as the smash: the end point is moved down by 1 so the aim
         // direction is defined.
         if (G_VectED == G_VectST) {

@@ -159,8 +159,8 @@ public partial class SeqBattle : UIBase
 	private void PhaseSceneChangerStart()
 	{
 		this.G_ChrBall[this.G_SklUseID].SetOffsetRotZ(0f, false);
-		this.SetCharaPat(this.G_SklUseID, DISPPAT.WAIT);
-		this.StartSP(SP_STARTMODE.MODE1VSALL, false);
+		SetCharaPat(this.G_SklUseID, DISPPAT.WAIT);
+		StartSP(SP_STARTMODE.MODE1VSALL, false);
 		this.SetPhaseSts(PHASE_STS.SKLEXECWAIT);
 		base.StartCoroutine(this.PhaseSceneChangerMain());
 	}
@@ -172,7 +172,7 @@ public partial class SeqBattle : UIBase
 		// for the hit.
 		for (int i = 0; i < 20; i++)
 		{
-			if (this.isTargetChr(i))
+			if (isTargetChr(i))
 			{
 				list.Add(i);
 				this.G_ChrBall[i].ChgChrIdleOFF();
@@ -214,7 +214,7 @@ public partial class SeqBattle : UIBase
 		this.G_SklUseID = this.G_Ring.G_PhaseID;
 		SeqBattle.HenshinSappouInfo _execInfo = new SeqBattle.HenshinSappouInfo();
 		_execInfo.Initialize(this.G_SklUseID);
-		this.StartSP(SP_STARTMODE.MODE1VSALL, false);
+		StartSP(SP_STARTMODE.MODE1VSALL, false);
 		_execInfo.atkBall.BottomFireON();
 		// If start and end points match, no angle can be taken, so the end is moved by one unit to
 		// give a default direction.
@@ -224,7 +224,7 @@ public partial class SeqBattle : UIBase
 		}
 		double point2Ang = NikuMath.GetPoint2Ang(this.G_VectED, this.G_VectST);
 		_execInfo.atkStatus.setMoveDir(point2Ang);
-		this.SetCharaPat(this.G_Ring.G_PhaseID, DISPPAT.ATACK);
+		SetCharaPat(this.G_Ring.G_PhaseID, DISPPAT.ATACK);
 		// The ball sprite faces 90 degrees off its move direction, so the rotation adds 90.
 		float z = (float)_execInfo.atkStatus.getMoveDir() + 90f;
 		_execInfo.atkBall.SetOffsetRotZ(z, true);
@@ -365,7 +365,7 @@ public partial class SeqBattle : UIBase
 					{
 						// Damage is skipped while the receiver is being knocked back and for
 						// allies, but the contact is still recorded.
-						if (!chrStatus3.isInKnockback && this.ChkTeamEnemy(chrid, ballID))
+						if (!chrStatus3.isInKnockback && ChkTeamEnemy(chrid, ballID))
 						{
 							_execInfo.totalDamage += this.HenshinSappouChkHitAtkToEnemy(_execInfo, atkChrId, recChrId, num2, ref moveDir2, ref num);
 						}
@@ -390,7 +390,7 @@ public partial class SeqBattle : UIBase
 		if (!HitManager.chkHit(attackerId, receiverId))
 		{
 			Vector3 nowpos = chrStatus.nowpos;
-			bool isHitWeak = this.ChkHitWeakBullet(receiverId, attackerId, Vector3Extensions.ToVector2(nowpos), (int)_execInfo.ballSize, false);
+			bool isHitWeak = ChkHitWeakBullet(receiverId, attackerId, Vector3Extensions.ToVector2(nowpos), (int)_execInfo.ballSize, false);
 			int skillDamageWeakCheck = base.GetSkillDamageWeakCheck(receiverId, isHitWeak);
 			Vector2 medPoint = NikuMath.GetMedPoint(Vector3Extensions.ToVector2(nowpos), chrStatus2.nowpos2);
 			base.StartCoroutine(this.HenshinSappouSetSkillHitEffect(attackerId, receiverId, medPoint, 0.1f, true, isHitWeak, _execInfo.atkStatus));
@@ -427,7 +427,7 @@ public partial class SeqBattle : UIBase
 
 	private void HenshinSappouChkBoundWall(SeqBattle.HenshinSappouInfo _execInfo, ChrStatus checkStatus)
 	{
-		int num = this.ChkWallBound(checkStatus.getChrid(), false, true, NIKUDIR.NONE);
+		int num = ChkWallBound(checkStatus.getChrid(), false, true, NIKUDIR.NONE);
 		// Any wall contact stops the ball at once.
 		if (num != 0)
 		{
@@ -519,8 +519,8 @@ public partial class SeqBattle : UIBase
 	private void _AtomicDrop_Preparation(SeqBattle.AtomicDropExecutionInfo execInfo)
 	{
 		execInfo.Initialize(this.G_SklUseID, this.G_SklHitID);
-		this.StartSP(SP_STARTMODE.MODE1VS1, false);
-		this.SetCharaPat(this.G_SklUseID, DISPPAT.WAIT);
+		StartSP(SP_STARTMODE.MODE1VS1, false);
+		SetCharaPat(this.G_SklUseID, DISPPAT.WAIT);
 		execInfo.atkBall.SetOffsetRotZ(0f, false);
 		if (execInfo.atkStatus.isMyClientEnemy)
 		{

@@ -136,7 +136,7 @@ public partial class SeqBattle : UIBase
         // down pose.
         if (isChrAlive(_sklInfo.rcvId))
         {
-            this.SetCharaPat(_sklInfo.rcvId, NIKU_ENUMS.DISPPAT.WAIT);
+            SetCharaPat(_sklInfo.rcvId, NIKU_ENUMS.DISPPAT.WAIT);
             _sklInfo.rcvBall.SetCommonJumpTurn(_sklInfo.rcvStatus.nowpos2, _sklInfo.rcvStatus.nowpos2, 80.0f, 5.0f, 90.0f, 0.0f, 0);
             yield return StartCoroutine(_sklInfo.rcvBall.WaitForConfReady());
 
@@ -280,10 +280,10 @@ public partial class SeqBattle : UIBase
 
         _sklInfo.atkStatus.clrStatusFlag(0x10000000);
 
-        this.SetCharaPat(_sklInfo.atkId, NIKU_ENUMS.DISPPAT.ATACK);
+        SetCharaPat(_sklInfo.atkId, NIKU_ENUMS.DISPPAT.ATACK);
         _sklInfo.atkBall.SetOffsetRotZ(0);
 
-        this.SetCharaPat(_sklInfo.rcvId, NIKU_ENUMS.DISPPAT.DMAGE);
+        SetCharaPat(_sklInfo.rcvId, NIKU_ENUMS.DISPPAT.DMAGE);
         _sklInfo.rcvBall.SetOffsetRotZ(180);
 
         StartCoroutine(_sklInfo.atkBall.ShadowScaleIn(0.3f, 0.0f));
@@ -428,7 +428,7 @@ public partial class SeqBattle : UIBase
     {
         yield return this.WaitForFixedSeconds(0.2f);
 
-        this.SetCharaPat(_sklInfo.atkId, NIKU_ENUMS.DISPPAT.WAIT);
+        SetCharaPat(_sklInfo.atkId, NIKU_ENUMS.DISPPAT.WAIT);
         // The landing point is the receiver's position raised by both heights, so the attacker
         // ends up stacked on top of the receiver.
         _sklInfo.atkBall.SetCommonJumpTurn(_sklInfo.atkStatus.nowpos2, _sklInfo.rcvStatus.nowpos2 + Vector2.up * (_sklInfo.atkStatus.sizeH + _sklInfo.rcvStatus.sizeH), 200.0f, 2.0f, 180.0f, 0.0f, 3);
@@ -484,7 +484,7 @@ public partial class SeqBattle : UIBase
 
         StartSP(NIKU_ENUMS.SP_STARTMODE.MODE1VSALL);
 
-        this.SetCharaPat(G_SklUseID, NIKU_ENUMS.DISPPAT.WAIT);
+        SetCharaPat(G_SklUseID, NIKU_ENUMS.DISPPAT.WAIT);
         execInfo.atkBall.SetOffsetRotZ(0.0f);
 
         this.SetPhaseSts(PHASE_STS.SKLEXECWAIT);

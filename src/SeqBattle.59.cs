@@ -103,7 +103,7 @@ public partial class SeqBattle : UIBase
 
 	void SecondActFanningDollSetup( SecondActFanningDollInfo _sklInfo )
     {
-		this.StartSP(global::NIKU_ENUMS.SP_STARTMODE.MODE1VSALL);
+		StartSP(global::NIKU_ENUMS.SP_STARTMODE.MODE1VSALL);
 		_sklInfo.atkBall.SetOffsetRotZ(0f);
 		_sklInfo.atkStatus.SetCharaPat(global::NIKU_ENUMS.DISPPAT.WAIT);
 		SecondActFanningDollEffectChange( false, _sklInfo.atkId );
@@ -207,7 +207,7 @@ public partial class SeqBattle : UIBase
 			ballChr.BackFireStop();
 		}
 		// The aura effect is toggled only in PVP mode.
-		if ( this.GetBattleMode() == SessionMode.PVP )
+		if ( GetBattleMode() == SessionMode.PVP )
 		{
 			ballChr.SetSpKkdAuraEffect( _status );
 		}

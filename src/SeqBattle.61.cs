@@ -6,7 +6,7 @@ public partial class SeqBattle : UIBase
 {
 		private void CoralCrashSetUp(SeqBattle.CoralCrashInfo _sklInfo)
 		{
-				_sklInfo.hitWeak = this.ChkHitWeak(_sklInfo.rcvId, _sklInfo.atkId, -1, true, false, false);
+				_sklInfo.hitWeak = ChkHitWeak(_sklInfo.rcvId, _sklInfo.atkId, -1, true, false, false);
 				_sklInfo.hitDamage = this.GetSkillDamageWeakCheck(_sklInfo.rcvId, _sklInfo.hitWeak);
 				this.CommonDropToFilterBackOutsideOfCircle(_sklInfo, _sklInfo.rcvPos, _sklInfo.shockWaveRadius);
 				_sklInfo.atkStatus.HideLifeGaugeIfMyClientEnemy();
@@ -36,7 +36,7 @@ public partial class SeqBattle : UIBase
 				_sklInfo.atkStatus.ShowLifeGaugeIfMyClientEnemy();
 				if (this.isChrAlive(_sklInfo.rcvId))
 				{
-						this.SetCharaPat(_sklInfo.rcvId, NIKU_ENUMS.DISPPAT.WAIT);
+						SetCharaPat(_sklInfo.rcvId, NIKU_ENUMS.DISPPAT.WAIT);
 						float stAngle = _sklInfo.rcvBall.GetOffsetRotZ();
 						// Jumping from and to the same spot with an 80 height resets the fallen
 						// target in place, starting from the angle it was tipped to.
@@ -161,7 +161,7 @@ public partial class SeqBattle : UIBase
 				// main target is skipped because CoralCrashDamage has already damaged it.
 				for (int i = 0; i < 20; i++)
 				{
-						if (this.isTargetChr(i))
+						if (isTargetChr(i))
 						{
 								if (i != _sklInfo.rcvId)
 								{
@@ -212,7 +212,7 @@ public partial class SeqBattle : UIBase
 		{
 				// Weak point and damage are worked out before anything moves, from the global use
 				// and hit ids, not from execInfo.
-				execInfo.isWeakPoint = this.ChkHitWeak(this.G_SklHitID, this.G_SklUseID, -1, true, false, false);
+				execInfo.isWeakPoint = ChkHitWeak(this.G_SklHitID, this.G_SklUseID, -1, true, false, false);
 				execInfo.skillDmg = this.GetSkillDamageWeakCheck(this.G_SklHitID, execInfo.isWeakPoint);
 				yield return YieldInstructionCache.WaitForFixedUpdate;
 				this._HotRockGyro_Preparation(execInfo);
@@ -268,14 +268,14 @@ public partial class SeqBattle : UIBase
 				execInfo.posHitInitReturn = execInfo.atkStatus.nowpos;
 				if (execInfo.rcvStatus.isLBoss)
 				{
-						this.SetBossFireOFF(execInfo.rcvId);
+						SetBossFireOFF(execInfo.rcvId);
 				}
 				this._DispSpChrEffectJump(false, new int[]
 				{
 						execInfo.rcvId,
 						execInfo.atkId
 				});
-				this.StartSP(NIKU_ENUMS.SP_STARTMODE.MODE1VS1, true);
+				StartSP(NIKU_ENUMS.SP_STARTMODE.MODE1VS1, true);
 		}
 		private IEnumerator _HotRockGyro_Jump(SeqBattle.HotRockGyroInfo execInfo)
 		{
@@ -502,7 +502,7 @@ public partial class SeqBattle : UIBase
 						execInfo.rcvBall.SetOffsetRotZ(0f, false);
 						if (execInfo.rcvStatus.isLBoss)
 						{
-								this.SetBossFireON(execInfo.rcvId);
+								SetBossFireON(execInfo.rcvId);
 						}
 				}
 				execInfo.atkBall.SetOffsetRotZ(0f, false);

@@ -198,7 +198,7 @@ public partial class SeqBattle : UIBase
 
         // The special-move mode starts after both characters are hidden and stopped, and before
         // the other characters are dropped behind the filter.
-        this.StartSP(NIKU_ENUMS.SP_STARTMODE.MODE1VS1, true);
+        StartSP(NIKU_ENUMS.SP_STARTMODE.MODE1VS1, true);
 
         this.CommonDropOtherToFilterBack(execInfo, new List<ChrStatus>() { execInfo.atkStatus, execInfo.rcvStatus });
     }
@@ -568,7 +568,7 @@ public partial class SeqBattle : UIBase
         execInfo.bindEfc.localRotation = Quaternion.AngleAxis(execInfo.rcvInitialPos.x > 0 ? 180 : 0, 
                                                               Vector3.up);
 
-        this.StartSP(NIKU_ENUMS.SP_STARTMODE.MODE1VSALL, false);
+        StartSP(NIKU_ENUMS.SP_STARTMODE.MODE1VSALL, false);
         execInfo.atkStatus.SetCharaPat(NIKU_ENUMS.DISPPAT.WAIT);
         execInfo.atkBall.BackFireStop();
         // The boss fire is turned off only for characters flagged isLBoss.

@@ -94,7 +94,7 @@ public partial class SeqBattle : UIBase
 
 		// Only ids whose status reports isTargetChr are kept, and each starts with zero damage in
 		// the dictionary so the slash callback can add to it with +=.
-		execInfo.skillHitIdList = G_SkillHitIdList.FindAll(aId => this.GetChrStatus(aId).isTargetChr());
+		execInfo.skillHitIdList = G_SkillHitIdList.FindAll(aId => GetChrStatus(aId).isTargetChr());
 		execInfo.skillHitIdList.ForEach(id => execInfo.idToDamageDict.Add(id, 0));
 
 		// Statuses are kept in the same order as skillHitIdList, so index-based lookups and the

@@ -528,7 +528,7 @@ public partial class SeqBattle : UIBase
             return (NikuMath.GetPoint2Dist(center, aChrStatus.nowpos) < sizeH);
         });
 
-        this.StartSP(NIKU_ENUMS.SP_STARTMODE.MODE1VSALL);
+        StartSP(NIKU_ENUMS.SP_STARTMODE.MODE1VSALL);
         this.CommonDropOtherToFilterBack(_spInfo, withInCircle);
     }
 
@@ -609,7 +609,7 @@ public partial class SeqBattle : UIBase
         _spInfo.atkBall.ChgChrIdleReset();
 
         // 画面効果と影制御
-        this.StartSP(NIKU_ENUMS.SP_STARTMODE.MODE1VS1);
+        StartSP(NIKU_ENUMS.SP_STARTMODE.MODE1VS1);
 
         SetCharaPat(_spInfo.rcvId, NIKU_ENUMS.DISPPAT.DMAGE);
 

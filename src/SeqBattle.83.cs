@@ -225,7 +225,7 @@ public partial class SeqBattle : UIBase
 		// Start the whiteout invisible, so that activating it at 362 does not flash before the
 		// fade.
 		execInfo.whiteoutEff.script.alpha = 0f;
-		this.StartSP(NIKU_ENUMS.SP_STARTMODE.MODE1VS1, false);
+		StartSP(NIKU_ENUMS.SP_STARTMODE.MODE1VS1, false);
 		execInfo.atkStatus.SetCharaPat(NIKU_ENUMS.DISPPAT.WAIT);
 		execInfo.atkBall.ChgChrIdleOFF();
 		execInfo.atkBall.BackFireStop();

@@ -317,7 +317,7 @@ public partial class SeqBattle : UIBase
 	//--------------------------------------------------
 	public void PhaseSPSanzuRiverSink()
 	{
-		this.StartSP( SP_STARTMODE.MODE1VS1, false );
+		StartSP( SP_STARTMODE.MODE1VS1, false );
 		StartCoroutine( _PhaseSPSanzuRiverSink() );
 	}
 

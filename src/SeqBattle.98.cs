@@ -70,7 +70,7 @@ public partial class SeqBattle : UIBase
     private IEnumerator _PhaseSPThoroughbredUpper(ThoroughbredUpperInfo execInfo)
     {
         // StartSP runs before the preparation step reads the skill IDs and turns effects off.
-        this.StartSP(NIKU_ENUMS.SP_STARTMODE.MODE1VS1, false);
+        StartSP(NIKU_ENUMS.SP_STARTMODE.MODE1VS1, false);
         _ThoroughbredUpper_Preparation(execInfo);
 
         yield return this.WaitForFixedSeconds(0.2f);
@@ -155,7 +155,7 @@ public partial class SeqBattle : UIBase
 
     private void _ThoroughbredUpper_Preparation(ThoroughbredUpperInfo execInfo)
     {
-        execInfo.isWeakPoint = this.ChkHitWeak(this.G_SklHitID, this.G_SklUseID, -1);
+        execInfo.isWeakPoint = ChkHitWeak(this.G_SklHitID, this.G_SklUseID, -1);
         execInfo.skillDmg = GetSkillDamageWeakCheck(this.G_SklHitID, execInfo.isWeakPoint);
 
         execInfo.AtkEffectsParam = new ChrStatus.ToggleEffectsParam()

@@ -78,9 +78,9 @@ public partial class SeqBattle {
 		execInfo.ApplyToAll((ChrStatus chrStatus) => { chrStatus.chrBall.SetOffsetRotZ(0.0f); });
 		// The receiver id is passed twice here.
 		_DispSpChrEffectJump(false, execInfo.atkMainId, execInfo.atkSubId, execInfo.rcvMainId, execInfo.rcvMainId);
-		if(this.ChkMyClientEnemy(execInfo.atkMainId))
+		if(ChkMyClientEnemy(execInfo.atkMainId))
 			execInfo.ApplyToAtk((ChrStatus chrStatus) => { chrStatus.chrLife.SetGuageDispOFF(); });
-		if(this.ChkMyClientEnemy(execInfo.rcvMainId))
+		if(ChkMyClientEnemy(execInfo.rcvMainId))
 			execInfo.ApplyToRcv((ChrStatus chrStatus) => { chrStatus.chrLife.SetGuageDispOFF(); });
 		execInfo.ApplyToAll((ChrStatus chrStatus) => { chrStatus.chrBall.ChgChrIdleOFF(); });
 		G_Ring.ChrList.ForEach((ChrStatus chrStatus) => { chrStatus.setMoveSpd(0.0); });

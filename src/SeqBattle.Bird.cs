@@ -453,7 +453,7 @@ public partial class SeqBattle : UIBase
         execInfo.atkMainBall.ChgChrIdleOFF();
         execInfo.atkSubBall.ChgChrIdleOFF();
 
-        this.StartSP(NIKU_ENUMS.SP_STARTMODE.MODE2VS1, false);
+        StartSP(NIKU_ENUMS.SP_STARTMODE.MODE2VS1, false);
 
         // If the blood particle prefab is missing, the method returns early; everything before
         // this point has already been applied.

@@ -53,7 +53,7 @@ public partial class SeqBattle : UIBase {
         param.atkStatus.setSklDir(angZ);
         param.atkStatus.setSklPow(1.0);
         //移動速度を決める。
-        var spd = this.GetBaseSpd() * 1.0 * 0.5;
+        var spd = GetBaseSpd() * 1.0 * 0.5;
         param.atkStatus.setMoveSpd(spd);
         //設定した移動方向と同じ方向に向きを変更する
         if (param.atkStatus.setMoveDir(angZ) == true) {

@@ -58,7 +58,7 @@ public partial class SeqBattle : UIBase
         });
         SoundManagerUI.Instance.PlaySE(SeId.SE_28, 1f);
         this._StartSkillOnomatopoeia(this.G_SklHitID, 30f, 50f, false, 1f, 1f);
-        this.SetCharaPat(this.G_SklHitID, NIKU_ENUMS.DISPPAT.DMAGE);
+        SetCharaPat(this.G_SklHitID, NIKU_ENUMS.DISPPAT.DMAGE);
         this._SetSkillHitEffect(this.G_SklUseID, this.G_SklHitID, _execInfo.rcvStatus.nowpos, 0.25f, false, false, _execInfo.atkStatus, 1f, 1f, false);
         // Landing position is copied once so each frame offsets from the same point: at _t = 1 it
         // sits 17 units lower and squashed to 0.75 height.
@@ -500,7 +500,7 @@ public partial class SeqBattle : UIBase
         Vector2 aspos = BulletManager.GetBulletPos(bulletId);
         this.G_Ring.ChrList.ForEach(chkStatus =>
         {
-            if (!this.isTargetChr(chkStatus.chrid)) { return; }
+            if (!isTargetChr(chkStatus.chrid)) { return; }
             Vector2 cs_nowpos = chkStatus.nowpos2;
             float size = chkStatus.sizeH;
             float distx = chkStatus.nowpos.x - aspos.x;
@@ -512,10 +512,10 @@ public partial class SeqBattle : UIBase
             {
                 return;
             }
-            bool tmpweak = this.ChkHitWeakBullet(chkStatus.chrid, execInfo.atkId, aspos, AS_ANGLE_2ND, true);
+            bool tmpweak = ChkHitWeakBullet(chkStatus.chrid, execInfo.atkId, aspos, AS_ANGLE_2ND, true);
             int skilldamage = base.GetSkillDamageWeakCheck(chkStatus.chrid, tmpweak);
             skilldamage = (int)base.ACTUAL_SP_UpdateDmage(chkStatus.chrid, execInfo.atkId, skilldamage, 1, NIKU_ENUMS.HIT_COUNT_TYPE.LAST);
-            this.SetCharaPat(chkStatus.chrid, NIKU_ENUMS.DISPPAT.DMAGE);
+            SetCharaPat(chkStatus.chrid, NIKU_ENUMS.DISPPAT.DMAGE);
             this._SetSkillHitEffect(execInfo.atkId, chkStatus.chrid, cs_nowpos, 0.25f, false, tmpweak, execInfo.atkStatus, 0.3f, 0.3f, false);
             this.SetHitDmagePos(chkStatus.chrid, execInfo.atkId, skilldamage, true, false, true);
             execInfo.totalDamage += skilldamage;
@@ -569,7 +569,7 @@ public partial class SeqBattle : UIBase
 		SeqBattle.GreenwichTimeCrashInfo parames = new GreenwichTimeCrashInfo(this.G_SklUseID, this.G_SklHitID);
 		// Weak-point result and base damage are fixed before the sequence starts and passed to the
 		// fall damage step.
-		bool tmpweak = this.ChkHitWeak(parames.rcvId, parames.atkId, -1, true, false, false);
+		bool tmpweak = ChkHitWeak(parames.rcvId, parames.atkId, -1, true, false, false);
 		int skilldamage = base.GetSkillDamageWeakCheck(parames.rcvId, tmpweak);
 		StartSP(NIKU_ENUMS.SP_STARTMODE.MODE1VS1, true);
 		// Only one gauge is hidden: the attacker's if it is the client's enemy, otherwise the

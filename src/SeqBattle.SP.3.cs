@@ -389,7 +389,7 @@ public partial class SeqBattle{
 					// attacker.
 					bool numFlag = target1Id == this.G_Ring.G_PhaseID ? true : false;
 					int atkId = numFlag ? target1Id : myChrid;
-					if (!this.G_instance.G_Ring.ChrList[atkId].isInKnockback
+					if (!G_instance.G_Ring.ChrList[atkId].isInKnockback
 						&& ChkTeamEnemy(myChrid, target1Id))
 					{//ダメージ判定
 						bool chk = false;	// ヒットストップ効果判定
@@ -489,7 +489,7 @@ public partial class SeqBattle{
 		Vector2	medpos2 = NikuMath.GetMedPoint(rcvStatus.nowpos2, atkStatus.nowpos2);
 		MuscleRollingShowHitOnomatopeia(medpos2, isInvokeKiller);
 
-		bool chrIdMy = this.ChkMyClientPlayer(atkId);
+		bool chrIdMy = ChkMyClientPlayer(atkId);
 
 		//SEを発音する
 		SeId se;

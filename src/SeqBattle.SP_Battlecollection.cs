@@ -433,7 +433,7 @@ public partial class SeqBattle : UIBase
     private void JudgementLockUp_Preparation(JudgementLockUpInfo _sklInfo)
     {
         SetPhaseSts(PHASE_STS.SKLEXECWAIT);
-        this.StartSP(NIKU_ENUMS.SP_STARTMODE.MODE1VSALL, false);
+        StartSP(NIKU_ENUMS.SP_STARTMODE.MODE1VSALL, false);
         _sklInfo.atkStatus.SetCharaPat(NIKU_ENUMS.DISPPAT.WAIT);
         _sklInfo.atkBall.ClearOffsetRotZ();
         _sklInfo.atkBall.ChgChrIdleOFF();

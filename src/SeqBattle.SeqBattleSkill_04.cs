@@ -34,17 +34,17 @@ public partial class SeqBattle : UIBase
 
         // Gauges are hidden only for the side ChkMyClientEnemy reports; the target is checked
         // first, and only if it fails is the user side checked.
-        if (this.ChkMyClientEnemy(this.G_SklHitID) == true)
+        if (ChkMyClientEnemy(this.G_SklHitID) == true)
         {
             this.G_ChrLife[this.G_SklHitID].SetGuageDispOFF();
         }
-        else if (this.ChkMyClientEnemy(this.G_SklUseID) == true)
+        else if (ChkMyClientEnemy(this.G_SklUseID) == true)
         {
             this.G_ChrLife[this.G_SklUseID].SetGuageDispOFF();
             this.G_ChrLife[this.G_TagRunID].SetGuageDispOFF();
         }
 
-        this.StartSP(
+        StartSP(
             NIKU_ENUMS.SP_STARTMODE.MODE2VS1,
             false);
 
@@ -180,12 +180,12 @@ public partial class SeqBattle : UIBase
 
         // Gauges are shown again at impact, mirroring the hide earlier in this method; which ones
         // depends on which side ChkMyClientEnemy reports, checking the phase character first.
-        if (this.ChkMyClientEnemy(this.G_Ring.G_PhaseID) == true)
+        if (ChkMyClientEnemy(this.G_Ring.G_PhaseID) == true)
         {
             this.G_ChrLife[this.G_Ring.G_PhaseID].SetGuageDispON();
             this.G_ChrLife[this.G_TagRunID].SetGuageDispON();
         }
-        else if (this.ChkMyClientEnemy(this.G_SklHitID) == true)
+        else if (ChkMyClientEnemy(this.G_SklHitID) == true)
         {
             this.G_ChrLife[this.G_SklHitID].SetGuageDispON();
         }
@@ -198,11 +198,11 @@ public partial class SeqBattle : UIBase
             30.0f,
             50.0f);
 
-        this.SetCharaPat(
+        SetCharaPat(
             this.G_SklHitID,
             NIKU_ENUMS.DISPPAT.DMAGE);
 
-        weakchk = this.ChkHitWeak(
+        weakchk = ChkHitWeak(
             this.G_SklHitID,
             this.G_Ring.G_PhaseID,
             -1,
@@ -277,7 +277,7 @@ public partial class SeqBattle : UIBase
             this.G_SklHitID].G_DeadEffectFlg == false)
         {
             this.G_ChrBall[this.G_SklHitID].SetOffsetRotZ(0f, false);
-            this.SetCharaPat(
+            SetCharaPat(
                 this.G_SklHitID,
                 NIKU_ENUMS.DISPPAT.WAIT);
             this.G_ChrBall[this.G_SklHitID].ChgChrIdleON();
@@ -349,7 +349,7 @@ public partial class SeqBattle : UIBase
     private void _PhaseJikiArashiStart()
     {
         this.G_SklUseID = this.G_Ring.G_PhaseID;
-        this.StartSP(NIKU_ENUMS.SP_STARTMODE.MODE2VS2, false);
+        StartSP(NIKU_ENUMS.SP_STARTMODE.MODE2VS2, false);
         Vector2 mVec1 = new Vector2(
             this.G_Ring.ChrList[this.G_Ring.G_PhaseID].nowpos.x,
             this.G_Ring.ChrList[this.G_Ring.G_PhaseID].nowpos.y);
@@ -372,12 +372,12 @@ public partial class SeqBattle : UIBase
 
         this.G_Ring.ChrList[this.G_Ring.G_PhaseID].setSklPow(1.0f);
         // Both attackers move at two thirds of the base speed; a base of 9 gives 6.
-        this.G_Ring.ChrList[this.G_Ring.G_PhaseID].setMoveSpd(this.GetBaseSpd() * 2.0 / 3.0);
+        this.G_Ring.ChrList[this.G_Ring.G_PhaseID].setMoveSpd(GetBaseSpd() * 2.0 / 3.0);
         this.G_ChrBall[this.G_Ring.G_PhaseID].SetOffsetRotZ(
             0f,
             false);
 
-        this.SetCharaPat(
+        SetCharaPat(
             this.G_Ring.G_PhaseID,
             NIKU_ENUMS.DISPPAT.WAIT);
         
@@ -401,12 +401,12 @@ public partial class SeqBattle : UIBase
         }
 
         this.G_Ring.ChrList[this.G_TagRunID].setSklPow(1.0f);
-        this.G_Ring.ChrList[this.G_TagRunID].setMoveSpd(this.GetBaseSpd() * 2.0 / 3.0);
+        this.G_Ring.ChrList[this.G_TagRunID].setMoveSpd(GetBaseSpd() * 2.0 / 3.0);
         this.G_ChrBall[this.G_TagRunID].SetOffsetRotZ(
             0f,
             false);
 
-        this.SetCharaPat(
+        SetCharaPat(
             this.G_TagRunID,
             NIKU_ENUMS.DISPPAT.WAIT);
 
@@ -430,7 +430,7 @@ public partial class SeqBattle : UIBase
         Vector2 mStartPos = this.G_Ring.ChrList[this.G_Ring.G_PhaseID].nowpos2;
         Vector2 mStartPos2 = this.G_Ring.ChrList[this.G_TagRunID].nowpos2;
 
-        this.SetCharaPat(
+        SetCharaPat(
             this.G_Ring.G_PhaseID,
             NIKU_ENUMS.DISPPAT.WAIT);
         this.G_ChrBall[this.G_Ring.G_PhaseID].SetOffsetRotZ(
@@ -469,18 +469,18 @@ public partial class SeqBattle : UIBase
             yield return YieldInstructionCache.WaitForFixedUpdate;
         }
         
-        if (this.ChkMyClientEnemy(this.G_Ring.G_PhaseID) == true)
+        if (ChkMyClientEnemy(this.G_Ring.G_PhaseID) == true)
         {
             this.G_ChrLife[this.G_Ring.G_PhaseID].SetGuageDispOFF();
             this.G_ChrLife[this.G_TagRunID].SetGuageDispOFF();
         }
-        else if (this.ChkMyClientEnemy(this.G_SklHitID) == true)
+        else if (ChkMyClientEnemy(this.G_SklHitID) == true)
         {
             this.G_ChrLife[this.G_SklHitID].SetGuageDispOFF();
             this.G_ChrLife[this.G_SklHitIDSub].SetGuageDispOFF();
         }
 
-        this.SetCharaPat(
+        SetCharaPat(
             this.G_TagRunID,
             NIKU_ENUMS.DISPPAT.WAIT);
 
@@ -601,11 +601,11 @@ public partial class SeqBattle : UIBase
             30.0f,
             50.0f);
 
-        this.SetCharaPat(
+        SetCharaPat(
             this.G_SklHitID,
             NIKU_ENUMS.DISPPAT.DMAGE);
 
-        weakchk = this.ChkHitWeak(
+        weakchk = ChkHitWeak(
             this.G_SklHitID,
             this.G_Ring.G_PhaseID,
             -1,
@@ -651,11 +651,11 @@ public partial class SeqBattle : UIBase
         dmage_sum += alldmg;
 
 
-        this.SetCharaPat(
+        SetCharaPat(
             this.G_SklHitIDSub,
             NIKU_ENUMS.DISPPAT.DMAGE);
 
-        weakchk = this.ChkHitWeak(
+        weakchk = ChkHitWeak(
             this.G_SklHitIDSub,
             this.G_Ring.G_PhaseID,
             -1,
@@ -708,12 +708,12 @@ public partial class SeqBattle : UIBase
 
         yield return StartCoroutine(this.spMobAnaStart(dmage_sum));
 
-        if (this.ChkMyClientEnemy(this.G_Ring.G_PhaseID) == true)
+        if (ChkMyClientEnemy(this.G_Ring.G_PhaseID) == true)
         {
             this.G_ChrLife[this.G_Ring.G_PhaseID].SetGuageDispON();
             this.G_ChrLife[this.G_TagRunID].SetGuageDispON();
         }
-        else if (this.ChkMyClientEnemy(this.G_SklHitID) == true)
+        else if (ChkMyClientEnemy(this.G_SklHitID) == true)
         {
             // A gauge is not shown again for a target whose death effect is playing.
             if (this.G_ChrBall[this.G_SklHitID].G_DeadEffectFlg == false)
@@ -731,7 +731,7 @@ public partial class SeqBattle : UIBase
             this.G_SklHitID].G_DeadEffectFlg == false)
         {
             this.G_ChrBall[this.G_SklHitID].SetOffsetRotZ(0f, false);
-            this.SetCharaPat(
+            SetCharaPat(
                 this.G_SklHitID,
                 NIKU_ENUMS.DISPPAT.WAIT);
             this.G_ChrBall[this.G_SklHitID].ChgChrIdleON();
@@ -741,7 +741,7 @@ public partial class SeqBattle : UIBase
             this.G_SklHitIDSub].G_DeadEffectFlg == false)
         {
             this.G_ChrBall[this.G_SklHitIDSub].SetOffsetRotZ(0f, false);
-            this.SetCharaPat(
+            SetCharaPat(
                 this.G_SklHitIDSub,
                 NIKU_ENUMS.DISPPAT.WAIT);
             this.G_ChrBall[this.G_SklHitIDSub].ChgChrIdleON();
@@ -806,7 +806,7 @@ public partial class SeqBattle : UIBase
     /// </summary>
     private void _PhaseBazookaStart()
     {
-        this.SetCharaPat(
+        SetCharaPat(
             this.G_Ring.G_PhaseID,
             NIKU_ENUMS.DISPPAT.WAIT);
         this.G_ChrBall[this.G_Ring.G_PhaseID].SetOffsetRotZ(0f, false);

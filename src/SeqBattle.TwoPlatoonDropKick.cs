@@ -31,10 +31,10 @@ public partial class SeqBattle {
 	void TwoPlatoonDropKick_Cleanup(TwoPlatoonDropKickInfo execInfo) {
         RingCamera.ZoomOUT (0.25f);
         execInfo.atkMainBall.SetOffsetRotZ(0.0f);
-        if(this.ChkMyClientEnemy(execInfo.atkMainId))
+        if(ChkMyClientEnemy(execInfo.atkMainId))
             execInfo.atkMainLife.SetGuageDispON();
         execInfo.atkSubBall.SetOffsetRotZ(0.0f);
-        if(this.ChkMyClientEnemy(execInfo.atkSubId))
+        if(ChkMyClientEnemy(execInfo.atkSubId))
             execInfo.atkSubLife.SetGuageDispON();
         _DispSpChrEffectJump(true, G_SklUseID, G_TagRunID);
 
@@ -42,7 +42,7 @@ public partial class SeqBattle {
         if(rcvMainStatus.isEnemyAlive) {
             ChrBall rcvMainBall = rcvMainStatus.chrBall;
             rcvMainBall.SetOffsetRotZ(0.0f);
-            this.SetCharaPat(rcvMainStatus.chrid, DISPPAT.WAIT);
+            SetCharaPat(rcvMainStatus.chrid, DISPPAT.WAIT);
             if(ChkMyClientEnemy(rcvMainBall.G_ObjIndex))
                 rcvMainStatus.chrLife.SetGuageDispON();
             _DispSpChrEffectJump(true, G_SklHitID);

@@ -202,7 +202,7 @@ public partial class SeqBattle : UIBase {
         MechaKinnikuDriverInfo execInfo = new MechaKinnikuDriverInfo();
         execInfo.Initialize(G_SklUseID, G_SklHitID);
         // Starting in one-versus-all mode lets targets hold every enemy hit by the move.
-        this.StartSP(NIKU_ENUMS.SP_STARTMODE.MODE1VSALL, false);
+        StartSP(NIKU_ENUMS.SP_STARTMODE.MODE1VSALL, false);
         execInfo.atkStatus.SetCharaPat(NIKU_ENUMS.DISPPAT.WAIT);
         execInfo.atkBall.SetOffsetRotZ(0f);
         SetPhaseSts(PHASE_STS.SKLEXECWAIT);

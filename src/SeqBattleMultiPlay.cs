@@ -13,7 +13,7 @@ public partial class SeqBattle : UIBase
             if (this.G_Ring.ChrList[j].IsConsideredDead)
                 continue;
 
-            this.SetCharaPat(j, NIKU_ENUMS.DISPPAT.DMAGE);
+            SetCharaPat(j, NIKU_ENUMS.DISPPAT.DMAGE);
 
             this.G_ChrBall[j].ChgChrIdleOFF();
             this.G_ChrBall[j].SetShadowOFF();
@@ -27,7 +27,7 @@ public partial class SeqBattle : UIBase
             this.G_ChrInfo[j].SetPanelTurnEffectOFF();
         }
 
-        this.SetTurnCursorOff();
+        SetTurnCursorOff();
         this.RarityCircleAnimationAllStop();
     }
 
@@ -51,7 +51,7 @@ public partial class SeqBattle : UIBase
 
         // The turn ends only when all are dead and ChkAllKill(1) also passes; otherwise a new turn
         // starts.
-        if (_iaAllConsideredDead && this.ChkAllKill(1))
+        if (_iaAllConsideredDead && ChkAllKill(1))
             K_CoopTurnEndSetPhaseSts(PHASE_STS.TURNEND);
         else
             K_CoopTurnEndSetPhaseSts(PHASE_STS.TURNSTART);
@@ -874,7 +874,7 @@ public partial class SeqBattle : UIBase
 
         StatusChangeEffect.Instance.SetTextEffectDisp(false);
         this.G_IngameUIManager.HideBossHpBar();
-        this.HideHitCount();
+        HideHitCount();
         StageObject.Instance.SetMenuButtonDisp(false);
 
         this.G_BossKoAnimeFlag = true;
@@ -1035,7 +1035,7 @@ public partial class SeqBattle : UIBase
                 this.G_ChrBall[i].SetStatusIconEffectBaseDisp(true);
                 this.G_ChrBall[i].ClrBlackWidowCurseEffect();
 
-                if (this.ChkCharaPlayer(i))
+                if (ChkCharaPlayer(i))
                 {
                     this.G_RingInEdPos[i] = new Vector2(G_ChrBall[i].G_FinishChrPos.x, G_ChrBall[i].G_FinishChrPos.y);
 
@@ -1101,7 +1101,7 @@ public partial class SeqBattle : UIBase
                 }
 
                 this.G_RingInStPos[i] = new Vector2(vcDt.x, vcDt.y);
-                this.SetCharaPosi(i, vcDt);
+                SetCharaPosi(i, vcDt);
             }
         }
 

@@ -12,7 +12,7 @@ public partial class SeqBattle : UIBase
 		for (int i = 0; i < 8; i++)
 		{
 			this._updateComboBuff(i);
-			if (this.ChkTeamFriend(i, this.G_Ring.G_PhaseID))
+			if (ChkTeamFriend(i, this.G_Ring.G_PhaseID))
 			{
 				this._updateComboBuffContinue(i);
 			}
@@ -26,13 +26,13 @@ public partial class SeqBattle : UIBase
 
 	private void _TurnEndResetStatusPvP()
 	{
-		this.EndSP();
+		EndSP();
 		this._SetSingleTargetAimOFF();
 		this._SetTagTargetAimOFF();
 		TargetAimManager.StopAll();
-		NIKU_ENUMS.BTL_TEAM myClientTeam = this.GetMyClientTeam();
+		NIKU_ENUMS.BTL_TEAM myClientTeam = GetMyClientTeam();
 		bool isMyTeamPhase = false;
-		if (myClientTeam == this.GetCharaTeam(this.G_Ring.G_PhaseID))
+		if (myClientTeam == GetCharaTeam(this.G_Ring.G_PhaseID))
 		{
 			isMyTeamPhase = true;
 		}
@@ -54,13 +54,13 @@ public partial class SeqBattle : UIBase
 			this.G_Ring.ChrList[i].clrStatusFlag(137438953472UL);
 			if (this.G_Ring.ChrList[i].getDispPat() != NIKU_ENUMS.DISPPAT.WAIT)
 			{
-				this.SetCharaPat(i, NIKU_ENUMS.DISPPAT.WAIT);
+				SetCharaPat(i, NIKU_ENUMS.DISPPAT.WAIT);
 			}
 			if (this.G_Ring.ChrList[i].isInSkill)
 			{
 				this.G_Ring.ChrList[i].clrStatusFlag(4UL);
 				this.G_ChrBall[i].BackFireOFF();
-				int infoId = this.GetCHR2INFO(i);
+				int infoId = GetCHR2INFO(i);
 				if (infoId != -1)
 				{
 					this.G_ChrInfo[infoId].SetSkillDispOFF();
@@ -87,9 +87,9 @@ public partial class SeqBattle : UIBase
 			}
 			// The turn highlights on the own team's panels are cleared only after a phase of the
 			// own team. Only that phase switched them on.
-			if (isMyTeamPhase && myClientTeam == this.GetCharaTeam(i))
+			if (isMyTeamPhase && myClientTeam == GetCharaTeam(i))
 			{
-				int friendInfoId = this.GetCHR2INFO(i);
+				int friendInfoId = GetCHR2INFO(i);
 				this.G_ChrInfo[friendInfoId].SetPanelTurnEffectOFF();
 				this.G_ChrInfo[friendInfoId].SetSkillBlightOFF();
 			}
@@ -111,7 +111,7 @@ public partial class SeqBattle : UIBase
 		yield return base.StartCoroutine(this.TurnStartYogaPoseIfNeededCo(this.G_Ring.G_PhaseID));
 		yield return base.StartCoroutine(this.TurnStartElectricCurrentUndergroundReserveIfNeededCo(this.G_Ring.G_PhaseID));
 		yield return base.StartCoroutine(this.ChkPvPKKDStart());
-		this.FootCircleAllDispON();
+		FootCircleAllDispON();
 		yield return base.StartCoroutine(StageObject.Instance.SetSpeedAttackCntAnimation((int)this.G_TurnNum));
 		yield return YieldInstructionCache.WaitForFixedUpdate;
 		yield return base.StartCoroutine(this._PhaseTurnStartGimmick(false));
@@ -165,24 +165,24 @@ public partial class SeqBattle : UIBase
 				this.G_ChrBall[ii].SetWeakON();
 			}
 		}
-		if (this.G_Ring.ChrList[this.G_Ring.G_PhaseID].getTeam() == this.GetMyClientTeam())
+		if (this.G_Ring.ChrList[this.G_Ring.G_PhaseID].getTeam() == GetMyClientTeam())
 		{
 			if (this.K_IsMyTurn)
 			{
 				Beltelio.Singleton<BattleSerifEffectManager>.Instance.ClearSerifCountIfNeeded();
 			}
-			this.SetTurnCursorOn(this.G_Ring.G_PhaseID, this.K_IsPvpMode, this.K_IsMyTurn);
+			SetTurnCursorOn(this.G_Ring.G_PhaseID, this.K_IsPvpMode, this.K_IsMyTurn);
 			this._SetupLinkBlight(true);
 			this.KKDSuccessFlag = false;
 			if (this.G_Ring.ChrList[this.G_Ring.G_PhaseID].chkSpecialBall() || this.G_Ring.ChrList[this.G_Ring.G_PhaseID].chkKKDBall())
 			{
-				int infoid = this.GetCHR2INFO(this.G_Ring.G_PhaseID);
-				this.SetIconBlightON(infoid);
+				int infoid = GetCHR2INFO(this.G_Ring.G_PhaseID);
+				SetIconBlightON(infoid);
 			}
 		}
 		else
 		{
-			this.SetTurnCursorOff();
+			SetTurnCursorOff();
 		}
 		if (this.ChkKizunaBoxEntryBondPvP())
 		{
@@ -257,7 +257,7 @@ public partial class SeqBattle : UIBase
 		yield return base.StartCoroutine(this._StartDamageAttackUp(this.G_Ring.G_PhaseID));
 		yield return base.StartCoroutine(this.StartGigantificationEffect(this.G_Ring.G_PhaseID));
 		yield return this._TurnStartPlayerGimmickProcess();
-		NIKU_ENUMS.BTL_TEAM myteamid = this.GetMyClientTeam();
+		NIKU_ENUMS.BTL_TEAM myteamid = GetMyClientTeam();
 		if (this.G_Ring.ChrList[this.G_Ring.G_PhaseID].getTeam() == myteamid)
 		{
 			// The first player turn of a round goes through StartPlayerTurn. Later turns use
@@ -353,19 +353,19 @@ public partial class SeqBattle : UIBase
 	private void _UpdateActDispPvP()
 	{
 		int infoId = 0;
-		if (this.ChkMyClientPlayer(this.G_Ring.G_PhaseID))
+		if (ChkMyClientPlayer(this.G_Ring.G_PhaseID))
 		{
-			infoId = this.GetCHR2INFO(this.G_Ring.G_PhaseID);
+			infoId = GetCHR2INFO(this.G_Ring.G_PhaseID);
 			this.G_ChrInfo[infoId].SetPanelTurnEffectOn();
 		}
 		else
 		{
-			NIKU_ENUMS.BTL_TEAM myClientTeam = this.GetMyClientTeam();
+			NIKU_ENUMS.BTL_TEAM myClientTeam = GetMyClientTeam();
 			for (int i = 0; i < 8; i++)
 			{
-				if (myClientTeam == this.GetCharaTeam(i))
+				if (myClientTeam == GetCharaTeam(i))
 				{
-					int friendInfoId = this.GetCHR2INFO(i);
+					int friendInfoId = GetCHR2INFO(i);
 					this.G_ChrInfo[friendInfoId].SetPanelTurnEffectOFF();
 					this.G_ChrInfo[friendInfoId].SetSkillBlightOFF();
 				}
@@ -381,10 +381,10 @@ public partial class SeqBattle : UIBase
 				{
 					// Characters of this client show their skill count on the info panel. All
 					// others show it on their life gauge.
-					if (this.ChkMyClientPlayer(j))
+					if (ChkMyClientPlayer(j))
 					{
-						infoId = this.GetCHR2INFO(j);
-						this.G_ChrInfo[infoId].SetChrDisp(this.G_Ring.ChrList[j].getSkillCnt(false), true, this.ChkCharaStop(j));
+						infoId = GetCHR2INFO(j);
+						this.G_ChrInfo[infoId].SetChrDisp(this.G_Ring.ChrList[j].getSkillCnt(false), true, ChkCharaStop(j));
 					}
 					else
 					{
@@ -438,7 +438,7 @@ public partial class SeqBattle : UIBase
 		// is 0 for A and 4 for B. Later win staging can then index a valid character.
 		if (global::RingStatus.Instance.G_LastHitID <= -1 || global::RingStatus.Instance.G_LastHitID >= 8)
 		{
-			if (this.GetMyClientTeam() == NIKU_ENUMS.BTL_TEAM.A)
+			if (GetMyClientTeam() == NIKU_ENUMS.BTL_TEAM.A)
 			{
 				this.G_Ring.G_LastHitID = 0;
 			}
@@ -454,10 +454,10 @@ public partial class SeqBattle : UIBase
 		this._ClearAllBuffPVP();
 		// This routine treats this client's team as the winner. Every opponent still standing is
 		// forced into the dead state.
-		NIKU_ENUMS.BTL_TEAM tmpwinteam = this.GetMyClientTeam();
+		NIKU_ENUMS.BTL_TEAM tmpwinteam = GetMyClientTeam();
 		for (int ii = 0; ii < 8; ii++)
 		{
-			if (this.GetCharaTeam(ii) != tmpwinteam && !this.G_ChrBall[ii].G_DeadEffectFlg && !this.G_Ring.ChrList[ii].IsConsideredDead)
+			if (GetCharaTeam(ii) != tmpwinteam && !this.G_ChrBall[ii].G_DeadEffectFlg && !this.G_Ring.ChrList[ii].IsConsideredDead)
 			{
 				this.G_ChrBall[ii].SetPCDead();
 			}
@@ -470,7 +470,7 @@ public partial class SeqBattle : UIBase
 			deadchk_f = false;
 			for (int ii = 0; ii < 8; ii++)
 			{
-				if (this.GetCharaTeam(ii) != tmpwinteam && this.G_ChrBall[ii].GetConf() != ChrBall.CONF_STS.CONF_PCDEAD && !this.G_Ring.ChrList[ii].IsConsideredDead)
+				if (GetCharaTeam(ii) != tmpwinteam && this.G_ChrBall[ii].GetConf() != ChrBall.CONF_STS.CONF_PCDEAD && !this.G_Ring.ChrList[ii].IsConsideredDead)
 				{
 					deadchk_f = true;
 					break;
@@ -484,7 +484,7 @@ public partial class SeqBattle : UIBase
 		}
 		for (int ix = 0; ix < 8; ix++)
 		{
-			if (this.GetCharaTeam(ix) == tmpwinteam)
+			if (GetCharaTeam(ix) == tmpwinteam)
 			{
 				this.G_Ring.ChrList[ix].ClearKnockedOut();
 			}
@@ -523,7 +523,7 @@ public partial class SeqBattle : UIBase
 			this.G_ChrBall[i].SetWeakOFF();
 			this.G_ChrBall[i].ClrSpActiveEffect();
 		}
-		this.FootCircleAllDispOFF();
+		FootCircleAllDispOFF();
 	}
 
 	private void _inputSingleSkillExecBranch()
@@ -587,7 +587,7 @@ public partial class SeqBattle : UIBase
 		{
 			// This returns the first ally in ChrList order, not counting the target itself, that
 			// can guard and has the ability invoked. It returns null when there is none.
-			if (chrStatus.chrid != this.G_SklHitID && this.ChkTeamFriend(this.G_SklHitID, chrStatus.chrid) && !this._ChkNonTargetChara(chrStatus, false))
+			if (chrStatus.chrid != this.G_SklHitID && ChkTeamFriend(this.G_SklHitID, chrStatus.chrid) && !this._ChkNonTargetChara(chrStatus, false))
 			{
 				if (chrStatus.CanServeJustice && chrStatus.IsDutyOfJusticeInvoked())
 				{
@@ -888,7 +888,7 @@ public partial class SeqBattle : UIBase
 		this.G_SklUseID = this.G_Ring.G_PhaseID;
 		if (this.GetSpSetting().isReturnToHitTargetOnDelay)
 		{
-			this.StartSP(NIKU_ENUMS.SP_STARTMODE.MODE1VS1, false);
+			StartSP(NIKU_ENUMS.SP_STARTMODE.MODE1VS1, false);
 			RingCamera.ZoomINCHR(this.G_SklHitID, this.G_SklUseID, 0.25f, null);
 			if (!this.G_SkillTagFlag)
 			{

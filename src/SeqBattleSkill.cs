@@ -224,7 +224,7 @@ public partial class SeqBattle : UIBase
     /// </summary>
     private void _preparation_AshuraKagyokuDan()
     {
-        if (this.ChkMyClientEnemy(G_SklUseID))
+        if (ChkMyClientEnemy(G_SklUseID))
         {
             G_ChrLife[G_SklUseID].SetGuageDispOFF();
         }
@@ -477,7 +477,7 @@ public partial class SeqBattle : UIBase
     }
     private void _cleanup_AshuraKagyokuDan(GameObject _sp_effect)
     {
-        if (this.ChkMyClientEnemy(G_SklUseID))
+        if (ChkMyClientEnemy(G_SklUseID))
         {
             G_ChrLife[G_SklUseID].SetGuageDispON();
         }
@@ -741,7 +741,7 @@ public partial class SeqBattle : UIBase
         EnBall.ChgChrIdleOFF();
         EnBall.SetOffsetMove(KMO_FALL_OFFSET_STPOS, KMO_FALL_OFFSET_EDPOS, 3f);
 
-        if (this.ChkMyClientEnemy(G_SklHitID))
+        if (ChkMyClientEnemy(G_SklHitID))
         {
             G_ChrLife[G_SklHitID].SetGuageDispOFF();
         }
@@ -808,7 +808,7 @@ public partial class SeqBattle : UIBase
         MyBall.ChgChrIdleOFF();
         MyBall.SetOffsetMove(KMO_FALL_OFFSET_STPOS, KMO_FALL_OFFSET_EDPOS, 4f);
 
-        if (this.ChkMyClientEnemy(G_SklUseID))
+        if (ChkMyClientEnemy(G_SklUseID))
         {
             G_ChrLife[G_SklUseID].SetGuageDispOFF();
         }

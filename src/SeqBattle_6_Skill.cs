@@ -187,7 +187,7 @@ public partial class SeqBattle : UIBase
         this._XrayVision_PrepareAnimation(execInfo);
         this._XrayVision_PrepareOtherEffect(execInfo);
 
-        this.StartSP(SP_STARTMODE.MODE1VSALL, false);
+        StartSP(SP_STARTMODE.MODE1VSALL, false);
 
         execInfo.atkStatus.HideLifeGaugeIfMyClientEnemy();
         _DispSpChrEffectDefaultChrId(false, execInfo.atkId);
@@ -195,7 +195,7 @@ public partial class SeqBattle : UIBase
 
     void _XrayVision_PrepareAnimation(XrayVisionInfo execInfo)
     {
-        var skillPrefab = this.GetSkillEffect();
+        var skillPrefab = GetSkillEffect();
         // With no prefab, skillObj and skillEff stay unset, and the later emit and stop-emitting
         // steps use them without a check.
         if (skillPrefab == null) { return; }
@@ -438,7 +438,7 @@ public partial class SeqBattle : UIBase
         _DispSpChrEffectJump(false, G_SklHitID, G_SklUseID);
 
         // BuzzSaw bike
-        var skillPrefab = this.GetSkillEffect();
+        var skillPrefab = GetSkillEffect();
         // Returning early here leaves BikeObject or RingObject unset, and the later ring and
         // transform steps use them without a check.
         if (skillPrefab == null) { return; }

@@ -60,19 +60,19 @@ public partial class SeqBattle
     /// <param name="_sklInfo"></param>
     private void AssaultDriverSetUp(AssaultDriverInfo _sklInfo)
     {
-        _sklInfo.hitWeak   = this.ChkHitWeak(_sklInfo.rcvId, _sklInfo.atkId);
+        _sklInfo.hitWeak   = ChkHitWeak(_sklInfo.rcvId, _sklInfo.atkId);
         _sklInfo.hitDamage = this.GetSkillDamageWeakCheck(_sklInfo.rcvId, _sklInfo.hitWeak);
 
         // 演出的に一対一でも画面が黒くなって攻撃者のみ自由に動かしたいため
-        this.StartSP(NIKU_ENUMS.SP_STARTMODE.MODE1VS1, true);
+        StartSP(NIKU_ENUMS.SP_STARTMODE.MODE1VS1, true);
 
         // Only one gauge is hidden. If the attacker counts as this client's enemy, the receiver's
         // gauge is left as it is.
-        if (this.ChkMyClientEnemy(_sklInfo.atkId))
+        if (ChkMyClientEnemy(_sklInfo.atkId))
         {
             _sklInfo.atkLife.SetGuageDispOFF();
         }
-        else if (this.ChkMyClientEnemy(_sklInfo.rcvId))
+        else if (ChkMyClientEnemy(_sklInfo.rcvId))
         {
             _sklInfo.rcvLife.SetGuageDispOFF();
         }
@@ -102,7 +102,7 @@ public partial class SeqBattle
         this._DispSpChrEffectJump(true, new int[] {_sklInfo.atkId});
 
         // 攻撃者のライフバーを戻す
-        if (this.ChkMyClientEnemy(_sklInfo.atkId))
+        if (ChkMyClientEnemy(_sklInfo.atkId))
         {
             _sklInfo.atkLife.SetGuageDispON();
         }

@@ -253,9 +253,9 @@ public partial class SeqBattle : UIBase
 
 	private void MiracleSuplexSetUp(SeqBattle.MiracleSuplexInfo _sklInfo)
 	{
-		_sklInfo.hitWeak = this.ChkHitWeak(_sklInfo.rcvId, _sklInfo.atkId, -1, true, false, false);
+		_sklInfo.hitWeak = ChkHitWeak(_sklInfo.rcvId, _sklInfo.atkId, -1, true, false, false);
 		_sklInfo.hitDamage = this.GetSkillDamageWeakCheck(_sklInfo.rcvId, _sklInfo.hitWeak);
-		this.StartSP(NIKU_ENUMS.SP_STARTMODE.MODE1VS1, true);
+		StartSP(NIKU_ENUMS.SP_STARTMODE.MODE1VS1, true);
 		this._DispSpChrEffectJump(false, new int[]
 		{
 			_sklInfo.atkId,

@@ -32,7 +32,7 @@ public partial class SeqBattle {
                 else {
                     G_PhaseSub = 14;
                 }
-            } else if ( this.ChkCharaPlayer(G_Ring.G_PhaseID) == true && isNotPvpMode == true) {
+            } else if ( ChkCharaPlayer(G_Ring.G_PhaseID) == true && isNotPvpMode == true) {
                 // NPCのキャラフェイズでない場合は処理しない
                 G_PhaseSub = 14;
             } else if ((int)G_RoundTurnNum <= 1) {

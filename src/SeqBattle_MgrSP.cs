@@ -483,7 +483,7 @@ public partial class SeqBattle : UIBase
 			{
 				// When enemies are no longer touching, their hit records are cleared both ways so
 				// the next contact counts as a new hit.
-				if(this.ChkTeamEnemy(myId,hisId))
+				if(ChkTeamEnemy(myId,hisId))
 				{
 					HitManager.clrHit(myId,hisId);
 					HitManager.clrHit(hisId,myId);
@@ -517,13 +517,13 @@ public partial class SeqBattle : UIBase
 				{
 					int _atkid = isHis ? hisId:myId ;
 					int _hitid = isHis ? myId:hisId ;
-					if(this.ChkTeamEnemy(myId,hisId))
+					if(ChkTeamEnemy(myId,hisId))
 					{
 						// 敵キャラであった場合
 						this._NoPainOpe_ChkHit_AtkToEnemy( _atkid , _hitid , _dir2_bs, ref _dir2, ref _spd2);
 						
 					}
-					else if(this.ChkTeamFriend(myId,hisId))
+					else if(ChkTeamFriend(myId,hisId))
 					{
 						//味方キャラであった場合
 						bool exitflag = this._NoPainOpe_ChkHit_AtkToTeamMate( _atkid , _hitid,ref _dir2 , ref _dir1, ref _spd2, ref _spd1);

@@ -28,7 +28,7 @@ public partial class SeqBattle : UIBase
 		// The phase is set to wait before the coroutine starts, so the turn cannot advance while
 		// the sequence plays.
 		SetPhaseSts( PHASE_STS.SKLEXECWAIT );
-		this.StartSP(SP_STARTMODE.MODE1VS1, true);
+		StartSP(SP_STARTMODE.MODE1VS1, true);
 
 		StartCoroutine( _PhaseSPMeifuToukaishu( _mtInfo ) );
 	}

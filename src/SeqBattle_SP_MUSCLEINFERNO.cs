@@ -30,7 +30,7 @@ public partial class SeqBattle : UIBase
         // method do not affect it.
         var skldmg = GetSkillDamageWeakCheck( G_SklHitID, tmpweak );
         var alldmg = 0;
-		this.StartSP(NIKU_ENUMS.SP_STARTMODE.MODE1VS1, true);
+		StartSP(NIKU_ENUMS.SP_STARTMODE.MODE1VS1, true);
         var enpos = EnSts.nowpos;
         var mypos = MySts.nowpos;
 

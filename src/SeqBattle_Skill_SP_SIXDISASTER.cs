@@ -120,11 +120,11 @@ public partial class SeqBattle
     /// </summary>
     public void PhaseHellCombinationOmegaStart()
     {
-        this.StartSP(NIKU_ENUMS.SP_STARTMODE.MODE2VS1);
+        StartSP(NIKU_ENUMS.SP_STARTMODE.MODE2VS1);
 
         HellCombinationOmegaInfo execInfo = new HellCombinationOmegaInfo();
         execInfo.Initialize(this.G_SklUseID, this.G_TagRunID, this.G_SklHitID, this.G_SkillType2);
-        execInfo.isWeakPoint = this.ChkHitWeak(this.G_SklHitID, this.G_SklUseID);
+        execInfo.isWeakPoint = ChkHitWeak(this.G_SklHitID, this.G_SklUseID);
         execInfo.skillDamage = this.GetSkillDamageWeakCheck(this.G_SklHitID, execInfo.isWeakPoint);
 
         // ChrBall management
@@ -635,7 +635,7 @@ public partial class SeqBattle
     #region PhaseSixDisaster
     public void PhaseSixDisasterStart()
     {
-        this.StartSP(NIKU_ENUMS.SP_STARTMODE.MODE2VSALL);
+        StartSP(NIKU_ENUMS.SP_STARTMODE.MODE2VSALL);
 
         SixDisasterInfo execInfo = new SixDisasterInfo();
         execInfo.Initialize(this.G_SklUseID, this.G_TagRunID, this.G_SkillType2);

@@ -142,7 +142,7 @@ public partial class SeqBattle
 	private void SwordBomberHit(SwordBomberInfo execInfo, int _hitId)
 	{
 		var hitStatus = this.G_Ring.ChrList[_hitId];
-		var tmphit = this.ChkHitWeak(_hitId, execInfo.atkId);
+		var tmphit = ChkHitWeak(_hitId, execInfo.atkId);
 		var dispDamage = this.GetSkillDamageWeakCheck(_hitId, tmphit);
 
 		Beltelio.Singleton<SoundManagerUI>.Instance.PlaySE(SeId.SE_33);

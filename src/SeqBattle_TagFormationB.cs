@@ -562,7 +562,7 @@ public partial class SeqBattle : UIBase
     /// <summary> 松・芝 ハリケーン＆ボマー：セットアップ </summary>
     private void HurricaneBomberSetup(HurricaneBomberInfo _sklInfo)
     {
-        this.StartSP(SP_STARTMODE.MODE2VSALL, true);
+        StartSP(SP_STARTMODE.MODE2VSALL, true);
         this._DispSpChrEffectJump(false, _sklInfo.atkMainId, _sklInfo.atkSubId);
         // Idling, life gauges and fire effects are turned off for both attackers for the whole
         // sequence. Exit turns them back on.

@@ -83,7 +83,7 @@ public partial class SeqBattle
 			}
 		}
 
-		execInfo.WoolPrefab = this.GetSkillEffect();
+		execInfo.WoolPrefab = GetSkillEffect();
 		// With no prefab, Setup ends with the bullets reserved but not shown or positioned. The
 		// later phases still run over the same IDs.
 		if (execInfo.WoolPrefab == null)
@@ -338,7 +338,7 @@ public partial class SeqBattle
 			{
 				hitChrID = i;
 				this._SetSkillHitEffect(G_SklUseID, i, bulletPos, NIKU_ENUMS.TIME_0_25, false, false, status, 1.0f, 1.0f, false);
-				this.SetCharaPat(i, NIKU_ENUMS.DISPPAT.DMAGE);
+				SetCharaPat(i, NIKU_ENUMS.DISPPAT.DMAGE);
 				Coroutine setElectricAnimCoroutine;
 				// A repeat hit restarts the shock animation, so it runs its full length from the
 				// latest hit.

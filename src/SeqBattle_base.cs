@@ -138,7 +138,7 @@ public partial class SeqBattle : UIBase
 	{
 		// In PVP both teams are players, so sides are told apart by team, and slots up to 8 are
 		// searched instead of 4.
-		bool isEnemyTurn = this.GetCharaTeam(this.G_Ring.G_PhaseID) != this.GetMyClientTeam();
+		bool isEnemyTurn = GetCharaTeam(this.G_Ring.G_PhaseID) != GetMyClientTeam();
 		if (isEnemyTurn)
 		{
 			if (useSkill != G_Ring.ChrList[G_Ring.G_PhaseID].isInSkill)
@@ -165,21 +165,21 @@ public partial class SeqBattle : UIBase
 			{
 				// The local team's slots are mapped to panels through GetCHR2INFO before the
 				// one-based offset is added.
-				int appInfoArrayIdx = this.GetCHR2INFO(this.G_Ring.G_PhaseID) + 1;
+				int appInfoArrayIdx = GetCHR2INFO(this.G_Ring.G_PhaseID) + 1;
 				OnClickChrInfo(appInfoArrayIdx, true);
 			}
 
 			if (tagSkillDeckNumber >= 0
 				&& !G_Ring.ChrList[tagSkillDeckNumber].isInSkill)
 			{
-				OnClickChrInfo(this.GetCHR2INFO(tagSkillDeckNumber) + 1, true);
+				OnClickChrInfo(GetCHR2INFO(tagSkillDeckNumber) + 1, true);
 			}
 			else if (tagSkillDeckNumber < 0)
 			{
 				int skilledChrIdx = G_Ring.ChrList.FindIndex(chr => chr.chrid != G_Ring.G_PhaseID && chr.chrid < 8 && chr.isInSkill);
 				if (skilledChrIdx >= 0)
 				{
-					OnClickChrInfo(this.GetCHR2INFO(skilledChrIdx) + 1, true);
+					OnClickChrInfo(GetCHR2INFO(skilledChrIdx) + 1, true);
 				}
 			}
 		}
@@ -876,7 +876,7 @@ public partial class SeqBattle : UIBase
 	void _UpdateActDisp()
 	{
 		int appInfoIdx = 0;
-		if (this.ChkMyClientPlayer(G_Ring.G_PhaseID))
+		if (ChkMyClientPlayer(G_Ring.G_PhaseID))
 		{
 			appInfoIdx = GetCHR2INFO(G_Ring.G_PhaseID);
 			G_ChrInfo[appInfoIdx].SetPanelTurnEffectOn();
@@ -887,8 +887,8 @@ public partial class SeqBattle : UIBase
 		// For allies the first turn is round turn 1, since the ally turn count was already raised;
 		// for enemies it is 0.
 		bool isFirstMyTurn = (
-			(this.ChkCharaPlayer(G_Ring.G_PhaseID) && (int)this.G_RoundTurnNum == 1) ||
-			(!this.ChkCharaPlayer(G_Ring.G_PhaseID) && (int)this.G_RoundTurnNum == 0)
+			(ChkCharaPlayer(G_Ring.G_PhaseID) && (int)this.G_RoundTurnNum == 1) ||
+			(!ChkCharaPlayer(G_Ring.G_PhaseID) && (int)this.G_RoundTurnNum == 0)
 		);
 
 		for (int ii = 0; ii < 20; ii++)
@@ -936,11 +936,11 @@ public partial class SeqBattle : UIBase
 			else
 			{
 				//味方以外は行動禁止じゃない場合
-				if (!this.ChkCharaStop(ii))
+				if (!ChkCharaStop(ii))
 				{
 					int atkval = G_Ring.ChrList[ii].getSkillCnt(false);
 					// An enemy set to act at or after the current enemy shows a count of 0.
-					if (ii >= G_Ring.G_PhaseID && this.ChkMyClientEnemy(G_Ring.G_PhaseID))
+					if (ii >= G_Ring.G_PhaseID && ChkMyClientEnemy(G_Ring.G_PhaseID))
 					{
 						if (StageDataManager.Instance.ChkEnemyAttackAction(ii, G_Ring.ChrList[ii].getEnemyAliveTurn(), G_Ring.ChrList[ii].isBreakOn, isFirstTurn))
 						{
