@@ -11,6 +11,7 @@ using Niku.Models.Data;
 
 public partial class SeqBattle : UIBase
 {
+	public static int TurnTimeLimit { get { return 15; } }
 
 	public SessionState K_SessionState  { get; private set; }
 	public SessionMode  K_SessionMode   { get; private set; }

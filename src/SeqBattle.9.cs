@@ -665,12 +665,12 @@ public partial class SeqBattle : UIBase
 		bool ret_f = false;
 
 		//	スキルを使って攻撃してくるキャラだった場合のみ、スキル用のフラグを設定して終了
-		G_Ring.ChrList[ G_SklUseID ].setStatusFlag( StatusFlag.ENEMY_SKILL );
+		G_Ring.ChrList[ G_SklUseID ].setStatusFlag( 16UL );	// スキル使用: the bit ChkSkillExec reads for the computer side
 		// Both branches return true; only the skill flag and status flag differ.
 		G_SkillUseFlag = _GetActSkillType( ref G_SkillType1, ref G_SkillType2, ref G_SkillTagFlag );
 		if( !G_SkillUseFlag ) {
 			//	フラグを元に戻す
-			G_Ring.ChrList[ G_SklUseID ].clrStatusFlag( StatusFlag.ENEMY_SKILL );
+			G_Ring.ChrList[ G_SklUseID ].clrStatusFlag( 16UL );
 			ret_f = true;
 		} else {
 			ret_f = true;

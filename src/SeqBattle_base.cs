@@ -23,29 +23,6 @@ public partial class SeqBattle : UIBase
 
 
 
-	/// <summary>
-	/// Whole seconds for the turn limit; PVP and co-op read their own section data, every other
-	/// mode reads the solo limit.
-	/// </summary>
-	public static int TurnTimeLimit
-	{
-		get
-		{
-			if (SeqBattle.Instance.K_IsPvpMode)
-			{
-				return SectionDataManager.instance.battleSectionData.pvp_section_data.turn_second;
-			}
-			else if (SeqBattle.Instance.K_IsCoopMode)
-			{
-				return SectionDataManager.instance.battleSectionData.coopSectionInfo.turn_second;
-			}
-			else 
-			{
-				return SectionDataManager.instance.battleSectionData.soloTimeLimit;
-			}
-		}
-	}
-
 
 
 
@@ -750,7 +727,7 @@ public partial class SeqBattle : UIBase
 		bool first_f = false;
 		bool isFirstTurn = (int)this.G_RoundTurnNum == 0;
 
-		if (G_Ring.GetTurnState() == NIKU_ENUMS.TURNSTATE.PLSTART)
+		if (G_Ring.GetTurnState() == NIKU_ENUMS.TURNSTATE.PCSTART)
 		{
 			// The first ally turn of the battle always starts at slot 0.
 			if (_turnno == 0)
