@@ -7,14 +7,14 @@ public static class BattleEndSceneChangeHelper
 {
 	public static void ChangeScene(bool transAnim)
 	{
-		SceneRoot.sectionDataManager.battleSectionData.ClearBattleData();
+		SectionDataManager.instance.battleSectionData.ClearBattleData();
 		if (transAnim)
 		{
-			SceneRoot.sceneManager.ChangeGroupSceneWithBlackOut<BattleGroupScene>();
+			Beltelio.Singleton<SceneManager>.Instance.ChangeGroupSceneWithBlackOut<BattleGroupScene>();
 		}
 		else
 		{
-			SceneRoot.sceneManager.ChangeGroupScene<BattleGroupScene>();
+			Beltelio.Singleton<SceneManager>.Instance.ChangeGroupScene<BattleGroupScene>();
 		}
 	}
 }
