@@ -789,7 +789,7 @@ public partial class SeqBattle : UIBase
 	//----------------------------------------------------------------------
 	//	ダメージ関係
 	//----------------------------------------------------------------------
-	public shielded_int UpdateDmagePvP(int _rcvid , int _atkid , int _dmage ,bool _gimicf = false , int _hitcnt = 1 , int _skldmage = 0 , int _sklmode = 0 , NIKU_ENUMS.BOSS_KO_TYPE _KoType = NIKU_ENUMS.BOSS_KO_TYPE.NONE , NIKU_ENUMS.HIT_COUNT_TYPE _hitCntType = NIKU_ENUMS.HIT_COUNT_TYPE.COMMON ){
+	public shielded_int UpdateDmagePvP(int _rcvid , int _atkid , int _dmage ,bool _gimicf = false , int _hitcnt = 1 , int _skldmage = 0 , int _sklmode = 0 , NIKU_ENUMS.BOSS_KO_TYPE _KoType = NIKU_ENUMS.BOSS_KO_TYPE.DOWN , NIKU_ENUMS.HIT_COUNT_TYPE _hitCntType = NIKU_ENUMS.HIT_COUNT_TYPE.SIMPLE ){
 		bool		_koF = false;
         if( G_GiveupFlag )   { return (shielded_int)0; } // Giveup済みならダメージは入らない
 
@@ -883,17 +883,17 @@ public partial class SeqBattle : UIBase
 		}
 
 		// Gimmick damage and a hit count of zero or less add nothing to the hit counter. An
-		// unknown count type falls through to the DEVIL path.
+		// unknown count type falls through to the LAST path.
 		if (!_gimicf && _hitcnt > 0) {
 			// カウント関係
 			switch (_hitCntType) {
-			case NIKU_ENUMS.HIT_COUNT_TYPE.COMMON:
+			case NIKU_ENUMS.HIT_COUNT_TYPE.SIMPLE:
 				for (int i = 0; i < _hitcnt; i++) {
 					IncHitCount();
 				}
 				break;
 			default:
-			case NIKU_ENUMS.HIT_COUNT_TYPE.DEVIL:
+			case NIKU_ENUMS.HIT_COUNT_TYPE.LAST:
 				AddHitCount(_hitcnt, DEVIL_WAIT_TIME, 0);
 				break;
 			}

@@ -15,7 +15,7 @@ public partial class SeqBattle : UIBase
 	/// <summary>
 	/// ダメージ計算処理を行う
 	/// </summary>
-	public shielded_int UpdateDmagePvE( int _rcvid, int _atkid, int _dmage, bool _gimicf = false, int _hitcnt = 1, int _skldmage = 0, int _sklmode = 0, NIKU_ENUMS.BOSS_KO_TYPE _KoType = NIKU_ENUMS.BOSS_KO_TYPE.NORMAL, NIKU_ENUMS.HIT_COUNT_TYPE _hitCntType = NIKU_ENUMS.HIT_COUNT_TYPE.SIMPLE ) {
+	public shielded_int UpdateDmagePvE( int _rcvid, int _atkid, int _dmage, bool _gimicf = false, int _hitcnt = 1, int _skldmage = 0, int _sklmode = 0, NIKU_ENUMS.BOSS_KO_TYPE _KoType = NIKU_ENUMS.BOSS_KO_TYPE.DOWN, NIKU_ENUMS.HIT_COUNT_TYPE _hitCntType = NIKU_ENUMS.HIT_COUNT_TYPE.SIMPLE ) {
 		const int MODE_NORMAL = 0;
 		const int MODE_SMASH = 1;
 		const int MODE_SYURIKEN = 2;

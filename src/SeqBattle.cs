@@ -167,7 +167,7 @@ public partial class SeqBattle : UIBase
     const float ELK_TIME_THROWPC = 4.0f; // 相手が貫通した時のアニメーション
     const float ELK_TIM_2NDPRESS = 0.10f; // 再攻撃
 	
-	private const NIKU_ENUMS.CHR_STS_ICON_EFECT_TYPE _ELK_APPLY_STATUS= NIKU_ENUMS.CHR_STS_ICON_EFECT_TYPE.STATUS_SP;
+	private const NIKU_ENUMS.CHR_STS_ICON_EFECT_TYPE _ELK_APPLY_STATUS= NIKU_ENUMS.CHR_STS_ICON_EFECT_TYPE.STUN;
     const int _ELK_STUN_TURN = 2;
 
     #endregion 
@@ -978,7 +978,7 @@ public partial class SeqBattle : UIBase
     public bool G_DEB_AutoShotF  = false;
     public bool G_DEB_TestDispF  = false;
     public bool G_DEB_BoundTestF = false; // バウンドバース強制処理を有効にする
-	public Niku.Models.Data.ComboData.Type G_ComboType = Niku.Models.Data.ComboData.Type.NONE;
+	public Niku.Models.Data.ComboData.Type G_ComboType = Niku.Models.Data.ComboData.Type.None;
 
 	#endregion
 
@@ -1097,7 +1097,7 @@ public partial class SeqBattle : UIBase
     GameObject[] G_DebugBottonObj;
     BaseButton[] G_DebugBotton;
 
-	protected BATTLE_STS G_BattleSts = BATTLE_STS.BAS_TOP;	// バトルシーケンス進行ステータス
+	protected BATTLE_STS G_BattleSts = BATTLE_STS.NONE;	// バトルシーケンス進行ステータス
 
     Transform G_Transform = null;	// Transformキャッシュコンポーネント
 	float  G_DebWaitCnt = 0;
@@ -1145,8 +1145,8 @@ public partial class SeqBattle : UIBase
 
     protected SkillItemStatus G_SkillItem = new SkillItemStatus();
 
-    FIGHT_STS G_FightSts = FIGHT_STS.FS_TOP;// バトル展開ステータス
-    public PHASE_STS G_PhaseSts = PHASE_STS.PH_TOP;	// フェーズステータス
+    FIGHT_STS G_FightSts = FIGHT_STS.NONE;// バトル展開ステータス
+    public PHASE_STS G_PhaseSts = PHASE_STS.INIT;	// フェーズステータス
     public int G_PhaseSub = 0;				// フェーズ補助
 
     Vector2 G_VectST;
@@ -1188,7 +1188,7 @@ public partial class SeqBattle : UIBase
     public bool G_ContinueFlg    = false; // 負けた後にコンティニューして継続フラグ
     public int K_TotalTurnNum;
 
-	public PVPSectionData.FinishHoldBonus G_FinishHold = null;
+	public PVPSectionData.FinishHoldBonus G_FinishHold = PVPSectionData.FinishHoldBonus.None;
 
 	public bool KKDSuccessFlag;
 
@@ -1261,13 +1261,13 @@ public partial class SeqBattle : UIBase
 
     bool K_EnablePhaseProcess = false;
 
-	RINGITEMSETUPSTS  G_RingItemSetupSTS  = RINGITEMSETUPSTS.RIS_TOP;
+	RINGITEMSETUPSTS  G_RingItemSetupSTS  = RINGITEMSETUPSTS.INIT;
 
-	EXOBJSETUPSTS     G_ExObjSetupSTS     = EXOBJSETUPSTS.EOS_TOP;
+	EXOBJSETUPSTS     G_ExObjSetupSTS     = EXOBJSETUPSTS.INIT;
 
-	KIZUNAOBJSETUPSTS G_KizunaObjSetupSTS = KIZUNAOBJSETUPSTS.KOS_TOP;
+	KIZUNAOBJSETUPSTS G_KizunaObjSetupSTS = KIZUNAOBJSETUPSTS.INIT;
 
-	SKILLBALLSTS G_SkillBallSetupSTS = SKILLBALLSTS.SBS_BURN_IN;
+	SKILLBALLSTS G_SkillBallSetupSTS = SKILLBALLSTS.INIT;
 
     public RingFollowManager G_RingFollowManager = null;
     public RingRotateFollowManager G_RingRotateFollowManager = null;
