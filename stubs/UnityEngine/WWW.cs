@@ -51,7 +51,7 @@ namespace UnityEngine
 					_bytes = await response.Content.ReadAsByteArrayAsync().ConfigureAwait(false);
 					var headers = new Dictionary<string, string>();
 					foreach (var h in response.Headers.Concat(response.Content.Headers))
-						headers[h.Key] = string.Join(", ", h.Value);
+						headers[h.Key.ToUpperInvariant()] = string.Join(", ", h.Value);
 					_responseHeaders = headers;
 					if (!response.IsSuccessStatusCode)
 						_error = (int)response.StatusCode + " " + response.ReasonPhrase;

@@ -1,0 +1,251 @@
+// Stand-in for the game's HTTP API server. It listens on http://127.0.0.1:<port>/ (the port from
+// the first argument or the setting GAME_SERVER_PORT, 8080 when neither is given) and answers
+// <server>/api/<path> with the envelope the client parses
+// {error_code, error_message, error_action, status, timestamp, master_data_version, result},
+// signed in the X-SIGNATURE header the way BackendResult checks it: "1" followed by the
+// HMAC-SHA256 of "<request X-Signature>\n<X-EPOCH>\n<body>". Players, sessions, decks and quests
+// made by earlier calls live in memory; master data comes from master_data.json beside it.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Security.Cryptography;
+using System.Text;
+using System.Web;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+
+class GameServer
+{
+	const string ApiSecretKey = "API_SECRET_KEY_PLACEHOLDER";
+	const string SignupHmacKey = "SIGNUP_HMAC_KEY_PLACEHOLDER";
+	const string MasterDataVersion = "1";
+
+	class Player
+	{
+		public int id;
+		public long playerCode;
+		public string name = "";
+		public string gameToken;
+		public int agreementId;
+		public int tutorialStep;
+		public Dictionary<int, JObject> decks = new Dictionary<int, JObject>();
+		public Dictionary<int, int> questStates = new Dictionary<int, int>();
+	}
+
+	readonly object gate = new object();
+	readonly Dictionary<string, Player> playersByToken = new Dictionary<string, Player>();
+	readonly Dictionary<string, Player> sessions = new Dictionary<string, Player>();
+	readonly HashSet<string> challenges = new HashSet<string>();
+	readonly string masterData;
+	readonly string baseUrl;
+	int nextPlayerId = 1;
+
+	GameServer(string baseUrl, string masterData)
+	{
+		this.baseUrl = baseUrl;
+		this.masterData = masterData;
+	}
+
+	static void Main(string[] args)
+	{
+		string port = args.Length > 0 ? args[0] : (Environment.GetEnvironmentVariable("GAME_SERVER_PORT") ?? "8080");
+		string baseUrl = "http://127.0.0.1:" + port + "/";
+		string masterPath = Path.Combine(AppContext.BaseDirectory, "master_data.json");
+		var server = new GameServer(baseUrl, File.ReadAllText(masterPath));
+		var listener = new HttpListener();
+		listener.Prefixes.Add(baseUrl);
+		listener.Start();
+		Console.WriteLine("game server listening on " + baseUrl);
+		while (true)
+		{
+			var context = listener.GetContext();
+			System.Threading.Tasks.Task.Run(() => server.Handle(context));
+		}
+	}
+
+	void Handle(HttpListenerContext context)
+	{
+		var request = context.Request;
+		string body = new StreamReader(request.InputStream, Encoding.UTF8).ReadToEnd();
+		var parameters = HttpUtility.ParseQueryString(request.HttpMethod == "POST" ? body : request.Url.Query.TrimStart('?'));
+		string path = request.Url.AbsolutePath.TrimStart('/');
+		if (path.StartsWith("api/")) path = path.Substring(4);
+
+		JToken result;
+		int errorCode = 0;
+		string errorMessage = string.Empty;
+		try
+		{
+			lock (gate)
+			{
+				result = Answer(path, parameters, request.Headers["X-Api-Session"]);
+			}
+		}
+		catch (ApiError e)
+		{
+			result = null;
+			errorCode = e.code;
+			errorMessage = e.Message;
+		}
+
+		long epoch = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+		var envelope = new JObject
+		{
+			["error_code"] = errorCode,
+			["error_message"] = errorMessage,
+			["error_action"] = 0,
+			["status"] = errorCode == 0 ? 0 : 1,
+			["timestamp"] = epoch,
+			["master_data_version"] = MasterDataVersion,
+			["result"] = result,
+		};
+		string text = envelope.ToString(Formatting.None);
+		string requestSignature = request.Headers["X-Signature"] ?? string.Empty;
+		var response = context.Response;
+		response.Headers["X-Epoch"] = epoch.ToString();
+		response.Headers["X-Signature"] = "1" + HmacSha256Hex(requestSignature + "\n" + epoch + "\n" + text, ApiSecretKey);
+		response.ContentType = "application/json";
+		byte[] bytes = Encoding.UTF8.GetBytes(text);
+		response.OutputStream.Write(bytes, 0, bytes.Length);
+		response.Close();
+	}
+
+	class ApiError : Exception
+	{
+		public readonly int code;
+		public ApiError(int code, string message) : base(message) { this.code = code; }
+	}
+
+	JToken Answer(string path, System.Collections.Specialized.NameValueCollection p, string sessionId)
+	{
+		switch (path)
+		{
+			case "android/required_version.json":
+			case "ios/required_version.json":
+				return new JObject
+				{
+					["required_version"] = "1.0.0",
+					["latest_version"] = "1.0.0",
+					["apply_version"] = "",
+					["master_data_version"] = MasterDataVersion,
+					["master_data_table_versions"] = new JArray(),
+					["latest_agreement_version"] = 1,
+					["assets_domain"] = baseUrl.TrimEnd('/'),
+					["unity5_assets_domain"] = baseUrl.TrimEnd('/'),
+					["unity_assets_domain"] = baseUrl.TrimEnd('/'),
+					["link_domain"] = baseUrl.TrimEnd('/'),
+					["master_data_url"] = baseUrl + "api/master_data.json",
+					["compressed_master_data_url"] = "",
+					["coop_quest_enable"] = 1,
+					["coliseum_enable"] = 1,
+				};
+			case "master_data.json":
+				return JToken.Parse(masterData);
+			case "request_challenge":
+			{
+				string challenge = Guid.NewGuid().ToString("N");
+				challenges.Add(challenge);
+				return new JObject { ["challenge"] = challenge };
+			}
+			case "signup":
+			{
+				string challenge = p["challenge"];
+				if (challenge == null || !challenges.Remove(challenge) || p["response"] != HmacSha256Hex(challenge, SignupHmacKey))
+					throw new ApiError(1001, "signup challenge failed");
+				var player = new Player { id = nextPlayerId++, gameToken = Guid.NewGuid().ToString("N") };
+				player.playerCode = 100000000L + player.id;
+				playersByToken[player.gameToken] = player;
+				return new JObject { ["session_id"] = NewSession(player), ["game_token"] = player.gameToken };
+			}
+			case "login":
+			{
+				Player player;
+				if (p["game_token"] == null || !playersByToken.TryGetValue(p["game_token"], out player))
+					throw new ApiError(1002, "unknown game token");
+				return new JObject { ["session_id"] = NewSession(player), ["rewards"] = new JArray() };
+			}
+			case "check_name":
+				return new JObject { ["ok"] = !string.IsNullOrEmpty(p["name"]) };
+		}
+
+		Player me;
+		if (sessionId == null || !sessions.TryGetValue(sessionId, out me))
+			throw new ApiError(1003, "session expired");
+
+		switch (path)
+		{
+			case "edit_name":
+				me.name = p["name"] ?? me.name;
+				return new JObject { ["player"] = PlayerJson(me) };
+			case "agreement":
+				me.agreementId = int.Parse(p["agreement_id"] ?? "0");
+				return new JObject { ["ok"] = true };
+			case "userinfo":
+				return new JObject { ["player"] = PlayerJson(me) };
+			case "hero/deck/update":
+			case "edit_deck_name":
+			{
+				int deckId = int.Parse(p["deck_id"] ?? "1");
+				JObject deck;
+				if (!me.decks.TryGetValue(deckId, out deck)) me.decks[deckId] = deck = new JObject { ["id"] = deckId, ["name"] = "", ["player_hero_ids"] = new JArray() };
+				if (p["name"] != null) deck["name"] = p["name"];
+				if (p.GetValues("player_hero_ids") != null) deck["player_hero_ids"] = new JArray(p.GetValues("player_hero_ids").Select(long.Parse));
+				return new JObject { ["player_deck"] = deck, ["player"] = PlayerJson(me) };
+			}
+			case "hero/deck/select":
+				return new JObject { ["decks"] = new JArray(me.decks.Values), ["player"] = PlayerJson(me) };
+			case "tutorial/init":
+			case "tutorial/start":
+			case "tutorial/clear":
+				me.tutorialStep++;
+				return new JObject { ["player"] = PlayerJson(me) };
+			case "quest/init":
+			case "quest/start":
+			case "quest/continue":
+			case "quest/giveup":
+			case "quest/clear":
+			{
+				int questId = int.Parse(p["quest_id"] ?? p["stage_id"] ?? "0");
+				me.questStates[questId] = path == "quest/clear" ? 2 : 1;
+				return new JObject { ["player"] = PlayerJson(me), ["quest"] = new JObject { ["id"] = questId, ["state"] = me.questStates[questId] } };
+			}
+			default:
+				return new JObject { ["player"] = PlayerJson(me) };
+		}
+	}
+
+	string NewSession(Player player)
+	{
+		string sessionId = Guid.NewGuid().ToString("N");
+		sessions[sessionId] = player;
+		return sessionId;
+	}
+
+	static JObject PlayerJson(Player player)
+	{
+		return new JObject
+		{
+			["id"] = player.id,
+			["name"] = player.name,
+			["rank"] = 1,
+			["player_code"] = player.playerCode,
+			["exp"] = 0,
+			["stamina"] = 10,
+			["max_stamina"] = 10,
+			["money"] = 0,
+			["hero_capacity"] = 100,
+			["friend_capacity"] = 20,
+			["current_deck_id"] = player.decks.Keys.DefaultIfEmpty(1).First(),
+		};
+	}
+
+	static string HmacSha256Hex(string data, string key)
+	{
+		using (var hmac = new HMACSHA256(Encoding.UTF8.GetBytes(key)))
+		{
+			return string.Concat(hmac.ComputeHash(Encoding.UTF8.GetBytes(data)).Select(b => b.ToString("x2")));
+		}
+	}
+}
