@@ -7,6 +7,9 @@ public static class FriendInvitationUtil
     const string InvitationMailTitle = "キン肉マンマッスルショットを一緒にやろう！\n";
     const string InvitationMailBody = "キン肉マンの超人が登場するバウンドアクション対戦RPGゲームでアツいバトルをくり広げよう！\n□公式サイト\nhttp://www.game.example/";
     const string InvitationMessageBySocial = "キン肉マンマッスルショットを一緒にやろう！\n□公式サイト\nhttp://www.game.example/";
+    /// <summary>The iOS share sheet's result codes, as ShareCompleteHandler receives them.</summary>
+    public enum ShareTwitterResult { Cancel = 0, Complete = 1 }
+
     const string InvitationMessageBySMS = "キン肉マンマッスルショットを一緒にやろう！□公式サイト http://www.game.example/";
 
     public static void InviteByLine()

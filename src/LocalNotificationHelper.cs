@@ -166,7 +166,7 @@ public class LocalNotificationHelper
 		System.Action onOkButton = () => {
 			isOk = true;
 		};
-		DynamicMessageWindowScene.Open( title, message, new Button.Params{ text = "いいえ", onClicked = null }, new Button.Params{ text = "はい", onClicked = onOkButton }, null, onClosed, false );
+		DynamicMessageWindowScene.Open( title, message, new Button.Params{ labelText = "いいえ", onClicked = null }, new Button.Params{ labelText = "はい", onClicked = onOkButton }, null, onClosed, false );
 	}
 	/// <summary>
 	/// This is the sum of quest ids across Ope and Kakusei reservations, not the number of heroes,

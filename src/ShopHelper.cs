@@ -89,6 +89,6 @@ public class ShopHelper
 			return;
 		}
 		MessageWindowScene.Open ("購入エラー", "購入が完了しませんでした。",
-			new MessageWindowScene.Button.Params ("OK", () => onFailure.Call (false)));
+			new Button.Params ("OK", () => onFailure.Call (false)));
 	}
 }
