@@ -5,7 +5,6 @@ namespace Niku.Service {
     using Niku.Models.Data.Request;
     using Niku.Models.Data.Response;
     using UnityEngine;
-    using LogicInfoQuest = Niku.Models.Logic.Info.LogicInfoQuest;
 
     public class CoopQuestService : CoopQuestServiceGenerated
     {
@@ -274,7 +273,7 @@ namespace Niku.Service {
                 else {
                     onFailure.Invoke(metadata.error);
                 }
-            }, shouldRetryCoopQuestStartOnError);
+            }, checkCanRetryFunc: shouldRetryCoopQuestStartOnError);
         }
 
         /// <summary>
