@@ -75,5 +75,10 @@ namespace UnityEngine
 		}
 
 		public void Dispose() { }
+
+		public static string EscapeURL(string s, System.Text.Encoding e)
+		{
+			return System.Web.HttpUtility.UrlEncode(s, e);
+		}
 	}
 }
