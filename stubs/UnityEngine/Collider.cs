@@ -1,0 +1,9 @@
+// Stand-in for UnityEngine.Collider: a component that can be switched on and off; nothing collides.
+namespace UnityEngine
+{
+	public class Collider : Component
+	{
+		public bool enabled { get; set; } = true;
+		public bool isTrigger { get; set; }
+	}
+}
