@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.BoxCollider: keeps its box; nothing collides.
+// Stand-in for UnityEngine.BoxCollider: keeps its centre and size (NGUI fits it to a widget).
 namespace UnityEngine
 {
 	public class BoxCollider : Collider

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Collider: a component that can be switched on and off; nothing collides.
+// Stand-in for UnityEngine.Collider: a component that can be switched on and off; no physics runs.
 namespace UnityEngine
 {
 	public class Collider : Component
