@@ -18,19 +18,24 @@ namespace NORVIRIX
 			InstanceFadeTimeScale = 1f;
 		}
 
-		public static IEnumerator FloatFade(Action<float> _TargetAction, float _Time, bool _isUnscaledTime = false)
+		/// <summary>
+		/// Callers also name the time mode ignoreTimeScale (the same as _isUnscaledTime) or
+		/// isScaledTime (its opposite); linearF and destroy are accepted and change nothing.
+		/// </summary>
+		public static IEnumerator FloatFade(Action<float> _TargetAction, float duration, bool _isUnscaledTime = false, bool ignoreTimeScale = false, bool isScaledTime = true, bool linearF = false, bool destroy = false)
 		{
+			_isUnscaledTime = _isUnscaledTime || ignoreTimeScale || !isScaledTime;
 			float _elapsedTime = 0.0f;
-			// With _Time of zero or less, this waits one fixed step, the loop is skipped and the
+			// With duration of zero or less, this waits one fixed step, the loop is skipped and the
 			// action gets only 1. That also keeps the division in the loop from ever seeing a zero
-			// _Time.
-			if (_elapsedTime >= _Time) { yield return YieldInstructionCache.WaitForFixedUpdate; }
+			// duration.
+			if (_elapsedTime >= duration) { yield return YieldInstructionCache.WaitForFixedUpdate; }
 
-			while (_elapsedTime < _Time) {
-				// The action gets progress from 0 up to just under 1. For example, a _Time of 0.5
+			while (_elapsedTime < duration) {
+				// The action gets progress from 0 up to just under 1. For example, a duration of 0.5
 				// in unscaled mode gives 0, 0.046875, 0.09375 and so on, and the exact 1 only
 				// arrives after the loop.
-				_TargetAction(_elapsedTime / _Time);
+				_TargetAction(_elapsedTime / duration);
 				yield return YieldInstructionCache.WaitForFixedUpdate;
 				// Unscaled mode adds a fixed 0.0234375 per step instead of Time.deltaTime, so the
 				// fade takes the same number of fixed steps whatever Time.timeScale is.
@@ -133,32 +138,32 @@ namespace NORVIRIX
 					return (x) => x;
 			}
 		}
-		public static float Lerp(float _from, float _to, float _t, Easing _ease)
+		public static float Lerp(float _from, float _to, float _t, Easing _ease = Easing.Linear)
 		{
 			return Mathf.Lerp(_from, _to, EaseFunc(_ease)(_t));
 		}
 
-		public static Vector2 Lerp(Vector2 _from, Vector2 _to, float _t, Easing _ease)
+		public static Vector2 Lerp(Vector2 _from, Vector2 _to, float _t, Easing _ease = Easing.Linear)
 		{
 			return Vector2.Lerp(_from, _to, EaseFunc(_ease)(_t));
 		}
 
-		public static Vector3 Lerp(Vector3 _from, Vector3 _to, float _t, Easing _ease)
+		public static Vector3 Lerp(Vector3 _from, Vector3 _to, float _t, Easing _ease = Easing.Linear)
 		{
 			return Vector3.Lerp(_from, _to, EaseFunc(_ease)(_t));
 		}
 
-		public static Vector4 Lerp(Vector4 _from, Vector4 _to, float _t, Easing _ease)
+		public static Vector4 Lerp(Vector4 _from, Vector4 _to, float _t, Easing _ease = Easing.Linear)
 		{
 			return Vector4.Lerp(_from, _to, EaseFunc(_ease)(_t));
 		}
 
-		public static Quaternion Lerp(Quaternion _from, Quaternion _to, float _t, Easing _ease)
+		public static Quaternion Lerp(Quaternion _from, Quaternion _to, float _t, Easing _ease = Easing.Linear)
 		{
 			return Quaternion.Lerp(_from, _to, EaseFunc(_ease)(_t));
 		}
 
-		public static Color Lerp(Color _from, Color _to, float _t, Easing _ease)
+		public static Color Lerp(Color _from, Color _to, float _t, Easing _ease = Easing.Linear)
 		{
 			return Color.Lerp(_from, _to, EaseFunc(_ease)(_t));
 		}
