@@ -389,7 +389,7 @@ public class ApplicationLogic
     private void ForceUpdateMaster(Action onSuccess, Action<ErrorData> onFailure)
     {
         var updateMode =
-            MasterDataManager.instance.isLoaded ? SystemService.MasterUpdateMode.OVERWRITE : SystemService.MasterUpdateMode.NEW;
+            MasterDataManager.instance.isLoaded ? SystemService.MasterUpdateMode.UpdateIfNecessary : SystemService.MasterUpdateMode.LoadCacheThenUpdateIfNecessary;
 
         SystemServiceGenerated.New().MasterAndMaterial(onSuccess, onFailure, updateMode);
     }

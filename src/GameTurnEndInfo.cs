@@ -1,6 +1,5 @@
 using UnityEngine;
 using Niku.Common;
-using AtPhoton;
 
 /// <summary>
 /// Payload at the end of a turn: positions, enemy HP and score.

@@ -8,7 +8,6 @@ using Holoville.HOTween;
 /// LCL
 //
 // net common
-using Photon;
 using Niku.Models;
 using Niku.Models.Data;
 /// MessagePanelSystem

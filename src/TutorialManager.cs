@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using Niku;
 using Niku.Models.Data;
 using UnityEngine;
-using Mobage;
 
 /// <summary>
 /// チュートリアルマネージャ
