@@ -343,7 +343,7 @@ public class ApplicationLogic
                     // and the server sends a non-empty version different from the local one.
                     if (checkMasterData && isLoggedIn && isNotEmpty && !isEqualToCurrentVersion)
                     {
-                        DebugScreen.Log(typeof(T).Name + "のAPIでマスタデータ[" + currentVersion + "] → [" + this.masterDataVersion + "]", showOnlyInDebugBuild: false);
+                        DebugScreen.Log(typeof(T).Name + "のAPIでマスタデータ[" + currentVersion + "] → [" + this.masterDataVersion + "]", false);
                         // The local version is set before the reload, so overlapping responses
                         // don't start a second reload for the same version.
                         MasterDataManager.masterDataVersion = masterDataVersion;

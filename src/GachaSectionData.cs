@@ -37,7 +37,7 @@ public class GachaSectionData : AbstractSectionData
 	public Niku.Models.Data.GachaData gachaData{
 		// Never returns null; when no draw is selected the shared Null instance is used so cost
 		// and type reads do not throw.
-		get{ return _gachaData != null ? _gachaData : Niku.Models.Data.GachaDataGenerated.Null; }
+		get{ return _gachaData != null ? _gachaData : Valtetec.Models.Data.GachaDataGenerated.Null; }
 		set{ _gachaData = value; }
 	}
 

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using RoundGimmickData = Niku.Models.Data.RoundGimmickData;
+using RoundGimmickData = Valtetec.Models.Data.RoundGimmickData;
 using EnemyTrapData = Niku.Models.Data.EnemyTrapData;
 
 /// <summary>

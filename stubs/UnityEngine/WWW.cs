@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.WWW: sends a real HTTP request through HttpClient on a worker task;
-// isDone turns true when the reply is in. POST when post data is given, GET otherwise.
+// isDone turns true when the reply is in (a coroutine that yields it waits till then). POST when post data is given, GET otherwise.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -8,7 +8,7 @@ using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-	public class WWW : IDisposable
+	public class WWW : CustomYieldInstruction, IDisposable
 	{
 		static readonly HttpClient client = new HttpClient();
 
@@ -21,6 +21,8 @@ namespace UnityEngine
 		public string url { get; private set; }
 
 		public WWW(string url) : this(url, null, null) { }
+
+		public WWW(string url, WWWForm form) : this(url, form.data, null) { }
 
 		public WWW(string url, byte[] postData, Dictionary<string, string> headers)
 		{
@@ -64,6 +66,7 @@ namespace UnityEngine
 		}
 
 		public bool isDone { get { return task.IsCompleted; } }
+		public override bool keepWaiting { get { return !isDone; } }
 		public string error { get { return isDone ? _error : null; } }
 		public byte[] bytes { get { return isDone ? _bytes : new byte[0]; } }
 		public string text { get { return System.Text.Encoding.UTF8.GetString(bytes); } }
