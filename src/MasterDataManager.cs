@@ -6,6 +6,7 @@ using System.Text;
 using System.Collections.Generic;
 using System.Linq;
 using MiniJSON;
+using GooglePlayGames.OurUtils;
 using Niku;
 using Niku.Models;
 using Niku.Models.Data;

@@ -86,7 +86,7 @@ public class PlayerDataManager : AbstractDataManager
 
         PlayerHelperData playerHelperData = ToPlayerHelperData(pvpDeckData);
 
-        PvpPlayer pvpPlayer = new PvpPlayer(isTop: true, deckId: pvpDeckData.deckId, rankPoint: PlayerColiseumGradeData.GetPlayerColiseumGradeData().point, playerHeroList: playerHeroList, playerHelperData: playerHelperData);
+        PvpPlayer pvpPlayer = new PvpPlayer(isSelf: true, deckId: pvpDeckData.deckId, shougoPoint: PlayerColiseumGradeData.GetPlayerColiseumGradeData().point, playerHeroDataList: playerHeroList, playerHelperData: playerHelperData);
         return pvpPlayer;
     }
 
