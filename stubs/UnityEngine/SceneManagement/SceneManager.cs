@@ -1,11 +1,101 @@
-// Stand-in for UnityEngine.SceneManagement: which scene each object belongs to. Loading scenes by
-// name comes with the scene framework.
+// Stand-in for UnityEngine.SceneManagement: which scene each object belongs to, and loading scenes by name.
+// The build ships no scene files: loading the scene of a name creates its root object with the component
+// whose type has that name (the code names its scenes after their root classes), its serialized fields
+// set as a scene file's reading would set them; unloading the scene destroys its objects.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+
 namespace UnityEngine.SceneManagement
 {
 	public static class SceneManager
 	{
 		internal static int activeHandle = 1;
+		static int lastHandle = 1;
+		static readonly Dictionary<string, int> loaded = new Dictionary<string, int>();
+
 		public static Scene GetActiveScene() { return new Scene(activeHandle); }
+
+		public static AsyncOperation LoadSceneAsync(string sceneName) { return LoadSceneAsync(sceneName, LoadSceneMode.Single); }
+
+		public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
+		{
+			var op = new AsyncOperation();
+			LoadScene(sceneName, mode);
+			op.Complete();
+			return op;
+		}
+
+		public static void LoadScene(string sceneName) { LoadScene(sceneName, LoadSceneMode.Single); }
+
+		public static void LoadScene(string sceneName, LoadSceneMode mode)
+		{
+			var type = RootType(sceneName);
+			if (type == null) { Debug.LogError("Scene '" + sceneName + "' couldn't be loaded: no component type has that name"); return; }
+			if (mode == LoadSceneMode.Single)
+			{
+				foreach (var go in RootObjects(h => true)) Object.Destroy(go);
+				loaded.Clear();
+			}
+			int handle = ++lastHandle;
+			loaded[sceneName] = handle;
+			if (mode == LoadSceneMode.Single) activeHandle = handle;
+			var root = new GameObject(sceneName) { sceneHandle = handle };
+			root.SetActive(false);
+			var component = root.AddComponent(type);
+			SetSerializedDefaults(component);
+			root.SetActive(true);
+		}
+
+		[Obsolete("Use UnloadSceneAsync")]
+		public static bool UnloadScene(string sceneName) { return Unload(sceneName); }
+
+		public static AsyncOperation UnloadSceneAsync(string sceneName)
+		{
+			var op = new AsyncOperation();
+			Unload(sceneName);
+			op.Complete();
+			return op;
+		}
+
+		static bool Unload(string sceneName)
+		{
+			int handle;
+			if (!loaded.TryGetValue(sceneName, out handle)) return false;
+			loaded.Remove(sceneName);
+			foreach (var go in RootObjects(h => h == handle)) Object.Destroy(go);
+			return true;
+		}
+
+		static List<GameObject> RootObjects(Func<int, bool> inScene)
+		{
+			return EngineLoop.LiveObjects().Where(g => g.transform.parent == null && !g.dontDestroyOnLoad && inScene(g.sceneHandle)).ToList();
+		}
+
+		static Type RootType(string name)
+		{
+			var types = AppDomain.CurrentDomain.GetAssemblies().SelectMany(a =>
+			{
+				try { return a.GetTypes(); } catch (ReflectionTypeLoadException e) { return e.Types.Where(t => t != null).ToArray(); }
+			}).Where(t => t.Name == name && typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && !t.IsGenericType).ToList();
+			return types.FirstOrDefault(t => t.Namespace == null) ?? types.FirstOrDefault();
+		}
+
+		/// <summary>As reading a scene file does: serialized strings, lists and arrays are never null; references to engine objects stay empty, since the build has no assets.</summary>
+		static void SetSerializedDefaults(object target)
+		{
+			for (var t = target.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+				foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					if (f.IsInitOnly || f.IsNotSerialized || (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null)) continue;
+					if (f.GetValue(target) != null) continue;
+					var ft = f.FieldType;
+					if (ft == typeof(string)) f.SetValue(target, "");
+					else if (ft.IsArray && ft.GetArrayRank() == 1) f.SetValue(target, Array.CreateInstance(ft.GetElementType(), 0));
+					else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(target, Activator.CreateInstance(ft));
+				}
+		}
 	}
 
 	public struct Scene
