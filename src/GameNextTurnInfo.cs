@@ -28,7 +28,7 @@ public class GameNextTurnInfo : ByteStreamSerializable {
 		this.byteStream.Write(ref this.strength);
 		this.byteStream.Write(ref this.direction);
 
-		return this.byteStream.GetRawByte();
+		return this.byteStream.GetRawByte(false);
 	}
 
 	protected override void Deserialize(ByteStream byteStream) {

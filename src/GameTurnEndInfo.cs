@@ -34,7 +34,7 @@ public class GameTurnEndInfo : ByteStreamSerializable {
 		this.byteStream.Write(ref this.enemyHp);
 		this.byteStream.Write(ref this.score);
 
-		return this.byteStream.GetRawByte();
+		return this.byteStream.GetRawByte(false);
 	}
 
 	protected override void Deserialize(ByteStream byteStream) {
