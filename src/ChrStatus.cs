@@ -2379,7 +2379,7 @@ public void ClearAdditionalWeak()
 
 private void ResetAdditionalWeakDict()
 {
-    for (NIKU_ENUMS.WeakPointID v = NIKU_ENUMS.WeakPointID.UL; v < NIKU_ENUMS.WeakPointID.NON; v++)
+    for (NIKU_ENUMS.WeakPointID v = NIKU_ENUMS.WeakPointID.UL; v < NIKU_ENUMS.WeakPointID.CNT; v++)
     {
         this.G_AdditionalWeakIDs[v] = false;
     }
@@ -2880,7 +2880,7 @@ public void LoadState(ByteStream readOnlyData)
     this.setTeam((NIKU_ENUMS.BTL_TEAM)iBTL_TEAM);
     // This relies on every status type from ELECTRIC to MAX being present in the dictionary, as
     // the constructor ensures.
-    for (NIKU_ENUMS.CHR_STS_ICON_EFECT_TYPE type = NIKU_ENUMS.CHR_STS_ICON_EFECT_TYPE.ELECTRIC; type < NIKU_ENUMS.CHR_STS_ICON_EFECT_TYPE.MAX; type++)
+    for (NIKU_ENUMS.CHR_STS_ICON_EFECT_TYPE type = NIKU_ENUMS.CHR_STS_ICON_EFECT_TYPE.ELECTRIC; type < NIKU_ENUMS.CHR_STS_ICON_EFECT_TYPE.CNT; type++)
     {
         this.BatStatusFlagDictionary[type].LoadState(readOnlyData);
     }
@@ -2991,8 +2991,8 @@ public void LoadState(ByteStream readOnlyData)
         BattleLogger.LogException(string.Format("Desynchronized G_AdditionalWeakTurn: {0}", assertFailLog), false);
     });
     bool _G_AdditionalWeakIDs = false;
-    // Eight flags, one per weak point, in enum order UL up to NON.
-    for (NIKU_ENUMS.WeakPointID v = NIKU_ENUMS.WeakPointID.UL; v < NIKU_ENUMS.WeakPointID.NON; v++)
+    // Eight flags, one per weak point, in enum order UL up to CNT.
+    for (NIKU_ENUMS.WeakPointID v = NIKU_ENUMS.WeakPointID.UL; v < NIKU_ENUMS.WeakPointID.CNT; v++)
     {
         readOnlyData.Read(ref _G_AdditionalWeakIDs, this.G_AdditionalWeakIDs[v], delegate (string assertFailLog)
         {
@@ -3096,7 +3096,7 @@ public void SaveState(ByteStream writeOnlyData)
     writeOnlyData.Write(ref this.enemy_counter_turn);
     int iBTL_TEAM = (int)this.getTeam();
     writeOnlyData.Write(ref iBTL_TEAM);
-    for (NIKU_ENUMS.CHR_STS_ICON_EFECT_TYPE type = NIKU_ENUMS.CHR_STS_ICON_EFECT_TYPE.ELECTRIC; type < NIKU_ENUMS.CHR_STS_ICON_EFECT_TYPE.MAX; type++)
+    for (NIKU_ENUMS.CHR_STS_ICON_EFECT_TYPE type = NIKU_ENUMS.CHR_STS_ICON_EFECT_TYPE.ELECTRIC; type < NIKU_ENUMS.CHR_STS_ICON_EFECT_TYPE.CNT; type++)
     {
         this.BatStatusFlagDictionary[type].SaveState(writeOnlyData);
     }
@@ -3128,7 +3128,7 @@ public void SaveState(ByteStream writeOnlyData)
     writeOnlyData.Write(ref this.G_StunEvasionUsageLimit);
     writeOnlyData.Write(this.BombCount);
     writeOnlyData.Write(this.G_AdditionalWeakTurn);
-    for (NIKU_ENUMS.WeakPointID v = NIKU_ENUMS.WeakPointID.UL; v < NIKU_ENUMS.WeakPointID.NON; v++)
+    for (NIKU_ENUMS.WeakPointID v = NIKU_ENUMS.WeakPointID.UL; v < NIKU_ENUMS.WeakPointID.CNT; v++)
     {
         bool _G_AdditionalWeakIDs = this.G_AdditionalWeakIDs[v];
         writeOnlyData.Write(_G_AdditionalWeakIDs);

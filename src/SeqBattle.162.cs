@@ -68,7 +68,7 @@ public partial class SeqBattle : UIBase
 		// Walks every status type from POISON up to, but not including, MAX. The visual effect is
 		// cleared only for statuses whose count reports an end this turn.
 		for (int stsid = (int)NIKU_ENUMS.CHR_STS_ICON_EFECT_TYPE.POISON;
-			    stsid < (int)NIKU_ENUMS.CHR_STS_ICON_EFECT_TYPE.MAX;
+			    stsid < (int)NIKU_ENUMS.CHR_STS_ICON_EFECT_TYPE.CNT;
 			    stsid++)
 		{
             bool isEffectEnd = false;
@@ -273,7 +273,7 @@ public partial class SeqBattle : UIBase
 
 		// Only a round after the first gets the tutorial round-clear step. NONE and ROUND1 go
 		// straight to the win flow.
-		if (roundNumber != NIKU_ENUMS.ROUNDNO.NONE && roundNumber != NIKU_ENUMS.ROUNDNO.ROUND1)
+		if (roundNumber != NIKU_ENUMS.ROUNDNO.NONE && roundNumber != NIKU_ENUMS.ROUNDNO.R01)
 		{
 			StartCoroutine(StageDataManager.Instance.TurorialOnRoundClear());
 		}
@@ -324,7 +324,7 @@ public partial class SeqBattle : UIBase
 
 		// NONE or ROUND1 runs the final clear sequence and ends in CLEAR. Any other round number
 		// counts the round as cleared and moves on to the next round, ending in NEXT.
-		if (roundNumber == NIKU_ENUMS.ROUNDNO.NONE || roundNumber == NIKU_ENUMS.ROUNDNO.ROUND1)
+		if (roundNumber == NIKU_ENUMS.ROUNDNO.NONE || roundNumber == NIKU_ENUMS.ROUNDNO.R01)
 		{
             // うぎゃーFacecopy
             // _WinCoroutine中にcopyしていたらclearする。

@@ -1098,7 +1098,7 @@ public partial class SeqBattle : UIBase
         K_EnablePhaseProcess = true;
 
 		//フェーズ処理に渡す為にここで待つ
-		while (G_FightSts == FIGHT_STS.NOW) { yield return YieldInstructionCache.WaitForFixedUpdate; }
+		while (G_FightSts == FIGHT_STS.FIGHT) { yield return YieldInstructionCache.WaitForFixedUpdate; }
         //フェーズ処理を不可能に
         K_EnablePhaseProcess = false;
 

@@ -177,7 +177,7 @@ public partial class SeqBattle : UIBase
         int randSumVal = 0;
         // If the category weights sum to less than the roll, no branch is taken and the defaults
         // of HEAL and GYUDON are returned.
-        for (int i = 0; i < (int)NIKU_ENUMS.RING_ITEM_TYPE.NUM; i++)
+        for (int i = 0; i < (int)NIKU_ENUMS.RING_ITEM_TYPE.CNT; i++)
         {
             randSumVal += StageDataManager.Instance.LotKizunaRingItemTypeTblPvP[i];
             if (rand <= randSumVal)

@@ -540,7 +540,7 @@ public partial class SeqBattle : UIBase
         // Phase processing runs only between READY and the end of the MAIN fight state.
         K_EnablePhaseProcess = true;
 
-        while (G_FightSts == FIGHT_STS.MAIN)
+        while (G_FightSts == FIGHT_STS.FIGHT)
         {
             yield return YieldInstructionCache.WaitForFixedUpdate;
         }

@@ -533,7 +533,7 @@ public partial class SeqBattle : UIBase
     //HP回復ログ記録
     public void SetBattleLog_RecoveryHPData(int chrId, int _value, SeqBattle_LogConst.RecoverType _type)
     {
-        if (_type == SeqBattle_LogConst.RecoverType.NONE) return;
+        if (_type == SeqBattle_LogConst.RecoverType.None) return;
 
         Niku.Models.Data.PlayerHeroData _data = null;
 

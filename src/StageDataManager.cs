@@ -498,7 +498,7 @@ public partial class StageDataManager : MonoBehaviour
 	shielded_int GetRopeGimicValuePvP( int _retsts )
 	{
 		int retval = 0;
-		for( int ii=(int)NIKU_ENUMS.NIKUDIR.UP ; ii<(int)NIKU_ENUMS.NIKUDIR.MAX; ++ii )
+		for( int ii=(int)NIKU_ENUMS.NIKUDIR.UP ; ii<(int)NIKU_ENUMS.NIKUDIR.CNT; ++ii )
 		{
 			if( (_retsts & 1<<ii) != 0 )
 			{
@@ -788,7 +788,7 @@ public partial class StageDataManager : MonoBehaviour
 			}
 
 			// 上下左右をスキャン ・・・下位の処理は各方向一個だけ
-			for( int ii=(int)NIKU_ENUMS.NIKUDIR.UP ; ii<(int)NIKU_ENUMS.NIKUDIR.MAX; ++ii )
+			for( int ii=(int)NIKU_ENUMS.NIKUDIR.UP ; ii<(int)NIKU_ENUMS.NIKUDIR.CNT; ++ii )
 			{
 				if( (_retsts & (1<<((int)ii))) != 0 )
 				{
@@ -798,7 +798,7 @@ public partial class StageDataManager : MonoBehaviour
 			}
 		}else{
 			// 上下左右をスキャン ・・・下位の処理は各方向一個だけ
-			for( int ii=(int)NIKU_ENUMS.NIKUDIR.UP ; ii<(int)NIKU_ENUMS.NIKUDIR.MAX; ++ii )
+			for( int ii=(int)NIKU_ENUMS.NIKUDIR.UP ; ii<(int)NIKU_ENUMS.NIKUDIR.CNT; ++ii )
 			{
 				if( (_retsts & (1<<((int)ii))) != 0 )
 				{
@@ -829,7 +829,7 @@ public partial class StageDataManager : MonoBehaviour
 			}
 
 			// 上下左右をスキャン ・・・下位の処理は各方向一個だけ
-			for( int ii=(int)NIKU_ENUMS.NIKUDIR.UP ; ii<(int)NIKU_ENUMS.NIKUDIR.MAX; ++ii )
+			for( int ii=(int)NIKU_ENUMS.NIKUDIR.UP ; ii<(int)NIKU_ENUMS.NIKUDIR.CNT; ++ii )
 			{
 				if( (_retsts & (1<<((int)ii))) != 0 )
 				{
@@ -838,7 +838,7 @@ public partial class StageDataManager : MonoBehaviour
 			}
 		}else{
 			// 上下左右をスキャン ・・・下位の処理は各方向一個だけ
-			for( int ii=(int)NIKU_ENUMS.NIKUDIR.UP ; ii<(int)NIKU_ENUMS.NIKUDIR.MAX; ++ii )
+			for( int ii=(int)NIKU_ENUMS.NIKUDIR.UP ; ii<(int)NIKU_ENUMS.NIKUDIR.CNT; ++ii )
 			{
 				if( (_retsts & (1<<((int)ii))) != 0 )
 				{
@@ -867,7 +867,7 @@ public partial class StageDataManager : MonoBehaviour
 			}
 
 			// 上下左右をスキャン ・・・下位の処理は各方向一個だけ
-			for( int ii=(int)NIKU_ENUMS.NIKUDIR.UP ; ii<(int)NIKU_ENUMS.NIKUDIR.MAX; ++ii )
+			for( int ii=(int)NIKU_ENUMS.NIKUDIR.UP ; ii<(int)NIKU_ENUMS.NIKUDIR.CNT; ++ii )
 			{
 				if( (_retsts & (1<<((int)ii))) != 0 )
 				{
@@ -876,7 +876,7 @@ public partial class StageDataManager : MonoBehaviour
 			}
 		}else{
 			// 上下左右をスキャン ・・・下位の処理は各方向一個だけ
-			for( int ii=(int)NIKU_ENUMS.NIKUDIR.UP ; ii<(int)NIKU_ENUMS.NIKUDIR.MAX; ++ii )
+			for( int ii=(int)NIKU_ENUMS.NIKUDIR.UP ; ii<(int)NIKU_ENUMS.NIKUDIR.CNT; ++ii )
 			{
 				if( (_retsts & (1<<((int)ii))) != 0 )
 				{
