@@ -7,6 +7,7 @@ public static class Program
 	public static int Main(string[] args)
 	{
 		int frames = args.Length > 0 ? int.Parse(args[0]) : 60;
+		GameServerProcess.Start();
 		FirstScene.Load();
 		EngineLoop.RunFrames(frames);
 		Console.WriteLine("ran " + Time.frameCount + " frames, " + Time.time.ToString("F2") + " s; "

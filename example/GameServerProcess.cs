@@ -1,0 +1,46 @@
+// Starts the game's server stand-in (stubs/GameServer) on this machine and points the client's
+// server setting (the player pref that Config.GameServerUrl reads) at it.
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using UnityEngine;
+
+public static class GameServerProcess
+{
+	static Process process;
+
+	/// <summary>The port comes from the setting GAME_SERVER_PORT, else a free one.</summary>
+	public static string Start()
+	{
+		if (process != null && !process.HasExited) return PlayerPrefs.GetString("niku_game_server_url");
+		int port;
+		if (!int.TryParse(Environment.GetEnvironmentVariable("GAME_SERVER_PORT"), out port))
+		{
+			var probe = new TcpListener(IPAddress.Loopback, 0);
+			probe.Start();
+			port = ((IPEndPoint)probe.LocalEndpoint).Port;
+			probe.Stop();
+		}
+		var start = new ProcessStartInfo("dotnet")
+		{
+			UseShellExecute = false,
+			RedirectStandardOutput = true,
+		};
+		start.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "GameServer.dll"));
+		start.ArgumentList.Add(port.ToString());
+		process = Process.Start(start);
+		process.StandardOutput.ReadLine();
+		AppDomain.CurrentDomain.ProcessExit += (s, e) => Stop();
+		string url = "http://127.0.0.1:" + port + "/";
+		PlayerPrefs.SetString("niku_game_server_url", url);
+		return url;
+	}
+
+	public static void Stop()
+	{
+		if (process != null && !process.HasExited) process.Kill();
+		process = null;
+	}
+}
