@@ -305,7 +305,7 @@ namespace Niku.Models.Data
         {
             int episoteType = this.value;
             // The value column is read but not used; this always opens the event quest select.
-            BattleSelectHelper.SceneParam param = BattleSelectHelper.SceneParam.CreateByEpisodeType(EpisodeData.Type.Event);
+            BattleSelectHelper.SceneParam param = BattleSelectHelper.SceneParam.CreateByEpisodeType((int)EpisodeData.Type.Event);
             Singleton<SceneManager>.Instance.JumpPageSceneWithBlackOut<QuestSelectPageScene>(param);
         }
 
