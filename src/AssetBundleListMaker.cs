@@ -5,6 +5,7 @@ using Beltelio;
 using System;
 using Niku.Models.Data;
 using At;
+using Valtetec.Models.Data;
 
 public class AssetBundleListMaker {
 

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Niku.Models.Data;
 using Niku.Service;
 using Niku.Models.Data.Response;
+using Valtetec.Service;
 
 /// <summary>
 /// ダミーデータを生成するPurchaseManagerクラス

@@ -1,6 +1,7 @@
 using Niku.Models.Data;
 using UnityEngine;
 using System.Collections;
+using Valtetec.Models.Data;
 
 public class EnemyGimmick_AbyssGuardian : RoundGimmickBase
 {

@@ -2,6 +2,7 @@ using Niku.Models.Data;
 using UnityEngine;
 using System.Collections.Generic;
 using System.Collections;
+using Valtetec.Models.Data;
 
 public class RoundGimmickTypeParamBlackWidowCurse : RoundGimmickTypeParam
 {

@@ -1,5 +1,6 @@
 using Niku.Models.Data;
 using UnityEngine;
+using Valtetec.Models.Data;
 
 public class RoundGimmickTypeParamBlock : RoundGimmickTypeParam
 {

@@ -3,6 +3,7 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using Valtetec.Models.Data;
 
 public class RoundGimmickTypeParamDirectionalFloor : RoundGimmickTypeParam
 {

@@ -1,6 +1,7 @@
 using Niku.Models.Data;
-using RoundGimmickData = Niku.Models.Data.RoundGimmickData;
+using RoundGimmickData = Valtetec.Models.Data.RoundGimmickData;
 using UnityEngine;
+using Valtetec.Models.Data;
 
 /// <summary>
 /// Kenzan gimmick

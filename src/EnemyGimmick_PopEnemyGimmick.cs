@@ -1,8 +1,9 @@
 using Niku.Models.Data;
-using RoundGimmickData = Niku.Models.Data.RoundGimmickData;
+using RoundGimmickData = Valtetec.Models.Data.RoundGimmickData;
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+using Valtetec.Models.Data;
 
 /// <summary>
 /// Enemy trap spawning gimmick

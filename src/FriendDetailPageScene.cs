@@ -3,7 +3,7 @@ using UnityEngine;
 using Niku.Models.Data.Response;
 using Niku.Service;
 using Niku.Models.Data;
-using SocialServiceGenerated = Niku.Service.SocialServiceGenerated;
+using SocialServiceGenerated = Valtetec.Service.SocialServiceGenerated;
 
 
 /// <summary>

@@ -6,6 +6,7 @@ using Niku.Models.Data;
 using Niku.Models.Data.Response;
 using Niku.Service;
 using UnityEngine;
+using Valtetec.Service;
 
 [RequireComponent(typeof(UIPanel))]
 public class FriendRequestGameResultPage : AbstractGameResultPage

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 using Niku.Models.Data.Response;
 using Niku.Service;
 using Niku.Models.Data;
-using SocialServiceGenerated = Niku.Service.SocialServiceGenerated;
+using SocialServiceGenerated = Valtetec.Service.SocialServiceGenerated;
 using UnityEngine;
 
 /// <summary>

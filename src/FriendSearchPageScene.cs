@@ -60,7 +60,7 @@ public class FriendSearchPageScene : PageSceneRoot
     private void StartFriendSearch()
     {
 		int playerCode = System.Convert.ToInt32( userCodeInput.value );
-		Niku.Service.SocialServiceGenerated.New().FriendSearch(playerCode, (response) =>
+		Valtetec.Service.SocialServiceGenerated.New().FriendSearch(playerCode, (response) =>
 		{
 			// Passed through a static field because page changes take no parameters here.
 			FriendSearchResultPageScene.targetPlayerHelperData = response.targetPlayer;

@@ -14,6 +14,7 @@ using Niku.Service;
 using Niku.Models.Data.Request.Battle;
 
 using UE = UnityEngine;
+using Valtetec.Service;
 
 /// <summary>
 /// 助っ人を取得、表示、選択するシーン

@@ -1,5 +1,6 @@
 using UnityEngine;
 using Niku.Models.Data;
+using Valtetec.Models.Data;
 
 /// <summary>
 /// オーバーボディアイテム用クラス

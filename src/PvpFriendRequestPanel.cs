@@ -7,6 +7,7 @@ using System;
 using Niku.Constant;
 using Niku.Models.Data;
 using Niku;
+using Valtetec.Service;
 
 [RequireComponent(typeof(UIPanel))]
 public class PvpFriendRequestPanel : Beltelio.Scene.BaseScript

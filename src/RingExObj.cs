@@ -6,6 +6,7 @@ using Beltelio;
 using Niku.Models.Data;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using Valtetec.Models.Data;
 
 /// <summary>
 /// Board object for one trap or round gimmick. It lives as a pooled slot: Clear returns it to IDLE

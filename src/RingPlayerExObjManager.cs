@@ -4,6 +4,7 @@ using System.Linq;
 using System.Text;
 using UnityEngine;
 using Niku.Models.Data;
+using Valtetec.Models.Data;
 
 /// <summary>
 /// IS03ドレミコレクション収録コンテンツのプレイヤー用ギミック追加対応.

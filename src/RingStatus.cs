@@ -6,6 +6,7 @@ using System;
 using System.Collections.Generic;
 
 using Niku.Models.Data;
+using Valtetec.Models.Data;
 
 public class RingStatus : ISerializableState
 {

@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
-using RoundGimmickData = Niku.Models.Data.RoundGimmickData;
-using RoundGimmickActionData = Niku.Models.Data.RoundGimmickActionData;
+using RoundGimmickData = Valtetec.Models.Data.RoundGimmickData;
+using RoundGimmickActionData = Valtetec.Models.Data.RoundGimmickActionData;
 using RoundGimmickDataGenerated = Niku.Models.Data.RoundGimmickDataGenerated;
 using EnemyTrapData = Niku.Models.Data.EnemyTrapData;
 

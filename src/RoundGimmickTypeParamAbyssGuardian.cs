@@ -1,4 +1,5 @@
 using Niku.Models.Data;
+using Valtetec.Models.Data;
 
 /// <summary>
 /// Ties the AbyssGuardian gimmick type to the AbyssGuardian enemy trap type.

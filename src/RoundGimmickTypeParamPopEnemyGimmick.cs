@@ -1,5 +1,5 @@
 using EnemyTrapData = Niku.Models.Data.EnemyTrapData;
-using RoundGimmickData = Niku.Models.Data.RoundGimmickData;
+using RoundGimmickData = Valtetec.Models.Data.RoundGimmickData;
 
 /// <summary>
 /// Type parameter of the enemy trap spawning gimmick

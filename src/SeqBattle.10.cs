@@ -5,6 +5,7 @@ using System;
 using System.Xml.Serialization;
 using Niku.Models.Data;
 using Beltelio;
+using Valtetec.Models.Data;
 
 // = + = + = + = + = + = + = + = + = + = //
 // バトルのシーケンス

@@ -6,6 +6,7 @@ using System;
 using Holoville.HOTween;
 using Niku.Models.Data;
 using Beltelio;
+using Valtetec.Models.Data;
 
 public partial class SeqBattle : UIBase
 {

@@ -265,7 +265,7 @@ public partial class SeqBattle : UIBase
             // Ring, boss and background assets always load.
             if (StageDataManager.Instance.RoundEnemyDataList.ContainsKey(StageDataManager.Instance.NowRoundInt))
             {
-                System.Collections.Generic.List<Niku.Models.Data.RoundEnemyData> _list = StageDataManager.Instance.RoundEnemyDataList[StageDataManager.Instance.NowRoundInt];
+                System.Collections.Generic.List<Valtetec.Models.Data.RoundEnemyData> _list = StageDataManager.Instance.RoundEnemyDataList[StageDataManager.Instance.NowRoundInt];
 
                 if (_list != null && _list.Count > 0)
                 {

@@ -6,6 +6,7 @@ using System.Collections;
 using System;
 
 using Niku.Models.Data;
+using Valtetec.Models.Data;
 
 public partial class SeqBattle {
 

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using Niku.Models.Data;
+using Valtetec.Models.Data;
 
 public partial class StageDataManager : MonoBehaviour
 {

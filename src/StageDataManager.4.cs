@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System;
 
 using Niku.Models.Data;
+using Valtetec.Models.Data;
 
 public partial class StageDataManager : MonoBehaviour {
 

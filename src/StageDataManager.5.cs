@@ -2,6 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using Niku.Models.Data;
+using Valtetec.Models.Data;
 
 /// <summary>
 /// ステージ読み込み&保持管理クラス

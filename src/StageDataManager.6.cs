@@ -4,6 +4,7 @@ using System.Collections;
 using System.Collections.Generic;
 using Niku.Common;
 using Niku.Models.Data;
+using Valtetec.Models.Data;
 
 /// <summary>
 /// ステージ情報管理

@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using Niku.Models.Data;
+using Valtetec.Models.Data;
 
 /// <summary>
 /// ゲームステージの組み立てを行う

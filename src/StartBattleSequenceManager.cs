@@ -4,6 +4,7 @@ using At.Pkgs.Extensions;
 using Niku.Models.Data;
 using Niku.Models.Data.Response;
 using Niku.Service;
+using Valtetec.Service;
 
 public class StartBattleSequenceManager : AbstractSequenceManager {
 	public static StartBattleSequenceManager instance { get {return SingletonContainer.GetInstance<StartBattleSequenceManager>();} }
