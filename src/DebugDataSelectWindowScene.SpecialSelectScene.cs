@@ -4,6 +4,7 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Niku.Models.Data;
+using Valtetec.Models.Data;
 
 /// <summary>
 /// Debug window listing special moves; the returned entry depends on the clicked asset and the rank

@@ -4,6 +4,7 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Niku.Models.Data;
+using Valtetec.Models.Data;
 
 /// <summary>
 /// Debug window listing tag specials; main and sub entries of one asset are kept apart by the

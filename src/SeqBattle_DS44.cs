@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using UnityEngine;
+using Niku.Models.Data;
 
 public partial class SeqBattle {
     //---------------------------------------------------------------

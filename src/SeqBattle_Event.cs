@@ -7,6 +7,7 @@ using System;
 
 using Niku.Models.Data;
 using Valtetec.Models.Data;
+using Beltelio.Util;
 
 public partial class SeqBattle {
 
