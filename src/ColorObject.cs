@@ -126,7 +126,7 @@ public class ColorObject : MonoBehaviour
         }
     }
 
-    public void ChangeAlpha(float a, float time = 0.3f, System.Action cal = null, EaseType type = EaseType.Linear)
+    public void ChangeAlpha(float toValue, float duration = 0.3f, System.Action cal = null, EaseType type = EaseType.Linear)
     {
         // Replaces any earlier callback, even with null.
         this.callback = cal;
@@ -138,9 +138,9 @@ public class ColorObject : MonoBehaviour
             this._tweener.Kill();
         }
         this._tweener = HOTween.To(this,
-                                   time,
+                                   duration,
                                    new TweenParms()
-                                   .Prop("alpha", a)
+                                   .Prop("alpha", toValue)
                                    .OnComplete(Complete)
                                    .Ease(type));
     }

@@ -50,7 +50,7 @@ public class SpDemonicFight : SingleSpSetting
     /// The debug* members set the status effect, its turn count, the onomatopoeia id and the cut-in
     /// effect for debugging. They do not change the hit count or KO settings above.
     /// </summary>
-    public override SingleSpSetting.AddStatusType debugAddStatusType { get { return AddStatusType.PowerDown; } }
+    public override AddStatusType debugAddStatusType { get { return AddStatusType.PowerDown; } }
     /// <summary>
     /// Turn count for the debug PowerDown status above. The same 3 is used by several moves in this
     /// file.
@@ -128,7 +128,7 @@ public class SpDoubleBurial : SingleSpSetting
     public override NIKU_ENUMS.SKLTARGET GetTargetType(){	return NIKU_ENUMS.SKLTARGET.TARGET1;	}
     public override void InputSkillExecBranch(){	SeqBattle.Instance.PhaseSP_DoubleBurial();	}
     public override void InputSkillArrow( bool _firstFlag ) { SeqBattle.Instance.DoubleBurialSkillArrow(_firstFlag);}
-    public override SingleSpSetting.AddStatusType debugAddStatusType { get { return AddStatusType.PowerDown; } }
+    public override AddStatusType debugAddStatusType { get { return AddStatusType.PowerDown; } }
     public override int debugAddStatusTurn { get { return 3; } }
     public override int debugCutinEffect { get { return 2; } }
     public override int debugOnomatopoeiaId { get { return 27; } }
@@ -201,7 +201,7 @@ public class SpSaintRagingOx : SingleSpSetting
     /// <summary>
     /// Petrified is the only debug status in this file that is not PowerDown or Stun.
     /// </summary>
-    public override SingleSpSetting.AddStatusType debugAddStatusType { get { return AddStatusType.Petrified; } }
+    public override AddStatusType debugAddStatusType { get { return AddStatusType.Petrified; } }
     public override int debugAddStatusTurn { get { return 3; } }
 }
 
@@ -249,7 +249,7 @@ public class SpKingGermanSuplex : SingleSpSetting
     /// <summary>
     /// The debug Stun lasts 1 turn here, while SpChoujinEncyclopedia99 uses 3.
     /// </summary>
-    public override SingleSpSetting.AddStatusType debugAddStatusType { get { return AddStatusType.Stun; } }
+    public override AddStatusType debugAddStatusType { get { return AddStatusType.Stun; } }
     public override int debugAddStatusTurn { get { return 1; } }
     public override int debugOnomatopoeiaId { get { return 29; } }
     public override int debugCutinEffect { get { return 2; } }

@@ -4,14 +4,14 @@ using System.Collections.Generic;
 public class TextureDictionary
 {
 	Dictionary<string, Texture> dictionary = new Dictionary<string, Texture>();
-	public Texture GetTexture(string name, Texture defaultValue = null)
+	public Texture GetTexture(string subImage, Texture defaultValue = null)
 	{
 		// Never returns null: a missing or null entry falls back to defaultValue, else the white
 		// texture.
 		Texture result = (defaultValue != null) ? defaultValue : Texture2D.whiteTexture;
-		if (dictionary.ContainsKey(name) && dictionary[name] != null)
+		if (dictionary.ContainsKey(subImage) && dictionary[subImage] != null)
 		{
-			result = dictionary[name];
+			result = dictionary[subImage];
 		}
 		return result;
 	}
