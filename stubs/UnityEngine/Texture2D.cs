@@ -4,5 +4,9 @@ namespace UnityEngine
 	public class Texture2D : Texture
 	{
 		public Texture2D(int width, int height) { this.width = width; this.height = height; }
+
+		static Texture2D white, black;
+		public static Texture2D whiteTexture { get { return white ?? (white = new Texture2D(4, 4) { name = "white" }); } }
+		public static Texture2D blackTexture { get { return black ?? (black = new Texture2D(4, 4) { name = "black" }); } }
 	}
 }
