@@ -211,6 +211,24 @@ class GameServer
 				me.questStates[questId] = path == "quest/clear" ? 2 : 1;
 				return new JObject { ["player"] = PlayerJson(me), ["quest"] = new JObject { ["id"] = questId, ["state"] = me.questStates[questId] } };
 			}
+			case "photon_appkey":
+				// The realtime app id of the Photon stand-in and a token for its custom authentication.
+				return new JObject { ["appkey"] = PhotonAppId, ["token"] = HmacSha256Hex(me.id + "\n" + sessionId, ApiSecretKey) };
+			case "room/create":
+			{
+				// A co-op room: its id names the realtime room, its token keys the event encryption.
+				var room = new JObject
+				{
+					["id"] = me.id, ["name"] = me.name, ["rank"] = 1, ["player_code"] = me.playerCode,
+					["room_id"] = nextRoomId++, ["stage_id"] = int.Parse(p["stage_id"] ?? "0"), ["quest_id"] = int.Parse(p["stage_id"] ?? "0"),
+					["player_deck_heros"] = new JArray(), ["room_token"] = Guid.NewGuid().ToString("N"),
+					["is_kizuna_limit"] = p["is_kizuna_limit"] == "1" || p["is_kizuna_limit"] == "true", ["is_level_limit"] = p["is_level_limit"] == "1" || p["is_level_limit"] == "true",
+				};
+				rooms.Add(room);
+				return new JObject { ["room"] = room, ["player_room_session_ttl"] = 30000, ["player"] = PlayerJson(me) };
+			}
+			case "room/list":
+				return new JObject { ["rooms"] = new JArray(rooms), ["player"] = PlayerJson(me) };
 			default:
 				return new JObject { ["player"] = PlayerJson(me) };
 		}
@@ -248,4 +266,9 @@ class GameServer
 			return string.Concat(hmac.ComputeHash(Encoding.UTF8.GetBytes(data)).Select(b => b.ToString("x2")));
 		}
 	}
+
+	// The realtime side: the Photon stand-in's app id and the co-op rooms made so far.
+	const string PhotonAppId = "8d3a5f0e6c1b4e2a9f7d0c5b3a1e6f24";
+	readonly List<JObject> rooms = new List<JObject>();
+	int nextRoomId = 1;
 }
