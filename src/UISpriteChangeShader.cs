@@ -3,73 +3,103 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// シェーダー差し替えスプライト: a sprite that takes the look of another sprite (its atlas, sprite,
-/// size and colour) and draws it with another shader, above or below it by a depth offset. The
-/// effects use it for outlines, glows, after-images and grey copies of a character's parts; the
-/// changed material is shared per dictionary name and shader.
+/// Shows a copy of a sprite drawn with another shader (an outline, a white flash, a grey after-image).
+/// The UISprite on this object takes the base sprite's atlas, sprite, size, pivot and colour, a depth
+/// next to it, and an atlas whose material uses the shader. Atlases made under the same dictionary
+/// name are shared.
 /// </summary>
-public class UISpriteChangeShader : UISprite
+[RequireComponent(typeof(UISprite))]
+public class UISpriteChangeShader : MonoBehaviour
 {
-	private static readonly Dictionary<string, Material> MaterialDictionary = new Dictionary<string, Material>();
+	static Dictionary<string, UIAtlas> atlasDict = new Dictionary<string, UIAtlas>();
 
-	private Shader mChangeShader;
-	private Material mChangeMaterial;
+	[SerializeField]
+	private UISprite baseSprite = null;
+	[SerializeField]
+	private Shader shader = null;
+	[SerializeField]
+	private string dictName = null;
+	[SerializeField]
+	private int depthOffset = 1;
 
-	/// <summary>The sprite that draws the copy: this one.</summary>
-	public UISprite clonedSprite { get { return this; } }
+	private UISprite _clonedSprite = null;
 
-	public override Material material
+	/// <summary>
+	/// The sprite that shows the copy.
+	/// </summary>
+	public UISprite clonedSprite
 	{
-		get { return mChangeMaterial != null ? mChangeMaterial : base.material; }
-		set { }
+		get { return _clonedSprite; }
 	}
 
-	public void Init(UISprite _original, Shader _shader, string _dictName, int _depthOffset = 0)
+	public void Init(UISprite _baseSprite, string _shaderName, string _dictName = null, int _depthOffset = 1)
 	{
-		mChangeShader = _shader;
-		CopyFrom(_original);
-		if (_original != null)
-		{
-			depth = _original.depth + _depthOffset;
+		Init(_baseSprite, Shader.Find(_shaderName), _dictName, _depthOffset);
+	}
+
+	public void Init(UISprite _baseSprite, Shader _shader, string _dictName = null, int _depthOffset = 1)
+	{
+		baseSprite = _baseSprite;
+		shader = _shader;
+		dictName = _dictName;
+		depthOffset = _depthOffset;
+
+		_clonedSprite = gameObject.SafeGetComponent<UISprite>();
+		if (baseSprite == null) {
+			return;
 		}
-		ApplyShader(_dictName);
-	}
-
-	public void Init(UISprite _original, string _shaderName, string _dictName, int _depthOffset = 0)
-	{
-		Init(_original, Shader.Find(_shaderName), _dictName, _depthOffset);
+		_clonedSprite.atlas = GetAtlas(baseSprite.atlas);
+		_clonedSprite.spriteName = baseSprite.spriteName;
+		_clonedSprite.pivot = baseSprite.pivot;
+		_clonedSprite.width = baseSprite.width;
+		_clonedSprite.height = baseSprite.height;
+		_clonedSprite.color = baseSprite.color;
+		_clonedSprite.depth = baseSprite.depth + depthOffset;
 	}
 
 	/// <summary>
-	/// Waits until the atlas's asset bundle has loaded, then draws with the changed shader.
+	/// Makes the copy from the settings given in the inspector, once the frame's setup has run.
 	/// </summary>
 	public IEnumerator PrepareSprite()
 	{
-		while (atlas != null && atlas.useAssetBundle && !atlas.isAssetBundleLoaded)
-		{
-			yield return null;
-		}
-		ApplyShader(null);
+		yield return null;
+		Init(baseSprite, shader, dictName, depthOffset);
 	}
 
-	private void ApplyShader(string _dictName)
+	/// <summary>
+	/// Clears the copy, so that Init starts again from nothing.
+	/// </summary>
+	public void Format()
 	{
-		if (mChangeShader == null || base.material == null)
-		{
-			mChangeMaterial = null;
-			return;
+		_clonedSprite = gameObject.GetComponent<UISprite>();
+		if (_clonedSprite != null) {
+			_clonedSprite.atlas = null;
+			_clonedSprite.spriteName = null;
 		}
-		string key = _dictName == null ? null : _dictName + "/" + mChangeShader.name;
-		Material shared;
-		if (key == null || !MaterialDictionary.TryGetValue(key, out shared) || shared == null)
-		{
-			shared = new Material(base.material) { shader = mChangeShader };
-			if (key != null)
-			{
-				MaterialDictionary[key] = shared;
-			}
+	}
+
+	/// <summary>
+	/// The atlas over the same sprites whose material uses the shader.
+	/// </summary>
+	UIAtlas GetAtlas(UIAtlas _source)
+	{
+		if (_source == null || shader == null) {
+			return _source;
 		}
-		mChangeMaterial = shared;
-		MarkAsChanged();
+		string key = string.IsNullOrEmpty(dictName) ? null : dictName + "/" + shader.name;
+		UIAtlas atlas;
+		if (key != null && atlasDict.TryGetValue(key, out atlas) && atlas != null) {
+			return atlas;
+		}
+		atlas = new GameObject(_source.name + " (" + shader.name + ")").AddComponent<UIAtlas>();
+		atlas.spriteList = _source.spriteList;
+		atlas.pixelSize = _source.pixelSize;
+		Material material = (_source.spriteMaterial != null) ? new Material(_source.spriteMaterial) : new Material(shader);
+		material.shader = shader;
+		atlas.spriteMaterial = material;
+		if (key != null) {
+			atlasDict[key] = atlas;
+		}
+		return atlas;
 	}
 }
