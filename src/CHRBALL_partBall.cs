@@ -445,6 +445,6 @@ public partial class ChrBall : UIPartsBase {
 		SetConf(CONF_STS.CONF_READY, false);
 
 		SeqBattle.ClrComboUse(G_ObjIndex);
-		SeqBattle.ClrCharaStatus(G_ObjIndex, (CONST.CHRSTS_RICANC | CONST.CHRSTS_RICNTL));
+		SeqBattle.ClrCharaStatus(G_ObjIndex, (ChrStatus.CHR_USESTS_SPABLON | ChrStatus.CHR_USESTS_HIGHPRI));
 	}
 }

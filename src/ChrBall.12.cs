@@ -65,7 +65,7 @@ partial class ChrBall : UIPartsBase
         execInfo.targetId = SeqBattle.GetStrongestAttackTarget();
         // This status is set here and cleared in EndComboGaramMasalaThumbing. Both the normal and
         // forced paths reach that method.
-        SeqBattle.SetCharaStatus(G_ObjIndex, (ulong) CONF_STS.CONF_COMBOPREXWARPEND);
+        SeqBattle.SetCharaStatus(G_ObjIndex, (ulong) ChrStatus.CHR_USESTS_HIGHPRI);
     }
 
     public void _GaramMasalaThumbing_ToRed()
@@ -198,9 +198,9 @@ partial class ChrBall : UIPartsBase
         SeqBattle.ClrComboUse(G_ObjIndex);
         SetOffsetRotZ(0, false);
         ChgChrIdleON();
-        SeqBattle.ClrCharaStatus(G_ObjIndex, (ulong) CONF_STS.CONF_COMBOPREXWARPEND);
+        SeqBattle.ClrCharaStatus(G_ObjIndex, (ulong) ChrStatus.CHR_USESTS_HIGHPRI);
         // Both combo status bits are cleared on every exit path.
-        SeqBattle.ClrCharaStatus(G_ObjIndex, (ulong) CONF_STS.CONF_COMBOPREPASS);
+        SeqBattle.ClrCharaStatus(G_ObjIndex, (ulong) ChrStatus.CHR_USESTS_SPABLON);
         SetConf(CONF_STS.CONF_READY, false);
     }
 
@@ -369,7 +369,7 @@ partial class ChrBall : UIPartsBase
         SetOffsetRotZ(0, false);
         SeqBattle.ClrComboUse(execInfo.myChrId);
         ChgChrIdleON();
-        SeqBattle.ClrCharaStatus(execInfo.myChrId, (ulong) CONF_STS.CONF_COMBOPREPASS);
+        SeqBattle.ClrCharaStatus(execInfo.myChrId, (ulong) ChrStatus.CHR_USESTS_SPABLON);
     }
 
     /// <summary>
@@ -652,7 +652,7 @@ partial class ChrBall : UIPartsBase
         SeqBattle.SetCharaSpeed(G_ObjIndex, 0);
         SeqBattle.ClrComboUse(G_ObjIndex);
         ChgChrIdleON();
-        SeqBattle.ClrCharaStatus(G_ObjIndex, (ulong)CONF_STS.CONF_COMBOPREPASS);
+        SeqBattle.ClrCharaStatus(G_ObjIndex, (ulong)ChrStatus.CHR_USESTS_SPABLON);
         SetConf(CONF_STS.CONF_READY, false);
     }
 
@@ -722,7 +722,7 @@ partial class ChrBall : UIPartsBase
         SeqBattle.SetCharaSpeed(G_ObjIndex, 0);
         SeqBattle.ClrComboUse(G_ObjIndex);
         ChgChrIdleON();
-        SeqBattle.ClrCharaStatus(G_ObjIndex, (ulong)CONF_STS.CONF_COMBOPREPASS);
+        SeqBattle.ClrCharaStatus(G_ObjIndex, (ulong)ChrStatus.CHR_USESTS_SPABLON);
         SetConf(CONF_STS.CONF_READY, false);
     }
 
@@ -760,7 +760,7 @@ partial class ChrBall : UIPartsBase
         G_AtkComIndex = 1;
         // COMBO_PRE_SWEEPING is set before the coroutine starts, so the status is in place from
         // the first frame.
-        SeqBattle.SetCharaStatus(G_ObjIndex, (ulong)NIKU_ENUMS.CHR_STATUS.COMBO_PRE_SWEEPING);
+        SeqBattle.SetCharaStatus(G_ObjIndex, (ulong)ChrStatus.CHR_USESTS_HIGHPRI);
         SetConf(CONF_STS.CONF_GENERALCOMBOWAIT, false);
     }
 }

@@ -183,7 +183,7 @@ using NORVIRIX;
 		yield return YieldInstructionCache.WaitForFixedUpdate;
 
 		// フラグを設定する
-		_execInfo.myStatus.setStatusFlag( SeqMain.STATUS_FLAG_COMBOPOS );
+		_execInfo.myStatus.setStatusFlag( ChrStatus.CHR_USESTS_HIGHPRI );
 
 		// タックル開始地点
 		Vector3 stPos1 = _execInfo.myPos;
@@ -447,7 +447,7 @@ using NORVIRIX;
 	private void EndCombo_SlingBlade( SlingBladeInfo _execInfo )
 	{
 		SeqBattle.ClrComboAtack( _execInfo.myChrId );
-		_execInfo.myStatus.SetCharaPat( VALTETEC_ENUMS.DISPPAT.WAIT );
+		_execInfo.myStatus.SetCharaPat( NIKU_ENUMS.DISPPAT.WAIT );
 		SeqBattle.SetCharaDir( _execInfo.myChrId , -90 );
 		SeqBattle.SetCharaSpeed( _execInfo.myChrId , 0 );
 		SetOffsetRotZ();
@@ -493,7 +493,7 @@ using NORVIRIX;
 		// 角度を送る
 		_execInfo.myBall.SetOffsetRotZ( targetAngle + 90f );
 
-		_execInfo.myStatus.SetCharaPat( VALTETEC_ENUMS.DISPPAT.ATACK );
+		_execInfo.myStatus.SetCharaPat( NIKU_ENUMS.DISPPAT.ATACK );
 
 		Vector3 stPos = _execInfo.myPos;
 		Vector3 edPos = _execInfo.TargetPos - (Vector3)ValtetecMath.GetAng2Vect( targetDist , targetAngle );
@@ -533,7 +533,7 @@ using NORVIRIX;
 		yield return YieldInstructionCache.WaitForFixedUpdate;
 
 		// フラグを設定する
-		_execInfo.myStatus.setStatusFlag( SeqMain.STATUS_FLAG_COMBOPOS );
+		_execInfo.myStatus.setStatusFlag( ChrStatus.CHR_USESTS_HIGHPRI );
 
 		// 向かう角度を計算する
 		float targetDist = 0;
@@ -615,8 +615,8 @@ using NORVIRIX;
 		yield return YieldInstructionCache.WaitForFixedUpdate;
 
 		// フラグを設定する
-		_execInfo.myStatus.clrStatusFlag( SeqMain.STATUS_FLAG_COMBOPOS );
-		_execInfo.myStatus.SetCharaPat( VALTETEC_ENUMS.DISPPAT.WAIT );
+		_execInfo.myStatus.clrStatusFlag( ChrStatus.CHR_USESTS_HIGHPRI );
+		_execInfo.myStatus.SetCharaPat( NIKU_ENUMS.DISPPAT.WAIT );
 
 		// 角度を送る
 		ClearOffsetRotZ();
@@ -859,7 +859,7 @@ using NORVIRIX;
 		G_AtkComIndex	= 0;
 
 		// おじゃまキャラですよっと
-		_execInfo.myStatus.setStatusFlag( SeqMain.STATUS_FLAG_COMBOPOS );
+		_execInfo.myStatus.setStatusFlag( ChrStatus.CHR_USESTS_HIGHPRI );
 
 		// 汎用待ち状態を入れときましょう。
 		SetConf( CONF_STS.CONF_GENERALCOMBOWAIT , false );
@@ -909,7 +909,7 @@ using NORVIRIX;
 		// 使ったエフェクトを削除しておこう
 		if( _execInfo.HandshakeObject != null ) _execInfo.HandshakeObject.SafeDestroy();
 
-		SeqBattle.SetCharaPat( G_ObjIndex , VALTETEC_ENUMS.DISPPAT.WAIT );
+		SeqBattle.SetCharaPat( G_ObjIndex , NIKU_ENUMS.DISPPAT.WAIT );
 		SeqBattle.SetCharaDir( G_ObjIndex , -90 );
 		SeqBattle.SetCharaSpeed( G_ObjIndex , 0 );
 		SeqBattle.ClrComboUse( G_ObjIndex );
@@ -917,7 +917,7 @@ using NORVIRIX;
 
 		// おじゃまキャラの終了です。
 		_execInfo.myStatus.clrStatusFlag( 8388608ul );
-		_execInfo.myStatus.clrStatusFlag( SeqMain.STATUS_FLAG_COMBOPOS );
+		_execInfo.myStatus.clrStatusFlag( ChrStatus.CHR_USESTS_HIGHPRI );
 
 		// コンボ状態を打ち切りましょう
 		SetConf( CONF_STS.CONF_READY , false );

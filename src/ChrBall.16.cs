@@ -240,7 +240,7 @@ public partial class ChrBall : UIPartsBase {
         SetOffsetRotZ(0f);
         SeqBattle.ClrComboUse(G_ObjIndex);
         ChgChrIdleON();
-        SeqBattle.ClrCharaStatus(G_ObjIndex , (uint)CHR_STS.CHR_PCBOX);
+        SeqBattle.ClrCharaStatus(G_ObjIndex , (uint)ChrStatus.CHR_USESTS_SPABLON);
     }
     #endregion
     #region "シャウトデモーションウェーブ(Shout)"
@@ -433,7 +433,7 @@ public partial class ChrBall : UIPartsBase {
         SeqBattle.ClrComboUse(G_ObjIndex);
         SetOffsetRotZ(0f);
         ChgChrIdleON();
-        SeqBattle.ClrCharaStatus(G_ObjIndex , (uint)CHR_STS.CHR_PCBOX);
+        SeqBattle.ClrCharaStatus(G_ObjIndex , (uint)ChrStatus.CHR_USESTS_SPABLON);
         SetConf( CONF_STS.CONF_READY, false );
     }
     #endregion
@@ -642,7 +642,7 @@ public partial class ChrBall : UIPartsBase {
         G_AtkComFrame = 0.0f;
         G_AtkComIndex = 0;
         // The combo defence flag is set up front, before any resource is checked.
-        _execInfo.myStatus.setStatusFlag((uint)CHR_STS.CHR_COMBODEF);
+        _execInfo.myStatus.setStatusFlag((uint)ChrStatus.CHR_USESTS_HIGHPRI);
         SetConf( CONF_STS.CONF_GENERALCOMBOWAIT, false );
     }
 

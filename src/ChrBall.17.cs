@@ -43,8 +43,8 @@ public partial class ChrBall : UIPartsBase {
         SeqBattle.SetCharaSpeed(G_ObjIndex, 0);
         SeqBattle.ClrComboUse(G_ObjIndex);// コンボ解除
         ChgChrIdleON();// 待機にもどす
-        _execInfo.myStatus.clrStatusFlag(ChrStatus.FLAG.COMBOING);
-        _execInfo.myStatus.clrStatusFlag(ChrStatus.FLAG.S_ARMOR);
+        _execInfo.myStatus.clrStatusFlag(ChrStatus.CHR_USESTS_SPABLON);
+        _execInfo.myStatus.clrStatusFlag(ChrStatus.CHR_USESTS_HIGHPRI);
         SetConf(ChrBall.CONF_STS.CONF_READY, false);
     }
 
@@ -303,7 +303,7 @@ public partial class ChrBall : UIPartsBase {
         yield return this.WaitForFixedSeconds(1.2f);
         // 念の為攻撃硬直も解除しておく
         _execInfo.myBall.ControlCharacterIdling(false);
-        _execInfo.myStatus.setStatusFlag(ChrStatus.FLAG.S_ARMOR);
+        _execInfo.myStatus.setStatusFlag(ChrStatus.CHR_USESTS_HIGHPRI);
         DispBackFire(false);
 
         Vector2 nearPostPos = NikuMath.GetNearestPostPos(_execInfo.myPos);
@@ -436,7 +436,7 @@ public partial class ChrBall : UIPartsBase {
         // path reaches this line.
         _execInfo.BarbellEffect.SafeDestroy();
         _execInfo.myBall.ControlCharacterIdling(true);
-        _execInfo.myStatus.clrStatusFlag(ChrStatus.FLAG.S_ARMOR);
+        _execInfo.myStatus.clrStatusFlag(ChrStatus.CHR_USESTS_HIGHPRI);
         SetComboEnd(_execInfo);
     }
     #endregion // BarbellDrop
@@ -501,7 +501,7 @@ public partial class ChrBall : UIPartsBase {
     {
         yield return this.WaitForFixedSeconds(1.2f);
 
-        _execInfo.myStatus.setStatusFlag(ChrStatus.FLAG.S_ARMOR);
+        _execInfo.myStatus.setStatusFlag(ChrStatus.CHR_USESTS_HIGHPRI);
         this.SetCharaDispOFF();
         this.KinkotsuHeadEffectDispControl(false);
         _execInfo.HeadEffect.SetActive(true);
@@ -688,7 +688,7 @@ public partial class ChrBall : UIPartsBase {
     private void EndCombo_KinkotsuHead(KinkotsuHeadInfo _execInfo)
     {
         _execInfo.HeadEffect.SafeDestroy();
-        _execInfo.myStatus.clrStatusFlag(ChrStatus.FLAG.S_ARMOR);
+        _execInfo.myStatus.clrStatusFlag(ChrStatus.CHR_USESTS_HIGHPRI);
         SetComboEnd(_execInfo);
     }
     #endregion // 怪獣の顎
@@ -738,7 +738,7 @@ public partial class ChrBall : UIPartsBase {
         G_AtkComCnt = 0;
         G_AtkComFrame = 0;
         G_AtkComIndex = 0;
-        _execInfo.myStatus.setStatusFlag(ChrStatus.FLAG.S_ARMOR);
+        _execInfo.myStatus.setStatusFlag(ChrStatus.CHR_USESTS_HIGHPRI);
     }
 
     // タービンストーム(改)の使用するアセットの準備
@@ -786,8 +786,8 @@ public partial class ChrBall : UIPartsBase {
         SeqBattle.SetCharaSpeed(G_ObjIndex, 0);
         SeqBattle.ClrComboUse(G_ObjIndex);// コンボ解除
         ChgChrIdleON();// 待機にもどす
-        _execInfo.myStatus.clrStatusFlag(ChrStatus.FLAG.COMBOING);
-        _execInfo.myStatus.clrStatusFlag(ChrStatus.FLAG.S_ARMOR);
+        _execInfo.myStatus.clrStatusFlag(ChrStatus.CHR_USESTS_SPABLON);
+        _execInfo.myStatus.clrStatusFlag(ChrStatus.CHR_USESTS_HIGHPRI);
         SetConf(ChrBall.CONF_STS.CONF_READY, false);
     }
 

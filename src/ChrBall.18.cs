@@ -178,7 +178,7 @@ public partial class ChrBall : UIPartsBase
         SeqBattle.SetCharaDir(this.G_ObjIndex, -90.0);
         SeqBattle.SetCharaSpeed(this.G_ObjIndex, 0.0);
         SeqBattle.ClrComboUse(this.G_ObjIndex);
-        base.ChgChrIdleON();
+        ChgChrIdleON();
         // Both status flags are cleared here, together with the combo attack and use state, before
         // the character returns to ready.
         _execInfo.myStatus.clrStatusFlag(8388608UL);
@@ -453,7 +453,7 @@ public partial class ChrBall : UIPartsBase
         // Resets any Z rotation left by the hip attack before idle resumes.
         base.SetOffsetRotZ(0f, false);
         SeqBattle.ClrComboUse(this.G_ObjIndex);
-        base.ChgChrIdleON();
+        ChgChrIdleON();
         // Unlike the other combos, this one clears only the 8388608 flag, and does it through
         // SeqBattle.
         SeqBattle.ClrCharaStatus(this.G_ObjIndex, 8388608UL);
@@ -550,7 +550,7 @@ public partial class ChrBall : UIPartsBase
             _execInfo.fart.SafeDestroy<ChrBall.ComboSkillEffect<UnityEngine.GameObject>>();
         }
         SeqBattle.ClrComboUse(this.G_ObjIndex);
-        base.ChgChrIdleON();
+        ChgChrIdleON();
         _execInfo.myStatus.clrStatusFlag(8388608UL);
         _execInfo.myStatus.clrStatusFlag(131072UL);
         this.SetConf(ChrBall.CONF_STS.CONF_READY, false);

@@ -221,7 +221,7 @@ public partial class ChrBall : UIPartsBase
 		this.G_AtkComCnt = 0;
 		this.G_AtkComFrame = 0;
 		this.G_AtkComIndex = 0;
-		_execInfo.myStatus.setStatusFlag(STATUSFLAG.COMBO_USE);
+		_execInfo.myStatus.setStatusFlag(ChrStatus.CHR_USESTS_HIGHPRI);
 		this.SetConf(CONF_STS.CONF_GENERALCOMBOWAIT, false);
 	}
 
@@ -278,8 +278,8 @@ public partial class ChrBall : UIPartsBase
 		this.ChgChrIdleON();
 
 		// Both SET_SOON and COMBO_USE are cleared here, whichever path ended the combo.
-		_execInfo.myStatus.clrStatusFlag(STATUSFLAG.SET_SOON);
-		_execInfo.myStatus.clrStatusFlag(STATUSFLAG.COMBO_USE);
+		_execInfo.myStatus.clrStatusFlag(ChrStatus.CHR_USESTS_SPABLON);
+		_execInfo.myStatus.clrStatusFlag(ChrStatus.CHR_USESTS_HIGHPRI);
 		SetConf(CONF_STS.CONF_READY, false);
 	}
 
@@ -489,7 +489,7 @@ public partial class ChrBall : UIPartsBase
 		this.G_AtkComCnt = 0;
 		this.G_AtkComFrame = 0;
 		this.G_AtkComIndex = 0;
-		_execInfo.myStatus.setStatusFlag(STATUSFLAG.COMBO_USE);
+		_execInfo.myStatus.setStatusFlag(ChrStatus.CHR_USESTS_HIGHPRI);
 		this.SetConf(CONF_STS.CONF_GENERALCOMBOWAIT, false);
 	}
 

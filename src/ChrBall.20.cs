@@ -111,7 +111,7 @@ public partial class ChrBall : UIPartsBase
         SeqBattle.SetCharaSpeed(G_ObjIndex, 0.0f);
         SeqBattle.ClrComboUse(G_ObjIndex);
         ChgChrIdleON();
-        SeqBattle.ClrCharaStatus(G_ObjIndex, CHRSTS_FLAG.NO_ATTACK);
+        SeqBattle.ClrCharaStatus(G_ObjIndex, ChrStatus.CHR_USESTS_SPABLON);
         SetConf(CONF_STS.CONF_READY, false);
     }
 

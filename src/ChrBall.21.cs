@@ -27,7 +27,7 @@ public partial class ChrBall : UIPartsBase
 
 	private void _ChrBallSub_XWATERBALLEXEC() {
 		//連撃倍率
-		int BreakValue = SeqBattle.GetChrStatus(G_ObjIndex).isBreakOn;
+		bool BreakValue = SeqBattle.GetChrStatus(G_ObjIndex).isBreakOn;
 		int ComboValue = RingCashManager.GetCharaComboValueB(G_ObjIndex, BreakValue);
 
 		switch(G_AtkComIndex) {
@@ -194,7 +194,7 @@ public partial class ChrBall : UIPartsBase
 	public void SetCombo_HumanizationRay() {
 		// コンボ倍率取得
 		//連撃倍率
-		int BreakValue = SeqBattle.GetChrStatus(G_ObjIndex).isBreakOn;
+		bool BreakValue = SeqBattle.GetChrStatus(G_ObjIndex).isBreakOn;
 		//連撃倍率
 		G_AtcComLevel = RingCashManager.GetCharaComboValueB(G_ObjIndex, BreakValue);
 		G_AtcComLevel = Mathf.Clamp(G_AtcComLevel, 1, 4);
@@ -308,7 +308,7 @@ public partial class ChrBall : UIPartsBase
 	public void SetCombo_ControlLoopTire() {
 		// コンボ倍率取得
 		//連撃倍率
-		int BreakValue = SeqBattle.GetChrStatus(G_ObjIndex).isBreakOn;
+		bool BreakValue = SeqBattle.GetChrStatus(G_ObjIndex).isBreakOn;
 		int ComboValue = RingCashManager.GetCharaComboValueB(G_ObjIndex, BreakValue);
 
 		G_AtcComLevel = ComboValue;

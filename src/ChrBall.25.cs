@@ -116,7 +116,7 @@ public partial class ChrBall : UIPartsBase
 		SeqBattle.SetCharaDir(G_ObjIndex, -90);
 		SeqBattle.SetCharaSpeed(G_ObjIndex, 0.0);
 		SeqBattle.ClrComboUse(G_ObjIndex);
-		SeqBattle.ClrCharaStatus(G_ObjIndex, SeqBattle.CHRSTATUS.COMBOATK);
+		SeqBattle.ClrCharaStatus(G_ObjIndex, ChrStatus.CHR_USESTS_SPABLON);
 
 		ChgChrIdleON();
 		SetConf(CONF_STS.CONF_READY, false);
@@ -182,7 +182,7 @@ public partial class ChrBall : UIPartsBase
 		G_MoveWait = 0.3f;		// 動作待ち
 
 		//発動演出後フラグを解除
-		SeqBattle.ClrCharaStatus(G_ObjIndex, SeqBattle.CHRSTATUS.COMBO_TSUTENKAKU);
+		SeqBattle.ClrCharaStatus(G_ObjIndex, ChrStatus.CHR_USESTS_SPABLON);
 
 		// もういっかい
 		SetConf(CONF_STS.CONF_COMBORETST, false);
@@ -412,7 +412,7 @@ public partial class ChrBall : UIPartsBase
 		SeqBattle.SetCharaSpeed(G_ObjIndex, 0.0);
 		SeqBattle.ClrComboUse(G_ObjIndex);
 		ChgChrIdleON();
-		SeqBattle.ClrCharaStatus(G_ObjIndex, SeqBattle.CHRSTATUS.COMBOATK);
+		SeqBattle.ClrCharaStatus(G_ObjIndex, ChrStatus.CHR_USESTS_SPABLON);
 	}
 	#endregion
 
@@ -538,7 +538,7 @@ public partial class ChrBall : UIPartsBase
 		SeqBattle.SetCharaDir(G_ObjIndex, -90);
 		SeqBattle.SetCharaSpeed(G_ObjIndex, 0.0);
 		SeqBattle.ClrComboUse(G_ObjIndex);
-		SeqBattle.ClrCharaStatus(G_ObjIndex, SeqBattle.CHRSTATUS.COMBOATK);
+		SeqBattle.ClrCharaStatus(G_ObjIndex, ChrStatus.CHR_USESTS_SPABLON);
 
 		ChgChrIdleON();
 		SetConf(CONF_STS.CONF_READY, false);

@@ -188,7 +188,7 @@ public partial class ChrBall : UIPartsBase
 
         SeqBattle.ClrComboUse(G_ObjIndex);
         ChgChrIdleON();
-        SeqBattle.ClrCharaStatus(G_ObjIndex, (ulong)SeqBattle.STATUS_BIT.ComboLock);
+        SeqBattle.ClrCharaStatus(G_ObjIndex, (ulong)ChrStatus.CHR_USESTS_SPABLON);
 
         SetConf(CONF_STS.CONF_READY, false);
     }
@@ -335,7 +335,7 @@ public partial class ChrBall : UIPartsBase
 
         SeqBattle.ClrComboUse(G_ObjIndex);
         ChgChrIdleON();
-        SeqBattle.ClrCharaStatus(G_ObjIndex, (ulong)SeqBattle.STATUS_BIT.ComboLock);
+        SeqBattle.ClrCharaStatus(G_ObjIndex, (ulong)ChrStatus.CHR_USESTS_SPABLON);
 
         SetConf(CONF_STS.CONF_READY, false);
     }
@@ -404,7 +404,7 @@ public partial class ChrBall : UIPartsBase
         G_AtkComIndex = 1;
         // Sprint is set here and cleared only in _ShieldAttack_CleanUpSelf, so every path must go
         // through _ShieldAttack_Finish.
-        SeqBattle.SetCharaStatus(execInfo.myChrId, (ulong)SeqBattle.STATUS_BIT.Sprint);
+        SeqBattle.SetCharaStatus(execInfo.myChrId, (ulong)ChrStatus.CHR_USESTS_HIGHPRI);
     }
 
 
@@ -721,8 +721,8 @@ public partial class ChrBall : UIPartsBase
 
         SeqBattle.ClrComboUse(G_ObjIndex);
         ChgChrIdleON();
-        SeqBattle.ClrCharaStatus(G_ObjIndex, (ulong)SeqBattle.STATUS_BIT.ComboLock);
-        SeqBattle.ClrCharaStatus(G_ObjIndex, (ulong)SeqBattle.STATUS_BIT.Sprint);
+        SeqBattle.ClrCharaStatus(G_ObjIndex, (ulong)ChrStatus.CHR_USESTS_SPABLON);
+        SeqBattle.ClrCharaStatus(G_ObjIndex, (ulong)ChrStatus.CHR_USESTS_HIGHPRI);
     }
 
     #endregion NiiraniMura Shield Assault
@@ -892,7 +892,7 @@ public partial class ChrBall : UIPartsBase
 
         SeqBattle.ClrComboUse(G_ObjIndex);
         ChgChrIdleON();
-        SeqBattle.ClrCharaStatus(G_ObjIndex, (ulong)SeqBattle.STATUS_BIT.ComboLock);
+        SeqBattle.ClrCharaStatus(G_ObjIndex, (ulong)ChrStatus.CHR_USESTS_SPABLON);
     }
     #endregion Ogeretsu Sappou
 

@@ -76,7 +76,7 @@ public partial class ChrBall : UIPartsBase
 		SeqBattle		.ClrComboUse					(G_ObjIndex);
 		
 		ChgChrIdleON	();
-		SeqBattle		.ClrCharaStatus					(G_ObjIndex, SEQGAME.CHARASTATUS.COMBO_RUN);
+		SeqBattle		.ClrCharaStatus					(G_ObjIndex, ChrStatus.CHR_USESTS_SPABLON);
 	}
 
 	public void SetCombo_FistDrop()
@@ -112,7 +112,7 @@ public partial class ChrBall : UIPartsBase
 		G_AtkComFrame = 0f;
 		G_AtkComIndex = 1;
 		
-		SeqBattle.SetCharaStatus (execInfo.myChrId, SEQGAME.CHARASTATUS.COMBO_DROP);
+		SeqBattle.SetCharaStatus (execInfo.myChrId, ChrStatus.CHR_USESTS_HIGHPRI);
 		SetConf (CONF_STS.CONF_GENERALCOMBOWAIT);
 	}
 
@@ -132,8 +132,8 @@ public partial class ChrBall : UIPartsBase
 		SeqBattle		.SetCharaSpeed					( G_ObjIndex, 0 );
 		SeqBattle		.ClrComboUse					( G_ObjIndex );
 		ChgChrIdleON	();
-		SeqBattle		.ClrCharaStatus					( G_ObjIndex, SEQGAME.CHARASTATUS.COMBO_RUN );
-		SeqBattle		.ClrCharaStatus					( G_ObjIndex, SEQGAME.CHARASTATUS.COMBO_DROP );
+		SeqBattle		.ClrCharaStatus					( G_ObjIndex, ChrStatus.CHR_USESTS_SPABLON );
+		SeqBattle		.ClrCharaStatus					( G_ObjIndex, ChrStatus.CHR_USESTS_HIGHPRI );
 		SetConf 		(CONF_STS.CONF_READY);
 	}
 
@@ -261,7 +261,7 @@ public partial class ChrBall : UIPartsBase
 			execInfo.shockwaveObject.transform.localPosition = execInfo.TargetPos;
 			execInfo.shockwaveObject.SetActive (true);
 		}
-		SoundManagerUI.Instance.PlaySE (SeId.SE_25, _vol: 1f);
+		SoundManagerUI.Instance.PlaySE (SeId.SE_25, 1f);
 
 		StartCoroutine (SeqBattle.Instance.ComboDamageArea (
 			execInfo.myChrId, 
@@ -321,7 +321,7 @@ public partial class ChrBall : UIPartsBase
 		G_AtkComFrame = 0f;
 		G_AtkComIndex = 1;
 		
-		SeqBattle.SetCharaStatus (execInfo.myChrId, SEQGAME.CHARASTATUS.COMBO_DROP);
+		SeqBattle.SetCharaStatus (execInfo.myChrId, ChrStatus.CHR_USESTS_HIGHPRI);
 		SetConf (CONF_STS.CONF_GENERALCOMBOWAIT);
 	}
 
@@ -335,8 +335,8 @@ public partial class ChrBall : UIPartsBase
 		SeqBattle		.SetCharaSpeed					(G_ObjIndex, 0);
 		SeqBattle		.ClrComboUse					(G_ObjIndex);
 		ChgChrIdleON	();
-		SeqBattle		.ClrCharaStatus					(G_ObjIndex, SEQGAME.CHARASTATUS.COMBO_RUN);
-		SeqBattle		.ClrCharaStatus					(G_ObjIndex, SEQGAME.CHARASTATUS.COMBO_DROP);
+		SeqBattle		.ClrCharaStatus					(G_ObjIndex, ChrStatus.CHR_USESTS_SPABLON);
+		SeqBattle		.ClrCharaStatus					(G_ObjIndex, ChrStatus.CHR_USESTS_HIGHPRI);
 		SetConf 		(CONF_STS.CONF_READY);
 	}
 
@@ -389,10 +389,10 @@ public partial class ChrBall : UIPartsBase
 			                    _execInfo.myStatus.sizeH);
 		var isEnemyRight = _execInfo.myStatus.nowpos.x > jumpTargetPos.x;
 		_execInfo.myBall.SetCommonJumpTurnTo (jumpTargetPos, 300f, 3f, 0f, (isEnemyRight ? 4 : -4));
-		SoundManagerUI.Instance.PlaySE (SeId.SE_58, _vol: 1f);
+		SoundManagerUI.Instance.PlaySE (SeId.SE_58, 1f);
 
 		yield return StartCoroutine (_execInfo.myBall.WaitForConfReady ());
-		SoundManagerUI.Instance.PlaySE (SeId.SE_125, _vol: 1f);
+		SoundManagerUI.Instance.PlaySE (SeId.SE_125, 1f);
 
 		yield return this.WaitForFixedSeconds (0.2f);
 	}

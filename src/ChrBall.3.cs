@@ -130,7 +130,7 @@ public partial class ChrBall : UIPartsBase
 		{
 			G_MoveWait = 0.3f;
 			SetConf(CONF_STS.CONF_COMBORETST, false);
-			SeqBattle.ClrCharaStatus(G_ObjIndex, (ulong)NIKUFLAG.CHRSTS_COMBODOWN);
+			SeqBattle.ClrCharaStatus(G_ObjIndex, (ulong)ChrStatus.CHR_USESTS_SPABLON);
 		}
 	}
 
@@ -484,7 +484,7 @@ public partial class ChrBall : UIPartsBase
 			SeqBattle.SetCharaSpeed( G_ObjIndex, 0);
 			SetOffsetRotZ(0f, false);
 			SeqBattle.ClrComboUse(G_ObjIndex);
-			SeqBattle.ClrCharaStatus( G_ObjIndex, (ulong)NIKUFLAG.CHRSTS_CMBSHAKE1STHIT);
+			SeqBattle.ClrCharaStatus( G_ObjIndex, (ulong)ChrStatus.CHR_USESTS_SPABLON);
 			SetConf(CONF_STS.CONF_READY, false);
 			break;
 		}
@@ -699,7 +699,7 @@ public partial class ChrBall : UIPartsBase
 			SeqBattle.SetCharaSpeed( G_ObjIndex, 0);
 			SetOffsetRotZ(0f, false);
 			SeqBattle.ClrComboUse(G_ObjIndex);
-			SeqBattle.ClrCharaStatus( G_ObjIndex, (ulong)NIKUFLAG.CHRSTS_CMBSHAKE1STHIT);
+			SeqBattle.ClrCharaStatus( G_ObjIndex, (ulong)ChrStatus.CHR_USESTS_SPABLON);
 			SetConf(CONF_STS.CONF_READY, false);
 			break;
 		}
@@ -854,7 +854,7 @@ public partial class ChrBall : UIPartsBase
 		MyBall.SetOffsetRotZ( 0f, false );
 
 		G_MoveWait = 0.3f;
-		SeqBattle.ClrCharaStatus(G_ObjIndex, (ulong)NIKUFLAG.CHRSTS_COMBODOWN);
+		SeqBattle.ClrCharaStatus(G_ObjIndex, (ulong)ChrStatus.CHR_USESTS_SPABLON);
 		SetConf(CONF_STS.CONF_COMBORETST, false);
 		yield break;
 	}

@@ -97,8 +97,8 @@ public partial class ChrBall : UIPartsBase
 		SeqBattle.ClrComboUse(G_ObjIndex);
 
 		ChgChrIdleON();
-		SeqBattle.ClrCharaStatus(G_ObjIndex, AStatusFlag.BREAKON);
-		SeqBattle.ClrCharaStatus(G_ObjIndex, AStatusFlag.ATTACKBOOST);
+		SeqBattle.ClrCharaStatus(G_ObjIndex, ChrStatus.CHR_USESTS_BREAKON);
+		SeqBattle.ClrCharaStatus(G_ObjIndex, ChrStatus.CHR_USESTS_SPPRI);
 	}
 
 
@@ -288,7 +288,7 @@ public partial class ChrBall : UIPartsBase
 		SeqBattle.ClrComboUse(G_ObjIndex);
 
 		ChgChrIdleON();
-		SeqBattle.ClrCharaStatus(G_ObjIndex, AStatusFlag.BREAKON);
+		SeqBattle.ClrCharaStatus(G_ObjIndex, ChrStatus.CHR_USESTS_BREAKON);
 
 		SetConf(CONF_STS.CONF_READY, false);
 	}
@@ -429,7 +429,7 @@ public partial class ChrBall : UIPartsBase
 		SeqBattle.ClrComboUse(G_ObjIndex);
 
 		ChgChrIdleON();
-		SeqBattle.ClrCharaStatus(G_ObjIndex, AStatusFlag.BREAKON);
+		SeqBattle.ClrCharaStatus(G_ObjIndex, ChrStatus.CHR_USESTS_BREAKON);
 
 		SetConf(CONF_STS.CONF_READY, false);
 	}
@@ -469,7 +469,7 @@ public partial class ChrBall : UIPartsBase
 
 		// ATTACKBOOST stays set for the whole combo and is cleared only in
 		// EndComboFlavorPotatoAttack, which also runs on the early-exit path.
-		SeqBattle.SetCharaStatus(execInfo.myChrId, AStatusFlag.ATTACKBOOST);
+		SeqBattle.SetCharaStatus(execInfo.myChrId, ChrStatus.CHR_USESTS_SPPRI);
 
 		StartCoroutine(StartComboFlavorPotatoAttack(execInfo));
 
@@ -617,8 +617,8 @@ public partial class ChrBall : UIPartsBase
 		SeqBattle.ClrComboUse(G_ObjIndex);
 
 		ChgChrIdleON();
-		SeqBattle.ClrCharaStatus(G_ObjIndex, AStatusFlag.BREAKON);
-		SeqBattle.ClrCharaStatus(execInfo.myChrId, AStatusFlag.ATTACKBOOST);
+		SeqBattle.ClrCharaStatus(G_ObjIndex, ChrStatus.CHR_USESTS_BREAKON);
+		SeqBattle.ClrCharaStatus(execInfo.myChrId, ChrStatus.CHR_USESTS_SPPRI);
 
 		SetConf(CONF_STS.CONF_READY, false);
 	}
@@ -678,7 +678,7 @@ public partial class ChrBall : UIPartsBase
 	{
 		execInfo.Initialize(G_ObjIndex);
 		execInfo.diamondCircle = new ComboSkillEffect<Combo_8101>(execInfo.myBall.G_TransChrBase.gameObject, execInfo.myBall);
-		execInfo.myStatus.setStatusFlag(AStatusFlag.UA_SPECIAL);
+		execInfo.myStatus.setStatusFlag(ChrStatus.CHR_USESTS_HIGHPRI);
 		execInfo.myBall.ChgChrIdleOFF();
 	}
 
@@ -699,8 +699,8 @@ public partial class ChrBall : UIPartsBase
 		SeqBattle.ClrComboUse(G_ObjIndex);
 
 		ChgChrIdleON();
-		SeqBattle.ClrCharaStatus(G_ObjIndex, AStatusFlag.BREAKON);
-		execInfo.myStatus.clrStatusFlag(AStatusFlag.UA_SPECIAL);
+		SeqBattle.ClrCharaStatus(G_ObjIndex, ChrStatus.CHR_USESTS_BREAKON);
+		execInfo.myStatus.clrStatusFlag(ChrStatus.CHR_USESTS_HIGHPRI);
 
 		SetConf(CONF_STS.CONF_READY, false);
 	}
@@ -730,8 +730,8 @@ public partial class ChrBall : UIPartsBase
 
 		// BODYSTOP is held from the approach until after the return and cleared just before
 		// ending; ATTACKBOOST is set only while moving toward and away from the target.
-		SeqBattle.SetCharaStatus(execInfo.myChrId, AStatusFlag.BODYSTOP);
-		SeqBattle.SetCharaStatus(execInfo.myChrId, AStatusFlag.ATTACKBOOST);
+		SeqBattle.SetCharaStatus(execInfo.myChrId, ChrStatus.CHR_USESTS_HIGHPRI);
+		SeqBattle.SetCharaStatus(execInfo.myChrId, ChrStatus.CHR_USESTS_SPPRI);
 
 		Vector3 stpos = execInfo.myStatus.nowpos;
 		Vector3 edpos = RingStatus.Instance.ChrList[execInfo.TargetId].nowpos + BatteryClawConst.FaceOffset;
@@ -743,7 +743,7 @@ public partial class ChrBall : UIPartsBase
 			}
 		, 0.35f));
 
-		SeqBattle.ClrCharaStatus(execInfo.myChrId, AStatusFlag.ATTACKBOOST);
+		SeqBattle.ClrCharaStatus(execInfo.myChrId, ChrStatus.CHR_USESTS_SPPRI);
 
 		yield return this.WaitForFixedSeconds(0.1f);
 
@@ -799,7 +799,7 @@ public partial class ChrBall : UIPartsBase
 
 		yield return this.WaitForFixedSeconds(0.15f);
 
-		SeqBattle.SetCharaStatus(execInfo.myChrId, AStatusFlag.ATTACKBOOST);
+		SeqBattle.SetCharaStatus(execInfo.myChrId, ChrStatus.CHR_USESTS_SPPRI);
 		stpos = execInfo.myStatus.nowpos;
 
 		yield return StartCoroutine(Fade.FloatFade(
@@ -809,8 +809,8 @@ public partial class ChrBall : UIPartsBase
 			}
 		, 0.35f));
 
-		SeqBattle.ClrCharaStatus(execInfo.myChrId, AStatusFlag.ATTACKBOOST);
-		SeqBattle.ClrCharaStatus(execInfo.myChrId, AStatusFlag.BODYSTOP);
+		SeqBattle.ClrCharaStatus(execInfo.myChrId, ChrStatus.CHR_USESTS_SPPRI);
+		SeqBattle.ClrCharaStatus(execInfo.myChrId, ChrStatus.CHR_USESTS_HIGHPRI);
 
 		EndComboBatteryClaw(execInfo);
 	}
@@ -843,7 +843,7 @@ public partial class ChrBall : UIPartsBase
 		SeqBattle.ClrComboUse(G_ObjIndex);
 
 		ChgChrIdleON();
-		SeqBattle.ClrCharaStatus(G_ObjIndex, AStatusFlag.BREAKON);
+		SeqBattle.ClrCharaStatus(G_ObjIndex, ChrStatus.CHR_USESTS_BREAKON);
 
 		SetConf(CONF_STS.CONF_READY, false);
 	}

@@ -357,7 +357,7 @@ public partial class ChrBall : UIPartsBase
 		ChgChrIdleON();
 
 		// 無敵解除(モータードライバー無敵を解除)
-		SeqBattle.ClrCharaStatus(G_ObjIndex, ChrStatus.CHRSTATUS.COMBOMOTORMUTEKI);
+		SeqBattle.ClrCharaStatus(G_ObjIndex, ChrStatus.CHR_USESTS_SPABLON);
 	}
 	//******************************************************************
 
@@ -560,7 +560,7 @@ public partial class ChrBall : UIPartsBase
 		ChgChrIdleON();
 
 		//無敵解除(モータードライバー無敵を解除)
-		SeqBattle.ClrCharaStatus(G_ObjIndex, ChrStatus.CHRSTATUS.COMBOMOTORMUTEKI);
+		SeqBattle.ClrCharaStatus(G_ObjIndex, ChrStatus.CHR_USESTS_SPABLON);
 		SetConf(CONF_STS.CONF_READY, false);
 	}
 
@@ -697,7 +697,7 @@ public partial class ChrBall : UIPartsBase
 		ChgChrIdleON();
 
 		// 無敵解除(モータードライバー無敵を解除)
-		SeqBattle.ClrCharaStatus(G_ObjIndex, ChrStatus.CHRSTATUS.COMBOMOTORMUTEKI);
+		SeqBattle.ClrCharaStatus(G_ObjIndex, ChrStatus.CHR_USESTS_SPABLON);
 	}
 
 	//******************************************************************
@@ -714,7 +714,7 @@ public partial class ChrBall : UIPartsBase
 
 		// The dead cross flag is set before the coroutine starts and is set again in the jump;
 		// only the end routine clears it.
-		SeqBattle.SetCharaStatus(execInfo.myChrId, ChrStatus.CHRSTATUS.COMBODEADCROSS);
+		SeqBattle.SetCharaStatus(execInfo.myChrId, ChrStatus.CHR_USESTS_HIGHPRI);
 		StartCoroutine(StartComboDeathCross(execInfo));
 		SetConf(CONF_STS.CONF_GENERALCOMBOWAIT, false);
 	}
@@ -775,17 +775,17 @@ public partial class ChrBall : UIPartsBase
 		//コンボ攻撃モーション終わったので、モンスターボールアイドリング再生開始
 		ChgChrIdleON();
 		//無敵解除(デッドクロス無敵を解除)
-		SeqBattle.ClrCharaStatus(_execInfo.myChrId, ChrStatus.CHRSTATUS.COMBOMOTORMUTEKI);
+		SeqBattle.ClrCharaStatus(_execInfo.myChrId, ChrStatus.CHR_USESTS_SPABLON);
 
 		//無敵解除(デッドクロス中フラグ解除)
-		SeqBattle.ClrCharaStatus(_execInfo.myChrId, ChrStatus.CHRSTATUS.COMBODEADCROSS);
+		SeqBattle.ClrCharaStatus(_execInfo.myChrId, ChrStatus.CHR_USESTS_HIGHPRI);
 		SetConf(CONF_STS.CONF_READY, false);
 	}
 
 	IEnumerator DeathCrossAttackJump(DeathCrossInfo _execInfo)
 	{
 		yield return YieldInstructionCache.WaitForFixedUpdate;
-		SeqBattle.SetCharaStatus(_execInfo.myChrId, ChrStatus.CHRSTATUS.COMBODEADCROSS);
+		SeqBattle.SetCharaStatus(_execInfo.myChrId, ChrStatus.CHR_USESTS_HIGHPRI);
 		Vector3 chrPos = _execInfo.myPos;
 		yield return StartCoroutine(Fade.FloatFade((_t) =>
 			{

@@ -12,7 +12,7 @@ public partial class ChrBall : UIPartsBase {
 		yield return YieldInstructionCache.WaitForFixedUpdate;
 
 		Vector2 targetPos = NIKU.RING_CENTER_POS2;
-		if(_execInfo.targetID != SeqBattle.IDNONE) {
+		if(_execInfo.targetID != -1) {
 			targetPos = SeqBattle.GetChrStatus(_execInfo.targetID).nowpos2;
 		}
 		// The angle is measured from the drawn position, which is the base position plus the
@@ -40,7 +40,7 @@ public partial class ChrBall : UIPartsBase {
 			SetOffsetRotZ(targetAngle + 90, false);
 			// Only the end point follows a moving target. The start point stays fixed, so each
 			// step lerps from the original start toward the target's latest position.
-			if(_execInfo.targetID != SeqBattle.IDNONE) {
+			if(_execInfo.targetID != -1) {
 				targetPos = SeqBattle.GetChrStatus(_execInfo.targetID).nowpos2;
 				targetAngle = (float)NikuMath.GetPoint2Ang((Vector2)_execInfo.myPos + GetOffsetPos(), targetPos);
 				edPos = targetPos - NikuMath.GetAng2Vect(_execInfo.myStatus.sizeH * 3.0f, targetAngle);
@@ -141,7 +141,7 @@ public partial class ChrBall : UIPartsBase {
 		int nearestTarget = SeqBattle.GetShootAttackTarget(execData.myStatus.nowpos);
 		// If there is no target, the fighter aims at the ring centre.
 		execData.targetPosition = NIKU.RING_CENTER_POS2;
-		if(nearestTarget != SeqBattle.IDNONE) {
+		if(nearestTarget != -1) {
 			execData.targetPosition = SeqBattle.GetChrStatus(nearestTarget).nowpos2;
 		}
 		execData.myBall.SetOffsetRotZ(execData.AngleToTarget, false);
@@ -193,7 +193,7 @@ public partial class ChrBall : UIPartsBase {
 		SetOffsetRotZ(0f);
 		SeqBattle.ClrComboUse(G_ObjIndex);
 		ChgChrIdleON();
-		SeqBattle.ClrCharaStatus(G_ObjIndex, SeqMainBattle.CHAR_ST_COMBV);
+		SeqBattle.ClrCharaStatus(G_ObjIndex, ChrStatus.CHR_USESTS_SPABLON);
 	}
 
 	#endregion
@@ -323,7 +323,7 @@ public partial class ChrBall : UIPartsBase {
 		SetOffsetRotZ(0f);
 		SeqBattle.ClrComboUse(G_ObjIndex);
 		ChgChrIdleON();
-		SeqBattle.ClrCharaStatus(G_ObjIndex, SeqMainBattle.CHAR_ST_COMBV);
+		SeqBattle.ClrCharaStatus(G_ObjIndex, ChrStatus.CHR_USESTS_SPABLON);
 	}
 
 	#endregion
@@ -477,7 +477,7 @@ public partial class ChrBall : UIPartsBase {
 		SeqBattle.SetCharaSpeed(G_ObjIndex, 0f);
 		SeqBattle.ClrComboUse(G_ObjIndex);
 		ChgChrIdleON();
-		SeqBattle.ClrCharaStatus(G_ObjIndex, SeqMainBattle.CHAR_ST_COMBV);
+		SeqBattle.ClrCharaStatus(G_ObjIndex, ChrStatus.CHR_USESTS_SPABLON);
 
 		SetConf(CONF_STS.CONF_READY, false);
 	}
@@ -491,7 +491,7 @@ public partial class ChrBall : UIPartsBase {
 		G_MoveWait = 0;
 		// TRNSV is set here. EndComboGanretsuSommersault clears it on every exit path, including
 		// the early no-target exits.
-		SeqBattle.SetCharaStatus(execInfo.myChrId, SeqMainBattle.CHAR_ST_TRNSV);
+		SeqBattle.SetCharaStatus(execInfo.myChrId, ChrStatus.CHR_USESTS_HIGHPRI);
 		ChgChrIdleOFF();
 		StartCoroutine(StartComboGanretsuSommersault(execInfo));
 		SetConf(CONF_STS.CONF_GENERALCOMBOWAIT, false);
@@ -503,7 +503,7 @@ public partial class ChrBall : UIPartsBase {
 		_execInfo.targetId = SeqBattle.GetHomingAttackTarget();
 		// If there is no target at the start, the fighter pauses 0.4s and ends without showing the
 		// effect.
-		if(_execInfo.targetId == SeqBattle.IDNONE) {
+		if(_execInfo.targetId == -1) {
 			yield return this.WaitForFixedSeconds(0.4f);
 			EndComboGanretsuSommersault(_execInfo);
 			yield break;
@@ -513,7 +513,7 @@ public partial class ChrBall : UIPartsBase {
 		// The target is looked up again after the effect appears, because the first one may be
 		// gone by now. If it is gone, the effect shrinks away before the combo ends.
 		_execInfo.targetId = SeqBattle.GetHomingAttackTarget();
-		if(_execInfo.targetId == SeqBattle.IDNONE) {
+		if(_execInfo.targetId == -1) {
 			yield return this.WaitForFixedSeconds(0.5f);
 			yield return StartCoroutine(GanretsuSommersaultFinishKenzanEffect(_execInfo));
 			EndComboGanretsuSommersault(_execInfo);
@@ -536,8 +536,8 @@ public partial class ChrBall : UIPartsBase {
 		SeqBattle.SetCharaSpeed(_execInfo.myChrId, 0f);
 		SeqBattle.ClrComboUse(_execInfo.myChrId);
 		ChgChrIdleON();
-		SeqBattle.ClrCharaStatus(_execInfo.myChrId, SeqMainBattle.CHAR_ST_TRNSV);
-		SeqBattle.ClrCharaStatus(_execInfo.myChrId, SeqMainBattle.CHAR_ST_COMBV);
+		SeqBattle.ClrCharaStatus(_execInfo.myChrId, ChrStatus.CHR_USESTS_HIGHPRI);
+		SeqBattle.ClrCharaStatus(_execInfo.myChrId, ChrStatus.CHR_USESTS_SPABLON);
 		SetConf(CONF_STS.CONF_READY, false);
 	}
 
@@ -633,7 +633,7 @@ public partial class ChrBall : UIPartsBase {
 		int tmpTargetId = SeqBattle.GetHomingAttackTarget();
 		execInfo.TargetId = tmpTargetId;
 		// If there is no homing target, the fighter pauses 0.7s and finishes without attacking.
-		if(tmpTargetId == SeqBattle.IDNONE) {
+		if(tmpTargetId == -1) {
 			yield return this.WaitForFixedSeconds(0.7f);
 			_BigTuskUTurn_Finish(execInfo);
 			yield break;
@@ -678,7 +678,7 @@ public partial class ChrBall : UIPartsBase {
         G_AtkComCnt = 0;
         G_AtkComFrame = 0;
         G_AtkComIndex = 1;
-        SeqBattle.SetCharaStatus(execInfo.myChrId, SeqMainBattle.CHAR_ST_TRNSV);
+        SeqBattle.SetCharaStatus(execInfo.myChrId, ChrStatus.CHR_USESTS_HIGHPRI);
     }
 
     private void BigTuskUTurn_PreparePrefabObject(BigTuskUTurnInfo execInfo) {

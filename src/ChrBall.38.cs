@@ -18,7 +18,7 @@ public partial class ChrBall : UIPartsBase
         float _G_TurnED2 = 0;
         float _G_MoveADD = 0;
 
-        float _dir = SeqBattle.GetCharaDir(G_ObjIndex);
+        float _dir = (float)SeqBattle.GetCharaDir(G_ObjIndex);
         _dir = NikuMath.ModRotVal(_dir);
 
         // Directions from -90 to 90 after ModRotVal count as facing right; the tilt and sideways
@@ -297,7 +297,7 @@ public partial class ChrBall : UIPartsBase
         float _G_RotED = 0;
 
         // 右を向いているとき                    
-        float _dir = SeqBattle.GetCharaDir(G_ObjIndex);
+        float _dir = (float)SeqBattle.GetCharaDir(G_ObjIndex);
         _dir = NikuMath.ModRotVal(_dir);
 
         if ((_dir >= 0 && _dir <= 90) || (_dir <= 0 && _dir >= -90))

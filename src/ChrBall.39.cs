@@ -83,7 +83,7 @@ public partial class ChrBall : UIPartsBase
 			// The boss sound plays only when this slot is the boss slot and the character property
 			// is exactly BOSS; otherwise the own client's player gets volume 1.0 and others get
 			// 0.7.
-			if (RingCashManager.GetBossSlot() == G_ObjIndex && StageDataManager.Instance.GetCharaProperty(G_ObjIndex, -1) == (ulong)ATR_BIT.BOSS)
+			if (RingCashManager.GetBossSlot() == G_ObjIndex && StageDataManager.Instance.GetCharaProperty(G_ObjIndex, -1) == (ulong)ChrStatus.CHR_USESTS_LBOSS)
 			{
 				Beltelio.Singleton<SoundManagerUI>.Instance.PlaySE(SeId.SE_28, 1.0f);
 			}
@@ -124,7 +124,7 @@ public partial class ChrBall : UIPartsBase
 			ChgChrIdleON();
 
 			//接地した時に当たり判定が残っているかもしれないので、接地したタイミングで解除する
-			SeqBattle.ClrCharaStatus(G_ObjIndex, (ulong)ATR_BIT.RETURNMODE);
+			SeqBattle.ClrCharaStatus(G_ObjIndex, (ulong)ChrStatus.CHR_USESTS_KNOCK);
 
 			SetConf(CONF_STS.CONF_READY, false);
 		}
@@ -230,7 +230,7 @@ public partial class ChrBall : UIPartsBase
 		//影を消しておく
 		SetShadowOFF();
 		SeqBattle.SetCharaPat(G_ObjIndex, NIKU_ENUMS.DISPPAT.DMAGE);
-		SeqBattle.SetCharaStatus(G_ObjIndex, (ulong)ATR_BIT.RETURNMODE);
+		SeqBattle.SetCharaStatus(G_ObjIndex, (ulong)ChrStatus.CHR_USESTS_KNOCK);
 
 		SetConf(CONF_STS.CONF_HURRICANEDAMAGEJUMP, false);
 	}
@@ -305,7 +305,7 @@ public partial class ChrBall : UIPartsBase
 		G_JumpBody.SetJump(200, G_MoveSPD, 1);
 		// RETURNMODE is held for the whole kick jump and cleared when the jump ends in the BDATKJP
 		// state.
-		SeqBattle.SetCharaStatus(G_ObjIndex, (ulong)ATR_BIT.RETURNMODE);
+		SeqBattle.SetCharaStatus(G_ObjIndex, (ulong)ChrStatus.CHR_USESTS_KNOCK);
 		SetConf(CONF_STS.CONF_BDATKJP, false);
 	}
 
@@ -316,7 +316,7 @@ public partial class ChrBall : UIPartsBase
 	{
 		if (G_JumpBody.ChkJumpEnd() == true)
 		{
-			SeqBattle.ClrCharaStatus(G_ObjIndex, (ulong)ATR_BIT.RETURNMODE);
+			SeqBattle.ClrCharaStatus(G_ObjIndex, (ulong)ChrStatus.CHR_USESTS_KNOCK);
 			SeqBattle.SetBoundEffect(16, 0.1f, true);
 			HitEffectManager.Instance.SetHitEffectPos(
 				HitEffectManager.HIT_TYPE_STS.ATKRINGEN,
@@ -486,7 +486,7 @@ public partial class ChrBall : UIPartsBase
 			G_MoveWait = 0.3f;
 			SetConf(CONF_STS.CONF_MOUNTDROPENDWAIT, false);
 			SeqBattle.SetCharaVect(G_ObjIndex, 0, -90);
-			SeqBattle.ClrCharaStatus(G_ObjIndex, (ulong)ATR_BIT.RETURNMODE);
+			SeqBattle.ClrCharaStatus(G_ObjIndex, (ulong)ChrStatus.CHR_USESTS_KNOCK);
 		}
 	}
 
@@ -595,7 +595,7 @@ public partial class ChrBall : UIPartsBase
 			SeqBattle.SetCharaPat(G_ObjIndex, NIKU_ENUMS.DISPPAT.WAIT);
 			SetShadowON();
 
-			SeqBattle.ClrCharaStatus(G_ObjIndex, (ulong)ATR_BIT.RETURNMODE);
+			SeqBattle.ClrCharaStatus(G_ObjIndex, (ulong)ChrStatus.CHR_USESTS_KNOCK);
 
 			SetConf(CONF_STS.CONF_READY, false);
 		}
@@ -734,7 +734,7 @@ public partial class ChrBall : UIPartsBase
 			SeqBattle.SetCharaPat(G_ObjIndex, NIKU_ENUMS.DISPPAT.WAIT);
 			SetShadowON();
 
-			SeqBattle.ClrCharaStatus(G_ObjIndex, (ulong)ATR_BIT.RETURNMODE);
+			SeqBattle.ClrCharaStatus(G_ObjIndex, (ulong)ChrStatus.CHR_USESTS_KNOCK);
 			SetConf(CONF_STS.CONF_READY, false);
 		}
 		else

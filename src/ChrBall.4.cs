@@ -85,7 +85,7 @@ public partial class ChrBall : UIPartsBase {
 		float _onoY = _myPos.y + _randF_2;
 
 		//! ドキュン丼.
-		HitEffectManager.Instance.SetHitEffectPos(HitEffectManager.HIT_TYPE_STS.ONOMATOPE_07, _onoX, _onoY);
+		HitEffectManager.Instance.SetHitEffectPos(HitEffectManager.HIT_TYPE_STS.ONOMATOPE_07, _onoX, _onoY, 0.55f);
 
 		//! 1f待つ.
 		yield return YieldInstructionCache.WaitForFixedUpdate;
@@ -254,7 +254,7 @@ public partial class ChrBall : UIPartsBase {
 		float _onoY = _myPos.y + _randF_2;
 
 		//! ドキュン丼.
-		HitEffectManager.Instance.SetHitEffectPos(HitEffectManager.HIT_TYPE_STS.ONOMATOPE_07, _onoX, _onoY);
+		HitEffectManager.Instance.SetHitEffectPos(HitEffectManager.HIT_TYPE_STS.ONOMATOPE_07, _onoX, _onoY, 0.55f);
 
 		Vector2 _myPos2 = new Vector2(_myPos.x, _myPos.y);
 
@@ -381,7 +381,7 @@ public partial class ChrBall : UIPartsBase {
 		ChgChrIdleON();
 
 		//! コンボ攻撃状態解除.
-		SeqBattle.ClrCharaStatus(G_ObjIndex, CHRSTS.COMBO_ATK);
+		SeqBattle.ClrCharaStatus(G_ObjIndex, ChrStatus.CHR_USESTS_SPABLON);
 
 		//! レディー状態解除.
 		SetConf(CONF_STS.CONF_READY, false);
@@ -591,7 +591,7 @@ public partial class ChrBall : UIPartsBase {
 
 		//-----------------------
 		//! ここでスマッシュアタックフラグ挿す.
-		SeqBattle.SetCharaStatus(G_ObjIndex, CHRSTS.SMASH_ATK);
+		SeqBattle.SetCharaStatus(G_ObjIndex, ChrStatus.CHR_USESTS_HIGHPRI);
 
 		//------------------------------
 		//! 動作コルーチンを呼ぶですよ..
@@ -731,7 +731,7 @@ public partial class ChrBall : UIPartsBase {
 								float _onoX = _tartgetPos.x + _randF_1;
 								float _randF_2 = (float)NikuMath.GetRandFloat(-DH_SPD_BULLET2NDDOWN, DH_SPD_BULLET2NDDOWN);	//! Y
 								float _onoY = _tartgetPos.y + _randF_2;
-								HitEffectManager.Instance.SetHitEffectPos(HitEffectManager.HIT_TYPE_STS.ONOMATOPE_10, _onoX, _onoY);
+								HitEffectManager.Instance.SetHitEffectPos(HitEffectManager.HIT_TYPE_STS.ONOMATOPE_10, _onoX, _onoY, 0.55f);
 							}
 
 							_bullet_hitflg[i] = true;
@@ -791,7 +791,7 @@ public partial class ChrBall : UIPartsBase {
 			, 0.1f, false));
 
 			//! スマッシュアタックフラグオフ.
-			SeqBattle.ClrCharaStatus(G_ObjIndex, CHRSTS.SMASH_ATK);
+			SeqBattle.ClrCharaStatus(G_ObjIndex, ChrStatus.CHR_USESTS_HIGHPRI);
 		}
 
 		//------------------------------
@@ -934,7 +934,7 @@ public partial class ChrBall : UIPartsBase {
 		SeqBattle.Instance.SetSpKkdIconON(G_ObjIndex);
 
 		//! コンボ攻撃状態解除.
-		SeqBattle.ClrCharaStatus(G_ObjIndex, CHRSTS.COMBO_ATK);
+		SeqBattle.ClrCharaStatus(G_ObjIndex, ChrStatus.CHR_USESTS_SPABLON);
 
 		//! レディー状態解除.
 		SetConf(CONF_STS.CONF_READY, false);

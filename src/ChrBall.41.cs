@@ -70,7 +70,7 @@ public partial class ChrBall : UIPartsBase
 		chrStatus.setMoveSpd( 0.0 );
 		//ここで死ぬとボールのみ表示状態で画面から下に下がるようになり
 		//ShowNextChrWin で消える
-		if (SeqBattle.ChkCharaStatus(G_ObjIndex, (uint)STATUS_FLAG.ST_VICTORY))
+		if (SeqBattle.ChkCharaStatus(G_ObjIndex, (uint)ChrStatus.CHR_USESTS_FSTOP))
 		{
 			//ここは一生とおらないかも、今はポーズしないから
 			G_MoveFRM = 1.0f;
@@ -126,7 +126,7 @@ public partial class ChrBall : UIPartsBase
 		ClrCounterEffect();
 		ChgChrIdleOFF();
 		SetShadowOFF();
-		SeqBattle.SetCharaStatus(G_ObjIndex, SeqBattle.SBTL_CHR_STATUS.DEAD_EFFECT);
+		SeqBattle.SetCharaStatus(G_ObjIndex, ChrStatus.CHR_USESTS_DOWNDEAD);
 
 		// Buff and ability objects are cleared before the dead flag is set, so no aura stays on a
 		// ball that is only drawn as a ball.
@@ -707,8 +707,8 @@ public partial class ChrBall : UIPartsBase
 
 		// PAUSE and COUNTER are set together; _ChrBallSub_EXDMAGEATK clears both when the timer
 		// ends.
-		SeqBattle.GetChrStatus( G_ObjIndex ).setStatusFlag( SeqBattle.SBTL_CHR_STATUS.PAUSE );
-		SeqBattle.GetChrStatus( G_ObjIndex ).setStatusFlag( SeqBattle.SBTL_CHR_STATUS.COUNTER );
+		SeqBattle.GetChrStatus( G_ObjIndex ).setStatusFlag( ChrStatus.CHR_USESTS_FSTOP );
+		SeqBattle.GetChrStatus( G_ObjIndex ).setStatusFlag( ChrStatus.CHR_USESTS_COUNTER );
 		SeqBattle.SetCharaExDmageStatus( G_ObjIndex );
 		RingSysFade.Instance.SetColorFade( );
 		SeqBattle.SetSpFilterON( false );
@@ -722,7 +722,7 @@ public partial class ChrBall : UIPartsBase
 
 	public void SetCounterRcv( int _atkid, int _rcvid )
 	{
-		SeqBattle.GetChrStatus( G_ObjIndex ).setStatusFlag( SeqBattle.SBTL_CHR_STATUS.COUNTER );
+		SeqBattle.GetChrStatus( G_ObjIndex ).setStatusFlag( ChrStatus.CHR_USESTS_COUNTER );
 		SeqBattle.SetCharaExDmageStatus( G_ObjIndex );
 
 		if( G_ShotFireFlag == true )
@@ -797,8 +797,8 @@ public partial class ChrBall : UIPartsBase
 	{
 		SeqBattle.SetCharaPat(G_ObjIndex, NIKU_ENUMS.DISPPAT.WAIT);
 
-		SeqBattle.GetChrStatus( G_ObjIndex ).setStatusFlag( SeqBattle.SBTL_CHR_STATUS.PAUSE );
-		SeqBattle.GetChrStatus( G_ObjIndex ).setStatusFlag( SeqBattle.SBTL_CHR_STATUS.COUNTER );
+		SeqBattle.GetChrStatus( G_ObjIndex ).setStatusFlag( ChrStatus.CHR_USESTS_FSTOP );
+		SeqBattle.GetChrStatus( G_ObjIndex ).setStatusFlag( ChrStatus.CHR_USESTS_COUNTER );
 		SeqBattle.SetCharaExDmageStatus( G_ObjIndex );
 
 		G_ExDmageTimer = 0.75f;
@@ -808,7 +808,7 @@ public partial class ChrBall : UIPartsBase
 
 	public void SetStopRcv( int _atkid, int _rcvid )
 	{
-		SeqBattle.GetChrStatus( G_ObjIndex ).setStatusFlag( SeqBattle.SBTL_CHR_STATUS.COUNTER );
+		SeqBattle.GetChrStatus( G_ObjIndex ).setStatusFlag( ChrStatus.CHR_USESTS_COUNTER );
 		SeqBattle.SetCharaExDmageStatus( G_ObjIndex );
 
 		if( G_ShotFireFlag == true )
@@ -947,12 +947,12 @@ public partial class ChrBall : UIPartsBase
 			SeqBattle.ResetCharaExDmageStatus(G_ObjIndex);
 			SeqBattle.GetChrBall(G_ObjIndex).ClrCounterEffect();
 
-			SeqBattle.ClrCharaStatus(G_ObjIndex, (uint)(STATUS_FLAG.ST_GIMMICK));
-			SeqBattle.ClrCharaStatus(G_ObjIndex, (uint)(STATUS_FLAG.PAUSE));
-			SeqBattle.ClrCharaStatus(G_ObjIndex, (uint)(STATUS_FLAG.COUNTER));
+			SeqBattle.ClrCharaStatus(G_ObjIndex, (uint)(ChrStatus.CHR_USESTS_EXDMAGE));
+			SeqBattle.ClrCharaStatus(G_ObjIndex, (uint)(ChrStatus.CHR_USESTS_FSTOP));
+			SeqBattle.ClrCharaStatus(G_ObjIndex, (uint)(ChrStatus.CHR_USESTS_COUNTER));
 
 			SeqBattle.GetChrStatus(G_ObjIndex).setMoveSpd(0);
-			SeqBattle.GetChrStatus(G_ObjIndex).clrStatusFlag(SeqBattle.SBTL_CHR_STATUS.COUNTER);
+			SeqBattle.GetChrStatus(G_ObjIndex).clrStatusFlag(ChrStatus.CHR_USESTS_COUNTER);
 
 			SeqBattle.SetSpFilterOFF();
 			RingSysFade.Instance.ClrColorFade();
@@ -979,10 +979,10 @@ public partial class ChrBall : UIPartsBase
 		if (G_ExDmageTimer <= 0f)
 		{
 			SeqBattle.ResetCharaExDmageStatus(G_ObjIndex);
-			SeqBattle.ClrCharaStatus(G_ObjIndex, (uint)(STATUS_FLAG.ST_GIMMICK));
-			SeqBattle.ClrCharaStatus(G_ObjIndex, (uint)(STATUS_FLAG.COUNTER));
+			SeqBattle.ClrCharaStatus(G_ObjIndex, (uint)(ChrStatus.CHR_USESTS_EXDMAGE));
+			SeqBattle.ClrCharaStatus(G_ObjIndex, (uint)(ChrStatus.CHR_USESTS_COUNTER));
 			SeqBattle.GetChrStatus(G_ObjIndex).setMoveSpd(0);
-			SeqBattle.GetChrStatus(G_ObjIndex).clrStatusFlag(SeqBattle.SBTL_CHR_STATUS.COUNTER);
+			SeqBattle.GetChrStatus(G_ObjIndex).clrStatusFlag(ChrStatus.CHR_USESTS_COUNTER);
 
 			SetConf(CONF_STS.CONF_READY, false);
 		}

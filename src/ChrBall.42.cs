@@ -366,17 +366,17 @@ public partial class ChrBall : UIPartsBase {
 
 		if(SeqBattle.isNotPvpMode) {
 			// 非pvp
-			if(SeqBattle.ChkCharaStatus(G_ObjIndex, STS.DRAGON) &&
-			              SeqBattle.ChkCharaStatus(G_ObjIndex, STS.ATKWEAKSLOT)) {
+			if(SeqBattle.ChkCharaStatus(G_ObjIndex, ChrStatus.CHR_USESTS_LBOSS) &&
+			              SeqBattle.ChkCharaStatus(G_ObjIndex, ChrStatus.CHR_USESTS_WEAKON)) {
 				flgDisplay = true;
 			} else if(SeqBattle.GetMBossCount() > 0 && SeqBattle.GetMBossSlot() == G_ObjIndex &&
-			          SeqBattle.ChkCharaStatus(G_ObjIndex, STS.ATKWEAKSLOT) == true && !chrStatus.IsConsideredDead) {
+			          SeqBattle.ChkCharaStatus(G_ObjIndex, ChrStatus.CHR_USESTS_WEAKON) == true && !chrStatus.IsConsideredDead) {
 				// ボスが攻撃準備中かつ生存している場合
 				flgDisplay = true;
 			}
 		} else {
 			// pvp
-			if(SeqBattle.ChkCharaStatus(G_ObjIndex, STS.ATKWEAKSLOT)) {
+			if(SeqBattle.ChkCharaStatus(G_ObjIndex, ChrStatus.CHR_USESTS_WEAKON)) {
 				// 攻撃準備状態のキャラが居る時
 				flgDisplay = true;
 			}
@@ -466,7 +466,7 @@ public partial class ChrBall : UIPartsBase {
 		yield return this.WaitForFixedSeconds(0.2f);
 		SetWeakOFF();
 		// 追加弱点なしでキャラの弱点を表示させたくないのでステータスでOFF
-		SeqBattle.ClrCharaStatus(G_ObjIndex, STS.ATKWEAKSLOT);
+		SeqBattle.ClrCharaStatus(G_ObjIndex, ChrStatus.CHR_USESTS_WEAKON);
 		_onFinish.Call();
 	}
 

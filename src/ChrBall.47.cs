@@ -280,7 +280,7 @@ public partial class ChrBall : UIPartsBase {
   }
 
   // スケールを0にするのに使用
-  public IEnumerator ShadowScaleOut(float _spd, float _endScale_x = 0, float _endScale_y = 0, float _endScale_z = 0, NORVIRIX.Easing _easing = NORVIRIX.Easing.Liner) {
+  public IEnumerator ShadowScaleOut(float _spd, float _endScale_x = 0, float _endScale_y = 0, float _endScale_z = 0, NORVIRIX.Easing _easing = NORVIRIX.Easing.Linear) {
     // Negative end scales are clamped to 0.
     if ( _endScale_x < 0 ) {
       _endScale_x = 0;
@@ -308,7 +308,7 @@ public partial class ChrBall : UIPartsBase {
   }
 
   // スケールをあげるのに使用（必ずOutにスケールさせた変数と同じ変数で使用してください）
-  public IEnumerator ShadowScaleIn(float _spd, float _startScale_x = 0, float _startScale_y = 0, float _startScale_z = 0, NORVIRIX.Easing _easing = NORVIRIX.Easing.Liner) {
+  public IEnumerator ShadowScaleIn(float _spd, float _startScale_x = 0, float _startScale_y = 0, float _startScale_z = 0, NORVIRIX.Easing _easing = NORVIRIX.Easing.Linear) {
     if ( _startScale_x < 0 ) {
       _startScale_x = 0;
     }
@@ -339,14 +339,14 @@ public partial class ChrBall : UIPartsBase {
   /// <summary>
   /// 等倍率に影を変形
   /// </summary>
-  public IEnumerator ShadowScale( float _time, float _scale, NikuEase.EASING _ease = NikuEase.EASING.LINEAR ) {
+  public IEnumerator ShadowScale( float _time, float _scale, NikuEase.EASING _ease = NikuEase.EASING.Linear ) {
     yield return ShadowScale( _time, _scale, _scale, _scale, _ease );
   }
 
   /// <summary>
   /// X,Y,Z軸別に影を変形
   /// </summary>
-  public IEnumerator ShadowScale( float _time, float _targetX, float _targetY, float _targetZ, NikuEase.EASING _ease = NikuEase.EASING.LINEAR ) {
+  public IEnumerator ShadowScale( float _time, float _targetX, float _targetY, float _targetZ, NikuEase.EASING _ease = NikuEase.EASING.Linear ) {
     // One fixed update passes before the current scale is read, so the fade starts from the latest
     // value.
     yield return YieldInstructionCache.WaitForFixedUpdate;

@@ -90,7 +90,7 @@ public partial class ChrBall : UIPartsBase
 		SeqBattle.SetCharaSpeed(G_ObjIndex, 0);
 		SeqBattle.ClrComboUse(G_ObjIndex);
 		ChgChrIdleON();
-		SeqBattle.ClrCharaStatus(G_ObjIndex, NIKU_ENUMS.SKILLSTS.STIKKY);
+		SeqBattle.ClrCharaStatus(G_ObjIndex, ChrStatus.CHR_USESTS_SPABLON);
 		SetConf(ChrBall.CONF_STS.CONF_READY, false);
 	}
 	#endregion
@@ -253,7 +253,7 @@ public partial class ChrBall : UIPartsBase
 		SeqBattle.SetCharaSpeed(G_ObjIndex, 0);
 		SeqBattle.ClrComboUse(G_ObjIndex);
 		ChgChrIdleON();
-		SeqBattle.ClrCharaStatus(G_ObjIndex, NIKU_ENUMS.SKILLSTS.STIKKY);
+		SeqBattle.ClrCharaStatus(G_ObjIndex, ChrStatus.CHR_USESTS_SPABLON);
 		SetConf(ChrBall.CONF_STS.CONF_READY, false);
 	}
 
@@ -463,7 +463,7 @@ public partial class ChrBall : UIPartsBase
 		SeqBattle.ClrComboUse(G_ObjIndex);
 		SetOffsetRotZ(0.0f);
 		ChgChrIdleON();
-		SeqBattle.ClrCharaStatus(G_ObjIndex, NIKU_ENUMS.SKILLSTS.STIKKY);
+		SeqBattle.ClrCharaStatus(G_ObjIndex, ChrStatus.CHR_USESTS_SPABLON);
 		
 		SetConf(CONF_STS.CONF_READY, false);
 	}
@@ -632,7 +632,7 @@ public partial class ChrBall : UIPartsBase
 		SetOffsetRotZ(0.0f);
 		SeqBattle.ClrComboUse(G_ObjIndex);
 		ChgChrIdleON();
-		SeqBattle.ClrCharaStatus(G_ObjIndex, NIKU_ENUMS.SKILLSTS.STIKKY);
+		SeqBattle.ClrCharaStatus(G_ObjIndex, ChrStatus.CHR_USESTS_SPABLON);
 	}
 
 	#endregion Skill_LaQuebrada
@@ -773,7 +773,7 @@ public partial class ChrBall : UIPartsBase
 		SeqBattle.SetCharaSpeed(G_ObjIndex, 0);
 		SeqBattle.ClrComboUse(G_ObjIndex);
 		ChgChrIdleON();
-		SeqBattle.ClrCharaStatus(G_ObjIndex, NIKU_ENUMS.SKILLSTS.STIKKY);
+		SeqBattle.ClrCharaStatus(G_ObjIndex, ChrStatus.CHR_USESTS_SPABLON);
 		
 		SetConf(CONF_STS.CONF_READY, false);
 	}

@@ -136,7 +136,7 @@ public partial class ChrBall : UIPartsBase {
 		// IDLE状態に戻す.
 		ChgChrIdleON();
 		// 止まっていることにする.
-		SeqBattle.ClrCharaStatus(this.G_ObjIndex, STATBIT.RUN);
+		SeqBattle.ClrCharaStatus(this.G_ObjIndex, ChrStatus.CHR_USESTS_SPABLON);
 	}
 
 	// [ポラ釘]
@@ -241,7 +241,7 @@ public partial class ChrBall : UIPartsBase {
 		// IDLE状態に戻す.
 		ChgChrIdleON();
 		// 止まっていることにする.
-		SeqBattle.ClrCharaStatus(this.G_ObjIndex, STATBIT.RUN);
+		SeqBattle.ClrCharaStatus(this.G_ObjIndex, ChrStatus.CHR_USESTS_SPABLON);
 	}
 
 	// コンボ_ミラースナイプキャノンビーム.
@@ -517,7 +517,7 @@ public partial class ChrBall : UIPartsBase {
 		// IDLE状態に戻す.
 		ChgChrIdleON();
 		// 止まっていることにする.
-		SeqBattle.ClrCharaStatus(_execInfo.myChrId, STATBIT.RUN);
+		SeqBattle.ClrCharaStatus(_execInfo.myChrId, ChrStatus.CHR_USESTS_SPABLON);
 
 		// 次のモードへ
 		SetConf(CONF_STS.CONF_READY);
@@ -656,7 +656,7 @@ public partial class ChrBall : UIPartsBase {
 		}, 0.1f));
 		
 		// ﾊﾞｲﾌﾞ
-		SeqBattle.Instance.InstanceG_BoundEffect.SetBoundEx(25.0f, 0.3f, false, NikuEase.EASING.CircOut, false);
+		SeqBattle.Instance.InstanceG_BoundEffect.SetBoundEx(25.0f, 0.3f, false, NikuEase.EASING.CircuOut, false);
 
 		// ﾀｰｹﾞｯﾄの設定
 		if (_execInfo.TargetId != -1)
@@ -726,7 +726,7 @@ public partial class ChrBall : UIPartsBase {
 		// IDLE状態に戻す.
 		ChgChrIdleON();
 		// 止まっていることにする.
-		SeqBattle.ClrCharaStatus(_execInfo.myChrId, STATBIT.RUN);
+		SeqBattle.ClrCharaStatus(_execInfo.myChrId, ChrStatus.CHR_USESTS_SPABLON);
 
 		// 次のモードへ
 		SetConf(CONF_STS.CONF_READY);
@@ -838,7 +838,7 @@ public partial class ChrBall : UIPartsBase {
 		// IDLE状態に戻す.
 		ChgChrIdleON();
 		// 止まっていることにする.
-		SeqBattle.ClrCharaStatus(_execInfo.myChrId, STATBIT.RUN);
+		SeqBattle.ClrCharaStatus(_execInfo.myChrId, ChrStatus.CHR_USESTS_SPABLON);
 
 		// 次のモードへ
 		SetConf(CONF_STS.CONF_READY);

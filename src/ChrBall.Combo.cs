@@ -30,8 +30,8 @@ public partial class ChrBall {
 
 		// Unlike the other end routines, this one also clears the flame-attack status, and it uses
 		// execInfo.myChrId.
-		SeqBattle.ClrCharaStatus( execInfo.myChrId, NIKU_ENUMS.CHARA_STATUS.COMBO_INVINCIBLE_BODY );
-		SeqBattle.ClrCharaStatus( execInfo.myChrId, NIKU_ENUMS.CHARA_STATUS.STATUS_FLAME_ATTACK );
+		SeqBattle.ClrCharaStatus( execInfo.myChrId, ChrStatus.CHR_USESTS_SPABLON );
+		SeqBattle.ClrCharaStatus( execInfo.myChrId, ChrStatus.CHR_USESTS_HIGHPRI );
 
 		// CONF_READY comes last so the character is given back only after all combo state is
 		// cleared.
@@ -135,7 +135,7 @@ public partial class ChrBall {
 		SetOffsetRotZ( 0.0f );
 		ChgChrIdleON();
 
-		SeqBattle.ClrCharaStatus( G_ObjIndex, NIKU_ENUMS.CHARA_STATUS.COMBO_INVINCIBLE_BODY );
+		SeqBattle.ClrCharaStatus( G_ObjIndex, ChrStatus.CHR_USESTS_SPABLON );
 
 		SetConf( CONF_STS.CONF_READY, false );
 	}
@@ -396,7 +396,7 @@ public partial class ChrBall {
 
 		ChgChrIdleON();
 
-		SeqBattle.ClrCharaStatus( _execInfo.myChrId, NIKU_ENUMS.CHARA_STATUS.COMBO_INVINCIBLE_BODY );
+		SeqBattle.ClrCharaStatus( _execInfo.myChrId, ChrStatus.CHR_USESTS_SPABLON );
 
 		SetConf( CONF_STS.CONF_READY, false );
 	}
@@ -455,7 +455,7 @@ public partial class ChrBall {
 
 		// The flame-attack status set here is cleared again in _HellGuillotineDrop_CleanUpSelf, on
 		// both the normal and the failure path.
-		SeqBattle.SetCharaStatus( _execInfo.myChrId, NIKU_ENUMS.CHARA_STATUS.STATUS_FLAME_ATTACK );
+		SeqBattle.SetCharaStatus( _execInfo.myChrId, ChrStatus.CHR_USESTS_HIGHPRI );
 	}
 
 	void _HellGuillotineDrop_PrepareShockWave( HellGuillotineDropInfo _execInfo ) {
@@ -679,8 +679,8 @@ public partial class ChrBall {
 		ChgChrIdleON();
 
 		// ステータ関係解除
-		SeqBattle.ClrCharaStatus( _execInfo.myChrId, NIKU_ENUMS.CHARA_STATUS.COMBO_INVINCIBLE_BODY );
-		SeqBattle.ClrCharaStatus( _execInfo.myChrId, NIKU_ENUMS.CHARA_STATUS.STATUS_FLAME_ATTACK );
+		SeqBattle.ClrCharaStatus( _execInfo.myChrId, ChrStatus.CHR_USESTS_SPABLON );
+		SeqBattle.ClrCharaStatus( _execInfo.myChrId, ChrStatus.CHR_USESTS_HIGHPRI );
 	}
 	#endregion
 
@@ -780,7 +780,7 @@ public partial class ChrBall {
 		SetOffsetRotZ( 0.0f );
 		ChgChrIdleON();
 
-		SeqBattle.ClrCharaStatus( G_ObjIndex, NIKU_ENUMS.CHARA_STATUS.COMBO_INVINCIBLE_BODY );
+		SeqBattle.ClrCharaStatus( G_ObjIndex, ChrStatus.CHR_USESTS_SPABLON );
 
 		SetConf( CONF_STS.CONF_READY, false );
 	}

@@ -44,7 +44,7 @@ public partial class ChrBall : UIPartsBase
         G_AtkComFrame = 0.0f;
         G_AtkComIndex = 0;
 
-        _execInfo.myStatus.setStatusFlag(CHRSTS_FLAG.NO_NPC_COLLISION);
+        _execInfo.myStatus.setStatusFlag(ChrStatus.CHR_USESTS_HIGHPRI);
     }
 
     private bool _MaskHunting_ResourceSetup(MaskHuntingInfo _execInfo)
@@ -98,8 +98,8 @@ public partial class ChrBall : UIPartsBase
         SeqBattle.SetCharaSpeed(G_ObjIndex, 0.0f);
         SeqBattle.ClrComboUse(G_ObjIndex);
         ChgChrIdleON();
-        _execInfo.myStatus.clrStatusFlag(CHRSTS_FLAG.NO_ATTACK);
-        _execInfo.myStatus.clrStatusFlag(CHRSTS_FLAG.NO_NPC_COLLISION);
+        _execInfo.myStatus.clrStatusFlag(ChrStatus.CHR_USESTS_SPABLON);
+        _execInfo.myStatus.clrStatusFlag(ChrStatus.CHR_USESTS_HIGHPRI);
         SetConf(ChrBall.CONF_STS.CONF_READY, false);
     }
 

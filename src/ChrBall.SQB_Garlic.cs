@@ -50,7 +50,7 @@ public partial class ChrBall : UIPartsBase
 		SeqBattle.ClrComboUse(G_ObjIndex);
 		ChgChrIdleON();
 		// 自分を攻撃する状態フラグ降ろし
-		SeqBattle.ClrCharaStatus(G_ObjIndex, (ulong)NIKU_ENUMS.CHARSTS.CSTS_NearAttack);
+		SeqBattle.ClrCharaStatus(G_ObjIndex, (ulong)ChrStatus.CHR_USESTS_SPABLON);
 
 		// 通常移動に戻す
 		SetConf(CONF_STS.CONF_READY, false);		
@@ -192,7 +192,7 @@ public partial class ChrBall : UIPartsBase
 		SeqBattle.ClrComboUse(_execInfo.myChrId);
 		ChgChrIdleON();
 		// 自分を攻撃する状態フラグ降ろし
-		SeqBattle.ClrCharaStatus(_execInfo.myChrId, (ulong)NIKU_ENUMS.CHARSTS.CSTS_NearAttack);
+		SeqBattle.ClrCharaStatus(_execInfo.myChrId, (ulong)ChrStatus.CHR_USESTS_SPABLON);
 
 		// 通常移動に戻す
 		SetConf(CONF_STS.CONF_READY, false);
@@ -299,7 +299,7 @@ public partial class ChrBall : UIPartsBase
 		SeqBattle.ClrComboUse(G_ObjIndex);
 		ChgChrIdleON();
 		// 自分を攻撃する状態フラグ降ろし
-		SeqBattle.ClrCharaStatus(G_ObjIndex, (ulong)NIKU_ENUMS.CHARSTS.CSTS_NearAttack);
+		SeqBattle.ClrCharaStatus(G_ObjIndex, (ulong)ChrStatus.CHR_USESTS_SPABLON);
 	}
 	#endregion
 
@@ -520,7 +520,7 @@ public partial class ChrBall : UIPartsBase
 		SeqBattle.ClrComboUse(G_ObjIndex);
 		ChgChrIdleON();
 		// 自分を攻撃する状態フラグ降ろし
-		SeqBattle.ClrCharaStatus(G_ObjIndex, (ulong)NIKU_ENUMS.CHARSTS.CSTS_NearAttack);
+		SeqBattle.ClrCharaStatus(G_ObjIndex, (ulong)ChrStatus.CHR_USESTS_SPABLON);
 	}
 	#endregion
 
@@ -661,7 +661,7 @@ public partial class ChrBall : UIPartsBase
 	IEnumerator SuicideDropAttackToTarget(SuicideDropInfo _execInfo)
 	{
 		yield return YieldInstructionCache.WaitForFixedUpdate;
-		_execInfo.myStatus.setStatusFlag((ulong)NIKU_ENUMS.CHARSTS.CSTS_SuicideDrop);
+		_execInfo.myStatus.setStatusFlag((ulong)ChrStatus.CHR_USESTS_HIGHPRI);
 		// Spin direction depends on which side the target is on. A target at or to the right of
 		// the caster gives -180.
 		float edAngle = _execInfo.myPos.x <= _execInfo.TargetPos.x ? -180.0f : 180.0f;
@@ -749,7 +749,7 @@ public partial class ChrBall : UIPartsBase
 		}, 0.15f));
 		// The SuicideDrop flag set at the start of the dive stays up until the character is back
 		// at its starting point.
-		_execInfo.myStatus.clrStatusFlag((ulong)NIKU_ENUMS.CHARSTS.CSTS_SuicideDrop);
+		_execInfo.myStatus.clrStatusFlag((ulong)ChrStatus.CHR_USESTS_HIGHPRI);
 	}
 
 	/// <summary>
@@ -769,7 +769,7 @@ public partial class ChrBall : UIPartsBase
 		SeqBattle.ClrComboUse(_execInfo.myChrId);
 		ChgChrIdleON();
 		// 自分を攻撃する状態フラグ降ろし
-		SeqBattle.ClrCharaStatus(_execInfo.myChrId, (ulong)NIKU_ENUMS.CHARSTS.CSTS_NearAttack);
+		SeqBattle.ClrCharaStatus(_execInfo.myChrId, (ulong)ChrStatus.CHR_USESTS_SPABLON);
 
 		// 通常移動に戻す
 		SetConf(CONF_STS.CONF_READY, false);
@@ -826,7 +826,7 @@ public partial class ChrBall : UIPartsBase
 
 		// This flag is set before resources are checked. Every path, including a forced end,
 		// reaches _PipeChairStrike_EndCombo, which clears it.
-		execInfo.myStatus.setStatusFlag((ulong)NIKU_ENUMS.CHARSTS.CSTS_PipeChair_Whirling);
+		execInfo.myStatus.setStatusFlag((ulong)ChrStatus.CHR_USESTS_HIGHPRI);
 
 		SetConf(CONF_STS.CONF_GENERALCOMBOWAIT, false);
 	}
@@ -882,8 +882,8 @@ public partial class ChrBall : UIPartsBase
 		ChgChrIdleON();
 
 		// 自分を攻撃する状態フラグ降ろし
-		_execInfo.myStatus.clrStatusFlag((ulong)NIKU_ENUMS.CHARSTS.CSTS_NearAttack);
-		_execInfo.myStatus.clrStatusFlag((ulong)NIKU_ENUMS.CHARSTS.CSTS_PipeChair_Whirling);
+		_execInfo.myStatus.clrStatusFlag((ulong)ChrStatus.CHR_USESTS_SPABLON);
+		_execInfo.myStatus.clrStatusFlag((ulong)ChrStatus.CHR_USESTS_HIGHPRI);
 
 		// 通常移動に戻す
 		SetConf(CONF_STS.CONF_READY, false);

@@ -21,7 +21,7 @@ public partial class ChrBall : UIPartsBase {
 		SeqBattle.SetCharaSpeed( G_ObjIndex, 0 );
 		SeqBattle.ClrComboUse( G_ObjIndex );
 		ChgChrIdleON();
-		SeqBattle.ClrCharaStatus( G_ObjIndex, STS.COMBO );
+		SeqBattle.ClrCharaStatus( G_ObjIndex, ChrStatus.CHR_USESTS_SPABLON );
 		SetConf( CONF_STS.CONF_READY, false );
 	}
 
@@ -237,7 +237,7 @@ public partial class ChrBall : UIPartsBase {
 
 			// Skip the counter process during these combos
 			bool ignoreCounter = false;
-			if (SeqBattle.Instance.IsChrStatus(G_ObjIndex, STS.COMBO))
+			if (SeqBattle.Instance.IsChrStatus(G_ObjIndex, ChrStatus.CHR_USESTS_SPABLON))
 			{
 				ComboKind currentComboKind = SeqBattle.Instance.ChkCharaCombo(G_ObjIndex);
 				ignoreCounter = ((currentComboKind == ComboKind.MAGNET_CANON) ||
@@ -328,7 +328,7 @@ public partial class ChrBall : UIPartsBase {
 		SeqBattle.SetCharaSpeed( G_ObjIndex, 0 );
 		SeqBattle.ClrComboUse( G_ObjIndex );
 		ChgChrIdleON();
-		SeqBattle.ClrCharaStatus( G_ObjIndex, STS.COMBO );
+		SeqBattle.ClrCharaStatus( G_ObjIndex, ChrStatus.CHR_USESTS_SPABLON );
 	}
 	#endregion
 
@@ -656,7 +656,7 @@ public partial class ChrBall : UIPartsBase {
 		// Bring back combo uncoupling icon
 		SeqBattle.Instance.SetSpKkdIconON( G_ObjIndex );
 
-		SeqBattle.ClrCharaStatus( G_ObjIndex, STS.COMBO );
+		SeqBattle.ClrCharaStatus( G_ObjIndex, ChrStatus.CHR_USESTS_SPABLON );
 		SetConf( CONF_STS.CONF_READY, false );
 	}
 
@@ -716,7 +716,7 @@ public partial class ChrBall : UIPartsBase {
 			// 0.75 toward 1.0 with the bullet index.
 			if ((i % DiamondDust2Info.BULLETSET_COUNT) == (DiamondDust2Info.BULLETSET_COUNT-1))
 			{
-				Beltelio.Singleton<SoundManagerUI>.Instance.PlaySE		( SeId.SE_31, 0.5f,	0.75f + (float)i / (float)DiamondDust2Info.BulletNum * 0.25f);	// Shoot
+				Beltelio.Singleton<SoundManagerUI>.Instance.PlaySE		( SeId.SE_31, 0.75f + (float)i / (float)DiamondDust2Info.BulletNum * 0.25f);	// Shoot
 			}
 		}
 
@@ -738,7 +738,7 @@ public partial class ChrBall : UIPartsBase {
 		SeqBattle.ClrComboUse( G_ObjIndex );
 		SetShadowON();
 		ChgChrIdleON();
-		SeqBattle.ClrCharaStatus( G_ObjIndex, STS.COMBO );
+		SeqBattle.ClrCharaStatus( G_ObjIndex, ChrStatus.CHR_USESTS_SPABLON );
 		SetConf( CONF_STS.CONF_READY, false );
 	}
 
@@ -812,7 +812,7 @@ public partial class ChrBall : UIPartsBase {
 
 			if ((i % DevilSharkInfo.BULLETSET_COUNT) == (DevilSharkInfo.BULLETSET_COUNT-1))
 			{
-				Beltelio.Singleton<SoundManagerUI>.Instance.PlaySE		( SeId.SE_31, 0.5f,	0.75f + (float)i / (float)DevilSharkInfo.BulletNum * 0.25f);	// Shoot
+				Beltelio.Singleton<SoundManagerUI>.Instance.PlaySE		( SeId.SE_31, 0.75f + (float)i / (float)DevilSharkInfo.BulletNum * 0.25f);	// Shoot
 			}
 		}
 
@@ -855,7 +855,7 @@ public partial class ChrBall : UIPartsBase {
 		SeqBattle.ClrComboUse( G_ObjIndex );
 		SetShadowON();
 		ChgChrIdleON();
-		SeqBattle.ClrCharaStatus( G_ObjIndex, STS.COMBO );
+		SeqBattle.ClrCharaStatus( G_ObjIndex, ChrStatus.CHR_USESTS_SPABLON );
 		SetConf( CONF_STS.CONF_READY, false );
 	}
 

@@ -17,8 +17,8 @@ public partial class ChrBall : UIPartsBase {
     SeqBattle.SetCharaSpeed(G_ObjIndex, 0);
     SeqBattle.ClrComboUse(G_ObjIndex);
     ChgChrIdleON();
-    SeqBattle.ClrCharaStatus(G_ObjIndex, STATUS.ATKDSP);
-    SeqBattle.ClrCharaStatus(G_ObjIndex, STATUS.INVALID);
+    SeqBattle.ClrCharaStatus(G_ObjIndex, ChrStatus.CHR_USESTS_SPABLON);
+    SeqBattle.ClrCharaStatus(G_ObjIndex, ChrStatus.CHR_USESTS_HIGHPRI);
     SetConf(CONF_STS.CONF_READY, false);
 	}
 
@@ -100,7 +100,7 @@ public partial class ChrBall : UIPartsBase {
     G_AtkComFrame = 0;
     G_AtkComIndex = 1;
 
-    SeqBattle.SetCharaStatus(G_ObjIndex, STATUS.INVALID);
+    SeqBattle.SetCharaStatus(G_ObjIndex, ChrStatus.CHR_USESTS_HIGHPRI);
     SetConf(CONF_STS.CONF_GENERALCOMBOWAIT, false);
   }
 
@@ -112,8 +112,8 @@ public partial class ChrBall : UIPartsBase {
     SeqBattle.SetCharaSpeed(G_ObjIndex, 0);
     SeqBattle.ClrComboUse(G_ObjIndex);
     ChgChrIdleON();
-    SeqBattle.ClrCharaStatus(G_ObjIndex, STATUS.ATKDSP);
-    SeqBattle.ClrCharaStatus(G_ObjIndex, STATUS.INVALID);
+    SeqBattle.ClrCharaStatus(G_ObjIndex, ChrStatus.CHR_USESTS_SPABLON);
+    SeqBattle.ClrCharaStatus(G_ObjIndex, ChrStatus.CHR_USESTS_HIGHPRI);
     SetConf(CONF_STS.CONF_READY, false);
   }
 
@@ -246,7 +246,7 @@ public partial class ChrBall : UIPartsBase {
 
   private IEnumerator MagicPunchUpdateDamage(MagicPunchInfo _execInfo) {
     yield return YieldInstructionCache.WaitForFixedUpdate;
-    _execInfo.myStatus.setStatusFlag(STATUS.EXEC_COMBOSKILL);
+    _execInfo.myStatus.setStatusFlag(ChrStatus.CHR_USESTS_HIGHPRI);
 
     float targetAngle = NikuMath.GetPoint2AngF(_execInfo.myPos, _execInfo.TargetPos);
     _execInfo.PunchEffect.localEulerAngles = Vector3.forward * targetAngle;
@@ -274,7 +274,7 @@ public partial class ChrBall : UIPartsBase {
 
     yield return PunchDisappearAnimationCo;
     _execInfo.PunchEffect.SetActive(false);
-    _execInfo.myStatus.clrStatusFlag(STATUS.EXEC_COMBOSKILL);
+    _execInfo.myStatus.clrStatusFlag(ChrStatus.CHR_USESTS_HIGHPRI);
   }
 
   private IEnumerator MagicPunchMoveBullet(MagicPunchInfo _execInfo, int _bulletID, double _shootAngle) {
@@ -306,7 +306,7 @@ public partial class ChrBall : UIPartsBase {
     SeqBattle.SetCharaSpeed(_execInfo.myChrId, 0);
     SeqBattle.ClrComboUse(_execInfo.myChrId);
     ChgChrIdleON();
-    SeqBattle.ClrCharaStatus(_execInfo.myChrId, STATUS.ATKDSP);
+    SeqBattle.ClrCharaStatus(_execInfo.myChrId, ChrStatus.CHR_USESTS_SPABLON);
     SetConf(CONF_STS.CONF_READY, false);
   }
 
@@ -399,7 +399,7 @@ public partial class ChrBall : UIPartsBase {
     SeqBattle.ClrComboUse(G_ObjIndex);
     SetOffsetRotZ(0f, false);
     ChgChrIdleON();
-    SeqBattle.ClrCharaStatus(G_ObjIndex, STATUS.ATKDSP);
+    SeqBattle.ClrCharaStatus(G_ObjIndex, ChrStatus.CHR_USESTS_SPABLON);
     SetConf(CONF_STS.CONF_READY, false);
 	}
 
@@ -493,7 +493,7 @@ public partial class ChrBall : UIPartsBase {
     SetOffsetRotZ(0f, false);
     SeqBattle.ClrComboUse(G_ObjIndex);
     ChgChrIdleON();
-    SeqBattle.ClrCharaStatus(G_ObjIndex, STATUS.ATKDSP);
+    SeqBattle.ClrCharaStatus(G_ObjIndex, ChrStatus.CHR_USESTS_SPABLON);
   }
 
   //フェニックスフレイムアサルトウェーブ---------------
@@ -664,7 +664,7 @@ public partial class ChrBall : UIPartsBase {
     SetOffsetRotZ(0f, false);
     SeqBattle.ClrComboUse(_execInfo.myChrId);
     ChgChrIdleON();
-    SeqBattle.ClrCharaStatus(_execInfo.myChrId, STATUS.ATKDSP);
+    SeqBattle.ClrCharaStatus(_execInfo.myChrId, ChrStatus.CHR_USESTS_SPABLON);
     SetConf(CONF_STS.CONF_READY, false);
   }
 }

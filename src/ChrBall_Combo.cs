@@ -220,7 +220,7 @@ public partial class ChrBall
             _comboInfo.comEffect.Destroy();
         }
 
-        SeqBattle.SetCharaPat(G_ObjIndex, VALTETEC_ENUMS.DISPPAT.WAIT);
+        SeqBattle.SetCharaPat(G_ObjIndex, NIKU_ENUMS.DISPPAT.WAIT);
         SeqBattle.SetCharaDir(G_ObjIndex, -90d);
         SeqBattle.SetCharaSpeed(G_ObjIndex, 0d);
         SeqBattle.ClrComboUse(G_ObjIndex);
@@ -344,7 +344,7 @@ public partial class ChrBall
 		}
 
 		SeqBattle.ClrComboAtack(G_ObjIndex);
-        SeqBattle.SetCharaPat(G_ObjIndex, VALTETEC_ENUMS.DISPPAT.WAIT);
+        SeqBattle.SetCharaPat(G_ObjIndex, NIKU_ENUMS.DISPPAT.WAIT);
         SeqBattle.SetCharaDir(G_ObjIndex, -90d);
         SeqBattle.SetCharaSpeed(G_ObjIndex, 0d);
         SeqBattle.ClrComboUse(G_ObjIndex);
@@ -688,7 +688,7 @@ public partial class ChrBall
         }
 
         SeqBattle.ClrComboAtack(_execInfo.myChrId);
-        SeqBattle.SetCharaPat(_execInfo.myChrId, VALTETEC_ENUMS.DISPPAT.WAIT);
+        SeqBattle.SetCharaPat(_execInfo.myChrId, NIKU_ENUMS.DISPPAT.WAIT);
         SeqBattle.SetCharaDir(_execInfo.myChrId, -90.0);
         SeqBattle.SetCharaSpeed(_execInfo.myChrId, 0.0);
         SeqBattle.ClrComboUse(_execInfo.myChrId);

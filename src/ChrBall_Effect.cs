@@ -665,7 +665,7 @@ public partial class ChrBall : UIPartsBase
 			num -= SHOOT_MAX_CNT;
 		}
 		G_LockonArrow.SetArrowLength(num);
-		G_LockonArrow.SetArrowDisp(_b: true);
+		G_LockonArrow.SetArrowDisp(_flag: true);
 		double point2Ang = NikuMath.GetPoint2Ang(G_Transform.localPosition, _pos);
 		// The angle is shifted by 90 degrees to match the arrow sprite's orientation.
 		point2Ang -= 90.0;
@@ -676,7 +676,7 @@ public partial class ChrBall : UIPartsBase
 	{
 		if (G_LockonArrowObj != null)
 		{
-			G_LockonArrow.SetArrowDisp(_b: false);
+			G_LockonArrow.SetArrowDisp(_flag: false);
 			Object.Destroy(G_LockonArrowObj);
 			G_LockonArrowObj = null;
 			G_LockonArrow = null;

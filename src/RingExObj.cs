@@ -7,6 +7,7 @@ using Niku.Models.Data;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using Valtetec.Models.Data;
+using RoundGimmickData = Valtetec.Models.Data.RoundGimmickData;
 
 /// <summary>
 /// Board object for one trap or round gimmick. It lives as a pooled slot: Clear returns it to IDLE

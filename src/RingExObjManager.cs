@@ -5,6 +5,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using Niku.Models.Data;
 using Valtetec.Models.Data;
+using RoundGimmickData = Valtetec.Models.Data.RoundGimmickData;
 /// <summary>
 /// Static pool of special trap and gimmick objects; a slot's index in RingExObjList is the object
 /// id handed back by Entry and the Set* methods, so slots are never removed except by ClearResorce.

@@ -666,32 +666,32 @@ public class RingKizunaObj : MonoBehaviour , ISerializableState{
 		var G_KizunaBoxType_dummy = (int)G_KizunaBoxType;
 
 		// The second argument is the live value the read is compared against. A mismatch is only
-		// logged (isForceBattleFinish: false), and the saved value still replaces it through the
+		// logged (sendToCrittercism: false), and the saved value still replaces it through the
 		// ref local.
 		readOnlyData.Read (ref G_Position_dummy, G_Position, (assertFailLog) => {
 			BattleLogger.LogException (string.Format ("Desynchronized RingKizuna.G_Position: {0}", assertFailLog), 
-				isForceBattleFinish: false);
+				sendToCrittercism: false);
 		});
 
 		readOnlyData.Read (ref G_ObjStatus_dummy, (int)G_ObjStatus, (assertFailLog) => {
 			BattleLogger.LogException (string.Format ("Desynchronized RingKizuna.G_ObjStatus: {0}", assertFailLog), 
-				isForceBattleFinish: false);
+				sendToCrittercism: false);
 		});
 
 		readOnlyData.Read (ref G_SlotNum_dummy, G_SlotNum, (assertFailLog) => {
 			BattleLogger.LogException (string.Format ("Desynchronized RingKizuna.G_SlotNum: {0}", assertFailLog), 
-				isForceBattleFinish: false);
+				sendToCrittercism: false);
 		});
 
 		readOnlyData.Read (ref G_HitCount_dummy, G_HitCount, (assertFailLog) => {
 			BattleLogger.LogException (string.Format ("Desynchronized RingKizuna.G_HitCount: {0}", assertFailLog), 
-				isForceBattleFinish: false);
+				sendToCrittercism: false);
 		});
 		
 
 		readOnlyData.Read (ref G_KizunaBoxType_dummy, (int)G_KizunaBoxType, (assertFailLog) => {
 			BattleLogger.LogException (string.Format ("Desynchronized RingKizuna.G_KizunaBoxType: {0}", assertFailLog), 
-				isForceBattleFinish: false);
+				sendToCrittercism: false);
 		});
 
 		// Every read above fills a local first. The object is rebuilt only here, in one call, so

@@ -530,7 +530,7 @@ public class RingKizunaObjPvP : MonoBehaviour, ISerializableState {
 
 		// Each Read takes the local value as the one to fill and compares it with the current
 		// value. A mismatch is only logged through the callback and does not stop the load.
-		readOnlyData.Read<Vector3>
+		readOnlyData.Read
 		(
 			 ref _G_Position
 			,this.G_Position
@@ -539,7 +539,7 @@ public class RingKizunaObjPvP : MonoBehaviour, ISerializableState {
 				BattleLogger.LogException( string.Format( "Desynchronized RingKizuna.G_Position: {0}", assertFailLog ), false );
 			}
 		);
-		readOnlyData.Read<int>
+		readOnlyData.Read
 		(
 			 ref _G_ObjStatus
 			,( int )this.G_ObjStatus
@@ -548,7 +548,7 @@ public class RingKizunaObjPvP : MonoBehaviour, ISerializableState {
 				BattleLogger.LogException( string.Format( "Desynchronized RingKizuna.G_ObjStatus: {0}", assertFailLog ), false );
 			}
 		);
-		readOnlyData.Read<int>
+		readOnlyData.Read
 		(
 			 ref _G_SlotNum
 			,this.G_SlotNum
@@ -557,7 +557,7 @@ public class RingKizunaObjPvP : MonoBehaviour, ISerializableState {
 				BattleLogger.LogException( string.Format( "Desynchronized RingKizuna.G_SlotNum: {0}", assertFailLog ), false );
 			}
 		);
-		readOnlyData.Read<int>
+		readOnlyData.Read
 		(
 			 ref _G_KizunaBoxType
 			,( int )this.G_KizunaBoxType
@@ -584,9 +584,9 @@ public class RingKizunaObjPvP : MonoBehaviour, ISerializableState {
 
 		// The write order (position, status, slot, box type) must match the read order in
 		// LoadState, or every field after the first mismatch is read as the wrong value.
-		writeOnlyData.Write<Vector3>( ref _G_Position );
-		writeOnlyData.Write<int>( ref _G_ObjStatus );
-		writeOnlyData.Write<int>( ref _G_SlotNum );
-		writeOnlyData.Write<int>( ref _G_KizunaBoxType );
+		writeOnlyData.Write( ref _G_Position );
+		writeOnlyData.Write( ref _G_ObjStatus );
+		writeOnlyData.Write( ref _G_SlotNum );
+		writeOnlyData.Write( ref _G_KizunaBoxType );
 	}
 }

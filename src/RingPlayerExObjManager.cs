@@ -5,6 +5,7 @@ using System.Text;
 using UnityEngine;
 using Niku.Models.Data;
 using Valtetec.Models.Data;
+using RoundGimmickData = Valtetec.Models.Data.RoundGimmickData;
 
 /// <summary>
 /// IS03ドレミコレクション収録コンテンツのプレイヤー用ギミック追加対応.

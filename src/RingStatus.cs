@@ -7,6 +7,7 @@ using System.Collections.Generic;
 
 using Niku.Models.Data;
 using Valtetec.Models.Data;
+using RoundEnemyData = Valtetec.Models.Data.RoundEnemyData;
 
 public class RingStatus : ISerializableState
 {

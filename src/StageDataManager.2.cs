@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using Niku.Models.Data;
 using Valtetec.Models.Data;
+using RoundEnemyData = Valtetec.Models.Data.RoundEnemyData;
 
 public partial class StageDataManager : MonoBehaviour
 {

@@ -5,6 +5,7 @@ using System;
 
 using Niku.Models.Data;
 using Valtetec.Models.Data;
+using RoundEnemyData = Valtetec.Models.Data.RoundEnemyData;
 
 public partial class StageDataManager : MonoBehaviour {
 

@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using Niku.Models.Data;
 using Valtetec.Models.Data;
+using RoundEnemyData = Valtetec.Models.Data.RoundEnemyData;
 
 /// <summary>
 /// ステージ読み込み&保持管理クラス

@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using Niku.Common;
 using Niku.Models.Data;
 using Valtetec.Models.Data;
+using RoundEnemyData = Valtetec.Models.Data.RoundEnemyData;
 
 /// <summary>
 /// ステージ情報管理
@@ -576,7 +577,7 @@ public partial class StageDataManager : MonoBehaviour {
            
             Dictionary<int, List<RoundEnemyData>> EnemyListData = RoundEnemyDataList;
             if(EnemyListData.ContainsKey(NowRoundInt)){
-                int EnemyIndex = _chrid - MenuDefine.BattleCharacterMaxCount;
+                int EnemyIndex = _chrid - HeroDataListCnt;
                 // The enemy's cut-in hero id is only taken when it has special data.
                 if(EnemyListData[NowRoundInt].Count > EnemyIndex && !EnemyListData[NowRoundInt][EnemyIndex].specialData.isNull) {
                     if (_OBFlag) {
@@ -618,7 +619,7 @@ public partial class StageDataManager : MonoBehaviour {
            
             Dictionary<int, List<RoundEnemyData>> EnemyListData = RoundEnemyDataList;
             if(EnemyListData.ContainsKey(NowRoundInt)){
-                int EnemyIndex = _myChrid - MenuDefine.BattleCharacterMaxCount;
+                int EnemyIndex = _myChrid - HeroDataListCnt;
                 if(EnemyListData[NowRoundInt].Count > EnemyIndex) {
                     if (_myOB) {
                         //オーバーボディと通常状態のカットイン絵は別
@@ -628,7 +629,7 @@ public partial class StageDataManager : MonoBehaviour {
                     }
                 }
                 {
-                    int EnemyIndex2 = _partnerCherid - MenuDefine.BattleCharacterMaxCount;
+                    int EnemyIndex2 = _partnerCherid - HeroDataListCnt;
                     if(EnemyListData[NowRoundInt].Count > EnemyIndex2) {
                         if (_partnerOB) {
                             //オーバーボディと通常状態のカットイン絵は別
@@ -884,7 +885,7 @@ public partial class StageDataManager : MonoBehaviour {
         // The face-copy reload runs only outside player-versus-player mode and covers every player
         // slot up to the battle character maximum.
         if (SeqBattle.isNotPvpMode) {
-            for(int ii = 0; ii < MenuDefine.BattleCharacterMaxCount; ii++){
+            for(int ii = 0; ii < HeroDataListCnt; ii++){
                 
                 ChrStatus chrStatus = RingStatus.Instance.ChrList[ii];
                 HeroData heroData = chrStatus.heroData;

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Niku.Models.Data;
 using Valtetec.Models.Data;
+using RoundEnemyData = Valtetec.Models.Data.RoundEnemyData;
 
 /// <summary>
 /// ゲームステージの組み立てを行う
