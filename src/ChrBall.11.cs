@@ -228,7 +228,7 @@ public partial class ChrBall : UIPartsBase
     private void _MeteorFall_Damage(MeteorFallInfo execInfo)
     {
         SoundManagerUI.Instance.PlaySE(SeId.SE_41);
-        SeqBattle.Instance.InstanceG_BoundEffect.SetBoundEx(30.0, 0.5f, vibrationFlag: false, 15);
+        SeqBattle.Instance.InstanceG_BoundEffect.SetBoundEx(30.0, 0.5f, _sideF: false, 15);
         SeqBattle.Instance.ShowCommonShockWaveEffect(execInfo.TargetPos, execInfo.Radius);
         StartCoroutine(SeqBattle.Instance.ComboDamageAreaWithAddStatus(execInfo.myChrId, execInfo.TargetPos, execInfo.Radius, 0.1f, SeId.SE_20, ignoreMakeChr: false));
     }

@@ -338,7 +338,7 @@ partial class ChrBall : UIPartsBase
         {
             // The stake is reparented onto the target so it moves with it. Its local position is
             // then reset relative to the target, with the same offset used in flight.
-            projectile.obj.transform.SetParent(execInfo.rcvBall.gameObject);
+            projectile.obj.transform.SetParent(execInfo.rcvBall.transform);
             projectile.localPosition = relativePos + (Vector2.up * projectile.script.OffsetY);
             // Damage applies only when there was a real target (rcvId >= 0). With no target the
             // stake just lands at the aim point.

@@ -450,7 +450,7 @@ using NORVIRIX;
 		_execInfo.myStatus.SetCharaPat( NIKU_ENUMS.DISPPAT.WAIT );
 		SeqBattle.SetCharaDir( _execInfo.myChrId , -90 );
 		SeqBattle.SetCharaSpeed( _execInfo.myChrId , 0 );
-		SetOffsetRotZ();
+		SetOffsetRotZ(0f);
 		SeqBattle.ClrComboUse( _execInfo.myChrId );
 		ChgChrIdleON();
 		// Clears the same status bit that the Handshake end clears directly on the piece's status.

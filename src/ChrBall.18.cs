@@ -451,7 +451,7 @@ public partial class ChrBall : UIPartsBase
         SeqBattle.SetCharaDir(this.G_ObjIndex, -90.0);
         SeqBattle.SetCharaSpeed(this.G_ObjIndex, 0.0);
         // Resets any Z rotation left by the hip attack before idle resumes.
-        base.SetOffsetRotZ(0f, false);
+        SetOffsetRotZ(0f, false);
         SeqBattle.ClrComboUse(this.G_ObjIndex);
         ChgChrIdleON();
         // Unlike the other combos, this one clears only the 8388608 flag, and does it through

@@ -376,7 +376,7 @@ public partial class ChrBall : UIPartsBase
 		// Each attribute owns four consecutive fire effects, one per level. For example, attribute
 		// 2 at level index 1 gives MAGIC_FIRERARIAT1 + 4 + 1. Attribute values are expected to
 		// start at 1.
-		StartComboRariat(PART_EFC.MAGIC_FIRERARIAT1 + ((int)attr -1) * 4 + lvIndex, 180);
+		StartComboRariat(PART_EFC.FRIEND_LARIATLV1 + ((int)attr -1) * 4 + lvIndex, 180);
 	}
 
 	private void _TrueShoulderTackle_ShowParticle(TrueShoulderTackleInfo _execInfo)

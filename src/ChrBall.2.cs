@@ -474,7 +474,7 @@ public partial class ChrBall : UIPartsBase
 		var Attrib = RingCashManager.GetCharaAttribute(G_ObjIndex, SeqBattle.GetChrStatus(G_ObjIndex).isBreakOn);
 		// The effect index assumes four size variants per attribute, ordered from LARIAT_UP_S. For
 		// example, Attrib 2 with BasePat 1 gives LARIAT_UP_S + (2-1)*4 + 1 = LARIAT_UP_S + 5.
-		StartComboRariat((ChrBall.PART_EFC)((int)(ChrBall.PART_EFC.LARIAT_UP_S)+((int)(Attrib)-1)*4+BasePat), 180.0);
+		StartComboRariat((ChrBall.PART_EFC)((int)(ChrBall.PART_EFC.FRIEND_LARIATLV1)+((int)(Attrib)-1)*4+BasePat), 180.0);
 		SetOffsetRotZ(180f);
 		// Index 0 selects the default branch, so the charge first goes up.
 		G_AtkComIndex = 0;
@@ -576,7 +576,7 @@ public partial class ChrBall : UIPartsBase
 		var Attrib = RingCashManager.GetCharaAttribute(G_ObjIndex, SeqBattle.GetChrStatus(G_ObjIndex).isBreakOn);
 
 		// ターゲットは一列しかないため、表示位置ずらしていくのは無し
-		StartComboRariat((ChrBall.PART_EFC)((int)(ChrBall.PART_EFC.LARIAT_UP_S) + ((int)(Attrib) - 1) * 4 + BasePat), 90.0);
+		StartComboRariat((ChrBall.PART_EFC)((int)(ChrBall.PART_EFC.FRIEND_LARIATLV1) + ((int)(Attrib) - 1) * 4 + BasePat), 90.0);
 		SetOffsetRotZ(90f);
 		G_AtkComIndex = 0;
 

@@ -44,7 +44,7 @@ public partial class ChrBall : UIPartsBase
 			yield return YieldInstructionCache.WaitForFixedUpdate;
 		}
 
-		Beltelio.SoundManagerUI.Instance.PlaySE(SeId.SE_122, 1.0f);
+		SoundManagerUI.Instance.PlaySE(SeId.SE_122, 1.0f);
 		#endregion
 
 		execData.bulletPrefab = _getComboPrefab(false);
@@ -618,7 +618,7 @@ public partial class ChrBall : UIPartsBase
 			// だめそーの演出
 			StartCoroutine(_StartBullet_PolaNailDameso(target, angle));
 			// それっぽいSE
-			Beltelio.SoundManagerUI.Instance.PlaySE(SeId.SE_396, 1.0f);
+			SoundManagerUI.Instance.PlaySE(SeId.SE_396, 1.0f);
 
 			// 対象がいない弾の
 			if (targetList.Count <= 0)

@@ -501,7 +501,7 @@ public partial class ChrBall : UIPartsBase
 
 	private void _LongHornBoomerang_PrepareAnimation (LongHornBoomerangExecutionInfo execInfo)
 	{ 
-		var pretab = execInfo.myBall._getComboPrefab (hit:false);
+		var pretab = execInfo.myBall._getComboPrefab (false);
 		if (pretab == null) {
 			return;
 		}

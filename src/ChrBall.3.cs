@@ -206,7 +206,7 @@ public partial class ChrBall : UIPartsBase
 		// Effects are laid out four per attribute, starting at EFC_BOUND_FIR_S; e.g. attribute 2
 		// with gem index 1 picks EFC_BOUND_FIR_S + 5. The +90 turns the movement angle into the
 		// sprite's facing.
-		StartComboRariat(PART_EFC.EFC_BOUND_FIR_S+((int)_attr -1)*4 +_gemcount , G_AtkComAngle + 90 );
+		StartComboRariat(PART_EFC.FRIEND_LARIATLV1+((int)_attr -1)*4 +_gemcount , G_AtkComAngle + 90 );
 		SetOffsetRotZ((float)(G_AtkComAngle + 90), false);
 
 		G_AtkComIndex = 1;

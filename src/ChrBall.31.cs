@@ -757,7 +757,7 @@ public partial class ChrBall : UIPartsBase
 
 		if (execInfo.TargetBall != null)
 		{
-			execInfo.TargetBall.SetCharaVibe();
+			execInfo.TargetBall.SetCharaVibe(0.5f);
 		}
 
 		Coroutine tmpCo = StartCoroutine(Fade.FloatFade(

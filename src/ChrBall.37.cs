@@ -130,7 +130,7 @@ public partial class ChrBall : UIPartsBase
         if (G_NikuNoCutainEffectObj != null && G_NikuNoCutainEffectObj.activeSelf)
         {
             //002012417139 カウンター演出後にダメージ演出
-            if ((int)RingStatus.Instance.ChrList [G_ObjIndex].getDispPat() == (int)NIKU_ENUMS.DISPPAT.IDOLE)
+            if ((int)RingStatus.Instance.ChrList [G_ObjIndex].getDispPat() == (int)NIKU_ENUMS.DISPPAT.WAIT)
             {
                 //ダメージ演出
                 SeqBattle.SetCharaPat(G_ObjIndex, NIKU_ENUMS.DISPPAT.DMAGE);
@@ -983,7 +983,7 @@ public partial class ChrBall : UIPartsBase
         NextSpFireOnOff();
         // The knockout type picks the down animation or the other path; both end in the boss-KO
         // wait state.
-        if (SeqBattle.Instance.G_BossKoType == SeqBattle.BossKo.DOWN)
+        if (SeqBattle.Instance.G_BossKoType == NIKU_ENUMS.BOSS_KO_TYPE.DOWN)
         {
             //DOWNさせてアニメ。
             _SetBossDeadDown();

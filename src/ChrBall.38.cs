@@ -19,7 +19,7 @@ public partial class ChrBall : UIPartsBase
         float _G_MoveADD = 0;
 
         float _dir = (float)SeqBattle.GetCharaDir(G_ObjIndex);
-        _dir = NikuMath.ModRotVal(_dir);
+        _dir = (float)NikuMath.ModRotVal(_dir);
 
         // Directions from -90 to 90 after ModRotVal count as facing right; the tilt and sideways
         // drift are mirrored for the other side.
@@ -298,7 +298,7 @@ public partial class ChrBall : UIPartsBase
 
         // 右を向いているとき                    
         float _dir = (float)SeqBattle.GetCharaDir(G_ObjIndex);
-        _dir = NikuMath.ModRotVal(_dir);
+        _dir = (float)NikuMath.ModRotVal(_dir);
 
         if ((_dir >= 0 && _dir <= 90) || (_dir <= 0 && _dir >= -90))
         {

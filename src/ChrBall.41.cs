@@ -562,7 +562,7 @@ public partial class ChrBall : UIPartsBase
 				G_ElectricCnt = 0;
 				// The ball's side of the field picks which rope electric direction is used: x <= 0
 				// gives the left rope.
-				G_ElectricDir = (GetPos( ).x <= 0f ) ? NIKU_ENUMS.ROPEINF.ROPE_ELEL : NIKU_ENUMS.ROPEINF.ROPE_ELER;
+				G_ElectricDir = (GetPos( ).x <= 0f ) ? NIKU_ENUMS.ROPEINF.ROPE_LT : NIKU_ENUMS.ROPEINF.ROPE_RT;
 
 				// With zero or negative damage the plain damage pattern is shown instead of the
 				// electric one.

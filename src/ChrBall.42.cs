@@ -475,7 +475,7 @@ public partial class ChrBall : UIPartsBase {
 		HeroAttribute _charaAttr = RingCashManager.GetCharaAttribute(G_ObjIndex, brkon);
 		// The effect index assumes PART_EFC entries are laid out in attribute order, starting at
 		// attribute value 1. The aura and boss indexes below rely on the same layout.
-		int efcnotrail = (int) PART_EFC.BOTTOM_FIRE + ((int) _charaAttr - 1);
+		int efcnotrail = (int) PART_EFC.HOMINGTRAIL_FIRE + ((int) _charaAttr - 1);
 		StartComboTrail((PART_EFC) efcnotrail);
 	}
 	public void BottomFireOFF() {
@@ -534,7 +534,7 @@ public partial class ChrBall : UIPartsBase {
 			ComboSetting.BackAuraEffectType _setType = SeqBattle.Instance.GetBackAuraEffectType(_combo_type);
 			switch(_setType) {
 				case ComboSetting.BackAuraEffectType.Default:
-					_effect_index = (int) PART_EFC.AURA_FIRE + ((int) _heroattr - 1);
+					_effect_index = (int) PART_EFC.SHOT_BACKLIGHT_FIRE + ((int) _heroattr - 1);
 					// オーラエフェクト
 					G_BackFireObject = GameObject.Instantiate(G_EffectObjects[_effect_index], _pos, Quaternion.LookRotation(Vector3.forward)) as GameObject;
 					G_BackFireObject.transform.parent = G_TransChara;
@@ -543,7 +543,7 @@ public partial class ChrBall : UIPartsBase {
 					G_BackFireObject.transform.localRotation = Quaternion.identity;
 					break;
 				case ComboSetting.BackAuraEffectType.Trail: {
-						_effect_index = (int) PART_EFC.AURA_FIRE + ((int) _heroattr - 1);
+						_effect_index = (int) PART_EFC.SHOT_BACKLIGHT_FIRE + ((int) _heroattr - 1);
 						// オーラエフェクト
 						G_BackFireObject = GameObject.Instantiate(G_EffectObjects[_effect_index], _pos, Quaternion.LookRotation(Vector3.forward)) as GameObject;
 						G_BackFireObject.transform.parent = G_TransChara;
@@ -551,7 +551,7 @@ public partial class ChrBall : UIPartsBase {
 						G_BackFireObject.transform.localPosition = _pos;
 						G_BackFireObject.transform.localRotation = Quaternion.identity;
 
-						int efcnotrail = (int) PART_EFC.ERT_FIRE + ((int) _heroattr - 1);
+						int efcnotrail = (int) PART_EFC.SKILLTRAIL_FIRE + ((int) _heroattr - 1);
 						StartComboTrail((PART_EFC) efcnotrail);
 					}
 					break;
@@ -560,7 +560,7 @@ public partial class ChrBall : UIPartsBase {
 					break;
 			}
 		} else if(_aurmode == AURA_STS.SKLREADY) {
-			int _effect_index = (int) PART_EFC.AURAA_FIRE + ((int) _heroattr - 1);
+			int _effect_index = (int) PART_EFC.SKILLCHARGE_FIRE + ((int) _heroattr - 1);
 			UnityEngine.Vector3 _pos = new UnityEngine.Vector3(0.0f, -70.0f, 1.0f);
 			G_BackFireObject = GameObject.Instantiate(G_EffectObjects[_effect_index], _pos, Quaternion.LookRotation(Vector3.forward)) as GameObject;
 			G_BackFireObject.transform.parent = G_TransChara;
@@ -573,7 +573,7 @@ public partial class ChrBall : UIPartsBase {
 			G_BackFireRender = G_BackFireObject.GetComponentInChildren<RenderQueueAdjuster>();
 			G_BackFireRender.targetWidget = G_TransBodyImg.gameObject.GetComponent<UISprite>();
 		} else if(_aurmode == AURA_STS.SKLATACK) {
-			int _effect_index = (int) PART_EFC.AURAS_FIRE + ((int) _heroattr - 1);
+			int _effect_index = (int) PART_EFC.SKILLBACK_FIRE + ((int) _heroattr - 1);
 			UnityEngine.Vector3 _pos = new UnityEngine.Vector3(0.0f, -70.0f, 1.0f);
 			G_BackFireObject = GameObject.Instantiate(G_EffectObjects[_effect_index], _pos, Quaternion.LookRotation(Vector3.forward)) as GameObject;
 			G_BackFireObject.transform.parent = G_TransChara;
@@ -585,7 +585,7 @@ public partial class ChrBall : UIPartsBase {
 			G_BackFireRender.targetWidget = G_TransBodyImg.gameObject.GetComponent<UISprite>();
 			BackFireScaleChg(1.0f);
 		} else if(_aurmode == AURA_STS.COMBO_EX) {
-			int _effect_index = (int) PART_EFC.AURA_REVERSE_GRAVITY;
+			int _effect_index = (int) PART_EFC.FRIEND_ATTACK_EXECUTE;
 			// オーラエフェクト
 			UnityEngine.Vector3 _pos = new UnityEngine.Vector3(0.0f, 0.0f, 1.0f);
 			G_BackFireObject = GameObject.Instantiate(G_EffectObjects[_effect_index], _pos, Quaternion.LookRotation(Vector3.forward)) as GameObject;
@@ -671,7 +671,7 @@ public partial class ChrBall : UIPartsBase {
 			return;
 		}
 
-		int _effect_index = (int) PART_EFC.BOSS_FIRE + ((int) _heroattr - 1);
+		int _effect_index = (int) PART_EFC.BOSS_BACKFIRE_FIRE + ((int) _heroattr - 1);
 
 		G_BossBackFireObject = GameObject.Instantiate(G_EffectObjects[_effect_index], new Vector3(0.0f, 0.0f, 1.0f), Quaternion.LookRotation(Vector3.forward)) as GameObject;
 		G_BossBackFireObject.transform.parent = G_TransChara;

@@ -16,7 +16,7 @@ public partial class ChrBall : UIPartsBase
 
         // The slot comes from the rope damage check for this character, so this damage effect
         // lines up with the freeze slot the battle sequence reports.
-        _SetExDmageRopeCommon(0.35f, SeId.None, 0.75f, NIKU_ENUMS.CHR_STS_ICON_EFECT_TYPE.FREEZE, _freezeSlot);
+        _SetExDmageRopeCommon(0.35f, SeId.None, 0.75f, NIKU_ENUMS.CHR_STS_ICON_EFECT_TYPE.FREEZE, _freezeSlot, NIKU_ENUMS.DISPPAT.DMAGE);
 
 
         // Turn 0 with both flags set; unlike the status path, which passes false for the last
@@ -100,7 +100,7 @@ public partial class ChrBall : UIPartsBase
     }
     public void ClrIcnFlagAll()
     {
-        IcnStsFlag = IcnStsType.NORMAL;
+        IcnStsFlag = 0;
     }
 
     /// <summary>

@@ -576,7 +576,7 @@ public partial class ChrBall : UIPartsBase
         // plays, followed by the recovery text.
         SetBatStatusEffect(CHR_STS_ICON_EFECT_TYPE.ELECTRIC, 0);
         ClrBatStatusEffect(CHR_STS_ICON_EFECT_TYPE.ELECTRIC, true);
-        StartCoroutine(SeqBattle.PlayStatusChangeText(CHRBUFFTYPE.RECOVERY_STATUS));
+        StartCoroutine(SeqBattle.PlayStatusChangeText(CHRBUFFTYPE.RECOVERY_STATUS, 1.5f));
     }
     #endregion
 
@@ -622,7 +622,7 @@ public partial class ChrBall : UIPartsBase
         yield return YieldInstructionCache.WaitForFixedUpdate;
         IsBlackWidowCurseOngoing = true;
 
-        yield return G_BlackWidowScript.PlayCountDown(_cur, _next);
+        yield return G_BlackWidowScript.PlayCountDown(_cur, _next, null);
 
         //カウントダウンの数値がゼロになった
         if (_next == 0)

@@ -1161,4 +1161,273 @@ public partial class ChrBall : UIPartsBase
 			}
 		}
 	}
+    private sealed partial class dys : IDisposable, IEnumerator, IEnumerator<object> {
+        public bool MoveNext()
+        {
+            int step = bfzq;
+            bfzq = -1;
+            switch (step) {
+            case 0:
+                bfzl = 0;
+                break;
+            case 1:
+                bfzl++;
+                break;
+            default:
+                return false;
+            }
+            if (bfzl >= execData.NumberOfPeck) {
+                bfzq = -1;
+                return false;
+            }
+            bfzm = execData.inRangeTargetIdList.GetEnumerator();
+            try {
+                while (bfzm.MoveNext()) {
+                    bfzn = bfzm.Current;
+                    bfzo = SeqBattle.GetChrStatus(bfzn);
+                    // This skip test differs from the other peck routines. It checks ChkCharaCom
+                    // and a hitpoint of zero or less instead of the PVE and alive flags, and the
+                    // boss flag is still needed.
+                    if (SeqBattle.ChkCharaCom(bfzn) && bfzo.getHitpoint() <= 0 && bfzo.isLBoss)
+                    {
+                        continue;
+                    }
+                    bfzp = execData.enemyIndexToAnimationObjectDictionary[bfzn];
+                    bfzp.Peck(delegate(int id, Vector2 pos)
+                    {
+                        // This hit call gets no position, so the pos from the peck callback is not
+                        // used. The delay between passes is 0.1 s.
+                        SeqBattle.Instance._CrowBeakHit(bfzt.G_ObjIndex, id);
+                    });
+                }
+            } finally {
+                bfzm.Dispose();
+            }
+            bfzr = bfzt.WaitForFixedSeconds(0.1f);
+            bfzq = 1;
+            return true;
+        }
+        [DebuggerHidden]
+        public void Dispose()
+        {
+            bfzq = -1;
+        }
+        [DebuggerHidden]
+        public void Reset()
+        {
+            throw new NotSupportedException();
+        }
+    }
+    private sealed partial class BulletMoveRoutine : IDisposable, IEnumerator, IEnumerator<object> {
+        internal List<Coroutine> coroutineList;
+        internal int loopIndex;
+        internal List<ChrStatus> targetStatusList;
+        internal float elapsedTime;
+        internal List<int>.Enumerator targetIdEnumerator;
+        internal int targetId;
+        internal Vector2 hitPos;
+        internal int hitIndex;
+        internal float hitDistance;
+        internal int chrIndex;
+        internal ChrStatus chrStatus;
+        internal Vector2 chrPos;
+        internal GameObject _bulletObj;
+        internal float moveTime;
+        internal float moveSpeed;
+        internal float moveRate;
+        internal Vector2 startPos;
+        internal Vector2 endPos;
+        internal List<Coroutine>.Enumerator coroutineEnumerator;
+        internal Coroutine coroutine;
+        internal int state;
+        internal object current;
+        internal GameObject bulletObjArg;
+        internal ChrBall owner;
+        /// <summary>
+        /// The delegate is cached in a static field, presumably so the predicate is not rebuilt on
+        /// each use.
+        /// </summary>
+        private static Predicate<ChrStatus> targetChrPredicate;
+        private static bool IsTargetChr(ChrStatus aStatus)
+        {
+            return aStatus.isTargetChr();
+        }
+        object IEnumerator<object>.Current
+        {
+            [DebuggerHidden]
+            get {
+                return current;
+            }
+        }
+        /// <summary>
+        /// Only states 3 and 4 own a live enumerator, so disposing while suspended in either one
+        /// releases that enumerator. Other states have nothing to release.
+        /// </summary>
+        [DebuggerHidden]
+        public void Dispose()
+        {
+            int step = state;
+            state = -1;
+            switch (step) {
+            case 3:
+                targetIdEnumerator.Dispose();
+                break;
+            case 4:
+                coroutineEnumerator.Dispose();
+                break;
+            }
+        }
+        [DebuggerHidden]
+        public void Reset()
+        {
+            throw new NotSupportedException();
+        }
+        object IEnumerator.Current
+        {
+            [DebuggerHidden]
+            get {
+                return current;
+            }
+        }
+    }
+    private sealed partial class MantarouAirHitRoutine : IDisposable, IEnumerator, IEnumerator<object> {
+        internal float elapsedTime;
+        internal bool isInnerCircle;
+        internal float circleRange;
+        internal List<SeqBattle.MantarouAirHitInfo> hitList;
+        internal List<SeqBattle.MantarouAirHitInfo>.Enumerator hitInfoEnumerator;
+        internal SeqBattle.MantarouAirHitInfo hitInfo;
+        internal float damageCoef;
+        internal float hitRadius;
+        internal MantarouAirExecutionData execData;
+        internal int state;
+        internal object current;
+        internal bool disposing;
+        internal List<SeqBattle.MantarouAirHitInfo> hitListArg;
+        internal MantarouAirExecutionData execDataArg;
+        internal ChrBall owner;
+        object IEnumerator<object>.Current
+        {
+            [DebuggerHidden]
+            get {
+                return current;
+            }
+        }
+        [DebuggerHidden]
+        public void Dispose()
+        {
+            int step = state;
+            state = -1;
+            switch (step) {
+            case 1:
+                hitInfoEnumerator.Dispose();
+                break;
+            }
+        }
+        [DebuggerHidden]
+        public void Reset()
+        {
+            throw new NotSupportedException();
+        }
+        object IEnumerator.Current
+        {
+            [DebuggerHidden]
+            get {
+                return current;
+            }
+        }
+    }
+    private sealed partial class DiamondDust2Routine : IDisposable, IEnumerator, IEnumerator<object> {
+        internal DiamondDust2Info _execInfo;
+        internal int genIndex;
+        internal bool isFinished;
+        internal List<DiamondDust2BulletInfo>.Enumerator bulletInfoEnumerator;
+        internal DiamondDust2BulletInfo bulletInfo;
+        internal Vector3 targetPos;
+        internal Vector3 startPos;
+        internal List<Coroutine> coroutineList;
+        internal List<DiamondDust2BulletInfo>.Enumerator slideInfoEnumerator;
+        internal DiamondDust2BulletInfo slideInfo;
+        internal DiamondDust2BulletBase bullet;
+        internal int state;
+        internal object current;
+        internal DiamondDust2Info execInfoArg;
+        internal ChrBall owner;
+        object IEnumerator<object>.Current
+        {
+            [DebuggerHidden]
+            get {
+                return current;
+            }
+        }
+        [DebuggerHidden]
+        public void Dispose()
+        {
+            int step = state;
+            state = -1;
+            switch (step) {
+            case 3:
+                slideInfoEnumerator.Dispose();
+                break;
+            }
+        }
+        [DebuggerHidden]
+        public void Reset()
+        {
+            throw new NotSupportedException();
+        }
+        object IEnumerator.Current
+        {
+            [DebuggerHidden]
+            get {
+                return current;
+            }
+        }
+    }
+    private sealed partial class DevilSharkRoutine : IDisposable, IEnumerator, IEnumerator<object> {
+        internal DevilSharkInfo _execInfo;
+        internal int genIndex;
+        internal bool isFinished;
+        internal List<DevilSharkBulletInfo>.Enumerator bulletInfoEnumerator;
+        internal DevilSharkBulletInfo bulletInfo;
+        internal List<Coroutine> coroutineList;
+        internal List<DevilSharkBulletInfo>.Enumerator childInfoEnumerator;
+        internal DevilSharkBulletInfo childInfo;
+        internal DevilSharkBullet bullet;
+        internal int state;
+        internal object current;
+        internal DevilSharkInfo execInfoArg;
+        internal ChrBall owner;
+        object IEnumerator<object>.Current
+        {
+            [DebuggerHidden]
+            get {
+                return current;
+            }
+        }
+        [DebuggerHidden]
+        public void Dispose()
+        {
+            int step = state;
+            state = -1;
+            switch (step) {
+            case 6:
+            case 7:
+                childInfoEnumerator.Dispose();
+                break;
+            }
+        }
+        [DebuggerHidden]
+        public void Reset()
+        {
+            throw new NotSupportedException();
+        }
+        object IEnumerator.Current
+        {
+            [DebuggerHidden]
+            get {
+                return current;
+            }
+        }
+    }
 }

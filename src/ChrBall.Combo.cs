@@ -100,13 +100,13 @@ public partial class ChrBall {
 		yield return MonoBehaviourExtensions.WaitForFixedSeconds( this, 0.2f );
 		execInfo.comboEff.localPosition = execInfo.myStatus.nowpos;
 		execInfo.comboEff.localRotation = Quaternion.AngleAxis( snowflakeAngle, Vector3.forward );
-		execInfo.comboEff.SetActive();
+		execInfo.comboEff.SetActive(true);
 		yield return execInfo.comboEff.script.Scatter();
 
 		// 当たり判定
 		if( execInfo.TargetId != -1 && SeqBattle.Instance._LargeSnowflakeBloom_HitCheck( execInfo.myChrId, execInfo.TargetId, execInfo.MaxFootPos ) ) {
 			execInfo.enemyEff.localPosition = execInfo.TargetPos;
-			execInfo.enemyEff.SetActive();
+			execInfo.enemyEff.SetActive(true);
 			yield return execInfo.enemyEff.script.Snow();
 		}
 	}
@@ -276,7 +276,7 @@ public partial class ChrBall {
 			// The muzzle flash is rotated by -90 degrees. The bullet path adds +90 to the same
 			// angle in RapidFireMoveBullet.
 			_execInfo.MuzzleFlashEffect[ i ].localRotation = Quaternion.Euler( Vector3.forward * ( (float)shootAngle - 90.0f ) );
-			_execInfo.MuzzleFlashEffect[ i ].SetActive();
+			_execInfo.MuzzleFlashEffect[ i ].SetActive(true);
 			_execInfo.MuzzleFlashEffect[ i ].script.SetFireAnime();
 
 			//発射音。
@@ -345,7 +345,7 @@ public partial class ChrBall {
 		// The crack lands at the path end, shifted by a random -10..+10 units along the same
 		// direction, so cracks do not line up exactly.
 		_execInfo.CrackEffect[ _bulletListID ].localPosition = edPos + NikuMath.GetAng2Vect( randDist, _shootAngle + 90.0f );
-		_execInfo.CrackEffect[ _bulletListID ].SetActive();
+		_execInfo.CrackEffect[ _bulletListID ].SetActive(true);
 		_execInfo.CrackEffect[ _bulletListID ].script.SetCrackAnime();
 	}
 
@@ -707,7 +707,7 @@ public partial class ChrBall {
 			yield break;
 		}
 
-		execInfo.comboEff.SetActive();
+		execInfo.comboEff.SetActive(true);
 
 		List< Coroutine > coList = new List< Coroutine >();
 

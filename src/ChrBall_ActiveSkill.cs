@@ -367,8 +367,8 @@ public partial class ChrBall : UIPartsBase {
         execInfo.myStatus.nowpos + Vector3.up * 60, throwPos, 2);
       var item = RingPlayerExObjManager.GetExObj(itemId);
       if (item != null) {
-        var state = execInfo.myStatus.isMyClientPlayer ? RingPlayerExObj.ExObjectDisplayState.Player
-          : RingPlayerExObj.ExObjectDisplayState.Enemy;
+        var state = execInfo.myStatus.isMyClientPlayer ? RingPlayerExObj.ExObjectDisplayState.Active
+          : RingPlayerExObj.ExObjectDisplayState.InActive;
         item.ChangeDisplayState(state);
       }
       makibishiIdList.Add(itemId);

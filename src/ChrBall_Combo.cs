@@ -743,7 +743,7 @@ public partial class ChrBall
     private IEnumerator _ToppogiAttack_Animation(ToppogiAttackExecutionInfo execInfo)
     {
         // With no shoot target (id below 0) the shot aims at the ring centre instead.
-        Vector2 targetPos = VALTETEC.RING_CENTER_POS2;
+        Vector2 targetPos = NIKU.RING_CENTER_POS2;
 
         // ターゲットの取得
         int targetId = SeqBattle.GetShootAttackTarget(execInfo.myStatus.nowpos2);

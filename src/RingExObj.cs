@@ -8,6 +8,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using Valtetec.Models.Data;
 using RoundGimmickData = Valtetec.Models.Data.RoundGimmickData;
+using RoundGimmickActionData = Valtetec.Models.Data.RoundGimmickActionData;
 
 /// <summary>
 /// Board object for one trap or round gimmick. It lives as a pooled slot: Clear returns it to IDLE
@@ -803,7 +804,7 @@ public class RingExObj : MonoBehaviour, ISerializableState
 		G_AnimationF = false;
 	}
 
-	public void SetAnimeCommonOUT(float _speed = 1f, SeId _seid = SeId.NONE)
+	public void SetAnimeCommonOUT(float _speed = 1f, SeId _seid = SeId.None)
 	{
 		G_AnimationF = true;
 		g_speed = _speed;
@@ -811,7 +812,7 @@ public class RingExObj : MonoBehaviour, ISerializableState
 		// DELETE is set at once so game logic stops treating the object as live while it fades.
 		// Clear runs when the fade ends.
 		G_ObjStatus = EXOBJ_STS.DELETE;
-		if (_seid != SeId.NONE)
+		if (_seid != SeId.None)
 		{
 			Singleton<SoundManagerUI>.Instance.PlaySE(_seid);
 		}
