@@ -79,7 +79,7 @@ public partial class SeqBattle : UIBase
 				{
 					if (G_Ring.ChrList[i].isInSkill)
 					{
-						G_Ring.ChrList[i].clrStatusFlag(NIKU_ENUMS.STATUSFLAG.SKILL);
+						G_Ring.ChrList[i].clrStatusFlag(4ul);
 						SetClickSkillDispOff(i);
 						G_ChrBall[i].BackFireOFF();
 					}
@@ -94,7 +94,7 @@ public partial class SeqBattle : UIBase
 			}
 			else if (_ChkSkillActSingle(indexnum))
 			{
-				G_Ring.ChrList[indexnum].setStatusFlag(NIKU_ENUMS.STATUSFLAG.SKILL);
+				G_Ring.ChrList[indexnum].setStatusFlag(4ul);
 				SetSkillDispON(indexnum);
 				G_ChrBall[indexnum].BackFireOFF();
 				SetSkillAttackON(indexnum);
@@ -124,7 +124,7 @@ public partial class SeqBattle : UIBase
 		{
 			if (G_Ring.ChrList[indexnum].isInSkill)
 			{
-				G_Ring.ChrList[indexnum].clrStatusFlag(NIKU_ENUMS.STATUSFLAG.SKILL);
+				G_Ring.ChrList[indexnum].clrStatusFlag(4ul);
 				SetClickSkillDispOff(indexnum);
 				G_ChrBall[indexnum].BackFireOFF();
 				//リンクポジションにスキル発動キャラが存在するかを確認、OFF処理
@@ -137,13 +137,13 @@ public partial class SeqBattle : UIBase
                 {
                     if (i != G_Ring.G_PhaseID && G_Ring.ChrList[i].isInSkill)
                     {
-                        G_Ring.ChrList[i].clrStatusFlag(NIKU_ENUMS.STATUSFLAG.SKILL);
+                        G_Ring.ChrList[i].clrStatusFlag(4ul);
                         SetClickSkillDispOff(i);
                         G_ChrBall[i].BackFireOFF();
                     }
                 }
 
-                G_Ring.ChrList[indexnum].setStatusFlag(NIKU_ENUMS.STATUSFLAG.SKILL);
+                G_Ring.ChrList[indexnum].setStatusFlag(4ul);
                 SetSkillDispON(indexnum);
                 SetSkillAttackON(indexnum);
                 _ExecLinkBlight(indexnum);
@@ -1053,7 +1053,7 @@ public partial class SeqBattle : UIBase
 		if (bossslot != -1 && !fadeoutEffectNowPlaying)
 		{
 			G_ChrBall[bossslot].SetWeakOFF();
-			G_Ring.ChrList[bossslot].clrStatusFlag(NIKU_ENUMS.STATUSFLAG.ADDITIONAL_WEAK);
+			G_Ring.ChrList[bossslot].clrStatusFlag(2097152ul);
 		}
 
 		G_AbilityRecoveryNum = 0;
@@ -1084,7 +1084,7 @@ public partial class SeqBattle : UIBase
 			{
                 if (G_Ring.ChrList[i].isInSkill)
                 {
-                    G_Ring.ChrList[i].clrStatusFlag(NIKU_ENUMS.STATUSFLAG.SKILL);
+                    G_Ring.ChrList[i].clrStatusFlag(4ul);
                     G_ChrBall[i].BackFireOFF();
                     G_ChrInfo[i].SetSkillDispOFF();
                 }
@@ -1104,7 +1104,7 @@ public partial class SeqBattle : UIBase
 					SetBossFireON(i);
 				}
 
-				G_Ring.ChrList[i].clrStatusFlag(NIKU_ENUMS.STATUSFLAG.SKILL);
+				G_Ring.ChrList[i].clrStatusFlag(4ul);
 				G_Ring.ChrList[i].clrStatusFlag(NIKU_ENUMS.STATUSFLAG.TARGET);
 
 			}
