@@ -514,4 +514,14 @@ public class NIKU_ENUMS
         RingLayer         = 25,
         UILayer           = 30,
     }
+
+    // キャラボールのスプライト番号 (ChrBall.G_SprList): shadow, body, head, the special sprite, count
+    public enum SPRIT : int
+    {
+        Shadow = 0,
+        Body,
+        Head,
+        Special,
+        Num,
+    }
 }
