@@ -1,4 +1,5 @@
-// Stand-in for UnityEngine.Resources: the build ships no assets, so loads find nothing.
+// Stand-in for UnityEngine.Resources: the build ships no assets but text files; Load finds a text
+// asset in the Resources folder beside the program (Resources/<path>.txt, .json or .bytes), else nothing.
 using System;
 using System.Linq;
 
@@ -6,9 +7,17 @@ namespace UnityEngine
 {
 	public static class Resources
 	{
-		public static Object Load(string path) { return null; }
-		public static Object Load(string path, Type systemTypeInstance) { return null; }
-		public static T Load<T>(string path) where T : Object { return null; }
+		public static Object Load(string path)
+		{
+			foreach (var extension in new[] { ".txt", ".json", ".bytes" })
+			{
+				string file = System.IO.Path.Combine(AppContext.BaseDirectory, "Resources", path + extension);
+				if (System.IO.File.Exists(file)) return new TextAsset(System.IO.File.ReadAllText(file)) { name = System.IO.Path.GetFileName(path) };
+			}
+			return null;
+		}
+		public static Object Load(string path, Type systemTypeInstance) { var o = Load(path); return systemTypeInstance.IsInstanceOfType(o) ? o : null; }
+		public static T Load<T>(string path) where T : Object { return Load(path) as T; }
 		public static T[] LoadAll<T>(string path) where T : Object { return new T[0]; }
 
 		/// <summary>Every live object of the type, inactive ones included.</summary>
