@@ -164,7 +164,12 @@ class GameServer
 				Player player;
 				if (p["game_token"] == null || !playersByToken.TryGetValue(p["game_token"], out player))
 					throw new ApiError(1002, "unknown game token");
-				return new JObject { ["session_id"] = NewSession(player), ["rewards"] = new JArray() };
+				return new JObject
+				{
+					["session_id"] = NewSession(player), ["rewards"] = new JArray(), ["loading_messages"] = new JArray(),
+					["daily_campaign_push_notifications"] = new JArray(),
+					["transfer"] = new JObject { ["player_code"] = player.playerCode, ["transfer_code"] = "", ["expire_time"] = 0 },
+				};
 			}
 			case "check_name":
 				return new JObject { ["ok"] = !string.IsNullOrEmpty(p["name"]) };
@@ -183,7 +188,16 @@ class GameServer
 				me.agreementId = int.Parse(p["agreement_id"] ?? "0");
 				return new JObject { ["ok"] = true };
 			case "userinfo":
-				return new JObject { ["player"] = PlayerJson(me) };
+			{
+				// The whole player: the normal fields with every table the player owns.
+				var large = PlayerJson(me);
+				foreach (var table in new[] { "coliseum_decks", "solo_coliseum_decks", "medals", "heros", "materials", "collections", "stages", "quests", "trials", "tickets", "battle_serifs", "panel_missions", "gacha_tickets", "login_campaigns" })
+					large[table] = new JArray();
+				large["decks"] = new JArray(me.decks.Values);
+				foreach (var single in new[] { "helper_deck", "coliseum_grade", "return_match_point", "shop_present_age" })
+					large[single] = new JObject();
+				return new JObject { ["player"] = large };
+			}
 			case "hero/deck/update":
 			case "edit_deck_name":
 			{
