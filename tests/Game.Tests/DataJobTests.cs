@@ -1,0 +1,87 @@
+using Niku.Models.Data;
+using Niku.Service;
+using Valtetec.Models.Data;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>
+	/// The data part's jobs against the game's server stand-in. Game.Tests.csproj leaves this file
+	/// out until ApplicationLogic, LoginManager, SystemService and MasterDataManager are in the build.
+	/// </summary>
+	public class DataJobTests
+	{
+		static void StartScene()
+		{
+			UnityEngine.EngineLoop.Reset();
+			GameServerProcess.Start();
+			// The singletons the first scene holds.
+			var root = new UnityEngine.GameObject("BaseScene");
+			root.AddComponent<BackendWWWAsynchronousSender>();
+			root.AddComponent<LoadingManager>();
+			// Worker threads hand their results back to the game thread through it.
+			GooglePlayGames.OurUtils.PlayGamesHelperObject.CreateObject();
+		}
+
+		static void RunUntil(System.Func<bool> done)
+		{
+			// Replies come over real HTTP, so each frame waits a little; request timeouts run on game time.
+			for (int i = 0; i < 3000 && !done(); i++)
+			{
+				UnityEngine.EngineLoop.RunFrame();
+				System.Threading.Thread.Sleep(2);
+			}
+			Assert.True(done());
+		}
+
+		[Fact]
+		public void SignUpThenSignInThroughTheGameServer()
+		{
+			StartScene();
+			SectionDataManager.instance.signupSectionData.username = "Tester";
+
+			bool signedUp = false;
+			ErrorData error = null;
+			LoginManager.instance.StartSignupSequence(() => signedUp = true, e => error = e);
+			RunUntil(() => signedUp || error != null);
+			Assert.Null(error);
+			Assert.True(LoginManager.isLoggedIn);
+			Assert.True(ApplicationLogic.instance.hasGameToken);
+			Assert.Equal("Tester", PlayerDataManager.instance.playerData.name);
+
+			string firstSession = ApplicationLogic.instance.sessionId;
+			bool signedIn = false;
+			LoginManager.instance.StartSigninSequence(() => signedIn = true, e => error = e);
+			RunUntil(() => signedIn || error != null);
+			Assert.Null(error);
+			Assert.NotEqual(firstSession, ApplicationLogic.instance.sessionId);
+			Assert.Empty(UnityEngine.EngineLoop.Exceptions);
+		}
+
+		[Fact]
+		public void MasterDataLoadsFromTheUrlTheVersionNames()
+		{
+			StartScene();
+			var service = new SystemService();
+			bool loaded = false;
+			ErrorData error = null;
+			service.Version(version => service.Master(response => loaded = true, e => error = e), e => error = e);
+			RunUntil(() => loaded || error != null);
+			Assert.Null(error);
+			Assert.Equal("Question 1", SecretQuestionData.GetDataById(1).question);
+		}
+
+		[Fact]
+		public void AnEnvelopeErrorReachesTheCallerWithTheServersCodeAndAction()
+		{
+			StartScene();
+			ApplicationLogic.instance.gameToken = "no-such-token";
+			ErrorData error = null;
+			new SystemService().Login("", ApplicationLogic.instance.gameToken, Config.platformCode, Config.version, response => { }, e => error = e);
+			RunUntil(() => error != null);
+			// The server's code comes through; action None hands the error straight to the caller.
+			Assert.Equal(1002, error.errorCode);
+			Assert.Equal(ErrorData.ActionType.None, error.actionType);
+		}
+	}
+}
