@@ -10,11 +10,19 @@ using UnityEngine;
 public static class GameServerProcess
 {
 	static Process process;
+	static string url;
 
 	/// <summary>The port comes from the setting GAME_SERVER_PORT, else a free one.</summary>
 	public static string Start()
 	{
-		if (process != null && !process.HasExited) return PlayerPrefs.GetString("niku_game_server_url");
+		if (process == null || process.HasExited) url = Launch();
+		// Set on every start, since a test's engine reset may clear the player prefs.
+		PlayerPrefs.SetString("niku_game_server_url", url);
+		return url;
+	}
+
+	static string Launch()
+	{
 		int port;
 		if (!int.TryParse(Environment.GetEnvironmentVariable("GAME_SERVER_PORT"), out port))
 		{
@@ -33,9 +41,7 @@ public static class GameServerProcess
 		process = Process.Start(start);
 		process.StandardOutput.ReadLine();
 		AppDomain.CurrentDomain.ProcessExit += (s, e) => Stop();
-		string url = "http://127.0.0.1:" + port + "/";
-		PlayerPrefs.SetString("niku_game_server_url", url);
-		return url;
+		return "http://127.0.0.1:" + port + "/";
 	}
 
 	public static void Stop()
