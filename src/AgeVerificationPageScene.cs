@@ -1,4 +1,3 @@
-using Feed;
 using Beltelio;
 using Beltelio.Scene;
 using Niku.Models.Data;

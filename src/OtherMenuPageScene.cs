@@ -1,4 +1,3 @@
-using Feed;
 using Beltelio;
 using Beltelio.Ad;
 using Beltelio.Caching;
@@ -254,7 +253,7 @@ public class OtherMenuPageScene : AbstractMenuPageScene
         this.listContainer.Clear();
 
         // Wiki, board and line settings are hidden while the app store review build flag is set.
-        if (!Feed.Config.isAppStoreInApply)
+        if (!Config.isAppStoreInApply)
         {
             // Compares ticks so the wiki item gets the "new" label only when the server's wiki
             // update time is later than the last time the wiki was viewed locally.
@@ -277,7 +276,7 @@ public class OtherMenuPageScene : AbstractMenuPageScene
         {
             this.AddListItem("otr_serialCode", "シリアルコード", new Action<ListItemParam>(this.OnClickSerialCodeListItem));
         }
-        if (!Feed.Config.isAppStoreInApply)
+        if (!Config.isAppStoreInApply)
         {
             this.AddListItem("otr_serifMenu", "セリフ設定", new Action<ListItemParam>(this.OnClickChatSettingListItem));
         }
@@ -296,7 +295,7 @@ public class OtherMenuPageScene : AbstractMenuPageScene
         this.AddListItem("otr_backToTitle", "タイトルに戻る", new Action<ListItemParam>(this.OnClickBackToTitle));
         this.AddListItem("otr_battleRecord", "戦績表示", new Action<ListItemParam>(this.OnClickBattleRecord));
         // The next line alone is conditional; the hero ball item after it is always added.
-        if(Feed.Config.isAndroid)
+        if(Config.isAndroid)
         this.AddListItem("otr_userAchivement", "ユーザー達成", new Action<ListItemParam>(this.OnClickUserAchievementListItem));
         this.AddListItem("otr_heroballInfo", "超人玉確認", new Action<ListItemParam>(this.OnClickHeroBallCategoryListItem));
         this.AddListItem("otr_policyCopylight", "利用規約等", new Action<ListItemParam>(this.OnClickPolicyCopylightListItem));

@@ -53,28 +53,28 @@ public class PolicyCopyrightMenuPageScene : AbstractMenuPageScene
 		this.AddListItem(null, "クレジット", this.OnClickCreditListItem);
 	}
 
-	private void OnClickPolicyListItem(AbstractMenuListItem.ListItemParam param)
+	private void OnClickPolicyListItem(ListItemParam param)
 	{
 		// The false argument is passed here and for credits; its meaning lies in WebViewPageScene.
 		WebViewPageScene.ShowAgreement(false);
 	}
 
-	private void OnClickSettlementListItem(AbstractMenuListItem.ListItemParam param)
+	private void OnClickSettlementListItem(ListItemParam param)
 	{
 		WebViewPageScene.ShowSettlement();
 	}
 
-	private void OnClickTokushouListItem(AbstractMenuListItem.ListItemParam param)
+	private void OnClickTokushouListItem(ListItemParam param)
 	{
 		WebViewPageScene.ShowTokushou();
 	}
 
-	private void OnClickPrivacyPolicyListItem(AbstractMenuListItem.ListItemParam param)
+	private void OnClickPrivacyPolicyListItem(ListItemParam param)
 	{
 		WebViewPageScene.ShowPrivacyPolicy();
 	}
 
-	private void OnClickCreditListItem(AbstractMenuListItem.ListItemParam param)
+	private void OnClickCreditListItem(ListItemParam param)
 	{
 		WebViewPageScene.ShowCredit(false);
 	}

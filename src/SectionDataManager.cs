@@ -44,6 +44,11 @@ public class SectionDataManager : AbstractDataManager {
 		get;
 		set;
 	}
+
+	public HeroKizunaAwakeSectionData heroKizunaAwakeSectionData {
+		get;
+		set;
+	}
 	#endregion
 
 	/// <summary>
@@ -59,5 +64,6 @@ public class SectionDataManager : AbstractDataManager {
 		pvpSectionData = new PVPSectionData ();
 		gachaSectionData = new GachaSectionData ();
 		operationSectionData = new OperationSectionData ();
+		heroKizunaAwakeSectionData = new HeroKizunaAwakeSectionData ();
 	}
 }

@@ -1,4 +1,3 @@
-using Feed;
 using UnityEngine;
 using Beltelio;
 using Niku.Models.Data;
