@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Niku.Models.Data;
-using Niku.Ui;
 using System.Linq;
 using System;
 using Niku;

@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using Niku.Models.Data;
 using Beltelio.Scene;
-using Niku.SharpLib.Common;
 
 
 /// <summary>

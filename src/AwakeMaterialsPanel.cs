@@ -37,7 +37,7 @@ public class AwakeMaterialsPanel : BaseScript
     /// </summary>
     private int totalRequiredMoney {
         get {
-            var type = (isKizunaAwake ?  EvolutionMoneyData.Type.KIZUNA : EvolutionMoneyData.Type.DEFAULT);
+            var type = (isKizunaAwake ?  EvolutionMoneyData.Type.KizunaEvolution : EvolutionMoneyData.Type.Evolution);
             int rarity = this.heroAwakeSectionData.basePlayerHeroData.rarity;
             var amount = EvolutionMoneyData.GetEvolutionMoneyByTypeRarity(type, rarity);
             return amount;

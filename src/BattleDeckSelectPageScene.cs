@@ -6,6 +6,7 @@ using Holoville.HOTween.Core;
 using Niku.Models.Data;
 using Niku.Service;
 using UnityEngine;
+using Valtetec.Service;
 
 /// <summary>
 /// バトルデッキ選択ページシーン.

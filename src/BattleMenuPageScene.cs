@@ -6,7 +6,6 @@ using Niku;
 using Beltelio;
 using Niku.Models.Data;
 using Niku.Models.Data.Response;
-using Niku.Models.EntityData;
 
 /// <summary>
 /// バトルする

@@ -4,6 +4,7 @@ using Beltelio;
 using Niku.Models.Data;
 using Niku.Models.Data.Response;
 using Niku.Service;
+using Valtetec.Service;
 
 public class BattleStaminaCheckHelper
 {

@@ -6,7 +6,6 @@ using Beltelio;
 using Beltelio.Scene;
 using Beltelio.Util;
 using Niku.Models.Data;
-using Niku.Models.Request;
 using UnityEngine;
 
 /// <summary>

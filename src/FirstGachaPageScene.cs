@@ -1,7 +1,6 @@
 using UnityEngine;
 using Niku.Models.Data;
 using Niku.Models.Data.Response;
-using Niku.Models.API;
 using Niku.Service;
 using Holoville.HOTween;
 

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using Niku.Models.Data;
-using Niku.Models.API;
 using Niku.Service;
 using Holoville.HOTween;
 

@@ -1,6 +1,7 @@
 using System;
 using UnityEngine;
 using Niku.Service;
+using Valtetec.Service;
 
 /// <summary>
 /// 検索結果PageScene

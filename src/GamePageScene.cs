@@ -4,9 +4,8 @@ using System.Collections.Generic;
 using System;
 using Holoville.HOTween;
 using Niku.Models.Data;
-using Niku.Models.Data.Entity;
 using Niku.Service;
-using Niku.Analytics;
+using Valtetec.Service;
 
 /// <summary>
 /// Battle page scene. It plays the stage-title intro, shows the menu, continue, give-up and leave

@@ -11,7 +11,7 @@ using Beltelio.Util;
 using Niku.Models.Data;
 using Niku.Models.Data.Response;
 using Niku.Service;
-using Niku.Models.Data.Request.Battle;
+using Valtetec.Service;
 
 using UE = UnityEngine;
 

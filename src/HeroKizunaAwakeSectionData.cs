@@ -34,7 +34,7 @@ public class HeroKizunaAwakeSectionData : AbstractSectionData
 	/// <summary>The kizuna awakening's cost, by the base hero's rarity.</summary>
 	public int totalRequiredMoney
 	{
-		get { return EvolutionMoneyData.GetEvolutionMoneyByTypeRarity(EvolutionMoneyData.Type.KIZUNA, basePlayerHeroData.rarity); }
+		get { return EvolutionMoneyData.GetEvolutionMoneyByTypeRarity(EvolutionMoneyData.Type.KizunaEvolution, basePlayerHeroData.rarity); }
 	}
 
 	public bool hasEnoughFightMoney

@@ -4,6 +4,7 @@ using UnityEngine;
 using Niku.Models.Data;
 using Niku.Models.Data.Response;
 using Niku.Service;
+using Valtetec.Service;
 
 /// <summary>
 /// Point exchange page: loads balances and items, checks limit and cost, confirms, exchanges, then

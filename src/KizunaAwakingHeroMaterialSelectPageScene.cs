@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Beltelio.Scene;
 using Niku.Models.Data;
-using Niku.SceneRoot.Section;
 using UnityEngine;
 using System.Linq;
 

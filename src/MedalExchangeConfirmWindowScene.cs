@@ -3,6 +3,7 @@ using Niku.Models.Data;
 using Niku.Models.Data.Response;
 using Niku.Service;
 using UnityEngine;
+using Valtetec.Service;
 
 /// <summary>
 /// Confirmation dialog for trading medals for one exchange item; on success it closes and then

@@ -6,6 +6,7 @@ using Niku.Models.Data;
 using Niku.Service;
 using UnityEngine;
 using System.Linq;
+using Valtetec.Service;
 
 /// <summary>メッセージボックス画面</summary>
 public class MessageBoxPageScene : PageSceneRoot

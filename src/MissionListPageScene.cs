@@ -8,6 +8,7 @@ using Beltelio;
 using UnityEngine;
 using Niku.Models.Data;
 using Niku.Service;
+using Valtetec.Service;
 
 public class MissionListPageScene : ToggleSceneRoot
 {

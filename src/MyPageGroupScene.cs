@@ -1,13 +1,5 @@
 using UnityEngine;
 using Beltelio;
-using At.Pkgs.Extensions;
-using Niku.Component.Story;
-using Niku.Component.Parts;
-using Niku.Component.Part;
-using Niku.Component.NotificationBalloon;
-using Niku.Component.DownloadBalloonButton;
-using Niku.Component.PageChangeTrigger;
-using Niku.Model.Cache;
 using Niku.Models.Data;
 
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Niku.Collections;
 using System.Collections.Generic;
 
 

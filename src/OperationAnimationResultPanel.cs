@@ -1,7 +1,6 @@
 using UnityEngine;
 
 using Niku;
-using Niku.Collections;
 using Niku.Models.Data;
 
 public class OperationAnimationResultPanel : MonoBehaviour {

@@ -1,12 +1,7 @@
 using Beltelio;
-using Beltelio.Ad;
-using Beltelio.Caching;
 using Beltelio.Scene;
-using Beltelio.Social.Net;
 using Beltelio.Util;
 using Niku.Models.Data;
-using Niku.Models.Data.Chat;
-using Niku.Models.Data.Parameter.App;
 using Niku.Models.Data.Response;
 using Niku.Service;
 using System;

@@ -6,6 +6,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
+using PVP;
 
 /// <summary>
 /// Intro screen shown before an arena battle: waits for opponents, then plays the team, versus,

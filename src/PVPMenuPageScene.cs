@@ -8,6 +8,7 @@ using Beltelio.Util;
 using Niku.Models.Data;
 using Niku.Service;
 using UnityEngine;
+using Valtetec.Service;
 
 public class PVPMenuPageScene : PageSceneRoot
 {

@@ -1,6 +1,5 @@
 using Beltelio.Extensions;
 using Beltelio.Scene;
-using Niku.Management.Data;
 using System;
 using UnityEngine;
 

@@ -4,6 +4,7 @@ using System.Collections;
 using System.Collections.Generic;
 using Niku.Models.Data;
 using Niku.Service;
+using Valtetec.Service;
 
 /// <summary>
 /// パネルチャレンジページ

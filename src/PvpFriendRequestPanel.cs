@@ -4,9 +4,9 @@ using System.Linq;
 
 using Niku.Service;
 using System;
-using Niku.Constant;
 using Niku.Models.Data;
 using Niku;
+using Valtetec.Service;
 
 [RequireComponent(typeof(UIPanel))]
 public class PvpFriendRequestPanel : Beltelio.Scene.BaseScript

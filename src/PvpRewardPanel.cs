@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using Holoville.HOTween;
 using Holoville.HOTween.Core;
 using Beltelio;
-using Beltelio.ImageDownloader.Ui;
 using Beltelio.Scene;
 using Niku.Models;
 using Niku.Models.Data;

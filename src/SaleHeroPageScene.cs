@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Beltelio;
 using Niku.Models.Data;
-using Niku.Models.Data.DataException;
 using Niku.Service;
 using UnityEngine;
 

@@ -1,4 +1,5 @@
 using UnityEngine;
+using Beltelio;
 
 public class SceneManagerInspector : NikuDataInspector
 {

@@ -3,7 +3,6 @@ using Beltelio;
 using Niku.Models.Data;
 using Niku.Service;
 using Beltelio.Scene;
-using Niku.Models.Data.Parameter.App;
 
 public class SettingPageScene : PageSceneRoot
 {

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Niku.Models.Data;
 using Niku.Models.Data.Response;
 using Niku.Service;
+using Valtetec.Service;
 
 /// <summary>
 /// The shop screens' way to the store: the monthly age question and the shop's age check before

@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using Niku.Models.Data;
 using Niku.Models.Data.Response;
-using Niku.Models.API;
 using Niku.Service;
 
 /// <summary>

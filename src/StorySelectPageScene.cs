@@ -6,7 +6,6 @@ using DeviceBugReport.Core;
 using Holoville.HOTween;
 using Niku;
 using Niku.Models.Data;
-using Niku.Network;
 using UnityEngine;
 using Beltelio.Scene;
 

@@ -1,9 +1,7 @@
 using UnityEngine;
 using Niku.Common;
-using Niku.Templates.UI;
 using System;
 using System.Collections.Generic;
-using Niku.Templates.SceneRoots.GroupScene;
 using AtGame.Game.Scene.Root.UI;
 
 ///

@@ -1,7 +1,6 @@
 using UnityEngine;
 using Niku.Models.Data;
 using Niku.Service;
-using Niku.Manager;
 using Beltelio.Scene;
 using System;
 

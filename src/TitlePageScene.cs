@@ -1,6 +1,5 @@
 using UnityEngine;
 using Beltelio;
-using Niku.Manager;
 using Niku.Models.Data.Response;
 using Niku.Service;
 using Niku.Models.Data;

@@ -6,9 +6,7 @@ using System.Collections.Generic;
 using Beltelio;
 using Network;
 using Network.ServerModels;
-using Niku.Network;
 using Niku.Models.Data;
-using Niku.Models.Parameter;
 
 /// <summary>
 /// Material picker for training a base hero: the player selects hero materials or enhancement

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using Niku.Models.Data;
 using Niku.Models.Data.Response;
 using Niku.Service;
+using Valtetec.Models.Data;
 
 /// <summary>
 /// Pull-down row for one secret question; itemValue must be a SecretQuestionData or the cast

@@ -1,4 +1,3 @@
-using Beltelio.ResourceStore;
 using Beltelio.Scene;
 using UnityEngine;
 

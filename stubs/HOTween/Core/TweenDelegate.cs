@@ -1,5 +1,5 @@
 // Stand-in for HOTween's TweenDelegate: the callback types of tweens and sequences.
-namespace Holoville.HOTween
+namespace Holoville.HOTween.Core
 {
 	public class TweenDelegate
 	{
