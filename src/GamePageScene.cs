@@ -5,6 +5,7 @@ using System;
 using Holoville.HOTween;
 using Niku.Models.Data;
 using Niku.Service;
+using Niku.Analytics;
 using Valtetec.Service;
 
 /// <summary>

@@ -14,6 +14,7 @@ using Niku.Service;
 using Valtetec.Service;
 
 using UE = UnityEngine;
+using Valtetec.Service;
 
 /// <summary>
 /// 助っ人を取得、表示、選択するシーン

@@ -15,7 +15,7 @@ public partial class SeqBattle : UIBase
 	/// <summary>
 	/// ダメージ計算処理を行う
 	/// </summary>
-	public shielded_int UpdateDmagePvE( int _rcvid, int _atkid, int _dmage, bool _gimicf = false, int _hitcnt = 1, int _skldmage = 0, int _sklmode = 0, NIKU_ENUMS.BOSS_KO_TYPE _KoType = NIKU_ENUMS.BOSS_KO_TYPE.NORMAL, NIKU_ENUMS.HIT_COUNT_TYPE _hitCntType = NIKU_ENUMS.HIT_COUNT_TYPE.SIMPLE ) {
+	public shielded_int UpdateDmagePvE( int _rcvid, int _atkid, int _dmage, bool _gimicf = false, int _hitcnt = 1, int _skldmage = 0, int _sklmode = 0, NIKU_ENUMS.BOSS_KO_TYPE _KoType = NIKU_ENUMS.BOSS_KO_TYPE.DOWN, NIKU_ENUMS.HIT_COUNT_TYPE _hitCntType = NIKU_ENUMS.HIT_COUNT_TYPE.SIMPLE ) {
 		const int MODE_NORMAL = 0;
 		const int MODE_SMASH = 1;
 		const int MODE_SYURIKEN = 2;
@@ -665,12 +665,12 @@ public partial class SeqBattle : UIBase
 		bool ret_f = false;
 
 		//	スキルを使って攻撃してくるキャラだった場合のみ、スキル用のフラグを設定して終了
-		G_Ring.ChrList[ G_SklUseID ].setStatusFlag( StatusFlag.ENEMY_SKILL );
+		G_Ring.ChrList[ G_SklUseID ].setStatusFlag( 16UL );	// スキル使用: the bit ChkSkillExec reads for the computer side
 		// Both branches return true; only the skill flag and status flag differ.
 		G_SkillUseFlag = _GetActSkillType( ref G_SkillType1, ref G_SkillType2, ref G_SkillTagFlag );
 		if( !G_SkillUseFlag ) {
 			//	フラグを元に戻す
-			G_Ring.ChrList[ G_SklUseID ].clrStatusFlag( StatusFlag.ENEMY_SKILL );
+			G_Ring.ChrList[ G_SklUseID ].clrStatusFlag( 16UL );
 			ret_f = true;
 		} else {
 			ret_f = true;

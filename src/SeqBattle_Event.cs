@@ -6,6 +6,8 @@ using System.Collections;
 using System;
 
 using Niku.Models.Data;
+using Valtetec.Models.Data;
+using Beltelio.Util;
 
 public partial class SeqBattle {
 
@@ -32,7 +34,7 @@ public partial class SeqBattle {
                 else {
                     G_PhaseSub = 14;
                 }
-            } else if ( this.ChkCharaPlayer(G_Ring.G_PhaseID) == true && isNotPvpMode == true) {
+            } else if ( ChkCharaPlayer(G_Ring.G_PhaseID) == true && isNotPvpMode == true) {
                 // NPCのキャラフェイズでない場合は処理しない
                 G_PhaseSub = 14;
             } else if ((int)G_RoundTurnNum <= 1) {
