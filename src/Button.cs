@@ -72,6 +72,14 @@ public class Button : BaseScript
             this.onClicked = onClicked;
             this.size = size;
         }
+
+        // Callers also name the button's kind and look in the third place, where the size goes; both
+        // kinds keep the button's own size.
+        public enum Type { Default }
+        public enum Style { Normal }
+
+        public Params( string labelText, Action onClicked, Type type ) : this( labelText, onClicked ) { }
+        public Params( string labelText, Action onClicked, Style style ) : this( labelText, onClicked ) { }
     }
 
     public void SetUp( Params buttonParams )

@@ -84,8 +84,8 @@ public class FriendDetailPageScene : PageSceneRoot
 		MessageWindowScene.Open(
 			"フレンド削除", 
 			"このフレンドを削除します。\n本当によろしいですか？",
-			new MessageWindowScene.Button.Params("キャンセル"),
-	        new MessageWindowScene.Button.Params("OK", () => {
+			new Button.Params("キャンセル"),
+	        new Button.Params("OK", () => {
 				CallFriendRemove();
 			})
 		);		

@@ -147,11 +147,11 @@ public class FriendRequestListPageScene : AbstractOtherPlayerListPageScene
 		MessageWindowScene.Open(
 			"フレンド承認", 
 			"このプレイヤーを承認します。\nよろしいですか？",
-			new MessageWindowScene.Button.Params(Localization.Get("キャンセル")),
-			new MessageWindowScene.Button.Params(Localization.Get("拒否"), () => {
+			new Button.Params(Localization.Get("キャンセル")),
+			new Button.Params(Localization.Get("拒否"), () => {
 				CallFriendRequestReject(senderPlayerData);
 			}),
-			new MessageWindowScene.Button.Params(Localization.Get("承認"), () => {
+			new Button.Params(Localization.Get("承認"), () => {
 				CallFriendRequestAccept(senderPlayerData);
 			})
 		);
@@ -166,8 +166,8 @@ public class FriendRequestListPageScene : AbstractOtherPlayerListPageScene
 			string title = "フレンド申請の一括拒否";
 			string message = string.Format("{0}件のフレンド申請を拒否します。\nよろしいですか？", listContainer.Count);
 			MessageWindowScene.Open(title, message,
-			new MessageWindowScene.Button.Params(Localization.Get("キャンセル")),
-			new MessageWindowScene.Button.Params(Localization.Get("拒否する"), () => {
+			new Button.Params(Localization.Get("キャンセル")),
+			new Button.Params(Localization.Get("拒否する"), () => {
 				CallFriendRequestAllReject();
 			}));
 		}

@@ -95,7 +95,7 @@ public class HeroBallListItem : ListItemBase
         else
         {
             MessageWindowScene.Open("注意", "\n超人玉の購入上限に達しています",
-                                                    new MessageWindowScene.Button.Params("OK"));
+                                                    new Button.Params("OK"));
         }
     }
 }

@@ -162,7 +162,7 @@ public class HeroBallListPageScene : PageSceneRoot
                 // visit fetches fresh data.
                 SceneRoot.myPageApiManager.UnmarkMypageApiCalled();
                 MessageWindowScene.Open("購入完了", "超人玉を購入しました。",
-                    new MessageWindowScene.Button.Params("OK",
+                    new Button.Params("OK",
                     () =>
                     {
                         // The list is rebuilt only once the completion message is closed, so

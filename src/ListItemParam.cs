@@ -3,10 +3,10 @@ using System;
 public class ListItemParam
 {
     /// <summary>
-    /// index defaults to 0 and optionValue to null; itemValue, onSelect, index and optionValue
+    /// onSelect defaults to null (items that are only shown), index to 0 and optionValue to null; itemValue, onSelect, index and optionValue
     /// cannot be changed afterwards.
     /// </summary>
-    public ListItemParam(object itemValue, Action<ListItemParam> onSelect, int index = 0, object optionValue = null)
+    public ListItemParam(object itemValue, Action<ListItemParam> onSelect = null, int index = 0, object optionValue = null)
     {
         this.itemValue = itemValue;
         this.onSelect = onSelect;

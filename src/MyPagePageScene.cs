@@ -349,7 +349,7 @@ public class MyPagePageScene : PageSceneRoot
         // it is.
         if (error.errorCode != 301014)
           return;
-        this.ChangePageSceneWithPageBlackOut<PVPMenuPageScene>((PageSceneOption) null);
+        this.ChangePageSceneWithPageBlackOut<PVPMenuPageScene>(null);
       }));
     }), (Action<ErrorData>) (errorData =>
     {
@@ -442,7 +442,7 @@ public class MyPagePageScene : PageSceneRoot
     }
     else if (hasBonusLogin || LoginBonusPageScene.hasLoginCampaign)
     {
-      this.ChangePageSceneWithBlackOut<LoginBonusPageScene>((PageSceneOption) null);
+      this.ChangePageSceneWithBlackOut<LoginBonusPageScene>(null);
     }
     else if (PanelMissionHelper.isShowPanelMissionRewardScene)
     {
@@ -450,7 +450,7 @@ public class MyPagePageScene : PageSceneRoot
     }
     else if (this.needShowMeatChallenge)
     {
-      this.ChangePageSceneWithBlackOut<PanelChallengePageScene>((PageSceneOption) null);
+      this.ChangePageSceneWithBlackOut<PanelChallengePageScene>(null);
       ApplicationLogic.instance.lastChallengeShown = DateTimeUtil.Now;
     }
     else if (MyPagePageScene.storeReviewTerm > 0 && BattleValueData.isShowingStoreReview)
@@ -468,7 +468,7 @@ public class MyPagePageScene : PageSceneRoot
 
   private void ShowBackupNotification()
   {
-    LargeMessageWindowScene.Open("データバックアップのご案内", string.Empty, "端末の故障、紛失やアプリを誤って\n削除してしまった場合にバックアップより\n復元が可能になります。\n\nあなたの大事なプレイヤーデータを\n守るために、ぜひご登録をお願いします。", new Button.Params("キャンセル", (Action) null, Button.Params.Type.Default), new Button.Params("登録する", (Action) (() => this.ChangePageSceneWithSlideFade<DataBackupRegisterPageScene>((PageSceneOption) null)), Button.Params.Type.Default), (string) null, false, (Button.Params) null);
+    LargeMessageWindowScene.Open("データバックアップのご案内", string.Empty, "端末の故障、紛失やアプリを誤って\n削除してしまった場合にバックアップより\n復元が可能になります。\n\nあなたの大事なプレイヤーデータを\n守るために、ぜひご登録をお願いします。", new Button.Params("キャンセル", (Action) null, Button.Params.Type.Default), new Button.Params("登録する", (Action) (() => this.ChangePageSceneWithSlideFade<DataBackupRegisterPageScene>(null)), Button.Params.Type.Default), (string) null, false, (Button.Params) null);
     // Stores the current rank step of 30 so the prompt waits until the player reaches the next
     // step.
     MyPagePageScene.lastRankPointShownBackupWindow = PlayerDataManager.instance.playerData.rank / 30;
@@ -530,7 +530,7 @@ public class MyPagePageScene : PageSceneRoot
     SceneRoot.shieldManager.HideClearSuperShield();
     HOTween.Kill(this.firstGachaArrowTweener);
     this.firstGachaButton.SetActive(false);
-    this.ChangePageSceneWithSlideFade<FirstGachaSelectPageScene>((PageSceneOption) null);
+    this.ChangePageSceneWithSlideFade<FirstGachaSelectPageScene>(null);
   }
 
   private void RestoreIfNeeded(bool hasBonusLogin)
@@ -544,7 +544,7 @@ public class MyPagePageScene : PageSceneRoot
       // goes back to the title page.
       iap.needsRestore = false;
       GachaAnimation.ResetGachaRecoveryData();
-      Singleton<SceneManager>.Instance.JumpPageSceneWithBlackOut<TitlePageScene>((PageSceneOption) null);
+      Singleton<SceneManager>.Instance.JumpPageSceneWithBlackOut<TitlePageScene>(null);
     }));
   }
 
@@ -635,7 +635,7 @@ public class MyPagePageScene : PageSceneRoot
           OperationHelper.RecoveryEquipLottery(OperationHelper.selectedPlayerHeroDataId, OperationHelper.selectedEquipmentDataId, OperationHelper.selectedMaterialNumber, OperationHelper.resourcesHeroIds, (EquipmentServiceGenerated.OnSuccessEquipLottery) (response =>
           {
             operationSectionData.SetOpeAnimationRecoveryData(response);
-            this.ChangePageSceneWithBlackOut<OperationAnimationPageScene>((PageSceneOption) null);
+            this.ChangePageSceneWithBlackOut<OperationAnimationPageScene>(null);
           }), (EquipmentServiceGenerated.OnFailureEquipLottery) (error =>
           {
             OperationHelper.ClearRecoveryData();
@@ -647,7 +647,7 @@ public class MyPagePageScene : PageSceneRoot
           PlayerHeroData byLongId = PlayerHeroData.GetDataByLongId(OperationHelper.selectedPlayerHeroDataId);
           // The slot number is one-based, so 1 maps to index 0 of the equipment list.
           operationSectionData.SetOpeAnimationData(byLongId, byLongId.equipmentItemListContainsNull[OperationHelper.removeSlotNumber - 1], (RewardData) null, true, true);
-          this.ChangePageSceneWithBlackOut<OperationAnimationPageScene>((PageSceneOption) null);
+          this.ChangePageSceneWithBlackOut<OperationAnimationPageScene>(null);
         }
       }), Button.Params.Type.Default));
     }
@@ -705,7 +705,7 @@ public class MyPagePageScene : PageSceneRoot
   public void OnClickMenuButton()
   {
     Debug.Log((object) "OnClickMenuButton -in-");
-    this.ChangePageSceneWithSlideFade<OtherMenuPageScene>((PageSceneOption) null);
+    this.ChangePageSceneWithSlideFade<OtherMenuPageScene>(null);
   }
 
   public void OnClickNotificationsButton()
@@ -717,7 +717,7 @@ public class MyPagePageScene : PageSceneRoot
   public void OnClickMessageBoxButton()
   {
     Debug.Log((object) "OnClickMessageBoxButton -in-");
-    this.ChangePageSceneWithSlideFade<MessageBoxPageScene>((PageSceneOption) null);
+    this.ChangePageSceneWithSlideFade<MessageBoxPageScene>(null);
   }
 
   public void OnClickChallengeButton()
@@ -725,9 +725,9 @@ public class MyPagePageScene : PageSceneRoot
     Debug.Log((object) "OnClickChallengeButton -in-");
     // Panel id 1 selects the panel challenge page; any other value opens the plain mission list.
     if (PanelMissionHelper.savedShownPanelID == 1)
-      this.ChangePageSceneWithSlideFade<PanelChallengePageScene>((PageSceneOption) null);
+      this.ChangePageSceneWithSlideFade<PanelChallengePageScene>(null);
     else
-      this.ChangePageSceneWithSlideFade<MissionListPageScene>((PageSceneOption) null);
+      this.ChangePageSceneWithSlideFade<MissionListPageScene>(null);
   }
 
   public void OnClickBanner(BannerData bannerData)
@@ -757,7 +757,7 @@ public class MyPagePageScene : PageSceneRoot
       {
         isMultiMode = true
       };
-      this.ChangePageSceneWithSlideFade<CoopDeckSelectPageScene>((PageSceneOption) null);
+      this.ChangePageSceneWithSlideFade<CoopDeckSelectPageScene>(null);
     }
     else
       MessageWindowScene.Open("協力バトル停止中", "協力プレイを一時停止しております。\n詳細は[ニュース]をご確認下さい。", new Button.Params("OK", (Action) null, Button.Params.Type.Default), (Button.Params) null, (Button.Params) null, (string) null, false, false);

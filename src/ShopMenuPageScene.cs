@@ -131,14 +131,14 @@ public class ShopMenuPageScene : AbstractMenuPageScene
         if (SceneRoot.playerDataManager.playerData.isStaminaFull)
         {
             MessageWindowScene.Open("スタミナMAX", "スタミナがMAXのため\n回復の必要はありません",
-                new MessageWindowScene.Button.Params("O K"));
+                new Button.Params("O K"));
         }
         else
         {
             LargeMessageWindowScene.Open("スタミナ回復", "icn_chojindama",
                 "超人玉を1個使用して、\nスタミナを全回復できます。\n\nスタミナを回復しますか？"
-                , new MessageWindowScene.Button.Params("キャンセル"),
-                new MessageWindowScene.Button.Params("O K", CallStaminaHealIfNeeded));
+                , new Button.Params("キャンセル"),
+                new Button.Params("O K", CallStaminaHealIfNeeded));
         }
     }
 
@@ -166,7 +166,7 @@ public class ShopMenuPageScene : AbstractMenuPageScene
             response =>
             {
                 MessageWindowScene.Open("スタミナ回復", "スタミナを回復しました",
-                    new MessageWindowScene.Button.Params("O K"));
+                    new Button.Params("O K"));
             });
         return;
     }
@@ -187,15 +187,15 @@ public class ShopMenuPageScene : AbstractMenuPageScene
             // The shown amount is HeroCapacityExpand times the crystal count passed in; with 5 per
             // crystal, spending 2 reports 10 slots added.
             MessageWindowScene.Open("超人BOX拡張", string.Format("\n超人BOXを{0}体拡張しました。", (HeroCapacityExpand * crystalAmount).ToString()),
-                new MessageWindowScene.Button.Params("OK"));
+                new Button.Params("OK"));
         });
     }
 
     private void ShowHeroBallShorageWindow()
     {
         MessageWindowScene.Open("超人玉が足りません", "超人玉ショップへ移動します",
-            new MessageWindowScene.Button.Params("キャンセル"),
-            new MessageWindowScene.Button.Params("O K", () => { ChangePageSceneWithSlideFade<HeroBallListPageScene>(); }));
+            new Button.Params("キャンセル"),
+            new Button.Params("O K", () => { ChangePageSceneWithSlideFade<HeroBallListPageScene>(); }));
     }
 
     /// <summary>

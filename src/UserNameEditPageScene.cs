@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using Niku.Models.Data.Response;
 using Niku.Service;
-using Button = MessageWindowScene.Button;
 
 /// <summary>
 /// Page for changing the player's display name; OK sends the trimmed name to the server, then shows
