@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using Beltelio;
 using Beltelio.Scene;
+using NORVIRIX;
 
 public class ACLionFinger : BaseScript
 {

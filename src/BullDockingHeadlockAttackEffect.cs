@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections;
+using NORVIRIX;
 
 public class BullDockingHeadlockAttackEffect : MonoBehaviour {
 	

@@ -10,7 +10,7 @@ using Beltelio;
 /// rotation and scale, each clone lagging further behind by its own delay.
 /// </summary>
 [RequireComponent(typeof(ColorObject))]
-public class CommonMovingAfterImage : Scene.BaseScript
+public class CommonMovingAfterImage : Beltelio.Scene.BaseScript
 {
 	//-------------------------------------------------------------------
 

@@ -2,6 +2,7 @@ using System.Collections;
 using Beltelio;
 using Beltelio.Scene;
 using UnityEngine;
+using NORVIRIX;
 
 /// <summary>
 /// 【NMT・殺人なき世界】親方と一騎打ち（倒せず）

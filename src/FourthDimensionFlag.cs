@@ -8,7 +8,7 @@ using UnityEngine;
 /// が対象テクスチャ
 /// シートとしては guard_circle_sheet.png
 /// </summary>
-public class FourthDimensionFlag : Beltelio.QuestSkillAction.EvasionFlagEffect
+public class FourthDimensionFlag : EvasionFlagEffect
 {
   private const float ShowAnimationTime = 0.5f;
   private const float HideAnimationTime = 0.3f;

@@ -14,6 +14,37 @@ public static class GameObjectExtensions
 		return (component != null) ? component : thisValue.AddComponent<T>();
 	}
 
+	public static T SafeGetComponent<T>(this Component thisValue) where T : Component
+	{
+		return thisValue.gameObject.SafeGetComponent<T>();
+	}
+
+	/// <summary>
+	/// Destroys the first component of the type on the component's object.
+	/// </summary>
+	public static void RemoveComponent<T>(this Component thisValue) where T : Component
+	{
+		T component = thisValue.GetComponent<T>();
+		if (component != null) {
+			Object.Destroy(component);
+		}
+	}
+
+	/// <summary>
+	/// Destroys every component of the type on the object.
+	/// </summary>
+	public static void RemoveComponents<T>(this GameObject thisValue) where T : Component
+	{
+		foreach (T component in thisValue.GetComponents<T>()) {
+			Object.Destroy(component);
+		}
+	}
+
+	public static void RemoveComponents<T>(this Component thisValue) where T : Component
+	{
+		thisValue.gameObject.RemoveComponents<T>();
+	}
+
 	/// <summary>
 	/// Puts the object under the given component's transform.
 	/// </summary>

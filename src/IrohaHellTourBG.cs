@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System.Collections;
+using NORVIRIX;
 
 /// <summary>
 /// 舞台要素の背景部分を制御するやつ

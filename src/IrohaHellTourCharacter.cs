@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using System;
 using System.Collections;
+using NORVIRIX;
 
 /// <summary>
 /// キャラクターを表示するやつ

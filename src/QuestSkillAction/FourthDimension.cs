@@ -1,6 +1,5 @@
 namespace QuestSkillAction
 {
-  using ChrBall;
   using System.Collections;
   using System.Collections.Generic;
   using UnityEngine;
@@ -9,7 +8,7 @@ namespace QuestSkillAction
   /// スキル回避時の演出「四次元移動」
   /// スキル使用キャラが避けている演出
   /// </summary>
-  public class FourthDimension : Beltelio.QuestSkillAction.EvasionEffect
+  public class FourthDimension : EvasionEffect
   {
     #region MoveTimes
     /// <summary>

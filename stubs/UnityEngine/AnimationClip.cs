@@ -7,5 +7,8 @@ namespace UnityEngine
 		public float frameRate { get; set; } = 60f;
 		public WrapMode wrapMode { get; set; }
 		public bool legacy { get; set; } = true;
+
+		/// <summary>Poses the object as the clip does at the time; the clip holds no curves, so nothing moves.</summary>
+		public void SampleAnimation(GameObject go, float time) { }
 	}
 }

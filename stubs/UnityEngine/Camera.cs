@@ -13,5 +13,14 @@ namespace UnityEngine
 		public int cullingMask { get; set; } = -1;
 		public Color backgroundColor { get; set; }
 		public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
+
+		/// <summary>A screen point (pixels, z the distance in front of the camera) in world space, by the camera's projection.</summary>
+		public Vector3 ScreenToWorldPoint(Vector3 position)
+		{
+			float w = Screen.width * rect.width, h = Screen.height * rect.height;
+			float vx = (position.x - Screen.width * rect.x) / w * 2f - 1f, vy = (position.y - Screen.height * rect.y) / h * 2f - 1f;
+			float halfH = orthographic ? orthographicSize : position.z * Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
+			return transform.position + transform.rotation * new Vector3(vx * halfH * w / h, vy * halfH, position.z);
+		}
 	}
 }
