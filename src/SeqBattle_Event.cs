@@ -6,6 +6,8 @@ using System.Collections;
 using System;
 
 using Niku.Models.Data;
+using Valtetec.Models.Data;
+using Beltelio.Util;
 
 public partial class SeqBattle {
 
