@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System;
 using Holoville.HOTween;
 using Niku.Models.Data;
-using Niku.Models.Data.Entity;
 using Niku.Service;
 using Niku.Analytics;
 using Valtetec.Service;
