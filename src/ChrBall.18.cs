@@ -171,7 +171,7 @@ public partial class ChrBall : UIPartsBase
         // Cleanup tolerates a bike that was never created.
         if (_execInfo.bike != null)
         {
-            _execInfo.bike.SafeDestroy<ChrBall.ComboSkillEffect<UnityEngine.GameObject>>();
+            _execInfo.bike.SafeDestroy();
         }
         SeqBattle.ClrComboAtack(this.G_ObjIndex);
         SeqBattle.SetCharaPat(this.G_ObjIndex, NIKU_ENUMS.DISPPAT.WAIT);
@@ -539,15 +539,15 @@ public partial class ChrBall : UIPartsBase
         // created.
         if (_execInfo.miniChara != null)
         {
-            _execInfo.miniChara.SafeDestroy<ChrBall.ComboSkillEffect<UnityEngine.GameObject>>();
+            _execInfo.miniChara.SafeDestroy();
         }
         if (_execInfo.ball != null)
         {
-            _execInfo.ball.SafeDestroy<ChrBall.ComboSkillEffect<SuguruBall_Ball>>();
+            _execInfo.ball.SafeDestroy();
         }
         if (_execInfo.fart != null)
         {
-            _execInfo.fart.SafeDestroy<ChrBall.ComboSkillEffect<UnityEngine.GameObject>>();
+            _execInfo.fart.SafeDestroy();
         }
         SeqBattle.ClrComboUse(this.G_ObjIndex);
         ChgChrIdleON();

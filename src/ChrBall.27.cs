@@ -250,7 +250,7 @@ public partial class ChrBall : UIPartsBase
                     // This moves straight from the attacker's position to the target's current
                     // position over 0.25 seconds.
                     charaEffectTrans.localPosition = NORVIRIX.Fade.Lerp(atkPos, rcvSts.nowpos, _t, NORVIRIX.Easing.Linear);
-                    charaEffectTrans.localScale = NORVIRIX.Fade.Lerp(Vector3.one, jumpScale, _t, NORVIRIX.Easing.Linear);
+                    charaEffectTrans.localScale = NORVIRIX.Fade.Lerp(Vector2.one, jumpScale, _t, NORVIRIX.Easing.Linear);
                     // The inner sprite rises and falls on a sine wave up to PolaNailAttackRadius
                     // (100), which gives the arc. Its X stays at jumpHeight.x, which is always 0.
                     charaEffectSpriteTrans.localPosition = new Vector3(jumpHeight.x, NikuMath.LerpWave(0f, jumpHeight.y, _t, NikuMath.EASINGWAVE.SinWave), jumpHeight.z); //放物線

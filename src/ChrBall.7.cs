@@ -208,9 +208,9 @@ public partial class ChrBall : UIPartsBase
 
         batAttack.SetActive(true);
         yield return batAttack.script.AttackAnimation(
-            frame: 5,
-            hitArea: 1.6f,
-            action: hitPos =>
+            hitCount: 5,
+            duration: 1.6f,
+            callback: hitPos =>
             {
                 execData.totalDamage += SeqBattle.Instance.VampirismHit(
                     execData.myChrId,

@@ -972,7 +972,7 @@ public class RingStatus : ISerializableState
 
 				AttackAction _first = StageDataManager.Instance.GetFirstAttackAction (_chr_id);
 
-				if (_first != AttackAction.PLAYER) {
+				if (_first != AttackAction.None) {
 
 						ChrList [_chr_id].setSklturnMax (0);
 						ChrList [_chr_id].setMovturnMax (0);

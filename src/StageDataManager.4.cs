@@ -337,7 +337,7 @@ public partial class StageDataManager : MonoBehaviour {
                     // An enemy with a scripted first attack acts immediately, so its first count
                     // is 0. Otherwise it uses its normal interval, computed as if one ally were
                     // alive.
-                    if ((int)fooDict[this.NowRoundInt][EnemuIndex].GetFirstAttackAction() != (int)EnemyAttackAction.NONE)
+                    if ((int)fooDict[this.NowRoundInt][EnemuIndex].GetFirstAttackAction() != (int)AttackAction.None)
                     {
                         nRESULT = 0;
                     }
@@ -421,7 +421,7 @@ public partial class StageDataManager : MonoBehaviour {
 
                 if (fooDict[this.NowRoundInt].Count > EnemuIndex)
                 {
-                    if ((int)fooDict[this.NowRoundInt][EnemuIndex].GetFirstAttackAction() != (int)EnemyAttackAction.NONE)
+                    if ((int)fooDict[this.NowRoundInt][EnemuIndex].GetFirstAttackAction() != (int)AttackAction.None)
                     {
                         //エネミーにコンボ無いはず
                         nRESULT = 0;
