@@ -173,9 +173,9 @@ public partial class ChrBall : UIPartsBase {
   // キャラクター背景表示ON/OFF
   //-----------------------------------------------------
   public void SetCharaDispON() {
-    G_SprList[ ( int )NIKU_ENUMS.SPRIT.Shadow ].enabled = true;
-    G_SprList[ ( int )NIKU_ENUMS.SPRIT.Body ].enabled = true;
-    G_SprList[ ( int )NIKU_ENUMS.SPRIT.Head ].enabled = true;
+    G_SprList[ ( int )IMG_STS.IMG_02 ].enabled = true;
+    G_SprList[ ( int )IMG_STS.IMG_03BODY ].enabled = true;
+    G_SprList[ ( int )IMG_STS.IMG_03HEAD ].enabled = true;
     // The suicide bomb is shown and hidden together with the character.
     SetSuicideBombOnOff( true );
   }
@@ -185,12 +185,12 @@ public partial class ChrBall : UIPartsBase {
   /// （画像の表示場所にかかわらず、自害ボムは非表示にする）
   /// </summary>
   public void SetCharaDispOFF() {
-    G_SprList[ ( int )NIKU_ENUMS.SPRIT.Shadow ].enabled = false;
-    G_SprList[ ( int )NIKU_ENUMS.SPRIT.Body ].enabled = false;
-    G_SprList[ ( int )NIKU_ENUMS.SPRIT.Head ].enabled = false;
+    G_SprList[ ( int )IMG_STS.IMG_02 ].enabled = false;
+    G_SprList[ ( int )IMG_STS.IMG_03BODY ].enabled = false;
+    G_SprList[ ( int )IMG_STS.IMG_03HEAD ].enabled = false;
     // Turning the display off also hides the special sprite, the weak marker and the extra weak
     // markers. Turning it on restores only shadow, body and head.
-    G_SprList[ ( int )NIKU_ENUMS.SPRIT.Special ].enabled = false;
+    G_SprList[ ( int )IMG_STS.IMG_04 ].enabled = false;
     G_ObjWeak.SetActive( false );
     SetAdditionalWeakOFF();
     SetSuicideBombOnOff( false );
@@ -200,16 +200,16 @@ public partial class ChrBall : UIPartsBase {
   /// キャラクター額と体表示ON
   /// </summary>
   public void SetBodyDispON() {
-    G_SprList[ ( int )NIKU_ENUMS.SPRIT.Body ].enabled = true;
-    G_SprList[ ( int )NIKU_ENUMS.SPRIT.Head ].enabled = true;
+    G_SprList[ ( int )IMG_STS.IMG_03BODY ].enabled = true;
+    G_SprList[ ( int )IMG_STS.IMG_03HEAD ].enabled = true;
   }
 
   /// <summary>
   /// キャラクター額と体表示OFF
   /// </summary>
   public void SetBodyDispOFF() {
-    G_SprList[ ( int )NIKU_ENUMS.SPRIT.Body ].enabled = false;
-    G_SprList[ ( int )NIKU_ENUMS.SPRIT.Head ].enabled = false;
+    G_SprList[ ( int )IMG_STS.IMG_03BODY ].enabled = false;
+    G_SprList[ ( int )IMG_STS.IMG_03HEAD ].enabled = false;
   }
 
   /// <summary>
@@ -217,33 +217,33 @@ public partial class ChrBall : UIPartsBase {
   /// ※スペシャル演出用ですが基本、SetBodyDispON/SetBodyDispOFF使用してください
   /// </summary>
   public void SetCharaDispHeadOnly() {
-    G_SprList[ ( int )NIKU_ENUMS.SPRIT.Body ].enabled = true;
-    G_SprList[ ( int )NIKU_ENUMS.SPRIT.Head ].enabled = false;
+    G_SprList[ ( int )IMG_STS.IMG_03BODY ].enabled = true;
+    G_SprList[ ( int )IMG_STS.IMG_03HEAD ].enabled = false;
   }
 
   /// <summary>
   /// 体のみ表示
   /// </summary>
   public void SetCharaDispBodyOnly() {
-    G_SprList[ ( int )NIKU_ENUMS.SPRIT.Body ].enabled = false;
-    G_SprList[ ( int )NIKU_ENUMS.SPRIT.Head ].enabled = true;
+    G_SprList[ ( int )IMG_STS.IMG_03BODY ].enabled = false;
+    G_SprList[ ( int )IMG_STS.IMG_03HEAD ].enabled = true;
   }
 
   public void SetShadowON() {
-    G_SprList[ ( int )NIKU_ENUMS.SPRIT.Shadow ].enabled = true;
+    G_SprList[ ( int )IMG_STS.IMG_02 ].enabled = true;
   }
 
   public UISprite shadowSprite {
     get {
-      if( NIKU_ENUMS.SPRIT.Shadow < NIKU_ENUMS.SPRIT.Num ) {
-        return G_SprList[ (int)NIKU_ENUMS.SPRIT.Shadow ];
+      if( IMG_STS.IMG_02 < IMG_STS.IMG_CNT ) {
+        return G_SprList[ (int)IMG_STS.IMG_02 ];
       } else {
         return null;
       }
     }
   }
   public void SetShadowOFF() {
-    G_SprList[ ( int )NIKU_ENUMS.SPRIT.Shadow ].enabled = false;
+    G_SprList[ ( int )IMG_STS.IMG_02 ].enabled = false;
   }
   public void DispShadow( bool _mode ) {
     if ( _mode ) {
@@ -276,7 +276,7 @@ public partial class ChrBall : UIPartsBase {
   }
   // 影の拡大解除
   public void ClearShadowScale() {
-    G_SprList[ ( int )NIKU_ENUMS.SPRIT.Shadow ].transform.localScale = Vector3.one;
+    G_SprList[ ( int )IMG_STS.IMG_02 ].transform.localScale = Vector3.one;
   }
 
   // スケールを0にするのに使用
@@ -293,14 +293,14 @@ public partial class ChrBall : UIPartsBase {
     }
 
     Vector3 _endScale = new Vector3( _endScale_x, _endScale_y, _endScale_z );
-    Vector3 _nowScale = G_SprList[ ( int )NIKU_ENUMS.SPRIT.Shadow ].transform.localScale;
+    Vector3 _nowScale = G_SprList[ ( int )IMG_STS.IMG_02 ].transform.localScale;
 
-    yield return StartCoroutine( NORVIRIX.Fade.FloatFade( ( _t ) => G_SprList[ ( int )NIKU_ENUMS.SPRIT.Shadow ].transform.localScale = NORVIRIX.Fade.Lerp( _nowScale,_endScale,_t,_easing ), _spd ) ); 
+    yield return StartCoroutine( NORVIRIX.Fade.FloatFade( ( _t ) => G_SprList[ ( int )IMG_STS.IMG_02 ].transform.localScale = NORVIRIX.Fade.Lerp( _nowScale,_endScale,_t,_easing ), _spd ) ); 
 
     // スケールが0になったら影画像を非表示にする
     if( _endScale_x == 0 && _endScale_y == 0 && _endScale_z == 0 ) {
-      G_SprList[ ( int )NIKU_ENUMS.SPRIT.Shadow ].enabled = false;
-      G_SprList[ ( int )NIKU_ENUMS.SPRIT.Shadow ].transform.localScale = _nowScale;
+      G_SprList[ ( int )IMG_STS.IMG_02 ].enabled = false;
+      G_SprList[ ( int )IMG_STS.IMG_02 ].transform.localScale = _nowScale;
     }
 
     yield break;
@@ -324,8 +324,8 @@ public partial class ChrBall : UIPartsBase {
     Vector3 _startScale = new Vector3( _startScale_x, _startScale_y, _startScale_z );
 
     // The shadow is enabled before growing, so the whole fade is visible.
-    G_SprList[ ( int )NIKU_ENUMS.SPRIT.Shadow ].enabled = true;
-    yield return StartCoroutine( NORVIRIX.Fade.FloatFade( ( _t ) => G_SprList[ ( int )NIKU_ENUMS.SPRIT.Shadow ].transform.localScale = NORVIRIX.Fade.Lerp( _startScale,_nowScale,_t,_easing ), _spd ) );
+    G_SprList[ ( int )IMG_STS.IMG_02 ].enabled = true;
+    yield return StartCoroutine( NORVIRIX.Fade.FloatFade( ( _t ) => G_SprList[ ( int )IMG_STS.IMG_02 ].transform.localScale = NORVIRIX.Fade.Lerp( _startScale,_nowScale,_t,_easing ), _spd ) );
     
     yield break;
   }
@@ -333,7 +333,7 @@ public partial class ChrBall : UIPartsBase {
   // 影の色を変える
   public void SetShadowColor( Color _col ) {
     // Only the RGB changes. The shadow keeps its current alpha.
-    G_SprList[ ( int )NIKU_ENUMS.SPRIT.Shadow ].color = new Color( _col.r, _col.g, _col.b, G_SprList[ ( int )NIKU_ENUMS.SPRIT.Shadow ].color.a );
+    G_SprList[ ( int )IMG_STS.IMG_02 ].color = new Color( _col.r, _col.g, _col.b, G_SprList[ ( int )IMG_STS.IMG_02 ].color.a );
   }
 
   /// <summary>
@@ -350,11 +350,11 @@ public partial class ChrBall : UIPartsBase {
     // One fixed update passes before the current scale is read, so the fade starts from the latest
     // value.
     yield return YieldInstructionCache.WaitForFixedUpdate;
-    Vector3 _nowScale = G_SprList[ (int)NIKU_ENUMS.SPRIT.Shadow ].transform.localScale;
+    Vector3 _nowScale = G_SprList[ (int)IMG_STS.IMG_02 ].transform.localScale;
     Vector3 _finishScale = new Vector3( _targetX, _targetY, _targetZ );
     // The shadow is enabled even if it was hidden by a scale-out.
-    G_SprList[ ( int )NIKU_ENUMS.SPRIT.Shadow ].enabled = true;
-    yield return NORVIRIX.Fade.FloatFade( _t=> G_SprList[ (int)NIKU_ENUMS.SPRIT.Shadow ].transform.localScale = NikuEase.Lerp( _nowScale, _finishScale, _t, _ease ), _time );
+    G_SprList[ ( int )IMG_STS.IMG_02 ].enabled = true;
+    yield return NORVIRIX.Fade.FloatFade( _t=> G_SprList[ (int)IMG_STS.IMG_02 ].transform.localScale = NikuEase.Lerp( _nowScale, _finishScale, _t, _ease ), _time );
   }
 
   // キャラクター後ろ火柱の倍率変化
@@ -392,9 +392,9 @@ public partial class ChrBall : UIPartsBase {
     Vector2 CharaSize = new Vector2(60, 120);
     float CharaScl = RingCashManager.GetCharaSize(G_ObjIndex);
 
-    if (G_SprList[(int)NIKU_ENUMS.SPRIT.Head] != null && G_SprList[(int)NIKU_ENUMS.SPRIT.Body] != null) {
-      UISpriteData HeadSprData = G_SprList[(int)NIKU_ENUMS.SPRIT.Head].GetAtlasSprite();
-      UISpriteData BodySprData = G_SprList[(int)NIKU_ENUMS.SPRIT.Body].GetAtlasSprite();
+    if (G_SprList[(int)IMG_STS.IMG_03HEAD] != null && G_SprList[(int)IMG_STS.IMG_03BODY] != null) {
+      UISpriteData HeadSprData = G_SprList[(int)IMG_STS.IMG_03HEAD].GetAtlasSprite();
+      UISpriteData BodySprData = G_SprList[(int)IMG_STS.IMG_03BODY].GetAtlasSprite();
 
       if (HeadSprData != null && BodySprData != null) {
         // Each side uses the smaller padding of head and body, so the trimmed box covers the
@@ -418,8 +418,8 @@ public partial class ChrBall : UIPartsBase {
 
         // The size comes from the body sprite minus padding, times the character size. For
         // example, a 100x150 body with 10+10 and 5+5 padding at size 0.5 gives 40x70.
-        float X_Size = G_SprList[(int)NIKU_ENUMS.SPRIT.Body].localSize.x - (PaddingRight + PaddingLeft);
-        float Y_Size = G_SprList[(int)NIKU_ENUMS.SPRIT.Body].localSize.y - (PaddingTop + PaddingBottom);
+        float X_Size = G_SprList[(int)IMG_STS.IMG_03BODY].localSize.x - (PaddingRight + PaddingLeft);
+        float Y_Size = G_SprList[(int)IMG_STS.IMG_03BODY].localSize.y - (PaddingTop + PaddingBottom);
         CharaSize = new Vector2(X_Size * CharaScl, Y_Size * CharaScl);
       }
     }
@@ -492,12 +492,12 @@ public partial class ChrBall : UIPartsBase {
   public float alpha {
     // The shadow always runs at half the alpha of body and head. The getter doubles it back, so
     // setting 1 gives shadow 0.5, body 1, head 1, and reading returns 1.
-    get { return ( G_SprList[( int )NIKU_ENUMS.SPRIT.Shadow] ).alpha / 0.5f; }
+    get { return ( G_SprList[( int )IMG_STS.IMG_02] ).alpha / 0.5f; }
     set {
       // Only the shadow is halved. Body and head take the value as given.
-      G_SprList[ ( int )NIKU_ENUMS.SPRIT.Shadow ].alpha = value * 0.5f;
-      G_SprList[ ( int )NIKU_ENUMS.SPRIT.Body ].alpha = value;
-      G_SprList[ ( int )NIKU_ENUMS.SPRIT.Head ].alpha = value;
+      G_SprList[ ( int )IMG_STS.IMG_02 ].alpha = value * 0.5f;
+      G_SprList[ ( int )IMG_STS.IMG_03BODY ].alpha = value;
+      G_SprList[ ( int )IMG_STS.IMG_03HEAD ].alpha = value;
     }
   }
 
