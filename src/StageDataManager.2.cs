@@ -797,7 +797,7 @@ public partial class StageDataManager : MonoBehaviour
             // round data, leaves damage at 1.
             switch (round.canvasData.gimmickType)
             {
-                case (int)CanvasData.GimmickType.NoGimmick:
+                case (int)CanvasData.GimmickType.None:
 
                     break;
                 case (int)CanvasData.GimmickType.DamageUp:

@@ -170,7 +170,7 @@ public partial class StageDataManager : MonoBehaviour
 					bool flag4 = abilityData.abilityType != AbilityData.Type.NRopeRecover;
 					if (!flag4)
 					{
-						RopeData.GimickType ropeGimickType = type.GetRopeGimickType();
+						RopeData.Type ropeGimickType = type.GetRopeGimickType();
 						bool flag5 = ropeGimickType != ((RopeData.Type)abilityData.valueA).GetRopeGimickType();
 						if (!flag5)
 						{
@@ -530,7 +530,7 @@ public partial class StageDataManager : MonoBehaviour
 						{
 							// Matches by bound type: a rope-guard ability covers every rope whose
 							// bound type equals that of the rope type stored in its valueA.
-							RopeData.BoundType ropeBoundType = type.GetRopeBoundType();
+							RopeData.Type ropeBoundType = type.GetRopeBoundType();
 							bool flag6 = ropeBoundType != ((RopeData.Type)abilityData.valueA).GetRopeBoundType();
 							if (!flag6)
 							{

@@ -301,7 +301,7 @@ public partial class StageDataManager : MonoBehaviour
         foreach (var imageNum in ropeImageNumList)
         {
             // ４つのコーナーが存在、そして、中立配線も入ってるから、繰り返す回数は＋１にする
-            for (var cnt = 0; cnt <= (int)RopePatternData.RopePosition.Neutral; cnt++)
+            for (var cnt = 0; cnt <= (int)RopePatternData.RopePosition.Right; cnt++)
             {
                 var ropePosition = (RopePatternData.RopePosition)cnt;
                 // Every position is loaded from the same imageNum. Dictionary.Add throws on a
