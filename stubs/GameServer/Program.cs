@@ -30,6 +30,7 @@ class GameServer
 		public string gameToken;
 		public int agreementId;
 		public int tutorialStep;
+		public int currentDeckId = 1;
 		public Dictionary<int, JObject> decks = new Dictionary<int, JObject>();
 		public Dictionary<int, int> questStates = new Dictionary<int, int>();
 	}
@@ -201,15 +202,18 @@ class GameServer
 			case "hero/deck/update":
 			case "edit_deck_name":
 			{
-				int deckId = int.Parse(p["deck_id"] ?? "1");
+				// deck_data is the deck's JSON {id, player_hero_ids}; edit_deck_name names a deck by id.
+				var sent = p["deck_data"] != null ? JObject.Parse(p["deck_data"]) : new JObject { ["id"] = int.Parse(p["deck_id"] ?? "1") };
+				int deckId = (int)sent["id"];
 				JObject deck;
 				if (!me.decks.TryGetValue(deckId, out deck)) me.decks[deckId] = deck = new JObject { ["id"] = deckId, ["name"] = "", ["player_hero_ids"] = new JArray() };
 				if (p["name"] != null) deck["name"] = p["name"];
-				if (p.GetValues("player_hero_ids") != null) deck["player_hero_ids"] = new JArray(p.GetValues("player_hero_ids").Select(long.Parse));
-				return new JObject { ["player_deck"] = deck, ["player"] = PlayerJson(me) };
+				if (sent["player_hero_ids"] != null) deck["player_hero_ids"] = sent["player_hero_ids"];
+				return new JObject { ["player_deck"] = deck };
 			}
 			case "hero/deck/select":
-				return new JObject { ["decks"] = new JArray(me.decks.Values), ["player"] = PlayerJson(me) };
+				me.currentDeckId = int.Parse(p["deck_id"] ?? "1");
+				return new JObject { ["ok"] = true };
 			case "tutorial/init":
 			case "tutorial/start":
 			case "tutorial/clear":
@@ -269,7 +273,7 @@ class GameServer
 			["money"] = 0,
 			["hero_capacity"] = 100,
 			["friend_capacity"] = 20,
-			["current_deck_id"] = player.decks.Keys.DefaultIfEmpty(1).First(),
+			["current_deck_id"] = player.currentDeckId,
 		};
 	}
 
