@@ -4,7 +4,6 @@ using System.Linq;
 
 using Niku.Service;
 using System;
-using Niku.Constant;
 using Niku.Models.Data;
 using Niku;
 using Valtetec.Service;
