@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using UnityEngine;
+using Valtetec.Models.Data;
 
 public partial class SeqBattle : UIBase
 {
@@ -533,7 +534,7 @@ public partial class SeqBattle : UIBase
     //HP回復ログ記録
     public void SetBattleLog_RecoveryHPData(int chrId, int _value, SeqBattle_LogConst.RecoverType _type)
     {
-        if (_type == SeqBattle_LogConst.RecoverType.NONE) return;
+        if (_type == SeqBattle_LogConst.RecoverType.None) return;
 
         Niku.Models.Data.PlayerHeroData _data = null;
 
