@@ -65,7 +65,7 @@ partial class ChrBall : UIPartsBase
         execInfo.targetId = SeqBattle.GetStrongestAttackTarget();
         // This status is set here and cleared in EndComboGaramMasalaThumbing. Both the normal and
         // forced paths reach that method.
-        SeqBattle.SetCharaStatus(G_ObjIndex, (ulong) CONF_STS.CONF_COMBOPREXWARPEND);
+        SeqBattle.SetCharaStatus(G_ObjIndex, (ulong) ChrStatus.CHR_USESTS_HIGHPRI);
     }
 
     public void _GaramMasalaThumbing_ToRed()
@@ -198,9 +198,9 @@ partial class ChrBall : UIPartsBase
         SeqBattle.ClrComboUse(G_ObjIndex);
         SetOffsetRotZ(0, false);
         ChgChrIdleON();
-        SeqBattle.ClrCharaStatus(G_ObjIndex, (ulong) CONF_STS.CONF_COMBOPREXWARPEND);
+        SeqBattle.ClrCharaStatus(G_ObjIndex, (ulong) ChrStatus.CHR_USESTS_HIGHPRI);
         // Both combo status bits are cleared on every exit path.
-        SeqBattle.ClrCharaStatus(G_ObjIndex, (ulong) CONF_STS.CONF_COMBOPREPASS);
+        SeqBattle.ClrCharaStatus(G_ObjIndex, (ulong) ChrStatus.CHR_USESTS_SPABLON);
         SetConf(CONF_STS.CONF_READY, false);
     }
 
@@ -338,7 +338,7 @@ partial class ChrBall : UIPartsBase
         {
             // The stake is reparented onto the target so it moves with it. Its local position is
             // then reset relative to the target, with the same offset used in flight.
-            projectile.obj.transform.SetParent(execInfo.rcvBall.gameObject);
+            projectile.obj.transform.SetParent(execInfo.rcvBall.transform);
             projectile.localPosition = relativePos + (Vector2.up * projectile.script.OffsetY);
             // Damage applies only when there was a real target (rcvId >= 0). With no target the
             // stake just lands at the aim point.
@@ -369,7 +369,7 @@ partial class ChrBall : UIPartsBase
         SetOffsetRotZ(0, false);
         SeqBattle.ClrComboUse(execInfo.myChrId);
         ChgChrIdleON();
-        SeqBattle.ClrCharaStatus(execInfo.myChrId, (ulong) CONF_STS.CONF_COMBOPREPASS);
+        SeqBattle.ClrCharaStatus(execInfo.myChrId, (ulong) ChrStatus.CHR_USESTS_SPABLON);
     }
 
     /// <summary>
@@ -652,7 +652,7 @@ partial class ChrBall : UIPartsBase
         SeqBattle.SetCharaSpeed(G_ObjIndex, 0);
         SeqBattle.ClrComboUse(G_ObjIndex);
         ChgChrIdleON();
-        SeqBattle.ClrCharaStatus(G_ObjIndex, (ulong)CONF_STS.CONF_COMBOPREPASS);
+        SeqBattle.ClrCharaStatus(G_ObjIndex, (ulong)ChrStatus.CHR_USESTS_SPABLON);
         SetConf(CONF_STS.CONF_READY, false);
     }
 
@@ -722,7 +722,7 @@ partial class ChrBall : UIPartsBase
         SeqBattle.SetCharaSpeed(G_ObjIndex, 0);
         SeqBattle.ClrComboUse(G_ObjIndex);
         ChgChrIdleON();
-        SeqBattle.ClrCharaStatus(G_ObjIndex, (ulong)CONF_STS.CONF_COMBOPREPASS);
+        SeqBattle.ClrCharaStatus(G_ObjIndex, (ulong)ChrStatus.CHR_USESTS_SPABLON);
         SetConf(CONF_STS.CONF_READY, false);
     }
 
@@ -760,7 +760,7 @@ partial class ChrBall : UIPartsBase
         G_AtkComIndex = 1;
         // COMBO_PRE_SWEEPING is set before the coroutine starts, so the status is in place from
         // the first frame.
-        SeqBattle.SetCharaStatus(G_ObjIndex, (ulong)NIKU_ENUMS.CHR_STATUS.COMBO_PRE_SWEEPING);
+        SeqBattle.SetCharaStatus(G_ObjIndex, (ulong)ChrStatus.CHR_USESTS_HIGHPRI);
         SetConf(CONF_STS.CONF_GENERALCOMBOWAIT, false);
     }
 }

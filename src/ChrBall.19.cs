@@ -221,7 +221,7 @@ public partial class ChrBall : UIPartsBase
 		this.G_AtkComCnt = 0;
 		this.G_AtkComFrame = 0;
 		this.G_AtkComIndex = 0;
-		_execInfo.myStatus.setStatusFlag(STATUSFLAG.COMBO_USE);
+		_execInfo.myStatus.setStatusFlag(ChrStatus.CHR_USESTS_HIGHPRI);
 		this.SetConf(CONF_STS.CONF_GENERALCOMBOWAIT, false);
 	}
 
@@ -278,8 +278,8 @@ public partial class ChrBall : UIPartsBase
 		this.ChgChrIdleON();
 
 		// Both SET_SOON and COMBO_USE are cleared here, whichever path ended the combo.
-		_execInfo.myStatus.clrStatusFlag(STATUSFLAG.SET_SOON);
-		_execInfo.myStatus.clrStatusFlag(STATUSFLAG.COMBO_USE);
+		_execInfo.myStatus.clrStatusFlag(ChrStatus.CHR_USESTS_SPABLON);
+		_execInfo.myStatus.clrStatusFlag(ChrStatus.CHR_USESTS_HIGHPRI);
 		SetConf(CONF_STS.CONF_READY, false);
 	}
 
@@ -376,7 +376,7 @@ public partial class ChrBall : UIPartsBase
 		// Each attribute owns four consecutive fire effects, one per level. For example, attribute
 		// 2 at level index 1 gives MAGIC_FIRERARIAT1 + 4 + 1. Attribute values are expected to
 		// start at 1.
-		StartComboRariat(PART_EFC.MAGIC_FIRERARIAT1 + ((int)attr -1) * 4 + lvIndex, 180);
+		StartComboRariat(PART_EFC.FRIEND_LARIATLV1 + ((int)attr -1) * 4 + lvIndex, 180);
 	}
 
 	private void _TrueShoulderTackle_ShowParticle(TrueShoulderTackleInfo _execInfo)
@@ -489,7 +489,7 @@ public partial class ChrBall : UIPartsBase
 		this.G_AtkComCnt = 0;
 		this.G_AtkComFrame = 0;
 		this.G_AtkComIndex = 0;
-		_execInfo.myStatus.setStatusFlag(STATUSFLAG.COMBO_USE);
+		_execInfo.myStatus.setStatusFlag(ChrStatus.CHR_USESTS_HIGHPRI);
 		this.SetConf(CONF_STS.CONF_GENERALCOMBOWAIT, false);
 	}
 

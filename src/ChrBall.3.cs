@@ -130,7 +130,7 @@ public partial class ChrBall : UIPartsBase
 		{
 			G_MoveWait = 0.3f;
 			SetConf(CONF_STS.CONF_COMBORETST, false);
-			SeqBattle.ClrCharaStatus(G_ObjIndex, (ulong)NIKUFLAG.CHRSTS_COMBODOWN);
+			SeqBattle.ClrCharaStatus(G_ObjIndex, (ulong)ChrStatus.CHR_USESTS_SPABLON);
 		}
 	}
 
@@ -206,7 +206,7 @@ public partial class ChrBall : UIPartsBase
 		// Effects are laid out four per attribute, starting at EFC_BOUND_FIR_S; e.g. attribute 2
 		// with gem index 1 picks EFC_BOUND_FIR_S + 5. The +90 turns the movement angle into the
 		// sprite's facing.
-		StartComboRariat(PART_EFC.EFC_BOUND_FIR_S+((int)_attr -1)*4 +_gemcount , G_AtkComAngle + 90 );
+		StartComboRariat(PART_EFC.FRIEND_LARIATLV1+((int)_attr -1)*4 +_gemcount , G_AtkComAngle + 90 );
 		SetOffsetRotZ((float)(G_AtkComAngle + 90), false);
 
 		G_AtkComIndex = 1;
@@ -484,7 +484,7 @@ public partial class ChrBall : UIPartsBase
 			SeqBattle.SetCharaSpeed( G_ObjIndex, 0);
 			SetOffsetRotZ(0f, false);
 			SeqBattle.ClrComboUse(G_ObjIndex);
-			SeqBattle.ClrCharaStatus( G_ObjIndex, (ulong)NIKUFLAG.CHRSTS_CMBSHAKE1STHIT);
+			SeqBattle.ClrCharaStatus( G_ObjIndex, (ulong)ChrStatus.CHR_USESTS_SPABLON);
 			SetConf(CONF_STS.CONF_READY, false);
 			break;
 		}
@@ -699,7 +699,7 @@ public partial class ChrBall : UIPartsBase
 			SeqBattle.SetCharaSpeed( G_ObjIndex, 0);
 			SetOffsetRotZ(0f, false);
 			SeqBattle.ClrComboUse(G_ObjIndex);
-			SeqBattle.ClrCharaStatus( G_ObjIndex, (ulong)NIKUFLAG.CHRSTS_CMBSHAKE1STHIT);
+			SeqBattle.ClrCharaStatus( G_ObjIndex, (ulong)ChrStatus.CHR_USESTS_SPABLON);
 			SetConf(CONF_STS.CONF_READY, false);
 			break;
 		}
@@ -854,7 +854,7 @@ public partial class ChrBall : UIPartsBase
 		MyBall.SetOffsetRotZ( 0f, false );
 
 		G_MoveWait = 0.3f;
-		SeqBattle.ClrCharaStatus(G_ObjIndex, (ulong)NIKUFLAG.CHRSTS_COMBODOWN);
+		SeqBattle.ClrCharaStatus(G_ObjIndex, (ulong)ChrStatus.CHR_USESTS_SPABLON);
 		SetConf(CONF_STS.CONF_COMBORETST, false);
 		yield break;
 	}
