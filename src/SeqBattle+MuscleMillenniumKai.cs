@@ -30,7 +30,7 @@ public partial class SeqBattle
                     return true;
                 case 1:
                     // 必要情報収集
-                    zrj = _sklInfo.ringLeftFlg ? NIKU_ENUMS.NIKUDIR.LEFT : NIKU_ENUMS.NIKUDIR.RIGHT;
+                    zrj = _sklInfo.ringLeftFlg ? NIKU_ENUMS.NIKUDIR.LT : NIKU_ENUMS.NIKUDIR.RT;
 
                     // The rope on the push-out side is hidden before anyone moves, so characters
                     // can pass beyond the ring edge without drawing through it.
@@ -186,7 +186,7 @@ public partial class SeqBattle
             }, 0.3f, false)));
 
         // Bounces the rope on the same side the characters were pulled through.
-        _sklInfo.kumoRopeEffect.BoundOneKumoRope(_sklInfo.ringLeftFlg ? NIKU_ENUMS.NIKUDIR.LEFT : NIKU_ENUMS.NIKUDIR.RIGHT);
+        _sklInfo.kumoRopeEffect.BoundOneKumoRope(_sklInfo.ringLeftFlg ? NIKU_ENUMS.NIKUDIR.LT : NIKU_ENUMS.NIKUDIR.RT);
 
         // Damage waits until both the receiver fade and the group fade have finished.
         yield return this.WaitForCoroutineGroup(_coList);

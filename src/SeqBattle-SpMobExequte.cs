@@ -150,7 +150,7 @@ public partial class SeqBattle : UIBase
 				// Mirroring across a vertical wall negates the angle; a horizontal wall below uses
 				// 180 - angle, so the model faces along the reflected path.
 				execInfo.atkAngle = -execInfo.atkAngle;// 3Dオブジェクト反転
-				NIKU_ENUMS.NIKUDIR direction = (NIKU_ENUMS.NIKUDIR)((newX - mySizeH <= -300.0f) ? NIKU_ENUMS.NIKUDIR.LEFT : NIKU_ENUMS.NIKUDIR.RIGHT);
+				NIKU_ENUMS.NIKUDIR direction = (NIKU_ENUMS.NIKUDIR)((newX - mySizeH <= -300.0f) ? NIKU_ENUMS.NIKUDIR.LT : NIKU_ENUMS.NIKUDIR.RT);
 				RingRope.Instance.ExtraRopeAnime(direction, 0.1f);// 擬似ロープアニメ
 				// Clamp back inside so the next step does not start beyond the rope and flip
 				// direction again.
@@ -173,7 +173,7 @@ public partial class SeqBattle : UIBase
 			{
 				execInfo.moveDirection.y = -execInfo.moveDirection.y;// ベクトル反転
 				execInfo.atkAngle = 180.0f - execInfo.atkAngle;// 3Dオブジェクト反転
-				NIKU_ENUMS.NIKUDIR direction = (NIKU_ENUMS.NIKUDIR)((newY + mySizeH >= 440.0f) ? NIKU_ENUMS.NIKUDIR.UP : NIKU_ENUMS.NIKUDIR.DOWN);
+				NIKU_ENUMS.NIKUDIR direction = (NIKU_ENUMS.NIKUDIR)((newY + mySizeH >= 440.0f) ? NIKU_ENUMS.NIKUDIR.UP : NIKU_ENUMS.NIKUDIR.DW);
 				RingRope.Instance.ExtraRopeAnime(direction, 0.1f);// 擬似ロープアニメ
 				newY = newY + mySizeH >= 440.0f ? 440.0f - mySizeH : -260.0f + mySizeH;
 

@@ -97,8 +97,8 @@ public partial class SeqBattle
         SortFlag = true;
         // The bring-to-front flags are cleared together with re-enabling sorting, so neither
         // fighter stays pinned on top.
-        execInfo.atkStatus.clrStatusFlag((ulong)NIKU_ENUMS.CHARA_FLAG.ON_OFF_BRING_TO_FRONT);
-        execInfo.rcvStatus.clrStatusFlag((ulong)NIKU_ENUMS.CHARA_FLAG.ON_OFF_BRING_TO_FRONT);
+        execInfo.atkStatus.clrStatusFlag(NikuDefine.STS_FLAG.TO_TOP);
+        execInfo.rcvStatus.clrStatusFlag(NikuDefine.STS_FLAG.TO_TOP);
 
         // 念のため
         yield return new WaitForFixedUpdate();

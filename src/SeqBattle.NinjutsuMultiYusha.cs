@@ -172,14 +172,14 @@ public partial class SeqBattle
 		// 位置を戻す
 		execInfo.atkMainStatus.ShowLifeGaugeIfMyClientEnemy();
 		// The INVISIBLE flag is cleared by hand because ChgChrIdleON does not clear it.
-		execInfo.atkMainStatus.clrStatusFlag(NIKU_ENUMS.STATUS_FLAGS.INVISIBLE);
+		execInfo.atkMainStatus.clrStatusFlag(NikuDefine.STS_FLAG.SP_DISP_NONE);
 		execInfo.atkMainBall.SetOffsetRotZ(0f);
 		execInfo.atkMainBall.SetOffsetPos(Vector2.zero);
 		execInfo.atkMainBall.SetHeadOnlyAngle(0f);
 		execInfo.atkMainBall.SetBodyOnlyAngle(0f);
 		execInfo.atkMainBall.ChgChrIdleON();
 		execInfo.atkSubStatus.ShowLifeGaugeIfMyClientEnemy();
-		execInfo.atkSubStatus.clrStatusFlag(NIKU_ENUMS.STATUS_FLAGS.INVISIBLE);
+		execInfo.atkSubStatus.clrStatusFlag(NikuDefine.STS_FLAG.SP_DISP_NONE);
 		execInfo.atkSubBall.SetOffsetRotZ(0f);
 		execInfo.atkSubBall.SetOffsetPos(Vector2.zero);
 		execInfo.atkSubBall.SetHeadOnlyAngle(0f);
@@ -195,7 +195,7 @@ public partial class SeqBattle
 			execInfo.rcvMainBall.SetShadowON();
 			execInfo.rcvMainBall.SetOffsetRotZ(0f);
 			execInfo.rcvMainBall.ChgChrIdleON();
-			execInfo.rcvMainStatus.clrStatusFlag(NIKU_ENUMS.STATUS_FLAGS.INVISIBLE); // ChgChrIdleONが入ったので、念の為すべてのステータスビットを落とす（INVISIBLEはCLEARにならない）
+			execInfo.rcvMainStatus.clrStatusFlag(NikuDefine.STS_FLAG.SP_DISP_NONE); // ChgChrIdleONが入ったので、念の為すべてのステータスビットを落とす（INVISIBLEはCLEARにならない）
 		}
 		if (execInfo.rcvSubStatus.isEnemyAlive)
 		{
@@ -204,7 +204,7 @@ public partial class SeqBattle
 			execInfo.rcvSubBall.SetShadowON();
 			execInfo.rcvSubBall.SetOffsetRotZ(0f);
 			execInfo.rcvSubBall.ChgChrIdleON();
-			execInfo.rcvSubStatus.clrStatusFlag(NIKU_ENUMS.STATUS_FLAGS.INVISIBLE); // ChgChrIdleONが入ったので、念の為すべてのステータスビットを落とす（INVISIBLEはCLEARにならない）
+			execInfo.rcvSubStatus.clrStatusFlag(NikuDefine.STS_FLAG.SP_DISP_NONE); // ChgChrIdleONが入ったので、念の為すべてのステータスビットを落とす（INVISIBLEはCLEARにならない）
 		}
 		execInfo.ClearEffect();
 	}

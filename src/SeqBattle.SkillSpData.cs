@@ -175,7 +175,7 @@ partial class SeqBattle
             {
                 _sklInfo.atkBall.SetOffsetRotZ(NikuEase.Lerp(0.0f, jumpEdAngle, _t, (NikuEase.EASING.Linear)));
                 _sklInfo.atkStatus.setNowPos(NikuEase.Lerp(_stpos, _edpos, _t, NikuEase.EASING.Linear));
-            }, 0.5f, scaledTime: false)));
+            }, 0.5f, isScaledTime: false)));
 
         List<Coroutine> crList2 = new List<Coroutine>();
 
@@ -184,7 +184,7 @@ partial class SeqBattle
             (_t) =>
             {
                 _sklInfo.atkBall.SetOffsetPos(NikuEase.Lerp(Vector2.zero, Vector2.up * 200f, _t, NikuEase.EASING.QuartOut));
-            }, 0.25f, scaledTime: false)));
+            }, 0.25f, isScaledTime: false)));
 
         //でかぶつ建造物を消す
         if (_sklInfo.MoaiEffectObj)
@@ -196,7 +196,7 @@ partial class SeqBattle
                 (_t) =>
                 {
                     effectTrans.localScale = NikuEase.Lerp(effectStScale, effectEdScale, _t, NikuEase.EASING.Linear);
-                }, 0.25f, scaledTime: false)));
+                }, 0.25f, isScaledTime: false)));
         }
 
         // The attacker must be at full height and the statue fully shrunk before the statue is
@@ -216,7 +216,7 @@ partial class SeqBattle
                 // The descent starts from the same 200 units the rise ended at. If one height
                 // changes, the other must change with it, or the attacker jumps.
                 _sklInfo.atkBall.SetOffsetPos(NikuEase.Lerp(Vector2.up * 200f, Vector2.zero, _t, NikuEase.EASING.QuartIn));
-            }, 0.25f, scaledTime: false)));
+            }, 0.25f, isScaledTime: false)));
 
         yield return this.WaitForCoroutineGroup(crList);
     }
@@ -400,7 +400,7 @@ partial class SeqBattle
                 // rope-to-target direction, like stretching the rope before release.
                 float posDiff = Fade.Lerp(0.0f, 17.0f, _t, Easing.QuadOut);
                 execInfo.atkStatus.nowpos = curAtkPos + moveDirection * posDiff;
-            }, 0.3f, scaledTime: false));
+            }, 0.3f, isScaledTime: false));
     }
 
     private IEnumerator _UdeHishigiJyuujiKatame_FlyToEnemy(UdeHishigiJyuujiKatameInfo execInfo)
@@ -426,7 +426,7 @@ partial class SeqBattle
             {
                 Vector3 targetRingPos = NikuEase.Lerp(curAtkPos, targetPos, _t, (NikuEase.EASING.CubicOut));
                 execInfo.atkStatus.nowpos = targetRingPos;
-            }, 0.3f, scaledTime: false));
+            }, 0.3f, isScaledTime: false));
 
         // The hit effect sits half the receiver's size from its centre, on the side the attacker
         // comes from.
@@ -495,7 +495,7 @@ partial class SeqBattle
                     float targetAngle = NikuEase.Lerp(stAngle, edAngle, _t, NikuEase.EASING.QuintIn);
                     execInfo.atkBall.SetOffsetRotZ(targetAngle);
                 }
-            }, time, scaledTime: false));
+            }, time, isScaledTime: false));
     }
 
     private IEnumerator _UdeHishigiJyuujiKatame_ArmLock(UdeHishigiJyuujiKatameInfo execInfo)
@@ -514,7 +514,7 @@ partial class SeqBattle
             {
                 Vector3 targetRingPos = NikuEase.Lerp(curPos, midPos, _t, NikuEase.EASING.QuadOut);
                 execInfo.atkStatus.nowpos = targetRingPos;
-            }, 0.1f, scaledTime: false));
+            }, 0.1f, isScaledTime: false));
 
         execInfo.atkStatus.SetCharaPat(NIKU_ENUMS.DISPPAT.WAIT);
         // Faces the direction from the last path point to the first, matching the turn eased in
@@ -527,7 +527,7 @@ partial class SeqBattle
             {
                 Vector3 targetRingPos = NikuEase.Lerp(midPos, targetPos, _t, NikuEase.EASING.QuadIn);
                 execInfo.atkStatus.nowpos = targetRingPos;
-            }, 0.1f, scaledTime: false));
+            }, 0.1f, isScaledTime: false));
     }
 
     private IEnumerator _UdeHishigiJyuujiKatame_Execute(UdeHishigiJyuujiKatameInfo execInfo)
@@ -554,7 +554,7 @@ partial class SeqBattle
                 execInfo.atkStatus.nowpos = targetRingPos;
                 execInfo.rcvStatus.nowpos = enemyPivot + Vector3.up.GetZRotated(targetRotZ) * execInfo.rcvStatus.sizeH;
                 execInfo.rcvBall.SetOffsetRotZ(targetRotZ); //倒れる
-            }, 1f, scaledTime: false));
+            }, 1f, isScaledTime: false));
 
         G_BoundEffect.SetBoundFinish();
 

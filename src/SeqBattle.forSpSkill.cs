@@ -22,7 +22,7 @@ public partial class SeqBattle : UIBase
         // The jump target puts the attacker above and to one side of the receiver's face. Its
         // offset from the receiver's position is (atkSize + rcvSize/2, atkSize) plus rcvSize/2
         // upward. For example, with atkSize 40 and rcvSize 60 that is (70, 70).
-        execInfo.atkBall.SetCommonJumpTurnTo(atkJumpPos, 300f, 2.5f, roteSpeed: 0f, doRept: 0);
+        execInfo.atkBall.SetCommonJumpTurnTo(atkJumpPos, 300f, 2.5f, 0f, 0);
         // The next steps assume the attacker has already landed on the receiver, so the jump must
         // finish first.
         yield return execInfo.atkBall.WaitForConfReady();
@@ -35,7 +35,7 @@ public partial class SeqBattle : UIBase
 
         // ダメージ演出
         Beltelio.Singleton<SoundManagerUI>.Instance.PlaySE(SeId.SE_29);
-        var damage = (int)BKUP_SP_UpdateDmage(execInfo.rcvId, execInfo.atkId, execInfo.skillDmg, hitCount: 1, hitCountType: NIKU_ENUMS.HIT_COUNT_TYPE.LAST);
+        var damage = (int)BKUP_SP_UpdateDmage(execInfo.rcvId, execInfo.atkId, execInfo.skillDmg, _hitcnt: 1, _hitCntType: NIKU_ENUMS.HIT_COUNT_TYPE.LAST);
         SetHitDmagePos(execInfo.rcvId, execInfo.atkId, damage);
         execInfo.rcvStatus.SetCharaPat(NIKU_ENUMS.DISPPAT.DMAGE); execInfo.rcvBall.ChgChrIdleOFF();
         yield return this.WaitForFixedSeconds(0.2f);
@@ -104,7 +104,7 @@ public partial class SeqBattle : UIBase
         // 最終段演出
         _SetSkillHitEffect(execInfo.atkId, execInfo.rcvId, execInfo.rcvStatus.nowpos2 + rcvPivotPos + (rcvBodyCenterPos + rcvFacePos).GetRotated(90f), 0.25f, isVoice: false, isWeakPoint: execInfo.isWeakPoint, atkStatus: execInfo.atkStatus);
         // ダメージ演出
-        var finalDamage = (int)BKUP_SP_UpdateDmage(execInfo.rcvId, execInfo.atkId, execInfo.skillDmg, hitCount: 10, hitCountType: NIKU_ENUMS.HIT_COUNT_TYPE.LAST);
+        var finalDamage = (int)BKUP_SP_UpdateDmage(execInfo.rcvId, execInfo.atkId, execInfo.skillDmg, _hitcnt: 10, _hitCntType: NIKU_ENUMS.HIT_COUNT_TYPE.LAST);
         SetHitDmagePos(execInfo.rcvId, execInfo.atkId, finalDamage);
         // The damage animation on the life gauge is hidden, leaving only the number set just
         // above.
@@ -115,7 +115,7 @@ public partial class SeqBattle : UIBase
         yield return _IndomitableSoul_ShowEffect(execInfo, false);
 
         // 最終ジャンプ
-        execInfo.atkBall.SetCommonJumpTurnTo(execInfo.atkInitialPos, 200f, 2.5f, roteSpeed: 0f, doRept: 0);
+        execInfo.atkBall.SetCommonJumpTurnTo(execInfo.atkInitialPos, 200f, 2.5f, 0f, 0);
         // The attacker must be back at its initial position before the receiver's shaking starts.
         yield return execInfo.atkBall.WaitForConfReady();
 
@@ -145,11 +145,11 @@ public partial class SeqBattle : UIBase
     {
         RingCamera.ZoomOUT(0.25f);
         execInfo.ClearEffects();
-        execInfo.atkStatus.ToggleAllEffects(turnOn: true, argInfo: execInfo.AtkEffectsParam);
+        execInfo.atkStatus.ToggleAllEffects(true, execInfo.AtkEffectsParam);
         // Effects are turned back on for the receiver only if it is still alive. The attacker's
         // effects are always restored, using the saved parameter.
         if (execInfo.rcvStatus.isEnemyAlive) {
-            execInfo.rcvStatus.ToggleAllEffects(turnOn: true, argInfo: null);
+            execInfo.rcvStatus.ToggleAllEffects(true, null);
         }
     }
 
@@ -262,9 +262,9 @@ public partial class SeqBattle : UIBase
         execInfo.atkStatus.SetCharaPat(NIKU_ENUMS.DISPPAT.WAIT);
         execInfo.atkBall.SetOffsetRotZ(0f);
 
-        execInfo.atkStatus.ToggleAllEffects(turnOn: false, argInfo: execInfo.param);
+        execInfo.atkStatus.ToggleAllEffects(false, execInfo.param);
         execInfo.hitChrList.ForEach(_cs => {
-            _cs.ToggleAllEffects(turnOn: false, argInfo: execInfo.param);
+            _cs.ToggleAllEffects(false, execInfo.param);
         });
     }
 
@@ -358,7 +358,7 @@ public partial class SeqBattle : UIBase
     {
         execInfo.hitChrList.ForEach(_cs => {
             var damage = (int)GetSkillDmage(_cs.chrid);
-            var totalDamage = (int)BKUP_SP_UpdateDmage(_cs.chrid, execInfo.atkId, damage, hitCount: 1, hitCountType: NIKU_ENUMS.HIT_COUNT_TYPE.LAST);
+            var totalDamage = (int)BKUP_SP_UpdateDmage(_cs.chrid, execInfo.atkId, damage, _hitcnt: 1, _hitCntType: NIKU_ENUMS.HIT_COUNT_TYPE.LAST);
         });
     }
 
@@ -393,14 +393,14 @@ public partial class SeqBattle : UIBase
         execInfo.CleanExecutionInfo();
         execInfo.hitChrList.ForEach(_cs => {
             if (_cs.isEnemyAlive) {
-                _cs.ToggleAllEffects(turnOn: true, argInfo: execInfo.param);
+                _cs.ToggleAllEffects(true, execInfo.param);
                 _cs.SetCharaPat(NIKU_ENUMS.DISPPAT.WAIT);
                 _cs.chrBall.ChgChrIdleON();
             }
         });
         execInfo.atkStatus.SetCharaPat(NIKU_ENUMS.DISPPAT.WAIT);
         execInfo.atkBall.SetOffsetRotZ(0f);
-        execInfo.atkStatus.ToggleAllEffects(turnOn: true, argInfo: execInfo.param);
+        execInfo.atkStatus.ToggleAllEffects(true, execInfo.param);
     }
 
 #endregion HouseOfFun_QueenOfLoveAndHateRMX
@@ -463,11 +463,11 @@ public partial class SeqBattle : UIBase
         // 攻撃キャラの怒り状態演出を消す
         _BloodUnitAsuraBuster_ShowBodyEffect(execInfo, false);
 
-        execInfo.atkBall.SetCommonJumpTurnTo(execInfo.atkInitialPos, 200f, 2.5f, roteSpeed: 0f, doRept: 0);
+        execInfo.atkBall.SetCommonJumpTurnTo(execInfo.atkInitialPos, 200f, 2.5f, 0f, 0);
         // The receiver jumps back only if alive. Waiting on its ball afterwards is still done in
         // both cases.
         if (execInfo.rcvStatus.isEnemyAlive) {
-            execInfo.rcvBall.SetCommonJumpTurnTo(execInfo.rcvInitialPos, 200f, 2.5f, roteSpeed: 90f, doRept: 1);
+            execInfo.rcvBall.SetCommonJumpTurnTo(execInfo.rcvInitialPos, 200f, 2.5f, 90f, 1);
         }
         yield return execInfo.atkBall.WaitForConfReady();
         yield return execInfo.rcvBall.WaitForConfReady();
@@ -516,8 +516,8 @@ public partial class SeqBattle : UIBase
         execInfo.isWeakPoint = ChkHitWeak(execInfo.rcvId, execInfo.atkId, -1, false, false, true);
         execInfo.skillDmg = GetSkillDamageWeakCheck(execInfo.rcvId, execInfo.isWeakPoint);
 
-        execInfo.atkStatus.ToggleAllEffects(turnOn: false, argInfo: null);
-        execInfo.rcvStatus.ToggleAllEffects(turnOn: false, argInfo: null);
+        execInfo.atkStatus.ToggleAllEffects(false, null);
+        execInfo.rcvStatus.ToggleAllEffects(false, null);
     }
 
     /// <summary>
@@ -660,7 +660,7 @@ public partial class SeqBattle : UIBase
 
         _SetSkillHitEffect(execInfo.atkId, execInfo.rcvId, execInfo.rcvStatus.nowpos2, 0.5f, isVoice: false, isWeakPoint: execInfo.isWeakPoint, atkStatus: execInfo.atkStatus);
         Beltelio.Singleton<SoundManagerUI>.Instance.PlaySE(SeId.SE_29);
-        var dmg = (int)BKUP_SP_UpdateDmage(execInfo.rcvId, execInfo.atkId, execInfo.skillDmg, hitCount: 5, hitCountType: NIKU_ENUMS.HIT_COUNT_TYPE.LAST);
+        var dmg = (int)BKUP_SP_UpdateDmage(execInfo.rcvId, execInfo.atkId, execInfo.skillDmg, _hitcnt: 5, _hitCntType: NIKU_ENUMS.HIT_COUNT_TYPE.LAST);
         SetHitDmagePos(execInfo.rcvId, execInfo.atkId, dmg);
 
         yield return this.WaitForFixedSeconds(0.3f);

@@ -91,7 +91,7 @@ public partial class SeqBattle : UIBase
         yield return YieldInstructionCache.WaitForFixedUpdate;
 
         // 端へ移動しているロープをピンと引っ張っている感じにする
-        var ropeDir = (_sklInfo.ringLeftFlg) ? NIKU_ENUMS.NIKUDIR.LEFT : NIKU_ENUMS.NIKUDIR.RIGHT;
+        var ropeDir = (_sklInfo.ringLeftFlg) ? NIKU_ENUMS.NIKUDIR.LT : NIKU_ENUMS.NIKUDIR.RT;
         RingRope.Instance.SetRopeDisp(ropeDir);
         Vector2 stPos = Vector2.zero;
         // The rope is pulled 1.5 times the attacker's sizeH toward the ring center. For example, a
@@ -186,7 +186,7 @@ public partial class SeqBattle : UIBase
             if (!_ropeAnimFlg)
             {
                 // ロープを跳ね返すアニメを再生
-                _sklInfo.ReplaceRopeObj.script.BoundOneKumoRope((_sklInfo.ringLeftFlg) ? NIKU_ENUMS.NIKUDIR.LEFT : NIKU_ENUMS.NIKUDIR.RIGHT);
+                _sklInfo.ReplaceRopeObj.script.BoundOneKumoRope((_sklInfo.ringLeftFlg) ? NIKU_ENUMS.NIKUDIR.LT : NIKU_ENUMS.NIKUDIR.RT);
                 _ropeAnimFlg = true;
             }
         }

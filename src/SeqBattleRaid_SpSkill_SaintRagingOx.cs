@@ -13,8 +13,8 @@ public partial class SeqBattle
 		// The ring's own left and right ropes are hidden so that only the effect rope shows while
 		// it is pulled; _SaintRagingOx_Finish shows them again.
 		execInfo.RopeEfc.SetActive(true);
-		RingRope.Instance.SetRopeDisp(NIKU_ENUMS.NIKUDIR.LT, active:false);
-		RingRope.Instance.SetRopeDisp(NIKU_ENUMS.NIKUDIR.RT, active:false);
+		RingRope.Instance.SetRopeDisp(NIKU_ENUMS.NIKUDIR.LT, false);
+		RingRope.Instance.SetRopeDisp(NIKU_ENUMS.NIKUDIR.RT, false);
 		
 		// The attacker pulls the rope on its own side and the foe the opposite one, so the two
 		// sides are always different; a modifier of zero counts as positive.
@@ -372,16 +372,16 @@ public partial class SeqBattle
 	private void _SaintRagingOx_Finish(SaintRagingOxInfo execInfo)
 	{
 		RingCamera.ZoomOUT(0.25f);
-		RingRope.Instance.SetRopeDisp(NIKU_ENUMS.NIKUDIR.LT, active: true);
-		RingRope.Instance.SetRopeDisp(NIKU_ENUMS.NIKUDIR.RT, active: true);
+		RingRope.Instance.SetRopeDisp(NIKU_ENUMS.NIKUDIR.LT, true);
+		RingRope.Instance.SetRopeDisp(NIKU_ENUMS.NIKUDIR.RT, true);
 		execInfo.ClearEffects();
-		execInfo.atkStatus.ToggleAllEffects (active: true);
+		execInfo.atkStatus.ToggleAllEffects(true);
 		
 		// The foe's effects and rotation are restored only while it is alive, so a defeated foe
 		// keeps its knocked-down pose.
 		if(execInfo.rcvStatus.isEnemyAlive)
 		{
-			execInfo.rcvStatus.ToggleAllEffects (active: true);
+			execInfo.rcvStatus.ToggleAllEffects(true);
 			execInfo.rcvBall.SetOffsetRotZ(0.0f);
 		}
 	}

@@ -13,7 +13,7 @@ public partial class SeqBattle
 
     private IEnumerator _PhaseSP_AssaultDriver()
     {
-        yield return WaitForFixedSeconds(NIKU_ENUMS.TIME_0_5);
+        yield return WaitForFixedSeconds(0.5f);
 
         // Built after a half-second pause, so atkPos and rcvPos are read after that pause.
         var sklInfo = new AssaultDriverInfo(G_SklUseID, G_SklHitID);
@@ -130,7 +130,7 @@ public partial class SeqBattle
         // カメラ退避
         this.RingCamera.ZoomOUT();
 
-        yield return WaitForFixedSeconds(NIKU_ENUMS.TIME_0_5);
+        yield return WaitForFixedSeconds(0.5f);
     }
 
     /// <summary>
@@ -139,7 +139,7 @@ public partial class SeqBattle
     /// <returns></returns>
     private IEnumerator AssaultDrivarAtkReadyMove(AssaultDriverInfo _sklInfo)
     {
-        yield return WaitForFixedSeconds(NIKU_ENUMS.TIME_0_3);       // SPカットイン後に動く
+        yield return WaitForFixedSeconds(0.3f);       // SPカットイン後に動く
 
         // 生成前変数
         Vector2 atkPos = _sklInfo.atkPos;
@@ -149,7 +149,7 @@ public partial class SeqBattle
         // 相手と攻撃者の座標から相手の向きの角度
         float startAng = (float)NikuMath.GetPoint2Ang(rcvPos, atkPos);
         // 回転量に応じた移動時間
-        float moveTime = Mathf.Max(NIKU_ENUMS.TIME_0_1 * Mathf.Abs(90f - startAng) / 180f, NIKU_ENUMS.TIME_0_02);
+        float moveTime = Mathf.Max(0.1f * Mathf.Abs(90f - startAng) / 180f, 0.02f);
         // Angles below KMO_TURN_ROT are shifted by SD_ROT_RETURNJUMP so that the lerp to 90
         // degrees turns the intended way around the target.
         if (startAng < KMO_TURN_ROT)

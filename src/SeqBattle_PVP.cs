@@ -309,8 +309,8 @@ public partial class SeqBattle : UIBase
 		int chrtop;
 
 		// This client's own team always jumps in first, then after a 0.5 second pause the other
-		// team; AKA owns slots 0 to 3 and the other team owns 4 to 7.
-		if (GetMyClientTeam() == NIKU_ENUMS.BTL_TEAM.AKA)
+		// team; TEAM_A owns slots 0 to 3 and the other team owns 4 to 7.
+		if (GetMyClientTeam() == NIKU_ENUMS.BTL_TEAM.TEAM_A)
 		{
 			chrtop = 0;
 		}
@@ -345,7 +345,7 @@ public partial class SeqBattle : UIBase
 		//いったんウェイトかけてウェイ
 		yield return this.WaitForFixedSeconds(0.5f);
 		
-		if (GetMyClientTeam() == NIKU_ENUMS.BTL_TEAM.AKA)
+		if (GetMyClientTeam() == NIKU_ENUMS.BTL_TEAM.TEAM_A)
 		{
 			chrtop = 4;
 		}
@@ -792,7 +792,7 @@ public partial class SeqBattle : UIBase
 		int myleaderID = 0;
 		int enleaderID = 0;
 		
-		if (GetMyClientTeam() == NIKU_ENUMS.BTL_TEAM.AKA)
+		if (GetMyClientTeam() == NIKU_ENUMS.BTL_TEAM.TEAM_A)
 		{
 			myleaderID = 0;
 			enleaderID = 4;

@@ -39,7 +39,7 @@ public partial class SeqBattle : UIBase {
 		// lands mid-slide.
 		StartCoroutine(NORVIRIX.Fade.FloatFade(t => {
 			var attackerPos = (Vector2)NikuEase.Lerp(firstCorner, firstEndPos, t, NikuEase.EASING.QuadOut);
-			execInfo.atkStatus.setNowPos(attackerPos, updateDispPos: false);
+			execInfo.atkStatus.setNowPos(attackerPos);
 			execInfo.atkBall.SetPos(attackerPos);
 		}, 0.15f));
 		yield return this.WaitForFixedSeconds(0.075f);
@@ -78,7 +78,7 @@ public partial class SeqBattle : UIBase {
 		StartCoroutine(NORVIRIX.Fade.FloatFade(t => {
 
 			var attackerPos = (Vector2)NikuEase.Lerp(secondCorner, secondEndPos, t, NikuEase.EASING.QuadOut);
-			execInfo.atkStatus.setNowPos(attackerPos, updateDispPos: false);
+			execInfo.atkStatus.setNowPos(attackerPos);
 			execInfo.atkBall.SetPos(attackerPos);
 
 		}, 0.15f));
@@ -127,7 +127,7 @@ public partial class SeqBattle : UIBase {
 
 			//RETURN JUMP MOVEMENT
 			var atkerPos = (Vector2)NikuEase.Lerp(atkStartPos, atkEndPos, t, NikuEase.EASING.Linear);
-			execInfo.atkStatus.setNowPos(atkerPos, updateDispPos: false);
+			execInfo.atkStatus.setNowPos(atkerPos);
 			execInfo.atkBall.SetPos(atkerPos);
 
 			// RETURN JUMP ANIMATION

@@ -354,7 +354,7 @@ partial class SeqBattle : UIBase
         // Three blows use split counts of 3, 3 and 11; a wobble of 0 on the second blow skips the
         // screen bounce.
         RageHammerDamageOther(_sklInfo, 3, 20);
-        yield return StartCoroutine(_sklInfo.atkBall.SetCharaVibeTime(amplitud: 1f, time: 0.3f));
+        yield return StartCoroutine(_sklInfo.atkBall.SetCharaVibeTime(1f, 0.3f));
         yield return this.WaitForFixedSeconds(0.1f);
         {
             // 前後左右逆に移動
@@ -385,7 +385,7 @@ partial class SeqBattle : UIBase
         _sklInfo.rcvBall.SetOffsetPos(Vector2.up * -_sklInfo.rcvStatus.sizeH);
 
         RageHammerDamageOther(_sklInfo, 3, 0);
-        yield return StartCoroutine(_sklInfo.atkBall.SetCharaVibeTime(amplitud: 1f, time: 0.3f));
+        yield return StartCoroutine(_sklInfo.atkBall.SetCharaVibeTime(1f, 0.3f));
         yield return this.WaitForFixedSeconds(0.1f);
         {
             // 前後左右逆に移動
@@ -421,7 +421,7 @@ partial class SeqBattle : UIBase
         _sklInfo.rcvBall.SetOffsetPos(Vector2.up * -(_sklInfo.rcvStatus.sizeH * 1.5f));
 
         RageHammerDamageOther(_sklInfo, 11, 50);
-        yield return StartCoroutine(_sklInfo.atkBall.SetCharaVibeTime(amplitud: 1.5f, time: 0.4f));
+        yield return StartCoroutine(_sklInfo.atkBall.SetCharaVibeTime(1.5f, 0.4f));
 
         yield return this.WaitForFixedSeconds(0.1f);
         // The hammer is hidden before the attacker returns, and it is only destroyed in exit.
@@ -477,7 +477,7 @@ partial class SeqBattle : UIBase
 
         // The one-second hold keeps the receiver buried before it springs out.
         yield return this.WaitForFixedSeconds(1.0f);
-        _sklInfo.rcvBall.SetCharaVibe(amplitud: 2f);
+        _sklInfo.rcvBall.SetCharaVibe(2f);
 
         yield return this.WaitForFixedSeconds(0.3f);
 

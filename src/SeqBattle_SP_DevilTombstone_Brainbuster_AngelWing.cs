@@ -76,8 +76,8 @@ public partial class SeqBattle : UIBase
     // SortFlag is set back on and both hidden flags are cleared before the effect spawns, so
     // normal draw ordering resumes for the transformed target.
     SortFlag = true;
-    _mySts.clrStatusFlag(NIKU_ENUMS.STS_FLAG_HIDDEN);
-    _enSts.clrStatusFlag(NIKU_ENUMS.STS_FLAG_HIDDEN);
+    _mySts.clrStatusFlag(NikuDefine.STS_FLAG.SP_DISP_NONE);
+    _enSts.clrStatusFlag(NikuDefine.STS_FLAG.SP_DISP_NONE);
     
     // ミイラエフェクト生成
     effectObj = Instantiate(_tmpEffectObjDic["Mummy"], Vector3.zero, Quaternion.LookRotation(Vector3.forward)) as GameObject;
@@ -164,8 +164,8 @@ public partial class SeqBattle : UIBase
 
     yield return StartCoroutine(PackageCharaDispOff(_enBall));
     SortFlag = true;
-    _mySts.clrStatusFlag(NIKU_ENUMS.STS_FLAG_HIDDEN);
-    _enSts.clrStatusFlag(NIKU_ENUMS.STS_FLAG_HIDDEN);
+    _mySts.clrStatusFlag(NikuDefine.STS_FLAG.SP_DISP_NONE);
+    _enSts.clrStatusFlag(NikuDefine.STS_FLAG.SP_DISP_NONE);
     
     // チョコレートエフェクト生成
     var chocoEffectObj = Instantiate(_tmpEffectObjDic["Package"], Vector3.zero, Quaternion.LookRotation(Vector3.forward)) as GameObject;
@@ -310,7 +310,7 @@ public partial class SeqBattle : UIBase
 		Vector3 _stpos = MySts.nowpos;
 		Vector3 _edpos = EnSts.nowpos;
     
-		MySts.setStatusFlag(NIKU_ENUMS.STS_FLAG_HIDDEN);
+		MySts.setStatusFlag(NikuDefine.STS_FLAG.SP_DISP_NONE);
     
 		yield return StartCoroutine(_DeviltomB_JumpMoveHitCheck(_stpos, _edpos,
 		  (int r) => { dmage_sum = r; }
@@ -374,7 +374,7 @@ public partial class SeqBattle : UIBase
 		// set again.
 		while(_atkcnt<5){
 			if(_mysts.chkStatusFlag(NIKU_ENUMS.STS_FLAG_ENAB_ATK)){
-				_mysts.setStatusFlag(NIKU_ENUMS.STS_FLAG_HIDDEN);
+				_mysts.setStatusFlag(NikuDefine.STS_FLAG.SP_DISP_NONE);
 				_atkwait += UnityEngine.Time.deltaTime;
 				if(_atkwait >= DEVIL_WAIT_TIME){
 					_atkwait = 0;
@@ -531,8 +531,8 @@ public partial class SeqBattle : UIBase
     MyBall.SetPriority(852);
     EnBall.SetPriority(872);
 
-    MySts.setStatusFlag(NIKU_ENUMS.STS_FLAG_HIDDEN);
-    EnSts.setStatusFlag(NIKU_ENUMS.STS_FLAG_HIDDEN);
+    MySts.setStatusFlag(NikuDefine.STS_FLAG.SP_DISP_NONE);
+    EnSts.setStatusFlag(NikuDefine.STS_FLAG.SP_DISP_NONE);
     
     EnBall.ChgChrIdleOFF();
     
@@ -578,8 +578,8 @@ public partial class SeqBattle : UIBase
 
     while(MyBall.GetConf() != ChrBall.CONF_STS.CONF_READY) yield return new WaitForFixedUpdate();
     SortFlag = true;
-    MySts.clrStatusFlag(NIKU_ENUMS.STS_FLAG_HIDDEN);
-    EnSts.clrStatusFlag(NIKU_ENUMS.STS_FLAG_HIDDEN);
+    MySts.clrStatusFlag(NikuDefine.STS_FLAG.SP_DISP_NONE);
+    EnSts.clrStatusFlag(NikuDefine.STS_FLAG.SP_DISP_NONE);
     charaDispUpdate();
     
     // Plain Brain Buster uses the normal damage call. Every other skill type sharing this sequence

@@ -149,7 +149,7 @@ public partial class SeqBattle
 
 		// The hit effect is placed halfway between attacker and target.
 		var tmpmdlp = NikuMath.GetMedPoint(execInfo.atkStatus.nowpos2, hitStatus.nowpos2);
-		this._SetSkillHitEffect(execInfo.atkId, _hitId, tmpmdlp, NIKU_ENUMS.TIME_0_2, true, tmphit, execInfo.atkStatus);
+		this._SetSkillHitEffect(execInfo.atkId, _hitId, tmpmdlp, 0.2f, true, tmphit, execInfo.atkStatus);
 
 		this._StartSkillOnomatopoeia(execInfo.atkId, 130f, 150f, false);
 

@@ -183,7 +183,7 @@ public partial class SeqBattle
 				y: pivotY + (execInfo.atkStatus.sizeH * scaleMultiplier * Mathf.Cos(angle * Mathf.Deg2Rad))
 			));
 		},
-		NIKU_ENUMS.TIME_0_5));
+		0.5f));
 	}
 
 	private IEnumerator _WoolHell_Attack(WoolHellInfo execInfo)
@@ -247,7 +247,7 @@ public partial class SeqBattle
 			//プレイヤー周りに張り付いた順の逆順に飛ばしていく
 			var moveDir = (execInfo.WoolSpawnPoint[i] - execInfo.atkStatus.nowpos2).normalized;
 		    this.StartCoroutine(_WoolHell_ShootBullet(execInfo.WoolIDs[i], moveDir, execInfo));
-			yield return this.WaitForFixedSeconds(NIKU_ENUMS.TIME_0_5 / execInfo.WoolIDs.Count);
+			yield return this.WaitForFixedSeconds(0.5f / execInfo.WoolIDs.Count);
 		}
 	}
 
@@ -292,7 +292,7 @@ public partial class SeqBattle
 		//光らせて消す
 		if (hitID == -1)
 		{
-			float blinkTime = NIKU_ENUMS.TIME_0_5;
+			float blinkTime = 0.5f;
 			WoolObject.StopAnimation();
 			while(blinkTime > 0)
 			{
@@ -337,7 +337,7 @@ public partial class SeqBattle
 			if(distance - status.sizeH - 30 <= 0)
 			{
 				hitChrID = i;
-				this._SetSkillHitEffect(G_SklUseID, i, bulletPos, NIKU_ENUMS.TIME_0_25, false, false, status, 1.0f, 1.0f, false);
+				this._SetSkillHitEffect(G_SklUseID, i, bulletPos, 0.25f, false, false, status, 1.0f, 1.0f, false);
 				SetCharaPat(i, NIKU_ENUMS.DISPPAT.DMAGE);
 				Coroutine setElectricAnimCoroutine;
 				// A repeat hit restarts the shock animation, so it runs its full length from the
@@ -373,9 +373,9 @@ public partial class SeqBattle
 		float _time = 1f;
 		while (_time >= 0f)
 		{
-			yield return this.WaitForFixedSeconds(NIKU_ENUMS.TIME_0_1);
+			yield return this.WaitForFixedSeconds(0.1f);
 			targetStatus.chrBall._UpdateChrDisp();
-			_time -= NIKU_ENUMS.TIME_0_1;
+			_time -= 0.1f;
 		}
 
 		targetStatus.SetCharaPat(NIKU_ENUMS.DISPPAT.DMAGE);
@@ -395,7 +395,7 @@ public partial class SeqBattle
 			execInfo.atkBall.SetBodyOnlyScale(new Vector2(scaleMultiplier, scaleMultiplier));
 			execInfo.atkBall.SetBodyOnlyOffset(new Vector2(0, (scaleMultiplier - 1f) * execInfo.atkStatus.sizeH));
 		},
-		NIKU_ENUMS.TIME_0_3));
+		0.3f));
 		execInfo.atkStatus.SetCharaPat(NIKU_ENUMS.DISPPAT.WAIT);
 		execInfo.atkBall.SetOffsetRotZ(0f);
 
