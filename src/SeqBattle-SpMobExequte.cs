@@ -189,7 +189,7 @@ public partial class SeqBattle : UIBase
 
 			myStatus.setNowPos(new Vector3(newX, newY, currentPos.z), false);
 			myBall.SetOffsetRotZ(execInfo.atkAngle, false);
-			_ChkBoundWall(myStatus);
+			_ChkBoundWall(myStatus, false);
 		
 			// ヒットしたか調べる
 			if (moveSpeed >= execInfo.speed / 4.0f)

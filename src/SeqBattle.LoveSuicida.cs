@@ -108,7 +108,7 @@ public partial class SeqBattle : UIBase
         // Each listed target takes the hit of count 9, marked as the last hit.
         execInfo.skillHitIdList.ForEach((hitId) =>
         {
-            var hitDmg = (int)BKUP_SP_UpdateDmage(hitId, execInfo.atkId, GetSkillDamageWeakCheck(hitId), 9, NIKU_ENUMS.HIT_COUNT_TYPE.LAST);
+            var hitDmg = (int)BKUP_SP_UpdateDmage(hitId, execInfo.atkId, GetSkillDamageWeakCheck(hitId, ChkHitWeak(hitId, execInfo.atkId)), 9, NIKU_ENUMS.HIT_COUNT_TYPE.LAST);
             SetHitDmagePos(hitId, execInfo.atkId, hitDmg, false, false, true);
         });
 

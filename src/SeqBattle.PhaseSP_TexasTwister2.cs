@@ -72,7 +72,7 @@ public partial class SeqBattle : UIBase
         yield return this.WaitForFixedSeconds(0.1f);
         // The damage is computed with HIT_COUNT_TYPE.LAST after the landing, so it is applied as
         // the final hit of the move.
-        int damage = (int)base.ACTUAL_SP_UpdateDmage(this.G_SklHitID, this.G_SklUseID, (int)base.GetSkillDmage(_execInfo.rcvStatus.chrid), -1, NIKU_ENUMS.HIT_COUNT_TYPE.LAST);
+        int damage = (int)ACTUAL_SP_UpdateDmage(this.G_SklHitID, this.G_SklUseID, (int)GetSkillDmage(_execInfo.rcvStatus.chrid), -1, NIKU_ENUMS.HIT_COUNT_TYPE.LAST);
         int _bkupDamage = _execInfo.rcvStatus.getSklDmage();
         this.SetHitDmagePos(this.G_SklHitID, this.G_SklUseID, damage, false, false, true);
         yield return this.WaitForFixedSeconds(1f);
@@ -197,7 +197,7 @@ public partial class SeqBattle : UIBase
         {
             int targetCharId = G_SortIdWork[i].BallID;
             ChrStatus targetStatus = this.G_Ring.ChrList[targetCharId];
-            if (base._ChkNonTargetChara(targetStatus, false) || base._ChkCounterPass(checkCharId, targetCharId))
+            if (_ChkNonTargetChara(targetStatus, false) || _ChkCounterPass(checkCharId, targetCharId))
             {
                 continue;
             }
@@ -263,12 +263,12 @@ public partial class SeqBattle : UIBase
         if (!HitManager.chkHit(attackerId, receiverId))
         {
             Vector3 myPos = attackerStatus.nowpos;
-            int skillDamage = (int)base.GetSkillDmage(receiverId);
+            int skillDamage = (int)GetSkillDmage(receiverId);
             Vector2 hitPos = NikuMath.GetMedPoint(myPos.ToVector2(), receiverStatus.nowpos2);
             
             StartCoroutine(TexasTwister2SetSkillHitEffect(attackerId, receiverId, hitPos, 0.1f, true, false, _execInfo.atkStatus));
             this.G_ChrBall[receiverId].SetKnockBack();
-            actualDamage = (int)base.ACTUAL_SP_UpdateDmage(receiverId, attackerId, skillDamage, 3, NIKU_ENUMS.HIT_COUNT_TYPE.LAST);
+            actualDamage = (int)ACTUAL_SP_UpdateDmage(receiverId, attackerId, skillDamage, 3, NIKU_ENUMS.HIT_COUNT_TYPE.LAST);
             this.SetHitDmagePos(receiverId, attackerId, actualDamage, true, false, true);
             HitStop.Instance.SetHitStopRaw(attackerId, 0.3f);
             HitStop.Instance.SetHitStopRaw(receiverId, 0.3f);
@@ -377,7 +377,7 @@ public partial class SeqBattle : UIBase
         this._TsumujikazeKeri_PrepareAnimation(execInfo);
         execInfo.atkBulletPrefab = _GetSpOtherEffectPrefabByNameOnly("Bullet");
         // Starts as one-versus-all, so any target character can be hit by the bullets.
-        base.StartSP(NIKU_ENUMS.SP_STARTMODE.MODE1VSALL, false);
+        StartSP(NIKU_ENUMS.SP_STARTMODE.MODE1VSALL, false);
         SetCharaPat(this.G_SklUseID, NIKU_ENUMS.DISPPAT.WAIT);
         execInfo.atkBall.ChgChrIdleOFF();
         execInfo.atkBall.SetOffsetRotZ(0f, false);
@@ -513,8 +513,8 @@ public partial class SeqBattle : UIBase
                 return;
             }
             bool tmpweak = ChkHitWeakBullet(chkStatus.chrid, execInfo.atkId, aspos, AS_ANGLE_2ND, true);
-            int skilldamage = base.GetSkillDamageWeakCheck(chkStatus.chrid, tmpweak);
-            skilldamage = (int)base.ACTUAL_SP_UpdateDmage(chkStatus.chrid, execInfo.atkId, skilldamage, 1, NIKU_ENUMS.HIT_COUNT_TYPE.LAST);
+            int skilldamage = GetSkillDamageWeakCheck(chkStatus.chrid, tmpweak);
+            skilldamage = (int)ACTUAL_SP_UpdateDmage(chkStatus.chrid, execInfo.atkId, skilldamage, 1, NIKU_ENUMS.HIT_COUNT_TYPE.LAST);
             SetCharaPat(chkStatus.chrid, NIKU_ENUMS.DISPPAT.DMAGE);
             this._SetSkillHitEffect(execInfo.atkId, chkStatus.chrid, cs_nowpos, 0.25f, false, tmpweak, execInfo.atkStatus, 0.3f, 0.3f, false);
             this.SetHitDmagePos(chkStatus.chrid, execInfo.atkId, skilldamage, true, false, true);
@@ -570,7 +570,7 @@ public partial class SeqBattle : UIBase
 		// Weak-point result and base damage are fixed before the sequence starts and passed to the
 		// fall damage step.
 		bool tmpweak = ChkHitWeak(parames.rcvId, parames.atkId, -1, true, false, false);
-		int skilldamage = base.GetSkillDamageWeakCheck(parames.rcvId, tmpweak);
+		int skilldamage = GetSkillDamageWeakCheck(parames.rcvId, tmpweak);
 		StartSP(NIKU_ENUMS.SP_STARTMODE.MODE1VS1, true);
 		// Only one gauge is hidden: the attacker's if it is the client's enemy, otherwise the
 		// receiver's if it is.

@@ -280,7 +280,7 @@ public partial class SeqBattle{
 			// アイテムのバウンド
 			_ChkBoundItem(rollingCharaStatus);
 			// 壁のバウンド
-			_ChkBoundWall(target2Status);
+			_ChkBoundWall(target2Status, false);
 
 		}
 

@@ -62,7 +62,7 @@ public partial class SeqBattle : UIBase
         // This first value only feeds the hit popup; the real damage is recomputed after the
         // press, once defence and other stats have been applied.
         int totalDamage = (int)BKUP_SP_UpdateDmage(G_SklHitID, G_SklUseID, _dmg, (int)_GetSkillHitNum(), HIT_COUNT_TYPE.LAST);
-        SetHitDmagePos(execInfo.rcvId, execInfo.atkId, totalDamage, false, false, skl: true);
+        SetHitDmagePos(execInfo.rcvId, execInfo.atkId, totalDamage, false, false);
 
         //倒す
         {
@@ -620,7 +620,7 @@ public partial class SeqBattle : UIBase
         int backupDamageForNomalSk = _sklInfo.rcvStatus.getSklDmage();
         // Only the difference from the stored skill damage is shown, so the amount already
         // recorded is not counted twice in the popup; the callback still receives the full total.
-        SetHitDmagePos(_sklInfo.rcvId, _sklInfo.atkId, dmage:allDamage - backupDamageForNomalSk, skl:true);
+        SetHitDmagePos(_sklInfo.rcvId, _sklInfo.atkId,allDamage - backupDamageForNomalSk);
 
         // The total is handed back through the callback because an iterator cannot return a value;
         // the caller uses it for the mob picture.

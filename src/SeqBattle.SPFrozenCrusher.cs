@@ -45,7 +45,7 @@ public partial class SeqBattle : UIBase
     {
         // Weak point is checked once here and reused for every hit effect, so all slams share the
         // same weak-point result.
-        execInfo.isWeakPoint = ChkHitWeak(G_SklHitID, G_SklUseID, bCheckReady: true);
+        execInfo.isWeakPoint = ChkHitWeak(G_SklHitID, G_SklUseID);
         execInfo.skillDmg = GetSkillDamageWeakCheck(G_SklHitID, execInfo.isWeakPoint);
 
         StartSP(SP_STARTMODE.MODE1VS1);

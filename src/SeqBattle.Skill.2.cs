@@ -199,7 +199,7 @@ public partial class SeqBattle : UIBase
 		G_ChrBall[G_Ring.G_PhaseID].SetOffsetRotZ(0f);
 		SetCharaPat(G_Ring.G_PhaseID, NIKU_ENUMS.DISPPAT.WAIT);
 		G_SklUseID = G_Ring.G_PhaseID;
-		StartSP();
+		StartSP(NIKU_ENUMS.SP_STARTMODE.MODE1VSALL);
 		Vector2 effCenterPos = new Vector2(G_VectED.x, G_VectED.y);
 		Vector2 effStartPos = new Vector2(G_VectST.x, G_VectST.y);
 		// When start and end of the drag coincide the angle would be undefined, so the start is
@@ -364,7 +364,7 @@ public partial class SeqBattle : UIBase
 		G_ChrBall[G_Ring.G_PhaseID].SetOffsetRotZ(0f);
 		SetCharaPat(G_Ring.G_PhaseID, NIKU_ENUMS.DISPPAT.WAIT);
 		G_SklUseID = G_Ring.G_PhaseID;
-		StartSP();
+		StartSP(NIKU_ENUMS.SP_STARTMODE.MODE1VSALL);
 		Vector2 effCenterPos = new Vector2(G_VectED.x, G_VectED.y);
 		Vector2 effStartPos = new Vector2(G_VectST.x, G_VectST.y);
 		if (effStartPos.x - effCenterPos.x == 0f && effStartPos.y - effCenterPos.y == 0f)

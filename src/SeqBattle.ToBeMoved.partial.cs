@@ -416,7 +416,7 @@ public partial class SeqBattle : UIBase
         execInfo.skillEff.script.StayPose();
         // The zoom scale is inversely proportional to the character scale, so chrScale 1.5 gives 2
         // and the framing matches at any size.
-        yield return RingCamera.Instance.zoomInFreeCoroutine(execInfo.atkPos.x, execInfo.atkPos.y, 0.25f, scale: 3f / execInfo.atkStatus.chrScale); // カメラを十分に近づける
+        yield return RingCamera.Instance.zoomInFreeCoroutine(execInfo.atkPos.x, execInfo.atkPos.y, 0.25f, _zoomScale: 3f / execInfo.atkStatus.chrScale); // カメラを十分に近づける
         yield return this.WaitForFixedSeconds(0.2f);
 
         yield return execInfo.skillEff.script.PowerUp(0.5f);

@@ -13,7 +13,7 @@ public partial class SeqBattle : UIBase
     System.Collections.IEnumerator _IndomitableSoul_CalfBranding(IndomitableBroncoSoulInfo execInfo)
     {
         // カメラをズームイン
-        RingCamera.ShiftInToChr(execInfo.rcvId, execInfo.atkId, 0.2f, targetGridPer: 2f / Mathf.Max(execInfo.atkStatus.chrScale, execInfo.rcvStatus.chrScale));
+        RingCamera.ShiftInToChr(execInfo.rcvId, execInfo.atkId, 0.2f, _zoomScale: 2f / Mathf.Max(execInfo.atkStatus.chrScale, execInfo.rcvStatus.chrScale));
 
         // 主人公キャラと相手キャラの上に移動
         Vector2 rcvFacePos = Vector2.up * execInfo.rcvSize / 2;
@@ -31,7 +31,7 @@ public partial class SeqBattle : UIBase
         yield return _IndomitableSoul_ShowEffect(execInfo, true);
 
         // 爆発演出
-        _SetSkillHitEffect(execInfo.atkId, execInfo.rcvId, execInfo.rcvStatus.nowpos2 + Vector2.right * execInfo.rcvSize * execInfo.directionModifier, 0.25f, isVoice: false, isWeakPoint: execInfo.isWeakPoint, atkStatus: execInfo.atkStatus);
+        _SetSkillHitEffect(execInfo.atkId, execInfo.rcvId, execInfo.rcvStatus.nowpos2 + Vector2.right * execInfo.rcvSize * execInfo.directionModifier, 0.25f, false, execInfo.isWeakPoint, execInfo.atkStatus);
 
         // ダメージ演出
         Beltelio.Singleton<SoundManagerUI>.Instance.PlaySE(SeId.SE_29);
@@ -47,7 +47,7 @@ public partial class SeqBattle : UIBase
         yield return execInfo.ArmEffect.script.GlowAnimation();
 
         // カメラをチャージ演出時のズームに戻す
-        RingCamera.ShiftInToChr(execInfo.rcvId, execInfo.atkId, 0.2f, targetGridPer: 1f);
+        RingCamera.ShiftInToChr(execInfo.rcvId, execInfo.atkId, 0.2f, _zoomScale: 1f);
         yield return this.WaitForFixedSeconds(0.2f);
 
         // 相手キャラを横に震わせる
@@ -102,7 +102,7 @@ public partial class SeqBattle : UIBase
         // 地面にひびを入れる
         GimicManager.Instance.SetGimicPrefab(shockWaveCenter.x, shockWaveCenter.y, GimicManager.GIMIC_OBJ_ID.CRACK, 5, 1, 1f, null);
         // 最終段演出
-        _SetSkillHitEffect(execInfo.atkId, execInfo.rcvId, execInfo.rcvStatus.nowpos2 + rcvPivotPos + (rcvBodyCenterPos + rcvFacePos).GetRotated(90f), 0.25f, isVoice: false, isWeakPoint: execInfo.isWeakPoint, atkStatus: execInfo.atkStatus);
+        _SetSkillHitEffect(execInfo.atkId, execInfo.rcvId, execInfo.rcvStatus.nowpos2 + rcvPivotPos + (rcvBodyCenterPos + rcvFacePos).GetRotated(90f), 0.25f, false, execInfo.isWeakPoint, execInfo.atkStatus);
         // ダメージ演出
         var finalDamage = (int)BKUP_SP_UpdateDmage(execInfo.rcvId, execInfo.atkId, execInfo.skillDmg, _hitcnt: 10, _hitCntType: NIKU_ENUMS.HIT_COUNT_TYPE.LAST);
         SetHitDmagePos(execInfo.rcvId, execInfo.atkId, finalDamage);
@@ -183,7 +183,7 @@ public partial class SeqBattle : UIBase
         execInfo.slashEff.SetActive(true);
         // The slash action runs the hit check once per slash. The hit check runs again when the
         // star opens.
-        yield return execInfo.slashEff.script.RandomSlash(slashAction: () => {
+        yield return execInfo.slashEff.script.RandomSlash(hit: () => {
             _AllOrNothingRedRainOfBerlin_SlashHit(execInfo);
         });
 
@@ -208,7 +208,7 @@ public partial class SeqBattle : UIBase
             var damage = (int)ACTUAL_SP_UpdateDamageWithAddStatus(_cs.chrid, execInfo.atkId, addParam0: 0, addParam1: 0, hitCountType: NIKU_ENUMS.HIT_COUNT_TYPE.LAST);
             SetHitDmagePos(_cs.chrid, execInfo.atkId, damage);
             execInfo.atkStatus.setMoveDir((float)NikuMath.GetRandF(SD_ROT_RETURNJUMP, 0f));
-            _SetSkillHitEffect(execInfo.atkId, _cs.chrid, _cs.nowpos, 0.25f, isVoice: true, isWeakPoint: false, atkStatus: execInfo.atkStatus);
+            _SetSkillHitEffect(execInfo.atkId, _cs.chrid, _cs.nowpos, 0.25f, false, false, execInfo.atkStatus);
         });
         // The original move direction is restored before any later step reads it.
         execInfo.atkStatus.setMoveDir(saveDir);
@@ -243,7 +243,7 @@ public partial class SeqBattle : UIBase
         execInfo.slashEff.localPosition = NIKU.RING_CENTER_POS3;
 
         execInfo.hitChrList.ForEach(_cs => {
-            var bloodObj = new SpSkillEffect<GameObject>(BulletManager.Instance.gameObject, prefabType: SpSkillEffectPrefabType.Common, resourceName: "Particle_Blood_L");
+            var bloodObj = new SpSkillEffect<GameObject>(BulletManager.Instance.gameObject, prefabType: SpSkillEffectPrefabType.Common, prefabName: "Particle_Blood_L");
             bloodObj.localPosition = _cs.nowpos;
             // A random sign puts each blood splash on a random side.
             var rotZ = (NikuMath.GetRandBool() ? 1f : -1f) * (float)NikuMath.GetRandF(180f, 90f);
@@ -251,7 +251,7 @@ public partial class SeqBattle : UIBase
             execInfo.bloodList.Add(bloodObj);
         });
 
-        execInfo.whiteOutEff = new SpSkillEffect<ColorObject>(BulletManager.Instance.gameObject, prefabType: SpSkillEffectPrefabType.Common, resourceName: "WhiteOut");
+        execInfo.whiteOutEff = new SpSkillEffect<ColorObject>(BulletManager.Instance.gameObject, prefabType: SpSkillEffectPrefabType.Common, prefabName: "WhiteOut");
         // The white-out effect is used here as a black cover and starts fully transparent.
         // ChangeAlpha later fades it in.
         execInfo.whiteOutEff.script.color = Color.black;
@@ -487,7 +487,7 @@ public partial class SeqBattle : UIBase
             }
             // 巻き込まれた相手キャラに状態異常を付与する
             if (G_Ring.ChrList[checkId].isEnemyAlive) {
-                SpAddStatus(checkId, atkid: execInfo.atkId);
+                SpAddStatus(checkId, _atkid: execInfo.atkId);
             }
         });
         // The main target's final damage is added to the total before the knock-out check uses it.
@@ -658,7 +658,7 @@ public partial class SeqBattle : UIBase
             execInfo.atkBall.SetOffsetPos(Vector2.up * moveY);
         }, duration: 0.4f);
 
-        _SetSkillHitEffect(execInfo.atkId, execInfo.rcvId, execInfo.rcvStatus.nowpos2, 0.5f, isVoice: false, isWeakPoint: execInfo.isWeakPoint, atkStatus: execInfo.atkStatus);
+        _SetSkillHitEffect(execInfo.atkId, execInfo.rcvId, execInfo.rcvStatus.nowpos2, 0.5f, false, execInfo.isWeakPoint, execInfo.atkStatus);
         Beltelio.Singleton<SoundManagerUI>.Instance.PlaySE(SeId.SE_29);
         var dmg = (int)BKUP_SP_UpdateDmage(execInfo.rcvId, execInfo.atkId, execInfo.skillDmg, _hitcnt: 5, _hitCntType: NIKU_ENUMS.HIT_COUNT_TYPE.LAST);
         SetHitDmagePos(execInfo.rcvId, execInfo.atkId, dmg);

@@ -23,7 +23,7 @@ public partial class SeqBattle : UIBase {
         // Damage is applied inside the cut's callback, so the hit lands in sync with the blade
         // rather than when the effect starts.
         yield return cutEffect.script.StartCutAnimation(execInfo.frontVector, 0.1f, () => {
-            int skillDamage = GetSkillDamageWeakCheck(execInfo.rcvId);
+            int skillDamage = GetSkillDamageWeakCheck(execInfo.rcvId, ChkHitWeak(execInfo.rcvId, execInfo.atkId));
             int backupDamage = (int)BKUP_SP_UpdateDmage(execInfo.rcvId, execInfo.atkId, skillDamage, 5, NIKU_ENUMS.HIT_COUNT_TYPE.LAST);
             execInfo.totalDamage += backupDamage;
             SetHitDmagePos(execInfo.rcvId, execInfo.atkId, backupDamage, false);
@@ -77,7 +77,7 @@ public partial class SeqBattle : UIBase {
         execInfo.atkBall.ChgChrIdleOFF();
         _SetSkillHitEffect(execInfo.atkId, execInfo.rcvId, execInfo.rcvStatus.nowpos, 0.25f, false, false, execInfo.atkStatus, 1f, 1f, false);
         execInfo.rcvStatus.SetCharaPat(NIKU_ENUMS.DISPPAT.DMAGE);
-        int skillDamage = GetSkillDamageWeakCheck(execInfo.rcvId);
+        int skillDamage = GetSkillDamageWeakCheck(execInfo.rcvId, false);
         int backupDamage = (int)BKUP_SP_UpdateDmage(execInfo.rcvId, execInfo.atkId, skillDamage, 3, NIKU_ENUMS.HIT_COUNT_TYPE.LAST);
         execInfo.totalDamage += backupDamage;
         SetHitDmagePos(execInfo.rcvId, execInfo.atkId, backupDamage, false);
@@ -152,7 +152,7 @@ public partial class SeqBattle : UIBase {
 
             if (hit_y || hit_x) {
                 _SetSkillHitEffect(execInfo.atkId, execInfo.rcvId, _stsptr.nowpos, 0.5f, false, false, execInfo.atkStatus, 1f, 1f, false);
-                int skillDamage = GetSkillDamageWeakCheck(execInfo.rcvId);
+                int skillDamage = GetSkillDamageWeakCheck(execInfo.rcvId, false);
                 int backupDamage = (int)BKUP_SP_UpdateDmage(execInfo.rcvId, execInfo.atkId, skillDamage, 3, NIKU_ENUMS.HIT_COUNT_TYPE.LAST);
                 execInfo.totalDamage += backupDamage;
                 SetHitDmagePos(execInfo.rcvId, execInfo.atkId, backupDamage, false);

@@ -139,8 +139,8 @@ public partial class SeqBattle
 			{
 				_ChkBoundItem(chrList);
 			}
-			_ChkBoundExObj(chrList);
-			_ChkBoundWall(chrList);
+			_ChkBoundExObj(chrList, false);
+			_ChkBoundWall(chrList, false);
 		}
 		_MeteorPushka_UpdateBallAngle(execData);
 		return _PhaseSmashStopCheck();

@@ -148,7 +148,7 @@ public partial class SeqBattle : UIBase
         {
             if (_hi.HitStatus.isEnemyAlive)
             {
-                _hi.HitBall.SetOffsetRotZ();
+                _hi.HitBall.SetOffsetRotZ(0f);
                 _hi.HitStatus.SetCharaPat(NIKU_ENUMS.DISPPAT.WAIT);
                 _hi.HitBall.ChgChrIdleON();
                 _hi.HitStatus.ShowLifeGaugeIfMyClientEnemy();
@@ -156,7 +156,7 @@ public partial class SeqBattle : UIBase
         }
 
         execInfo.atkStatus.SetCharaPat(NIKU_ENUMS.DISPPAT.WAIT);
-        execInfo.atkBall.SetOffsetRotZ();
+        execInfo.atkBall.SetOffsetRotZ(0f);
         _DispSpChrEffectDefaultChrId(true, execInfo.atkId);
         execInfo.atkStatus.ShowLifeGaugeIfMyClientEnemy();
         execInfo.atkBall.ChgChrIdleON();

@@ -362,7 +362,7 @@ public partial class SeqBattle
 		}, 0.2f));
 		
 		/* 所定の位置に戻ったことにする */
-		execInfo.atkBall.SetCommonJumpTurnTo(execInfo.atkInitialPos, 250.0f, 2.5f, 0.0f, jumpTurnOffsetAngle360:0);
+		execInfo.atkBall.SetCommonJumpTurnTo(execInfo.atkInitialPos, 250.0f, 2.5f, 0.0f, 0);
 	}
 	
 	/*----------------------------------------------------------------------------*/

@@ -101,7 +101,7 @@ public partial class SeqBattle : UIBase
 		SoundManagerUI.Instance.PlaySE(SeId.SE_162);
 		yield return WaitForFixedSeconds(DEVIL_WAIT_TIME);
 		// Both the throw and the eat coroutines must finish before moving on; coList holds both.
-		yield return WaitForCoroutineGroup(coList);
+		yield return this.WaitForCoroutineGroup(coList);
 		yield return WaitForFixedSeconds(.2f);
 	}
 
@@ -294,7 +294,7 @@ public partial class SeqBattle : UIBase
 			ChrStatus target = G_Ring.ChrList[aId];
 			coList.Add(StartCoroutine(GarlicCologneRollingMove(_spInfo, target)));
 		});
-		yield return WaitForCoroutineGroup(coList);
+		yield return this.WaitForCoroutineGroup(coList);
 	}
 
 	IEnumerator GarlicCologneRollingMove(GarlicCologneInfo _spInfo, ChrStatus _target)

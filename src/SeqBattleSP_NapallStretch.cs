@@ -13,7 +13,7 @@ public partial class SeqBattle : UIBase
 	{
         // Waits one fixed step before any setup, so the sequence starts on a physics tick like the
         // other waits in this coroutine.
-        yield return Util.WaitForFixedUpdate;
+        yield return YieldInstructionCache.WaitForFixedUpdate;
 
         GameObject tmpgo = null;
         // Weakness is checked once up front; the same flag feeds both the damage value and the hit
@@ -22,7 +22,7 @@ public partial class SeqBattle : UIBase
         int allDmg = 0;
         int sklDmg = GetSkillDamageWeakCheck(G_SklHitID, isWeakHit);
 
-        StartSP();
+        StartSP(NIKU_ENUMS.SP_STARTMODE.MODE1VS1);
         RingCamera.ZoomINCHR(G_SklUseID, G_SklUseID, 0.25f);
         AnotherEffectsDispOnOff(false, new List<int>() { G_Ring.G_PhaseID, G_SklHitID });
 
@@ -73,7 +73,7 @@ public partial class SeqBattle : UIBase
             }
 
             MySts.setNowPos(Vector3.Lerp(mypos, diagonal, moveTimer));
-            yield return Util.WaitForFixedUpdate;
+            yield return YieldInstructionCache.WaitForFixedUpdate;
         }
 
         // The spots where the throw begins; the fall at the end returns the target here and the
@@ -180,7 +180,7 @@ public partial class SeqBattle : UIBase
             float currentAngle2 = Vector3.Lerp(startAngle, endAngle2, moveTimer).z;
             EnBall.SetOffsetRotZ((float)currentAngle2);
 
-            yield return Util.WaitForFixedUpdate;
+            yield return YieldInstructionCache.WaitForFixedUpdate;
         }
 
         //ここから空中でぐるんぐるんアニメとノックバック
@@ -228,7 +228,7 @@ public partial class SeqBattle : UIBase
             //既に前の理由で-30になってる↑
             tfmyboth.transform.eulerAngles = new Vector3(0, 0, -30) + new Vector3(0, 0, moveTimer * -1080);
             tfenrot.transform.eulerAngles = new Vector3(0, 0, -110) + new Vector3(0, 0, moveTimer * -1080);
-            yield return Util.WaitForFixedUpdate;
+            yield return YieldInstructionCache.WaitForFixedUpdate;
         }
 
         //キャラの位置補正
@@ -243,12 +243,12 @@ public partial class SeqBattle : UIBase
         //カットイン終了まで待機
         while (!_StartCutin())
         {
-            yield return Util.WaitForFixedUpdate;
+            yield return YieldInstructionCache.WaitForFixedUpdate;
         }
 
         while (!_WaitCutinEnd())
         {
-            yield return Util.WaitForFixedUpdate;
+            yield return YieldInstructionCache.WaitForFixedUpdate;
         }
 
         //キズナドロップエフェクトを作成
@@ -281,7 +281,7 @@ public partial class SeqBattle : UIBase
             if (moveTimer > 1) {
                 moveTimer = 1;
             }
-            yield return Util.WaitForFixedUpdate;
+            yield return YieldInstructionCache.WaitForFixedUpdate;
         }
         //ここまで待たないとWorkMax値 0扱いされちゃう
 

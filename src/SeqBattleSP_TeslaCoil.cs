@@ -13,7 +13,7 @@ public partial class SeqBattle : UIBase
 
     private IEnumerator _PhaseSP_TeslaCoil()
     {
-        yield return Util.WaitForFixedUpdate;
+        yield return YieldInstructionCache.WaitForFixedUpdate;
 
         Coroutine[] retwk = new Coroutine[4];
         GameObject tmpgo = null;
@@ -30,7 +30,7 @@ public partial class SeqBattle : UIBase
         bool isWeakHit = ChkHitWeak(G_SklHitID, G_SklUseID);
         int sklDmg = GetSkillDamageWeakCheck(G_SklHitID, isWeakHit);
 
-        StartSP();
+        StartSP(NIKU_ENUMS.SP_STARTMODE.MODE1VS1);
         MyBall.SetBatStatusEffectBaseDisp(false);
         AnotherEffectsDispOnOff(false, new List<int>() { G_SklHitID }, true);
 
@@ -59,12 +59,12 @@ public partial class SeqBattle : UIBase
         //カットイン終了まで待機
         while (!_StartCutin())
         {
-            yield return Util.WaitForFixedUpdate;
+            yield return YieldInstructionCache.WaitForFixedUpdate;
         }
 
         while (!_WaitCutinEnd())
         {
-            yield return Util.WaitForFixedUpdate;
+            yield return YieldInstructionCache.WaitForFixedUpdate;
         }
 
         MyBall.ChgChrIdleOFF();
@@ -231,7 +231,7 @@ public partial class SeqBattle : UIBase
         // damage.
         while (EnBall.GetConf() != ChrBall.CONF_STS.CONF_READY)
         {
-            yield return Util.WaitForFixedUpdate;
+            yield return YieldInstructionCache.WaitForFixedUpdate;
         }
 
         EnBall.ChgChrIdleOFF();

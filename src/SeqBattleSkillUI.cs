@@ -50,8 +50,8 @@ public partial class SeqBattle : UIBase { // スキル演出UI処理------------
 			// キャラの動きをアニメ依存に戻す
 			_rcvStatus.chrBall.ChgChrIdleON();
 			// 炎表示(基本)
-			_rcvStatus.chrBall.DispBackFire();
-			_rcvStatus.chrBall._DispBossFire();
+			_rcvStatus.chrBall.DispBackFire(true);
+			_rcvStatus.chrBall._DispBossFire(true);
 			// キャラクタの影ON
 			_rcvStatus.chrBall.SetShadowON();
 			// 体力バー表示(ユーザー状態による)
@@ -66,8 +66,8 @@ public partial class SeqBattle : UIBase { // スキル演出UI処理------------
 		execInfo.atkBall.SetOffsetRotZ(0);
 		_DispSpChrEffectJump(true, execInfo.atkId);
 		execInfo.atkStatus.ShowLifeGaugeIfMyClientEnemy();
-		execInfo.atkBall.DispBackFire();
-		execInfo.atkBall._DispBossFire();
+		execInfo.atkBall.DispBackFire(true);
+		execInfo.atkBall._DispBossFire(true);
 		// キャラの動きをアニメ依存に戻す
 		execInfo.atkBall.ChgChrIdleON();
 	}

@@ -251,7 +251,7 @@ public partial class SeqBattle : UIBase
 
 
         // 同時待ち
-        yield return WaitForCoroutineGroup(coList);
+        yield return this.WaitForCoroutineGroup(coList);
 
         // 見上げる
         yield return WaitForFixedSeconds(0.5f);

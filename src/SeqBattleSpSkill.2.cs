@@ -503,7 +503,7 @@ public partial class SeqBattle : UIBase
         // target, offset by the target's size plus 50.
         var onomatopeX = (atkDir.x >= 0) ? -1 : 1;
         var onomatopeY = 1;
-        _StartSkillOnomatopoeia(targetId, onomatopeX * (targetSize + 50), onomatopeY * (targetSize + 50), isRandomPos: true);
+        _StartSkillOnomatopoeia(targetId, onomatopeX * (targetSize + 50), onomatopeY * (targetSize + 50));
 
         yield return cr;
     }

@@ -1,3 +1,4 @@
+using NORVIRIX;
 using UnityEngine;
 
 using System.Collections;

@@ -120,7 +120,7 @@ public partial class SeqBattle{
                 // gives 33 per hit, with the remainder dropped. A HitCountMAX of zero skips the
                 // loop, so this line never divides by zero.
                 float hitOneSkillDamage = _sklInfo.HitDamageSp1atk / hitCnt;
-                int backUpDamage = chrStsList[info.HitId].getSklDmage();
+                int backUpDamage = G_Ring.ChrList[info.HitId].getSklDmage();
                 UpdateDamage( 
                     info.HitId, 
                     _sklInfo.AtkId, 
@@ -130,7 +130,7 @@ public partial class SeqBattle{
 
                 // The damage shown is the change in the stored skill damage across UpdateDamage,
                 // not hitOneSkillDamage. For example, 120 before and 153 after shows 33.
-                float addDamage = chrStsList[info.HitId].getSklDmage() - backUpDamage;
+                float addDamage = G_Ring.ChrList[info.HitId].getSklDmage() - backUpDamage;
                 SetHitDmagePos( info.HitId, _sklInfo.AtkId, (int)addDamage, false, false );
             }
 

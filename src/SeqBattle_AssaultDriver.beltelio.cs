@@ -160,7 +160,7 @@ public partial class SeqBattle
 
         _sklInfo.atkStatus.setStatusFlag(0x10000000ul);
         yield return StartCoroutine(NORVIRIX.Fade.FloatFade(
-            getProgress: (_t) =>
+            _TargetAction: (_t) =>
             {
                 // 現在地点から相手への角度
                 var angle = NORVIRIX.Fade.Lerp(startAng, 90f, _t, NORVIRIX.Easing.Linear);
@@ -171,7 +171,7 @@ public partial class SeqBattle
                 // 相手の位置 + 変位 = 攻撃者の現在位置
                 _sklInfo.atkStatus.setNowPos((Vector3)rcvPos + (Vector3)distance);
             },
-            durationInSeconds: moveTime
+            duration: moveTime
         ));
         _sklInfo.rcvBall.ChgChrIdleOFF();
     }

@@ -34,7 +34,7 @@ public partial class SeqBattle : UIBase
 		execInfo.totalDamage += (int)ACTUAL_SP_UpdateDamageWithAddStatus(execInfo.rcvId, execInfo.atkId, 0, 0, NIKU_ENUMS.HIT_COUNT_TYPE.LAST);
 		// Zero damage here only positions the damage number; the final hit's total was already
 		// added on the line above.
-		SetHitDmagePos(execInfo.rcvId, execInfo.atkId, 0, false, flgNiku:true);
+		SetHitDmagePos(execInfo.rcvId, execInfo.atkId, 0, false);
 
 		// 終了処理
 		execInfo.atkStatus.SetCharaPat(NIKU_ENUMS.DISPPAT.WAIT);
@@ -129,7 +129,7 @@ public partial class SeqBattle : UIBase
 			// Damage numbers are shown per hit here; the hit-count type passed is LAST on every
 			// hit.
 			int damage = (int)BKUP_SP_UpdateDmage(execInfo.rcvId, execInfo.atkId, execInfo.skillDmg, 1, NIKU_ENUMS.HIT_COUNT_TYPE.LAST);
-			SetHitDmagePos(execInfo.rcvId, execInfo.atkId, damage, false, flgNiku: true);
+			SetHitDmagePos(execInfo.rcvId, execInfo.atkId, damage, false);
 			yield return MonoBehaviourExtensions.WaitForFixedSeconds(this, delayTime);
 		}
 
@@ -158,7 +158,7 @@ public partial class SeqBattle : UIBase
 		yield return execInfo.atkBall.WaitForConfReady();
 
 		//必殺カットイン
-		yield return StartCoroutine(base.StartToEndCutinCo(null, null, null));
+		yield return StartCoroutine(StartToEndCutinCo(null, null, null));
 
 		//プレイヤーの足元を起点に回す
 		Vector2 pivot = execInfo.atkStatus.nowpos2 + Vector2.down * execInfo.atkStatus.sizeH;
@@ -229,9 +229,9 @@ public partial class SeqBattle : UIBase
 		StartCoroutine(execInfo.PunchEffect.script.FinalPunch(execInfo.isLeftStrike,
 		(isFinalStrike) =>
 		{
-			_SetSkillHitEffect(execInfo.atkId, execInfo.rcvId, execInfo.rcvStatus.nowpos2 + execInfo.rcvBall.GetOffsetPos(), 0.01f, false, execInfo.isWeakPoint, execInfo.rcvStatus, flgNiku: true);
+			_SetSkillHitEffect(execInfo.atkId, execInfo.rcvId, execInfo.rcvStatus.nowpos2 + execInfo.rcvBall.GetOffsetPos(), 0.01f, false, execInfo.isWeakPoint, execInfo.rcvStatus);
 			int damage = (int)BKUP_SP_UpdateDmage(execInfo.rcvId, execInfo.atkId, execInfo.skillDmg, 1, NIKU_ENUMS.HIT_COUNT_TYPE.LAST);
-			SetHitDmagePos(execInfo.rcvId, execInfo.atkId, damage, false, flgNiku: true);
+			SetHitDmagePos(execInfo.rcvId, execInfo.atkId, damage, false);
 			execInfo.rcvStatus.SetCharaPat(NIKU_ENUMS.DISPPAT.DMAGE);
 
 			if (isFinalStrike)

@@ -33,7 +33,7 @@ public partial class SeqBattle : UIBase
 		yield return YieldInstructionCache.WaitForFixedUpdate;
 
 		//カットイン
-		yield return StartCoroutine(base.StartToEndCutinCo(null, null, null));
+		yield return StartCoroutine(StartToEndCutinCo(null, null, null));
 
 		//カメラズーム
 		yield return RingCamera.Instance.zoomInChrCoroutine(execInfo.rcvId, execInfo.atkId, 0.25f, 1.5f);
@@ -77,13 +77,13 @@ public partial class SeqBattle : UIBase
 		G_BoundEffect.SetBoundEx(40, 0.5f, false, 15, false);
 
 		Vector2 pos = NikuMath.GetMedPoint(execInfo.AtkPos,execInfo.RcvPos);
-		_SetSkillHitEffect(execInfo.atkId, execInfo.rcvId, pos, 0.25f, false, execInfo.isHitWeak, execInfo.atkStatus, flgNiku: false);
+		_SetSkillHitEffect(execInfo.atkId, execInfo.rcvId, pos, 0.25f, false, execInfo.isHitWeak, execInfo.atkStatus);
 		_StartSkillOnomatopoeia(G_SklHitID, 30f, 50f, false);
 		// The total is computed once from the per-hit damage value for the whole lock.
 		execInfo.totalDamage = (int)ACTUAL_SP_UpdateDamageWithAddStatus(execInfo.rcvId, execInfo.atkId, execInfo.oneHitDamage, -1, NIKU_ENUMS.HIT_COUNT_TYPE.LAST);
 
 		// Only the part not already shown is displayed, e.g. total 900 with first 300 shows 600.
-		SetHitDmagePos(execInfo.rcvId, execInfo.atkId, execInfo.totalDamage - execInfo.firstDamage, false, flgNiku: true);
+		SetHitDmagePos(execInfo.rcvId, execInfo.atkId, execInfo.totalDamage - execInfo.firstDamage, false);
 
 		execInfo.rcvStatus.ShowLifeGaugeIfMyClientEnemy();
 	}

@@ -13,8 +13,8 @@ public partial class SeqBattle : UIBase
 	{
 		// The weak point check and the skill damage are computed once here. Every corner hit
 		// reuses skillDmg.
-		execInfo.isWeakPoint = base.ChkHitWeak(G_SklHitID, G_SklUseID, -1, true, false, false);
-		execInfo.skillDmg = base.GetSkillDamageWeakCheck(G_SklHitID, execInfo.isWeakPoint);
+		execInfo.isWeakPoint = ChkHitWeak(G_SklHitID, G_SklUseID, -1, true, false, false);
+		execInfo.skillDmg = GetSkillDamageWeakCheck(G_SklHitID, execInfo.isWeakPoint);
 		yield return YieldInstructionCache.WaitForFixedUpdate;
 
 		_CrowsBombsAway_Preparation(execInfo);

@@ -55,13 +55,13 @@ public partial class SeqBattle {
         // This effect object is kept in tmpgo and destroyed only after the return jump, so an
         // early yield break added between here and there would leave it in the scene.
         G_BoundEffect.SetBoundEx(40, 0.5f, true);
-        tmpgo = ParticleEffect.Instance.SetEffect(G_Ring.ChrList[G_SklUseID].nowpos.x, G_Ring.ChrList[G_SklUseID].nowpos.y, G_ChrBall[G_SklUseID].BallWidget, ParticleEffect.EFCNO.CNT, isBillboard: false);
+        tmpgo = ParticleEffect.Instance.SetEffect(G_Ring.ChrList[G_SklUseID].nowpos.x, G_Ring.ChrList[G_SklUseID].nowpos.y, G_ChrBall[G_SklUseID].BallWidget, ParticleEffect.EFCNO.CNT);
         // The effect sprite points along the skill direction; the 90 degree offset lines the
         // effect's own up axis with that angle, so a direction of 90 gives no rotation.
         tmpgo.transform.localRotation = Quaternion.Euler(0f, 0f, (float)(G_Ring.ChrList[G_SklUseID].getSklDir() - 90));
         Beltelio.Singleton<SoundManagerUI>.Instance.PlaySE(SeId.SE_28);
 
-        _StartSkillOnomatopoeia(G_SklHitID, vec2diff_x: 30f, vec2diff_y: 50f);
+        _StartSkillOnomatopoeia(G_SklHitID, 30f, 50f);
         G_ChrBall[G_SklHitID].SetKnockBack();
 
         weakchk = ChkHitWeak(G_SklHitID, G_Ring.G_PhaseID);
@@ -474,7 +474,7 @@ public partial class SeqBattle {
 
             }
 
-            _StartSkillOnomatopoeia(G_SklUseID, _onomatope_posX, _onomatope_posY, isFlipX: false, vec2size: 1.0f, xflipCor: 1.0f);
+            _StartSkillOnomatopoeia(G_SklUseID, _onomatope_posX, _onomatope_posY);
 
             // The sub's position is taken before its recoil nudge, so the bullet starts from where
             // the sub stood.

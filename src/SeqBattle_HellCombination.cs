@@ -50,7 +50,7 @@ public partial class SeqBattle : UIBase
         G_ChrBall[G_SklHitIDSub].ChgChrIdleOFF();
 
         SetCharaPat(G_Ring.G_PhaseID, NIKU_ENUMS.DISPPAT.WAIT);
-        G_ChrBall[G_Ring.G_PhaseID].SetOffsetRotZ();
+        G_ChrBall[G_Ring.G_PhaseID].SetOffsetRotZ(0f);
         G_ChrBall[G_Ring.G_PhaseID].SetReturnJump(G_SklHitID, 0, 24f);
         G_ChrBall[G_TagRunID].SetReturnJump(G_SklHitIDSub, 0, 24f);
 
@@ -212,14 +212,14 @@ public partial class SeqBattle : UIBase
         // effect is left as the hit left it.
         if (!G_ChrBall[G_SklHitID].G_DeadEffectFlg)
         {
-            G_ChrBall[G_SklHitID].SetOffsetRotZ();
+            G_ChrBall[G_SklHitID].SetOffsetRotZ(0f);
             SetCharaPat(G_SklHitID, NIKU_ENUMS.DISPPAT.WAIT);
             G_ChrBall[G_SklHitID].ChgChrIdleON();
             G_ChrBall[G_SklHitID].SetShadowON();
         }
         if (!G_ChrBall[G_SklHitIDSub].G_DeadEffectFlg)
         {
-            G_ChrBall[G_SklHitIDSub].SetOffsetRotZ();
+            G_ChrBall[G_SklHitIDSub].SetOffsetRotZ(0f);
             SetCharaPat(G_SklHitIDSub, NIKU_ENUMS.DISPPAT.WAIT);
             G_ChrBall[G_SklHitIDSub].ChgChrIdleON();
             G_ChrBall[G_SklHitIDSub].SetShadowON();

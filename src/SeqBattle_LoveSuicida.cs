@@ -245,7 +245,7 @@ public partial class SeqBattle : UIBase {
         int damage = (int)BKUP_SP_UpdateDmage(
             targetStatus.chrid,
             execInfo.atkId,
-            GetSkillDamageWeakCheck(partnerId: targetStatus.chrid, weakForce: false),
+            GetSkillDamageWeakCheck(targetStatus.chrid, false),
             1,
             NIKU_ENUMS.HIT_COUNT_TYPE.LAST
         );

@@ -89,7 +89,7 @@ public partial class SeqBattle : UIBase
 		// remains shown.
 		if (_comsync)
 		{
-			base._SetLinkLineAllOFF();
+			_SetLinkLineAllOFF();
 		}
 	}
 
@@ -612,7 +612,7 @@ public partial class SeqBattle : UIBase
 						G_ChrInfo[chrindex].SetSkillBlightOFF();	
 					}			
 				}
-				base._SetLinkLineAllOFF();
+				_SetLinkLineAllOFF();
 			}
 			else
 			{

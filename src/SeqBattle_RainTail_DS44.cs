@@ -127,7 +127,7 @@ public partial class SeqBattle {
         SetCharaPosi(_MainID, _nowpos);
 
         tmppos = G_Ring.ChrList[_TagID].nowpos;
-        GameObject tmpgo = ParticleEffect.Instance.SetEffect(tmppos.x, tmppos.y, G_ChrBall[_TagID].BallWidget, ParticleEffect.EFCNO.RAINTAILFIRE, isBillboard: false);
+        GameObject tmpgo = ParticleEffect.Instance.SetEffect(tmppos.x, tmppos.y, G_ChrBall[_TagID].BallWidget, ParticleEffect.EFCNO.RAINTAILFIRE);
         callback(tmpgo);
     }
 
@@ -146,7 +146,7 @@ public partial class SeqBattle {
         _fireobj.transform.localPosition = posed;
         G_ChrBall[_TagID].SetCommonJump(G_Ring.ChrList[_TagID].nowpos, _tagStartpos, 160, 4);
 
-        RingCamera.ZoomInFree(G_Ring.ChrList[G_SklHitID].nowpos.x, G_Ring.ChrList[G_SklHitID].nowpos.y, goaldist: 0.25f);
+        RingCamera.ZoomInFree(G_Ring.ChrList[G_SklHitID].nowpos.x, G_Ring.ChrList[G_SklHitID].nowpos.y, 0.25f);
         yield return MonoBehaviourExtensions.WaitForFixedSeconds(this, 0.3f);
         // The main now falls from 1000 back to ground level; the fire effect is moved with it each
         // update until it lands.
@@ -196,7 +196,7 @@ public partial class SeqBattle {
         alldmg = (int)ACTUAL_SP_UpdateDmage(G_SklHitID, G_Ring.G_PhaseID, skldmg);
 
 
-        _StartSkillOnomatopoeia(_TagID, vec2diff_x: 30f, vec2diff_y: 50f);
+        _StartSkillOnomatopoeia(_TagID, 30f, 50f);
         _SetSkillHitEffect(_MainID, G_SklHitID, G_Ring.ChrList[G_SklHitID].nowpos, 0.25f, false, weakchk, G_Ring.ChrList[_MainID]);
         SetHitDmagePos(G_SklHitID, G_Ring.G_PhaseID, alldmg);
         for (int ii = 0; ii < 20; ii++) {

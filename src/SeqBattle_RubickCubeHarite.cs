@@ -210,7 +210,7 @@ public partial class SeqBattle : UIBase {
 
 		_StartSkillOnomatopoeia(_spInfo.rcvId, 125, 30, false);
 
-		_SetSkillHitEffect(_spInfo.atkId, _spInfo.rcvId, _spInfo.rcvPos, 0.1f, isHitCrt: _spInfo.isHitWeakPoint, atkStatus: _spInfo.atkStatus);
+		_SetSkillHitEffect(_spInfo.atkId, _spInfo.rcvId, _spInfo.rcvPos, 0.1f, false, _spInfo.isHitWeakPoint, _spInfo.atkStatus);
 		G_BoundEffect.SetBoundEx(30, 0.4f, true, 15);
 
         // The 0.1 s delay lets the hit effect show before the body-only display and the cube face

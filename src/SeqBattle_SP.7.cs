@@ -134,7 +134,7 @@ public partial class SeqBattle : UIBase
         execInfo.stealthEff = new SpSkillEffect<StealthGeneFighter>(
             parent: ParticleEffect.Instance.gameObject,
             prefabType: SpSkillEffectPrefabType.Other,
-            pathName: "Stealth");
+            prefabName: "Stealth");
 
         // レーダー用のマーカーを追加する
         if (execInfo.skillEfc != null)

@@ -78,7 +78,7 @@ public partial class SeqBattle : UIBase
 			0,
 			HIT_COUNT_TYPE.LAST
 		);	// ここで取得
-		SetHitDmagePos( execInfo.rcvId, execInfo.atkId, 0, shake: false, ignoreAlive: false, beatMode: true );
+		SetHitDmagePos( execInfo.rcvId, execInfo.atkId, 0);
 
 		// The body double is shown only for a living receiver. It is hidden before the damage
 		// tally.
@@ -145,12 +145,12 @@ public partial class SeqBattle : UIBase
 			execInfo.rcvStatus.SetCharaPat(DISPPAT.DMAGE);
 			execInfo.rcvBall.ChgChrIdleOFF();
 			Singleton<SoundManagerUI>.Instance.PlaySE(SeId.SE_29, 1.0f);
-			this._SetSkillHitEffect(execInfo.atkId, execInfo.rcvId, execInfo.rcvStatus.nowpos2, hideDelay: 0.5f, ignoreAlive: false, isWeekHit: execInfo.isWeakHit, followTarget: execInfo.atkStatus, rotZ: 1f, StartPat: 1f);
+			this._SetSkillHitEffect(execInfo.atkId, execInfo.rcvId, execInfo.rcvStatus.nowpos2, 0.5f, false, execInfo.isWeakHit, execInfo.atkStatus);
 
 			// The grasp hit registers damage inside the anime callback, so the number appears at
 			// the moment of the grab.
 			var _dmg = (int) this.BKUP_SP_UpdateDmage( execInfo.rcvId, execInfo.atkId, execInfo.skillDamage, 3, HIT_COUNT_TYPE.LAST );
-			SetHitDmagePos( execInfo.rcvId, execInfo.atkId, _dmg, shake: false, ignoreAlive: false, beatMode: true );
+			SetHitDmagePos( execInfo.rcvId, execInfo.atkId, _dmg);
 
 		});
 
@@ -193,9 +193,9 @@ public partial class SeqBattle : UIBase
 
 			// ダメージ演出
 			Singleton<SoundManagerUI>.Instance.PlaySE(SeId.SE_28, 1.0f);
-			this._SetSkillHitEffect(execInfo.atkId, execInfo.rcvId, execInfo.rcvStatus.nowpos2, hideDelay: 0.5f, ignoreAlive: false, isWeekHit: execInfo.isWeakHit, followTarget: execInfo.atkStatus, rotZ: 1f, StartPat: 1f, isSe: false);
+			this._SetSkillHitEffect(execInfo.atkId, execInfo.rcvId, execInfo.rcvStatus.nowpos2, 0.5f, false, execInfo.isWeakHit, execInfo.atkStatus);
 			var _dmg = (int) this.BKUP_SP_UpdateDmage( execInfo.rcvId, execInfo.atkId, execInfo.skillDamage, 3, HIT_COUNT_TYPE.LAST );
-			SetHitDmagePos( execInfo.rcvId, execInfo.atkId, _dmg, shake: false, ignoreAlive: false, beatMode: true );
+			SetHitDmagePos( execInfo.rcvId, execInfo.atkId, _dmg);
 
 			this.CommonDropToFilterBackOutsideOfCircle(execInfo, execInfo.rcvStatus.nowpos2, execInfo.smallShockWaveRadius);
 			yield return YieldInstructionCache.WaitForEndOfFrame;
@@ -322,11 +322,11 @@ public partial class SeqBattle : UIBase
 			execInfo.Chop.localRotation = Quaternion.Euler(Vector3.forward * skillAngle);
 		}, KUMO_SPD_WAIT );
 
-		this._SetSkillHitEffect(execInfo.atkId, execInfo.rcvId, execInfo.rcvStatus.nowpos2, hideDelay: 0.5f, ignoreAlive: false, isWeekHit: execInfo.isWeakHit, followTarget: execInfo.atkStatus, rotZ: 1f, StartPat: 1f);
+		this._SetSkillHitEffect(execInfo.atkId, execInfo.rcvId, execInfo.rcvStatus.nowpos2, 0.5f, false, execInfo.isWeakHit, execInfo.atkStatus);
 		Singleton<SoundManagerUI>.Instance.PlaySE(SeId.SE_29, 1.0f);
 
 		var _dmg = (int) this.BKUP_SP_UpdateDmage( execInfo.rcvId, execInfo.atkId, execInfo.skillDamage, 5, HIT_COUNT_TYPE.LAST );
-		SetHitDmagePos( execInfo.rcvId, execInfo.atkId, _dmg, shake: false, ignoreAlive: false, beatMode: true );
+		SetHitDmagePos( execInfo.rcvId, execInfo.atkId, _dmg);
 
 		yield return Fade.FloatFade( (_t) => {
 			// After the hit, both balls shake by ±5 on a linear wave over 0.3 s.
@@ -384,12 +384,12 @@ public partial class SeqBattle : UIBase
 											GimicManager.GIMIC_OBJ_ID.CRACK,
 											5f,1f,1f,null);
 
-		this._SetSkillHitEffect(execInfo.atkId, execInfo.rcvId, execInfo.rcvStatus.nowpos2, hideDelay: 0.5f, ignoreAlive: false, isWeekHit: execInfo.isWeakHit, followTarget: execInfo.atkStatus, rotZ: 1f, StartPat: 1f, isSe: false);
+		this._SetSkillHitEffect(execInfo.atkId, execInfo.rcvId, execInfo.rcvStatus.nowpos2, 0.5f, false, execInfo.isWeakHit, execInfo.atkStatus);
 		Singleton<SoundManagerUI>.Instance.PlaySE(SeId.SE_28, 1.0f);
 		// ダメージ演出
 		this._StartSkillOnomatopoeia(execInfo.rcvId,execInfo.rcvSize,0f,true,1f,1f);
 		var _dmg = (int) this.BKUP_SP_UpdateDmage( execInfo.rcvId, execInfo.atkId, execInfo.skillDamage, 6, HIT_COUNT_TYPE.LAST );
-		SetHitDmagePos( execInfo.rcvId, execInfo.atkId, _dmg, shake: false, ignoreAlive: false, beatMode: true );
+		SetHitDmagePos( execInfo.rcvId, execInfo.atkId, _dmg);
 
 		this.ShowCommonShockWaveEffect(execInfo, execInfo.rcvStatus.nowpos, execInfo.shockWaveRadius, new Color(1,1,1,0.3f));
 
@@ -465,12 +465,12 @@ public partial class SeqBattle : UIBase
 				if (elapsedTime >= _tuple.Item4)
 				{
 					// エフェクト出現し、ダメージ計算を行う。
-					this._SetSkillHitEffect(execInfo.atkId, _cs.chrid, _cs.nowpos, hideDelay: 0.25f, ignoreAlive: false, isWeekHit: false, followTarget: execInfo.atkStatus, rotZ: 1f, StartPat: 1f);
+					this._SetSkillHitEffect(execInfo.atkId, _cs.chrid, _cs.nowpos, 0.25f, false, false, execInfo.atkStatus);
 					Singleton<SoundManagerUI>.Instance.PlaySE(SeId.SE_29, 1.0f);
 
 					int oneHitDmg = (int)GetSkillDmage(_cs.chrid);
 					int dmg = (int)BKUP_SP_UpdateDmage(_cs.chrid, execInfo.atkId, oneHitDmg, 3, HIT_COUNT_TYPE.LAST);
-					SetHitDmagePos(_cs.chrid, execInfo.atkId, dmg, shake: false, ignoreAlive: false, beatMode: true);
+					SetHitDmagePos(_cs.chrid, execInfo.atkId, dmg);
 					execInfo.totalDamage += dmg;
 					blownList.Add(_cs);
 				}
@@ -492,7 +492,7 @@ public partial class SeqBattle : UIBase
 			// The BKUP damage from the blow is only registered until here, where it is committed
 			// per enemy with zero extra damage.
 			ACTUAL_SP_UpdateDamageWithAddStatus(_cs.chrid, execInfo.atkId, 0, 0, HIT_COUNT_TYPE.LAST);	// ここで取得
-			SetHitDmagePos(_cs.chrid, execInfo.atkId, 0, shake: false, ignoreAlive: false, beatMode: true);
+			SetHitDmagePos(_cs.chrid, execInfo.atkId, 0);
 		});
 	}
 }

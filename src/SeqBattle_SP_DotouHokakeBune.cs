@@ -139,7 +139,7 @@ public partial class SeqBattle {
 		List<Coroutine> crList = new List<Coroutine>();
 		crList.Add(StartCoroutine(_sklInfo.bgEffectNormal.script.BgTextureAlphaIn(true)));
 		crList.Add(StartCoroutine(_sklInfo.bgEffectAdditive.script.BgTextureAlphaIn(false)));
-		yield return crList.WaitForCoroutineGroup();
+		yield return this.WaitForCoroutineGroup(crList);
 
 		// ボス本体消して、ボートに乗せる
 		_sklInfo.atkBall.SetCharaDispOFF();

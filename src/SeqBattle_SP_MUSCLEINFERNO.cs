@@ -25,7 +25,7 @@ public partial class SeqBattle : UIBase
         var tmppos = Vector3.zero;
         // The weak-hit result is computed once here, before any movement. The same value feeds the
         // damage lookup and the hit effect, so both agree.
-        bool tmpweak = ChkHitWeak( G_SklHitID, G_SklUseID, -1, isPercent: true );
+        bool tmpweak = ChkHitWeak( G_SklHitID, G_SklUseID, -1);
         // Skill damage is taken before the animation. Positions and flags changed later in this
         // method do not affect it.
         var skldmg = GetSkillDamageWeakCheck( G_SklHitID, tmpweak );
@@ -49,7 +49,7 @@ public partial class SeqBattle : UIBase
         // the attacker sits in the boss slot.
         MyBall.BackFireOFF();
 
-        if( RingCashManager.ChkBossUse( isText: false ) && RingCashManager.GetBossSlot() == G_SklUseID )
+        if( RingCashManager.ChkBossUse() && RingCashManager.GetBossSlot() == G_SklUseID )
         { SetBossFireOFF(G_SklUseID); }
 
         // Short pause before the dash starts.
@@ -642,7 +642,7 @@ public partial class SeqBattle : UIBase
         SoundManagerUI.Instance.PlaySE( SeId.SE_28 );
         _StartSkillOnomatopoeia( G_SklHitID, 30f, 50f, false );
 
-        G_BoundEffect.SetBoundEx( 40.0, 0.5f, true, 15, hitstop: false );
+        G_BoundEffect.SetBoundEx( 40.0, 0.5f, true, 15 );
 
         if( ChkMyClientEnemy(G_SklHitID) )
         { G_ChrLife[G_SklHitID].SetGuageDispON(); }

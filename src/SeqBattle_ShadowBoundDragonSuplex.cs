@@ -244,7 +244,7 @@ public partial class SeqBattle : UIBase
 		// 演出２
 		{
 			// 死亡していなければ、体を曲げるのを戻す
-			if (base.isChrAlive(_sklInfo.rcvId))
+			if (isChrAlive(_sklInfo.rcvId))
 			{
 				_sklInfo.rcvBall.SetBodyOnlyAngle(0f);
 

@@ -213,7 +213,7 @@ public partial class SeqBattle : UIBase {
     private IEnumerator ShutterChance_ShowMagazine(ShutterChanceExecutionData execInfo) {
         yield return YieldInstructionCache.WaitForEndOfFrame;
         SortFlag = true;
-        RingCamera.ZoomInFree(execInfo.atkStatus.nowpos2.x, execInfo.atkStatus.nowpos2.y, zoomTime:0.25f, hold:true, zoomRate:1.5f);
+        RingCamera.ZoomInFree(execInfo.atkStatus.nowpos2.x, execInfo.atkStatus.nowpos2.y, 0.25f, _zoomScale: 1.5f);
 
         execInfo.Book.SetActive(true);
         // Closed first so the open that follows plays from the start.
@@ -325,7 +325,7 @@ public partial class SeqBattle : UIBase {
             SoundManagerUI.Instance.PlaySE(SeId.SE_29);
 
             // The damage is counted once per target here as its single LAST hit.
-            int skillDmg = (int)GetSkillDamageWeakCheck(partnerId: target.chrid, weakForce: false);
+            int skillDmg = (int)GetSkillDamageWeakCheck(target.chrid, false);
             int damage = (int)BKUP_SP_UpdateDmage(
                 target.chrid,
                 execInfo.atkId,
@@ -389,7 +389,7 @@ public partial class SeqBattle : UIBase {
     private void ShutterChance_CleanUp(ShutterChanceExecutionData execInfo) {
         SortFlag = true;
 
-        RingCamera.ZoomOUT(zoomTime:0.25f);
+        RingCamera.ZoomOUT(0.25f);
 
         // Resets the offsets the jumps and spins left behind.
         execInfo.atkBall.SetBodyDispON();

@@ -75,7 +75,7 @@ public partial class SeqBattle : UIBase
 
 		yield return this.WaitForFixedSeconds(0.2F);
 
-		while (!_StartCutin(0, doSound : true)) {
+		while (!_StartCutin(0)) {
 			yield return new WaitForFixedUpdate ();
 		}
 		while (!_WaitCutinEnd()) {
@@ -450,7 +450,7 @@ public partial class SeqBattle : UIBase
 		// effect displays are hidden for the whole skill and only shown again just before TURNEND.
 		PnBall.SetOffsetMove(new Vector2(0,0),new Vector2(0,1000), 4F);
 
-		StartCoroutine( PnBall.ShadowScaleOut(0.2F, EaseType: Easing.Linear));
+		StartCoroutine( PnBall.ShadowScaleOut(0.2F, _easing: Easing.Linear));
 
 		PnBall.SetStatusEffectBaseDisp (false);
 		PnBall.SetBatStatusEffectBaseDisp (false);
@@ -471,7 +471,7 @@ public partial class SeqBattle : UIBase
 
 		yield return this.WaitForFixedSeconds(0.5F);
 
-		while (!_StartCutin(0, doSound : true)) {
+		while (!_StartCutin(0)) {
 			yield return new WaitForFixedUpdate ();
 		}
 		while (!_WaitCutinEnd()) {
@@ -526,7 +526,7 @@ public partial class SeqBattle : UIBase
 		//キャラ表示
 		PnBall.SetCharaDispON();
 		PnBall.SetOffsetMove(new Vector2(0,1000),new Vector2(0,0), 4F);
-		StartCoroutine( PnBall.ShadowScaleIn(0.1F, EaseType: Easing.Linear));
+		StartCoroutine( PnBall.ShadowScaleIn(0.1F, _easing: Easing.Linear));
 
 		while (PnBall.GetConf() != ChrBall.CONF_STS.CONF_READY) {
 			yield return new WaitForFixedUpdate();
@@ -832,9 +832,9 @@ public partial class SeqBattle : UIBase
 		int alldmg = 0;
 
 		yield return StartCoroutine(
-			CoDamageRecoverStar(param,tmpEffectObj,MySts, MyBall, EnSts, EnBall, tmpChrObj, tmpweak : tmpweak, skldmg: skldmg,
-			                    Out_effectObjList: (_t) => { effectObjList = _t; },
-			                    out_AllDamage : (_t2) => { alldmg = _t2; }
+			CoDamageRecoverStar(param,tmpEffectObj,MySts, MyBall, EnSts, EnBall, tmpChrObj, _tmpweak : tmpweak, _skldmg: skldmg,
+			                    _callback: (_t) => { effectObjList = _t; },
+			                    _callback2 : (_t2) => { alldmg = _t2; }
 			                    )
 		);
 		yield return new WaitForSeconds(0.5F);

@@ -537,8 +537,8 @@ public partial class SeqBattle : UIBase
             if (chrStatus.chrid == _sklInfo.atkId)
                 _ChkBoundItem(chrStatus);
 
-            _ChkBoundExObj(chrStatus);
-            _ChkBoundWall(chrStatus);
+            _ChkBoundExObj(chrStatus, false);
+            _ChkBoundWall(chrStatus, false);
         }
 
         _MeteorPushka2_UpdateBallAngle(_sklInfo);

@@ -214,7 +214,7 @@ public partial class SeqBattle : UIBase
 
         _KyokaiSe();
         // 固定ダメージ表示
-        ACTIVE_SP_UpdateDmage(G_SklHitID, G_SklUseID, -1);
+        ACTUAL_SP_UpdateDmage(G_SklHitID, G_SklUseID, -1);
 
         // Subtracting Vector2.left moves the point right of the ring center; it is the target of
         // the break effects queued below.
@@ -496,7 +496,7 @@ public partial class SeqBattle : UIBase
         yield return StartCoroutine(_PhaseSP_UseSkillCommon(_skldmg, callback, () => _KyokaiSe(), null, 2));
         _EndSkillCommon();
 
-        ACTIVE_SP_UpdateDmage(G_SklHitID, G_SklUseID, -1);
+        ACTUAL_SP_UpdateDmage(G_SklHitID, G_SklUseID, -1);
 
         for(int i = 0; i < _hit_id_list.Count; i++)
         {

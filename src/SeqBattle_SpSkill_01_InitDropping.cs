@@ -401,7 +401,7 @@ public partial class SeqBattle : UIBase
         // ボーリング玉を回転させる
         StartCoroutine(_ChoujinBowling_StartSpinning(execInfo));
         yield return this.WaitForFixedSeconds(0.5f);
-        _StartSkillOnomatopoeia(execInfo.atkId, 100f, 100f, _bAttackUp: false);
+        _StartSkillOnomatopoeia(execInfo.atkId, 100f, 100f);
         yield return this.WaitForFixedSeconds(1f);
 
         // ピンの準備

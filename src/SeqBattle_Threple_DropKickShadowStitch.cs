@@ -245,10 +245,10 @@ public partial class SeqBattle : UIBase
         bool isWeak = ChkHitWeak(rcvId, _shotBallStatus.chrid, -1, true, false, false);
         int dmg = SeqBattle.Instance.GetSkillDamageWeakCheck(rcvId, isWeak);
         int disp_dmg = (int)BKUP_SP_UpdateDmage(rcvId, _spInfo.atkId, dmg, 1, NIKU_ENUMS.HIT_COUNT_TYPE.LAST);
-        SetHitDmagePos(rcvId, _spInfo.atkId, disp_dmg, false, flgNiku:true);
+        SetHitDmagePos(rcvId, _spInfo.atkId, disp_dmg, false);
 
         Vector2 pos = NikuMath.GetMedPoint(_shotBallStatus.nowpos2, _targetStatus.nowpos2);
-        _SetSkillHitEffect(_spInfo.atkId, rcvId, pos, 0.2f, false, isWeak, _targetStatus, flgNiku:false);
+        _SetSkillHitEffect(_spInfo.atkId, rcvId, pos, 0.2f, false, isWeak, _targetStatus);
 
         // Every hit sets this short pause, which the move loop counts down.
         _spInfo.HitWait = 0.06626636f;

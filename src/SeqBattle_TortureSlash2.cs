@@ -32,7 +32,7 @@ public partial class SeqBattle : UIBase
                         },
                         KUMO_SPD_WAIT);
 
-        _SetSkillHitEffect(execInfo.atkId, execInfo.rcvId, execInfo.rcvStatus.nowpos2, 0.25f, false, false, execInfo.atkStatus, hitForce: true);
+        _SetSkillHitEffect(execInfo.atkId, execInfo.rcvId, execInfo.rcvStatus.nowpos2, 0.25f, false, false, execInfo.atkStatus);
         Singleton<SoundManagerUI>.Instance.PlaySE( SeId.SE_29 );
         execInfo.rcvStatus.SetCharaPat(NIKU_ENUMS.DISPPAT.DMAGE);
         // Each of the four hits in this scene counts as one hit of the skill's damage, using
@@ -50,7 +50,7 @@ public partial class SeqBattle : UIBase
                             execInfo.rcvBall.SetOffsetRotZ(headRotZ);
                         }, 0.3f);
 
-        _SetSkillHitEffect(execInfo.atkId, execInfo.rcvId, execInfo.rcvStatus.nowpos2, 0.25f, false, false, execInfo.atkStatus, hitForce: true);
+        _SetSkillHitEffect(execInfo.atkId, execInfo.rcvId, execInfo.rcvStatus.nowpos2, 0.25f, false, false, execInfo.atkStatus);
         Singleton<SoundManagerUI>.Instance.PlaySE( SeId.SE_29 );
         execInfo.rcvStatus.SetCharaPat(NIKU_ENUMS.DISPPAT.DMAGE);
         int catchDamage = (int) BKUP_SP_UpdateDmage(execInfo.rcvId, execInfo.atkId, (int) GetSkillDmage(execInfo.rcvId), 1, NIKU_ENUMS.HIT_COUNT_TYPE.LAST);
@@ -78,7 +78,7 @@ public partial class SeqBattle : UIBase
                 execInfo.atkBall.SetPos(atkCharaPos);
             }, 0.5f);
 
-        _SetSkillHitEffect(execInfo.atkId, execInfo.rcvId, execInfo.rcvStatus.nowpos2, 0.25f, false, false, execInfo.atkStatus, hitForce: true);
+        _SetSkillHitEffect(execInfo.atkId, execInfo.rcvId, execInfo.rcvStatus.nowpos2, 0.25f, false, false, execInfo.atkStatus);
         Singleton<SoundManagerUI>.Instance.PlaySE( SeId.SE_30 );
         execInfo.rcvStatus.SetCharaPat(NIKU_ENUMS.DISPPAT.DMAGE);
         int chokeDamage = (int) BKUP_SP_UpdateDmage(execInfo.rcvId, execInfo.atkId, (int) GetSkillDmage(execInfo.rcvId), 1, NIKU_ENUMS.HIT_COUNT_TYPE.LAST);
@@ -110,7 +110,7 @@ public partial class SeqBattle : UIBase
                 execInfo.atkBall.SetPos(atkCharaPos);
             }, 0.5f);
 
-        _SetSkillHitEffect(execInfo.atkId, execInfo.rcvId, execInfo.rcvStatus.nowpos2, 0.25f, false, false, execInfo.atkStatus, hitForce: true);
+        _SetSkillHitEffect(execInfo.atkId, execInfo.rcvId, execInfo.rcvStatus.nowpos2, 0.25f, false, false, execInfo.atkStatus);
         Singleton<SoundManagerUI>.Instance.PlaySE( SeId.SE_30 );
         execInfo.rcvStatus.SetCharaPat(NIKU_ENUMS.DISPPAT.DMAGE);
         int grappleDamage = (int) BKUP_SP_UpdateDmage(execInfo.rcvId, execInfo.atkId, (int) GetSkillDmage(execInfo.rcvId), 1, NIKU_ENUMS.HIT_COUNT_TYPE.LAST);
@@ -127,7 +127,7 @@ public partial class SeqBattle : UIBase
         execInfo.BloodTrail.SetActive(true);
         execInfo.BloodTrail.script.PlayParticle();
 
-        _SetSkillHitEffect(execInfo.atkId, execInfo.rcvId, execInfo.rcvStatus.nowpos2, 0.25f, false, false, execInfo.atkStatus, hitForce: true);
+        _SetSkillHitEffect(execInfo.atkId, execInfo.rcvId, execInfo.rcvStatus.nowpos2, 0.25f, false, false, execInfo.atkStatus);
         Singleton<SoundManagerUI>.Instance.PlaySE( SeId.SE_29 );
         execInfo.rcvStatus.SetCharaPat(NIKU_ENUMS.DISPPAT.DMAGE);
         int bleedDmg = (int) BKUP_SP_UpdateDmage(execInfo.rcvId, execInfo.atkId, (int) GetSkillDmage(execInfo.rcvId), 1, NIKU_ENUMS.HIT_COUNT_TYPE.LAST);

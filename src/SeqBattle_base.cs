@@ -987,7 +987,7 @@ public partial class SeqBattle : UIBase
 		G_Ring.ChrList[_chrid].UpdateBuffPowerKKDCnt();
 		if (G_Ring.ChrList[_chrid].buff_power_kkd_count <= 0)
 		{
-			G_ChrBall[_chrid].PowerUpEffectOff(_kkd: true);
+			G_ChrBall[_chrid].PowerUpEffectOff(false, false, true, false);
 			StartCoroutine(G_ChrBall[_chrid].ClrStatusIconEffect());
 		}
 	}
@@ -997,7 +997,7 @@ public partial class SeqBattle : UIBase
 		G_Ring.ChrList[_chrid].UpdateBuffPowerAbilityCnt();
 		if (G_Ring.ChrList[_chrid].buff_power_ability_count <= 0)
 		{
-			G_ChrBall[_chrid].PowerUpEffectOff(_ability: true);
+			G_ChrBall[_chrid].PowerUpEffectOff(false, false, false, true);
 			StartCoroutine(G_ChrBall[_chrid].ClrStatusIconEffect());
 		}
 	}

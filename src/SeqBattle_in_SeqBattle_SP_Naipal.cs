@@ -514,7 +514,7 @@ public partial class SeqBattle : UIBase
                 Vector3 th = Vector3.up * NikuMath.LerpWave( 0, 16f, _t, NikuMath.EASINGWAVE.LinearWave );
                 _sklInfo.atkStatus.setNowPos( atkPos - th );
                 _sklInfo.rcvStatus.setNowPos( rcvPos - th );
-            }, _time: 0.1f ) );
+            }, duration: 0.1f ) );
 
         Beltelio.Singleton<SoundManagerUI>.Instance.PlaySE( SeId.SE_58, 1f );
         // The shadows shrink over the same KUMO_SPD_WAIT time as the rising jump offset. The
@@ -526,6 +526,6 @@ public partial class SeqBattle : UIBase
                 Vector2 calcPos = NikuEase.Lerp( Vector2.zero, SideKinnikuBusterConst.JumpHeight, _t, NikuEase.EASING.QuadOut );
                 _sklInfo.atkBall.SetOffsetPos( calcPos );
                 _sklInfo.rcvBall.SetOffsetPos( calcPos );
-            }, _time: KUMO_SPD_WAIT ) );
+            }, duration: KUMO_SPD_WAIT ) );
     }
 }
