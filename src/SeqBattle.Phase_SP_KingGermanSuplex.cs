@@ -245,7 +245,7 @@ public partial class SeqBattle : UIBase
             execInfo.atkStatus.setNowPos(pos);
             // Keeps the receiver one contact distance from the attacker along the rotating angle,
             // so the pair swings as one.
-            execInfo.rcvStatus.setNowPos(pos + Vector2.up.GetRotated(rot - 45f * execInfo.DirectionModifier) * distance);
+            execInfo.rcvStatus.setNowPos((Vector2)pos + Vector2.up.GetRotated(rot - 45f * execInfo.DirectionModifier) * distance);
 
             var offsetY = Vector2.up * NikuEase.Lerp(500, 0, _t, NikuEase.EASING.QuadIn);
             execInfo.atkBall.SetOffsetPos(offsetY);

@@ -115,7 +115,7 @@ public partial class SeqBattle : UIBase
             execInfo.atkStatus.setNowPos(new Vector3(tmpposX, tmpposY, mypos.z));
         } , 0.1f));
 
-        yield return StartCoroutine(this.WaitForFixedSeconds(0.2f));
+        yield return this.WaitForFixedSeconds(0.2f);
     }
 
     IEnumerator _SkullStapler_Jump( SkullStaplerInfo execInfo)
@@ -282,7 +282,7 @@ public partial class SeqBattle : UIBase
         } , 0.25f));
 
         //少しだけディレイを入れる
-        yield return StartCoroutine(this.WaitForFixedSeconds(0.1f));
+        yield return this.WaitForFixedSeconds(0.1f);
 
         // The hit stop lands between the squash and the rebound, at the moment of deepest press.
         HitStop.Instance.SetHitStop(G_SklUseID, HITTYPE.SKILL, true, 0f);
@@ -349,7 +349,7 @@ public partial class SeqBattle : UIBase
         //「必殺技喰らい」にしておく
         EnSts.SetCharaPat(DISPPAT.DMAGE);
 
-        yield return StartCoroutine(this.WaitForFixedSeconds(0.3f));
+        yield return this.WaitForFixedSeconds(0.3f);
 
         //敵入れ替わっても固定回転をかける
         float enemyTurnRotZ = 0.0f;
@@ -378,7 +378,7 @@ public partial class SeqBattle : UIBase
             EnSts.chrBall.SetOffsetRotZ(NORVIRIX.Fade.Lerp(0f, enemyTurnRotZ + 180f , _t));
             MySts.chrBall.SetOffsetRotZ(NORVIRIX.Fade.Lerp(0f, PB_1ST_JUMP_HEIGHT, _t));
         } , 0.12f));
-        yield return StartCoroutine(this.WaitForFixedSeconds(0.15f));
+        yield return this.WaitForFixedSeconds(0.15f);
 		
 		mypos = MySts.nowpos;
 		enpos = EnSts.nowpos;
@@ -403,7 +403,7 @@ public partial class SeqBattle : UIBase
         //影が出る
         StartCoroutine(EnSts.chrBall.ShadowScaleOut(0.15f, 0f, 0f, 0f));
 
-        yield return StartCoroutine(this.WaitForFixedSeconds(0.1f));
+        yield return this.WaitForFixedSeconds(0.1f);
     }
 
     IEnumerator _SkullStapler_ChangePriority( bool _isAtkInFront, SkullStaplerInfo _param)
@@ -461,9 +461,9 @@ public partial class SeqBattle : UIBase
         yield return StartCoroutine(SoulTowerBridgeAuraIN(sklInfo));
         //カットイン
         yield return StartCoroutine(StartToEndCutinCo());
-        yield return StartCoroutine(this.WaitForFixedSeconds(0.2f));
+        yield return this.WaitForFixedSeconds(0.2f);
         yield return StartCoroutine(SoulTowerBridgeAuraOUT(sklInfo));
-        yield return StartCoroutine(this.WaitForFixedSeconds(0.2f));
+        yield return this.WaitForFixedSeconds(0.2f);
         yield return StartCoroutine(TowerBridgeNakedArchedRcvChara(sklInfo));
         int alldamage = 0;
         yield return StartCoroutine(SoulTowerBridgeDamage(sklInfo, skldamage, tmpweak, (int _t) => { alldamage = _t; }));
@@ -518,7 +518,7 @@ public partial class SeqBattle : UIBase
         }
 
         RingCamera.ZoomOUT(0.25f);
-        yield return StartCoroutine(this.WaitForFixedSeconds(0.25f));
+        yield return this.WaitForFixedSeconds(0.25f);
     }
 
     IEnumerator SoulTowerBridgeAuraIN(SoulTowerBridgeInfo _sklInfo)
@@ -651,12 +651,12 @@ public partial class SeqBattle : UIBase
         yield return StartCoroutine(_FKBuster_ReadyPosition(execInfo));
 
         //演出開始
-        yield return StartCoroutine(this.WaitForFixedSeconds(0.4f));
+        yield return this.WaitForFixedSeconds(0.4f);
 
         //上バンズを引き抜く
         yield return StartCoroutine(_FKBuster_PullOutTopBun(execInfo));
 
-        yield return StartCoroutine(this.WaitForFixedSeconds(0.2f));
+        yield return this.WaitForFixedSeconds(0.2f);
 
         //上バンズを戻す
         yield return StartCoroutine(_FKBuster_PutTopBun(execInfo));
@@ -664,7 +664,7 @@ public partial class SeqBattle : UIBase
         //叩く
         yield return StartCoroutine(_FKBuster_Press(execInfo));
 
-        yield return StartCoroutine(this.WaitForFixedSeconds(0.2f));
+        yield return this.WaitForFixedSeconds(0.2f);
 
         yield return StartCoroutine(_FKBuster_LiftBurger(execInfo));
 
@@ -679,13 +679,13 @@ public partial class SeqBattle : UIBase
 
         //開始演出をかます
         StartCoroutine(execInfo.Background.script.PlayEnterAnimation(1.5f));
-        yield return StartCoroutine(this.WaitForFixedSeconds(1.0f));
+        yield return this.WaitForFixedSeconds(1.0f);
 
         yield return StartCoroutine(StartToEndCutinCo());
 
         //終了演出をかます
         StartCoroutine(execInfo.Background.script.PlayExitAnimation(1.5f));
-        yield return StartCoroutine(this.WaitForFixedSeconds(0.5f));
+        yield return this.WaitForFixedSeconds(0.5f);
 
         //ハンバーガーが落下し背景が戻る
         yield return StartCoroutine(_FKBuster_FallOutBG(execInfo));

@@ -137,7 +137,7 @@ public partial class SeqBattle : UIBase
             // Shifting down by the lost height keeps the feet on the ground while squashed, e.g.
             // scale 0.7 with sizeH 100 moves it 30 down.
             var vOffset1 = Vector2.down * (1f - vScale) * sizeH;
-            var hOffset1 = NikuEase.LerpWave(0f, 100f, _t);
+            var hOffset1 = NikuEase.LerpWave(0f, 100f, _t, NikuEase.EASINGWAVE.LinearWave);
             var newOffset1 = Vector2.up * hOffset1 + vOffset1;
             execInfo.atkStatus.setNowPos(pos1);
             execInfo.atkBall.SetOffsetRotZ(rot1);
@@ -152,7 +152,7 @@ public partial class SeqBattle : UIBase
             var vScale = NikuEase.Lerp(0.7f, 1f, _t * 5, NikuEase.EASING.QuadIn);
             var vOffset2 = Vector2.down * (1f - vScale) * sizeH;
             var pos2 = Vector3.Lerp(midPos, endPos, _t);
-            var offsetY2 = NikuEase.LerpWave(0f, 300f, _t);
+            var offsetY2 = NikuEase.LerpWave(0f, 300f, _t, NikuEase.EASINGWAVE.LinearWave);
             execInfo.atkBall.SetBodyScale(new Vector2(1, vScale));
             execInfo.atkStatus.setNowPos(pos2);
             var newOffset2 = Vector2.up * offsetY2 + vOffset2;
@@ -223,7 +223,7 @@ public partial class SeqBattle : UIBase
                 // Lerping from the live position each frame eases in toward the post, not at a
                 // constant speed.
                 var pos = Vector3.Lerp(execInfo.atkBall.GetPos(), polePosition, _t);
-                var offsetY = NikuEase.LerpWave(0f, 300f, _t);
+                var offsetY = NikuEase.LerpWave(0f, 300f, _t, NikuEase.EASINGWAVE.LinearWave);
                 execInfo.atkBall.SetBodyScale(new Vector2(1, vScale));
                 execInfo.atkStatus.setNowPos(pos);
                 var newOffset = Vector2.up * offsetY + vOffset;
@@ -242,7 +242,7 @@ public partial class SeqBattle : UIBase
         {
             execInfo.atkStatus.SetCharaPat(DISPPAT.ATACK);
             var pos = NikuEase.Lerp((Vector3)polePosition, execInfo.rcvBall.GetPos(), _t);
-            var newOffset = Vector2.up * NikuEase.LerpWave(0, 700f, _t);
+            var newOffset = Vector2.up * NikuEase.LerpWave(0, 700f, _t, NikuEase.EASINGWAVE.LinearWave);
             // The leading minus flips the spin so the dive turns the other way from the hop to the
             // post.
             var modifiedRotZ = Mathf.Lerp(-execInfo.HorizontalModifier * -180, -execInfo.HorizontalModifier * -360, _t);
@@ -291,7 +291,7 @@ public partial class SeqBattle : UIBase
         {
 
             var newPos = Vector3.Lerp(execInfo.atkBall.GetPos(), jumpPosition, _t);
-            var newOffset = Vector2.up * NikuEase.LerpWave(0f, 50f, _t);
+            var newOffset = Vector2.up * NikuEase.LerpWave(0f, 50f, _t, NikuEase.EASINGWAVE.LinearWave);
             execInfo.atkStatus.setNowPos(newPos);
             execInfo.atkBall.SetOffsetPos(newOffset);
             var modifiedRotZ = Mathf.Lerp(execInfo.HorizontalModifier * -180, execInfo.HorizontalModifier * -360, _t);

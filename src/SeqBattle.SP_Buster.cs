@@ -174,7 +174,7 @@ public partial class SeqBattle : UIBase
 		//	キャラスプライトを再表示
 		_dispInfinityPowSpChrEffect( true );
 				
-		G_ChrBall[G_SklUseID].ChgChrIdleON( true );
+		G_ChrBall[G_SklUseID].ChgChrIdleON();
 		
 		// Only the Asura variant passes the next-special fire state to the hit target. The other
 		// variants only stop the user's back fire.

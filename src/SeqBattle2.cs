@@ -154,8 +154,8 @@ public partial class SeqBattle : UIBase
         StartCoroutine(NORVIRIX.Fade.FloatFade((_t) =>
         {
             execInfo.rcvStatus.SetCharaPat(NIKU_ENUMS.DISPPAT.DMAGE);
-            float angle = NikuEase.Lerp<float>(angleHitStart, angleHitEnd, _t, NikuEase.EASING.Linear);
-            Vector3 pos = NikuEase.Lerp<Vector3>(posStartRcvUpper, posEndRcvUpper, _t, NikuEase.EASING.Linear);
+            float angle = NikuEase.Lerp(angleHitStart, angleHitEnd, _t, NikuEase.EASING.Linear);
+            Vector3 pos = NikuEase.Lerp(posStartRcvUpper, posEndRcvUpper, _t, NikuEase.EASING.Linear);
             execInfo.rcvBall.SetOffsetRotZ(angle, false);
             execInfo.rcvStatus.nowpos = pos;
 
@@ -183,7 +183,7 @@ public partial class SeqBattle : UIBase
         Vector3 posEndAtkUpper = new Vector3(targetJumpAtk.x, 120f, 0f);
         yield return StartCoroutine(NORVIRIX.Fade.FloatFade((_t) =>
         {
-            Vector3 pos = NikuEase.Lerp<Vector3>(posStartAtkUpper, posEndAtkUpper, _t, NikuEase.EASING.Linear);
+            Vector3 pos = NikuEase.Lerp(posStartAtkUpper, posEndAtkUpper, _t, NikuEase.EASING.Linear);
             execInfo.atkStatus.nowpos = pos;
 
             // The attacker uses the same frame-accumulated arc with a stronger decay of 66 per
@@ -325,7 +325,7 @@ public partial class SeqBattle : UIBase
             if (isOffsetFlag)
             {
                 // 現在地からのジャンプ
-                Vector3 pos = NikuEase.Lerp<Vector3>(posAtkCur, posReturn, _t, NikuEase.EASING.Linear);
+                Vector3 pos = NikuEase.Lerp(posAtkCur, posReturn, _t, NikuEase.EASING.Linear);
                 execInfo.atkStatus.nowpos = pos;
 
                 jumpPowerAtkReturn += -89f * Time.deltaTime;
@@ -341,7 +341,7 @@ public partial class SeqBattle : UIBase
                  execInfo.atkBall.SetOffsetPos(taskJumpPosAtkReturn);
 
                 // ひねる
-                float angle = NikuEase.Lerp<float>(0.0f, angleRecveryEnd, _t, NikuEase.EASING.Linear);
+                float angle = NikuEase.Lerp(0.0f, angleRecveryEnd, _t, NikuEase.EASING.Linear);
                 execInfo.atkBall.SetOffsetRotZ(angle, false);
 
                 // A FloatFade may not hand over exactly 1.0 on its last step, so at 0.99 the
@@ -360,12 +360,12 @@ public partial class SeqBattle : UIBase
         // never used.
         yield return StartCoroutine(NORVIRIX.Fade.FloatFade((_t) =>
         {
-            float angleRcv = NikuEase.Lerp<float>(angleAirSuplexRcvStart, angleAirSuplexRcvEnd, _t, NikuEase.EASING.CubicIn);
+            float angleRcv = NikuEase.Lerp(angleAirSuplexRcvStart, angleAirSuplexRcvEnd, _t, NikuEase.EASING.CubicIn);
             execInfo.rcvBall.SetOffsetRotZ(angleRcv, false);
                     
-            Vector2 offsetPosTmp = NikuEase.Lerp<Vector3>(posOffsetRcvStart, posOffsetRcvEnd, _t, NikuEase.EASING.CubicIn);
+            Vector2 offsetPosTmp = NikuEase.Lerp(posOffsetRcvStart, posOffsetRcvEnd, _t, NikuEase.EASING.CubicIn);
                     
-            float angleRcvTmp = NikuEase.Lerp<float>(angleAirSuplexRcvStart, angleAirSuplexRcvEnd, _t, NikuEase.EASING.CubicIn);
+            float angleRcvTmp = NikuEase.Lerp(angleAirSuplexRcvStart, angleAirSuplexRcvEnd, _t, NikuEase.EASING.CubicIn);
             Vector2 posRotate = NikuMath.GetAng2Vect(tartgetDistance, angleRcvTmp);
             Vector2 posBall = offsetPosTmp + posRotate;
                     
@@ -455,7 +455,7 @@ public partial class SeqBattle : UIBase
         Vector3 posRcvStart = execInfo.rcvStatus.nowpos;
         yield return StartCoroutine(NORVIRIX.Fade.FloatFade((_t) =>
         {
-            Vector3 pos = NikuEase.Lerp<Vector3>(posRcvStart, posRcvSetAttack, _t, NikuEase.EASING.CubicIn);
+            Vector3 pos = NikuEase.Lerp(posRcvStart, posRcvSetAttack, _t, NikuEase.EASING.CubicIn);
             execInfo.rcvStatus.nowpos = pos;
         }, 0.07f, false));
 
@@ -475,7 +475,7 @@ public partial class SeqBattle : UIBase
         yield return StartCoroutine(NORVIRIX.Fade.FloatFade((_t) =>
         {
             execInfo.rcvStatus.SetCharaPat(NIKU_ENUMS.DISPPAT.DMAGE);
-            float angle = NikuEase.Lerp<float>(angleStartAttack, angleEndAttack, _t, NikuEase.EASING.CubicIn);
+            float angle = NikuEase.Lerp(angleStartAttack, angleEndAttack, _t, NikuEase.EASING.CubicIn);
             execInfo.atkBall.SetOffsetRotZ(angle, false);
 
             if (isHitEffect && _t >= timeEffectTiming)
@@ -524,7 +524,7 @@ public partial class SeqBattle : UIBase
             execInfo.rcvStatus.SetCharaPat(NIKU_ENUMS.DISPPAT.DMAGE);
             // The second swing runs the angles in reverse, from end back to start, so the ball
             // swings back through the same arc.
-            float angle = NikuEase.Lerp<float>(angleEndAttack, angleStartAttack, _t, NikuEase.EASING.CubicIn);
+            float angle = NikuEase.Lerp(angleEndAttack, angleStartAttack, _t, NikuEase.EASING.CubicIn);
             execInfo.atkBall.SetOffsetRotZ(angle, false);
 
             if (isHitEffect && _t >= timeEffectTiming)
@@ -605,7 +605,7 @@ public partial class SeqBattle : UIBase
         Vector3 posRcvStart = execInfo.rcvStatus.nowpos;
         yield return StartCoroutine(NORVIRIX.Fade.FloatFade((_t) =>
         {
-            Vector3 pos = NikuEase.Lerp<Vector3>(posRcvStart, posRcvSetAttack, _t, NikuEase.EASING.CubicIn);
+            Vector3 pos = NikuEase.Lerp(posRcvStart, posRcvSetAttack, _t, NikuEase.EASING.CubicIn);
             execInfo.rcvStatus.nowpos = pos;
         }, 0.07f, false));
 
@@ -627,7 +627,7 @@ public partial class SeqBattle : UIBase
         yield return StartCoroutine(NORVIRIX.Fade.FloatFade((_t) =>
         {
             execInfo.rcvStatus.SetCharaPat(NIKU_ENUMS.DISPPAT.DMAGE);
-            float angle = NikuEase.Lerp<float>(angleStartAttack, angleEndAttack, _t, NikuEase.EASING.CubicIn);
+            float angle = NikuEase.Lerp(angleStartAttack, angleEndAttack, _t, NikuEase.EASING.CubicIn);
             execInfo.atkBall.SetOffsetRotZ(angle, false);
 
             if (isHitEffect && _t >= timeEffectTiming)

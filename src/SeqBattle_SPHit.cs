@@ -590,7 +590,7 @@ public partial class SeqBattle
             int skilldamage = (int)GetSkillDmage(id);
 
             //エフェクト設定
-            _SetSkillObjectHitEffect(_params.atkId, id, targetChar.nowpos2, 0.2f, true, false, _trainAng);
+            _SetSkillObjectHitEffect(_params.atkId, id, targetChar.nowpos2, 0.2f, true, false, _trainAng, targetChar.nowpos2);
             // 一度当たったから次は当たらない判定入れる
             HitManager.setHit(_params.atkId, id , trainPos);
 

@@ -155,7 +155,7 @@ public partial class SeqBattle {
                 Vector2 _effectpos = NikuMath.GetMedPoint(rcvStatus.nowpos2, bulletpos);
                 // The angle is looked up by hitcnt, the position in the volley, and not by the
                 // bullet id used everywhere else in this loop.
-                _SetSkillObjectHitEffect(_spInfo.atkId, i, _effectpos, 0.2f, true, isHitWeak, BulletManager.GetBulletAnimeAngle(hitcnt), Vector2.zero);
+                _SetSkillObjectHitEffect(_spInfo.atkId, i, _effectpos, 0.2f, true, isHitWeak, (float)BulletManager.GetBulletAnimeAngle(hitcnt), Vector2.zero);
                 _spInfo.totalDamage += damage;
                 SetHitDmagePos(i, _spInfo.atkId, damage, true, false, true);
 

@@ -147,7 +147,7 @@ public partial class SeqBattle {
 		_sklInfo.boatEffect.script.ChrImageSet(_sklInfo.atkBall);
 		// The boat starts at the attacker's position plus its jump offset, so it appears where the
 		// attacker left the screen.
-		_sklInfo.boatEffect.localPosition = _sklInfo.atkPos + _sklInfo.atkBall.GetOffsetPos();
+		_sklInfo.boatEffect.localPosition = _sklInfo.atkPos + (Vector3)_sklInfo.atkBall.GetOffsetPos();
 		_sklInfo.boatEffect.localScale = new Vector3(_sklInfo.boatSize, _sklInfo.boatSize, 1.0f);
 		_sklInfo.boatEffect.SetActive(true);
 
@@ -379,7 +379,7 @@ public partial class SeqBattle {
 			int hitDamage = (int)GetSkillDmage(ii);
 			bool IsCriticalHit = false;
 			Vector2 enemyPos = NikuMath.GetMedPoint(shipPos, checkStatus.nowpos2);
-			_SetSkillObjectHitEffect(_sklInfo.atkId, ii, enemyPos, 0.2f, true, IsCriticalHit, _sklInfo.boatAngle);
+			_SetSkillObjectHitEffect(_sklInfo.atkId, ii, enemyPos, 0.2f, true, IsCriticalHit, _sklInfo.boatAngle, enemyPos);
 			HitManager.setHit(_sklInfo.atkId, ii, shipPos);
 
 			_StartSkillOnomatopoeiaPosAssign(shipPos, 130f, 150f, 1.0f, 1.0f);

@@ -348,7 +348,7 @@ public partial class SeqBattle : UIBase
 
 				// The angle is looked up by bullet id here. The shuttle hit check passes the loop
 				// index instead.
-				_SetSkillObjectHitEffect (G_Ring.G_PhaseID, ef, mid, 0.2F,true, tmpweak, (float)BulletManager.GetBulletAnimeAngle (ShtDevilSharkBulletID [ii]));
+				_SetSkillObjectHitEffect (G_Ring.G_PhaseID, ef, mid, 0.2F,true, tmpweak, (float)BulletManager.GetBulletAnimeAngle (ShtDevilSharkBulletID [ii]), mid);
 
 				// ヒット判定
 				HitManager.setHit (bulletId, ef, bPos2);
@@ -728,7 +728,7 @@ public partial class SeqBattle : UIBase
 				//エフェクト発生
 				mid = NikuMath.GetMedPoint (enSts.nowpos2 /* 半円じゃないのでnowpos2である必用なし*/, bPos2);
 
-				_SetSkillObjectHitEffect (G_Ring.G_PhaseID, ef, mid, 0.2F,true, tmpweak, (float)BulletManager.GetBulletAnimeAngle (ii));
+				_SetSkillObjectHitEffect (G_Ring.G_PhaseID, ef, mid, 0.2F,true, tmpweak, (float)BulletManager.GetBulletAnimeAngle (ii), mid);
 
 				// ヒット判定
 				HitManager.setHit (bulletId, ef, bPos2);

@@ -408,7 +408,7 @@ public partial class SeqBattle : UIBase
         // ジリジリ近づく用
         Vector2 atkStartPos = execInfo.atkPos;
         Vector2 atkRelativePos = Vector2.right * modifier * execInfo.rcvSize;
-        Vector2 atkRotationStartPos = execInfo.rcvPos + atkRelativePos;
+        Vector2 atkRotationStartPos = (Vector2)execInfo.rcvPos + atkRelativePos;
 
         yield return Fade.FloatFade((_t) =>
         {
@@ -425,7 +425,7 @@ public partial class SeqBattle : UIBase
             // The attacker orbits the target at a distance of rcvSize, turning 90 degrees with the
             // sign taken from modifier.
             float angle = NikuEase.Lerp(0, 90, _t, NikuEase.EASING.QuadOut) * modifier;
-            Vector2 atkLinearPos = execInfo.rcvPos + atkRelativePos.GetRotated(angle);
+            Vector2 atkLinearPos = (Vector2)execInfo.rcvPos + atkRelativePos.GetRotated(angle);
             execInfo.atkStatus.setNowPos(atkLinearPos);
         }, 0.25f);
     }
@@ -570,7 +570,7 @@ public partial class SeqBattle : UIBase
         HitStop.Instance.SetHitStop(execInfo.atkId, NIKU_ENUMS.HITTYPE.SKILL, true, 0f);
 
         // 弱点エフェクト
-        _SetSkillHitEffect(execInfo.atkId, execInfo.rcvId, execInfo.rcvPos + Vector2.down * execInfo.rcvSize, 0.01f, false, execInfo.isWeakPoint, execInfo.rcvStatus);
+        _SetSkillHitEffect(execInfo.atkId, execInfo.rcvId, (Vector2)execInfo.rcvPos + Vector2.down * execInfo.rcvSize, 0.01f, false, execInfo.isWeakPoint, execInfo.rcvStatus);
 
         // The damage is worked out before the animation, but it is only displayed after the spin.
         int damage = (int)BKUP_SP_UpdateDmage(execInfo.rcvId, execInfo.atkId, execInfo.skillDmg, 20);

@@ -977,7 +977,7 @@ public partial class SeqBattle : UIBase
 		G_Ring.ChrList[_chrid].UpdateBuffDefenceupComboCnt();
 		if (G_Ring.ChrList[_chrid].buff_defenceup_combo_count <= 0)
 		{
-			G_ChrBall[_chrid].DefenceUpEffectOff();
+			G_ChrBall[_chrid].DefenceUpEffectOff(true);
 			StartCoroutine(G_ChrBall[_chrid].ClrStatusIconEffect());
 		}
 	}

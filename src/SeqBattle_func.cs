@@ -1057,7 +1057,7 @@ public partial class SeqBattle : UIBase
         // The power-up effect is turned off once the item buff count reaches zero or less.
         if (G_Ring.ChrList[_chrid].buff_power_item_count <= 0)
         {
-            G_ChrBall[_chrid].PowerUpEffectOff();
+            G_ChrBall[_chrid].PowerUpEffectOff(false, true, false, false);
         }
     }
 
