@@ -75,7 +75,7 @@ public partial class SeqBattle : UIBase
 
 		yield return this.WaitForFixedSeconds(0.2F);
 
-		while (!_StartCutin(0, doSound : true)) {
+		while (!_StartCutin(0)) {
 			yield return new WaitForFixedUpdate ();
 		}
 		while (!_WaitCutinEnd()) {
@@ -348,7 +348,7 @@ public partial class SeqBattle : UIBase
 
 				// The angle is looked up by bullet id here. The shuttle hit check passes the loop
 				// index instead.
-				_SetSkillObjectHitEffect (G_Ring.G_PhaseID, ef, mid, 0.2F,true, tmpweak, (float)BulletManager.GetBulletAnimeAngle (ShtDevilSharkBulletID [ii]));
+				_SetSkillObjectHitEffect (G_Ring.G_PhaseID, ef, mid, 0.2F,true, tmpweak, (float)BulletManager.GetBulletAnimeAngle (ShtDevilSharkBulletID [ii]), mid);
 
 				// ヒット判定
 				HitManager.setHit (bulletId, ef, bPos2);
@@ -450,7 +450,7 @@ public partial class SeqBattle : UIBase
 		// effect displays are hidden for the whole skill and only shown again just before TURNEND.
 		PnBall.SetOffsetMove(new Vector2(0,0),new Vector2(0,1000), 4F);
 
-		StartCoroutine( PnBall.ShadowScaleOut(0.2F, EaseType: Easing.Linear));
+		StartCoroutine( PnBall.ShadowScaleOut(0.2F, _easing: Easing.Linear));
 
 		PnBall.SetStatusEffectBaseDisp (false);
 		PnBall.SetBatStatusEffectBaseDisp (false);
@@ -471,7 +471,7 @@ public partial class SeqBattle : UIBase
 
 		yield return this.WaitForFixedSeconds(0.5F);
 
-		while (!_StartCutin(0, doSound : true)) {
+		while (!_StartCutin(0)) {
 			yield return new WaitForFixedUpdate ();
 		}
 		while (!_WaitCutinEnd()) {
@@ -526,7 +526,7 @@ public partial class SeqBattle : UIBase
 		//キャラ表示
 		PnBall.SetCharaDispON();
 		PnBall.SetOffsetMove(new Vector2(0,1000),new Vector2(0,0), 4F);
-		StartCoroutine( PnBall.ShadowScaleIn(0.1F, EaseType: Easing.Linear));
+		StartCoroutine( PnBall.ShadowScaleIn(0.1F, _easing: Easing.Linear));
 
 		while (PnBall.GetConf() != ChrBall.CONF_STS.CONF_READY) {
 			yield return new WaitForFixedUpdate();
@@ -728,7 +728,7 @@ public partial class SeqBattle : UIBase
 				//エフェクト発生
 				mid = NikuMath.GetMedPoint (enSts.nowpos2 /* 半円じゃないのでnowpos2である必用なし*/, bPos2);
 
-				_SetSkillObjectHitEffect (G_Ring.G_PhaseID, ef, mid, 0.2F,true, tmpweak, (float)BulletManager.GetBulletAnimeAngle (ii));
+				_SetSkillObjectHitEffect (G_Ring.G_PhaseID, ef, mid, 0.2F,true, tmpweak, (float)BulletManager.GetBulletAnimeAngle (ii), mid);
 
 				// ヒット判定
 				HitManager.setHit (bulletId, ef, bPos2);
@@ -832,9 +832,9 @@ public partial class SeqBattle : UIBase
 		int alldmg = 0;
 
 		yield return StartCoroutine(
-			CoDamageRecoverStar(param,tmpEffectObj,MySts, MyBall, EnSts, EnBall, tmpChrObj, tmpweak : tmpweak, skldmg: skldmg,
-			                    Out_effectObjList: (_t) => { effectObjList = _t; },
-			                    out_AllDamage : (_t2) => { alldmg = _t2; }
+			CoDamageRecoverStar(param,tmpEffectObj,MySts, MyBall, EnSts, EnBall, tmpChrObj, _tmpweak : tmpweak, _skldmg: skldmg,
+			                    _callback: (_t) => { effectObjList = _t; },
+			                    _callback2 : (_t2) => { alldmg = _t2; }
 			                    )
 		);
 		yield return new WaitForSeconds(0.5F);
