@@ -73,7 +73,7 @@ public partial class SeqBattle : UIBase{
 		for(int i=0;i<4;i++){
 			int tmput = GetINFO2CHR( i, GetTeamAtack() );
 			if( G_Ring.ChrList[ tmput ].isInSkill ) {
-				G_Ring.ChrList[ tmput ].clrStatusFlag( (ulong)STS_FLAG.SKILL_CHARGE );
+				G_Ring.ChrList[ tmput ].clrStatusFlag( ChrStatus.CHR_USESTS_SKILL );
 				G_ChrBall[ tmput ].BackFireOFF();
 				G_ChrBall[ tmput ].BottomFireOFF();
 				G_ChrInfo[ i ].SetSkillBlightOFF();
@@ -90,7 +90,7 @@ public partial class SeqBattle : UIBase{
 		for(int i=0;i<4;i++){
 			int tmput = GetINFO2CHR( i, GetEnemyTeam() );
 			if( G_Ring.ChrList[ tmput ].isInSkill ) {
-				G_Ring.ChrList[ tmput ].clrStatusFlag( (ulong)STS_FLAG.SKILL_CHARGE );
+				G_Ring.ChrList[ tmput ].clrStatusFlag( ChrStatus.CHR_USESTS_SKILL );
 				G_ChrBall[ tmput ].BackFireOFF();
 				G_ChrBall[ tmput ].BottomFireOFF();
 				G_ChrBall[ tmput ].SetSpKkdAuraEffect( true );
@@ -292,7 +292,7 @@ public partial class SeqBattle : UIBase{
 
 		// The flag is set before the counter turn count, so the character is already countering
 		// when the count is written.
-		G_Ring.ChrList[ G_Ring.G_PhaseID ].setStatusFlag( (ulong)STS_FLAG.ENEMY_COUNTER ); // 反射相殺無しで確定反射
+		G_Ring.ChrList[ G_Ring.G_PhaseID ].setStatusFlag( ChrStatus.CHR_USESTS_COUNTER ); // 反射相殺無しで確定反射
 		G_ChrBall[ G_Ring.G_PhaseID ].StartCounterEffect();
 
 		G_Ring.ChrList[ G_Ring.G_PhaseID ].setEnemyCounterTurn( (shielded_int)_turn );
@@ -441,7 +441,7 @@ public partial class SeqBattle : UIBase{
 		// after the effect alone.
 		if(G_SummonSlotID != -1){	//ここからアニメスタートする
 			//召喚できるステータスにして画面にもだす
-			G_Ring.ChrList[ G_SummonSlotID ].clrStatusFlag( (ulong)STS_FLAG.SUMMON );
+			G_Ring.ChrList[ G_SummonSlotID ].clrStatusFlag( ChrStatus.CHR_USESTS_SUMMONS );
 			int _summon_hp = (int)G_Ring.ChrList[ G_SummonSlotID ].hitmax;
 			SetCharaDispON( G_SummonSlotID, _summon_hp );
 			G_ChrLife[ G_SummonSlotID ].SetEnemyCursorOnOff( true ); //敵だからtrue
@@ -635,7 +635,7 @@ public partial class SeqBattle : UIBase{
 	}
 	private void _EnemyComboRushAttackStart(int tmpmyid){
 		G_ChrBall[ tmpmyid ].SetCombo_PunchRush();
-		G_Ring.ChrList[ tmpmyid ].setStatusFlag( (ulong)STS_FLAG.ATTACK_START );
+		G_Ring.ChrList[ tmpmyid ].setStatusFlag( ChrStatus.CHR_USESTS_SPABLON );
 	}
 
 	//連打のダメージ判定
@@ -667,7 +667,7 @@ public partial class SeqBattle : UIBase{
 				hitdmg = (int)GetComboDmage(_atkid,ii, ref _is_counter, true);
 				HitEffectManager.HIT_TYPE_STS hit_type = GetComboHitType(_atkid,ii);
 				HitManager.setHit(_atkid,ii,_puchePos);
-				G_Ring.ChrList[ _atkid ].setStatusFlag( (ulong)STS_FLAG.ATTACK_HIT );
+				G_Ring.ChrList[ _atkid ].setStatusFlag( ChrStatus.CHR_USESTS_HITCOMBO );
 				// Experience is raised only when the target is the skill hit target and the phase
 				// character is in a skill.
 				if( G_SklHitID == ii && G_Ring.ChrList[ G_Ring.G_PhaseID ].isInSkill ) { // スキル攻撃ならexpも上げる

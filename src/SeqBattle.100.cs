@@ -62,7 +62,7 @@ public partial class SeqBattle : UIBase
 			(int)ACTUAL_SP_UpdateDamageWithAddStatus(execInfo.rcvId, execInfo.atkId, 0, 0, NIKU_ENUMS.HIT_COUNT_TYPE.LAST);
 		SetHitDmagePos(execInfo.rcvId,execInfo.atkId,0,false,false,true);
 		execInfo.Zanzou.script.Stop(false);
-		RingCamera.ZoomOUT(aTime: 0.25f);
+		RingCamera.ZoomOUT(_zoomspd: 0.25f);
 
 		// The turn ends only after this animation finishes, so TURNEND is never set while the
 		// damage display is still running.
@@ -73,11 +73,11 @@ public partial class SeqBattle : UIBase
 	}
 	private void _DemonicFight_Preparation(DemonicFightInfo execInfo)
 	{
-		execInfo.atkStatus.ToggleAllEffects(enable: false, aParams: execInfo.AtkEffectsParam);
+		execInfo.atkStatus.ToggleAllEffects(showEffect: false, aParams: execInfo.AtkEffectsParam);
 		execInfo.atkBall.BackFireStop();
 		execInfo.atkBall.ChgChrIdleOFF();
 
-		execInfo.rcvStatus.ToggleAllEffects(enable: false);
+		execInfo.rcvStatus.ToggleAllEffects(showEffect: false);
 	}
 	private IEnumerator _DemonicFight_SortPriority(SpAttackVar1vs1 execInfo, bool isAtkInFront)
 	{
@@ -104,7 +104,7 @@ public partial class SeqBattle : UIBase
 		int akumaDirection = execInfo.atkInitialPos.x < execInfo.rcvInitialPos.x ? 1 : -1;
 
 		var AkumaOriginPos = Vector2.down * 70f * 1.5f;
-		SoundManagerUI.Instance.PlaySE(se: SeId.SE_175);
+		SoundManagerUI.Instance.PlaySE(seId: SeId.SE_175);
 		yield return Fade.FloatFade(
 			_value =>
 			{
@@ -203,7 +203,7 @@ public partial class SeqBattle : UIBase
 				rAtkStatus: execInfo.atkStatus,
 				effectScale: 0.5f,
 				viblation: 0.5f);
-			SoundManagerUI.Instance.PlaySE(se: SeId.SE_29);
+			SoundManagerUI.Instance.PlaySE(seId: SeId.SE_29);
 			execInfo.rcvBall.ChgChrIdleOFF();
 			execInfo.rcvStatus.SetCharaPat(NIKU_ENUMS.DISPPAT.DMAGE);
 			// Each of the ten headbutts deducts count 1 of skillDmg. The somersault, stab and slam
@@ -212,7 +212,7 @@ public partial class SeqBattle : UIBase
 				execInfo.rcvId,
 				execInfo.atkId,
 				execInfo.skillDmg,
-				count: 1,
+				_hitcnt: 1,
 				HitNum: NIKU_ENUMS.HIT_COUNT_TYPE.LAST);
 			SetHitDmagePos(
 				execInfo.rcvId,
@@ -260,7 +260,7 @@ public partial class SeqBattle : UIBase
 			},
 			0.75f));
 
-		SoundManagerUI.Instance.PlaySE(se: SeId.SE_28);
+		SoundManagerUI.Instance.PlaySE(seId: SeId.SE_28);
 		G_BoundEffect.SetBoundEx(120, 0.1f, true, 3);
 		_SetSkillHitEffect(
 			aAtkID: execInfo.atkId,
@@ -372,7 +372,7 @@ public partial class SeqBattle : UIBase
 			rAtkStatus: execInfo.atkStatus,
 			effectScale: 0.5f,
 			viblation: 0.5f);
-		SoundManagerUI.Instance.PlaySE(se: SeId.SE_29);
+		SoundManagerUI.Instance.PlaySE(seId: SeId.SE_29);
 
 		var dispDamage = (int)BKUP_SP_UpdateDmage(
 			execInfo.rcvId,
@@ -428,7 +428,7 @@ public partial class SeqBattle : UIBase
 		Vector2 atkMidPos = (atkOriginPos + atkEndPos) / 2;
 
 		execInfo.rcvLife.HideDamageAnime();
-		SoundManagerUI.Instance.PlaySE(se: SeId.SE_58);
+		SoundManagerUI.Instance.PlaySE(seId: SeId.SE_58);
 		StartCoroutine(execInfo.atkBall.ShadowScaleOut(0.3f, 0.0f, 0.0f, 0.0f, Easing.QuadOut));
 		yield return Fade.FloatFade(
 			_value =>
@@ -457,7 +457,7 @@ public partial class SeqBattle : UIBase
 		// The pair is left hanging in mid-air while the cut-in plays.
 		yield return StartToEndCutinCo();
 
-		RingCamera.ZoomOUT(aTime: 0.25f);
+		RingCamera.ZoomOUT(_zoomspd: 0.25f);
 		yield return this.WaitForFixedSeconds(0.2f);
 
 		StartCoroutine(execInfo.atkBall.ShadowScaleIn(0.3f, 0.0f, 0.0f, 0.0f, Easing.QuadIn));
@@ -480,7 +480,7 @@ public partial class SeqBattle : UIBase
 
 		execInfo.rcvBall.ChgChrIdleOFF();
 		execInfo.rcvStatus.SetCharaPat(NIKU_ENUMS.DISPPAT.DMAGE);
-		SoundManagerUI.Instance.PlaySE(se: SeId.SE_28);
+		SoundManagerUI.Instance.PlaySE(seId: SeId.SE_28);
 		G_BoundEffect.SetBoundEx(120, 0.5f, false, 15);
 		// The crack gimmick uses nowpos, not nowpos2, at the point where the slam lands.
 		GimicManager.Instance.SetGimicPrefab(execInfo.rcvStatus.nowpos.x, execInfo.rcvStatus.nowpos.y,
@@ -550,12 +550,12 @@ public partial class SeqBattle : UIBase
 		// This re-arms the one-frame delay in _DemonicFight_SortPriority for the next use.
 		SortFlag = true;
 		execInfo.ClearEffects();
-		execInfo.atkStatus.ToggleAllEffects(enable: true, aParams: execInfo.AtkEffectsParam);
+		execInfo.atkStatus.ToggleAllEffects(showEffect: true, aParams: execInfo.AtkEffectsParam);
 		// Effects and rotation are restored only for a receiver that is still alive. A knocked-out
 		// receiver keeps its final pose.
 		if (execInfo.rcvStatus.isEnemyAlive)
 		{
-			execInfo.rcvStatus.ToggleAllEffects(enable: true);
+			execInfo.rcvStatus.ToggleAllEffects(showEffect: true);
 			execInfo.rcvBall.SetOffsetRotZ(0);
 		}
 	}
@@ -637,7 +637,7 @@ public partial class SeqBattle : UIBase
 		_sklInfo.rcvStatus.clrStatusFlag(134217728ul);
 		// Only a receiver that is still alive is put back into its waiting pose. The attacker's
 		// invincible effect is restored either way.
-		if (isChrAlive(rcvid:_sklInfo.rcvId))
+		if (isChrAlive(_chrid:_sklInfo.rcvId))
 		{
 			// 元に戻す
 			_sklInfo.rcvStatus.SetCharaPat(NIKU_ENUMS.DISPPAT.WAIT);

@@ -113,7 +113,7 @@ public partial class SeqBattle : UIBase
 
 		// This assigns totalDamage rather than adding to it, so this single hit is the skill's
 		// whole damage.
-		_spInfo.totalDamage = (int)ACTUAL_SP_UpdateDamageWithAddStatus( _spInfo.rcvId, _spInfo.atkId, 0, 0, hitType: HIT_COUNT_TYPE.LAST );
+		_spInfo.totalDamage = (int)ACTUAL_SP_UpdateDamageWithAddStatus( _spInfo.rcvId, _spInfo.atkId, 0, 0, _hitCntType: HIT_COUNT_TYPE.LAST );
 		SetHitDmagePos( _spInfo.rcvId, _spInfo.atkId, _spInfo.totalDamage, false, false, true );
 
 		yield return this.WaitForFixedSeconds(_spInfo.spParameter.DamageAfterWaitTime);
@@ -200,7 +200,7 @@ public partial class SeqBattle : UIBase
 
 		// The last hit is added to totalDamage, which already holds any swing hits counted in
 		// _DoubleBurial_SwingHitCheck.
-		execInfo.totalDamage += (int)this.ACTUAL_SP_UpdateDamageWithAddStatus( execInfo.rcvId, execInfo.atkId, 0, 0, hitType: HIT_COUNT_TYPE.LAST );
+		execInfo.totalDamage += (int)this.ACTUAL_SP_UpdateDamageWithAddStatus( execInfo.rcvId, execInfo.atkId, 0, 0, _hitCntType: HIT_COUNT_TYPE.LAST );
 		// The displayed amount is passed as 0 here, unlike the per-hit displays elsewhere.
 		this.SetHitDmagePos( execInfo.rcvId, execInfo.atkId, 0, false, false, true );
 
@@ -374,7 +374,7 @@ public partial class SeqBattle : UIBase
 				this.HitManager.setHit(execInfo.atkId, checkId, checkSts.nowpos2);
 				// ぶん回し中の当たり判定でWeakチェックはしない(回転中なので倒れた演出を行わない為)
 				checkSts.chrBall.SetKnockBack();	// 当たった相手に被弾ポーズ
-				int	curDmage = (int)this.ACTUAL_SP_UpdateDmage( checkId, execInfo.atkId, (int)GetSkillDmage( checkId ), 1, hitType: HIT_COUNT_TYPE.LAST );
+				int	curDmage = (int)this.ACTUAL_SP_UpdateDmage( checkId, execInfo.atkId, (int)GetSkillDmage( checkId ), 1, _hitCntType: HIT_COUNT_TYPE.LAST );
 				this.SetHitDmagePos( checkId, execInfo.atkId, curDmage );
 				this._SetSkillHitEffect( execInfo.atkId, checkId, checkSts.nowpos2, 0.25f, false, false, execInfo.atkStatus, 1f, 1f, true );
 				SoundManagerUI.Instance.PlaySE( SeId.SE_29 );
@@ -516,7 +516,7 @@ public partial class SeqBattle : UIBase
 
 		int iDmg = 0;
 		// This is the first of two skillDmg hits in this step; the second comes at the drop.
-		iDmg = (int)this.BKUP_SP_UpdateDmage( execInfo.rcvId, execInfo.atkId, execInfo.skillDmg, 10, hitType: HIT_COUNT_TYPE.LAST );
+		iDmg = (int)this.BKUP_SP_UpdateDmage( execInfo.rcvId, execInfo.atkId, execInfo.skillDmg, 10, _hitCntType: HIT_COUNT_TYPE.LAST );
 		this.SetHitDmagePos( execInfo.rcvId, execInfo.atkId, iDmg );
 
 		execInfo.rcvBall.ChgChrIdleOFF();
@@ -573,7 +573,7 @@ public partial class SeqBattle : UIBase
 			G_BoundEffect.SetBoundEx(150.0, 0.2f);
 
 			int dropDmg = 0;
-			dropDmg = (int)this.BKUP_SP_UpdateDmage( execInfo.rcvId, execInfo.atkId, execInfo.skillDmg, 10, hitType: HIT_COUNT_TYPE.LAST );
+			dropDmg = (int)this.BKUP_SP_UpdateDmage( execInfo.rcvId, execInfo.atkId, execInfo.skillDmg, 10, _hitCntType: HIT_COUNT_TYPE.LAST );
 			this.SetHitDmagePos( execInfo.rcvId, execInfo.atkId, dropDmg );
 			execInfo.rcvBall.ChgChrIdleOFF();
 	}

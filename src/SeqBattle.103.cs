@@ -48,7 +48,7 @@ public partial class SeqBattle : UIBase
         // Must come after the damage update; isDownDead reads the life that was just reduced.
         if (this.isDownDead(_sklInfo.rcvId))
         {
-            _sklInfo.rcvStatus.setStatusFlag((ulong)STATUS_FLAG.DEAD);
+            _sklInfo.rcvStatus.setStatusFlag(ChrStatus.CHR_USESTS_DOWNDEAD);
         }
         this.SetHitDmagePos(_sklInfo.rcvId, _sklInfo.atkId, _sklInfo.totalDamage - beforeDamage, false, false, true);
     }
@@ -119,7 +119,7 @@ public partial class SeqBattle : UIBase
 
         _spInfo.skillDamage = this.GetSkillDamageWeakCheck(_spInfo.rcvId, false);
 
-        _spInfo.rcvStatus.setStatusFlag((ulong)STATUS_FLAG.SP_EFFECT);
+        _spInfo.rcvStatus.setStatusFlag(ChrStatus.CHR_USESTS_SPPRI);
     }
 
     private void KillerKeyLockAllEffectsOnOff(bool _b, params int[] _ids)
@@ -215,7 +215,7 @@ public partial class SeqBattle : UIBase
             _target.setNowPos(NikuEase.Lerp(_startPos, RopethrowPos, t, NikuEase.EASING.Linear));
         }, 0.2f));
 
-        var dir = _isLeft ? NIKUDIR.LEFT : NIKUDIR.RIGHT;
+        var dir = _isLeft ? NIKUDIR.LT : NIKUDIR.RT;
 
         // Overshoots past the rope by half of sizeH, signed by direction, while the rope
         // stretches. For example, sizeH 40 to the right gives an X of 320.
@@ -359,7 +359,7 @@ public partial class SeqBattle : UIBase
         }, 0.16f));
         // SP_EFFECT is cleared once the attacker reaches the top of the jump, while the fall is
         // still running.
-        _spInfo.rcvStatus.clrStatusFlag((ulong)STATUS_FLAG.SP_EFFECT);
+        _spInfo.rcvStatus.clrStatusFlag(ChrStatus.CHR_USESTS_SPPRI);
 
         yield return down;
 
@@ -454,7 +454,7 @@ public partial class SeqBattle : UIBase
         // Checked after the damage is committed, so the DEAD flag reflects the final life value.
         if (this.isDownDead(_spInfo.rcvId))
         {
-            _spInfo.rcvStatus.setStatusFlag((ulong)STATUS_FLAG.DEAD);
+            _spInfo.rcvStatus.setStatusFlag(ChrStatus.CHR_USESTS_DOWNDEAD);
         }
     }
 

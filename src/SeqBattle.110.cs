@@ -32,7 +32,7 @@ public partial class SeqBattle : UIBase
 		RingCamera.ZoomOUT(0.25f);
 		// Reads the final total with hit count and base damage of zero. This only collects the
 		// accumulated damage for the closing display; it adds no new hit.
-		execInfo.totalDamage = (int)ACTUAL_SP_UpdateDamageWithAddStatus(execInfo.rcvId, execInfo.atkId, hitCount: 0, baseDamage: 0, innerHitCountType: NIKU_ENUMS.HIT_COUNT_TYPE.LAST);
+		execInfo.totalDamage = (int)ACTUAL_SP_UpdateDamageWithAddStatus(execInfo.rcvId, execInfo.atkId, _hitcnt: 0, baseDamage: 0, innerHitCountType: NIKU_ENUMS.HIT_COUNT_TYPE.LAST);
 		SetHitDmagePos (execInfo.rcvId, execInfo.atkId, 0, false, false, true);
 		yield return spMobAnaStart (execInfo.totalDamage);
 		_Fuurinkazan_Cleanup(execInfo);

@@ -140,7 +140,7 @@ public partial class SeqBattle : UIBase
             execInfo.atkBall.SetOffsetPos(Vector2.up * height);
             execInfo.rcvBall.SetOffsetPos(Vector2.up * height);
         }, giantSwingDuration);
-        SetBoundEffect(150f, 0.5f, is_BoundEffectOn: false);
+        SetBoundEffect(150f, 0.5f, _sideF: false);
         GimicManager.Instance.SetGimicPrefab(execInfo.rcvStatus.nowpos2.x, execInfo.rcvStatus.nowpos2.y, GimicManager.GIMIC_OBJ_ID.CRACK, 5f, 1f, 1f);
         _SetSkillHitEffect(execInfo.atkId, execInfo.rcvId, execInfo.rcvStatus.nowpos2, 0.25f, isMainEfc: false, is_weak: false, execInfo.atkStatus, 1f, 1f, is_bypass_simple: false);
         Singleton<SoundManagerUI>.Instance.PlaySE(SeId.SE_28);
@@ -222,7 +222,7 @@ public partial class SeqBattle : UIBase
         execInfo.atkBall.SetOffsetRotZ(0f);
         execInfo.atkStatus.SetCharaPat(NIKU_ENUMS.DISPPAT.WAIT);
         execInfo.atkStatus.ShowLifeGaugeIfMyClientEnemy();
-        _DispChrEffectJump(execInfo.atkId, is_disp: true);
+        _DispChrEffectJump(execInfo.atkId, _b: true);
         // Effects and rotation are restored only for a receiver that is still alive.
         if (execInfo.rcvStatus.isEnemyAlive) {
             execInfo.rcvStatus.ToggleAllEffects(true);
@@ -270,8 +270,8 @@ public partial class SeqBattle : UIBase
         }
         string shockwaveAssetPath = _circlea_sub_effect_name;
         _spInfo.ShockwaveEffect = new SpSkillEffect<GameObject>(ParticleEffect.Instance.gameObject, SpSkillEffectPrefabType.Other, shockwaveAssetPath);
-        _spInfo.atkStatus.chrLife.DispDamageAnime(is_disp: false);
-        _spInfo.rcvStatus.chrLife.DispDamageAnime(is_disp: false);
+        _spInfo.atkStatus.chrLife.DispDamageAnime(_dispFlag: false);
+        _spInfo.rcvStatus.chrLife.DispDamageAnime(_dispFlag: false);
     }
 
     private void MuscleImpactAuraEffectsOnOff(bool _b, params int[] _ids)
@@ -338,14 +338,14 @@ public partial class SeqBattle : UIBase
         yield return YieldInstructionCache.WaitForFixedUpdate;
         _spInfo.atkBall.SetCharaDispOFF();
         _spInfo.rcvBall.SetCharaDispOFF();
-        _spInfo.RotationEffect.SetActive(is_active: true);
+        _spInfo.RotationEffect.SetActive(value: true);
         List<Coroutine> coFall = new List<Coroutine>();
         coFall.Add(CommonOffsetJumpFallToRing(_spInfo.atkStatus, 2.5f));
         coFall.Add(CommonOffsetJumpFallToRing(_spInfo.rcvStatus, 2.5f));
         yield return this.WaitForCoroutineGroup(coFall);
         _spInfo.atkBall.SetShadowOFF();
         yield return this.WaitForFixedSeconds(0.1f);
-        _spInfo.RotationEffect.SetActive(is_active: false);
+        _spInfo.RotationEffect.SetActive(value: false);
         _spInfo.atkBall.SetCharaDispON();
         _spInfo.rcvBall.SetCharaDispON();
     }
@@ -359,7 +359,7 @@ public partial class SeqBattle : UIBase
         _StartSkillOnomatopoeia(_spInfo.atkId, 30f, 50f);
         _SetSkillHitEffect(_spInfo.atkId, _spInfo.rcvId, _spInfo.rcvPos, 0.25f, isMainEfc: false, _spInfo.IsHitWeak, _spInfo.rcvStatus, 1f, 1f, is_bypass_simple: false);
         _spInfo.rcvStatus.ShowLifeGaugeIfMyClientEnemy();
-        _spInfo.rcvStatus.chrLife.DispDamageAnime(is_disp: true);
+        _spInfo.rcvStatus.chrLife.DispDamageAnime(_dispFlag: true);
         MuscleImpactShowShockWaveEffect(_spInfo);
         // Shock-wave hits on other fighters are applied before the receiver's own damage is read.
         ShockWaveHitCheckAndDamageWithAddStatusVs1(_spInfo, _spInfo.rcvPos, _spInfo.shockWaveRadius, 3);
@@ -406,7 +406,7 @@ public partial class SeqBattle : UIBase
         // The attacker's aura always comes back. The receiver's is restored only if they are still
         // alive.
         MuscleImpactAuraEffectsOnOff(true, _spInfo.atkId);
-        _spInfo.atkLife.DispDamageAnime(is_disp: true);
+        _spInfo.atkLife.DispDamageAnime(_dispFlag: true);
         if (isChrAlive(_spInfo.rcvId)) {
             _spInfo.rcvStatus.SetCharaPat(NIKU_ENUMS.DISPPAT.WAIT);
             _spInfo.rcvBall.ClearOffsetRotZ();

@@ -92,7 +92,7 @@ public partial class SeqBattle : UIBase
 		));
 
 		var dir =
-			_isAttack ? NIKU_ENUMS.NIKUDIR.RIGHT : NIKU_ENUMS.NIKUDIR.LEFT;
+			_isAttack ? NIKU_ENUMS.NIKUDIR.RT : NIKU_ENUMS.NIKUDIR.LT;
 		RingRope.Instance.StretchRopeAnime(dir, 0.18f);
 		// Overshoot past the wall is half the character height, e.g. sizeH 40 pushes 20 further
 		// along whipAngle while the rope stretches.

@@ -175,7 +175,7 @@ public partial class SeqBattle : UIBase
         // The shown displacement is therefore 0.
         execInfo.totalDamage += (int) ACTUAL_SP_UpdateDamageWithAddStatus(execInfo.rcvId,
             execInfo.atkId,
-            skillDmg: 0,
+            _skldmage: 0,
             seHitNum: 0,
             hitCountType: HIT_COUNT_TYPE.LAST);
         SetHitDmagePos(execInfo.rcvId,

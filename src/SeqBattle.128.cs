@@ -71,7 +71,7 @@ public partial class SeqBattle : UIBase {
 				}
 
 				//スキルエフェクトの実体化
-				execInfo.pikaEff = new SpSkillEffect<GameObject>(ParticleEffect.Instance.gameObject, SpSkillEffectPrefabType.BattleObject, objID: ModelManager.BATTLEOBJID.SUMMONS_ENEMY_EFFECT);
+				execInfo.pikaEff = new SpSkillEffect<GameObject>(ParticleEffect.Instance.gameObject, SpSkillEffectPrefabType.BattleObject, battleObjId: ModelManager.BATTLEOBJID.SUMMONS_ENEMY_EFFECT);
 
 				//ダメージエフェクト確定
 				List<Vector3> letterPoly = execInfo.skillEff.script.GetPolygonPoints();

@@ -53,7 +53,7 @@ public partial class SeqBattle : UIBase
 		}
 
 		bool is_kanzen_taihi = false;
-		int atk_damage = (int)GetComboDmage(_atkid, _hitid, out is_kanzen_taihi);
+		int atk_damage = (int)GetComboDmage(_atkid, _hitid, ref is_kanzen_taihi);
 		Beltelio.Singleton<SoundManagerUI>.Instance.PlaySE(SeId.SE_40);
 
 		// ダメージ表示の座標をずらす
@@ -87,7 +87,7 @@ public partial class SeqBattle : UIBase
 	public void ComboDamageAreaWithAddStatusForGlobalBrainSpin(HashSet<int> _weekHitIdSet, int _atkId, int _targetId, Vector2 _areaCenter, float _areaRadius, SeId _se = SeId.SE_20)
 	{
 		var isSE = true;
-		for (int _rcvId=0; _rcvId<MAX_MEMBER; ++_rcvId){
+		for (int _rcvId=0; _rcvId<CHARA_MAX; ++_rcvId){
 			ChrStatus tmprcvinf = SeqBattle.Instance.G_Ring.ChrList[_rcvId];
 
 			if (!isComboTargetChr(_rcvId, true)) {
@@ -188,7 +188,7 @@ public partial class SeqBattle : UIBase
 	public void BigFistAreaWithAddStatus(int _atkId, Vector2 _areaCenter, float _areaRadius)
 	{
 		var isSE = true;
-		for (int _rcvId=0; _rcvId<MAX_MEMBER; ++_rcvId){
+		for (int _rcvId=0; _rcvId<CHARA_MAX; ++_rcvId){
 			ChrStatus tmprcvinf = SeqBattle.Instance.G_Ring.ChrList[_rcvId];
 
 			if (!isComboTargetChr(_rcvId, true)) {
@@ -210,7 +210,7 @@ public partial class SeqBattle : UIBase
 			}
 
 			var isKanzentaihi = false;
-			int _damage = (int)GetComboBulletSizeDmage(_atkId, _rcvId, _areaCenter, (int)_areaRadius, out isKanzentaihi, false);
+			int _damage = (int)GetComboBulletSizeDmage(_atkId, _rcvId, _areaCenter, (int)_areaRadius, ref isKanzentaihi, false);
 			SetComboHitEffect(_atkId, _rcvId, tmprcvinf.nowpos, isKanzentaihi, tmprcvinf);
 			HitManager.setHit(_atkId, _rcvId, tmprcvinf.nowpos);
 
@@ -297,7 +297,7 @@ public partial class SeqBattle : UIBase
 		// ターゲットチケット以外にはヒットしない.
 		if (rcvStatus.isTargetChr() ) {
 			bool is_kanzentaihi = false;
-			int damage = (int)GetComboBulletDmage(atkStatus.chrid, rcvStatus.chrid, hitPos, out is_kanzentaihi, false);
+			int damage = (int)GetComboBulletDmage(atkStatus.chrid, rcvStatus.chrid, hitPos, ref is_kanzentaihi, false);
 
 			var hit_point = ( rcvStatus.nowpos2 + hitPos ) / 2.0f;
 			SetComboHitEffect(atkStatus.chrid, rcvStatus.chrid, hit_point, is_kanzentaihi, rcvStatus);
@@ -333,13 +333,13 @@ public partial class SeqBattle : UIBase
 	/// <summary>オプション１</summary>
 	public void ComboDoubleBoilingShotBeamHitCheck(ChrBall.DoubleBoilingShotInfo _execInfo, int _bulletId, float _hitSize, Vector2 _bulletPosST, Vector2 _bulletPosED)
 	{
-		for (int rcvId = 0; rcvId < MAX_MEMBER; rcvId++) {
+		for (int rcvId = 0; rcvId < CHARA_MAX; rcvId++) {
 
 			if (!isComboTargetChr(rcvId, true)) {
 				continue;	//ターゲットチェック
 			}
 
-			int bulletObjId = MAX_MEMBER + _bulletId;	//弾のIDは　弾の番号＋20
+			int bulletObjId = CHARA_MAX + _bulletId;	//弾のIDは　弾の番号＋20
 
 			if( !isValidHitBullet( _bulletId, bulletObjId, rcvId) ){
 				continue;
@@ -449,7 +449,7 @@ public partial class SeqBattle : UIBase
 
 		var isSE = true;
 		HitManager.resetHit(_atkId);
-		for (int _rcvId=0; _rcvId<MAX_MEMBER; ++_rcvId){
+		for (int _rcvId=0; _rcvId<CHARA_MAX; ++_rcvId){
 			ChrStatus tmprcvinf = SeqBattle.Instance.G_Ring.ChrList[_rcvId];
 
 			if (!isComboTargetChr(_rcvId, true)) {
@@ -581,12 +581,12 @@ public partial class SeqBattle : UIBase
 		float _hitSize = SM_BULLET_SPEED;
 
 		var _atkId = _comboInfo.myChrId;
-		for (int rcvId = 0; rcvId < MAX_MEMBER; rcvId++) {
+		for (int rcvId = 0; rcvId < CHARA_MAX; rcvId++) {
 			if (!isComboTargetChr(rcvId, true)) {
 				continue;	//ターゲットチェック
 			}
 
-			var bulletObjId = MAX_MEMBER + _bulletId;	//弾のIDは　弾の番号＋20
+			var bulletObjId = CHARA_MAX + _bulletId;	//弾のIDは　弾の番号＋20
 			if (!isValidHitBullet(_bulletId, bulletObjId, rcvId)) {
 				continue;
 			}
@@ -628,7 +628,7 @@ public partial class SeqBattle : UIBase
 
 			Beltelio.Singleton<SoundManagerUI>.Instance.PlaySE(SeId.SE_33);
 			bool is_kanzentaihi = false;
-			int _damage = GetComboWeakHitDamageForOneHitWeakPoint(_comboInfo.myStatus, rcvId, _comboInfo.WeakHitChrIdSet, bulletPos, out is_kanzentaihi );
+			int _damage = GetComboWeakHitDamageForOneHitWeakPoint(_comboInfo.myStatus, rcvId, _comboInfo.WeakHitChrIdSet, bulletPos, ref is_kanzentaihi );
 
 			SetComboHitEffect(_atkId, rcvId, rcvStatus.nowpos2, is_kanzentaihi, rcvStatus);
 
@@ -689,7 +689,7 @@ public partial class SeqBattle : UIBase
 		}
 		
 		bool is_kanzentaihi = false;
-		int atk_damage = (int)GetComboDmage(_atkid, _hitid, out is_kanzentaihi);
+		int atk_damage = (int)GetComboDmage(_atkid, _hitid, ref is_kanzentaihi);
 		
 		// ヒットエフェクト.
 		SetComboHitEffect( _atkid, _hitid, _hitStatus.nowpos2, is_kanzentaihi, _hitStatus );
@@ -729,7 +729,7 @@ public partial class SeqBattle : UIBase
 	public void SmokeDischagerSmokeHitCheck(ChrStatus _atkStatus, Vector2 _areaCenter, List<int> _bulletHitIdList)
 	{
 		float _areaRadius = 20 * 3.5f;
-		for (int _rcvId=0; _rcvId<MAX_MEMBER; ++_rcvId){
+		for (int _rcvId=0; _rcvId<CHARA_MAX; ++_rcvId){
 			ChrStatus tmprcvinf = SeqBattle.Instance.G_Ring.ChrList[_rcvId];
 
 			// ターゲットチェック.
@@ -798,7 +798,7 @@ public partial class SeqBattle : UIBase
 	{
 		var isSE = true;
 		ChrStatus tmpatkinf = SeqBattle.Instance.G_Ring.ChrList[_atkId];
-		for (int _rcvId=0; _rcvId<MAX_MEMBER; ++_rcvId){
+		for (int _rcvId=0; _rcvId<CHARA_MAX; ++_rcvId){
 			ChrStatus tmprcvinf = SeqBattle.Instance.G_Ring.ChrList[_rcvId];
 
 			if (!isComboTargetChr(_rcvId)) {
@@ -821,7 +821,7 @@ public partial class SeqBattle : UIBase
 			}
 
 			var isKanzentaihi = false;
-			var _damage = (int)GetComboDmage( _atkId, _rcvId, out isKanzentaihi );
+			var _damage = (int)GetComboDmage( _atkId, _rcvId, ref isKanzentaihi );
 			SetComboHitEffect(_atkId, _rcvId, tmprcvinf.nowpos, isKanzentaihi, tmprcvinf);
 			HitManager.setHit(_atkId, _rcvId, tmprcvinf.nowpos);
 
@@ -871,7 +871,7 @@ public partial class SeqBattle : UIBase
 		int _hitid = _hitStatus.chrid;
 		
 		bool is_kanzentaihi = false;
-		int atk_damage = (int)GetComboBulletDmage(_atkid, _hitid, hitPos, out is_kanzentaihi);
+		int atk_damage = (int)GetComboBulletDmage(_atkid, _hitid, hitPos, ref is_kanzentaihi);
 		
 		// ヒットエフェクト.
 		SetComboHitEffect( _atkid, _hitid, _hitStatus.nowpos2, is_kanzentaihi, _hitStatus );

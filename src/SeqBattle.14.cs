@@ -29,7 +29,7 @@ public partial class SeqBattle : UIBase
 
 		// コンボダメージ取得
 		bool bBonus = false;
-		int tmpDmage = (int)GetComboDmage(_atkid, tmprcvid, out bBonus);
+		int tmpDmage = (int)GetComboDmage(_atkid, tmprcvid, ref bBonus);
 
 		SetComboHitEffect(_atkid, tmprcvid, _hitStatus.nowpos2, bBonus, _hitStatus);
 		
@@ -40,7 +40,7 @@ public partial class SeqBattle : UIBase
 		SoundManagerUI.Instance.PlaySE(SeId.SE_22, 1f);
 
 		// ステータス設定：判定LOG活用
-		_hitStatus.setStatusFlag( ChrStatus.STATUS_FLAG.STATUS_FLAG_RECV_COMBOHIT );
+		_hitStatus.setStatusFlag( ChrStatus.CHR_USESTS_HITCOMBO );
 
 		// コンボダメージ更新
 		tmpDmage = (int)COMBO_UpdateDamageWithAddStatus(tmprcvid, _atkid, tmpDmage, -1);
@@ -73,7 +73,7 @@ public partial class SeqBattle : UIBase
 	private void _EnemyComboEnchantingBicycleStart(int _myId) {
 		// The enemy start does not spend combo data; it only flags the start for the judgement
 		// log.
-		G_Ring.ChrList[_myId].setStatusFlag( ChrStatus.STATUS_FLAG.STATUS_FLAG_COMBO_DATA_START );
+		G_Ring.ChrList[_myId].setStatusFlag( ChrStatus.CHR_USESTS_SPABLON );
 		G_ChrBall[_myId].SetCombo_EnchantingBicycle();
 	}
 
@@ -97,7 +97,7 @@ public partial class SeqBattle : UIBase
 		
 		// コンボダメージ取得
 		bool bBonus = false;
-		int tmpDmage = (int)GetComboBulletDmage(_atkid, tmprcvid, hitPos, out bBonus);
+		int tmpDmage = (int)GetComboBulletDmage(_atkid, tmprcvid, hitPos, ref bBonus);
 
 		SetComboHitEffect(_atkid, tmprcvid, _hitStatus.nowpos2, bBonus, _hitStatus);
 
@@ -108,7 +108,7 @@ public partial class SeqBattle : UIBase
 		SoundManagerUI.Instance.PlaySE(SeId.SE_25, 1f);
 		
 		// ステータス設定：判定LOG活用
-		_hitStatus.setStatusFlag( ChrStatus.STATUS_FLAG.STATUS_FLAG_RECV_COMBOHIT );
+		_hitStatus.setStatusFlag( ChrStatus.CHR_USESTS_HITCOMBO );
 		
 		// コンボダメージ更新 : 実行しているコンボのHitCountを加算しない。
 		tmpDmage = (int)COMBO_UpdateDamageWithAddStatus(tmprcvid, _atkid, tmpDmage, -1);
@@ -138,7 +138,7 @@ public partial class SeqBattle : UIBase
 
 	private void _EnemyComboPromiscuousHipAttackStart (int tmpmyid)
 	{
-		G_Ring.ChrList[tmpmyid].setStatusFlag( ChrStatus.STATUS_FLAG.STATUS_FLAG_COMBO_DATA_START );	// 判定LOG活用
+		G_Ring.ChrList[tmpmyid].setStatusFlag( ChrStatus.CHR_USESTS_SPABLON );	// 判定LOG活用
 		// Only this enemy start also resets the display pattern to WAIT before the move.
 		G_Ring.ChrList[tmpmyid].SetCharaPat (DISPPAT.WAIT);
 		G_ChrBall[tmpmyid].SetCombo_PromiscuousHipAttack ();
@@ -149,7 +149,7 @@ public partial class SeqBattle : UIBase
 		if(rcvStatus.isTargetChr()) {
 			// ダメージ
 			bool bBonus = false;
-			int tmpDmage = (int)GetComboDmage(atkStatus.chrid, rcvStatus.chrid, out bBonus);
+			int tmpDmage = (int)GetComboDmage(atkStatus.chrid, rcvStatus.chrid, ref bBonus);
 			
 			SetComboHitEffect(atkStatus.chrid, rcvStatus.chrid, rcvStatus.nowpos2, bBonus, rcvStatus);
 			
@@ -186,7 +186,7 @@ public partial class SeqBattle : UIBase
 	}
 	
 	private void _EnemyComboSuguruBallStart(int _myId) {
-		G_Ring.ChrList[_myId].setStatusFlag( ChrStatus.STATUS_FLAG.STATUS_FLAG_COMBO_DATA_START );	// 判定LOG活用
+		G_Ring.ChrList[_myId].setStatusFlag( ChrStatus.CHR_USESTS_SPABLON );	// 判定LOG活用
 		G_ChrBall[_myId].SetCombo_SuguruBall();
 	}
 	
@@ -207,7 +207,7 @@ public partial class SeqBattle : UIBase
 		
 		// コンボダメージ取得
 		bool bBonus = false;
-		int tmpDmage = (int)GetComboDmage(_atkid, tmprcvid, out bBonus);
+		int tmpDmage = (int)GetComboDmage(_atkid, tmprcvid, ref bBonus);
 		
 		SetComboHitEffect(_atkid, tmprcvid, _hitStatus.nowpos2, bBonus, _hitStatus);
 		
@@ -218,7 +218,7 @@ public partial class SeqBattle : UIBase
 		SoundManagerUI.Instance.PlaySE(SeId.SE_40, 1f);
 		
 		// ステータス設定：判定LOG活用
-		_hitStatus.setStatusFlag( ChrStatus.STATUS_FLAG.STATUS_FLAG_RECV_COMBOHIT );
+		_hitStatus.setStatusFlag( ChrStatus.CHR_USESTS_HITCOMBO );
 		
 		// コンボダメージ更新。
 		tmpDmage = (int)COMBO_UpdateDamageWithAddStatus(tmprcvid, _atkid, tmpDmage, 2);
@@ -247,7 +247,7 @@ public partial class SeqBattle : UIBase
 	}
 
 	private void _EnemyComboTrueShoulderTackleStart(int _myId) {
-		G_Ring.ChrList[_myId].setStatusFlag( ChrStatus.STATUS_FLAG.STATUS_FLAG_COMBO_DATA_START );	// 判定LOG活用
+		G_Ring.ChrList[_myId].setStatusFlag( ChrStatus.CHR_USESTS_SPABLON );	// 判定LOG活用
 		G_ChrBall[_myId].SetCombo_TrueShoulderTackle();
 	}
 
@@ -268,7 +268,7 @@ public partial class SeqBattle : UIBase
 
 		// コンボダメージ取得
 		bool bBonus = false;
-		int tmpDmage = (int)GetComboDmage(_atkid, tmprcvid, out bBonus);
+		int tmpDmage = (int)GetComboDmage(_atkid, tmprcvid, ref bBonus);
 
 		SetComboHitEffect(_atkid, tmprcvid, _hitStatus.nowpos2, bBonus, _hitStatus);
 
@@ -279,7 +279,7 @@ public partial class SeqBattle : UIBase
 		SoundManagerUI.Instance.PlaySE(se, 1f);
 
 		// ステータス設定：判定LOG活用
-		_hitStatus.setStatusFlag( ChrStatus.STATUS_FLAG.STATUS_FLAG_RECV_COMBOHIT );
+		_hitStatus.setStatusFlag( ChrStatus.CHR_USESTS_HITCOMBO );
 
 		// コンボダメージ更新
 		if (bAddStatus) {
@@ -312,7 +312,7 @@ public partial class SeqBattle : UIBase
 	}
 	
 	private void _EnemyComboCrossFireAttackStart(int _myId) {
-		G_Ring.ChrList[_myId].setStatusFlag( ChrStatus.STATUS_FLAG.STATUS_FLAG_COMBO_DATA_START );	// 判定LOG活用
+		G_Ring.ChrList[_myId].setStatusFlag( ChrStatus.CHR_USESTS_SPABLON );	// 判定LOG活用
 		G_ChrBall[_myId].SetCombo_CrossFireAttack();
 	}
 	
@@ -333,7 +333,7 @@ public partial class SeqBattle : UIBase
 		
 		// コンボダメージ取得
 		bool bBonus = false;
-		int tmpDmage = (int)GetComboBulletDmage(_atkid, tmprcvid, bulletPos, out bBonus);
+		int tmpDmage = (int)GetComboBulletDmage(_atkid, tmprcvid, bulletPos, ref bBonus);
 		
 		SetComboHitEffect(_atkid, tmprcvid, _hitStatus.nowpos2, bBonus, _hitStatus);
 		
@@ -344,7 +344,7 @@ public partial class SeqBattle : UIBase
 		SoundManagerUI.Instance.PlaySE(SeId.SE_38, 1f);
 		
 		// ステータス設定：判定LOG活用
-		_hitStatus.setStatusFlag( ChrStatus.STATUS_FLAG.STATUS_FLAG_RECV_COMBOHIT );
+		_hitStatus.setStatusFlag( ChrStatus.CHR_USESTS_HITCOMBO );
 		
 		// コンボダメージ更新
 		tmpDmage = (int)COMBO_UpdateDamageWithAddStatus(tmprcvid, _atkid, tmpDmage, -1);
@@ -373,7 +373,7 @@ public partial class SeqBattle : UIBase
 	}
 
 	private void _EnemyComboMaskHuntingStart(int _myId) {
-		G_Ring.ChrList[_myId].setStatusFlag( ChrStatus.STATUS_FLAG.STATUS_FLAG_COMBO_DATA_START );	// 判定LOG活用
+		G_Ring.ChrList[_myId].setStatusFlag( ChrStatus.CHR_USESTS_SPABLON );	// 判定LOG活用
 		G_ChrBall[_myId].SetCombo_MaskHunting();
 	}
 
@@ -397,7 +397,7 @@ public partial class SeqBattle : UIBase
 		
 		// コンボダメージ取得
 		bool bBonus = false;
-		int tmpDmage = (int)GetComboDmage(_atkid, tmprcvid, out bBonus);
+		int tmpDmage = (int)GetComboDmage(_atkid, tmprcvid, ref bBonus);
 
 		SetComboHitEffect(_atkid, tmprcvid, _hitStatus.nowpos2, bBonus, _hitStatus);
 
@@ -408,7 +408,7 @@ public partial class SeqBattle : UIBase
 		SoundManagerUI.Instance.PlaySE(SeId.SE_22, 1f);
 
 		// ステータス設定：判定LOG活用
-		_hitStatus.setStatusFlag( ChrStatus.STATUS_FLAG.STATUS_FLAG_RECV_COMBOHIT );
+		_hitStatus.setStatusFlag( ChrStatus.CHR_USESTS_HITCOMBO );
 
 		// コンボダメージ更新
 		tmpDmage = (int)COMBO_UpdateDmage(tmprcvid, _atkid, tmpDmage, -1);
@@ -445,7 +445,7 @@ public partial class SeqBattle : UIBase
 		// Here the ball starts the move before the start flag is set, the opposite order to the
 		// other enemy starts.
 		G_ChrBall[tmpmyid].SetCombo_RengeRush();
-		G_Ring.ChrList[tmpmyid].setStatusFlag( ChrStatus.STATUS_FLAG.STATUS_FLAG_COMBO_DATA_START );	// 判定LOG活用
+		G_Ring.ChrList[tmpmyid].setStatusFlag( ChrStatus.CHR_USESTS_SPABLON );	// 判定LOG活用
 	}
 
 	/// <summary>
@@ -459,7 +459,7 @@ public partial class SeqBattle : UIBase
 		int atkdmg = 0;
 		ChrStatus atkchr = G_Ring.ChrList[_atkid];
 		bool tmpBonus = false;
-		for (int i = 0; i < G_COMBAT_UNIT_MAX; i++)
+		for (int i = 0; i < CHARA_MAX; i++)
 		{
 			ChrStatus chr = G_Ring.ChrList[i];
 			if(!chr.isTargetChr()) {			// 戦闘中以外 or カウンタ反撃実行中
@@ -486,7 +486,7 @@ public partial class SeqBattle : UIBase
 			Beltelio.Singleton<SoundManagerUI>.Instance.PlaySE(SeId.SE_40, 1f);
 			// No chkHit gate here, so a character in range is damaged again on each call while it
 			// stays in range.
-			atkdmg = (int)GetComboDmage(_atkid, i,out tmpBonus, true);
+			atkdmg = (int)GetComboDmage(_atkid, i,ref tmpBonus, true);
 			
 			HitEffectManager.HIT_TYPE_STS hts = GetComboHitType(_atkid, i);
 			
@@ -495,7 +495,7 @@ public partial class SeqBattle : UIBase
 			
 			// The combo-hit flag is set on the attacker here, while the single-target hit methods
 			// set it on the one hit.
-			G_Ring.ChrList[_atkid].setStatusFlag( ChrStatus.STATUS_FLAG.STATUS_FLAG_RECV_COMBOHIT );	// 判定LOG活用
+			G_Ring.ChrList[_atkid].setStatusFlag( ChrStatus.CHR_USESTS_HITCOMBO );	// 判定LOG活用
 			
 			// The effect variant is 1 only when this character is the current skill target and the
 			// phase character is in its skill.
@@ -529,7 +529,7 @@ public partial class SeqBattle : UIBase
 	
 	private void _EnemyComboXWaterBallStart (int tmpmyid)
 	{
-		G_Ring.ChrList[tmpmyid].setStatusFlag( ChrStatus.STATUS_FLAG.STATUS_FLAG_COMBO_DATA_START );	// 判定LOG活用
+		G_Ring.ChrList[tmpmyid].setStatusFlag( ChrStatus.CHR_USESTS_SPABLON );	// 判定LOG活用
 		G_ChrBall[tmpmyid].SetCombo_XWaterBall();
 	}
 
@@ -567,7 +567,7 @@ public partial class SeqBattle : UIBase
 		
 		if (dist <= rcvStatus.sizeH + _hitlen){
 			bool tmpBonus = false;
-			int tmpDmage = (int)GetComboDmage(_atkId, _rcvId, out tmpBonus, true);
+			int tmpDmage = (int)GetComboDmage(_atkId, _rcvId, ref tmpBonus, true);
 			
 			SetComboHitSelectEffect(_atkId, _rcvId, rcvStatus.nowpos2, HitEffectManager.HIT_TYPE_STS.HITEFFECT_01, false, rcvStatus);
 
@@ -575,7 +575,7 @@ public partial class SeqBattle : UIBase
 			
 			HitManager.setHit(_atkId, _rcvId, rcvStatus.nowpos2);
 			
-			atkStatus.setStatusFlag( ChrStatus.STATUS_FLAG.STATUS_FLAG_RECV_COMBOHIT );	// 判定LOG活用
+			atkStatus.setStatusFlag( ChrStatus.CHR_USESTS_HITCOMBO );	// 判定LOG活用
 			
 			// コンボダメージ更新
 			tmpDmage = (int)COMBO_UpdateDamageWithAddStatus(_rcvId, _atkId, tmpDmage, -1);
@@ -606,7 +606,7 @@ public partial class SeqBattle : UIBase
 
 	private void _EnemyComboControlLoopTireStart (int tmpmyid)
 	{
-		G_Ring.ChrList[tmpmyid].setStatusFlag( ChrStatus.STATUS_FLAG.STATUS_FLAG_COMBO_DATA_START );	// 判定LOG活用
+		G_Ring.ChrList[tmpmyid].setStatusFlag( ChrStatus.CHR_USESTS_SPABLON );	// 判定LOG活用
 		
 		G_ChrBall[tmpmyid].SetCombo_ControlLoopTire();
 	}
@@ -621,7 +621,7 @@ public partial class SeqBattle : UIBase
 		bool bnusFlg = false;
 		bool bHitCheck = false;
 		
-		for (int i = 0; i < G_COMBAT_UNIT_MAX; i++)
+		for (int i = 0; i < CHARA_MAX; i++)
 		{
 			ChrStatus chr = G_Ring.ChrList[i];
 			if(!chr.isTargetChr()) {			// 戦闘中以外 or カウンタ反撃実行中
@@ -644,13 +644,13 @@ public partial class SeqBattle : UIBase
 			}
 			
 			// ダメージ
-			tmpDamage = (int)GetComboDmage(_atkid, i, out bnusFlg, true);
+			tmpDamage = (int)GetComboDmage(_atkid, i, ref bnusFlg, true);
 
 			SetComboHitEffect(_atkid, i, chr.nowpos2, bnusFlg, chr);
 			
 			HitManager.setHit(_atkid, i, chr.nowpos2);
 			
-			G_Ring.ChrList[_atkid].setStatusFlag( ChrStatus.STATUS_FLAG.STATUS_FLAG_RECV_COMBOHIT );	// 判定LOG活用
+			G_Ring.ChrList[_atkid].setStatusFlag( ChrStatus.CHR_USESTS_HITCOMBO );	// 判定LOG活用
 			
 			// コンボダメージ更新
 			tmpDamage = (int)COMBO_UpdateDmage(i, _atkid, tmpDamage, -1);
@@ -685,7 +685,7 @@ public partial class SeqBattle : UIBase
 
 	private void _EnemyComboIronPoleAttackStart (int _myId)
 	{
-		G_Ring.ChrList[_myId].setStatusFlag( ChrStatus.STATUS_FLAG.STATUS_FLAG_COMBO_DATA_START );	// 判定LOG活用
+		G_Ring.ChrList[_myId].setStatusFlag( ChrStatus.CHR_USESTS_SPABLON );	// 判定LOG活用
 		G_ChrBall[_myId].SetCombo_IronPoleAttack ();
 	}
 
@@ -708,7 +708,7 @@ public partial class SeqBattle : UIBase
 
 		//	ダメージ計算
 		bool bnusFlg = false;
-		atkdmg = (int)GetComboDmage(_atkid, _hitid, out bnusFlg, true);
+		atkdmg = (int)GetComboDmage(_atkid, _hitid, ref bnusFlg, true);
 		
 		SetComboHitSelectEffect(_atkid, _hitid, hitchr.nowpos2, HitEffectManager.HIT_TYPE_STS.HITEFFECT_01, bnusFlg, hitchr);
 		
@@ -717,7 +717,7 @@ public partial class SeqBattle : UIBase
 	
 		Beltelio.Singleton<SoundManagerUI>.Instance.PlaySE(SeId.SE_25, 1f);
 		
-		hitchr.setStatusFlag( ChrStatus.STATUS_FLAG.STATUS_FLAG_RECV_COMBOHIT );	// 判定LOG活用
+		hitchr.setStatusFlag( ChrStatus.CHR_USESTS_HITCOMBO );	// 判定LOG活用
 
 		// Only HeavyHarisen and TenaciousAnkleSweep use the damage update that also adds status;
 		// every other combo only adds damage.
@@ -754,7 +754,7 @@ public partial class SeqBattle : UIBase
 	
 	private void _EnemyComboTsutenkakuStart (int tmpmyid)
 	{
-		G_Ring.ChrList[tmpmyid].setStatusFlag( ChrStatus.STATUS_FLAG.STATUS_FLAG_COMBO_DATA_START );	// 判定LOG活用
+		G_Ring.ChrList[tmpmyid].setStatusFlag( ChrStatus.CHR_USESTS_SPABLON );	// 判定LOG活用
 		G_ChrBall[tmpmyid].SetCombo_Tsutenkaku();
 	}
 
@@ -821,7 +821,7 @@ public partial class SeqBattle : UIBase
 	}
 	
 	private void _EnemyComboDoubleBazookaStart(int _myid) {
-		G_Ring.ChrList[_myid].setStatusFlag( ChrStatus.STATUS_FLAG.STATUS_FLAG_COMBO_DATA_START );	// 判定LOG活用
+		G_Ring.ChrList[_myid].setStatusFlag( ChrStatus.CHR_USESTS_SPABLON );	// 判定LOG活用
 		G_ChrBall[_myid].SetCombo_DoubleBazooka();
 	}
 
@@ -889,7 +889,7 @@ public partial class SeqBattle : UIBase
 	{
 		bool bHitCheck = false;
 		
-		for (int enm_id = 0; enm_id < G_COMBAT_UNIT_MAX; enm_id++)
+		for (int enm_id = 0; enm_id < CHARA_MAX; enm_id++)
 		{
 			ChrStatus chr = G_Ring.ChrList[enm_id];
 			if(!isTargetChr(enm_id)) {			// 戦闘中以外
@@ -944,7 +944,7 @@ public partial class SeqBattle : UIBase
 	/// </summary>
 	public void DoubleBazookaBulletDamage(int _char_id, int _bullet_id, float _hit_len, float _combo_attack_rate)
 	{
-		for (int enm_id = 0; enm_id < G_COMBAT_UNIT_MAX; enm_id++)
+		for (int enm_id = 0; enm_id < CHARA_MAX; enm_id++)
 		{
 			ChrStatus chr = G_Ring.ChrList[enm_id];
 			if(!isTargetChr(enm_id)) {			// 戦闘中以外
@@ -980,7 +980,7 @@ public partial class SeqBattle : UIBase
 			
 
 			bool bnusFlg = false;
-			int atkdmg = (int)GetComboDmage(_char_id, enm_id, out bnusFlg);
+			int atkdmg = (int)GetComboDmage(_char_id, enm_id, ref bnusFlg);
 			// The effect is drawn halfway between the character and the bullet, not at the
 			// character's position.
 			Vector2 P4 = NikuMath.GetMedPoint(chr.nowpos2, b_pos);
@@ -1024,7 +1024,7 @@ public partial class SeqBattle : UIBase
 	{
 		// The enemy start flag is set only when the combo actually began.
 		if(G_ChrBall[tmpmyid].SetCombo_AssaultRifle(_combo_type)){
-			G_Ring.ChrList[tmpmyid].setStatusFlag( ChrStatus.STATUS_FLAG.STATUS_FLAG_COMBO_DATA_START );	// 判定LOG活用
+			G_Ring.ChrList[tmpmyid].setStatusFlag( ChrStatus.CHR_USESTS_SPABLON );	// 判定LOG活用
 		}
 	}
 
@@ -1034,7 +1034,7 @@ public partial class SeqBattle : UIBase
 		bool bnusFlg = false;
 		bool bHitCheck = false;
 		
-		for (int enm_id = 0; enm_id < G_COMBAT_UNIT_MAX; enm_id++)
+		for (int enm_id = 0; enm_id < CHARA_MAX; enm_id++)
 		{
 			ChrStatus chr = G_Ring.ChrList[enm_id];
 			if(!isTargetChr(enm_id)) {			// 戦闘中以外
@@ -1073,7 +1073,7 @@ public partial class SeqBattle : UIBase
 
 			Beltelio.Singleton<SoundManagerUI>.Instance.PlaySE(SeId.SE_22, 1f);
 
-			atkdmg = (int)GetComboDmage(_char_id, enm_id, out bnusFlg);
+			atkdmg = (int)GetComboDmage(_char_id, enm_id, ref bnusFlg);
 			
 			Vector2 P4 = NikuMath.GetMedPoint(chr.nowpos2, b_pos);
 			

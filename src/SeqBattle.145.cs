@@ -35,7 +35,7 @@ public partial class SeqBattle : UIBase
 		_spInfo.rcvMainBall.ClrOffsetPos();
 		yield return StartCoroutine(Fade.FloatFade(delegate(float _t)
 		{
-			_spInfo.rcvMainStatus.setNowPos(NikuEase.Lerp(startPos, endPos, _t), SetRunBla: false);
+			_spInfo.rcvMainStatus.setNowPos(NikuEase.Lerp(startPos, endPos, _t), _forceF: false);
 			// Adds an arc height of up to 200 on top of the straight line from start to end
 			// position.
 			_spInfo.rcvMainBall.SetOffsetPos(Vector2.up * NikuMath.LerpWave(0f, 200f, _t, NikuMath.EASINGWAVE.QuadWave));
@@ -75,16 +75,16 @@ public partial class SeqBattle : UIBase
 		yield return YieldInstructionCache.WaitForFixedUpdate;
 		List<Coroutine> coList = new List<Coroutine>();
 		coList.Add(StartCoroutine(RingCamera.Instance.zoomOutCoroutine(0.25f)));
-		_DispSpChrEffectJump(spFlag: true, _spInfo.atkMainId, _spInfo.atkSubId, _spInfo.rcvMainId);
+		_DispSpChrEffectJump(_b: true, _spInfo.atkMainId, _spInfo.atkSubId, _spInfo.rcvMainId);
 		coList.Add(StartCoroutine(DeadlyDriveResetPriority(_spInfo)));
 		DeadlyDriveAllEffectsOnOff(true, _spInfo.atkMainId, _spInfo.atkSubId);
-		_spInfo.atkMainBall.SetOffsetRotZ(0f, _bRotAnimeFlag: false);
-		_spInfo.atkSubBall.SetOffsetRotZ(0f, _bRotAnimeFlag: false);
+		_spInfo.atkMainBall.SetOffsetRotZ(0f, _centerF: false);
+		_spInfo.atkSubBall.SetOffsetRotZ(0f, _centerF: false);
 		// Only a surviving receiver is returned to its wait pose and has its effects restored.
 		if (isChrAlive(_spInfo.rcvMainId))
 		{
 			SetCharaPat(_spInfo.rcvMainId, NIKU_ENUMS.DISPPAT.WAIT);
-			_spInfo.rcvMainBall.SetOffsetRotZ(0f, _bRotAnimeFlag: false);
+			_spInfo.rcvMainBall.SetOffsetRotZ(0f, _centerF: false);
 			DeadlyDriveAllEffectsOnOff(true, _spInfo.rcvMainId);
 		}
 		yield return this.WaitForCoroutineGroup(coList);
@@ -108,7 +108,7 @@ public partial class SeqBattle : UIBase
 	{
 		XmaspringBazookaInfo xmaspringBazookaInfo = new XmaspringBazookaInfo(G_SklUseID, G_TagRunID, G_SkillType2);
 		SetCharaPat(xmaspringBazookaInfo.skillUseId, NIKU_ENUMS.DISPPAT.WAIT);
-		xmaspringBazookaInfo.skillUseBall.SetOffsetRotZ(0f, _bRotAnimeFlag: false);
+		xmaspringBazookaInfo.skillUseBall.SetOffsetRotZ(0f, _centerF: false);
 		SetPhaseSts(PHASE_STS.SKLEXECWAIT);
 		StartCoroutine(XmaspringBazookaMain(xmaspringBazookaInfo));
 	}
@@ -144,7 +144,7 @@ public partial class SeqBattle : UIBase
 	{
 		StartSP(NIKU_ENUMS.SP_STARTMODE.MODE2VSALL);
 		_spInfo.atkSubStatus.setStatusFlag(134217728uL);
-		_DispSpChrEffectDefault(bDisp: false);
+		_DispSpChrEffectDefault(_b: false);
 		XmaspringBazookaAllEffectsOnOff(_b: false, _spInfo.atkMainId, _spInfo.atkSubId);
 		G_AtkSpWait = 0f;
 		G_AtkSpCnt = 0;
@@ -252,14 +252,14 @@ public partial class SeqBattle : UIBase
 			if (_spInfo.presentObjList.ContainsKey(_spInfo.presentTypeNo))
 			{
 				spEffect = _spInfo.presentObjList[_spInfo.presentTypeNo];
-				spEffect.SetActive(active: true);
+				spEffect.SetActive(value: true);
 				spEffect.script.ChangeSprite(_spInfo.GetPresentTypeNo);
 			}
 			else
 			{
 				Transform Target = G_Transform.FindChild("LayerMove/LayerTOP/R3500");
 				spEffect = new SpSkillEffect<XmaspringBazookaAnime>(Target.gameObject, SpSkillEffectPrefabType.Main);
-				spEffect.SetActive(active: true);
+				spEffect.SetActive(value: true);
 				spEffect.script.ChangeSprite(_spInfo.GetPresentTypeNo);
 				_spInfo.secondsPresentObjList.Add(spEffect);
 			}
@@ -323,7 +323,7 @@ public partial class SeqBattle : UIBase
 				G_AtkSpWait = 0f;
 				_spInfo.atkSubBall.ShotFireOFF();
 				float angle = (float)_spInfo.atkSubStatus.getMoveDir() - 90f;
-				_spInfo.atkSubBall.SetOffsetRotZ(angle, _bRotAnimeFlag: true);
+				_spInfo.atkSubBall.SetOffsetRotZ(angle, _centerF: true);
 				if (G_AtkSpCnt < _boundNum)
 				{
 					_spInfo.atkSubBall.ShotFireON();
@@ -354,7 +354,7 @@ public partial class SeqBattle : UIBase
 				if (_spInfo.atkSubStatus.getDispPat() == NIKU_ENUMS.DISPPAT.ATACK)
 				{
 					SetCharaPat(_spInfo.atkSubId, NIKU_ENUMS.DISPPAT.WAIT);
-					_spInfo.atkSubBall.SetOffsetRotZ(0f, _bRotAnimeFlag: false);
+					_spInfo.atkSubBall.SetOffsetRotZ(0f, _centerF: false);
 				}
 				result = false;
 			}
@@ -427,7 +427,7 @@ public partial class SeqBattle : UIBase
 		{
 			_spInfo.atkMainBall.SetCommonJump(_spInfo.atkMainPos, _spInfo.atkMainInitialPos, 160f, 4f);
 		}
-		_spInfo.atkSubBall.SetOffsetRotZ(0f, _bRotAnimeFlag: false);
+		_spInfo.atkSubBall.SetOffsetRotZ(0f, _centerF: false);
 		_spInfo.atkSubBall.SetCommonJump(_spInfo.atkSubPos, _spInfo.atkSubInitialPos, 160f, 4f);
 		// Waits on both jumps. When the sub attacker is also the main one, the same ball is simply
 		// awaited twice.
@@ -454,13 +454,13 @@ public partial class SeqBattle : UIBase
 				}
 			}
 		}
-		_DispSpChrEffectDefault(bDisp: true);
+		_DispSpChrEffectDefault(_b: true);
 		// Clears the status flag set in SetUp, so the attacker's special state lasts only for the
 		// skill.
 		_spInfo.atkSubStatus.clrStatusFlag(134217728uL);
 		XmaspringBazookaAllEffectsOnOff(_b: true, _spInfo.atkMainId, _spInfo.atkSubId);
-		_spInfo.atkMainBall.SetOffsetRotZ(0f, _bRotAnimeFlag: false);
-		_spInfo.atkSubBall.SetOffsetRotZ(0f, _bRotAnimeFlag: false);
+		_spInfo.atkMainBall.SetOffsetRotZ(0f, _centerF: false);
+		_spInfo.atkSubBall.SetOffsetRotZ(0f, _centerF: false);
 	}
 
 	public void PhaseMuscleBandRollingStart()
@@ -516,7 +516,7 @@ public partial class SeqBattle : UIBase
 		});
 		execInfo.ApplyToAtk(delegate(ChrStatus chrStatus)
 		{
-			chrStatus.chrBall.SetOffsetRotZ(0f, _bRotAnimeFlag: false);
+			chrStatus.chrBall.SetOffsetRotZ(0f, _centerF: false);
 		});
 		execInfo.ApplyToAtk(delegate(ChrStatus chrStatus)
 		{
@@ -525,9 +525,9 @@ public partial class SeqBattle : UIBase
 		execInfo.ApplyToAtk(delegate(ChrStatus _chrStatus)
 		{
 			_chrStatus.chrBall.BackFireStop();
-			_chrStatus.chrBall._DispBossFire(_isDisp: false);
+			_chrStatus.chrBall._DispBossFire(_b: false);
 		});
-		_DispSpChrEffectDefaultChrId(bDisp: false, execInfo.atkMainId, execInfo.atkSubId);
+		_DispSpChrEffectDefaultChrId(_b: false, execInfo.atkMainId, execInfo.atkSubId);
 	}
 
 	private IEnumerator _MuscleBandRolling_ChangePriority(bool _isMainInFront, MuscleBandRollingInfo execInfo)

@@ -20,7 +20,7 @@ public partial class SeqBattle : UIBase
 		// the enemy's status unchanged.
 		if (G_ChrBall[tmpmyid].SetCombo_NinjaSword() == true)
 		{
-			G_Ring.ChrList[tmpmyid].setStatusFlag(STS_BIT.COMBO | STS_BIT.WAIT);
+			G_Ring.ChrList[tmpmyid].setStatusFlag(ChrStatus.CHR_USESTS_SPABLON);
 		}
 	}
 
@@ -193,7 +193,7 @@ public partial class SeqBattle : UIBase
 
 	private void _EnemyComboBigTuskDrillStart(int tmpmyid)
 	{
-		G_Ring.ChrList[tmpmyid].setStatusFlag(STS_BIT.COMBO | STS_BIT.WAIT);
+		G_Ring.ChrList[tmpmyid].setStatusFlag(ChrStatus.CHR_USESTS_SPABLON);
 		G_ChrBall[tmpmyid].SetCombo_BigTuskDrill();
 	}
 
@@ -330,7 +330,7 @@ public partial class SeqBattle : UIBase
 
 	private void _EnemyComboShikyouTaisatuFuujiStart(int tmpmyid)
 	{
-		G_Ring.ChrList[tmpmyid].setStatusFlag(STS_BIT.COMBO | STS_BIT.WAIT);
+		G_Ring.ChrList[tmpmyid].setStatusFlag(ChrStatus.CHR_USESTS_SPABLON);
 		G_ChrBall[tmpmyid].SetCombo_ShikyouTaisatsu();
 	}
 
@@ -357,7 +357,7 @@ public partial class SeqBattle : UIBase
 		//相手に対してヒット済として登録(HitCheckList:HitCheckを使うとヒット済リストに入れ忘れる恐れあり)
 		HitManager.setHit(_atkId, _rcvId, _revcref.nowpos2);
 
-		_atkcref.setStatusFlag(STS_BIT.ACT);
+		_atkcref.setStatusFlag(ChrStatus.CHR_USESTS_HITCOMBO);
 
 		//この攻撃によるダメージの計算、更新を行う
 		_damage = (int)COMBO_UpdateDmage(_rcvId, _atkId, _damage);
@@ -397,7 +397,7 @@ public partial class SeqBattle : UIBase
 
 	private void _EnemyComboJaakuChojinSinStart(int tmpmyid)
 	{
-		G_Ring.ChrList[tmpmyid].setStatusFlag(STS_BIT.COMBO | STS_BIT.WAIT);
+		G_Ring.ChrList[tmpmyid].setStatusFlag(ChrStatus.CHR_USESTS_SPABLON);
 		G_ChrBall[tmpmyid].SetCombo_EvilForGod();
 	}
 
@@ -424,7 +424,7 @@ public partial class SeqBattle : UIBase
 
 	private void _EnemyComboTeslaPower2Start(int _myid)
 	{
-		G_Ring.ChrList[_myid].setStatusFlag(STS_BIT.COMBO | STS_BIT.WAIT);
+		G_Ring.ChrList[_myid].setStatusFlag(ChrStatus.CHR_USESTS_SPABLON);
 		G_ChrBall[_myid].SetCombo_TeslaPower2();
 	}
 
@@ -465,7 +465,7 @@ public partial class SeqBattle : UIBase
 			//相手に対してヒット済として登録(HitCheckList:HitCheckを使うとヒット済リストに入れ忘れる恐れあり)
 			HitManager.setHit(_atkid, _hitid, _hcref.nowpos2);
 
-			G_Ring.ChrList[_atkid].setStatusFlag(STS_BIT.ACT);
+			G_Ring.ChrList[_atkid].setStatusFlag(ChrStatus.CHR_USESTS_HITCOMBO);
 
 			//この攻撃によるダメージの計算、更新を行う
 			_damage = (int)COMBO_UpdateDmage(_hitid, _atkid, _damage);
@@ -505,7 +505,7 @@ public partial class SeqBattle : UIBase
 
 	private void _EnemyComboVitalRiotoGeneticStart(int tmpmyid)
 	{
-		G_Ring.ChrList[tmpmyid].setStatusFlag(STS_BIT.COMBO | STS_BIT.WAIT);
+		G_Ring.ChrList[tmpmyid].setStatusFlag(ChrStatus.CHR_USESTS_SPABLON);
 		G_ChrBall[tmpmyid].SetCombo_VitalRiotoGenetic();
 	}
 
@@ -532,7 +532,7 @@ public partial class SeqBattle : UIBase
 
 	private void _EnemyComboSuspensionBootsStart(int tmpmyid)
 	{
-		G_Ring.ChrList[tmpmyid].setStatusFlag(STS_BIT.COMBO | STS_BIT.WAIT);
+		G_Ring.ChrList[tmpmyid].setStatusFlag(ChrStatus.CHR_USESTS_SPABLON);
 		G_ChrBall[tmpmyid].SetCombo_SuspensionBoots();
 	}
 
@@ -559,7 +559,7 @@ public partial class SeqBattle : UIBase
 
 	private void _EnemyComboCrowBeakStart(int tmpmyid)
 	{
-		G_Ring.ChrList[tmpmyid].setStatusFlag(STS_BIT.COMBO | STS_BIT.WAIT);
+		G_Ring.ChrList[tmpmyid].setStatusFlag(ChrStatus.CHR_USESTS_SPABLON);
 		G_ChrBall[tmpmyid].SetCombo_CrowBeak();
 	}
 
@@ -621,7 +621,7 @@ public partial class SeqBattle : UIBase
 	{
 		if (G_ChrBall[tmpmyid].SetCombo_TurbinStorm() == true)
 		{
-			G_Ring.ChrList[tmpmyid].setStatusFlag(STS_BIT.COMBO | STS_BIT.WAIT);
+			G_Ring.ChrList[tmpmyid].setStatusFlag(ChrStatus.CHR_USESTS_SPABLON);
 		}
 	}
 
@@ -733,7 +733,7 @@ public partial class SeqBattle : UIBase
 		//強制的に使う
 		_mycref.setComboDataUse(ComboData.Type.AshuraGyorai, tmpmyid);
 
-		_mycref.setStatusFlag(STS_BIT.COMBO | STS_BIT.WAIT);
+		_mycref.setStatusFlag(ChrStatus.CHR_USESTS_SPABLON);
 
 		// Move speed is set to a tenth of the character's base speed, taking break state into
 		// account.
@@ -782,7 +782,7 @@ public partial class SeqBattle : UIBase
 			HitManager.setHit(_atkid, i, _c_ref.nowpos2);
 			HitManager.setHit(i, _atkid, _c_ref.nowpos2);
 
-			_mycref.setStatusFlag(STS_BIT.ACT);
+			_mycref.setStatusFlag(ChrStatus.CHR_USESTS_HITCOMBO);
 
 			//この攻撃によるダメージの計算、更新を行う
 			_damage = (int)COMBO_UpdateDmage(i, _atkid, _damage);
@@ -828,7 +828,7 @@ public partial class SeqBattle : UIBase
 
 	private void _EnemyComboElkHornScissorsStart(int tmpmyid)
 	{
-		G_Ring.ChrList[tmpmyid].setStatusFlag(STS_BIT.COMBO | STS_BIT.WAIT);
+		G_Ring.ChrList[tmpmyid].setStatusFlag(ChrStatus.CHR_USESTS_SPABLON);
 		G_ChrBall[tmpmyid].SetCombo_ElkHornScissors();
 	}
 
@@ -951,7 +951,7 @@ public partial class SeqBattle : UIBase
 
 		if (mycref.chrBall.SetCombo_PolaNail(_combo_type) == true)
 		{
-			mycref.setStatusFlag(STS_BIT.COMBO | STS_BIT.WAIT);
+			mycref.setStatusFlag(ChrStatus.CHR_USESTS_SPABLON);
 		}
 	}
 
@@ -1046,7 +1046,7 @@ public partial class SeqBattle : UIBase
 
 	private void _EnemyComboTeiohJabarashuStart(int tmpmyid)
 	{
-		G_Ring.ChrList[tmpmyid].setStatusFlag(STS_BIT.COMBO | STS_BIT.WAIT);
+		G_Ring.ChrList[tmpmyid].setStatusFlag(ChrStatus.CHR_USESTS_SPABLON);
 		G_ChrBall[tmpmyid].SetCombo_TeiohJabarashu();
 	}
 
@@ -1075,7 +1075,7 @@ public partial class SeqBattle : UIBase
 
 	private void _EnemyComboMantarouAirStart(int tmpmyid)
 	{
-		G_Ring.ChrList[tmpmyid].setStatusFlag(STS_BIT.COMBO | STS_BIT.WAIT);
+		G_Ring.ChrList[tmpmyid].setStatusFlag(ChrStatus.CHR_USESTS_SPABLON);
 		G_ChrBall[tmpmyid].SetCombo_MantarouAir();
 	}
 }

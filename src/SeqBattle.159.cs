@@ -443,7 +443,7 @@ public partial class SeqBattle : UIBase {
         // receiver goes to the opposite rope.
         float ropeVectorModifier    = (horizontalModifier >= 0) ? 300.0f : -300.0f;
         var ropePos                 = verticalOffset + Vector2.right * ropeVectorModifier;   
-        var ropeDir                 = (horizontalModifier < 0) ? NIKU_ENUMS.NIKUDIR.LEFT : NIKU_ENUMS.NIKUDIR.RIGHT;
+        var ropeDir                 = (horizontalModifier < 0) ? NIKU_ENUMS.NIKUDIR.LT : NIKU_ENUMS.NIKUDIR.RT;
 
         var currentAtkPos           = chrStatus.nowpos2;
         var travelVector            = ropePos - currentAtkPos;
@@ -474,7 +474,7 @@ public partial class SeqBattle : UIBase {
         var ropeVector = (execInfo.HorizontalModifier > 0) ? -Vector2.right * 300.0f : Vector2.right * 300.0f;
         
         var ropePos    = new Vector2(0.0f, execInfo.rcvMainStatus.nowpos2.y) + ropeVector;
-        var ropeDir    = execInfo.HorizontalModifier > 0 ? NIKU_ENUMS.NIKUDIR.LEFT : NIKU_ENUMS.NIKUDIR.RIGHT;
+        var ropeDir    = execInfo.HorizontalModifier > 0 ? NIKU_ENUMS.NIKUDIR.LT : NIKU_ENUMS.NIKUDIR.RT;
 
         var currentRcvPos = execInfo.rcvMainStatus.nowpos2;
         var travelVector  = ropePos - currentRcvPos;

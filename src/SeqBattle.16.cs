@@ -186,7 +186,7 @@ public partial class SeqBattle : UIBase {
 
 	private void _EnemyComboScrewDriverStart(int tmpmyid)
 	{
-		G_Ring.ChrList[tmpmyid].setStatusFlag((long)STATUS_FLAG.AKAZISAMA);
+		G_Ring.ChrList[tmpmyid].setStatusFlag(ChrStatus.CHR_USESTS_SPABLON);
 		//コンボ用アニメーションへ変更
 		G_ChrBall[tmpmyid].SetCombo_ScrewDriver();
 	}
@@ -288,7 +288,7 @@ public partial class SeqBattle : UIBase {
 
 	private void _EnemyComboDiamondDust2Start(int tmpmyid)
 	{
-		G_Ring.ChrList[tmpmyid].setStatusFlag((long)STATUS_FLAG.AKAZISAMA);
+		G_Ring.ChrList[tmpmyid].setStatusFlag(ChrStatus.CHR_USESTS_SPABLON);
 		//コンボ用アニメーションへ変更
 		G_ChrBall[tmpmyid].SetCombo_DiamondDust2();
 	}
@@ -328,7 +328,7 @@ public partial class SeqBattle : UIBase {
 		ChrStatus enemySrc = G_Ring.ChrList[tmpmyid];
 		// Unlike the other enemy starts, this one also sets the combo data, fixed to DevilShark.
 		enemySrc.setComboDataUse(Niku.Models.Data.ComboData.Type.DevilShark, tmpmyid);
-		G_Ring.ChrList[tmpmyid].setStatusFlag((long)STATUS_FLAG.AKAZISAMA);
+		G_Ring.ChrList[tmpmyid].setStatusFlag(ChrStatus.CHR_USESTS_SPABLON);
 		//コンボ用アニメーションへ変更
 		G_ChrBall[tmpmyid].SetCombo_DevilShark();
 	}
@@ -365,7 +365,7 @@ public partial class SeqBattle : UIBase {
 
 	private void _EnemyComboGroundImpactStart(int tmpmyid)
 	{
-		G_Ring.ChrList[tmpmyid].setStatusFlag((long)STATUS_FLAG.AKAZISAMA);
+		G_Ring.ChrList[tmpmyid].setStatusFlag(ChrStatus.CHR_USESTS_SPABLON);
 		//コンボ用アニメーションへ変更
 		G_ChrBall[tmpmyid].SetCombo_GroundImpact();
 	}
@@ -448,7 +448,7 @@ public partial class SeqBattle : UIBase {
 
 	private void _EnemyComboMurderMistStart(int tmpmyid)
 	{
-		G_Ring.ChrList[tmpmyid].setStatusFlag((long)STATUS_FLAG.AKAZISAMA);
+		G_Ring.ChrList[tmpmyid].setStatusFlag(ChrStatus.CHR_USESTS_SPABLON);
 		//コンボ用アニメーションへ変更
 		G_ChrBall[tmpmyid].SetCombo_MurderMist();
 	}
@@ -513,7 +513,7 @@ public partial class SeqBattle : UIBase {
 
 	private void _EnemyComboHandSawStart(int tmpmyid)
 	{
-		G_Ring.ChrList[tmpmyid].setStatusFlag((long)STATUS_FLAG.AKAZISAMA);
+		G_Ring.ChrList[tmpmyid].setStatusFlag(ChrStatus.CHR_USESTS_SPABLON);
 		//コンボ用アニメーションへ変更
 		G_ChrBall[tmpmyid].SetCombo_HandSaw();
 	}
@@ -596,7 +596,7 @@ public partial class SeqBattle : UIBase {
 
 	private void _EnemyComboSpiderWebBellStart(int tmpmyid)
 	{
-		G_Ring.ChrList[tmpmyid].setStatusFlag((long)STATUS_FLAG.AKAZISAMA);
+		G_Ring.ChrList[tmpmyid].setStatusFlag(ChrStatus.CHR_USESTS_SPABLON);
 		//コンボ用アニメーションへ変更
 		G_ChrBall[tmpmyid].SetCombo_SpiderWebBell();
 	}
@@ -656,7 +656,7 @@ public partial class SeqBattle : UIBase {
 
 	private void _EnemyComboGiantHandStart(int tmpmyid)
 	{
-		G_Ring.ChrList[tmpmyid].setStatusFlag((long)STATUS_FLAG.AKAZISAMA);
+		G_Ring.ChrList[tmpmyid].setStatusFlag(ChrStatus.CHR_USESTS_SPABLON);
 		//コンボ用アニメーションへ変更
 		G_ChrBall[tmpmyid].SetCombo_GiantHand();
 	}
@@ -678,7 +678,7 @@ public partial class SeqBattle : UIBase {
 			HitManager.setHit(_atkId, _rcvId, c_TagetStatus.nowpos2);
 			// The attacker is flagged with KILL_COMBO on every hit, whether or not the target
 			// dies.
-			G_Ring.ChrList[_atkId].setStatusFlag((long)STATUS_FLAG.KILL_COMBO);
+			G_Ring.ChrList[_atkId].setStatusFlag(ChrStatus.CHR_USESTS_HITCOMBO);
 			Hit_int c_Dmage = COMBO_UpdateDmage(_rcvId, _atkId, hit_Dmage);
 			SetHitDmagePos(_rcvId, _atkId, c_Dmage, true, false, true);
 			G_ChrBall[_rcvId].SetKnockBack();
@@ -722,7 +722,7 @@ public partial class SeqBattle : UIBase {
 
 	private void _EnemyComboWeaponAttackStart(int tmpmyid)
 	{
-		G_Ring.ChrList[tmpmyid].setStatusFlag((long)STATUS_FLAG.AKAZISAMA);
+		G_Ring.ChrList[tmpmyid].setStatusFlag(ChrStatus.CHR_USESTS_SPABLON);
 		//コンボ用アニメーションへ変更
 		G_ChrBall[tmpmyid].SetCombo_WeaponAttack();
 	}
@@ -758,7 +758,7 @@ public partial class SeqBattle : UIBase {
 
 	private void _EnemyComboKagehoushiBodyPressStart(int tmpmyid)
 	{
-		G_Ring.ChrList[tmpmyid].setStatusFlag((long)STATUS_FLAG.AKAZISAMA);
+		G_Ring.ChrList[tmpmyid].setStatusFlag(ChrStatus.CHR_USESTS_SPABLON);
 		//コンボ用アニメーションへ変更
 		G_ChrBall[tmpmyid].SetCombo_KagehoushiBodyPress();
 	}
@@ -778,7 +778,7 @@ public partial class SeqBattle : UIBase {
 			SetComboHitEffect(_atkId, _rcvId, c_TagetStatus.nowpos2, hit_Break, c_TagetStatus);
 			Singleton<SoundManagerUI>.Instance.PlaySE(SeId.SE_25, 1f);
 			HitManager.setHit(_atkId, _rcvId, c_TagetStatus.nowpos2);
-			G_Ring.ChrList[_atkId].setStatusFlag((long)STATUS_FLAG.KILL_COMBO);
+			G_Ring.ChrList[_atkId].setStatusFlag(ChrStatus.CHR_USESTS_HITCOMBO);
 			Hit_int c_Dmage = COMBO_UpdateDmage(_rcvId, _atkId, hit_Dmage);
 			SetHitDmagePos(_rcvId, _atkId, c_Dmage, true, false, true);
 			G_ChrBall[_rcvId].SetKnockBack();
@@ -816,7 +816,7 @@ public partial class SeqBattle : UIBase {
 
     private void _EnemyComboKagehoushiMissileKickStart(int tmpmyid)
     {
-        G_Ring.ChrList[tmpmyid].setStatusFlag((long)STATUS_FLAG.AKAZISAMA);
+        G_Ring.ChrList[tmpmyid].setStatusFlag(ChrStatus.CHR_USESTS_SPABLON);
         //コンボ用アニメーションへ変更
         G_ChrBall[tmpmyid].SetCombo_KagehoushiMissileKick();
     }
@@ -835,7 +835,7 @@ public partial class SeqBattle : UIBase {
             SetComboHitEffect(_atkId, _rcvId, nHitPos, hit_Break, c_TagetStatus);
             Singleton<SoundManagerUI>.Instance.PlaySE(SeId.SE_25, 1f);
             HitManager.setHit(_atkId, _rcvId, c_TagetStatus.nowpos2);
-            G_Ring.ChrList[_atkId].setStatusFlag((long)STATUS_FLAG.KILL_COMBO);
+            G_Ring.ChrList[_atkId].setStatusFlag(ChrStatus.CHR_USESTS_HITCOMBO);
             Hit_int c_Dmage = COMBO_UpdateDmage(_rcvId, _atkId, hit_Dmage);
             SetHitDmagePos(_rcvId, _atkId, c_Dmage, true, false, true);
             G_ChrBall[_rcvId].SetKnockBack();
@@ -875,7 +875,7 @@ public partial class SeqBattle : UIBase {
 
 	private void _EnemyComboRisingDragonStart(int _myId)
 	{
-		G_Ring.ChrList[_myId].setStatusFlag((long)STATUS_FLAG.AKAZISAMA);
+		G_Ring.ChrList[_myId].setStatusFlag(ChrStatus.CHR_USESTS_SPABLON);
 		//コンボ用アニメーションへ変更
 		G_ChrBall[_myId].SetCombo_RisingDragon();
 	}
@@ -913,7 +913,7 @@ public partial class SeqBattle : UIBase {
 
 	private void _EnemyComboHenshinPlacardStart(int _myId)
 	{
-		G_Ring.ChrList[_myId].setStatusFlag((long)STATUS_FLAG.AKAZISAMA);
+		G_Ring.ChrList[_myId].setStatusFlag(ChrStatus.CHR_USESTS_SPABLON);
 		//コンボ用アニメーションへ変更
 		G_ChrBall[_myId].SetCombo_HenshinPlacard();
 	}
@@ -950,7 +950,7 @@ public partial class SeqBattle : UIBase {
 
     private void _EnemyComboShieldAttackStart(int _myId)
     {
-        G_Ring.ChrList[_myId].setStatusFlag((long)STATUS_FLAG.AKAZISAMA);
+        G_Ring.ChrList[_myId].setStatusFlag(ChrStatus.CHR_USESTS_SPABLON);
         //コンボ用アニメーションへ変更
         G_ChrBall[_myId].SetCombo_ShieldAttack();
     }
@@ -985,7 +985,7 @@ public partial class SeqBattle : UIBase {
 
     private void _EnemyComboOgeretsuSappouStart(int tmpmyid)
     {
-        G_Ring.ChrList[tmpmyid].setStatusFlag((long)STATUS_FLAG.AKAZISAMA);
+        G_Ring.ChrList[tmpmyid].setStatusFlag(ChrStatus.CHR_USESTS_SPABLON);
         //コンボ用アニメーションへ変更
         G_ChrBall[tmpmyid].SetCombo_OgeretsuSappou();
     }

@@ -33,7 +33,7 @@ public partial class SeqBattle : UIBase
         /// The rope pulled is chosen only by the sign of the receiver's starting x. It does not
         /// compare against the attacker, so a receiver at exactly x = 0 counts as LEFT.
         /// </summary>
-        public NIKU_ENUMS.NIKUDIR PulledRope { get { return rcvInitialPos.x > 0 ? NIKU_ENUMS.NIKUDIR.RIGHT : NIKU_ENUMS.NIKUDIR.LEFT; } }
+        public NIKU_ENUMS.NIKUDIR PulledRope { get { return rcvInitialPos.x > 0 ? NIKU_ENUMS.NIKUDIR.RT : NIKU_ENUMS.NIKUDIR.LT; } }
         public int PunchComboTimes { get { return 4; } }
         public float SpinAngle { get { return 160f; } }
 

@@ -81,7 +81,7 @@ public partial class SeqBattle : UIBase
     /// </summary>
     private void _EnemyComboNoseChopStart(int tmpmyid)
     {
-        G_Ring.ChrList[tmpmyid].setStatusFlag((ulong)BS_ENEMYFLAG.IN_COMBO);
+        G_Ring.ChrList[tmpmyid].setStatusFlag(ChrStatus.CHR_USESTS_SPABLON);
 
         // -- 演出を再生
         G_ChrBall[tmpmyid].SetCombo_NoseChop();
@@ -139,7 +139,7 @@ public partial class SeqBattle : UIBase
     }
     private void _EnemyComboFistDropStart(int _myId)
     {
-        G_Ring.ChrList[_myId].setStatusFlag((ulong)BS_ENEMYFLAG.IN_COMBO);
+        G_Ring.ChrList[_myId].setStatusFlag(ChrStatus.CHR_USESTS_SPABLON);
         G_ChrBall[_myId].SetCombo_FistDrop();
     }
     //−−−−−−−
@@ -172,7 +172,7 @@ public partial class SeqBattle : UIBase
     private void _EnemyComboSpaceFalconStart(int _myId)
     {
         var atkStatus = G_Ring.ChrList[_myId];
-        atkStatus.setStatusFlag((ulong)BS_ENEMYFLAG.IN_COMBO);
+        atkStatus.setStatusFlag(ChrStatus.CHR_USESTS_SPABLON);
         atkStatus.chrBall.SetCombo_SpaceFalcon();
     }
     //−−−−−−−
@@ -219,7 +219,7 @@ public partial class SeqBattle : UIBase
                 // Both directions are recorded so that a counter-hit from the target is also
                 // blocked for the rest of this contact.
                 HitManager.setHit(i, _atkid, dstStatus.nowpos2);
-                atkStatus.setStatusFlag((ulong)BS_ENEMYFLAG.IN_ATTACK_HIT);
+                atkStatus.setStatusFlag(ChrStatus.CHR_USESTS_HITCOMBO);
                 //--ダメージ数値表示
                 nDmage = (int)COMBO_UpdateDmage(i, _atkid, nDmage);
                 Beltelio.Singleton<SoundManagerUI>.Instance.PlaySE(SeId.SE_23, 1f);
@@ -257,7 +257,7 @@ public partial class SeqBattle : UIBase
     }
     private void _EnemyComboLongHornBoomerangStart(int _myId)
     {
-        G_Ring.ChrList[_myId].setStatusFlag((ulong)BS_ENEMYFLAG.IN_COMBO);
+        G_Ring.ChrList[_myId].setStatusFlag(ChrStatus.CHR_USESTS_SPABLON);
         G_ChrBall[_myId].SetCombo_LongHornBoomerang();
     }
     //−−−−−−−
@@ -288,7 +288,7 @@ public partial class SeqBattle : UIBase
     }
     private void _EnemyComboDragonBiteStart(int tmpmyid)
     {
-        G_Ring.ChrList[tmpmyid].setStatusFlag((ulong)BS_ENEMYFLAG.IN_COMBO);
+        G_Ring.ChrList[tmpmyid].setStatusFlag(ChrStatus.CHR_USESTS_SPABLON);
         G_ChrBall[tmpmyid].SetCombo_DragonBite();
     }
     public void DragonBiteHit(int initiatorId, int targetId, Vector2 bitePos)
@@ -337,7 +337,7 @@ public partial class SeqBattle : UIBase
     }
     private void _EnemyComboHeadbuttTodomeStart(int _myId)
     {
-        G_Ring.ChrList[_myId].setStatusFlag((ulong)BS_ENEMYFLAG.IN_COMBO);
+        G_Ring.ChrList[_myId].setStatusFlag(ChrStatus.CHR_USESTS_SPABLON);
         G_ChrBall[_myId].SetCombo_HeadbuttTodome();
     }
     //−−−−−−−
@@ -379,7 +379,7 @@ public partial class SeqBattle : UIBase
 
         Beltelio.Singleton<SoundManagerUI>.Instance.PlaySE(SeId.SE_25, 1f);
 
-        atkStatus.setStatusFlag((ulong)BS_ENEMYFLAG.IN_ATTACK_HIT);
+        atkStatus.setStatusFlag(ChrStatus.CHR_USESTS_HITCOMBO);
 
 
         //--ダメージ数値表示
@@ -416,7 +416,7 @@ public partial class SeqBattle : UIBase
     private void _EnemyComboFinalDropKickStart(int _myId)
     {
         var atkStatus = G_Ring.ChrList[_myId];
-        atkStatus.setStatusFlag((ulong)BS_ENEMYFLAG.IN_COMBO);
+        atkStatus.setStatusFlag(ChrStatus.CHR_USESTS_SPABLON);
         atkStatus.chrBall.SetCombo_FinalDropKick();
     }
     //−−−−−−−
@@ -458,7 +458,7 @@ public partial class SeqBattle : UIBase
                 HitManager.setHit(_atkid, i, dstStatus.nowpos2);
                 HitManager.setHit(i, _atkid, dstStatus.nowpos2);
 
-                atkStatus.setStatusFlag((ulong)BS_ENEMYFLAG.IN_ATTACK_HIT);
+                atkStatus.setStatusFlag(ChrStatus.CHR_USESTS_HITCOMBO);
                 //--ダメージ数値表示
                 nDmage = (int)COMBO_UpdateDamageWithAddStatus(i, _atkid, nDmage);
                 Beltelio.Singleton<SoundManagerUI>.Instance.PlaySE(SeId.SE_23, 1f);
@@ -497,7 +497,7 @@ public partial class SeqBattle : UIBase
     }
     private void _EnemyComboThunderSpearStart(int _myId)
     {
-        G_Ring.ChrList[_myId].setStatusFlag((ulong)BS_ENEMYFLAG.IN_COMBO);
+        G_Ring.ChrList[_myId].setStatusFlag(ChrStatus.CHR_USESTS_SPABLON);
         G_ChrBall[_myId].SetCombo_ThunderSpear();
     }
     //−−−−−−−
@@ -536,7 +536,7 @@ public partial class SeqBattle : UIBase
                 HitManager.setHit(_atkid, i, dstStatus.nowpos2);
                 HitManager.setHit(i, _atkid, dstStatus.nowpos2);
 
-                atkStatus.setStatusFlag((ulong)BS_ENEMYFLAG.IN_ATTACK_HIT);
+                atkStatus.setStatusFlag(ChrStatus.CHR_USESTS_HITCOMBO);
                 //--ダメージ数値表示
                 nDmage = (int)COMBO_UpdateDmage(i, _atkid, nDmage);
                 Beltelio.Singleton<SoundManagerUI>.Instance.PlaySE(SeId.SE_23, 1f);
@@ -572,7 +572,7 @@ public partial class SeqBattle : UIBase
     }
     private void _EnemyComboWingCutterStart(int tmpmyid)
     {
-        G_Ring.ChrList[tmpmyid].setStatusFlag((ulong)BS_ENEMYFLAG.IN_COMBO);
+        G_Ring.ChrList[tmpmyid].setStatusFlag(ChrStatus.CHR_USESTS_SPABLON);
         G_ChrBall[tmpmyid].SetCombo_WingCutter();
     }
     //−−−−−−−
@@ -621,7 +621,7 @@ public partial class SeqBattle : UIBase
     }
     private void _EnemyComboSpinKickStart(int _myId)
     {
-        G_Ring.ChrList[_myId].setStatusFlag((ulong)BS_ENEMYFLAG.IN_COMBO);
+        G_Ring.ChrList[_myId].setStatusFlag(ChrStatus.CHR_USESTS_SPABLON);
         G_ChrBall[_myId].SetCombo_SpinKick();
     }
     //−−−−−−−
@@ -652,7 +652,7 @@ public partial class SeqBattle : UIBase
     }
     private void _EnemyComboHeadbuttStart(int _myId)
     {
-        G_Ring.ChrList[_myId].setStatusFlag((ulong)BS_ENEMYFLAG.IN_COMBO);
+        G_Ring.ChrList[_myId].setStatusFlag(ChrStatus.CHR_USESTS_SPABLON);
         G_ChrBall[_myId].SetCombo_Headbutt();
     }
     //−−−−−−−
@@ -684,7 +684,7 @@ public partial class SeqBattle : UIBase
 
         Beltelio.Singleton<SoundManagerUI>.Instance.PlaySE(SeId.SE_20, 1f);
 
-        atkStatus.setStatusFlag((ulong)BS_ENEMYFLAG.IN_ATTACK_HIT);
+        atkStatus.setStatusFlag(ChrStatus.CHR_USESTS_HITCOMBO);
 
         //--ダメージ数値表示
         if (ComboType.Headbutt == _comboType)
@@ -722,7 +722,7 @@ public partial class SeqBattle : UIBase
     }
     private void _EnemyComboRexBiteStart(int _myId)
     {
-        G_Ring.ChrList[_myId].setStatusFlag((ulong)BS_ENEMYFLAG.IN_COMBO);
+        G_Ring.ChrList[_myId].setStatusFlag(ChrStatus.CHR_USESTS_SPABLON);
         G_ChrBall[_myId].SetCombo_RexBite();
     }
     //−−−−−−−
@@ -772,7 +772,7 @@ public partial class SeqBattle : UIBase
     }
     private void _EnemyComboFlavorPotatoAttackStart(int _myId)
     {
-        G_Ring.ChrList[_myId].setStatusFlag((ulong)BS_ENEMYFLAG.IN_COMBO);
+        G_Ring.ChrList[_myId].setStatusFlag(ChrStatus.CHR_USESTS_SPABLON);
         G_ChrBall[_myId].SetCombo_FlavorPotatoAttack();
     }
     //−−−−−−−
@@ -799,7 +799,7 @@ public partial class SeqBattle : UIBase
 
         Beltelio.Singleton<SoundManagerUI>.Instance.PlaySE(SeId.SE_20, 1.0f);
 
-        atkstatus.setStatusFlag((ulong)BS_ENEMYFLAG.IN_ATTACK_HIT);
+        atkstatus.setStatusFlag(ChrStatus.CHR_USESTS_HITCOMBO);
 
         //--ダメージ数値表示
         _dmage = (int)COMBO_UpdateDamageWithAddStatus(_hitid, _atkid, _dmage);
@@ -833,7 +833,7 @@ public partial class SeqBattle : UIBase
     }
     private void _EnemyComboDiamondCircleStart(int _myId)
     {
-        G_Ring.ChrList[_myId].setStatusFlag((ulong)BS_ENEMYFLAG.IN_COMBO);
+        G_Ring.ChrList[_myId].setStatusFlag(ChrStatus.CHR_USESTS_SPABLON);
         G_ChrBall[_myId].SetCombo_DiamondCircle();
     }
     //−−−−−−−
@@ -862,7 +862,7 @@ public partial class SeqBattle : UIBase
     }
     private void _EnemyBatteryClawStart(int _myId)
     {
-        G_Ring.ChrList[_myId].setStatusFlag((ulong)BS_ENEMYFLAG.IN_COMBO);
+        G_Ring.ChrList[_myId].setStatusFlag(ChrStatus.CHR_USESTS_SPABLON);
         G_ChrBall[_myId].SetCombo_BatteryClaw();
     }
     //−−−−−−−
@@ -890,7 +890,7 @@ public partial class SeqBattle : UIBase
         //--多段ヒットターゲット     
         HitManager.setHit(_atkid, _hitid, hitstatus.nowpos);
 
-        atkstatus.setStatusFlag((ulong)BS_ENEMYFLAG.IN_ATTACK_HIT);
+        atkstatus.setStatusFlag(ChrStatus.CHR_USESTS_HITCOMBO);
 
         //--ダメージ数値表示
         nDmage = (int)COMBO_UpdateDamageWithAddStatus(_hitid, _atkid, nDmage);
@@ -927,7 +927,7 @@ public partial class SeqBattle : UIBase
 
     private void _EnemyComboMotorKickStart(int tmpmyid)
     {
-        G_Ring.ChrList[tmpmyid].setStatusFlag((ulong)BS_ENEMYFLAG.IN_COMBO);
+        G_Ring.ChrList[tmpmyid].setStatusFlag(ChrStatus.CHR_USESTS_SPABLON);
 
         // -- 演出を再生
         G_ChrBall[tmpmyid].SetCombo_MotorKick();
@@ -1056,7 +1056,7 @@ public partial class SeqBattle : UIBase
     
     private void _EnemyComboPowerVacuumStart(int _myId)
     {
-        G_Ring.ChrList[_myId].setStatusFlag((ulong)BS_ENEMYFLAG.IN_COMBO);
+        G_Ring.ChrList[_myId].setStatusFlag(ChrStatus.CHR_USESTS_SPABLON);
         G_ChrBall[_myId].SetCombo_PowerVacuum();
     }
     //--------------------------------

@@ -352,10 +352,10 @@ public partial class SeqBattle : UIBase
 			this.RibsEffect.script.SetPriority(3800);
 			this.RibsEffect.localPosition = Vector3.down * 70.0f;
 
-			this.Niels = new SpSkillEffect<UIWidget>(this.atkBall.G_TransChrBase.gameObject, SpSkillEffectPrefabType.Other, Effect_name:"Niels");
+			this.Niels = new SpSkillEffect<UIWidget>(this.atkBall.G_TransChrBase.gameObject, SpSkillEffectPrefabType.Other, prefabName: "Niels");
 			// PunchCombo is parented to the particle effect object, not the attacker, so it does
 			// not follow the attacker's transform.
-			this.PunchCombo = new SpSkillEffect<SanzuRiverPunch>(ParticleEffect.Instance.gameObject, SpSkillEffectPrefabType.Other, Effect_name: "PunchCombo");
+			this.PunchCombo = new SpSkillEffect<SanzuRiverPunch>(ParticleEffect.Instance.gameObject, SpSkillEffectPrefabType.Other, prefabName: "PunchCombo");
 			this.PunchCombo.script.UserStatus = this.atkStatus;
 			this.PunchCombo.script.TargetStatus = this.rcvStatus;			
 		}
@@ -721,15 +721,15 @@ public partial class SeqBattle : UIBase
 
 			// This scale undoes the 0.392 × chrScale factor. At chrScale 1 it is about 2.55.
 			this.BG.localScale = Vector3.one / (0.392f * atkStatus.chrScale);
-			this.SunMuscleParticle = new SpSkillEffect<SunMuscleParticleController>(this.atkBall.G_TransChrBase.gameObject, SpSkillEffectPrefabType.Other, Effect_name:"Particles");
+			this.SunMuscleParticle = new SpSkillEffect<SunMuscleParticleController>(this.atkBall.G_TransChrBase.gameObject, SpSkillEffectPrefabType.Other, prefabName: "Particles");
 			// 52.5 units above the attacker's base.
 			this.SunMuscleParticle.localPosition = Vector3.up * 70 * 0.75f;
-			this.Glow = new SpSkillEffect<SunMuscleGlow>(this.atkBall.G_TransChrBase.gameObject, SpSkillEffectPrefabType.Other, Effect_name:"Glow");
-			this.ShineLine = new SpSkillEffect<GameObject>(this.atkBall.G_TransChrBase.gameObject, SpSkillEffectPrefabType.Other, Effect_name:"ShineLine");
+			this.Glow = new SpSkillEffect<SunMuscleGlow>(this.atkBall.G_TransChrBase.gameObject, SpSkillEffectPrefabType.Other, prefabName: "Glow");
+			this.ShineLine = new SpSkillEffect<GameObject>(this.atkBall.G_TransChrBase.gameObject, SpSkillEffectPrefabType.Other, prefabName: "ShineLine");
 			// WhiteOut is parented to the bullet manager, not the attacker, unlike the other five
 			// effects.
-			this.WhiteOut = new SpSkillEffect<SunMuscleWhiteOut>(BulletManager.Instance.gameObject, SpSkillEffectPrefabType.Other, Effect_name:"WhiteOut");
-			this.Body = new SpSkillEffect<GameObject>(this.atkBall.G_TransChrBase.gameObject, SpSkillEffectPrefabType.Other, Effect_name:"Body");
+			this.WhiteOut = new SpSkillEffect<SunMuscleWhiteOut>(BulletManager.Instance.gameObject, SpSkillEffectPrefabType.Other, prefabName: "WhiteOut");
+			this.Body = new SpSkillEffect<GameObject>(this.atkBall.G_TransChrBase.gameObject, SpSkillEffectPrefabType.Other, prefabName: "Body");
 		}
 
 		public void DestroyEffects()

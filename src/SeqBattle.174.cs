@@ -220,10 +220,10 @@ public partial class SeqBattle : UIBase
 
         public void CleanExecutionInfo()
         {
-            IDestroyableExtensions.SafeDestroy<SeqBattle.SpSkillEffect<KenkaSappouRope>>(this.mainEff);
-            IDestroyableExtensions.SafeDestroy<SeqBattle.SpSkillEffect<KenkaSappouBind>>(this.bindEff);
-            IDestroyableExtensions.SafeDestroy<SeqBattle.SpSkillEffect<GameObject>>(this.spinEff);
-            IDestroyableExtensions.SafeDestroy<SeqBattle.SpSkillEffect<CommonRope>>(this.ringRopeEff);
+            IDestroyableExtensions.SafeDestroy(this.mainEff);
+            IDestroyableExtensions.SafeDestroy(this.bindEff);
+            IDestroyableExtensions.SafeDestroy(this.spinEff);
+            IDestroyableExtensions.SafeDestroy(this.ringRopeEff);
         }
     }
 
@@ -370,15 +370,15 @@ public partial class SeqBattle : UIBase
 
         public void CleanExecutionInfo()
         {
-            IDestroyableExtensions.SafeDestroy<SeqBattle.SpSkillEffect<GameObject>>(this.skillEfc);
-            IDestroyableExtensions.SafeDestroy<SeqBattle.SpSkillEffect<ThrowKissKissMark>>(this.atkKissMark);
+            IDestroyableExtensions.SafeDestroy(this.skillEfc);
+            IDestroyableExtensions.SafeDestroy(this.atkKissMark);
             // The lists are set to null after cleanup, so the null checks make a second call a
             // no-op. They also mean the lists cannot be reused without being rebuilt.
             if (this.kissMarkList != null)
             {
                 this.kissMarkList.ForEach(delegate(SeqBattle.SpSkillEffect<ThrowKissKissMark> _km)
                 {
-                    IDestroyableExtensions.SafeDestroy<SeqBattle.SpSkillEffect<ThrowKissKissMark>>(_km);
+                    IDestroyableExtensions.SafeDestroy(_km);
                 });
                 this.kissMarkList.Clear();
                 this.kissMarkList = null;
@@ -387,7 +387,7 @@ public partial class SeqBattle : UIBase
             {
                 this.throwKissMarkList.ForEach(delegate(SeqBattle.SpSkillEffect<ThrowKissKissMark> _km)
                 {
-                    IDestroyableExtensions.SafeDestroy<SeqBattle.SpSkillEffect<ThrowKissKissMark>>(_km);
+                    IDestroyableExtensions.SafeDestroy(_km);
                 });
                 this.throwKissMarkList.Clear();
                 this.throwKissMarkList = null;
@@ -546,9 +546,9 @@ public partial class SeqBattle : UIBase
 
         public void ClearEffects()
         {
-            IDestroyableExtensions.SafeDestroy<SeqBattle.SpSkillEffect<GameObject>>(this.Body);
-            IDestroyableExtensions.SafeDestroy<SeqBattle.SpSkillEffect<LastOneArms>>(this.Arms);
-            IDestroyableExtensions.SafeDestroy<SeqBattle.SpSkillEffect<LastOneLegs>>(this.Legs);
+            IDestroyableExtensions.SafeDestroy(this.Body);
+            IDestroyableExtensions.SafeDestroy(this.Arms);
+            IDestroyableExtensions.SafeDestroy(this.Legs);
         }
     }
 
@@ -759,8 +759,8 @@ public partial class SeqBattle : UIBase
 
         public void DestroyEffects()
         {
-            IDestroyableExtensions.SafeDestroy<SeqBattle.SpSkillEffect<MechaKinnikuman>>(this.Body);
-            IDestroyableExtensions.SafeDestroy<SeqBattle.SpSkillEffect<UIWidget>>(this.Meatkun);
+            IDestroyableExtensions.SafeDestroy(this.Body);
+            IDestroyableExtensions.SafeDestroy(this.Meatkun);
         }
     }
 
@@ -964,11 +964,11 @@ public partial class SeqBattle : UIBase
 
         public void CleanExecutionInfo()
         {
-            IDestroyableExtensions.SafeDestroy<SeqBattle.SpSkillEffect<KoushienYurashiHead>>(this.headEff);
-            IDestroyableExtensions.SafeDestroy<SeqBattle.SpSkillEffect<GameObject>>(this.leftHandFromSide);
-            IDestroyableExtensions.SafeDestroy<SeqBattle.SpSkillEffect<GameObject>>(this.rightHandFromSide);
-            IDestroyableExtensions.SafeDestroy<SeqBattle.SpSkillEffect<ColorObject>>(this.leftHandFromTop);
-            IDestroyableExtensions.SafeDestroy<SeqBattle.SpSkillEffect<ColorObject>>(this.rightHandFromTop);
+            IDestroyableExtensions.SafeDestroy(this.headEff);
+            IDestroyableExtensions.SafeDestroy(this.leftHandFromSide);
+            IDestroyableExtensions.SafeDestroy(this.rightHandFromSide);
+            IDestroyableExtensions.SafeDestroy(this.leftHandFromTop);
+            IDestroyableExtensions.SafeDestroy(this.rightHandFromTop);
         }
     }
 
@@ -1031,9 +1031,9 @@ public partial class SeqBattle : UIBase
 
         public void CleanExecutionInfo()
         {
-            IDestroyableExtensions.SafeDestroy<SeqBattle.SpSkillEffect<PsychicMince>>(this.minceEff);
-            IDestroyableExtensions.SafeDestroy<SeqBattle.SpSkillEffect<PsychicBook>>(this.bookEff);
-            IDestroyableExtensions.SafeDestroy<SeqBattle.SpSkillEffect<PsychicMafuuba>>(this.mafuubaEff);
+            IDestroyableExtensions.SafeDestroy(this.minceEff);
+            IDestroyableExtensions.SafeDestroy(this.bookEff);
+            IDestroyableExtensions.SafeDestroy(this.mafuubaEff);
         }
     }
 }

@@ -32,7 +32,7 @@ public partial class SeqBattle : UIBase
         HitManager.setHit(_atkid, _hitid, hitStatus.nowpos2);
         SoundManagerUI.Instance.PlaySE(SeId.SE_25);
         // The quiver flag is set on the hit character here, not on the attacker.
-        hitStatus.setStatusFlag(STS_FLAG.STS_BEATD_QUIVER);
+        hitStatus.setStatusFlag(ChrStatus.CHR_USESTS_HITCOMBO);
         tmpDmg = (int)COMBO_UpdateDamageWithAddStatus(_hitid, _atkid, tmpDmg);
 
         //ダメージ表示
@@ -66,7 +66,7 @@ public partial class SeqBattle : UIBase
     private void _EnemyComboFullThrottleStart(int tmpmyid)
     {
         // Enemy start only sets the combo-attack flag. It records no combo use and no count.
-        G_Ring.ChrList[tmpmyid].setStatusFlag(STS_FLAG.STS_COMBO_ATTACK);
+        G_Ring.ChrList[tmpmyid].setStatusFlag(ChrStatus.CHR_USESTS_SPABLON);
         G_ChrBall[tmpmyid].SetCombo_FullThrottle();
     }
 
@@ -154,7 +154,7 @@ public partial class SeqBattle : UIBase
 
     private void _EnemyComboDeathCrossStart(int _myId)
     {
-        G_Ring.ChrList[_myId].setStatusFlag(STS_FLAG.STS_COMBO_ATTACK);
+        G_Ring.ChrList[_myId].setStatusFlag(ChrStatus.CHR_USESTS_SPABLON);
         G_ChrBall[_myId].SetCombo_DeathCross();
     }
 
@@ -188,7 +188,7 @@ public partial class SeqBattle : UIBase
         SoundManagerUI.Instance.PlaySE(SeId.SE_40);
         // The quiver flag is set on the attacker here, while Full Throttle's physical hit sets it
         // on the target.
-        tmpStatus.setStatusFlag(STS_FLAG.STS_BEATD_QUIVER);
+        tmpStatus.setStatusFlag(ChrStatus.CHR_USESTS_HITCOMBO);
         tmpDmg = (int)COMBO_UpdateDamageWithAddStatus(_hitID, _atkID, tmpDmg);
         //ダメージ表示
         //被弾キャラ、与ダメカウント、死亡時加点無し
@@ -222,7 +222,7 @@ public partial class SeqBattle : UIBase
 
     private void _EnemyComboBranchTuskStart(int tmpmyid)
     {
-        G_Ring.ChrList[tmpmyid].setStatusFlag(STS_FLAG.STS_COMBO_ATTACK);
+        G_Ring.ChrList[tmpmyid].setStatusFlag(ChrStatus.CHR_USESTS_SPABLON);
         // This enemy start also switches the display pattern to ATACK before the move begins.
         G_Ring.ChrList[tmpmyid].SetCharaPat(NIKU_ENUMS.DISPPAT.ATACK);
         G_ChrBall[tmpmyid].SetCombo_BranchTusk();
@@ -484,7 +484,7 @@ public partial class SeqBattle : UIBase
 
         SoundManagerUI.Instance.PlaySE(SeId.SE_20);
         HitManager.setHit(_atkid, _hitid, hitStatus.nowpos);
-        tmpStatus.setStatusFlag(STS_FLAG.STS_BEATD_QUIVER);
+        tmpStatus.setStatusFlag(ChrStatus.CHR_USESTS_HITCOMBO);
         tmpDmg = (int)COMBO_UpdateDamageWithAddStatus(_hitid, _atkid, tmpDmg);
 
         //ダメージ表示
@@ -519,7 +519,7 @@ public partial class SeqBattle : UIBase
 
     private void _EnemyComboBodyManipulationStart(int tmpmyid)
     {
-        G_Ring.ChrList[tmpmyid].setStatusFlag(STS_FLAG.STS_COMBO_ATTACK);
+        G_Ring.ChrList[tmpmyid].setStatusFlag(ChrStatus.CHR_USESTS_SPABLON);
         G_ChrBall[tmpmyid].SetCombo_BodyManipulation();
     }
 
@@ -556,7 +556,7 @@ public partial class SeqBattle : UIBase
 
     private void _EnemyComboTwisterAntennaStart(int tmpmyid, ComboData.Type _combo_type)
     {
-        G_Ring.ChrList[tmpmyid].setStatusFlag(STS_FLAG.STS_COMBO_ATTACK);
+        G_Ring.ChrList[tmpmyid].setStatusFlag(ChrStatus.CHR_USESTS_SPABLON);
         G_ChrBall[tmpmyid].SetCombo_TwisterAntenna();
     }
 
@@ -598,7 +598,7 @@ public partial class SeqBattle : UIBase
             SetComboHitEffect(_atkid, i, rcvStatus.nowpos2, tmpNoEff, rcvStatus);
 
             HitManager.setHit(_atkid, i, rcvStatus.nowpos2);
-            G_Ring.ChrList[_atkid].setStatusFlag(STS_FLAG.STS_BEATD_QUIVER);
+            G_Ring.ChrList[_atkid].setStatusFlag(ChrStatus.CHR_USESTS_HITCOMBO);
             // Uses COMBO_UpdateDmage rather than the WithAddStatus variant used by most other
             // combos.
             tmpDmg = (int)COMBO_UpdateDmage(i, _atkid, tmpDmg);
@@ -640,7 +640,7 @@ public partial class SeqBattle : UIBase
 
     private void _EnemyComboGanretsuSommersaultStart(int _myId)
     {
-        G_Ring.ChrList[_myId].setStatusFlag(STS_FLAG.STS_COMBO_ATTACK);
+        G_Ring.ChrList[_myId].setStatusFlag(ChrStatus.CHR_USESTS_SPABLON);
         G_ChrBall[_myId].SetCombo_GanretsuSommersault();
     }
 
@@ -671,7 +671,7 @@ public partial class SeqBattle : UIBase
         // the attacker.
         HitManager.setHit(_atkID, _hitID, (Vector2)hitStatus.nowpos);
         SoundManagerUI.Instance.PlaySE(SeId.SE_29);
-        tmpStatus.setStatusFlag(STS_FLAG.STS_BEATD_QUIVER);
+        tmpStatus.setStatusFlag(ChrStatus.CHR_USESTS_HITCOMBO);
         tmpDmg = (int)COMBO_UpdateDamageWithAddStatus(_hitID, _atkID, tmpDmg);
 
         //ダメージ表示
@@ -704,7 +704,7 @@ public partial class SeqBattle : UIBase
 
     private void _EnemyComboBigTuskUTurnStart(int _myId)
     {
-        G_Ring.ChrList[_myId].setStatusFlag(STS_FLAG.STS_COMBO_ATTACK);
+        G_Ring.ChrList[_myId].setStatusFlag(ChrStatus.CHR_USESTS_SPABLON);
         G_ChrBall[_myId].SetCombo_BigTuskUTurn();
     }
 
@@ -751,7 +751,7 @@ public partial class SeqBattle : UIBase
             SetComboHitEffect(_atkid, i, rcvStatus.nowpos2, tmpNoEff, rcvStatus);
             HitManager.setHit(_atkid, i, rcvStatus.nowpos2);
             HitManager.setHit(i, _atkid, rcvStatus.nowpos2);
-            atkStatus.setStatusFlag(STS_FLAG.STS_BEATD_QUIVER);
+            atkStatus.setStatusFlag(ChrStatus.CHR_USESTS_HITCOMBO);
             tmpDmg = (int)COMBO_UpdateDmage(i, _atkid, tmpDmg);
             SoundManagerUI.Instance.PlaySE(SeId.SE_25);
 
@@ -789,7 +789,7 @@ public partial class SeqBattle : UIBase
 
     private void _EnemyComboRainOfChopStart(int tmpmyid)
     {
-        G_Ring.ChrList[tmpmyid].setStatusFlag(STS_FLAG.STS_COMBO_ATTACK);
+        G_Ring.ChrList[tmpmyid].setStatusFlag(ChrStatus.CHR_USESTS_SPABLON);
         // This enemy start switches the display pattern to WAIT rather than ATACK.
         G_Ring.ChrList[tmpmyid].SetCharaPat(NIKU_ENUMS.DISPPAT.WAIT);
         G_ChrBall[tmpmyid].SetCombo_RainOfChop();
@@ -850,7 +850,7 @@ public partial class SeqBattle : UIBase
 
     private void _EnemyComboScarfaceRevengeStart(int tmpmyid)
     {
-        G_Ring.ChrList[tmpmyid].setStatusFlag(STS_FLAG.STS_COMBO_ATTACK);
+        G_Ring.ChrList[tmpmyid].setStatusFlag(ChrStatus.CHR_USESTS_SPABLON);
         G_Ring.ChrList[tmpmyid].SetCharaPat(NIKU_ENUMS.DISPPAT.ATACK);
         G_ChrBall[tmpmyid].SetCombo_ScarfaceRevenge();
     }
@@ -972,7 +972,7 @@ public partial class SeqBattle : UIBase
 
     private void _EnemyComboOverheadKickStart(int tmpmyid)
     {
-        G_Ring.ChrList[tmpmyid].setStatusFlag(STS_FLAG.STS_COMBO_ATTACK);
+        G_Ring.ChrList[tmpmyid].setStatusFlag(ChrStatus.CHR_USESTS_SPABLON);
         G_Ring.ChrList[tmpmyid].SetCharaPat(NIKU_ENUMS.DISPPAT.WAIT);
         G_ChrBall[tmpmyid].SetCombo_OverheadKick();
     }

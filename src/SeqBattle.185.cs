@@ -74,7 +74,7 @@ public partial class SeqBattle : UIBase {
         //
         yield return YieldInstructionCache.WaitForFixedUpdate;
         {
-            NIKUDIR dir = ( _sklInfo.ringLeftFlg ) ? NIKUDIR.LEFT:NIKUDIR.RIGHT;
+            NIKUDIR dir = ( _sklInfo.ringLeftFlg ) ? NIKUDIR.LT:NIKUDIR.RT;
                       RingRope.Instance.SetRopeDisp(dir, false);
 
             var hitSet = new Dictionary<int, Vector3>();
@@ -192,7 +192,7 @@ public partial class SeqBattle : UIBase {
                 }, 0.3f, false)));
 
         // ロープを表示する
-        _sklInfo.ReplaceRopeObj.script.BoundOneKumoRope( (_sklInfo.ringLeftFlg) ? NIKUDIR.LEFT:NIKUDIR.RIGHT );
+        _sklInfo.ReplaceRopeObj.script.BoundOneKumoRope( (_sklInfo.ringLeftFlg) ? NIKUDIR.LT:NIKUDIR.RT );
 
         // Damage is shown only after both the receiver and group fades have completed.
         yield return MonoBehaviourExtensions.WaitForCoroutineGroup(this, groupCoroutineList);

@@ -97,7 +97,7 @@ public partial class SeqBattle : UIBase
 
 		//攻撃者情報初期化
 		_spInfo.atkStatus.SetCharaPat( DISPPAT.WAIT );
-		_spInfo.atkBall.SetOffsetRotZ( 0f, stopFlg : false);
+		_spInfo.atkBall.SetOffsetRotZ( 0f, _centerF: false);
 		BatSpaceShuttleAllEffectsOnOff( false, _spInfo.atkId );
 
 		SetPhaseSts(PHASE_STS.SKLEXECWAIT);

@@ -784,7 +784,7 @@ public partial class SeqBattle : UIBase
         // effect at the position stored before the flags changed.
         yield return this.WaitForFixedSeconds(0.5f);
 
-        G_BoundEffect.SetBoundEndless(hokanSec: 5);
+        G_BoundEffect.SetBoundEndless(_value: 5);
 
         yield return this.WaitForFixedSeconds(0.1f);
 
@@ -922,7 +922,7 @@ public partial class SeqBattle : UIBase
 
         yield return this.WaitForFixedSeconds(0.5f);
 
-        G_BoundEffect.SetBoundEndless(hokanSec: 5);
+        G_BoundEffect.SetBoundEndless(_value: 5);
 
         yield return StartCoroutine(_OverBodyEffectType3Flash(_boss_id, flashEfc, 1));
 

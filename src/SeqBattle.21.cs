@@ -957,7 +957,7 @@ public partial class SeqBattle : UIBase
 
                     // The low bit of the direction index picks which of the two axis flags is
                     // passed to SetHitRope.
-                    rtnRopeType = G_instance.SetHitRope( tmpPosX , tmpPosY , ( i & 1 ) != 0 , ( i & 1 )  == 0 , _nonDamage: _nonDamage );          //トラップ取得
+                    rtnRopeType = G_instance.SetHitRope( tmpPosX , tmpPosY , ( i & 1 ) != 0 , ( i & 1 )  == 0 , _nondmage: _nonDamage );          //トラップ取得
 
                     //ダメージ判定
                     if( !_nonDamage && _ChkDamageRopeCheckNeed( rtnRopeType , _id ) )

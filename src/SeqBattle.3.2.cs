@@ -63,8 +63,8 @@ public partial class SeqBattle : UIBase
 			NORVIRIX.Fade.FloatFade(
 				t => {
 					float offsetAngle = NORVIRIX.Fade.Lerp(0f, endOffsetAngle, t, NORVIRIX.Easing.Linear);
-					_spInfo.atkBall.SetOffsetRotZ(offsetAngle, stopFlg:false);
-					_spInfo.rcvBall.SetOffsetRotZ(offsetAngle, stopFlg:false);
+					_spInfo.atkBall.SetOffsetRotZ(offsetAngle, _centerF: false);
+					_spInfo.rcvBall.SetOffsetRotZ(offsetAngle, _centerF: false);
 
 					float throwAngle = NORVIRIX.Fade.Lerp(startThrowAngle, endThrowAngle, t, NORVIRIX.Easing.Linear);
 					Vector2 throwVec = NikuMath.GetAng2Vect(rcvThrowLen, throwAngle);
@@ -147,7 +147,7 @@ public partial class SeqBattle : UIBase
 		_spInfo.BackDropEffect.SafeDestroy();
 
 		HalloweenBackDropAllEffectsOnOff(true, new int[]{ _spInfo.atkId });
-		_spInfo.atkBall.SetOffsetRotZ(0f, stopFlg:false);
+		_spInfo.atkBall.SetOffsetRotZ(0f, _centerF: false);
 
 		// A dead receiver keeps its damaged pose and its effects stay hidden.
 		if (isChrAlive(_spInfo.rcvId)) {

@@ -115,7 +115,7 @@ public partial class SeqBattle : UIBase
 		// ダメージ計算.
 		totalDamage = (int)ACTUAL_SP_UpdateDmage(
 			G_SklHitID, G_SklUseID,
-			_skilldmage: skillDamage,
+			_skldmage: skillDamage,
 			_speffct: -1,
 			_hittype: NIKU_ENUMS.HIT_COUNT_TYPE.LAST);
 

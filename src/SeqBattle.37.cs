@@ -134,7 +134,7 @@ public partial class SeqBattle : UIBase
             var relativeScale = Fade.Lerp (rangeInBetween, rangeInBetween * 0.7f, _t, Easing.Linear);
             var relativePosition = NikuMath.GetAng2Vect (relativeScale, skillDirection);
             execData.initiatorStatus.setNowPos( receiverPosition + (Vector3)relativePosition, false );
-        }, setDeltaTime:0.1f));
+        }, duration: 0.1f));
     }
 
     /// <summary>
@@ -156,7 +156,7 @@ public partial class SeqBattle : UIBase
             enStatus.chrBall.SetBodyScale( new Vector2( 1 , scale ) );
             myStatus.setNowPos (initiatorPosition - Vector3.up * height, false);
             enStatus.setNowPos (receiverPosition - Vector3.up * height, false);
-        }, setDeltaTime:0.1f));
+        }, duration: 0.1f));
 
         yield return StartCoroutine(Fade.FloatFade ((float _t) => {
             float scale = Fade.Lerp (0.75f, 1f, _t, Easing.QuadOut);
@@ -165,7 +165,7 @@ public partial class SeqBattle : UIBase
             enStatus.chrBall.SetBodyScale( new Vector2( 1 , scale ) );
             myStatus.setNowPos (initiatorPosition - Vector3.up * height, false);
             enStatus.setNowPos (receiverPosition - Vector3.up * height , false);
-        }, setDeltaTime:0.1f));
+        }, duration: 0.1f));
     }
 
     private IEnumerator _GrandCross_JumpOutOfScreen(GrandCrossExecutionData execData)
@@ -255,7 +255,7 @@ public partial class SeqBattle : UIBase
             // until the drop.
             float rotation = Fade.Lerp (0, KMO_TURN_ROT, _t, Easing.Linear);
             enBall.SetOffsetRotZ (rotation, false);
-        }, setDeltaTime:0.2f));
+        }, duration: 0.2f));
         
         yield return StartCoroutine(enBall.WaitForConfReady ());
         yield return StartCoroutine(myBall.WaitForConfReady ());
@@ -375,7 +375,7 @@ public partial class SeqBattle : UIBase
             // flattens sideways.
             enStatus.chrBall.SetBodyScale( new Vector2( scale , 1 ) );
             enStatus.setNowPos (receiverPosition - Vector3.up * height, false);
-        }, setDeltaTime: 0.1f));
+        }, duration: 0.1f));
 
         _SetSkillHitEffect (G_SklUseID, G_SklHitID, enStatus.nowpos, 0.25f, false, execData.isHitWeakness, execData.initiatorStatus, 1.0f, 1.0f, false);
 
@@ -422,7 +422,7 @@ public partial class SeqBattle : UIBase
                 float receiverHeight = Fade.Lerp(0f, 17f, _t, Easing.QuadOut);
                 execData.receiverStatus.chrBall.SetBodyScale( new Vector2( receiverScale , 1 ) );
                 execData.receiverStatus.setNowPos (receiverPosition + Vector3.up * receiverHeight, false);
-            }, setDeltaTime: 0.1f));
+            }, duration: 0.1f));
         }
 
         // Covers every one of the 20 ring slots, including empty ones, and stops all movement.

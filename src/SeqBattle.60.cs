@@ -86,7 +86,7 @@ public partial class SeqBattle : UIBase
 		yield return StartCoroutine(NORVIRIX.Fade.FloatFade(delegate (float _t)
 		{
 			_enSts.SetCharaPat(NIKU_ENUMS.DISPPAT.DMAGE);
-			_enSts.setNowPos(Fade.Lerp(_RCV_TARGET_Y, posMoveEnd, _t, Easing.Linear), dumpFrame: false);
+			_enSts.setNowPos(Fade.Lerp(_RCV_TARGET_Y, posMoveEnd, _t, Easing.Linear), _forceF: false);
 		}, 0.1f));
 		// Captured after the 0.1 s drop so the later shrink tween pulls the target from the sunk
 		// position back up to its original spot.
@@ -145,7 +145,7 @@ public partial class SeqBattle : UIBase
 			// Shrinks the target to zero while pulling it back up, so it looks swallowed by the
 			// door within 1 s.
 			_enBall.SetBodyScale(Fade.Lerp(Vector2.one, Vector2.zero, _t, Easing.CubicIn));
-			_enSts.setNowPos(Fade.Lerp(posMoveEndInitial, _RCV_TARGET_Y, _t, Easing.CubicIn), dumpFrame: false);
+			_enSts.setNowPos(Fade.Lerp(posMoveEndInitial, _RCV_TARGET_Y, _t, Easing.CubicIn), _forceF: false);
 		}, 1f));
 		// Vibration must be cleared after the shrink or it keeps running on the hidden body.
 		_enBall.ClrCharaVibe();
@@ -164,7 +164,7 @@ public partial class SeqBattle : UIBase
 
 		var sklhit_return_shaft = param.rcvStatus.nowpos;
 		// Lifts the target by its own height first so the drop-out arc starts above the door.
-		param.rcvStatus.setNowPos(new Vector3(sklhit_return_shaft.x, sklhit_return_shaft.y + param.rcvStatus.sizeH, sklhit_return_shaft.z), dumpFrame: false);
+		param.rcvStatus.setNowPos(new Vector3(sklhit_return_shaft.x, sklhit_return_shaft.y + param.rcvStatus.sizeH, sklhit_return_shaft.z), _forceF: false);
 
 		sklhit_return_shaft = param.rcvStatus.nowpos;
 
@@ -174,7 +174,7 @@ public partial class SeqBattle : UIBase
 		if(sklhit_return_shaft.x >= 0) {
 			yield return StartCoroutine(NORVIRIX.Fade.FloatFade(delegate (float _t) {
 				param.rcvBall.SetBodyScale(NORVIRIX.Fade.Lerp(Vector3.zero, Vector3.one, _t, NORVIRIX.Easing.QuadOut));
-				param.rcvBall.SetOffsetRotZ(NORVIRIX.Fade.Lerp(0f, 90f, _t), dumpFrame: false);
+				param.rcvBall.SetOffsetRotZ(NORVIRIX.Fade.Lerp(0f, 90f, _t), _centerF: false);
 				// Horizontal travel is the attacker's height plus 40; with sizeH 60 the target
 				// moves 100 units over 0.25 s.
 				_sklhit_backpos.x = NORVIRIX.Fade.Lerp(sklhit_return_shaft.x, sklhit_return_shaft.x - (param.atkStatus.sizeH + 40), _t);
@@ -182,16 +182,16 @@ public partial class SeqBattle : UIBase
 				// divided by 1.5, for example 40 for sizeH 60.
 				_sklhit_backpos.y = NikuMath.LerpWave(sklhit_return_shaft.y, sklhit_return_shaft.y + param.atkStatus.sizeH / 1.5f, _t, NikuMath.EASINGWAVE.LinearWave);
 				_sklhit_backpos.z = sklhit_return_shaft.z;
-				param.rcvStatus.setNowPos(_sklhit_backpos, dumpFrame: false);
+				param.rcvStatus.setNowPos(_sklhit_backpos, _forceF: false);
 			}, 0.25f));
 		}else {
 			yield return StartCoroutine(NORVIRIX.Fade.FloatFade(delegate (float _t) {
 				param.rcvBall.SetBodyScale(NORVIRIX.Fade.Lerp(Vector3.zero, Vector3.one, _t));
-				param.rcvBall.SetOffsetRotZ(NORVIRIX.Fade.Lerp(0f, KMO_TURN_ROT, _t), dumpFrame: false);
+				param.rcvBall.SetOffsetRotZ(NORVIRIX.Fade.Lerp(0f, KMO_TURN_ROT, _t), _centerF: false);
 				_sklhit_backpos.x = NORVIRIX.Fade.Lerp(sklhit_return_shaft.x, sklhit_return_shaft.x + (param.atkStatus.sizeH + 40), _t);
 				_sklhit_backpos.y = NikuMath.LerpWave(sklhit_return_shaft.y, sklhit_return_shaft.y + param.atkStatus.sizeH / 1.5f, _t, NikuMath.EASINGWAVE.LinearWave);
 				_sklhit_backpos.z = sklhit_return_shaft.z;
-				param.rcvStatus.setNowPos(_sklhit_backpos, dumpFrame: false);
+				param.rcvStatus.setNowPos(_sklhit_backpos, _forceF: false);
 			}, 0.25f));
 		}
 
@@ -411,8 +411,8 @@ public partial class SeqBattle : UIBase
 		// 0.4 s motion; it is awaited afterwards.
 		var clutchCo = this.StartCoroutine(NORVIRIX.Fade.FloatFade(
 		  clutchInput => {
-			  execInfo.atkStatus.setNowPos(NikuEase.Lerp(downPos, clutchPos, clutchInput, NikuEase.EASING.QuadOut), dumpFrame: false);
-			  execInfo.atkBall.SetOffsetRotZ(NikuEase.Lerp(JRS_RCVSTAND_X, 0f, clutchInput, NikuEase.EASING.QuadOut), dumpFrame: false);
+			  execInfo.atkStatus.setNowPos(NikuEase.Lerp(downPos, clutchPos, clutchInput, NikuEase.EASING.QuadOut), _forceF: false);
+			  execInfo.atkBall.SetOffsetRotZ(NikuEase.Lerp(JRS_RCVSTAND_X, 0f, clutchInput, NikuEase.EASING.QuadOut), _centerF: false);
 
 			  // めりこむような表現。
 			  var headSinkDistHorizontal = new Vector3(-0.2f, -0.4f) * execInfo.rcvStatus.sizeH / execInfo.rcvStatus.chrScale;
@@ -451,8 +451,8 @@ public partial class SeqBattle : UIBase
 			  var headRotOffset = NikuEase.Lerp(20, 45, stampInput, NikuEase.EASING.QuartOut);
 			  execInfo.atkStatus.nowpos = juusinPos + posOffset + Vector3.up.GetZRotated(rotOffset) * dist * 0.5f;
 			  execInfo.rcvStatus.nowpos = juusinPos + posOffset + Vector3.down.GetZRotated(rotOffset) * dist * 0.5f;
-			  execInfo.atkBall.SetOffsetRotZ(rotOffset, dumpFrame: false);
-			  execInfo.rcvBall.SetOffsetRotZ(rotOffset, dumpFrame: false);
+			  execInfo.atkBall.SetOffsetRotZ(rotOffset, _centerF: false);
+			  execInfo.rcvBall.SetOffsetRotZ(rotOffset, _centerF: false);
 			  execInfo.rcvBall.G_BallHeadTrn.localRotation = Quaternion.Euler(0, 0, headRotOffset);
 		  },
 		  0.4f

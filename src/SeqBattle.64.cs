@@ -297,7 +297,7 @@ public partial class SeqBattle : UIBase
 		yield return YieldInstructionCache.WaitForFixedUpdate;
 
 		//ロープの回転
-		var ropeDir = _sklInfo.ringLeftFlg ? NIKU_ENUMS.NIKUDIR.LEFT : NIKU_ENUMS.NIKUDIR.RIGHT;
+		var ropeDir = _sklInfo.ringLeftFlg ? NIKU_ENUMS.NIKUDIR.LT : NIKU_ENUMS.NIKUDIR.RT;
 
 		RingRope.Instance.SetRopeDisp(ropeDir);
 
@@ -401,7 +401,7 @@ public partial class SeqBattle : UIBase
 		bool mucsleOut = (_sklInfo.ringLeftFlg ? _sklInfo.atkPos.x <= 300.0f : _sklInfo.atkPos.x >= -300.0f);
 		if (mucsleOut && !_ropeAnimFlg)
 		{
-			_sklInfo.kumoRopeEffect.BoundOneKumoRope(_sklInfo.ringLeftFlg ? NIKU_ENUMS.NIKUDIR.LEFT : NIKU_ENUMS.NIKUDIR.RIGHT);
+			_sklInfo.kumoRopeEffect.BoundOneKumoRope(_sklInfo.ringLeftFlg ? NIKU_ENUMS.NIKUDIR.LT : NIKU_ENUMS.NIKUDIR.RT);
 			_ropeAnimFlg = true;
 		}
 

@@ -113,7 +113,7 @@ public partial class SeqBattle : UIBase
 		StartSP(SP_STARTMODE.MODE1VSALL);
 
 		execInfo.atkStatus.SetCharaPat(DISPPAT.WAIT);
-		execInfo.atkBall.SetOffsetRotZ(0f, stopFlg:false);
+		execInfo.atkBall.SetOffsetRotZ(0f, _centerF: false);
 		execInfo.atkBall.BackFireStop();
 		execInfo.atkBall._BossBackFireOff();
 		execInfo.atkStatus.HideLifeGaugeIfMyClientEnemy();
@@ -157,7 +157,7 @@ public partial class SeqBattle : UIBase
 					Vector3 offsetPos = NikuEase.Lerp(Vector3.up * 1000f, Vector3.zero, t, NikuEase.EASING.Linear);
 					float   rotZ      = NikuEase.Lerp(0f, 1800f + facingDir, t, NikuEase.EASING.Linear);
 					_chrStatus.chrBall.SetOffsetPos(offsetPos);
-					_chrStatus.chrBall.SetOffsetRotZ(rotZ, stopFlg:false);
+					_chrStatus.chrBall.SetOffsetRotZ(rotZ, _centerF: false);
 				},
 				0.5f + UnityEngine.Random.Range(-0.1f, 0.2f)
 			)
@@ -176,7 +176,7 @@ public partial class SeqBattle : UIBase
 		Vector2 dirToCenter = (NIKU.RING_CENTER_POS2 - execInfo.atkStatus.nowpos2).normalized;
 		float angleToCenter = dirToCenter.GetAngleZ();
 		execInfo.atkStatus.SetCharaPat(DISPPAT.ATACK);
-		execInfo.atkBall.SetOffsetRotZ(angleToCenter + 90, stopFlg:false);
+		execInfo.atkBall.SetOffsetRotZ(angleToCenter + 90, _centerF: false);
 		execInfo.atkBall.SetCharaDispOFF();
 
 		execInfo.skillEfc.SetActive(true);
@@ -306,7 +306,7 @@ public partial class SeqBattle : UIBase
 		execInfo.atkBall.SetCharaDispON();
 		execInfo.atkStatus.SetCharaPat(DISPPAT.WAIT);
 		execInfo.atkBall.ChgChrIdleOFF();
-		execInfo.atkBall.SetOffsetRotZ(0f, stopFlg:false);
+		execInfo.atkBall.SetOffsetRotZ(0f, _centerF: false);
 		execInfo.atkBall.SetWaitJump();
 		// Waits for the attacker's jump back to finish before the damage-rate display starts.
 		yield return this.StartCoroutine(execInfo.atkBall.WaitForConfReady());
@@ -323,12 +323,12 @@ public partial class SeqBattle : UIBase
 			_id => {
 				ChrStatus _chrStatus = G_Ring.ChrList[_id];
 				if (_chrStatus.isEnemyAlive) {
-					_chrStatus.chrBall.SetOffsetRotZ(0f, stopFlg:false);
+					_chrStatus.chrBall.SetOffsetRotZ(0f, _centerF: false);
 					_chrStatus.SetCharaPat(DISPPAT.WAIT);
 					_chrStatus.chrBall.ChgChrIdleON();
 					_chrStatus.chrBall.BackFireReStart();
 					if (_chrStatus.isLBoss) {
-						_chrStatus.chrBall._DispBossFire(flg:true);
+						_chrStatus.chrBall._DispBossFire(_b:true);
 					}
 					_chrStatus.ShowLifeGaugeIfMyClientEnemy();
 
@@ -340,7 +340,7 @@ public partial class SeqBattle : UIBase
 
 		// ここよりしたは自分だけ戻す
 		execInfo.atkStatus.SetCharaPat(DISPPAT.WAIT);
-		execInfo.atkBall.SetOffsetRotZ(0f, stopFlg:false);
+		execInfo.atkBall.SetOffsetRotZ(0f, _centerF: false);
 		// 関係のあるキャラエフェクトを出現
 		_DispSpChrEffectJump(true, new int[]{ execInfo.atkId });
 		execInfo.atkStatus.ShowLifeGaugeIfMyClientEnemy();

@@ -89,7 +89,7 @@ public partial class SeqBattle : UIBase
         WaterBallCreateHitEffect(_sklInfo, tTamaApos);
         var chrId = (int)_hitStatus.getChrid();
         // HIT_COUNT_TYPE.LAST marks this as the last hit of the count for this target.
-        int fixedDamage = (int)ACTUAL_SP_UpdateDamageWithAddStatus(chrId, _sklInfo.atkId, tdmage, countType: NIKU_ENUMS.HIT_COUNT_TYPE.LAST);
+        int fixedDamage = (int)ACTUAL_SP_UpdateDamageWithAddStatus(chrId, _sklInfo.atkId, tdmage, _hitCntType: NIKU_ENUMS.HIT_COUNT_TYPE.LAST);
 
         _sklInfo.allDamage += fixedDamage;
 
@@ -468,7 +468,7 @@ public partial class SeqBattle : UIBase
         execInfo.rcvStatus.HideLifeGaugeIfMyClientEnemy();
 
         // カメラの距離調整
-        RingCamera.ZoomINCHR(execInfo.rcvId, execInfo.atkId, factor: 0.25f);
+        RingCamera.ZoomINCHR(execInfo.rcvId, execInfo.atkId, _zoomScale: 0.25f);
 
         // こま化
         yield return StartCoroutine(HellTourTransformKomaMotion(execInfo));
@@ -684,7 +684,7 @@ public partial class SeqBattle : UIBase
 
         yield return StartCoroutine(execInfo.atkBall.WaitForConfReady());
 
-        RingCamera.ZoomINCHR(execInfo.rcvId, execInfo.atkId, factor: 0.25f);
+        RingCamera.ZoomINCHR(execInfo.rcvId, execInfo.atkId, _zoomScale: 0.25f);
     }
 
     private IEnumerator HellTourFallMotion(HellTourInfo execInfo, bool isFinish)

@@ -94,7 +94,7 @@ public partial class SeqBattle
         _spInfo.AfterImageEffect = new SpSkillEffect<ChoujinRocketAfterImage>(
                 parent: parent,
                 prefabType: SpSkillEffectPrefabType.Other,
-                prefabSubPath: "AfterImage");
+                prefabName: "AfterImage");
 
         // 必殺演出の間は味方の演出切っておく
         ChoujinRocketAllEffectsOnOff(false);

@@ -246,7 +246,7 @@ public partial class SeqBattle : UIBase {
             Beltelio.Singleton<SoundManagerUI>.Instance.PlaySE(SeId.SE_29, 1f);
             _StartSkillOnomatopoeia(_sklInfo.atkId, leftHandFlg ? 150f : JRS_TRNS_INIT_TY, 130, true, 1.0f, 1.0f);
             _SetSkillHitEffect(_sklInfo.atkId, _sklInfo.rcvId, _sklInfo.rcvPos, 0.2f, false, _sklInfo.hitWeak, _sklInfo.atkStatus);
-            int tmpDamage = (int)BKUP_SP_UpdateDmage(_sklInfo.rcvId, _sklInfo.atkId, _sklInfo.hitDamage, hitcnt : 1,
+            int tmpDamage = (int)BKUP_SP_UpdateDmage(_sklInfo.rcvId, _sklInfo.atkId, _sklInfo.hitDamage, _hitcnt : 1,
                 hitResultType : NIKU_ENUMS.HIT_COUNT_TYPE.LAST);
             SetHitDmagePos(_sklInfo.rcvId, _sklInfo.atkId, tmpDamage);
 
@@ -345,7 +345,7 @@ public partial class SeqBattle : UIBase {
             Beltelio.Singleton<SoundManagerUI>.Instance.PlaySE(SeId.SE_29, 1f);
             _StartSkillOnomatopoeia(_sklInfo.atkId, onomatopeFlg ? 150f : JRS_TRNS_INIT_TY, 130, true, 1.0f, 1.0f);
             _SetSkillHitEffect(_sklInfo.atkId, _sklInfo.rcvId, _sklInfo.rcvPos + (Vector3)_sklInfo.rcvBall.GetOffsetPos(), 0.2f, false, _sklInfo.hitWeak, _sklInfo.atkStatus);
-            int tmpDamage = (int)BKUP_SP_UpdateDmage(_sklInfo.rcvId, _sklInfo.atkId, _sklInfo.hitDamage, hitcnt : 1,
+            int tmpDamage = (int)BKUP_SP_UpdateDmage(_sklInfo.rcvId, _sklInfo.atkId, _sklInfo.hitDamage, _hitcnt : 1,
                 hitResultType : NIKU_ENUMS.HIT_COUNT_TYPE.LAST);
             SetHitDmagePos(_sklInfo.rcvId, _sklInfo.atkId, tmpDamage);
 
@@ -415,7 +415,7 @@ public partial class SeqBattle : UIBase {
         ShowCommonShockWaveEffect(_sklInfo, _sklInfo.rcvPos, _sklInfo.shockWaveRadius);
         ShockWaveHitCheckAndDamageWithAddStatusVs1(_sklInfo, _sklInfo.rcvPos, _sklInfo.shockWaveRadius, 3, false);
         int tmpDamage = _sklInfo.rcvStatus.getSklDmage();
-        _sklInfo.totalDamage = (int)ACTUAL_SP_UpdateDamageWithAddStatus(_sklInfo.rcvId, _sklInfo.atkId, _sklInfo.hitDamage, hitcnt : 14,
+        _sklInfo.totalDamage = (int)ACTUAL_SP_UpdateDamageWithAddStatus(_sklInfo.rcvId, _sklInfo.atkId, _sklInfo.hitDamage, _hitcnt : 14,
             hitResultType : NIKU_ENUMS.HIT_COUNT_TYPE.LAST);
         // Only the part of the total not shown before is displayed. For example, with 300 already
         // shown and a total of 1000, the number shown here is 700.

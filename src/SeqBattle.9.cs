@@ -336,7 +336,7 @@ public partial class SeqBattle : UIBase
         var conboType = StageDataManager
             .Instance
             .GetCharaComboDataType(
-                _atcid: _atkid,
+                _slotno: _atkid,
                 _ob_f: G_Ring.ChrList [_atkid].isBreakOn
             );
 

@@ -363,8 +363,8 @@ public partial class SeqBattle : UIBase
 		// With priority 600 against 500, the attacker draws over the receiver during the move.
 		execInfo.atkBall.SetPriority( 600 );
 		execInfo.rcvBall.SetPriority( 500 );
-		execInfo.atkStatus.ToggleAllEffects( show: false );
-		execInfo.rcvStatus.ToggleAllEffects( show: false );
+		execInfo.atkStatus.ToggleAllEffects( showEffect: false );
+		execInfo.rcvStatus.ToggleAllEffects( showEffect: false );
 	}
 
 	/// <summary>

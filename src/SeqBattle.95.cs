@@ -149,7 +149,7 @@ public partial class SeqBattle : UIBase {
 		yield return StartCoroutine( Fade.FloatFade( _t => {
 			chrBall.bodySprite.fillAmount	= NikuEase.Lerp( 1f, endFill, _t, NikuEase.EASING.Linear );
 			chrBall.SetOffsetPos( NikuEase.Lerp( Vector2.zero, endOffset, _t, NikuEase.EASING.Linear ) );
-		}, .15f, isRealTime: false ) );
+		}, .15f, _isUnscaledTime: false ) );
 	}
 
 	/*!
@@ -202,7 +202,7 @@ public partial class SeqBattle : UIBase {
 			Vector3 _trnasPos			= startPos2 + wavePos;
 			_spInfo.atkStatus.setNowPos( _trnasPos, true );
 			_spInfo.atkBall.SetPos( _trnasPos );
-		}, 1f, isRealTime: false ) ) );
+		}, 1f, _isUnscaledTime: false ) ) );
 		float widthRate = ( _spInfo.isLeftIn ) ? 20f : -20f;
 		_StartSkillOnomatopoeiaPosAssign( widthRate, 85f, 0f, 0f, 1f, 1f );
 		_spInfo.SplashEffect.script.Setup(_spInfo.isLeftIn);
@@ -212,7 +212,7 @@ public partial class SeqBattle : UIBase {
 		yield return this.WaitForFixedSeconds( .4f );
 		coList.Add( StartCoroutine( Fade.FloatFade( _t => {
 			_spInfo.UboatEffect.localEulerAngles	= NikuEase.Lerp( uboatStartEulerAngles, Vector3.zero, _t, NikuEase.EASING.QuadIn );
-		}, .5f, isRealTime: false ) ) );
+		}, .5f, _isUnscaledTime: false ) ) );
 		// The rise runs for 1 s. The levelling starts 0.4 s in and lasts 0.5 s, so this wait ends
 		// once the longer rise is done.
 		yield return this.WaitForCoroutineGroup( coList );
@@ -240,7 +240,7 @@ public partial class SeqBattle : UIBase {
 			Vector3 _trnasPos				= Vector3.Lerp( startPos, endPos, _t );
 			_spInfo.atkStatus.setNowPos( _trnasPos, true );
 			_spInfo.atkBall.SetPos( _trnasPos );
-		}, .3f, isRealTime: false ) );
+		}, .3f, _isUnscaledTime: false ) );
 		_spInfo.SplashEffect.script.Setup(_spInfo.isLeftIn);
 		Vector3 splashPos				= new Vector3( _spInfo.isLeftIn ? 40 : KUMO_POS_MOVERT2X, _spInfo.rcvPos.y, 1f );
 		_spInfo.SplashEffect.localPosition		= splashPos;
@@ -278,7 +278,7 @@ public partial class SeqBattle : UIBase {
 			Vector3 _trnasPos	= NikuEase.Lerp( startPos, endPos, _t, NikuEase.EASING.CircuIn );
 			_spInfo.atkStatus.setNowPos( _trnasPos, true );
 			_spInfo.atkBall.SetPos( _trnasPos );
-		}, .4f, isRealTime: false ) );
+		}, .4f, _isUnscaledTime: false ) );
 		yield return this.WaitForFixedSeconds( .35f );
 		_spInfo.UboatEffect.SetActive( false );
 	}
@@ -297,7 +297,7 @@ public partial class SeqBattle : UIBase {
 		StartCoroutine( _spInfo.atkBall.ShadowScaleIn( .3f, 0 ) );
 		yield return StartCoroutine( Fade.FloatFade( _t => {
 			_spInfo.atkBall.SetOffsetPos( Vector2.up * NikuEase.Lerp( 1000f, 0f, _t, NikuEase.EASING.QuadIn ) );
-		}, .3f, isRealTime: false ) );
+		}, .3f, _isUnscaledTime: false ) );
 	}
 
 	/*!
@@ -440,7 +440,7 @@ public partial class SeqBattle : UIBase {
 			execInfo.atkBall.SetOffsetRotZ( angle );
 			float offsetX				= NikuEase.Lerp( 0, execInfo.atkSize, _t, NikuEase.EASING.QuadOut ) * execInfo.DirectionMod;
 			execInfo.atkBall.SetOffsetPos( Vector2.right * offsetX );
-		}, 0.3f, isRealTime: false );
+		}, 0.3f, _isUnscaledTime: false );
 		// 敵はピボットに載っているようになる
 		Vector2 rcvLiftedPos	= atkOriginPos + Vector2.down * execInfo.atkSize / 2;
 		// From here on the receiver sits on top of the attacker, so it is drawn above it.
@@ -461,7 +461,7 @@ public partial class SeqBattle : UIBase {
 			execInfo.rcvBall.SetOffsetRotZ( rcvAngle );
 			float offsetY			= NikuEase.Lerp( 0, -execInfo.rcvSize, _t, NikuEase.EASING.QuadOut );
 			execInfo.rcvBall.SetOffsetPos( Vector2.up * offsetY );
-		}, 0.3f, isRealTime: false );
+		}, 0.3f, _isUnscaledTime: false );
 	}
 
 	/*!
@@ -478,7 +478,7 @@ public partial class SeqBattle : UIBase {
 			// example, a scale of 0.5 moves it down by half of atkSize.
 			float offsetY			= execInfo.atkSize * (1 - scaleY);
 			execInfo.atkBall.SetOffsetPos( Vector2.down * offsetY );
-		}, 0.2f, isRealTime: false );
+		}, 0.2f, _isUnscaledTime: false );
 		// ダメージポーズ
 		execInfo.rcvStatus.SetCharaPat( NIKU_ENUMS.DISPPAT.DMAGE );
 		execInfo.rcvBall.ChgChrIdleOFF();
@@ -494,14 +494,14 @@ public partial class SeqBattle : UIBase {
 			// Head and body turn in opposite directions to show the bend.
 			execInfo.rcvBall.SetHeadOnlyAngle( -rcvAngle );
 			execInfo.rcvBall.SetBodyOnlyAngle( rcvAngle );
-		}, 0.1f, isRealTime: false );
+		}, 0.1f, _isUnscaledTime: false );
 		// ガタガタブレイクする
 		yield return Fade.FloatFade( _t => {
 			// 上下に振れる
 			float offsetX			= NikuEase.LerpWave( -5, 5, _t, NikuEase.EASINGWAVE.LinearWave, 40, 0.25f );
 			execInfo.atkBall.SetOffsetPos( Vector2.down * execInfo.atkSize / 2 + Vector2.right * offsetX );
 			execInfo.rcvBall.SetOffsetPos( Vector2.down * execInfo.rcvSize + Vector2.right * offsetX );
-		}, 1.2f, isRealTime: false );
+		}, 1.2f, _isUnscaledTime: false );
 		// ヒット効果
 		_StartSkillOnomatopoeia( execInfo.rcvId, 0f, -120.0f );
 		HitStop.Instance.SetHitStop( G_SklUseID, NIKU_ENUMS.HITTYPE.SKILL );
@@ -524,7 +524,7 @@ public partial class SeqBattle : UIBase {
 			float rcvAngle			= NikuEase.Lerp( 15, 30, _t, NikuEase.EASING.BackOut ) * execInfo.DirectionMod;
 			execInfo.rcvBall.SetHeadOnlyAngle( -rcvAngle );
 			execInfo.rcvBall.SetBodyOnlyAngle( rcvAngle );
-		}, 0.2f, isRealTime: false );
+		}, 0.2f, _isUnscaledTime: false );
 		// 飛んでいく
 		Vector2 rcvOriginPos	= execInfo.rcvStatus.nowpos2;
 		// The receiver lands on the far side of the attacker, at the same distance used for the
@@ -545,6 +545,6 @@ public partial class SeqBattle : UIBase {
 			// 受け手を上に投げ飛ばす
 			float offsetY			= NikuEase.LerpWave( -execInfo.rcvSize, execInfo.rcvSize * 1, _t, NikuEase.EASING.QuadOut, NikuEase.EASING.BounceOut, 1, 0 );
 			execInfo.rcvBall.SetOffsetPos( Vector2.up * offsetY );
-		}, KUMO_SPD_WAIT, isRealTime: false );
+		}, KUMO_SPD_WAIT, _isUnscaledTime: false );
 	}
 }
