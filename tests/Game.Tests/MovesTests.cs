@@ -1,0 +1,40 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	public class MovesTests
+	{
+		class FadeHost : MonoBehaviour { }
+
+		// The moves' effects run their animations through Fade.FloatFade: progress from 0 to exactly 1,
+		// one step a fixed update, by the scaled fixed step or, when the caller asks for unscaled time
+		// (under any of the names the callers use), by the fixed 0.0234375.
+		[Fact]
+		public void FadeStepsByScaledOrUnscaledTimeAsTheCallerNamesIt()
+		{
+			EngineLoop.Reset();
+			var host = new GameObject("fade").AddComponent<FadeHost>();
+			var scaled = new List<float>();
+			var unscaled = new List<float>();
+			var ignoring = new List<float>();
+			host.StartCoroutine(NORVIRIX.Fade.FloatFade(t => scaled.Add(t), 0.1f));
+			host.StartCoroutine(NORVIRIX.Fade.FloatFade(t => unscaled.Add(t), 0.1f, isScaledTime: false));
+			host.StartCoroutine(NORVIRIX.Fade.FloatFade(t => ignoring.Add(t), duration: 0.1f, ignoreTimeScale: true));
+			Time.timeScale = 0.5f;
+			EngineLoop.RunFrames(60);
+
+			Assert.Equal(new[] { 0f, 0.234375f, 0.46875f, 0.703125f, 0.9375f, 1f }, unscaled.ToArray(), new FloatNear());
+			Assert.Equal(unscaled, ignoring);
+			Assert.NotEqual(unscaled[1], scaled[1], 3);
+			Assert.Equal(1f, scaled[scaled.Count - 1]);
+		}
+
+		class FloatNear : IEqualityComparer<float>
+		{
+			public bool Equals(float a, float b) { return System.Math.Abs(a - b) < 1e-4f; }
+			public int GetHashCode(float v) { return 0; }
+		}
+	}
+}
