@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using gCrypt;
 
 /*
   外部参照用AssetBundleリストを読み込み、AssetBundleLoaderへのロードリクエストを行う
