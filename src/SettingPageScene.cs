@@ -1,10 +1,8 @@
-using Feed;
 using UnityEngine;
 using Beltelio;
 using Niku.Models.Data;
 using Niku.Service;
 using Beltelio.Scene;
-using Niku.Models.Data.Parameter.App;
 
 public class SettingPageScene : PageSceneRoot
 {
