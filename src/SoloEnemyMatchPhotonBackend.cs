@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using DarkTonic.MasterAudio;
 using Holoville.HOTween;
 using Beltelio;
 using Niku.Models.Data;
