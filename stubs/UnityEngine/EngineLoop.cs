@@ -59,9 +59,9 @@ namespace UnityEngine
 					Time.fixedTime += Time.fixedDeltaTime;
 					Time.inFixedTimeStep = true;
 					foreach (var mb in behaviours) if (mb.started && Runs(mb)) mb.Message("FixedUpdate");
-					Time.inFixedTimeStep = false;
 					fixedSteps++;
 					Resume(Wait.FixedUpdate);
+					Time.inFixedTimeStep = false;
 				}
 				foreach (var mb in behaviours) if (mb.started && Runs(mb)) mb.Message("Update");
 				RunInvokes();
