@@ -128,7 +128,7 @@ public partial class ChrBall : UIPartsBase {
 		var startAngle = baseAngle - 120.0;
 
 		var effectAngle = -(float)baseAngle;
-		var effectPos = SeqBattle.GetCharaPos(execData.myChrId);
+		var effectPos = SeqBattle.GetCharaPosi(execData.myChrId);
 
 		var myStatus = execData.myStatus;
 		var space = execData.Space;
@@ -283,7 +283,7 @@ public partial class ChrBall : UIPartsBase {
 			if (BulletManager.GetBulletObj(PunchSet1BulletID + i) == null) {
 				break;
 			}
-			BulletManager.SetComboGameObject(PunchSet1BulletID + i, _comboInfo.PunchEffectList[i].gameObject);
+			BulletManager.SetComboGameObject(PunchSet1BulletID + i, _comboInfo.PunchEffectList[i].obj);
 		}
 
 		var _fadeTime = 0f;
