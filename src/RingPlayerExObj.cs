@@ -93,7 +93,7 @@ public class RingPlayerExObj : RingExObj
 		g_gameobj.GetComponentsInChildren<ParticleSystem>().ForEach(_ps => { _ps.Play(); });
 
 		//idle状態へ
-		SetPriority((int)PRIORITY.AFTER);
+		SetPriority(DEFALT_SORT_PRIORITY);
 		// Rotation and local position are zeroed only after the particles start, leaving the
 		// object at rest in its idle pose.
 		g_gameobj.transform.localEulerAngles = Vector3.zero;
@@ -257,7 +257,7 @@ public class RingPlayerExObj : RingExObj
 			//特殊増減値取得処理
 			if ((_jewelSlotID < 20) && (_jewelSlotID >= 0))
 			{
-				BreakManager B = SeqBattle.GetChrStatus(_jewelSlotID);
+				ChrStatus B = SeqBattle.GetChrStatus(_jewelSlotID);
 				_gimmick = StageDataManager.Instance.GetSpecialAbilityValue(_jewelSlotID, _type, B.isBreakOn);
 			}
 		}
