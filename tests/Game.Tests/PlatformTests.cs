@@ -20,5 +20,19 @@ namespace Game.Tests
 			Assert.Equal(new string[] { null, null }, answers);
 			Assert.Equal(string.Empty, manager.Mid);
 		}
+
+		[Fact]
+		public void LineShareOpensLinesMessageUrlWithTheTextEscaped()
+		{
+			EngineLoop.Reset();
+			Application.openedURLs.Clear();
+
+			SocialShare.ShareLine("一緒にやろう！ a&b");
+
+			string url = Assert.Single(Application.openedURLs);
+			const string prefix = "https://line.naver.jp/R/msg/text/?";
+			Assert.StartsWith(prefix, url);
+			Assert.Equal("一緒にやろう！ a&b", System.Web.HttpUtility.UrlDecode(url.Substring(prefix.Length)));
+		}
 	}
 }
