@@ -1,4 +1,4 @@
-// Stand-in for the Google Play Games plugin's user profile: the name, id and avatar it is given.
+// Stand-in for the Google Play Games plugin's user profile: the name and id it is given.
 using UnityEngine.SocialPlatforms;
 
 namespace GooglePlayGames
@@ -9,12 +9,10 @@ namespace GooglePlayGames
 		{
 			userName = displayName;
 			id = playerId;
-			this.avatarUrl = avatarUrl;
 		}
 
 		public string userName { get; private set; }
 		public string id { get; private set; }
-		public string avatarUrl { get; private set; }
 		public UserState state { get { return UserState.Offline; } }
 	}
 }
