@@ -170,7 +170,7 @@ public partial class SeqBattle : UIBase
 	{
 		//	相手の再生成	０フレーム動かさないと、アロー更新関数で座標がおかしい
 
-		G_SkillType2 = TagSpecialData.Type.Nothing;
+		G_SkillType2 = TagSpecialData.Type.None;
 		//	キャラスプライトを再表示
 		_dispInfinityPowSpChrEffect( true );
 				
@@ -415,7 +415,7 @@ public partial class SeqBattle : UIBase
 		SetCharaPat( G_TagRunID, DISPPAT.WAIT );
 
 		//	時を止めるキャラ
-		for( int ii = 0; ii < G_CHARMAX; ii ++ )
+		for( int ii = 0; ii < G_Ring.ChrList.Count; ii ++ )
 		{
 			// Every character is frozen while the docking plays. The same loop runs again at the
 			// end, so no leftover speed remains after the sequence.
@@ -662,7 +662,7 @@ public partial class SeqBattle : UIBase
 
 		RingCamera.ZoomOUT( 0.25f );
 
-		for( int ii = 0; ii < G_CHARMAX; ii ++ )
+		for( int ii = 0; ii < G_Ring.ChrList.Count; ii ++ )
 		{
 			G_Ring.ChrList[ii].setMoveSpd( 0d );
 		}

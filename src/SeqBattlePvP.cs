@@ -438,7 +438,7 @@ public partial class SeqBattle : UIBase
 		// is 0 for A and 4 for B. Later win staging can then index a valid character.
 		if (global::RingStatus.Instance.G_LastHitID <= -1 || global::RingStatus.Instance.G_LastHitID >= 8)
 		{
-			if (GetMyClientTeam() == NIKU_ENUMS.BTL_TEAM.A)
+			if (GetMyClientTeam() == NIKU_ENUMS.BTL_TEAM.TEAM_A)
 			{
 				this.G_Ring.G_LastHitID = 0;
 			}
@@ -491,7 +491,7 @@ public partial class SeqBattle : UIBase
 		}
 		if (SeqBattle.isNotPvpMode)
 		{
-			Beltelio.Singleton<SoundManagerUI>.Instance.PlayBGM(BgmId.BGM_10, SoundManagerUI.CrossFadeTypes.NoFade, 0.5f, 0f);
+			Beltelio.Singleton<SoundManagerUI>.Instance.PlayBGM(BgmId.BGM_10, SoundManagerUI.CrossFadeTypes.StopWhilePlay, 0.5f, 0f);
 		}
 		else
 		{

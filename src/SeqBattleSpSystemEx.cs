@@ -53,7 +53,7 @@ public partial class SeqBattle{
                     new Vector2( chrInfo.HitId == 0 ? -size.x / 2 : size.x / 2, 0f );
 
                 _SetSkillHitEffect(
-                    _sklInfo.AtkId,
+                    _sklInfo.atkId,
                     chrInfo.HitId,
                     pos,
                     size,
@@ -70,7 +70,7 @@ public partial class SeqBattle{
                 1,
                 0.06f );
             // Id2Gimmicks is indexed by AtkId, so AtkId must be a key in it or the lookup throws.
-            foreach(GimmickObjHitInformation gimmick in _sklInfo.Id2Gimmicks[_sklInfo.AtkId])
+            foreach(GimmickObjHitInformation gimmick in _sklInfo.Id2Gimmicks[_sklInfo.atkId])
             {
                 // ギミックのHITアニメーション（暴拳とちょい違う、MaxになるまでPlayAnimationHit
                 GimicManager.Instance.PlayAnimationHit(gimmick.GimmickId.Value, false,
@@ -121,17 +121,17 @@ public partial class SeqBattle{
                 // loop, so this line never divides by zero.
                 float hitOneSkillDamage = _sklInfo.HitDamageSp1atk / hitCnt;
                 int backUpDamage = G_Ring.ChrList[info.HitId].getSklDmage();
-                UpdateDamage( 
+                BKUP_SP_UpdateDmage( 
                     info.HitId, 
-                    _sklInfo.AtkId, 
-                    hitOneSkillDamage, 
+                    _sklInfo.atkId, 
+                    (int)hitOneSkillDamage, 
                     hitCnt, 
-                    ( i < ( hitCnt - 1 ) ) ? NIKU_ENUMS.HIT_COUNT_TYPE.TOTAL : NIKU_ENUMS.HIT_COUNT_TYPE.LAST );
+                    ( i < ( hitCnt - 1 ) ) ? NIKU_ENUMS.HIT_COUNT_TYPE.SIMPLE : NIKU_ENUMS.HIT_COUNT_TYPE.LAST );
 
                 // The damage shown is the change in the stored skill damage across UpdateDamage,
                 // not hitOneSkillDamage. For example, 120 before and 153 after shows 33.
                 float addDamage = G_Ring.ChrList[info.HitId].getSklDmage() - backUpDamage;
-                SetHitDmagePos( info.HitId, _sklInfo.AtkId, (int)addDamage, false, false );
+                SetHitDmagePos( info.HitId, _sklInfo.atkId, (int)addDamage, false, false );
             }
 
             yield return YieldInstructionCache.WaitForFixedUpdate;
