@@ -852,9 +852,9 @@ public partial class SeqBattle : UIBase
 		float baseAngle = NikuMath.GetRandFLogic(0, SD_ROT_RETURNJUMP); // 大体左右のどちらか
 		// Every angle is wrapped into the range from -180 to 180, so a base of 170 plus 100
 		// becomes -90.
-		angleList.Add(baseAngle.RoundAnglePLMI180());                   // 基本となる角度
-		angleList.Add((baseAngle + NikuMath.GetRandFLogic(60, 150)).RoundAnglePLMI180());   // 左右の誤差としてランダムの角度を足す
-		angleList.Add((baseAngle - NikuMath.GetRandFLogic(60, 150)).RoundAnglePLMI180());
+		angleList.Add(FWMath.RoundAnglePLMI180(baseAngle));                   // 基本となる角度
+		angleList.Add(FWMath.RoundAnglePLMI180(baseAngle + NikuMath.GetRandFLogic(60, 150)));   // 左右の誤差としてランダムの角度を足す
+		angleList.Add(FWMath.RoundAnglePLMI180(baseAngle - NikuMath.GetRandFLogic(60, 150)));
 		angleList.ForEach(aAngle => { Debug.Log("angle="+aAngle); });
 
 		ShowCommonCrackInTheGroundEffect(execInfo, position, width, length, hitCount, ignoreIds, angleList);

@@ -360,8 +360,8 @@ public partial class SeqBattle : UIBase
         {
             StartCoroutine(NORVIRIX.Fade.FloatFade((t) =>
             {
-                Vector2 tmpPos = NikuEase.Lerp(hitChr.chrBall.nowpos2, execInfo.attHeadPos, t, NikuEase.EASING.CubicIn);
-                hitChr.chrBall.SetOffsetPos(tmpPos - hitChr.chrBall.nowpos2);
+                Vector2 tmpPos = NikuEase.Lerp(hitChr.nowpos2, execInfo.attHeadPos, t, NikuEase.EASING.CubicIn);
+                hitChr.chrBall.SetOffsetPos(tmpPos - hitChr.nowpos2);
 
             }, 1.8f - (0.3f * (execInfo.hitChrList.IndexOf(hitChr) % 5))));
         }
@@ -479,7 +479,7 @@ public partial class SeqBattle : UIBase
         List<Vector3> oldEnemyPosList = new List<Vector3>();
         execInfo.hitChrList.ForEach((aChrStatus) =>
         {
-            Vector2 tmpPos = new Vector2(aChrStatus.chrBall.nowpos.x, -300 + aChrStatus.sizeH);
+            Vector2 tmpPos = new Vector2(aChrStatus.nowpos.x, -300 + aChrStatus.sizeH);
             oldEnemyPosList.Add(tmpPos);
         });
 
@@ -496,7 +496,7 @@ public partial class SeqBattle : UIBase
                 Vector2 tmpPos = NikuEase.Lerp(new Vector2(0, execInfo.powStatus.nowpos.y + 90),
                     oldEnemyPosList[num], t, NikuEase.EASING.ExpoOut);
 
-                aChrStatus.chrBall.SetOffsetPos(tmpPos - (Vector2)aChrStatus.chrBall.nowpos);
+                aChrStatus.chrBall.SetOffsetPos(tmpPos - (Vector2)aChrStatus.nowpos);
             }, 0.8f));
         });
 

@@ -175,7 +175,7 @@ public partial class SeqBattle : UIBase
             var damage = (int)NikuMath.MulIntFloat((int)GetSkillDmage(id), 5f);
             // The turn count is one less than addStatusTurn, presumably because the current turn
             // counts as one.
-            AddStatusExecuterExtensions.AddStatusExecute(AddStatusType.SlashPursuit, id, execInfo.atkId, addStatusData.addStatusTurn - 1, damage);
+            AddStatusExecuterExtensions.AddStatusExecute(AddStatusType.SlashPursuit, id, execInfo.atkId, addStatusData.addStatusTurn - 1, damage, false);
         }
         // Waits until all cursor aims finish; they run at the same time, one per target.
         yield return this.WaitForCoroutineGroup(coList);

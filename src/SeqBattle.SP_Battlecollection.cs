@@ -173,7 +173,7 @@ public partial class SeqBattle : UIBase
             // gives 600.
             int damage = (int)NikuMath.MulIntFloat( (int)GetSkillDmage(id), 5f );
             AddStatusExecuterExtensions.AddStatusExecute(
-                AddStatusType.DingPursuit, id, execInfo.atkId, addStatusData.addStatusTurn -1, damage);
+                AddStatusType.DingPursuit, id, execInfo.atkId, addStatusData.addStatusTurn -1, damage, false);
         }
 
         SoundManagerUI.Instance.PlaySE(SeId.SE_35, 1f);

@@ -205,7 +205,7 @@ public partial class SeqBattle : UIBase
         execInfo.hitChrList.ForEach(_cs => {
             // Damage shown here comes from the actual update with status. The earlier hit checks
             // used BKUP_SP_UpdateDmage.
-            var damage = (int)ACTUAL_SP_UpdateDamageWithAddStatus(_cs.chrid, execInfo.atkId, addParam0: 0, addParam1: 0, hitCountType: NIKU_ENUMS.HIT_COUNT_TYPE.LAST);
+            var damage = (int)ACTUAL_SP_UpdateDamageWithAddStatus(_cs.chrid, execInfo.atkId, 0, 0, _hitCntType: NIKU_ENUMS.HIT_COUNT_TYPE.LAST);
             SetHitDmagePos(_cs.chrid, execInfo.atkId, damage);
             execInfo.atkStatus.setMoveDir((float)NikuMath.GetRandF(SD_ROT_RETURNJUMP, 0f));
             _SetSkillHitEffect(execInfo.atkId, _cs.chrid, _cs.nowpos, 0.25f, false, false, execInfo.atkStatus);
@@ -491,7 +491,7 @@ public partial class SeqBattle : UIBase
             }
         });
         // The main target's final damage is added to the total before the knock-out check uses it.
-        execInfo.totalDamage += (int)ACTUAL_SP_UpdateDamageWithAddStatus(execInfo.rcvId, execInfo.atkId, addParam0: 0, addParam1: 0, hitCountType: NIKU_ENUMS.HIT_COUNT_TYPE.LAST);
+        execInfo.totalDamage += (int)ACTUAL_SP_UpdateDamageWithAddStatus(execInfo.rcvId, execInfo.atkId, 0, 0, _hitCntType: NIKU_ENUMS.HIT_COUNT_TYPE.LAST);
         SetHitDmagePos(execInfo.rcvId, execInfo.atkId, 0);
 
         // ==============================================

@@ -58,11 +58,11 @@ public partial class SeqBattle
 		// Each hit asks for damage with attackCount 3 and the LAST count type; the value is cast
 		// to int before it is shown.
 		int damage = (int)BKUP_SP_UpdateDmage(
-				rcvStatusID: execInfo.rcvId, 
-				atkStatusID: execInfo.atkId, 
-				spValue:     execInfo.skillDmg, 
-				attackCount:  3, 
-				attackType:  NIKU_ENUMS.HIT_COUNT_TYPE.LAST
+				_rcvid: execInfo.rcvId, 
+				_atkid: execInfo.atkId, 
+				_skldmage:     execInfo.skillDmg, 
+				_hitcnt:  3, 
+				_hitCntType:  NIKU_ENUMS.HIT_COUNT_TYPE.LAST
 				);
 		SetHitDmagePos(execInfo.rcvId, execInfo.atkId, damage, false, false, true);
 		
@@ -73,8 +73,8 @@ public partial class SeqBattle
 		// The attacker's jump is started without waiting, so it runs alongside the spin below;
 		// WaitForConfReady at the end waits for it.
 		execInfo.atkBall.SetCommonJumpTo(NIKU.RING_CENTER_POS2 + Vector2.up * (execInfo.atkSize + execInfo.rcvSize), 
-											typeHeight: 250.0f, 
-											typeTime  :   2.5f);
+											_height: 250.0f, 
+											_speed  :   2.5f);
 		
 		yield return NORVIRIX.Fade.FloatFade((float _t) =>
 		{
@@ -196,11 +196,11 @@ public partial class SeqBattle
 			Beltelio.Singleton<SoundManagerUI>.Instance.PlaySE(SeId.SE_29, 1.0f);
 	
 			int damage = (int)BKUP_SP_UpdateDmage(
-					rcvStatusID: execInfo.rcvId, 
-					atkStatusID: execInfo.atkId, 
-					spValue:     execInfo.skillDmg, 
-					attackCount:  3, 
-					attackType:  NIKU_ENUMS.HIT_COUNT_TYPE.LAST
+					_rcvid: execInfo.rcvId, 
+					_atkid: execInfo.atkId, 
+					_skldmage:     execInfo.skillDmg, 
+					_hitcnt:  3, 
+					_hitCntType:  NIKU_ENUMS.HIT_COUNT_TYPE.LAST
 					);
 			SetHitDmagePos(execInfo.rcvId, execInfo.atkId, damage, false, false, true);
 			
@@ -310,11 +310,11 @@ public partial class SeqBattle
 		
 		// The last hit uses attackCount 8, against 3 for each earlier hit.
 		int damage = (int)BKUP_SP_UpdateDmage(
-				rcvStatusID: execInfo.rcvId, 
-				atkStatusID: execInfo.atkId, 
-				spValue:     execInfo.skillDmg, 
-				attackCount:  8, 
-				attackType:  NIKU_ENUMS.HIT_COUNT_TYPE.LAST
+				_rcvid: execInfo.rcvId, 
+				_atkid: execInfo.atkId, 
+				_skldmage:     execInfo.skillDmg, 
+				_hitcnt:  8, 
+				_hitCntType:  NIKU_ENUMS.HIT_COUNT_TYPE.LAST
 				);
 		SetHitDmagePos(execInfo.rcvId, execInfo.atkId, damage, false, false, true);
 		

@@ -43,10 +43,10 @@ public partial class SeqBattle : UIBase
 		Transform		ropeParent	= G_Transform.FindChild("LayerMove/LayerTOP/R3500");
 		// The rope is parented first so the local reset applies relative to the layer. The layer
 		// is then copied from that parent so it renders with it.
-		_sklInfo.kumoRope.SetParent( ropeParent );
+		_sklInfo.kumoRope.gameObject.SetParent( ropeParent );
 		_sklInfo.kumoRope.transform.Identify();
 		_sklInfo.kumoRope.gameObject.SetActive( true );
-		_sklInfo.ropeObject.SetLayer( ropeParent.gameObject.layer );
+		NGUITools.SetLayer( _sklInfo.ropeObject, ropeParent.gameObject.layer );
 		_sklInfo.kumoRope.SetupKumoRope();
 
 		// リングのロープ消去.
@@ -514,7 +514,7 @@ public partial class SeqBattle : UIBase
 		_sklInfo.uzuScript.transform.localScale		= Vector3.one;
 		_sklInfo.uzuScript.transform.localPosition	= uzuPosition;
 		_sklInfo.uzuScript.gameObject.SetActive( true );
-		_sklInfo.uzuObject.SetLayer( _sklInfo.atkMainBall.gameObject.layer );
+		NGUITools.SetLayer( _sklInfo.uzuObject, _sklInfo.atkMainBall.gameObject.layer );
 	}
 
 	// -------------- このスキルが終ったら、次のコマンドを実行するようにElseを終了させるルーチン --------------

@@ -98,11 +98,11 @@ public partial class SeqBattle : UIBase {
             // status once.
             execInfo.skillHitIdList.ForEach(hitId => {
                 execInfo.totalDamage += (int)ACTUAL_SP_UpdateDamageWithAddStatus(
-                        enemyId: hitId,
-                        atkerId: execInfo.atkId,
-                        outDmg: 0,
-                        hitCount: 0,
-                        hitType: NIKU_ENUMS.HIT_COUNT_TYPE.LAST
+                        _rcvid: hitId,
+                        _atkid: execInfo.atkId,
+                        _skldmage: 0,
+                        _hitcnt: 0,
+                        _hitCntType: NIKU_ENUMS.HIT_COUNT_TYPE.LAST
                     );
                 SetHitDmagePos(hitId, execInfo.atkId, 0);
             });

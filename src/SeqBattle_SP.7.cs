@@ -316,7 +316,7 @@ public partial class SeqBattle : UIBase
         int damage = (int)NikuMath.MulIntFloat(execInfo.oneHitDamage, 5.0f);
 
         // 相手に状態異常を付与
-        AddStatusType.SlashFixedAreaPursuit.AddStatusExecute(execInfo.rcvId, execInfo.atkId, addStatusData.addStatusTurn - 1, damage);
+        AddStatusType.SlashFixedAreaPursuit.AddStatusExecute(execInfo.rcvId, execInfo.atkId, addStatusData.addStatusTurn - 1, damage, false);
 
         // The pause lets the status application show before the zero-damage update below.
         yield return this.WaitForFixedSeconds(0.5f);

@@ -41,11 +41,11 @@ public partial class SeqBattle : UIBase {
         // added status are applied once; the return value adds to the total.
         foreach (ChrStatus enemyStatus in execInfo.TargetEnemy) {
             execInfo.totalDamage += (int)ACTUAL_SP_UpdateDamageWithAddStatus(
-                enemyId: enemyStatus.chrid,
-                atkerId: execInfo.atkId,
-                outDmg: 0,
-                hitCount: 0,
-                hitType: NIKU_ENUMS.HIT_COUNT_TYPE.LAST
+                _rcvid: enemyStatus.chrid,
+                _atkid: execInfo.atkId,
+                _skldmage: 0,
+                _hitcnt: 0,
+                _hitCntType: NIKU_ENUMS.HIT_COUNT_TYPE.LAST
             );
             SetHitDmagePos(enemyStatus.chrid, execInfo.atkId, 0);
         }

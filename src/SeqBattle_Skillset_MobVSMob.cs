@@ -664,7 +664,7 @@ public partial class SeqBattle : UIBase
         _ragingoxRopeObj = UnityEngine.Object.Instantiate(ropePrefab, Vector3.zero, Quaternion.LookRotation(Vector3.forward)) as GameObject;
         RagingoxRope = _ragingoxRopeObj.GetComponent<KumoRope>();
 
-        RagingoxRope.SetParent(ropeParent);
+        RagingoxRope.gameObject.SetParent(ropeParent);
         RagingoxRope.transform.Identify();
         RagingoxRope.transform.localPosition = Vector3.zero;
         RagingoxRope.gameObject.SetActive(true);
