@@ -793,7 +793,7 @@ public partial class SeqBattle : UIBase
         int attackValue = GetComboAtkDamage(atkId, atkIsBreakMode);
         
         Niku.Models.Data.ComboData.Type charaComboType = RingCashManager.GetCharaComboType(atkId, atkIsBreakMode);
-        int comboLen = _getComboLen(atkId, rcvId, charaComboType);
+        int comboLen = _getComboLen(atkId, rcvId, charaComboType, false);
 
         // A fighter counts as a first weak hit until it is added to weakHitChrIdSet. The set lives
         // in execInfo, so it spans the whole move.

@@ -456,7 +456,7 @@ public partial class SeqBattle : UIBase
                 execInfo.bulletIds.Add(id);
                 execInfo.currentlyCreatedBullet.Add(id);
                 // The prefab is attached only once, so a reused bullet keeps its existing child.
-                if (!BulletManager.GetBulletObj(id).HasChild())
+                if (BulletManager.GetBulletObj(id).transform.childCount == 0)
                 {
                     BulletManager.SetComboGameObject(id, execInfo.atkBulletPrefab);
                 }

@@ -270,7 +270,7 @@ public partial class SeqBattle : UIBase
     {
         execInfo.atkStatus.SetCharaPat(DISPPAT.DMAGE);
         // 向きがとりあえずホームのままだから、大本の責任者に動いてもらおう
-        execInfo.atkBall.SetCommonJumpTurnTo(execInfo.atkInitialPos, execInfo.atkSize, 2.5f, 0.0f, TURN_TO_STYLE.BALL_HOME);
+        execInfo.atkBall.SetCommonJumpTurnTo(execInfo.atkInitialPos, execInfo.atkSize, 2.5f, 0.0f);
         // The head tilt below waits until the attacker has finished its jump-turn.
         yield return execInfo.atkBall.WaitForConfReady();
 

@@ -161,7 +161,7 @@ public partial class SeqBattle : UIBase
         yield return this.WaitForFixedSeconds(0.1f);
 
         execInfo.ropeEff.SetActive(true);
-        RingRope.Instance.SetRopeDisp(NIKU_ENUMS.NIKUDIR.DW);
+        RingRope.Instance.SetRopeDisp(NIKU_ENUMS.NIKUDIR.DW, false);
 
         execInfo.skillEfc.SetActive(true);
         execInfo.skillEfc.script.ForceOpenMouth();

@@ -283,12 +283,12 @@ public partial class SeqBattle : UIBase {
         yield return this.WaitForFixedSeconds(0.1f);
         yield return NORVIRIX.Fade.FloatFade(_t => {
             // The jiggle rises up to atkSize and settles back to 0, since momentum is 0.
-            float meatJiggle = NikuEase.LerpWave(0, execInfo.atkSize, _t, NikuEase.EASINGWAVE.QuadOutInWave, force: 1f, momentum: 0f);
+            float meatJiggle = NikuEase.LerpWave(0, execInfo.atkSize, _t, NikuEase.EASINGWAVE.QuadOutInWave, waveNum: 1f, _startWave: 0f);
             execInfo.Meatkun.localPosition = meatEndPos + Vector2.up * meatJiggle;
         }, 0.2f);
         yield return this.WaitForFixedSeconds(0.2f);
         yield return NORVIRIX.Fade.FloatFade(_t=> {
-            float atkJiggle = NikuEase.LerpWave(-5, 5, _t, NikuEase.EASINGWAVE.LinearWave, force: 5, momentum: 0.25f);
+            float atkJiggle = NikuEase.LerpWave(-5, 5, _t, NikuEase.EASINGWAVE.LinearWave, waveNum: 5, _startWave: 0.25f);
             execInfo.atkBall.SetOffsetPos(Vector2.right * atkJiggle);
         }, 0.5f);
         Singleton<SoundManagerUI>.Instance.PlaySE(SeId.SE_161, 1f);

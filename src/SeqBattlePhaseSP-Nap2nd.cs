@@ -92,7 +92,7 @@ public partial class SeqBattle : UIBase
 
         // 端へ移動しているロープをピンと引っ張っている感じにする
         var ropeDir = (_sklInfo.ringLeftFlg) ? NIKU_ENUMS.NIKUDIR.LT : NIKU_ENUMS.NIKUDIR.RT;
-        RingRope.Instance.SetRopeDisp(ropeDir);
+        RingRope.Instance.SetRopeDisp(ropeDir, false);
         Vector2 stPos = Vector2.zero;
         // The rope is pulled 1.5 times the attacker's sizeH toward the ring center. For example, a
         // sizeH of 40 pulls it 60 units.

@@ -309,15 +309,15 @@ public partial class SeqBattle
     Beltelio.Singleton<SoundManagerUI>.Instance.PlaySE(SeId.SE_40, 1f);
 
     HitEffectManager.Instance.SetHitEffectPos(
-      type: HitEffectManager.HIT_TYPE_STS.HITEFFECT_MAKIBISHI,
-      x: execInfo.AtkPos.x - (execInfo.atkStatus.sizeH * 0.75f),
-      y: execInfo.AtkPos.y - execInfo.atkStatus.sizeH,
-      parent: 0.3f,
-      z: 0f,
-      rot: 0f,
-      scale_x: 1f,
-      scale_y: 1f, 
-      mode: HitEffect.HIT_REGIST_MODE.COMMON
+      _type: HitEffectManager.HIT_TYPE_STS.HITEFFECT_MAKIBISHI,
+      _dx: execInfo.AtkPos.x - (execInfo.atkStatus.sizeH * 0.75f),
+      _dy: execInfo.AtkPos.y - execInfo.atkStatus.sizeH,
+      _wait: 0.3f,
+      _rotZ: 0f,
+      _rotY: 0f,
+      _scaleX: 1f,
+      _scaleY: 1f, 
+      _mode: HitEffect.HIT_REGIST_MODE.COMMON
     );
   }
 

@@ -128,7 +128,7 @@ public partial class SeqBattle
         _sklInfo.rcvBall.ChgChrIdleON();
 
         // カメラ退避
-        this.RingCamera.ZoomOUT();
+        RingCamera.ZoomOUT();
 
         yield return WaitForFixedSeconds(0.5f);
     }

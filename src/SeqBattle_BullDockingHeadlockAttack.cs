@@ -202,7 +202,7 @@ public partial class SeqBattle : UIBase {
 		{
 			_sklInfo.hornObject.script.BodyAngleZ = NikuEase.Lerp(backAng, hitAng, t, NikuEase.EASING.QuadOut);
 		}, _time / 3f));
-		BullDockingHeadlockAttackDamageOther(_sklInfo, 1, _se, gul: _gul, count: 0.07f);
+		BullDockingHeadlockAttackDamageOther(_sklInfo, 1, _se, _gul: _gul, _time: 0.07f);
 		// The pause after impact is _time divided by PB_1ST_JUMP_HEIGHT, not a third of _time like
 		// the other phases.
 		yield return this.WaitForFixedSeconds(_time / PB_1ST_JUMP_HEIGHT);

@@ -1027,7 +1027,7 @@ public partial class SeqBattle : UIBase
 		G_Ring.ChrList[_chrid].UpdateDebuffSpeedCnt();
 		if (G_Ring.ChrList[_chrid].debuff_speed_count <= 0)
 		{
-			G_ChrBall[_chrid].SpeedDownEffectOff();
+			G_ChrBall[_chrid].SpeedDownEffectOff(true);
 			StartCoroutine(G_ChrBall[_chrid].ClrStatusIconEffect());
 		}
 	}

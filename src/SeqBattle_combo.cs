@@ -344,7 +344,7 @@ public partial class SeqBattle : UIBase
 		var isBreak	 = _atkStatus.isBreakOn;
 		int dmg		 = GetComboAtkDamage(atk_id, isBreak);
 		Niku.Models.Data.ComboData.Type combo_type = RingCashManager.GetCharaComboType(atk_id, isBreak);
-		int len		 = _getComboLen( atk_id, _rcvId, combo_type );
+		int len		 = _getComboLen( atk_id, _rcvId, combo_type, false );
 		bool chkds	 = !_weakHitChrIdSet.Contains(_rcvId);
 		if (this._isHitWeakComboType(combo_type)
 				&& this._ChkHitWeakProc(_rcvId, _checkPos, len, false, chkds)) {
