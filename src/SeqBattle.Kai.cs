@@ -296,7 +296,7 @@ public partial class SeqBattle : UIBase
         yield return StartCoroutine(PowerExtractorKaiCloseCoverMotion(execInfo));
         yield return this.WaitForFixedSeconds(0.8f);
 
-        execInfo.CleanExecutionInfo();
+        execInfo.CleanUpEffectObj();
         execInfo.atkStatus.isTarget = true;
         execInfo.atkStatus.isAttack = false;
         execInfo.atkStatus.SetCharaPat(NIKU_ENUMS.DISPPAT.WAIT);

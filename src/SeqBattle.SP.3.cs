@@ -3,7 +3,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Niku.Models.Data;
-using FSM = Beltelio.FSM;
 
 public partial class SeqBattle{
 

@@ -3,12 +3,9 @@ using System.Collections.Generic;
 using UnityEngine;
 using NORVIRIX;
 using static NIKU_ENUMS;
-using HIT_TYPE = NIKU_ENUMS.HIT_TYPE;
 using DISPPAT = NIKU_ENUMS.DISPPAT;
 using ITEM_TYPE = NIKU_ENUMS.ITEM_TYPE;
-using VERTICAL_TYPE = GimicManager.VERTICAL_TYPE;
 using GIMIC_OBJ_ID = GimicManager.GIMIC_OBJ_ID;
-using FINISH_TYPE = GimicManager.FINISH_TYPE;
 
 public partial class SeqBattle {
 

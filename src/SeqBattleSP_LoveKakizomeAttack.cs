@@ -125,7 +125,7 @@ public partial class SeqBattle
   {
     yield return YieldInstructionCache.WaitForFixedUpdate;
 
-    for (int i = 0; i < execInfo.StrokeCount; i++)
+    for (int i = 1; i <= execInfo.strokeDict.Count; i++)
     {
       yield return _LoveKakizomeAttack_WriteOneStroke(execInfo, i);
     }

@@ -187,14 +187,14 @@ public partial class SeqBattle : UIBase {
                 pos = NikuEase.CubeBezierCurve(initialPos, curvedPos, execInfo.Book.localPosition, _t);
                 target.setNowPos(pos, false);
                 targetBall.SetPos(pos);
-                targetBall.SetOffsetRotZ(NikuEase.Lerp(0f, 360f * 2f, _t, NikuEase.EASING.CircOut));
+                targetBall.SetOffsetRotZ(NikuEase.Lerp(0f, 360f * 2f, _t, NikuEase.EASING.CircuOut));
 
                 // The picture moves straight to the book and shrinks to 15%, not along the curve.
                 pos = NikuEase.Lerp(
                     initialPos,
                     execInfo.Book.localPosition,
                     _t,
-                    NikuEase.EASING.CircOut);
+                    NikuEase.EASING.CircuOut);
                 targetBall.SetBodyScale(NikuEase.Lerp(Vector3.one, Vector3.one * 0.25f, _t, NikuEase.EASING.Linear));
                 picture.localPosition = pos;
                 picture.localScale = NikuEase.Lerp(Vector3.one, Vector3.one * 0.15f, _t, NikuEase.EASING.Linear);
