@@ -324,8 +324,8 @@ public abstract class AbstractHeroGridPageScene : ToggleSceneRoot
 	{
 		// Scroll is saved only after a tab has been loaded once, since the key is built from the
 		// previous toggle's text.
-		if (npp != null) {
-			ScrollBarHelper.GlobalKey = pageTitle + npp.text;
+		if (currentToggle != null) {
+			ScrollBarHelper.GlobalKey = pageTitle + currentToggle.text;
 			if (isRefineOn || sortParameter == SortParameter.Ability) {
 				// The container stored on the last tab load is used because the current properties
 				// may already point at the new tab's containers.
@@ -346,7 +346,7 @@ public abstract class AbstractHeroGridPageScene : ToggleSceneRoot
 		SceneScrollView.ResetPosition();
 		SceneScrollView.verticalScrollBar.value = ScrollBarHelper.Instance.ScrollbarDictValue(ScrollBarHelper.GlobalKey);
 		SceneScrollView.OnScrollBar();
-		npp = selectedToggle;
+		currentToggle = selectedToggle;
 		// These are remembered so the next save reads the scroll bar of the tab being left.
 		LastGridContainer = heroGridContainer;
 		LastHeroAbilityGridContainer = heroAbilityGridContainer;

@@ -312,7 +312,7 @@ public class AbstractMaterialBoxGridPageScene : AbstractHeroGridPageScene
 
 	protected virtual void OnChangeToggle(bool forceSeparatoteView = false)
 	{
-		// Must run before the view switches, while npp and LastGridContainer still describe the
+		// Must run before the view switches, while currentToggle and LastGridContainer still describe the
 		// outgoing tab.
 		SaveLastToggleScroll();
 		// Any non-hero tab, or a forced call, uses the material view; a null toggle manager counts
@@ -358,11 +358,11 @@ public class AbstractMaterialBoxGridPageScene : AbstractHeroGridPageScene
 
 	protected override void SaveLastToggleScroll()
 	{
-		if (npp != null)
+		if (currentToggle != null)
 		{
 			// Scroll positions are keyed by page title plus tab text, so each tab on each page
 			// keeps its own position.
-			ScrollBarHelper.GlobalKey = pageTitle + npp.text;
+			ScrollBarHelper.GlobalKey = pageTitle + currentToggle.text;
 			ScrollBarHelper.Instance.SaveScrollToDict(ScrollBarHelper.GlobalKey, LastGridContainer.scrollView.verticalScrollBar.value);
 		}
 	}
@@ -380,7 +380,7 @@ public class AbstractMaterialBoxGridPageScene : AbstractHeroGridPageScene
 		SceneScrollView.OnScrollBar();
 		// Remembers the tab and container so the next toggle change saves the scroll of the one
 		// now showing.
-		npp = heroToggleManager.SelectedToggle;
+		currentToggle = heroToggleManager.SelectedToggle;
 		LastGridContainer = CurrentContainer;
 	}
 
@@ -426,9 +426,9 @@ public class AbstractMaterialBoxGridPageScene : AbstractHeroGridPageScene
 
 	protected void ClearLastToggleScrollCache()
 	{
-		// Clearing npp makes the first SaveLastToggleScroll after init a no-op instead of saving a
+		// Clearing currentToggle makes the first SaveLastToggleScroll after init a no-op instead of saving a
 		// stale tab.
-		npp = null;
+		currentToggle = null;
 		LastGridContainer = null;
 	}
 

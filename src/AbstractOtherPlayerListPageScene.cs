@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Collections;
 using Niku.Models.Data;
 using System;
-using AppAnalysis;
 using Beltelio;
 using Beltelio.Scene;
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Niku.Models.Data;
-using DataElements;
 
 /// <summary>
 /// Base class for the skill panels. Subclasses fill the labels from playerHeroData in

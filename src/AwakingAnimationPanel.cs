@@ -6,7 +6,6 @@ using Holoville.HOTween;
 using Beltelio;
 using Beltelio.Scene;
 using Niku.Models.Data;
-using UniRx;
 using UnityEngine;
 
 public class AwakingAnimationPanel : BaseScript

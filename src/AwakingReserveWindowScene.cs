@@ -372,7 +372,7 @@ public class AwakingReserveWindowScene : WindowSceneRoot
 		param.onOk = onOk;
 		param.onCloseComplete = onCloseComplete;
 		param.isDelayButtonEvent = isDelayButtonEvent;
-		SceneRoot.sceneManager.AddScene<AwakingReserveWindowScene>(param: param);
+		SceneRoot.sceneManager.AddScene<AwakingReserveWindowScene>(sceneParam: param);
 	}
 
 	public void OnClickOkButton()

@@ -107,10 +107,10 @@ public class DarknessPanel : UnityEngine.MonoBehaviour
             gameObject.SetActive(true);
             // An object activated in this frame gets no Update yet, so wait once before starting
             // the fade.
-            yield return UnityEngine.YieldInstructionCache.WaitForFixedUpdate;      // gameObjectをアクティブにしたフレームではUpdateが実行されないため1Frame待つ
+            yield return YieldInstructionCache.WaitForFixedUpdate;      // gameObjectをアクティブにしたフレームではUpdateが実行されないため1Frame待つ
             yield return StartCoroutine(Show());
         }
-        yield return UnityEngine.YieldInstructionCache.WaitForFixedUpdate;
+        yield return YieldInstructionCache.WaitForFixedUpdate;
     }
 
     private System.Collections.IEnumerator Show()
@@ -132,7 +132,7 @@ public class DarknessPanel : UnityEngine.MonoBehaviour
             sequence.Play();
             yield return StartCoroutine(sequence.WaitForCompletion());
         }
-        yield return UnityEngine.YieldInstructionCache.WaitForFixedUpdate;
+        yield return YieldInstructionCache.WaitForFixedUpdate;
     }
 
     public System.Collections.IEnumerator HideIfNeeded(Niku.Models.Data.CanvasData.Type canvasType)
@@ -148,7 +148,7 @@ public class DarknessPanel : UnityEngine.MonoBehaviour
                 yield return StartCoroutine(Hide());    // アンビエント消灯処理
             }
         }
-        yield return UnityEngine.YieldInstructionCache.WaitForFixedUpdate;      // このクラスが登場するシーンではgameObjectが最後まで残すため、一応先にこの処理を入れておく
+        yield return YieldInstructionCache.WaitForFixedUpdate;      // このクラスが登場するシーンではgameObjectが最後まで残すため、一応先にこの処理を入れておく
     }
 
     private System.Collections.IEnumerator Hide()
@@ -167,7 +167,7 @@ public class DarknessPanel : UnityEngine.MonoBehaviour
             sequence.Play();
             yield return StartCoroutine(sequence.WaitForCompletion());
         }
-        yield return UnityEngine.YieldInstructionCache.WaitForFixedUpdate;
+        yield return YieldInstructionCache.WaitForFixedUpdate;
     }
 
     public System.Collections.IEnumerator ChangeTargetIfNeeded(Niku.Models.Data.CanvasData.Type canvasType)
@@ -180,7 +180,7 @@ public class DarknessPanel : UnityEngine.MonoBehaviour
                 yield return StartCoroutine(ChangeTarget());
             }
         }
-        yield return UnityEngine.YieldInstructionCache.WaitForFixedUpdate;
+        yield return YieldInstructionCache.WaitForFixedUpdate;
     }
 
     private System.Collections.IEnumerator ChangeTarget()
@@ -203,7 +203,7 @@ public class DarknessPanel : UnityEngine.MonoBehaviour
             // target instead of jumping.
             isForceTracing = true;
         }
-        yield return UnityEngine.YieldInstructionCache.WaitForFixedUpdate;
+        yield return YieldInstructionCache.WaitForFixedUpdate;
     }
 
     public System.Collections.IEnumerator ToggleModeIfNeeded(Niku.Models.Data.CanvasData.Type canvasType, bool isSpecial)
@@ -216,7 +216,7 @@ public class DarknessPanel : UnityEngine.MonoBehaviour
                 yield return StartCoroutine(ToggleMode(isSpecial));
             }
         }
-        yield return UnityEngine.YieldInstructionCache.WaitForFixedUpdate;
+        yield return YieldInstructionCache.WaitForFixedUpdate;
     }
 
     private System.Collections.IEnumerator ToggleMode(bool isSpecial)
@@ -236,7 +236,7 @@ public class DarknessPanel : UnityEngine.MonoBehaviour
             sequence.Play();
             yield return StartCoroutine(sequence.WaitForCompletion());
         }
-        yield return UnityEngine.YieldInstructionCache.WaitForFixedUpdate;
+        yield return YieldInstructionCache.WaitForFixedUpdate;
     }
 
     private void UpdateTarget()

@@ -3,8 +3,6 @@ using System;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
-using Network.Plate;
-using NPBattle;
 using Niku.Models.Data;
 
 /// <summary>

@@ -243,7 +243,7 @@ public class EventSchedulePageScene : ToggleSceneRoot
     {
         // Does nothing before the first tab has loaded, because there is no previous tab and no
         // container to save.
-        if (npp != null && LastListContainer != null) {
+        if (currentToggle != null && LastListContainer != null) {
             this.SceneScrollView = LastListContainer.scrollview;
             base.SaveLastToggleScroll();
         }
@@ -263,7 +263,7 @@ public class EventSchedulePageScene : ToggleSceneRoot
         }
 
         // Recorded so the next tab switch can save this tab's scroll through SaveLastToggleScroll.
-        npp = selectedToggle;
+        currentToggle = selectedToggle;
         LastListContainer = selectedListContainer;
         scheduleSeparatorBanner.OnScroll();
     }

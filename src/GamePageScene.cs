@@ -580,8 +580,7 @@ public class GamePageScene : PageSceneRoot
 					CheckEndCoopSession();
 				}
 			),
-			disableBackButton : 	true,
-			onRemoveEnded:			wrap
+			onCloseComplete:			wrap
 		);
 	}
 
@@ -610,8 +609,7 @@ public class GamePageScene : PageSceneRoot
 				"OK",
 				null
 			),
-			disableBackButton : 	true,
-			onRemoveEnded:			wrap
+			onCloseComplete:			wrap
 		);
 		// With one player or fewer left, the multiplayer time-out display is switched off.
 		if(battleSectionData.coopPlayers.Count <= 1)//マルチの表記が残るのを防ぐ
@@ -652,8 +650,7 @@ public class GamePageScene : PageSceneRoot
 				"OK",
 				null
 			),
-			disableBackButton : 	true,
-			onRemoveEnded:			wrap
+			onCloseComplete:			wrap
 		);
 		if(battleSectionData.coopPlayers.Count <= 1)//マルチの表記が残るのを防ぐ
 		{
@@ -671,8 +668,7 @@ public class GamePageScene : PageSceneRoot
 			new Button.Params (
 				"O K",
 				() => {onCloseComplete.Call();}
-			),
-			disableBackButton : 	true
+			)
 		);
 	}
 	
@@ -783,8 +779,7 @@ public class GamePageScene : PageSceneRoot
 						onClickNo.Invoke();
 						break;
 				}
-			},
-			isFadeImmediately : false
+			}
 		);
 	}
 

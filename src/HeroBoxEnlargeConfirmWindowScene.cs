@@ -200,7 +200,7 @@ public class HeroBoxEnlargeConfirmWindowScene : WindowSceneRoot
         sceneParams.onClickOkButton = onClickOkButton;
         // Button events for this window are delayed, set before the scene is added.
         sceneParams.isDelayButtonEvent = true;
-        SceneRoot.sceneManager.AddScene<HeroBoxEnlargeConfirmWindowScene>(sceneParams: sceneParams);
+        SceneRoot.sceneManager.AddScene<HeroBoxEnlargeConfirmWindowScene>(sceneParam: sceneParams);
     }
     
     /// <summary>
@@ -247,7 +247,7 @@ public class HeroBoxEnlargeConfirmWindowScene : WindowSceneRoot
                 {
                     // Cancelling the confirmation reopens this window from the same params, so the
                     // cost picker restarts at 1 rather than the chosen value.
-                    SceneRoot.sceneManager.AddScene<HeroBoxEnlargeConfirmWindowScene>(sceneParams: _sceneParams);
+                    SceneRoot.sceneManager.AddScene<HeroBoxEnlargeConfirmWindowScene>(sceneParam: _sceneParams);
                 }
             };
             

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using Niku.Models.Data;
-using DataElements;
 using System.Collections.Generic;
 using Holoville.HOTween;
 

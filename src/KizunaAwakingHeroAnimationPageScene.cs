@@ -54,14 +54,14 @@ public class KizunaAwakingHeroAnimationPageScene : AwakingAnimationPageSceneRoot
     public override void TermAsync(Action onComplete)
     {
         // Restores the menu BGM that StartScene replaced.
-        Beltelio.Singleton<SoundManagerUI>.Instance.PlayBGM(BgmId.BGM_13, SoundManagerUI.CrossFadeTypes.FadeIn, 0.5f, 0);
+        Beltelio.Singleton<SoundManagerUI>.Instance.PlayBGM(BgmId.BGM_13, SoundManagerUI.CrossFadeTypes.SecondarySourceFadeIn, 0.5f, 0);
         base.TermAsync(onComplete);
     }
 
     public override void StartScene()
     {
         base.StartScene();
-        Beltelio.Singleton<SoundManagerUI>.Instance.PlayBGM(BgmId.BGM_21, SoundManagerUI.CrossFadeTypes.FadeIn, 0.5f, 0);
+        Beltelio.Singleton<SoundManagerUI>.Instance.PlayBGM(BgmId.BGM_21, SoundManagerUI.CrossFadeTypes.SecondarySourceFadeIn, 0.5f, 0);
         // The cut-in runs first and the special move starts only when the cut-in finishes.
         this.kizunaAwakingFaceCutinAnimation.StartAnimation(()=> {
             this.kizunaAwakingSpecialMoveAnimation.StartAnimation(() => {

@@ -5,7 +5,6 @@ using Beltelio.Singleton;
 
 using Niku.Models.Data;
 
-using Extensions;
 
 using UnityEngine;
 
@@ -373,14 +372,14 @@ public class PVPTagMatchPageScene : PageSceneRoot
 	private void OnPlayerJoined()
 	{
 		CloseOtherSceneOrWindow();
-		SoundManagerUI.instance.PlaySE(SeId.SE_123);
+		Beltelio.Singleton<SoundManagerUI>.Instance.PlaySE(SeId.SE_123);
 		RefreshDisplays();
 	}
 
 	private void OnPlayerLeft()
 	{
 		CloseOtherSceneOrWindow();
-		SoundManagerUI.instance.PlaySE(SeId.SE_128);
+		Beltelio.Singleton<SoundManagerUI>.Instance.PlaySE(SeId.SE_128);
 		// If the partner leaves in the last tick of a running countdown while this player is not
 		// ready, it is handled as a timeout.
 		if (!isMyPlayerReady && this.countdownTimer != null && countdown < 2)
@@ -423,7 +422,7 @@ public class PVPTagMatchPageScene : PageSceneRoot
 	{
 		BattleLogger.WriteLog(string.Format("PVPTagMatchPageScene - OnClickCancelButton - Consume stamina : {0}", this.countdown > 0));
 
-		SoundManagerUI.instance.PlaySE(SeId.SE_128);
+		Beltelio.Singleton<SoundManagerUI>.Instance.PlaySE(SeId.SE_128);
 		// A running countdown means a partner is present, so leaving asks for confirmation and
 		// costs stamina; otherwise the page is left at once.
 		if (countdown > 0)

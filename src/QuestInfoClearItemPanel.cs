@@ -1,4 +1,3 @@
-using DeviceBugReport.Core;
 using Beltelio;
 using Niku.Models.Data;
 using UnityEngine;

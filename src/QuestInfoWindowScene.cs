@@ -93,7 +93,7 @@ public class QuestInfoWindowScene : WindowSceneRoot
 		SceneParams param = new SceneParams();
 		param.isDelayButtonEvent = isDelayButtonEvent;
 		param.questData = questData;
-		sceneManager.AddScene<QuestInfoWindowScene>(param: param);
+		sceneManager.AddScene<QuestInfoWindowScene>(sceneParam: param);
 	}
 
 	protected override void OnPopupCompleted()

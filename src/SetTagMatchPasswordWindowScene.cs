@@ -41,7 +41,7 @@ public class SetTagMatchPasswordWindowScene : WindowSceneRoot
 		var param = new SceneParams();
 		param.tagMatchMode = tagMatchMode;
 		param.onCloseComplete = onCloseComplete;
-		SceneManager.instance.AddScene<SetTagMatchPasswordWindowScene>(param: param);
+		sceneManager.AddScene<SetTagMatchPasswordWindowScene>(sceneParam: param);
 	}
 
 	public override void InitWithParam(object param)

@@ -9,7 +9,7 @@ public class ShougoGradeIcon : BaseScript
 	[SerializeField] private UITexture gradeFrameTexture;
 	[SerializeField] private UITexture gradeTextTexture;
 
-	private AssetBundleManager assetBundleManager { get { return AssetBundleManager.instance; } }
+	private AssetBundleManager assetBundleManager { get { return AssetBundleManager.Instance; } }
 
 	/// <summary>
 	/// Small and medium icons draw from a sprite atlas, large ones from two separate textures; each

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Niku.Models.Data;
-using DataElements;
 
 public class SpecialPanel : AbstractSkillPanel
 {

@@ -210,7 +210,7 @@ public class StoryListPageScene : PageSceneRoot {
 		StoryManager.instance.CallApiToPlayStory(storyNumber, () =>
 		{
 			// After the story finishes, the menu BGM fades back in.
-			Singleton<SoundManagerUI>.Instance.PlayBGM(BgmId.BGM_13, SoundManagerUI.CrossFadeTypes.FadeIn, 0.5f, 0);
+			Singleton<SoundManagerUI>.Instance.PlayBGM(BgmId.BGM_13, SoundManagerUI.CrossFadeTypes.SecondarySourceFadeIn, 0.5f, 0);
 		}, true);
 	}
 }

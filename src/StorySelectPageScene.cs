@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using DeviceBugReport.Core;
 using Holoville.HOTween;
 using Niku;
 using Niku.Models.Data;
@@ -303,7 +302,7 @@ public class StorySelectPageScene : PageSceneRoot {
 		stageListContainer.Clear();
 		// Waiting a frame lets the cleared items be removed before new ones are added to the same
 		// grid.
-		yield return Beltelio.Scene.YieldInstructionCache.WaitForEndOfFrame;
+		yield return YieldInstructionCache.WaitForEndOfFrame;
 
 		//ステージ一覧を再生成する
 		foreach (var playerStageData in comicData.playerStageDataList) {

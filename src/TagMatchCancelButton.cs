@@ -1,6 +1,5 @@
 using Beltelio.Scene;
 using UnityEngine;
-using Extensions;
 
 public class TagMatchCancelButton : BaseScript
 {

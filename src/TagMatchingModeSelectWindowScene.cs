@@ -28,7 +28,7 @@ public class TagMatchingModeSelectWindowScene : WindowSceneRoot
 	{
 		var param = new SceneParams();
 		param.onModeSelected = OnModeSelected;
-		sceneManager.AddScene<TagMatchingModeSelectWindowScene>(param: param);
+		sceneManager.AddScene<TagMatchingModeSelectWindowScene>(sceneParam: param);
 	}
 
 	public void OnClickRandom()

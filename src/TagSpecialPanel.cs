@@ -1,6 +1,5 @@
 using UnityEngine;
 using Niku.Models.Data;
-using DataElements;
 using System.Collections.Generic;
 
 public class TagSpecialPanel : AbstractSkillPanel

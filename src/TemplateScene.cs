@@ -111,7 +111,7 @@ public class TemplateWindowScene: WindowSceneRoot {
 		sceneParams.buttonParams2 = buttonParams2;
 		sceneParams.onCloseComplete = onCloseComplete;
 		sceneParams.isDelayButtonEvent = isDelayButtonEvent;
-		sceneManager.AddScene<TemplateWindowScene>(sceneParams: sceneParams);
+		sceneManager.AddScene<TemplateWindowScene>(sceneParam: sceneParams);
 	}
 	//------------
 	// Handle Event

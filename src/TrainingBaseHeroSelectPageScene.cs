@@ -125,8 +125,8 @@ public class TrainingBaseHeroSelectPageScene : AbstractMaterialBoxGridPageScene
 	/// </summary>
 	private void ToTrainingHeroPage(PlayerHeroData playerHeroData)
 	{
-		this.SceneRoot.sectionDataManager.heroTrainSectionData = new HeroTrainSectionData();
-		this.SceneRoot.sectionDataManager.heroTrainSectionData.basePlayerHeroData = playerHeroData;
+		SceneRoot.sectionDataManager.heroTrainSectionData = new HeroTrainSectionData();
+		SceneRoot.sectionDataManager.heroTrainSectionData.basePlayerHeroData = playerHeroData;
 		this.ChangePageSceneWithSlideFade<TrainingHeroPageScene>(null);
 	}
 }

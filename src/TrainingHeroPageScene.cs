@@ -44,7 +44,7 @@ public class TrainingHeroPageScene : PageSceneRoot
 	{
 		get
 		{
-			return this.SceneRoot.sectionDataManager.heroTrainSectionData;
+			return SceneRoot.sectionDataManager.heroTrainSectionData;
 		}
 	}
 
@@ -71,8 +71,8 @@ public class TrainingHeroPageScene : PageSceneRoot
 		{
 			MessageWindowScene.Open("LvMAX達成", "この超人のLvがMAXになりました。\n覚醒/絆覚醒/限界突破が可能です。", new Button.Params("閉じる", null, 0), new Button.Params("覚醒/絆覚醒/限突", delegate
 			{
-				this.SceneRoot.sectionDataManager.heroAwakeSectionData = new HeroAwakeSectionData();
-				this.SceneRoot.sectionDataManager.heroAwakeSectionData.basePlayerHeroData = this.heroTrainSectionData.basePlayerHeroData;
+				SceneRoot.sectionDataManager.heroAwakeSectionData = new HeroAwakeSectionData();
+				SceneRoot.sectionDataManager.heroAwakeSectionData.basePlayerHeroData = this.heroTrainSectionData.basePlayerHeroData;
 				this.ChangePageSceneWithSlideFade<AwakingHeroPageScene>(null);
 			}, 250), null, null, false, false);
 		}
@@ -100,7 +100,7 @@ public class TrainingHeroPageScene : PageSceneRoot
 	{
 		if (this.heroTrainSectionData.containsRareMaterial)
 		{
-			TrainingHeroConfirmWindowScene.Open(this.SceneRoot.sectionDataManager.heroTrainSectionData, delegate
+			TrainingHeroConfirmWindowScene.Open(SceneRoot.sectionDataManager.heroTrainSectionData, delegate
 			{
 				this.StartTraining();
 			}, null, false);

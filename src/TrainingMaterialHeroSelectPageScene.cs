@@ -4,8 +4,6 @@ using System.Linq;
 using System.Collections;
 using System.Collections.Generic;
 using Beltelio;
-using Network;
-using Network.ServerModels;
 using Niku.Models.Data;
 
 /// <summary>
@@ -547,7 +545,7 @@ public class TrainingMaterialHeroSelectPageScene : AbstractMaterialBoxGridPageSc
             }
             MessageWindowScene.Open("注意",
                                     extraMessage,
-                                    new MessageWindow.Button.Params("OK", null));
+                                    new Button.Params("OK", null));
             return true;
         }
         return false;
@@ -565,8 +563,8 @@ public class TrainingMaterialHeroSelectPageScene : AbstractMaterialBoxGridPageSc
         {
             MessageWindowScene.Open("【警告】絆値が最大を超えます",
                                     "絆の最大値を超えて特訓します。\n本当によろしいですか？",
-                                    new MessageWindow.Button.Params("キャンセル", null),
-                                    new MessageWindow.Button.Params("OK", callback));
+                                    new Button.Params("キャンセル", null),
+                                    new Button.Params("OK", callback));
         }
         else
         {
@@ -614,8 +612,8 @@ public class TrainingMaterialHeroSelectPageScene : AbstractMaterialBoxGridPageSc
         {
             MessageWindowScene.Open("注意",
                 string.Format("{0}のボーナス値が最大を超えてしまいますが、素材として使用してよろしいですか？", extraMessage),
-                new MessageWindow.Button.Params("キャンセル", null),
-                new MessageWindow.Button.Params("OK", callback));
+                new Button.Params("キャンセル", null),
+                new Button.Params("OK", callback));
             return;
         }
 
@@ -629,8 +627,8 @@ public class TrainingMaterialHeroSelectPageScene : AbstractMaterialBoxGridPageSc
         {
             MessageWindowScene.Open("注意",
                 "経験値が最大を超えてしまいますが、素材として使用してよろしいですか？",
-                new MessageWindow.Button.Params("キャンセル", null),
-                new MessageWindow.Button.Params("OK", callback));
+                new Button.Params("キャンセル", null),
+                new Button.Params("OK", callback));
             return;
         }
 
