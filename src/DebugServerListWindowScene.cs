@@ -77,7 +77,7 @@ public class DebugServerListWindowScene : WindowSceneRoot {
 
     for (var i = 0; i < urlList.Count; i++) {
       // The order value is the list index, so the list keeps the order built above.
-      var param = new ListItemParam(urlList[i], this.OnClickServerListItem, order: i);
+      var param = new ListItemParam(urlList[i], this.OnClickServerListItem, index: i);
       param.onClickButton1 = OnClickServerListItem;
       this.serverListContainer.Add<DebugServerListItem>(param);
     }

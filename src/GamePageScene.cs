@@ -5,7 +5,6 @@ using System;
 using Holoville.HOTween;
 using Niku.Models.Data;
 using Niku.Service;
-using Niku.Analytics;
 using Valtetec.Service;
 
 /// <summary>

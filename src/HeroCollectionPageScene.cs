@@ -116,7 +116,7 @@ public class HeroCollectionPageScene : AbstractHeroGridPageScene
 				bool isAttributeSelected = heroCollectionSortFilteringManager.IsAttributeSelected(playerHeroGridIcon.playerHeroData.heroAttribute);
 				// A collected character whose attribute is filtered out is masked; uncollected
 				// ones always show a lighter mask.
-				playerHeroGridIcon.SetState(isAttributeSelected ? PlayerHeroGridIcon.State.Simple : PlayerHeroGridIcon.State.Masked);
+				playerHeroGridIcon.SetState(isAttributeSelected ? PlayerHeroGridIcon.State.Default : PlayerHeroGridIcon.State.MaskedHeavy);
 				break;
 			default:
 				playerHeroGridIcon.SetState(PlayerHeroGridIcon.State.MaskedLight);

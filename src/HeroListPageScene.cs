@@ -1,5 +1,4 @@
 using Niku.Models.Data;
-using SortParameter = PlayerHeroGridIcon.SortParameter;
 
 public class HeroListPageScene : AbstractMaterialBoxGridPageScene
 {

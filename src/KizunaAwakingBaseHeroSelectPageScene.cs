@@ -34,7 +34,8 @@ public class KizunaAwakingBaseHeroSelectPageScene : AbstractHeroGridPageScene {
     }
   }
 
-  protected override void OnClickHeroIcon(int index, PlayerHeroData playerHeroData) {
+  protected override void OnClickHeroIcon(PlayerHeroGridIcon playerHeroGridIcon) {
+    var playerHeroData = playerHeroGridIcon.playerHeroData;
     // Masked icons ignore taps, so the next page always gets a base hero that can awaken.
     if (playerHeroData.canHeroKizunaAwake == false) return;
 
@@ -44,6 +45,6 @@ public class KizunaAwakingBaseHeroSelectPageScene : AbstractHeroGridPageScene {
     SceneRoot.sectionDataManager.heroKizunaAwakeSectionData.basePlayerHeroData = playerHeroData;
     ChangePageSceneWithSlideFade<KizunaAwakingHeroPageScene>();
 
-    base.OnClickHeroIcon(index, playerHeroData);
+    base.OnClickHeroIcon(playerHeroGridIcon);
   }
 }

@@ -54,8 +54,8 @@ public class KizunaAwakingHeroMaterialSelectPageScene : AbstractHeroNoSortGridPa
 
     protected override void OnClickHeroIcon(PlayerHeroGridIcon playerHeroGridIcon)
     {
-        // Only icons in the Normal state react to a click, so masked heroes cannot be chosen.
-        if (playerHeroGridIcon.state == PlayerHeroGridIcon.State.Normal)
+        // Only icons in the Default state react to a click, so masked heroes cannot be chosen.
+        if (playerHeroGridIcon.state == PlayerHeroGridIcon.State.Default)
         {
             sceneParam.onMaterialHeroSelected.Call(playerHeroGridIcon.playerHeroData);
             BackPageScene();

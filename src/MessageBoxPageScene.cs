@@ -151,13 +151,13 @@ public class MessageBoxPageScene : PageSceneRoot
         var okTitle = messageBoxData.isCanReceive ? "受け取る" : "OK";
         var btnCancel = new Button.Params("キャンセル", null);
         var btnOk = new Button.Params(okTitle, CallApiConfirm);
-        RewardWindowScene.Open(messageBoxData.title, messageBoxData.description, messageBoxData.rewards, false, btnCancel, btnOk, null, true, windowType: RewardWindowScene.SceneParams.WindowType.MessageBoxPage);
+        RewardWindowScene.Open(messageBoxData.title, messageBoxData.description, messageBoxData.rewards, false, btnCancel, btnOk, null, true, type: RewardWindowScene.SceneParams.WindowType.MessageBoxPage);
     }
 
     private void CallMessageBoxRead()
     {
         //　アイテムを受け取った時のみ音を再生
-        if (this.selectedMessageBoxData.rewards[0].itemType != ItemType.NONE)
+        if (this.selectedMessageBoxData.rewards[0].itemTypeEnum != ItemType.None)
         {
             Singleton<SoundManagerUI>.Instance.PlaySE (SeId.SE_136); // メール受取時（アイテム入手のみ（体温上昇無し） 
         }
@@ -192,7 +192,7 @@ public class MessageBoxPageScene : PageSceneRoot
     {
         var btnAction = new Button.Params("削除", CallMessageBoxRemove);
         var btnClose = new Button.Params("閉じる", null);
-        RewardWindowScene.Open(messageBoxData.title, messageBoxData.description, messageBoxData.rewards, false, btnAction, btnClose, null, true, windowType: RewardWindowScene.SceneParams.WindowType.MessageBoxPage);
+        RewardWindowScene.Open(messageBoxData.title, messageBoxData.description, messageBoxData.rewards, false, btnAction, btnClose, null, true, type: RewardWindowScene.SceneParams.WindowType.MessageBoxPage);
     }
 
     private void CallMessageBoxRemove()

@@ -225,8 +225,7 @@ public class MissionListPageScene : ToggleSceneRoot
 			};
 			MessageWindowScene.Open("チャレンジ達成",
 				description,
-				new Button.Params("OK", null),
-				onClickButton1: onClickButton1);
+				new Button.Params("OK", onClickButton1));
 		}
 
 		var service = MypageServiceGenerated.New();
@@ -308,7 +307,7 @@ public class MissionListPageScene : ToggleSceneRoot
 
 			ListItemParam listItemParam = new ListItemParam(
 				                              itemValue: aData,
-				                              onStackedByTapped: OnClickListItem,
+				                              onSelect: OnClickListItem,
 				                              index: i);
 
 			listContainer.Add<MissionListItem>(listItemParam);
@@ -526,7 +525,7 @@ public class MissionListPageScene : ToggleSceneRoot
 			if (!comicData.isNull)
 			{
 				var param = BattleSelectHelper.SceneParam.CreateByComicData(comicData);
-				SceneRoot.sceneManager.JumpPageSceneWithBlackOut<StorySelectPageScene>(arguments: param);
+				SceneRoot.sceneManager.JumpPageSceneWithBlackOut<StorySelectPageScene>(sceneParam: param);
 			}
 		}
 		else
@@ -681,8 +680,7 @@ public class MissionListPageScene : ToggleSceneRoot
 					MessageWindowScene.Open(
 						"チャレンジ達成",
 						message,
-						new Button.Params("OK", null),
-						onClickButton1: onClickButton1);
+						new Button.Params("OK", onClickButton1));
 				}
 				else
 				{

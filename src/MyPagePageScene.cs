@@ -468,7 +468,7 @@ public class MyPagePageScene : PageSceneRoot
 
   private void ShowBackupNotification()
   {
-    LargeMessageWindowScene.Open("データバックアップのご案内", string.Empty, "端末の故障、紛失やアプリを誤って\n削除してしまった場合にバックアップより\n復元が可能になります。\n\nあなたの大事なプレイヤーデータを\n守るために、ぜひご登録をお願いします。", new Button.Params("キャンセル", (Action) null, Button.Params.Type.Default), new Button.Params("登録する", (Action) (() => this.ChangePageSceneWithSlideFade<DataBackupRegisterPageScene>(null)), Button.Params.Type.Default), (string) null, false, (Button.Params) null);
+    LargeMessageWindowScene.Open("データバックアップのご案内", string.Empty, "端末の故障、紛失やアプリを誤って\n削除してしまった場合にバックアップより\n復元が可能になります。\n\nあなたの大事なプレイヤーデータを\n守るために、ぜひご登録をお願いします。", new Button.Params("キャンセル", (Action) null, Button.Params.Type.Default), new Button.Params("登録する", (Action) (() => this.ChangePageSceneWithSlideFade<DataBackupRegisterPageScene>(null)), Button.Params.Type.Default), (Action) null, false, (string) null);
     // Stores the current rank step of 30 so the prompt waits until the player reaches the next
     // step.
     MyPagePageScene.lastRankPointShownBackupWindow = PlayerDataManager.instance.playerData.rank / 30;
@@ -479,7 +479,7 @@ public class MyPagePageScene : PageSceneRoot
     ReviewWindowScene.SceneParams sceneParams = new ReviewWindowScene.SceneParams();
     sceneParams.title = "マッスルショットを\nお楽しみいただけてますか？";
     sceneParams.body = string.Empty;
-    TutorialManager.instance.ShowTutorial(TutorialData.Code.OnRateReview, (System.Action) null, (System.Action) (() => ReviewWindowScene.Open(sceneParams.title, sceneParams.body, true, (Action<bool>) null, false)));
+    TutorialManager.instance.ShowTutorial(TutorialData.Code.OnRateReview, (System.Action) null, (System.Action) (() => ReviewWindowScene.Open(sceneParams.title, sceneParams.body, true, (Action) null, false)));
   }
 
   private void InitMypage()
@@ -577,7 +577,7 @@ public class MyPagePageScene : PageSceneRoot
       if (GachaAnimation.nonFinishStepUpGachaId != 0)
       {
         SceneRoot.sectionDataManager.gachaSectionData.gachaData = GachaData.GetDataById(GachaAnimation.nonFinishStepUpGachaId);
-        SceneRoot.sectionDataManager.gachaSectionData.gachaData.gachaType = GachaData.GachaType.StepUp;
+        SceneRoot.sectionDataManager.gachaSectionData.gachaData.gachaType = (int)GachaData.Type.Step;
         GachaServiceGenerated.New().GachaDrawStep(GachaAnimation.nonFinishStepUpGachaId, (GachaServiceGenerated.OnSuccessGachaDrawStep) (response => this.ChangePageSceneWithBlackOut<GachaAnimationPageScene>(GachaAnimationPageScene.CreateSceneParam(true))), (GachaServiceGenerated.OnFailureGachaDrawStep) (error => GachaAnimation.ResetGachaData()), true);
       }
       else
@@ -673,7 +673,7 @@ public class MyPagePageScene : PageSceneRoot
       GachaAnimation.ResetGachaRecoveryData();
       return;
     }
-    SceneRoot.sectionDataManager.gachaSectionData.gachaDrawResponse = GachaDrawResponse.Create(shopPurchaseResponse.player, shopPurchaseResponse.heros, 0, shopPurchaseResponse.gotKajibaPoint, (int[]) null);
+    SceneRoot.sectionDataManager.gachaSectionData.gachaDrawResponse = GachaDrawResponse.Create(shopPurchaseResponse.player, shopPurchaseResponse.heros, 0, shopPurchaseResponse.gotKajibaPoint, (List<RewardData>) null);
     this.ChangePageSceneWithBlackOut<GachaAnimationPageScene>(GachaAnimationPageScene.CreateSceneParam(true));
   }
 
@@ -683,7 +683,7 @@ public class MyPagePageScene : PageSceneRoot
     {
       // Refusing the terms shows a notice whose OK reopens this check, so the flow cannot go on
       // until the player agrees.
-      AgreementWindowScene.Open((Action) (() => WebViewPageScene.ShowAgreement(false)), (Action) (() => SystemServiceGenerated.New().Agreement((SystemServiceGenerated.OnSuccessAgreement) (response => onComplete.Call()), (SystemServiceGenerated.OnFailureAgreement) null)), (Action) (() => MessageWindowScene.Open((string) null, "キン肉マン マッスルショットを\nプレイするには、\n「利用規約」へ同意していただく\n必要があります。", new Button.Params("OK", (Action) (() => this.ConfirmAgreementIfNeeded(onComplete)), Button.Params.Type.Default), (Button.Params) null, (Button.Params) null, (string) null, true, false)), (Action) null);
+      AgreementWindowScene.Open((Action) (() => WebViewPageScene.ShowAgreement(false)), (Action) (() => SystemServiceGenerated.New().Agreement((SystemServiceGenerated.OnSuccessAgreement) (response => onComplete.Call()), (SystemServiceGenerated.OnFailureAgreement) null)), (Action) (() => MessageWindowScene.Open((string) null, "キン肉マン マッスルショットを\nプレイするには、\n「利用規約」へ同意していただく\n必要があります。", new Button.Params("OK", (Action) (() => this.ConfirmAgreementIfNeeded(onComplete)), Button.Params.Type.Default), (Button.Params) null, (Button.Params) null, (Action) null, true, false)), (Action) null);
     }
     else
       onComplete.Call();
@@ -742,7 +742,7 @@ public class MyPagePageScene : PageSceneRoot
   public void OnClickBattleButton()
   {
     Debug.Log((object) "OnClickBattleButton -in-");
-    SceneRoot.sceneManager.ChangeGroupSceneIfNeeded<BattleGroupScene>((object) null);
+    SceneRoot.sceneManager.ChangeGroupSceneIfNeeded<BattleGroupScene>();
   }
 
   public void OnClickMultiBattleButton()
@@ -760,7 +760,7 @@ public class MyPagePageScene : PageSceneRoot
       this.ChangePageSceneWithSlideFade<CoopDeckSelectPageScene>(null);
     }
     else
-      MessageWindowScene.Open("協力バトル停止中", "協力プレイを一時停止しております。\n詳細は[ニュース]をご確認下さい。", new Button.Params("OK", (Action) null, Button.Params.Type.Default), (Button.Params) null, (Button.Params) null, (string) null, false, false);
+      MessageWindowScene.Open("協力バトル停止中", "協力プレイを一時停止しております。\n詳細は[ニュース]をご確認下さい。", new Button.Params("OK", (Action) null, Button.Params.Type.Default), (Button.Params) null, (Button.Params) null, (Action) null, false, false);
   }
 
   public void OnClickDebugUpdateUserinfoButton()

@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using MasterData;
 using Niku.Models.Data;
 using UnityEngine;
 

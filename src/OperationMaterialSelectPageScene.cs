@@ -102,7 +102,7 @@ public class OperationMaterialSelectPageScene : AbstractHeroNoSortGridPageScene
 
 	protected override void OnClickHeroIcon(PlayerHeroGridIcon playerHeroGridIcon) 
 	{
-		if (playerHeroGridIcon.state == PlayerHeroGridIcon.State.Normal) {
+		if (playerHeroGridIcon.state == PlayerHeroGridIcon.State.Default) {
 			sceneParam.onMaterialHeroSelected.Call(sceneParam.materialData, sceneParam.selectedPlayerHeroData, playerHeroGridIcon.playerHeroData);
 			BackPageScene ();
 		}

@@ -1,4 +1,3 @@
-using DarkTonic.MasterAudio;
 using Holoville.HOTween;
 using Holoville.HOTween.Core;
 using Beltelio;

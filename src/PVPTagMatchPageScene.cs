@@ -1,7 +1,6 @@
 using System;
 
 using Beltelio.Scene;
-using Beltelio.Singleton;
 
 using Niku.Models.Data;
 

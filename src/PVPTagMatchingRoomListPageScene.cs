@@ -100,7 +100,7 @@ public class PVPTagMatchingRoomListPageScene : PageSceneRoot
 		for (int i = 0; i < roomDataList.Count; i++)
 		{
 			ListItemParam listItemParam = new ListItemParam(roomDataList[i], OnClickTagMatchingRoomListItem);
-			listContainer.Add(listItemParam);
+			listContainer.Add<PVPTagMatchingRoomListItem>(listItemParam);
 		}
 		// Waits another frame so the new rows have sizes before the scroll position is reset.
 		yield return YieldInstructionCache.WaitForEndOfFrame;

@@ -120,13 +120,13 @@ public class QuestInfoWindowScene : WindowSceneRoot
 			for (int i = 0; i < questData.stageDataList.Count; i++)
 			{
 				RewardData stageClearCountRewardData = questData.stageDataList[i].stageClearCountRewardData;
-				floorsListContainer.Add(new ListItemParam(stageClearCountRewardData, floorIndex: i));
+				floorsListContainer.Add<FloorInfoListItem>(new ListItemParam(stageClearCountRewardData, index: i));
 			}
 
 			// The last floor row shows the quest's crystal reward and takes the index after the
 			// final stage.
 			RewardData challengeRewardData = new RewardData(0, 4, questData.crystal, string.Empty);
-			floorsListContainer.Add(new ListItemParam(challengeRewardData, floorIndex: questData.stageDataList.Count));
+			floorsListContainer.Add<FloorInfoListItem>(new ListItemParam(challengeRewardData, index: questData.stageDataList.Count));
 
 			titleLabel.text = "ウォーズタワー報酬詳細";
 			backgroundSprite.SetDimensions(527, 888);

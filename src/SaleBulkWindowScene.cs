@@ -131,6 +131,6 @@ public class SaleBulkWindowScene: WindowSceneRoot
 		param.saleHeroPageData = saleHeroPageData;
 		param.onOkClick = onOkClick;
 
-		SceneRoot.sceneManager.AddScene<SaleBulkWindowScene>(param : param);
+		SceneRoot.sceneManager.AddScene<SaleBulkWindowScene>(sceneParam : param);
 	}
 }

@@ -3,7 +3,6 @@ using System.Collections;
 using System;
 using Niku.Models.Data;
 using System.Collections.Generic;
-using Deprecated;
 
 
 public class ScreenEffectPanel : AbstractStoryPagePart {

@@ -297,7 +297,7 @@ public class StorySelectPageScene : PageSceneRoot {
 		campaignLabel.text = this.GetCampaignLabel(comicData);
 
 		//ステージ一覧をフェードアウトさせる
-		yield return HOTween.To(stageListContainer.panel, this.SlideInOutDuration, new TweenParms().Prop ("alpha", 0)).WaitForCompletion();
+		yield return HOTween.To(stageListContainer.panel, SlideInOutDuration, new TweenParms().Prop ("alpha", 0)).WaitForCompletion();
 
 		stageListContainer.Clear();
 		// Waiting a frame lets the cleared items be removed before new ones are added to the same
@@ -306,8 +306,7 @@ public class StorySelectPageScene : PageSceneRoot {
 
 		//ステージ一覧を再生成する
 		foreach (var playerStageData in comicData.playerStageDataList) {
-			var listItemParam = new ListItemParam(playerStageData);
-			listItemParam.onClickItem = OnClickStageListItem;
+			var listItemParam = new ListItemParam(playerStageData, OnClickStageListItem);
 			listItemParam.onClickButton1 = BattleSelectHelper.OnClickStageListItemRewardButton;
 			stageListContainer.Add<StageListItem>(listItemParam);
 		}
@@ -316,7 +315,7 @@ public class StorySelectPageScene : PageSceneRoot {
 		// The alpha is reset to 0 after rebuilding so the fade-in starts from hidden.
 		stageListContainer.panel.alpha = 0;
 
-		HOTween.To(stageListContainer.panel, this.SlideInOutDuration, new TweenParms().Prop ("alpha", 1).OnComplete(() => {
+		HOTween.To(stageListContainer.panel, SlideInOutDuration, new TweenParms().Prop ("alpha", 1).OnComplete(() => {
 			isAnimating = false;
 		}));
 

@@ -2,7 +2,6 @@ using UnityEngine;
 using Niku.Common;
 using System;
 using System.Collections.Generic;
-using AtGame.Game.Scene.Root.UI;
 
 ///
 ///TemplateScene: Sceneを実装するクラスの実装サンプル
@@ -82,7 +81,7 @@ public class TemplateWindowScene: WindowSceneRoot {
 		} else {
 			// With no first button given, a default button is still added so the dialog can always
 			// be closed.
-			buttonParams.Add(new Button.Params(onClicked: this.OnButton1Click, type: 0));
+			buttonParams.Add(new Button.Params(onClicked: this.OnButton1Click, size: 0));
 		}
 		if(this.sceneParams.buttonParams2 != null) {
 			_onButton2Clicked = this.sceneParams.buttonParams2.onClicked;

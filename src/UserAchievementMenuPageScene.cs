@@ -48,7 +48,7 @@ public class UserAchievementMenuPageScene : AbstractMenuPageScene
 		this.AddListItem(string.Empty, "実績", this.OnClickAchievementListItem);
 	}
 
-	private void OnClickLeaderBoardListItem(AbstractMenuListItem.ListItemParam param)
+	private void OnClickLeaderBoardListItem(ListItemParam param)
 	{
 		// Sign-in runs first when needed; if it fails, nothing is shown and no message appears.
 		GooglePlusManager.instance.AuthenticateIfNeeded((bool isSuccess) => {
@@ -58,7 +58,7 @@ public class UserAchievementMenuPageScene : AbstractMenuPageScene
 		});
 	}
 
-	private void OnClickAchievementListItem(AbstractMenuListItem.ListItemParam param)
+	private void OnClickAchievementListItem(ListItemParam param)
 	{
 		GooglePlusManager.instance.AuthenticateIfNeeded((bool isSuccess) => {
 			if(isSuccess) {

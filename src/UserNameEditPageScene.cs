@@ -64,7 +64,7 @@ public class UserNameEditPageScene : AbstractUserNameEditPageScene
 
 	protected override void UpdateDisplay()
 	{
-		this.currentUserNameLabel.text = this.SceneRoot.playerDataManager.playerData.name;
+		this.currentUserNameLabel.text = SceneRoot.playerDataManager.playerData.name;
 
 		base.UpdateDisplay();
 	}

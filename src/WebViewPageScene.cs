@@ -1,7 +1,6 @@
 using Beltelio;
 using System;
 using Niku.Service;
-using UnityDI;
 using Niku.Models.Data.Response;
 using UnityEngine;
 
