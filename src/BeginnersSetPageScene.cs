@@ -91,7 +91,7 @@ public class BeginnersSetPageScene : PageSceneRoot {
 
   public void OnClickBuyButton() {
     // Buying gives heroes, so the purchase is blocked while the hero box is full.
-    if (HeroBoxMaxAlertHelper.ShowHeroBoxMaxAlert(true))
+    if (HeroBoxMaxAlertHelper.ShowGachaHeroBoxMaxAlert())
       return;
 
     Debug.Log(name + "#OnClickBuyButton shopData.name=" + beginnerCampaignShopData.name);
@@ -100,7 +100,7 @@ public class BeginnersSetPageScene : PageSceneRoot {
     ShopHelper.Instance.Purchase(beginnerCampaignShopData, (response) => {
       SceneRoot.sectionDataManager.gachaSectionData = new GachaSectionData();
       SceneRoot.sectionDataManager.gachaSectionData.gachaData = GachaData.GetDataById(campaignBannerData.gachaId);
-      SceneRoot.sectionDataManager.gachaSectionData.gachaDrawResponse = Niku.Models.Data.Response.GachaDrawResponse.Create(response.player, response.heros);
+      SceneRoot.sectionDataManager.gachaSectionData.gachaDrawResponse = Niku.Models.Data.Response.GachaDrawResponse.Create(response.player, response.heros, 0, response.gotKajibaPoint);
       ChangePageSceneWithBlackOut<GachaAnimationPageScene>();
     });
   }

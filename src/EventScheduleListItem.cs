@@ -439,7 +439,7 @@ public class EventScheduleListItem : ListItemBase
 		{
 			isMoveToSettingPage = true;
 		}),
-		                        onAfterAction: onClose);
+		                        onCloseComplete: onClose);
 	}
 	
 	/// ---------------------------------------------------

@@ -13,7 +13,7 @@ public class GachaAnimationPageScene : PageSceneRoot
     [SerializeField] GachaSkinSetter gachaSkinSetter;
     [SerializeField] GachaEffectTypeController gachaEffectTypeController;
 
-    public class SceneParams : SceneParamsBase
+    public class SceneParams : WindowSceneRoot.SceneParamsBase
     {
         //ガチャの復元か否か
         public bool isRecoveryGacha = false;

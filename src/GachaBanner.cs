@@ -154,7 +154,7 @@ public class GachaBanner : AbstractSwipeBanner
 
 		if (gachaData.isBeginnersGacha)
 		{
-			text = string.Format("[FFCC00]あと{0}[-]", DateTimeExtensions_Niku.GetRemainTimeText(to: gachaData.endAt, defaultText: "1分"));
+			text = string.Format("[FFCC00]あと{0}[-]", DateTimeExtensions_Niku.GetRemainTimeText(gachaData.endAt, "1分"));
 		}
 		else if (gachaData.gachaTypeEnum == GachaData.Type.Service)
 		{

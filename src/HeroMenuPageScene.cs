@@ -148,8 +148,8 @@ public class HeroMenuPageScene : AbstractMenuPageScene
                 }));
                 // Tutorial and top-page textures are requested while the unlock animation plays,
                 // so they are ready once the room is opened.
-                SceneRoot.assetBundleManager.GetBonbeTutorialTextures();
-                SceneRoot.assetBundleManager.GetBonbeTopTextures(1);
+                SceneRoot.assetBundleManager.GetBonbeTutorialTextures(null);
+                SceneRoot.assetBundleManager.GetBonbeTopTextures(1, null);
             }
         }
         else

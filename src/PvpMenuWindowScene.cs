@@ -74,7 +74,7 @@ public class PvpMenuWindowScene : GameMenuWindowSceneRoot
             this.sceneParams.buttonParams2.onClicked = new Action(OnButton2Click);
             buttonsParams.Add(this.sceneParams.buttonParams2);
         }
-        dialog.SetUp(string.Empty, string.Empty, buttonsParams, string.Empty, contentWidth: 480);
+        dialog.SetUp(string.Empty, string.Empty, buttonsParams, string.Empty, width: 480);
     }
     protected override void PostClose()
     {

@@ -190,16 +190,16 @@ public class StoryListPageScene : PageSceneRoot {
 	private void AddListItem(string iconSpriteName, string title, int storyNumber, Action<ListItemParam> onClick)
 	{
 		var itemData = new IconMenuListItem.ItemData(
-			iconSpriteName: iconSpriteName,
+			iconTextureName: iconSpriteName,
 			title: title,
-			description: string.Empty,
-			subSprite: string.Empty,
+			note: string.Empty,
+			badgeText: string.Empty,
 			lockParameter: null);
 
 		this.listContainer.Add<MenuListItem>(new ListItemParam(
-			itemData: itemData,
-			onClickIconMenuListItem: onClick,
-			indexNumber: 0,
+			itemValue: itemData,
+			onSelect: onClick,
+			index: 0,
 			optionValue: storyNumber));
 	}
 

@@ -34,7 +34,7 @@ public class WaitHostWindowScene : MessageWindowScene
         {
             this.sceneParams.buttonParams1
         };
-        dialog.SetUp(this.sceneParams.title, this.sceneParams.body, buttonsParams, string.Empty, contentWidth: 480);
+        dialog.SetUp(this.sceneParams.title, this.sceneParams.body, buttonsParams, string.Empty, width: 480);
         // With no buttons the timer is never enabled, so Update never touches the null
         // _giveUpButton.
         if (dialog.buttons.Count > 0)

@@ -8,5 +8,8 @@ namespace UnityEngine
 		static Texture2D white, black;
 		public static Texture2D whiteTexture { get { return white ?? (white = new Texture2D(4, 4) { name = "white" }); } }
 		public static Texture2D blackTexture { get { return black ?? (black = new Texture2D(4, 4) { name = "black" }); } }
+
+		// It holds no pixels, so every pixel reads as blank (transparent).
+		public Color GetPixel(int x, int y) { return new Color(0f, 0f, 0f, 0f); }
 	}
 }
