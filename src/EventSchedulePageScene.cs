@@ -101,7 +101,7 @@ public class EventSchedulePageScene : ToggleSceneRoot
             var scheduleList = Niku.Models.Data.EventScheduleData.GetDataListInSchedule(categoryList);
             scheduleList.ForEach(aData =>
                                      nameList.Add(
-                                                  Beltelio.AssetNameHelper.GetHeroFullName(
+                                                  AssetNameHelper.GetHeroFullName(
                                                                                         aData.questData.heroId)));
             return nameList.ToList();
         }

@@ -114,7 +114,7 @@ public class PVPDeckHeroSelectPageScene : AbstractHeroGridPageScene
 
 		TutorialData.Code nextTag = PvPTutorialManager.instance.GetNextTutorialCode (false);
 
-		if (nextTag != TutorialData.Code.Invalid)
+		if (nextTag != TutorialData.Code.None)
 		{
 			if (nextTag == TutorialData.Code.OnColloseumTagFormation1)
 			{

@@ -176,7 +176,7 @@ public class PVPDeckSelectPageScene : AbstractEditDeckSelectPageScene
 
 		TutorialData.Code nextTag = PvPTutorialManager.instance.GetNextTutorialCode (false);
 
-		if (nextTag != TutorialData.Code.Invalid)
+		if (nextTag != TutorialData.Code.None)
 		{
 			// Step 1 points at hero selection when moving forward; step 2 points at the back
 			// button when returning.

@@ -783,7 +783,7 @@ public class PVPMenuPageScene : PageSceneRoot
     private void FocusShieldOnPvPDeckButton()
     {
         Debug.Log("FocusShieldOnPvPDeckButton");
-        SceneRoot.shieldManager.ShowClearBoxSpotShield(obj: pvpDeckButton);
+        SceneRoot.shieldManager.ShowClearBoxSpotShield(spotlightTarget: pvpDeckButton);
         DeckButtonObject.SetActive(true);
     }
 
@@ -791,7 +791,7 @@ public class PVPMenuPageScene : PageSceneRoot
     {
         Debug.Log("FocusShieldOnTutorialColliderButton");
 
-        SceneRoot.shieldManager.ShowClearBoxSpotShield(obj: ColiseumTutorialColliderObject);
+        SceneRoot.shieldManager.ShowClearBoxSpotShield(spotlightTarget: ColiseumTutorialColliderObject);
         ColiseumTutorialButtonObject.SetActive(true);
     }
 
@@ -839,7 +839,7 @@ public class PVPMenuPageScene : PageSceneRoot
 
             // The next code depends on the one just shown, so the loop walks the sequence until it
             // returns None.
-            nextTutorial = PvPTutorialManager.instance.GetNextTutorialCode(isSoloPvp: isSoloColiseum, lastTutorial: nextTutorial);
+            nextTutorial = PvPTutorialManager.instance.GetNextTutorialCode(isSoloPvp: isSoloColiseum, currentCode: nextTutorial);
         }
 
         isTutorial = false;

@@ -130,7 +130,7 @@ public class PVPSoloDeckHeroSelectPageScene : AbstractHeroGridPageScene
 	private IEnumerator StartTutorialSequence()
 	{
 		yield return null;
-		TutorialData.Code nextTutorial = PvPTutorialManager.instance.GetNextTutorialCode();
+		TutorialData.Code nextTutorial = PvPTutorialManager.instance.GetNextTutorialCode(true);
 		if (nextTutorial != 0)
 		{
 			if (nextTutorial == TutorialData.Code.OnSoloColloseumTagFormation1)

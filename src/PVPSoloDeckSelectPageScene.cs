@@ -186,7 +186,7 @@ public class PVPSoloDeckSelectPageScene : AbstractEditDeckSelectPageScene
 	{
 		// Waits one frame before reading the tutorial state.
 		yield return null;
-		TutorialData.Code nextTutorial = PvPTutorialManager.instance.GetNextTutorialCode();
+		TutorialData.Code nextTutorial = PvPTutorialManager.instance.GetNextTutorialCode(true);
 		if (nextTutorial != 0)
 		{
 			// Formation1 highlights the hero-select button only when arriving forward; Formation2

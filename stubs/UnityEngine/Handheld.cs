@@ -6,5 +6,11 @@ namespace UnityEngine
 		public static void Vibrate()
 		{
 		}
+
+		// No device plays the movie: it returns at once, as if the movie had ended.
+		public static bool PlayFullScreenMovie(string path, Color bgColor, FullScreenMovieControlMode controlMode)
+		{
+			return false;
+		}
 	}
 }
