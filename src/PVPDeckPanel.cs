@@ -26,7 +26,7 @@ public class PVPDeckPanel : AbstractEditDeckSelectPanel
 		SetInputLabel(AbstractEditDeckSelectPageScene.EditDeckType.Coliseum, playerDeckData);
 		// Total HP is scaled by the coliseum HP rate before display, so it differs from the raw
 		// sum of hero HP.
-		totalHpLabel.text = this.playerDeckData.GetTotalHp().MulIntFloat(Niku.Models.Data.ColiseumValueData.totalHPRate).ToString();
+		totalHpLabel.text = NikuMath.MulIntFloat(this.playerDeckData.GetTotalHp(), Niku.Models.Data.ColiseumValueData.totalHPRate).ToString();
 		totalSpeedLabel.text = this.playerDeckData.GetTotalSpeed().ToString();
 	}
 
