@@ -5,7 +5,6 @@ using System;
 using Holoville.HOTween;
 using Niku.Models.Data;
 using Niku.Service;
-using Niku.Analytics;
 using Valtetec.Service;
 
 /// <summary>
@@ -580,8 +579,7 @@ public class GamePageScene : PageSceneRoot
 					CheckEndCoopSession();
 				}
 			),
-			disableBackButton : 	true,
-			onRemoveEnded:			wrap
+			onCloseComplete:			wrap
 		);
 	}
 
@@ -610,8 +608,7 @@ public class GamePageScene : PageSceneRoot
 				"OK",
 				null
 			),
-			disableBackButton : 	true,
-			onRemoveEnded:			wrap
+			onCloseComplete:			wrap
 		);
 		// With one player or fewer left, the multiplayer time-out display is switched off.
 		if(battleSectionData.coopPlayers.Count <= 1)//マルチの表記が残るのを防ぐ
@@ -652,8 +649,7 @@ public class GamePageScene : PageSceneRoot
 				"OK",
 				null
 			),
-			disableBackButton : 	true,
-			onRemoveEnded:			wrap
+			onCloseComplete:			wrap
 		);
 		if(battleSectionData.coopPlayers.Count <= 1)//マルチの表記が残るのを防ぐ
 		{
@@ -671,8 +667,7 @@ public class GamePageScene : PageSceneRoot
 			new Button.Params (
 				"O K",
 				() => {onCloseComplete.Call();}
-			),
-			disableBackButton : 	true
+			)
 		);
 	}
 	
@@ -783,8 +778,7 @@ public class GamePageScene : PageSceneRoot
 						onClickNo.Invoke();
 						break;
 				}
-			},
-			isFadeImmediately : false
+			}
 		);
 	}
 
