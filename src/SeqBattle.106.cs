@@ -568,7 +568,7 @@ public partial class SeqBattle : UIBase {
         SetHitDmagePos(_spInfo.rcvId, _spInfo.atkId, 0);
         // The dead flag is set only after the final damage is applied, so the down check sees the
         // real life value.
-        if (isDownDead(_spInfo.rcvId)) _spInfo.rcvStatus.setStatusFlag(NIKU_ENUMS.CHR_STA_FLAG.DEAD);
+        if (isDownDead(_spInfo.rcvId)) _spInfo.rcvStatus.setStatusFlag(ChrStatus.CHR_USESTS_DOWNDEAD);
     }
     void RobinMemoAssetDestroy(RobinMemoInfo _spInfo)
     {

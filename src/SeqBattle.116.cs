@@ -429,7 +429,7 @@ public partial class SeqBattle : UIBase
 		// The target is pulled to 80 units below the user, keeping its own z, so it shows in front
 		// during the cut-in.
 		Vector3 _sklhit_frontpos = new Vector3(MyPos.x, MyPos.y - 80f, EnPos.z);
-		MySts.setStatusFlag(NikuStatusFlag.NIKU_FLAG_TARGET);
+		MySts.setStatusFlag(SP_TARGET_FLAG);
 
 		yield return StartCoroutine(NORVIRIX.Fade.FloatFade((_t) =>
 		{
@@ -555,7 +555,7 @@ public partial class SeqBattle : UIBase
 		int _EnHp = EnSts.getHitpoint();
 		// A computer-side target left at 0 HP is flagged to wait as a boss, unless it is an L
 		// boss.
-		if (ChkCharaCom(G_SklHitID) && _EnHp <= 0 && !EnSts.isLBoss) EnSts.setStatusFlag(NikuStatusFlag.NIKU_FLAG_CHR_BOSSWAIT);
+		if (ChkCharaCom(G_SklHitID) && _EnHp <= 0 && !EnSts.isLBoss) EnSts.setStatusFlag(ChrStatus.CHR_USESTS_DOWNDEAD);
 
 		int _bkupDamage = G_Ring.ChrList[G_SklHitID].getSklDmage();
 		SetHitDmagePos(G_SklHitID, G_Ring.G_PhaseID, alldmg - _bkupDamage, false, false, true);

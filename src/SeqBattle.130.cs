@@ -237,7 +237,7 @@ public partial class SeqBattle : UIBase
 		// Only COM characters at zero HP are flagged KO here, and big bosses are left out.
 		if (ChkCharaCom(G_SklHitID) && EnSts.getHitpoint() <= 0 && !EnSts.isLBoss)
 		{
-			EnSts.setStatusFlag(NIKU_ENUMS.STATUSFLAG.KO);
+			EnSts.setStatusFlag(ChrStatus.CHR_USESTS_DOWNDEAD);
 		}
 
 		yield return this.WaitForFixedSeconds(0.1f);

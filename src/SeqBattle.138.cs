@@ -157,7 +157,7 @@ public partial class SeqBattle : UIBase
         bool isDeadEnd = false;
         if( isDownDead( G_SklHitID ) )
         {
-            _parames.rcvMainStatus.setStatusFlag( NIKU_FLAG.ST_DOWNDEAD_SINGLE );
+            _parames.rcvMainStatus.setStatusFlag( ChrStatus.CHR_USESTS_DOWNDEAD );
             isDeadEnd = true;
         }
 
@@ -521,7 +521,7 @@ public partial class SeqBattle : UIBase
         // ダウン処理
         if( isDownDead( _sklInfo.rcvMainId ) )
         {
-            _sklInfo.rcvMainStatus.setStatusFlag( NIKU_FLAG.ST_DOWNDEAD_SINGLE );
+            _sklInfo.rcvMainStatus.setStatusFlag( ChrStatus.CHR_USESTS_DOWNDEAD );
         }
         // The hit effect appears midway between attacker and target, including their current
         // display offsets.
@@ -533,7 +533,7 @@ public partial class SeqBattle : UIBase
         // ダウン処理
         if( isDownDead( _sklInfo.rcvSubId ) )
         {
-            _sklInfo.rcvSubStatus.setStatusFlag( NIKU_FLAG.ST_DOWNDEAD_SINGLE );
+            _sklInfo.rcvSubStatus.setStatusFlag( ChrStatus.CHR_USESTS_DOWNDEAD );
         }
         medPoint = NikuMath.GetMedPoint( _sklInfo.atkSubStatus.nowpos2 + _sklInfo.atkSubBall.GetOffsetPos(), _sklInfo.rcvSubStatus.nowpos2 + _sklInfo.rcvSubBall.GetOffsetPos() );
         _SetSkillHitEffect(_sklInfo.skillUseId, _sklInfo.rcvSubId, medPoint, 0.25f, false, false, _sklInfo.skillUseStatus );

@@ -95,7 +95,7 @@ public partial class SeqBattle : UIBase
 		MainBall.SetStatusIconEffectBaseDisp(false);
 		SubBall.SetStatusIconEffectBaseDisp( false );
 
-		SubSts.setStatusFlag((ulong)(ulong)StatusFlagCheck.staFlag.SP_NO_DRAW); // 描画しないススタート
+		SubSts.setStatusFlag(NikuDefine.STS_FLAG.SP_DISP_NONE); // 描画しないススタート
 
 		//---------------------------------------------------------------------
 		StartSP(NIKU_ENUMS.SP_STARTMODE.MODE2VSALL, false);
@@ -230,7 +230,7 @@ public partial class SeqBattle : UIBase
 		SubBall.ShotFireON( false, 0 );
 		// The flag is set again here so the launched fighter stays hidden from launch until the
 		// special-move effect starts. It is cleared only after both fighters have returned.
-		SubSts.setStatusFlag((ulong)(ulong)StatusFlagCheck.staFlag.SP_NO_DRAW);	//射出後、SP演出開始前まで描画しない
+		SubSts.setStatusFlag(NikuDefine.STS_FLAG.SP_DISP_NONE);	//射出後、SP演出開始前まで描画しない
 		_StartSkillOnomatopoeia( SubSts.getChrid(), 130f, 150f, false, 1f, 1f );
 
 		//------ メイン SubをAtk_Cntで監視
@@ -261,7 +261,7 @@ public partial class SeqBattle : UIBase
 				yield return YieldInstructionCache.WaitForFixedUpdate;
 			}
 		}
-		SubSts.clrStatusFlag((ulong)StatusFlagCheck.staFlag.SP_NO_DRAW);
+		SubSts.clrStatusFlag(NikuDefine.STS_FLAG.SP_DISP_NONE);
 
 		if( ChkMyClientEnemy(SubSts.getChrid()) )
 		{

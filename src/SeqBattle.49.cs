@@ -412,7 +412,7 @@ public partial class SeqBattle : UIBase {
 		// A receiver that goes down from this hit is flagged dead instead of stunned; only a
 		// survivor gets the three-count stun icon.
 		if (isDownDead(_sklInfo.rcvId)) {
-			_sklInfo.rcvStatus.setStatusFlag(NIKU_ENUMS.CHR_STS_FLAG.STS_DEAD);
+			_sklInfo.rcvStatus.setStatusFlag(ChrStatus.CHR_USESTS_DOWNDEAD);
 		} else {
 			_sklInfo.rcvBall.SetBatStatusEffect(NIKU_ENUMS.CHR_STS_ICON_EFECT_TYPE.STUN, 3);
 		}

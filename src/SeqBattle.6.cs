@@ -827,7 +827,7 @@ public partial class SeqBattle : UIBase
         // Only slots 0 to 3 are checked here.
         for (int i = 0; i < 4; i++)
         {
-            if (G_Ring.ChrList[i].chkStatusFlag((ulong)E_ChrStatus.Escape))
+            if (G_Ring.ChrList[i].chkStatusFlag(ChrStatus.CHR_USESTS_ESCAPE))
             {
                 return true;
             }
@@ -956,7 +956,7 @@ public partial class SeqBattle : UIBase
         }
         // Escape and IsDead are set together here, before the coroutine starts, so the escape
         // waits in SucideBombMain see the piece at once.
-        chrStatus.setStatusFlag((ulong)(E_ChrStatus.Escape | E_ChrStatus.IsDead));
+        chrStatus.setStatusFlag((ChrStatus.CHR_USESTS_ESCAPE | ChrStatus.CHR_USESTS_DEAD));
         StartCoroutine(SucideCharEscapeAnime(_chrId));
     }
     #endregion
@@ -1074,7 +1074,7 @@ public partial class SeqBattle : UIBase
             // while another is still running.
             for (chrId = 4; chrId < 20; chrId++)
             {
-                if (G_Ring.ChrList[chrId].chkStatusFlag((ulong)E_ChrStatus.Escape))
+                if (G_Ring.ChrList[chrId].chkStatusFlag(ChrStatus.CHR_USESTS_ESCAPE))
                 {
                     yield return YieldInstructionCache.WaitForFixedUpdate;
                     break;
