@@ -30,8 +30,8 @@ public partial class ChrBall {
 
 		// Unlike the other end routines, this one also clears the flame-attack status, and it uses
 		// execInfo.myChrId.
-		SeqBattle.ClrCharaStatus( execInfo.myChrId, NIKU_ENUMS.CHARA_STATUS.COMBO_INVINCIBLE_BODY );
-		SeqBattle.ClrCharaStatus( execInfo.myChrId, NIKU_ENUMS.CHARA_STATUS.STATUS_FLAME_ATTACK );
+		SeqBattle.ClrCharaStatus( execInfo.myChrId, ChrStatus.CHR_USESTS_SPABLON );
+		SeqBattle.ClrCharaStatus( execInfo.myChrId, ChrStatus.CHR_USESTS_HIGHPRI );
 
 		// CONF_READY comes last so the character is given back only after all combo state is
 		// cleared.
@@ -100,13 +100,13 @@ public partial class ChrBall {
 		yield return MonoBehaviourExtensions.WaitForFixedSeconds( this, 0.2f );
 		execInfo.comboEff.localPosition = execInfo.myStatus.nowpos;
 		execInfo.comboEff.localRotation = Quaternion.AngleAxis( snowflakeAngle, Vector3.forward );
-		execInfo.comboEff.SetActive();
+		execInfo.comboEff.SetActive(true);
 		yield return execInfo.comboEff.script.Scatter();
 
 		// 当たり判定
 		if( execInfo.TargetId != -1 && SeqBattle.Instance._LargeSnowflakeBloom_HitCheck( execInfo.myChrId, execInfo.TargetId, execInfo.MaxFootPos ) ) {
 			execInfo.enemyEff.localPosition = execInfo.TargetPos;
-			execInfo.enemyEff.SetActive();
+			execInfo.enemyEff.SetActive(true);
 			yield return execInfo.enemyEff.script.Snow();
 		}
 	}
@@ -135,7 +135,7 @@ public partial class ChrBall {
 		SetOffsetRotZ( 0.0f );
 		ChgChrIdleON();
 
-		SeqBattle.ClrCharaStatus( G_ObjIndex, NIKU_ENUMS.CHARA_STATUS.COMBO_INVINCIBLE_BODY );
+		SeqBattle.ClrCharaStatus( G_ObjIndex, ChrStatus.CHR_USESTS_SPABLON );
 
 		SetConf( CONF_STS.CONF_READY, false );
 	}
@@ -276,7 +276,7 @@ public partial class ChrBall {
 			// The muzzle flash is rotated by -90 degrees. The bullet path adds +90 to the same
 			// angle in RapidFireMoveBullet.
 			_execInfo.MuzzleFlashEffect[ i ].localRotation = Quaternion.Euler( Vector3.forward * ( (float)shootAngle - 90.0f ) );
-			_execInfo.MuzzleFlashEffect[ i ].SetActive();
+			_execInfo.MuzzleFlashEffect[ i ].SetActive(true);
 			_execInfo.MuzzleFlashEffect[ i ].script.SetFireAnime();
 
 			//発射音。
@@ -345,7 +345,7 @@ public partial class ChrBall {
 		// The crack lands at the path end, shifted by a random -10..+10 units along the same
 		// direction, so cracks do not line up exactly.
 		_execInfo.CrackEffect[ _bulletListID ].localPosition = edPos + NikuMath.GetAng2Vect( randDist, _shootAngle + 90.0f );
-		_execInfo.CrackEffect[ _bulletListID ].SetActive();
+		_execInfo.CrackEffect[ _bulletListID ].SetActive(true);
 		_execInfo.CrackEffect[ _bulletListID ].script.SetCrackAnime();
 	}
 
@@ -396,7 +396,7 @@ public partial class ChrBall {
 
 		ChgChrIdleON();
 
-		SeqBattle.ClrCharaStatus( _execInfo.myChrId, NIKU_ENUMS.CHARA_STATUS.COMBO_INVINCIBLE_BODY );
+		SeqBattle.ClrCharaStatus( _execInfo.myChrId, ChrStatus.CHR_USESTS_SPABLON );
 
 		SetConf( CONF_STS.CONF_READY, false );
 	}
@@ -455,7 +455,7 @@ public partial class ChrBall {
 
 		// The flame-attack status set here is cleared again in _HellGuillotineDrop_CleanUpSelf, on
 		// both the normal and the failure path.
-		SeqBattle.SetCharaStatus( _execInfo.myChrId, NIKU_ENUMS.CHARA_STATUS.STATUS_FLAME_ATTACK );
+		SeqBattle.SetCharaStatus( _execInfo.myChrId, ChrStatus.CHR_USESTS_HIGHPRI );
 	}
 
 	void _HellGuillotineDrop_PrepareShockWave( HellGuillotineDropInfo _execInfo ) {
@@ -679,8 +679,8 @@ public partial class ChrBall {
 		ChgChrIdleON();
 
 		// ステータ関係解除
-		SeqBattle.ClrCharaStatus( _execInfo.myChrId, NIKU_ENUMS.CHARA_STATUS.COMBO_INVINCIBLE_BODY );
-		SeqBattle.ClrCharaStatus( _execInfo.myChrId, NIKU_ENUMS.CHARA_STATUS.STATUS_FLAME_ATTACK );
+		SeqBattle.ClrCharaStatus( _execInfo.myChrId, ChrStatus.CHR_USESTS_SPABLON );
+		SeqBattle.ClrCharaStatus( _execInfo.myChrId, ChrStatus.CHR_USESTS_HIGHPRI );
 	}
 	#endregion
 
@@ -707,7 +707,7 @@ public partial class ChrBall {
 			yield break;
 		}
 
-		execInfo.comboEff.SetActive();
+		execInfo.comboEff.SetActive(true);
 
 		List< Coroutine > coList = new List< Coroutine >();
 
@@ -780,7 +780,7 @@ public partial class ChrBall {
 		SetOffsetRotZ( 0.0f );
 		ChgChrIdleON();
 
-		SeqBattle.ClrCharaStatus( G_ObjIndex, NIKU_ENUMS.CHARA_STATUS.COMBO_INVINCIBLE_BODY );
+		SeqBattle.ClrCharaStatus( G_ObjIndex, ChrStatus.CHR_USESTS_SPABLON );
 
 		SetConf( CONF_STS.CONF_READY, false );
 	}

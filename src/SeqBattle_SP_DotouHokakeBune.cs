@@ -139,7 +139,7 @@ public partial class SeqBattle {
 		List<Coroutine> crList = new List<Coroutine>();
 		crList.Add(StartCoroutine(_sklInfo.bgEffectNormal.script.BgTextureAlphaIn(true)));
 		crList.Add(StartCoroutine(_sklInfo.bgEffectAdditive.script.BgTextureAlphaIn(false)));
-		yield return crList.WaitForCoroutineGroup();
+		yield return this.WaitForCoroutineGroup(crList);
 
 		// ボス本体消して、ボートに乗せる
 		_sklInfo.atkBall.SetCharaDispOFF();
@@ -147,7 +147,7 @@ public partial class SeqBattle {
 		_sklInfo.boatEffect.script.ChrImageSet(_sklInfo.atkBall);
 		// The boat starts at the attacker's position plus its jump offset, so it appears where the
 		// attacker left the screen.
-		_sklInfo.boatEffect.localPosition = _sklInfo.atkPos + _sklInfo.atkBall.GetOffsetPos();
+		_sklInfo.boatEffect.localPosition = _sklInfo.atkPos + (Vector3)_sklInfo.atkBall.GetOffsetPos();
 		_sklInfo.boatEffect.localScale = new Vector3(_sklInfo.boatSize, _sklInfo.boatSize, 1.0f);
 		_sklInfo.boatEffect.SetActive(true);
 
@@ -379,7 +379,7 @@ public partial class SeqBattle {
 			int hitDamage = (int)GetSkillDmage(ii);
 			bool IsCriticalHit = false;
 			Vector2 enemyPos = NikuMath.GetMedPoint(shipPos, checkStatus.nowpos2);
-			_SetSkillObjectHitEffect(_sklInfo.atkId, ii, enemyPos, 0.2f, true, IsCriticalHit, _sklInfo.boatAngle);
+			_SetSkillObjectHitEffect(_sklInfo.atkId, ii, enemyPos, 0.2f, true, IsCriticalHit, _sklInfo.boatAngle, enemyPos);
 			HitManager.setHit(_sklInfo.atkId, ii, shipPos);
 
 			_StartSkillOnomatopoeiaPosAssign(shipPos, 130f, 150f, 1.0f, 1.0f);
