@@ -81,7 +81,7 @@ public class OverBodyEffect : MonoBehaviour {
 	/// </summary>
 	/// <param name="_pos">エフェクト位置情報</param>
 	/// <param name="_type">使うエフェクト</param>
-	public void SetEffect(Vector3 _pos, RoundEnemyData.OverBodyType _type){
+	public void SetEffect(Vector3 _pos, Valtetec.Models.Data.RoundEnemyData.OverBodyType _type){
 		// The enemy type value is shifted down by one, so value 0 and anything past the FACE and
 		// FULL slots spawn nothing.
 		int _index = (int)_type - 1;

@@ -402,7 +402,7 @@ public partial class SeqBattle : UIBase
                 float f = NikuEase.Lerp(startAngle, endAngle, t);
                 // The position orbits the turn's start point at 0.7 of the attacker's size, so the
                 // character circles in place rather than spinning on the spot.
-                Vector3 pos = startPos + NikuMath.GetAng2Vect(rotateLength, f);
+                Vector3 pos = startPos + (Vector3)NikuMath.GetAng2Vect(rotateLength, f);
 
                 _sklInfo.atkStatus.setNowPos(pos);
                 _sklInfo.atkBall.SetPos(pos);

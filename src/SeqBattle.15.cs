@@ -1,6 +1,5 @@
 using UnityEngine;
 using Niku.Models.Data;
-using static Ring;
 using Beltelio;
 
 #region Debug

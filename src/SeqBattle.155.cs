@@ -54,8 +54,8 @@ public partial class SeqBattle : UIBase
 		yield return YieldInstructionCache.WaitForFixedUpdate;
 		// The receivers bounce apart horizontally by 1.25 times their own sizeH, the main one to
 		// the left and the sub one to the right.
-		Vector2 endMainPos = _parames.rcvMainStatus.nowpos - Vector2.right * _parames.rcvMainStatus.sizeH * 1.25f;
-		Vector2 endSubPos = _parames.rcvSubStatus.nowpos + Vector2.right * _parames.rcvSubStatus.sizeH * 1.25f;
+		Vector2 endMainPos = _parames.rcvMainStatus.nowpos2 - Vector2.right * _parames.rcvMainStatus.sizeH * 1.25f;
+		Vector2 endSubPos = _parames.rcvSubStatus.nowpos2 + Vector2.right * _parames.rcvSubStatus.sizeH * 1.25f;
 		// Fighters that are down or dead do not bounce. The wait for each fighter is guarded the
 		// same way, because a fighter that never jumped would not be polled.
 		if (!isDownDead(_parames.rcvMainId))

@@ -4,7 +4,6 @@ using System.Linq;
 using UnityEngine;
 using Beltelio;
 using Niku.Models.Data;
-using BulletProperty = Niku.Models.Data.BulletData.BulletProperty;
 using Hit_int = System.Int32;
 
 public partial class SeqBattle : UIBase {

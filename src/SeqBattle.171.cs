@@ -574,7 +574,7 @@ public partial class SeqBattle : UIBase
             // size.
             BloodTrail.localScale = Vector3.one * 0.392f;
             Background = new SpSkillEffect<CommonBGChange>(gameObject, SpSkillEffectPrefabType.Other, "BG");
-            Side = ((directionModifier >= 1) ? TortureSlash2Rope.RopeSide.RIGHT : TortureSlash2Rope.RopeSide.LEFT);
+            Side = ((directionModifier >= 1) ? TortureSlash2Rope.RopeSide.Right : TortureSlash2Rope.RopeSide.Left);
         }
 
         public void ClearEffects()

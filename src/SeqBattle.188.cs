@@ -250,7 +250,7 @@ public partial class SeqBattle : UIBase
 				// zCheckWeak ends this loop holding the weak flag of the last entry enumerated.
 				// That value is what the single hit effect below receives.
 				zCheckWeak = keyValuePair.Value;
-				int skillDamageWeakCheck = base.GetSkillDamageWeakCheck(keyValuePair.Key, zCheckWeak);
+				int skillDamageWeakCheck = this.GetSkillDamageWeakCheck(keyValuePair.Key, zCheckWeak);
 				HitManager.setHit(nAtkId, keyValuePair.Key, atkStatus.nowpos2);
 				num9 = (int)this.ACTUAL_SP_UpdateDmage(keyValuePair.Key, this.G_Ring.G_PhaseID, skillDamageWeakCheck, -1, NIKU_ENUMS.HIT_COUNT_TYPE.LAST);
 				_nTotalDamage += num9;
@@ -398,8 +398,8 @@ public partial class SeqBattle : UIBase
 		this._SetSkillHitEffect(_sklInfo.skillUseId, _sklInfo.rcvSubId, _sklInfo.rcvSubPos, 0.25f, false, false, _sklInfo.skillUseStatus, 0.7f, 0.7f, false);
 		Singleton<SoundManagerUI>.Instance.PlaySE(SeId.SE_28, 1f);
 		this.G_BoundEffect.SetBoundEx(40.0, 0.5f, false, 15, false);
-		int SKillDmage = (int)base.GetSkillDmage(_sklInfo.rcvMainId);
-		int SKillDmage2 = (int)base.GetSkillDmage(_sklInfo.rcvSubId);
+		int SKillDmage = (int)this.GetSkillDmage(_sklInfo.rcvMainId);
+		int SKillDmage2 = (int)this.GetSkillDmage(_sklInfo.rcvSubId);
 		int num3 = (int)this.ACTUAL_SP_UpdateDamageWithAddStatus(_sklInfo.rcvMainId, _sklInfo.skillUseId, SKillDmage, -1, NIKU_ENUMS.HIT_COUNT_TYPE.LAST);
 		int num4 = (int)this.ACTUAL_SP_UpdateDamageWithAddStatus(_sklInfo.rcvSubId, _sklInfo.skillUseId, SKillDmage2, -1, NIKU_ENUMS.HIT_COUNT_TYPE.LAST);
 		this.SetHitDmagePos(_sklInfo.rcvMainId, _sklInfo.skillUseId, num3, false, false, true);

@@ -740,8 +740,8 @@ public partial class SeqBattle : UIBase
 
         if (_boss_id != -1)
         {
-            RoundEnemyData.OverBodyType _type = StageDataManager.Instance.GetOverBodyPos(_boss_id);
-            if (_type == RoundEnemyData.OverBodyType.KKD)
+            Valtetec.Models.Data.RoundEnemyData.OverBodyType _type = StageDataManager.Instance.GetOverBodyPos(_boss_id);
+            if (_type == Valtetec.Models.Data.RoundEnemyData.OverBodyType.KKD)
             {
                 // カイワレ固有の演出
                 yield return StartCoroutine(_OverBodyAnimeType3(_boss_id));
@@ -756,7 +756,7 @@ public partial class SeqBattle : UIBase
         G_PhaseSub = _nextsts;
     }
 
-    private IEnumerator _OverBodyAnimeDefault(int _boss_id, RoundEnemyData.OverBodyType _type)
+    private IEnumerator _OverBodyAnimeDefault(int _boss_id, Valtetec.Models.Data.RoundEnemyData.OverBodyType _type)
     {
         Vector3 _BossPos = G_ChrBall[_boss_id].GetPos();
         for (int _ix = 0; _ix < 20; _ix++)

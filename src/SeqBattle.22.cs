@@ -426,7 +426,7 @@ public partial class SeqBattle : UIBase
                         float posZ = this.G_Ring.ChrList[chrid_mrv].nowpos.z;
                         // Normal case: the mover is placed r1+r2 away from the stationary
                         // character along the line between them, which just removes the overlap.
-                        Vector2 pos = NikuMath.GetFarPos(this.G_Ring.ChrList[chrid_mrv].nowpos, this.G_Ring.ChrList[chrid_sta].nowpos, (double)(r1 + r2));
+                        Vector2 pos = NikuMath.GetFarPos(this.G_Ring.ChrList[chrid_mrv].nowpos, this.G_Ring.ChrList[chrid_sta].nowpos, (float)(r1 + r2));
                         this.G_Ring.ChrList[chrid_mrv].setNowPos(new Vector3(pos.x,
                             pos.y,
                             posZ), false);
@@ -819,7 +819,7 @@ public partial class SeqBattle : UIBase
         bool fl = true;
         if (isPvpMode == true)
         {
-            if (GetMyClientTeam() == NIKU_ENUMS.BTL_TEAM.PLAYER)
+            if (GetMyClientTeam() == NIKU_ENUMS.BTL_TEAM.TEAM_A)
             {
                 fl = false;
             }
@@ -919,7 +919,7 @@ public partial class SeqBattle : UIBase
             if (_chkside == 0)  //味方
             {
                 bool fd_pFl = this.G_Ring.ChrList.Exists(
-                    chrStatus => chrStatus.chkUseChara() && chrStatus.team == NIKU_ENUMS.BTL_TEAM.PLAYER && !chrStatus.IsConsideredDead
+                    chrStatus => chrStatus.chkUseChara() && chrStatus.team == NIKU_ENUMS.BTL_TEAM.TEAM_A && !chrStatus.IsConsideredDead
                 );
 
                 if (RingStatus.GetLifeVal() > 0 && fd_pFl == true)

@@ -311,7 +311,7 @@ public partial class SeqBattle : UIBase
 
 	private void _ReturnOfTheBrocken_ShowBloodSplatter(ReturnOfTheBrockenExecutionData execData) {
 		// Points the splatter along the charge direction, 90° less than the angle to the receiver.
-		execData.bloodSplatter.transform.localRotation = Quaternion.Euler(0.0f, 0.0f, execData.angleToReceiver - 90);
+		execData.bloodSplatter.transform.localRotation = Quaternion.Euler(0.0f, 0.0f, (float)(execData.angleToReceiver - 90));
 		execData.bloodSplatter.SetActive (true);
 		execData.bloodSplatterParticle.ShowSplatter ();
 	}

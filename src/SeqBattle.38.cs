@@ -101,7 +101,7 @@ public partial class SeqBattle
 			SetCharaPat (G_SklHitID, NIKU_ENUMS.DISPPAT.WAIT);
 			G_ChrBall [G_SklHitID].ChgChrIdleON ();
 		}
-		_DispSpChrEffectJump (_b: true, ChrIdxLst: new int[]{ G_SklUseID, G_SklHitID });
+		_DispSpChrEffectJump (_b: true, _idList: new int[]{ G_SklUseID, G_SklHitID });
 	}
 
 	public void		PhaseSP_SomersaultGrandSlam ()
@@ -164,7 +164,7 @@ public partial class SeqBattle
 	}
 	IEnumerator		_SGS_UpperKickMotion (ChrStatus myStatus, ChrStatus enStatus)
 	{
-		_DispSpChrEffectJump (_b: false , ChrIdxLst: new int[]{ G_SklUseID, G_SklHitID });
+		_DispSpChrEffectJump (_b: false , _idList: new int[]{ G_SklUseID, G_SklHitID });
 		if (ChkMyClientEnemy (G_SklHitID)) {
 			enStatus.chrLife.SetGuageDispOFF ();
 		}
@@ -346,7 +346,7 @@ public partial class SeqBattle
 			myStatus.chrBall.ChgChrIdleON ();
 			enStatus.chrBall.ChgChrIdleON ();
 		}
-		_DispSpChrEffectJump (_b: true , ChrIdxLst: new int[]{ G_SklUseID, G_SklHitID });
+		_DispSpChrEffectJump (_b: true , _idList: new int[]{ G_SklUseID, G_SklHitID });
 	}
 
 	public void HaitenDengakusashiSkillArrow(bool _firstFlag)
@@ -487,7 +487,7 @@ public partial class SeqBattle
 
 	void PhaseHaitenDengakuSetup (HaitenDengakuInfo sklInfo)
 	{
-		_DispSpChrEffectJump (_b: false, ChrIdxLst: new int[]{ G_SklUseID });
+		_DispSpChrEffectJump (_b: false, _idList: new int[]{ G_SklUseID });
 		sklInfo.atkBall.ChgChrIdleOFF ();
 		sklInfo.rcvBall.ChgChrIdleOFF ();
 		_SetSingleTargetAimOFF ();

@@ -340,7 +340,7 @@ public partial class SeqBattle : UIBase{
 		StartSP(NIKU_ENUMS.SP_STARTMODE.MODE1VS1);
 		_sklInfo.firstDamage = _sklInfo.rcvStatus.getSklDmage();
 		_sklInfo.hitWeak = ChkHitWeak(_sklInfo.rcvId, _sklInfo.atkId, -1, true, false, false);
-		_sklInfo.hitDamage = base.GetSkillDamageWeakCheck(_sklInfo.rcvId, _sklInfo.hitWeak);
+		_sklInfo.hitDamage = this.GetSkillDamageWeakCheck(_sklInfo.rcvId, _sklInfo.hitWeak);
 		// If either effect prefab fails to load, setup stops early and leaves the gauges and idle
 		// states as they are. The main sequence still carries on.
 		if ((_sklInfo.bloodPrefab = _GetSpCommonEffectPrefab("Particle_Blood_S")) == null) {

@@ -47,7 +47,7 @@ public partial class SeqBattle : UIBase
 				gameObject.transform.localPosition = this._GetAttackOffset(_sklInfo) + this._GetCircleOffset(_sklInfo.rcvStatus.sizeH + 24.0, _side);
 				// Later bites get a random tilt of up to 20 degrees, mirrored for side 2 so the
 				// teeth lean in from that side.
-				float num = (float)NikuMath.GetRandF(20.0, 0.0);
+				float num = (float)NikuMath.GetRandF(20f, 0f);
 				if (_side == 2)
 				{
 					num *= -1f;
@@ -79,8 +79,8 @@ public partial class SeqBattle : UIBase
 	{
 		// Distance is twice the size plus a random extra of up to half the size; e.g. 30 gives 60
 		// to 75.
-		_size = _size * 2f + (float)NikuMath.GetRandF((double)(_size / 2f), 0.0);
-		float num = (float)NikuMath.GetRandF(60.0, 30.0);
+		_size = _size * 2f + (float)NikuMath.GetRandF(_size / 2f, 0f);
+		float num = (float)NikuMath.GetRandF(60f, 30f);
 		if (_side == 2)
 		{
 			// Side 2 moves the angle range by 90 degrees to put the sound word on the other side.
@@ -113,11 +113,11 @@ public partial class SeqBattle : UIBase
 		float ang = 0f;
 		if (_mode == 0)
 		{
-			ang = (float)NikuMath.GetRandF(360.0, 0.0);
+			ang = (float)NikuMath.GetRandF(360f, 0f);
 		}
 		else
 		{
-			ang = (float)NikuMath.GetRandF(270.0, 90.0);
+			ang = (float)NikuMath.GetRandF(270f, 90f);
 			if (_mode == 2)
 			{
 				ang += 180f;
@@ -391,7 +391,7 @@ public partial class SeqBattle : UIBase
 		{
 			Vector3 nowpos = chrStatus.nowpos;
 			bool isHitWeak = ChkHitWeakBullet(receiverId, attackerId, Vector3Extensions.ToVector2(nowpos), (int)_execInfo.ballSize, false);
-			int skillDamageWeakCheck = base.GetSkillDamageWeakCheck(receiverId, isHitWeak);
+			int skillDamageWeakCheck = this.GetSkillDamageWeakCheck(receiverId, isHitWeak);
 			Vector2 medPoint = NikuMath.GetMedPoint(Vector3Extensions.ToVector2(nowpos), chrStatus2.nowpos2);
 			base.StartCoroutine(this.HenshinSappouSetSkillHitEffect(attackerId, receiverId, medPoint, 0.1f, true, isHitWeak, _execInfo.atkStatus));
 			this.G_ChrBall[receiverId].SetKnockBack();

@@ -393,7 +393,7 @@ public partial class SeqBattle : UIBase
 		Vector2 startPos = _sklInfo.atkInitialPos;
 		// The top piece is sent below the target by both heights, so it lies under the target
 		// before pushing up.
-		Vector2 endPos = _sklInfo.rcvInitialPos - Vector2.up * (_sklInfo.atkStatus.sizeH + _sklInfo.rcvStatus.sizeH);
+		Vector2 endPos = (Vector2)_sklInfo.rcvInitialPos - Vector2.up * (_sklInfo.atkStatus.sizeH + _sklInfo.rcvStatus.sizeH);
 		yield return StartCoroutine(Fade.FloatFade(delegate(float _t)
 		{
 			_sklInfo.topObject.script.UpdatePosition(NikuEase.Lerp(startPos, endPos, _t));

@@ -610,7 +610,7 @@ public partial class SeqBattle : UIBase
     /// Returns 0 without applying damage when the receiver is missing or is no longer alive;
     /// otherwise the work goes to the PvE or PvP path depending on the mode.
     /// </summary>
-    public shielded_int UpdateDmage( int _rcvid, int _atkid, int _dmage, bool _gimicf = false, int _hitcnt = 1, int _skldmage = 0, int _sklmode = 0, NIKU_ENUMS.BOSS_KO_TYPE _KoType = NIKU_ENUMS.BOSS_KO_TYPE.NONE, NIKU_ENUMS.HIT_COUNT_TYPE _hitCntType = NIKU_ENUMS.HIT_COUNT_TYPE.NONE )
+    public shielded_int UpdateDmage( int _rcvid, int _atkid, int _dmage, bool _gimicf = false, int _hitcnt = 1, int _skldmage = 0, int _sklmode = 0, NIKU_ENUMS.BOSS_KO_TYPE _KoType = NIKU_ENUMS.BOSS_KO_TYPE.DOWN, NIKU_ENUMS.HIT_COUNT_TYPE _hitCntType = NIKU_ENUMS.HIT_COUNT_TYPE.SIMPLE )
     {
         ChrStatus _pAtkChr = GetChrStatusMayReturnNull( _atkid );
 
@@ -632,7 +632,7 @@ public partial class SeqBattle : UIBase
     /// Applies damage first and then the attacker's status effect, so the receiver's alive check
     /// sees the state after the hit.
     /// </summary>
-    public shielded_int UpdateDamageWithAddStatus( int _rcvid, int _atkid, int _dmage, bool _gimicf = false, int _hitcnt = 1, int _skldmage = 0, int _sklmode = 0, NIKU_ENUMS.BOSS_KO_TYPE _KoType = NIKU_ENUMS.BOSS_KO_TYPE.NONE, NIKU_ENUMS.HIT_COUNT_TYPE _hitCntType = NIKU_ENUMS.HIT_COUNT_TYPE.NONE )
+    public shielded_int UpdateDamageWithAddStatus( int _rcvid, int _atkid, int _dmage, bool _gimicf = false, int _hitcnt = 1, int _skldmage = 0, int _sklmode = 0, NIKU_ENUMS.BOSS_KO_TYPE _KoType = NIKU_ENUMS.BOSS_KO_TYPE.DOWN, NIKU_ENUMS.HIT_COUNT_TYPE _hitCntType = NIKU_ENUMS.HIT_COUNT_TYPE.SIMPLE )
     {
         var value = UpdateDmage(_rcvid, _atkid, _dmage, _gimicf, _hitcnt, _skldmage, _sklmode, _KoType, _hitCntType);
 
