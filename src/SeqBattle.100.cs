@@ -73,7 +73,7 @@ public partial class SeqBattle : UIBase
 	}
 	private void _DemonicFight_Preparation(DemonicFightInfo execInfo)
 	{
-		execInfo.atkStatus.ToggleAllEffects(showEffect: false, aParams: execInfo.AtkEffectsParam);
+		execInfo.atkStatus.ToggleAllEffects(showEffect: false, option: execInfo.AtkEffectsParam);
 		execInfo.atkBall.BackFireStop();
 		execInfo.atkBall.ChgChrIdleOFF();
 
@@ -550,7 +550,7 @@ public partial class SeqBattle : UIBase
 		// This re-arms the one-frame delay in _DemonicFight_SortPriority for the next use.
 		SortFlag = true;
 		execInfo.ClearEffects();
-		execInfo.atkStatus.ToggleAllEffects(showEffect: true, aParams: execInfo.AtkEffectsParam);
+		execInfo.atkStatus.ToggleAllEffects(showEffect: true, option: execInfo.AtkEffectsParam);
 		// Effects and rotation are restored only for a receiver that is still alive. A knocked-out
 		// receiver keeps its final pose.
 		if (execInfo.rcvStatus.isEnemyAlive)

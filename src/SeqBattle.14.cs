@@ -911,7 +911,7 @@ public partial class SeqBattle : UIBase
 			// Bullet hits are recorded under an id offset by COMBAT_UNIT_COUNT, so a bullet's hit
 			// state never collides with a character attacker's id; for example bullet 3 with 20
 			// units is recorded as 23.
-			int hit_id = BattleManager.COMBAT_UNIT_COUNT + _bullet_id;
+			int hit_id = CHARA_MAX + _bullet_id;
 
 			// ヒット判定
 			float xx = chr.nowpos.x - b_pos.x;
@@ -963,7 +963,7 @@ public partial class SeqBattle : UIBase
 			
 			Vector2 b_pos = BulletManager.GetBulletPos(_bullet_id);
 			
-			int hit_id = BattleManager.COMBAT_UNIT_COUNT + _bullet_id;
+			int hit_id = CHARA_MAX + _bullet_id;
 			
 			// ヒット判定
 			float xx = chr.nowpos.x - b_pos.x;
@@ -1058,7 +1058,7 @@ public partial class SeqBattle : UIBase
 			Vector2 b_pos = BulletManager.GetBulletPos(_bullet_id);
 			
 			// CharacterCamの弾は攻撃相手の配列[20~69]
-			int hit_id = BattleManager.COMBAT_UNIT_COUNT + _bullet_id;
+			int hit_id = CHARA_MAX + _bullet_id;
 			
 			// ヒット判定
 			float dist = Vector2.Distance(chr.nowpos2, b_pos);

@@ -5,6 +5,16 @@ public partial class SeqBattle : UIBase
 {
     private sealed partial class heu
     {
+        // The beam and attacker this check reads, and the list the hits go into.
+        internal SeqBattle bybw;
+        internal ChrStatus atkStatus;
+        internal Vector2 center;
+        internal Vector2 direction;
+        internal float length;
+        internal float width;
+        internal bool _isHitManaged;
+        internal System.Collections.Generic.List<SimpleHitInformation> hitInfos;
+
         /// <summary>
         /// Tests one receiver against a beam that starts at center, points along direction and is
         /// width wide; each hit is added to hitInfos at most once while HitManager holds the pair.

@@ -247,8 +247,8 @@ public partial class SeqBattle : UIBase
         int cnt, x;
         // Per-character count of how many times it has been pushed; it drives the random escape
         // every 8+x pushes.
-        int[] cnsz = new int[(int)NIKU_ENUMS.NIKUCHR_ID.MAX];
-        for (int ii = 0; ii < (int)NIKU_ENUMS.NIKUCHR_ID.MAX; ii++)
+        int[] cnsz = new int[CHARA_MAX];
+        for (int ii = 0; ii < CHARA_MAX; ii++)
         {
             cnsz[ii] = 0;
         }
@@ -260,7 +260,7 @@ public partial class SeqBattle : UIBase
         while (cnt < 256 && fl == true)
         {
             fl = false;
-            for (int i = 0; i < (int)NIKU_ENUMS.NIKUCHR_ID.MAX; i++)
+            for (int i = 0; i < CHARA_MAX; i++)
             {
                 ChrStatus charaStatus = this.G_Ring.ChrList[i];
                 if (charaStatus.chkUseChara() == false) //使用不可だったら次へ
@@ -282,7 +282,7 @@ public partial class SeqBattle : UIBase
                     continue;
                 }
 
-                for (int j = 0; j < (int)NIKU_ENUMS.NIKUCHR_ID.MAX; j++)
+                for (int j = 0; j < CHARA_MAX; j++)
                 {
                     if (j == i)
                     {
@@ -460,7 +460,7 @@ public partial class SeqBattle : UIBase
         if (cnt >= 256)
         {
             //壁の横で重なった時の脱出コード
-            for (int m = 0; m < (int)NIKU_ENUMS.NIKUCHR_ID.MAX; m++)
+            for (int m = 0; m < CHARA_MAX; m++)
             {
                 ChrStatus charaStatus = this.G_Ring.ChrList[m];
                 if (charaStatus.chkUseChara() == false) //使用不可だったら次へ
@@ -645,7 +645,7 @@ public partial class SeqBattle : UIBase
     {
         var isWeakHit = false;
 
-        if (_chkid < 0 || _chkid >= (int)NIKU_ENUMS.NIKUCHR_ID.MAX)
+        if (_chkid < 0 || _chkid >= CHARA_MAX)
         {
             return isWeakHit;
         }
@@ -844,7 +844,7 @@ public partial class SeqBattle : UIBase
             {
                 // With no eligible enemies the loop leaves fl true, so an empty enemy side counts
                 // as wiped out.
-                for (int i = (int)NIKU_ENUMS.NIKUCHR_ID.COMTOP; i < (int)NIKU_ENUMS.NIKUCHR_ID.MAX; i++)
+                for (int i = (int)NIKU_ENUMS.NIKUCHR_ID.COMTOP; i < CHARA_MAX; i++)
                 {
                     if (this.G_Ring.ChrList[i].chkUseChara() == false) //使用不可なら対象外
                     {
@@ -984,7 +984,7 @@ public partial class SeqBattle : UIBase
         {
             // Only slots after the current phase are checked, because earlier slots have already
             // acted.
-            for (int i = this.G_Ring.G_PhaseID + 1; i < (int)NIKU_ENUMS.NIKUCHR_ID.MAX; i++)
+            for (int i = this.G_Ring.G_PhaseID + 1; i < CHARA_MAX; i++)
             {
                 if (this.G_Ring.ChrList[i].chkUseChara() == false)   //使用不可だったら対象外
                 {

@@ -516,7 +516,7 @@ public partial class SeqBattle : UIBase
             }
         });
 
-        SetHitDmagePos(execInfo.rcvId, execInfo.atkId, 0, false, forceprint: true);
+        SetHitDmagePos(execInfo.rcvId, execInfo.atkId, 0, false, _disp: true);
 
         yield return StartCoroutine(spMobAnaStart(execInfo.totalDamage));
 
@@ -642,7 +642,7 @@ public partial class SeqBattle : UIBase
             // The hit effect is placed halfway between the two characters.
             var effectPosV3 = (tHitStatus.nowpos + execInfo.atkStatus.nowpos) / 2;
             _SetSkillHitEffect(execInfo.atkId, ii, effectPosV3, 0.25f, false, tChkflag, execInfo.atkStatus);
-            SetHitDmagePos(ii, -1, tDmage, false, false, forceprint: true);
+            SetHitDmagePos(ii, -1, tDmage, false, false, _disp: true);
             execInfo.totalDamage += tDmage;
             Singleton<SoundManagerUI>.Instance.PlaySE(SeId.SE_20);
 

@@ -337,7 +337,7 @@ public partial class SeqBattle : UIBase
             .Instance
             .GetCharaComboDataType(
                 _slotno: _atkid,
-                _ob_f: G_Ring.ChrList [_atkid].isBreakOn
+                _obBreakFlag: G_Ring.ChrList [_atkid].isBreakOn
             );
 
         var skillExecF = false; // G_SkillUseFlagが無いと効果なし

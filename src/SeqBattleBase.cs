@@ -634,7 +634,7 @@ public partial class SeqBattle : UIBase
     {
         var retTurnInfo = new TurnInfo(
             (int)G_TurnNum,
-            TurnInfoType.turnTypeAttack,
+            TurnInfoType.EXECUTE,
             G_VectST,
             G_VectED,
             G_SkillUseFlag,
@@ -772,7 +772,7 @@ public partial class SeqBattle : UIBase
                 }
                 if (_bossSlot != -1)
                 {
-                    G_Ring.ChrList[_bossSlot].setStatusFlag(STATUS_FLAG.FLAG_WEAK);
+                    G_Ring.ChrList[_bossSlot].setStatusFlag(ChrStatus.CHR_USESTS_WEAKON);
                     G_ChrBall[_bossSlot].SetWeakON();
                 }
                 G_ChrBall[i].RestoreDefenceUpEffect();
@@ -811,7 +811,7 @@ public partial class SeqBattle : UIBase
                     if( RingCashManager.ChkBossUse(-1, false) )
                     {
                         //スロット番号逆転ギミックボス死亡
-                        G_Ring.ChrList[i].clrStatusFlag(STATUS_FLAG.FLAG_WEAK);
+                        G_Ring.ChrList[i].clrStatusFlag(ChrStatus.CHR_USESTS_WEAKON);
                         G_ChrBall[i].SetWeakOFF();
                         G_IngameUIManager.HideBossHpBar( );
                         SetBossFireOFF(i);
@@ -819,7 +819,7 @@ public partial class SeqBattle : UIBase
                     else
                     {
                         //通常ボス死亡
-                        G_Ring.ChrList[i].clrStatusFlag( STATUS_FLAG.FLAG_WEAK );
+                        G_Ring.ChrList[i].clrStatusFlag( ChrStatus.CHR_USESTS_WEAKON );
                         G_ChrBall[i].SetWeakOFF();
                         // On a mid-turn join the boss HP bar is left as it is for a normal
                         // defeated boss.
@@ -842,7 +842,7 @@ public partial class SeqBattle : UIBase
                     if( RingCashManager.ChkBossUse(-1, false) )
                     {
                         //スロット番号逆転ギミックボス生存
-                        G_Ring.ChrList[i].setStatusFlag(STATUS_FLAG.FLAG_WEAK);
+                        G_Ring.ChrList[i].setStatusFlag(ChrStatus.CHR_USESTS_WEAKON);
                         G_ChrBall[i].SetWeakON();
                         // The reversed-slot boss gets its bar count from stage data, while a
                         // normal boss always uses one bar.
@@ -852,7 +852,7 @@ public partial class SeqBattle : UIBase
                     else
                     {
                         //通常ボス生存
-                        G_Ring.ChrList[i].setStatusFlag(STATUS_FLAG.FLAG_WEAK);
+                        G_Ring.ChrList[i].setStatusFlag(ChrStatus.CHR_USESTS_WEAKON);
                         G_ChrBall[i].SetWeakON();
                         int _nowHp = G_Ring.ChrList[i].getHitpoint();
                         int _maxHp = G_Ring.ChrList[i].getHitmax();

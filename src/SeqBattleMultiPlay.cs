@@ -59,7 +59,7 @@ public partial class SeqBattle : UIBase
 
     public bool isSeqBattleSetup()
     {
-        if (this.G_PhaseSts == PHASE_STS.SETUP)
+        if (this.G_PhaseSts == PHASE_STS.INIT)
             return true;
 
         return false;
