@@ -258,7 +258,7 @@ public partial class SeqBattle : UIBase
 		// ステータス更新
 		if( isDownDead( _sklInfo.rcvId ) )
 		{
-			_sklInfo.rcvStatus.setStatusFlag( ChrStatus.STATUSFLAG.DIEFLG );
+			_sklInfo.rcvStatus.setStatusFlag( ChrStatus.CHR_USESTS_DOWNDEAD );
 		}
 		yield break;
 	}
@@ -653,7 +653,7 @@ public partial class SeqBattle : UIBase
 		// 非表示
 		G_Ring.ChrList.FindAll( ( ChrStatus chrStatus ) => { return chrStatus.isTargetChr(); } ).ForEach( ( ChrStatus targetChr ) =>
 		{
-			targetChr.setStatusFlag( ChrStatus.STATUSFLAG.OPPONENT_INVISIBLE );
+			targetChr.setStatusFlag( NikuDefine.STS_FLAG.SP_DISP_NONE );
 		} );
 	}
 }

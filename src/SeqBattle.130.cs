@@ -395,7 +395,7 @@ public partial class SeqBattle : UIBase
 		StartSP(NIKU_ENUMS.SP_STARTMODE.MODE1VSALL, false);
 		SetPhaseSts(PHASE_STS.SKLEXECWAIT);
 		G_ChrBall[G_SklUseID].ChgChrIdleOFF();
-		StartCoroutine(_PhaseSP_HELLCANNONBALL());
+		StartCoroutine(_SP_HELLCANNONBALL());
 	}
 
 	private IEnumerator _PhaseSP_HELLCANNONBALL_ShotRecoil(Vector3 bulletAngleVec)

@@ -554,7 +554,7 @@ public partial class SeqBattle : UIBase
             SetCharaPat(G_TagRunID, NIKU_ENUMS.DISPPAT.ATACK);
             // Only the visible attacker's id is passed to the charge loop.
             atkid =  G_TagRunID;
-            SetCharaStatus(G_SklUseID, (ulong)CHARACTER.STATUSFLAG.INVISIBLE);
+            SetCharaStatus(G_SklUseID, NikuDefine.STS_FLAG.SP_DISP_NONE);
             Vector3 __tmppos = G_Ring.ChrList[G_SklUseID].nowpos2 - NikuMath.GetAng2Vect(G_ChrBall[G_SklUseID].GetBodySize().y / 3f, TgtAng);
             G_ChrBall[G_SklUseID].SetPos(__tmppos);
             SetCharaPosi(G_SklUseID,__tmppos);
@@ -568,7 +568,7 @@ public partial class SeqBattle : UIBase
             SetCharaPat(G_SklUseID, NIKU_ENUMS.DISPPAT.ATACK);
             SetCharaPat(G_TagRunID, NIKU_ENUMS.DISPPAT.WAIT);
             atkid = G_SklUseID;
-            SetCharaStatus(G_TagRunID, (ulong)CHARACTER.STATUSFLAG.INVISIBLE);
+            SetCharaStatus(G_TagRunID, NikuDefine.STS_FLAG.SP_DISP_NONE);
             Vector3 __tmppos = G_Ring.ChrList[G_TagRunID].nowpos2 - NikuMath.GetAng2Vect(G_ChrBall[G_TagRunID].GetBodySize().y / 3f, TgtAng);
             G_ChrBall[G_TagRunID].SetPos(__tmppos);
             SetCharaPosi(G_TagRunID, __tmppos);
@@ -649,8 +649,8 @@ public partial class SeqBattle : UIBase
     
         G_ChrBall[G_SklUseID].ChgChrIdleON();
         G_ChrBall[G_TagRunID].ChgChrIdleON();
-    G_Ring.ChrList[G_Ring.G_PhaseID].clrStatusFlag((ulong)CHARACTER.STATUSFLAG.INVISIBLE);
-        G_Ring.ChrList[G_TagRunID].clrStatusFlag((ulong)CHARACTER.STATUSFLAG.INVISIBLE);
+    G_Ring.ChrList[G_Ring.G_PhaseID].clrStatusFlag(NikuDefine.STS_FLAG.SP_DISP_NONE);
+        G_Ring.ChrList[G_TagRunID].clrStatusFlag(NikuDefine.STS_FLAG.SP_DISP_NONE);
 
         // The phase is marked as ended only after the idle animation and visibility are restored.
         SetPhaseSts(SeqBattle.PHASE_STS.TURNEND);

@@ -21,7 +21,7 @@ public partial class SeqBattle : UIBase
 	private bool _ChkAllDeadAnm()
 	{
 		bool flg = true;
-		for (int cId = ChrInfo.SLOTID_CHARAEM_TOP; cId < ChrInfo.CHRSLOTMAX; cId++)
+		for (int cId = ChrInfo.SLOTID_CHARAEM_TOP; cId < CHARA_MAX; cId++)
 		{
 			if (!this.G_Ring.ChrList[cId].chkUseChara())
 			{
@@ -54,7 +54,7 @@ public partial class SeqBattle : UIBase
 
 		// Returns false while any used, non-leaving character still has zero or less HP, so
 		// callers keep waiting.
-		for (int cId = ChrInfo.SLOTID_CHARAEM_TOP; cId < ChrInfo.CHRSLOTMAX; cId++)
+		for (int cId = ChrInfo.SLOTID_CHARAEM_TOP; cId < CHARA_MAX; cId++)
 		{
 			if (this.G_Ring.ChrList[cId].chkUseChara() && (this.G_Ring.ChrList[cId].getHitpoint() <= 0)
 				&& (!this.G_Ring.ChrList[cId].chkLeaveChara()))
@@ -69,7 +69,7 @@ public partial class SeqBattle : UIBase
 	private bool _CheckOnlyAllDeadAnm()
 	{
 		bool flg = true;
-		for (int i = ChrInfo.SLOTID_CHARAEM_TOP; i < ChrInfo.CHRSLOTMAX; i++)
+		for (int i = ChrInfo.SLOTID_CHARAEM_TOP; i < CHARA_MAX; i++)
 		{
 			if (!G_Ring.ChrList[i].chkUseChara())
 			{
@@ -251,7 +251,7 @@ public partial class SeqBattle : UIBase
 			_updatePlayerSpObjTimer();	//ターン終了SPｽｷﾙﾀｲﾏｰ更新
 			_resetPlayerSpObjHitThroughFlg();	//ターン終了SPｽｷﾙﾀｲﾏｰ更新後、SPｽｷﾙﾋｯｽﾄ判定ｽﾙｰﾌﾗｸﾞﾘｾｯﾄ
 
-			for (int en = ChrInfo.SLOTID_CHARAEM_TOP; en < ChrInfo.CHRSLOTMAX; en++)
+			for (int en = ChrInfo.SLOTID_CHARAEM_TOP; en < CHARA_MAX; en++)
 			{
 				this._updateCounterStatus(en);
 			}
@@ -260,7 +260,7 @@ public partial class SeqBattle : UIBase
 		}
 		else if (this._ChkTurnLastEnemy ())
 		{
-			for (int en = ChrInfo.SLOTID_CHARAEM_TOP; en < ChrInfo.CHRSLOTMAX; en++)
+			for (int en = ChrInfo.SLOTID_CHARAEM_TOP; en < CHARA_MAX; en++)
 			{
 				this._updateAttrCoef(en);
 				this._updatePowerDebuff(en);
@@ -365,7 +365,7 @@ public partial class SeqBattle : UIBase
 	private void _perTurnUpdate()
 	{
 		// In PvP only the CHRSLOTMAX_MYPC slots are updated.
-		var slot = isNotPvpMode ? ChrInfo.CHRSLOTMAX : ChrInfo.CHRSLOTMAX_MYPC;
+		var slot = isNotPvpMode ? CHARA_MAX : ChrInfo.CHRSLOTMAX_MYPC;
 		for( int i = 0; i < slot; ++i)
 		{
 			var chr = G_Ring.ChrList[i];
@@ -385,7 +385,7 @@ public partial class SeqBattle : UIBase
 		// フィルター有効中？
 		if(_exFilterUsage == 0) {
 			// フィルター有効にする
-			for(var i = isNotPvpMode ? ChrInfo.CHRSLOTMAX : ChrInfo.CHRSLOTMAX_MYPC; 
+			for(var i = isNotPvpMode ? CHARA_MAX : ChrInfo.CHRSLOTMAX_MYPC; 
 				i-- > 0; ) {
 				Instance.G_Ring.ChrList[i].setStatusFlag(268435456ul);
 			}
@@ -430,7 +430,7 @@ public partial class SeqBattle : UIBase
 		// Forces the counter back to zero so a late EndExFilter cannot push it negative and the
 		// next StartExFilter begins a fresh filter.
 		_exFilterUsage = 0;
-		var max = isNotPvpMode ? ChrInfo.CHRSLOTMAX : ChrInfo.CHRSLOTMAX_MYPC;
+		var max = isNotPvpMode ? CHARA_MAX : ChrInfo.CHRSLOTMAX_MYPC;
 		for(var i = 0; i < max; ++i) {
 			Instance.G_Ring.ChrList[i].clrStatusFlag(268435456ul);
 		}
@@ -535,7 +535,7 @@ public partial class SeqBattle : UIBase
 	/// </summary>
 	private void _nextSpFireCleanup ()
 	{
-		for (int i = ChrInfo.SLOTID_CHARAEM_TOP; i < ChrInfo.CHRSLOTMAX; i++)
+		for (int i = ChrInfo.SLOTID_CHARAEM_TOP; i < CHARA_MAX; i++)
 		{
 			if (!this.G_Ring.ChrList[i].chkUseChara())
 			{
@@ -696,7 +696,7 @@ public partial class SeqBattle : UIBase
 				
 				// 雷のいるエリア
 				CanvasPatternData.Position pos = GimicManager.Instance.rakuraiList[r].G_RakuraiPos;
-				for(int fId = 0; fId < ChrInfo.CHRSLOTMAX; ++fId)
+				for(int fId = 0; fId < CHARA_MAX; ++fId)
 				{
 					ChrStatus cs = this.G_Ring.ChrList[fId];
 					// 使用していないキャラはスルー
@@ -875,7 +875,7 @@ public partial class SeqBattle : UIBase
 		if (!this._ChkExObjEndAnim()) { return; }
 		if (CheckDamageAnimetion()) { return; }
 
-		for(int i = 0; i < ChrInfo.CHRSLOTMAX; ++i) { G_ChrLife[i].SetClearDamageAnime(); }
+		for(int i = 0; i < CHARA_MAX; ++i) { G_ChrLife[i].SetClearDamageAnime(); }
 		EndSP();
 
 		if (isNotPvpMode)

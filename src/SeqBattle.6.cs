@@ -908,13 +908,13 @@ public partial class SeqBattle : UIBase
         ChrBall chrBall = G_ChrBall[_chrId];
 
         // 自爆特攻中以外では何もしない
-        if (!chrStatus.chkStatusFlag((ulong)E_ChrStatus.Extra1))
+        if (!chrStatus.chkStatusFlag(ChrStatus.CHR_USESTS_HAVEBOMB_STS))
         {
             return;
         }
 
         // 脱出演出中では何もしない
-        if (chrStatus.chkStatusFlag((ulong)E_ChrStatus.Extra2))
+        if (chrStatus.chkStatusFlag(ChrStatus.CHR_USESTS_ESCAPE))
         {
             return;
         }
@@ -940,7 +940,7 @@ public partial class SeqBattle : UIBase
     {
         ChrStatus chrStatus = G_Ring.ChrList[_chrId];
         // 自爆特攻中以外では何もしない
-        if (!chrStatus.chkStatusFlag((ulong)E_ChrStatus.Extra1))
+        if (!chrStatus.chkStatusFlag(ChrStatus.CHR_USESTS_HAVEBOMB_STS))
         {
             return;
         }
@@ -1017,7 +1017,7 @@ public partial class SeqBattle : UIBase
         chrBall.SetOffsetPos(Vector2.zero);
 
         // オペレーションＯＦＦ
-        chrStatus.clrStatusFlag((ulong)(E_ChrStatus.Escape | E_ChrStatus.Extra1));
+        chrStatus.clrStatusFlag((ChrStatus.CHR_USESTS_ESCAPE | ChrStatus.CHR_USESTS_HAVEBOMB_STS));
 
         // コマガ居ない
         chrStatus.setStatusFlag((ulong)E_ChrStatus.NonChara);
