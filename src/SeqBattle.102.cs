@@ -370,8 +370,8 @@ public partial class SeqBattle : UIBase
 			// if rcvSize is 80 or more.
 			if( dist - checkSts.sizeH <= execInfo.rcvSize ){
 				// 相手に当たっていたら
-				if ( this.HitManager.chkHit(execInfo.atkId, checkId) ){ return; }	// 相手に判定濃度を当てたかどうかのチェック
-				this.HitManager.setHit(execInfo.atkId, checkId, checkSts.nowpos2);
+				if ( HitManager.chkHit(execInfo.atkId, checkId) ){ return; }	// 相手に判定濃度を当てたかどうかのチェック
+				HitManager.setHit(execInfo.atkId, checkId, checkSts.nowpos2);
 				// ぶん回し中の当たり判定でWeakチェックはしない(回転中なので倒れた演出を行わない為)
 				checkSts.chrBall.SetKnockBack();	// 当たった相手に被弾ポーズ
 				int	curDmage = (int)this.ACTUAL_SP_UpdateDmage( checkId, execInfo.atkId, (int)GetSkillDmage( checkId ), 1, _hitCntType: HIT_COUNT_TYPE.LAST );
@@ -383,7 +383,7 @@ public partial class SeqBattle : UIBase
 
 			} else {
 				// 当たっていない場合は判定濃度を戻す
-				this.HitManager.clrHit(execInfo.atkId, checkId);
+				HitManager.clrHit(execInfo.atkId, checkId);
 			}
 		});
 	}

@@ -113,9 +113,9 @@ public partial class SeqBattle : UIBase
 		// Only this one hit is counted and shown; its integer value is added to the running total
 		// used for the final summary.
 		shielded_int dmg = BKUP_SP_UpdateDmage(execInfo.rcvId, execInfo.atkId, execInfo.oneHitDamage, SPSKILLID.ID10, NIKU_ENUMS.HIT_COUNT_TYPE.LAST);
-		execInfo.totalDamage += dmg.ToInt();
+		execInfo.totalDamage += (int)dmg;
 		
-		SetHitDmagePos(execInfo.rcvId, execInfo.atkId, dmg.ToInt(), false );
+		SetHitDmagePos(execInfo.rcvId, execInfo.atkId, (int)dmg, false );
 
 		execInfo.rcvStatus.SetCharaPat(NIKU_ENUMS.DISPPAT.DMAGE);
 		
@@ -281,7 +281,7 @@ public partial class SeqBattle : UIBase
 		shielded_int dmg = ACTUAL_SP_UpdateDamageWithAddStatus(execInfo.rcvId, execInfo.atkId, execInfo.oneHitDamage, SPSKILLID.ID999);
 		
 		// 最終ダメージ減算補正で表示したいダメージを調整
-		var showDamage = dmg.ToInt() - execInfo.rcvStatus.getSklDmage();
+		var showDamage = (int)dmg - execInfo.rcvStatus.getSklDmage();
 		SetHitDmagePos(execInfo.rcvId, execInfo.atkId, showDamage, false);
 		execInfo.totalDamage += showDamage;
 		

@@ -258,7 +258,7 @@ public partial class SeqBattle : UIBase
     IEnumerator IrohaHellTour_ThrowEnemy(IrohaHellTourInfo execInfo)
     {
         // ZoomIN
-        this.RingCamera.ZoomINCHR(execInfo.rcvId, execInfo.atkId, 0.25f);
+        RingCamera.ZoomINCHR(execInfo.rcvId, execInfo.atkId, 0.25f);
         yield return this.WaitForFixedSeconds(0.25f);
 
         /* 相対位置をもとに飛ぶ方向を指定する */
@@ -306,7 +306,7 @@ public partial class SeqBattle : UIBase
         execInfo.Background.SetActive(true);
         yield return execInfo.Background.script.ChangeBG(() =>
         {
-            this.RingCamera.ZoomOUT(0.01f);
+            RingCamera.ZoomOUT(0.01f);
         });
     }
 
@@ -618,7 +618,7 @@ public partial class SeqBattle : UIBase
         // One frame passes so the new positions apply before the camera zooms on the two fighters.
         yield return YieldInstructionCache.WaitForEndOfFrame;
 
-        this.RingCamera.ZoomINCHR(execInfo.rcvId, execInfo.atkId, 0.25f);
+        RingCamera.ZoomINCHR(execInfo.rcvId, execInfo.atkId, 0.25f);
         var startOffsetPos = Vector2.up * 900f;
 
         StartCoroutine(execInfo.atkBall.ShadowScaleIn(0.3f, 0f, 0f, 0f));
