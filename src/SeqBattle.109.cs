@@ -225,13 +225,13 @@ public partial class SeqBattle : UIBase
             if (!rcvStatus.isEnemyAlive)
                 return;
             rcvStatus.SetCharaPat(NIKU_ENUMS.DISPPAT.WAIT);
-            rcvStatus.chrBall.ControlCharacterIdling();
+            rcvStatus.chrBall.ControlCharacterIdling(true);
             rcvStatus.chrBall.ClearOffsetRotZ();
             rcvStatus.chrBall.SetWeakON();
             rcvStatus.ToggleAllEffects(true, execInfo.subParam);
         });
         execInfo.atkStatus.SetCharaPat(NIKU_ENUMS.DISPPAT.WAIT);
-        execInfo.atkBall.ControlCharacterIdling();
+        execInfo.atkBall.ControlCharacterIdling(true);
         execInfo.atkBall.ClearOffsetRotZ();
         execInfo.atkStatus.ToggleAllEffects(true, execInfo.mainParam);
     }

@@ -46,8 +46,8 @@ public partial class SeqBattle : UIBase
         G_BoundEffect.SetBoundEx(70f, 0.5f, false);
         _SetSkillHitEffect(_spInfo.atkId, _spInfo.rcvId, _spInfo.rcvPos, 0.25f, false, _spInfo.isHitWeak, _spInfo.atkStatus);
         ShowCommonCrackInTheGroundEffect(_spInfo, _spInfo.rcvPos, 150f, PHANTOM_JUMP_MOVE, 3, new List<int> { _spInfo.rcvId });
-        _spInfo.atkLife.DispDamageAnime();
-        _spInfo.rcvLife.DispDamageAnime();
+        _spInfo.atkLife.DispDamageAnime(true);
+        _spInfo.rcvLife.DispDamageAnime(true);
 
         // The value before the update is kept so that only the damage added by this hit is shown.
         var getDmg = _spInfo.rcvStatus.getSklDmage();

@@ -580,15 +580,15 @@ public partial class SeqBattle : UIBase
 					return;
 				}
 			}
-			this._spDispArmorEffect();							//硬化倍率
-			this._spDamageAttackUpEffect();		//赫倍率
-			this._spDispEvasionEffect();								//回避エフェクトの発動
-			this._spDispStopEffect();						//停止エフェクトの発動
+			this._spDispArmorEffect(true);							//硬化倍率
+			this._spDamageAttackUpEffect(true);		//赫倍率
+			this._spDispEvasionEffect(true);								//回避エフェクトの発動
+			this._spDispStopEffect(true);						//停止エフェクトの発動
 			this._spDispCounterAbilityEffect(false);					// 反射結果のディスプレイ表示処理
 			//　フリージングボルト発動エフェクト
 			CheckStartFreezeEffect();
 			//　初回攻撃バフの表示処理
-			this._spDispInitialAttackBuffEffect();
+			this._spDispInitialAttackBuffEffect(true);
 		}
 	}
 	#endregion

@@ -167,7 +167,7 @@ public partial class SeqBattle : UIBase {
 		if (execInfo.rcvStatus.isEnemyAlive) {
 			execInfo.rcvBall.SetOffsetRotZ(0f);
 			execInfo.rcvBall.SetOffsetPos(Vector2.zero);
-			execInfo.rcvStatus.ToggleAllEffects();
+			execInfo.rcvStatus.ToggleAllEffects(true);
 		}
 	}
 
