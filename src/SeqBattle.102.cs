@@ -332,7 +332,7 @@ public partial class SeqBattle : UIBase
 
 			execInfo.PiranianBrace.script.ShowBrace( true );
 			// The shadow shrink is started without waiting for it, so it runs alongside the throw.
-			StartCoroutine( execInfo.rcvBall.ShadowScaleOut( KUMO_SPD_WAIT, 0f, 0f, 0f, NikuEase.QuadOut ) );
+			StartCoroutine( execInfo.rcvBall.ShadowScaleOut( KUMO_SPD_WAIT, 0f, 0f, 0f, NORVIRIX.Easing.QuadOut ) );
 			yield return Fade.FloatFade(_t => {
 
 				Vector2	nowPos2 = NikuEase.Lerp( rcvThrowPos, atkStartPos, _t, NikuEase.EASING.QuadOut );
@@ -484,7 +484,7 @@ public partial class SeqBattle : UIBase
 		RingCamera.ZoomInFree( cameraMovement.x, cameraMovement.y, 0.4f );
 
 		// 地面への落下開始
-		StartCoroutine( execInfo.rcvBall.ShadowScaleIn( KUMO_SPD_WAIT, 0f, 0f, 0f, NikuEase.QuadIn ) );
+		StartCoroutine( execInfo.rcvBall.ShadowScaleIn( KUMO_SPD_WAIT, 0f, 0f, 0f, NORVIRIX.Easing.QuadIn ) );
 
 		yield return Fade.FloatFade(_t => {
 

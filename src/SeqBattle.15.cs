@@ -719,7 +719,7 @@ public partial class SeqBattle : UIBase
 		float _stgdst = float.MaxValue;
 		// Picks the nearest of the ROPEINF.MAX fixed combo positions. With none nearer than
 		// float.MaxValue it keeps index 0.
-		for (int i = 0; i < (int)NIKU_ENUMS.ROPEINF.MAX; i++)
+		for (int i = 0; i < COMBO_DATA.ComboPostArea.Length; i++)
 		{
 			float _stdn = Vector2.Distance(_mycref.nowpos2, COMBO_DATA.ComboPostArea[i]);
 			if (_stdn < _stgdst)
