@@ -150,7 +150,7 @@ public partial class SeqBattle : UIBase
 
 		if (K_IsPvpMode)   ResetSmashPvp();
 
-		SoundManagerUI.Instance.PlayBGM(BgmId.BGM_8, SoundManagerUI.CrossFadeTypes.CrossFadeQuick);
+		SoundManagerUI.Instance.PlayBGM(BgmId.BGM_8, SoundManagerUI.CrossFadeTypes.CrossFade);
 		while (!_StartGameOver()) yield return YieldInstructionCache.WaitForFixedUpdate;
 		while (!_WaitGameOverEnd()) yield return YieldInstructionCache.WaitForFixedUpdate;
 		while (!_StartBossLose()) yield return YieldInstructionCache.WaitForFixedUpdate;
@@ -164,7 +164,7 @@ public partial class SeqBattle : UIBase
 		yield return YieldInstructionCache.WaitForFixedUpdate;
 		while (!_WaitLoseEnd()) yield return YieldInstructionCache.WaitForFixedUpdate;
 
-		SoundManagerUI.Instance.PlayBGM(BgmId.BGM_8, SoundManagerUI.CrossFadeTypes.CrossFadeQuick);
+		SoundManagerUI.Instance.PlayBGM(BgmId.BGM_8, SoundManagerUI.CrossFadeTypes.CrossFade);
 		while (!_StartGameOver()) yield return YieldInstructionCache.WaitForFixedUpdate;
 		while (!_WaitGameOverEnd()) yield return YieldInstructionCache.WaitForFixedUpdate;
 		while (!_StartBossLose()) yield return YieldInstructionCache.WaitForFixedUpdate;

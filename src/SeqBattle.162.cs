@@ -375,7 +375,7 @@ public partial class SeqBattle : UIBase
 				}
 			}
 
-			Beltelio.Singleton<SoundManagerUI>.Instance.PlayBGM(BgmId.BGM_10, SoundManagerUI.CrossFadeTypes.None, 0.5f);
+			Beltelio.Singleton<SoundManagerUI>.Instance.PlayBGM(BgmId.BGM_10, SoundManagerUI.CrossFadeTypes.StopWhilePlay, 0.5f);
 
 			// ボスコンマイの演出が終わるまで待つ
 			while (!_WaitKOEnd())

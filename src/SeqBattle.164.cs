@@ -782,12 +782,12 @@ public partial class SeqBattle : UIBase
 	{
 		if (_kkd)
 		{
-			Singleton<SoundManagerUI>.Instance.PlayBGM(BgmId.BGM_9, SoundManagerUI.CrossFadeTypes.OUT, 0.5f, 0f);
+			Singleton<SoundManagerUI>.Instance.PlayBGM(BgmId.BGM_9, SoundManagerUI.CrossFadeTypes.FadeOutWhilePlay, 0.5f, 0f);
 		}
 		else
 		{
 			int roundBgm = StageDataManager.Instance.GetRoundBgm();
-			Singleton<SoundManagerUI>.Instance.PlayBGM(roundBgm, SoundManagerUI.CrossFadeTypes.OUT, 0.5f, 0f);
+			Singleton<SoundManagerUI>.Instance.PlayBGM(roundBgm, SoundManagerUI.CrossFadeTypes.FadeOutWhilePlay, 0.5f, 0f);
 		}
 	}
 

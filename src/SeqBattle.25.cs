@@ -254,7 +254,7 @@ public partial class SeqBattle : UIBase
         }
 
         // 敗北BGM
-        Singleton<SoundManagerUI>.Instance.PlayBGM(BgmId.BGM_31, SoundManagerUI.CrossFadeTypes.NORMAL, 0.5f);
+        Singleton<SoundManagerUI>.Instance.PlayBGM(BgmId.BGM_31, SoundManagerUI.CrossFadeTypes.CrossFade, 0.5f);
         //LOSEイベント待.
         while (!_WaitLoseEnd())
         {
@@ -622,11 +622,11 @@ public partial class SeqBattle : UIBase
     {
         if (_kkd)
         {
-            Singleton<SoundManagerUI>.Instance.PlayBGM(StageDataManager.Instance.KkdBgm, SoundManagerUI.CrossFadeTypes.NORMAL, 0.5f);
+            Singleton<SoundManagerUI>.Instance.PlayBGM(StageDataManager.Instance.KkdBgm, SoundManagerUI.CrossFadeTypes.CrossFade, 0.5f);
         }
         else
         {
-            Singleton<SoundManagerUI>.Instance.PlayBGM(StageDataManager.Instance.NomalBgm, SoundManagerUI.CrossFadeTypes.NORMAL, 0.5f);
+            Singleton<SoundManagerUI>.Instance.PlayBGM(StageDataManager.Instance.NomalBgm, SoundManagerUI.CrossFadeTypes.CrossFade, 0.5f);
         }
     }
 
