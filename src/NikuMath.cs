@@ -1706,21 +1706,4 @@ public partial class NikuMath : MonoBehaviour {
 		}
 		return nearestRope;
 	}
-	//線分(_st-_ed)と線分(_line.xy-_line.zw)の交差判定。交差していれば交点を_hitPosに入れる
-	public static bool ChkLineHit(Vector2 _st, Vector2 _ed, Vector4 _line, ref Vector2 _hitPos) {
-		Vector2 d1 = _ed - _st;
-		Vector2 d2 = new Vector2(_line.z - _line.x, _line.w - _line.y);
-		float den = d1.x * d2.y - d1.y * d2.x;
-		if (den == 0f) {
-			return false;	// 平行
-		}
-		float ox = _line.x - _st.x, oy = _line.y - _st.y;
-		float t = (ox * d2.y - oy * d2.x) / den;
-		float u = (ox * d1.y - oy * d1.x) / den;
-		if (t < 0f || 1f < t || u < 0f || 1f < u) {
-			return false;
-		}
-		_hitPos = _st + d1 * t;
-		return true;
-	}
 }
