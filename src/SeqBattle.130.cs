@@ -237,7 +237,7 @@ public partial class SeqBattle : UIBase
 		// Only COM characters at zero HP are flagged KO here, and big bosses are left out.
 		if (ChkCharaCom(G_SklHitID) && EnSts.getHitpoint() <= 0 && !EnSts.isLBoss)
 		{
-			EnSts.setStatusFlag(NIKU_ENUMS.STATUSFLAG.KO);
+			EnSts.setStatusFlag(ChrStatus.CHR_USESTS_DOWNDEAD);
 		}
 
 		yield return this.WaitForFixedSeconds(0.1f);
@@ -395,7 +395,7 @@ public partial class SeqBattle : UIBase
 		StartSP(NIKU_ENUMS.SP_STARTMODE.MODE1VSALL, false);
 		SetPhaseSts(PHASE_STS.SKLEXECWAIT);
 		G_ChrBall[G_SklUseID].ChgChrIdleOFF();
-		StartCoroutine(_PhaseSP_HELLCANNONBALL());
+		StartCoroutine(_SP_HELLCANNONBALL());
 	}
 
 	private IEnumerator _PhaseSP_HELLCANNONBALL_ShotRecoil(Vector3 bulletAngleVec)
