@@ -260,7 +260,7 @@ public class BattleSelectHelper
                 string text = string.Format("このイベントは{0}バトル限定です。", limitedModeName);
                 MessageWindowScene.Open(title, text, new Button.Params("OK"));
             }
-            else if (mode == RoomModeSelectWindow.GameMode.Sololy)
+            else if (mode == RoomModeSelectWindow.GameMode.Solo)
             {
                 onSelectSoloMode.Call();
             }

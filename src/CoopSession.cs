@@ -394,7 +394,7 @@ public class CoopSession : MultiplayerSession
         
         playerDeck.LockDeck(roomCustomProperties.sortOrder);
 
-        CoopQuestServiceGenerated.New().CoopQuestInit(deckId:deckId, stageId:stageId, helperDeckIds:helperDeckIds, returnMatch:returnMatch, 
+        CoopQuestServiceGenerated.New().CoopQuestInit(currentDeckId:deckId, stageId:stageId, helperDeckIds:helperDeckIds, returnMatch:returnMatch, 
             onSuccess: (response) =>
             {
                 _coopQuestInitResponse = response;

@@ -255,7 +255,7 @@ public class CoopSessionService {
                 HandleOnSuccessRoomListEvent,
                 HandleOnFailureRoomList
             );
-        } else if (battleData.roomType == BattleSectionData.RoomType.Normal) {
+        } else if (battleData.roomType == BattleSectionData.RoomType.Quest) {
 
             // set room tag id for quest
             // room tag id will be either normal or ar

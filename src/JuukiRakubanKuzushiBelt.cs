@@ -18,9 +18,9 @@ public class JuukiRakubanKuzushiBelt : MonoBehaviour
 
 	void Awake()
 	{
-		// Loops over each direction up to NUM, so BeltSprite needs at least as many entries as
+		// Loops over each direction up to CNT, so BeltSprite needs at least as many entries as
 		// there are directions.
-		for (NIKU_ENUMS.NIKUDIR dir = NIKU_ENUMS.NIKUDIR.UP; dir < NIKU_ENUMS.NIKUDIR.NUM; ++dir)
+		for (NIKU_ENUMS.NIKUDIR dir = NIKU_ENUMS.NIKUDIR.UP; dir < NIKU_ENUMS.NIKUDIR.CNT; ++dir)
 		{
 			// Belts start at zero height, hidden and opaque, ready for SetSize and SetDisp.
 			SetSize(dir, 0);
@@ -47,7 +47,7 @@ public class JuukiRakubanKuzushiBelt : MonoBehaviour
 
 	public void ClrAnime()
 	{
-		for (NIKU_ENUMS.NIKUDIR dir = NIKU_ENUMS.NIKUDIR.UP; dir < NIKU_ENUMS.NIKUDIR.NUM; ++dir)
+		for (NIKU_ENUMS.NIKUDIR dir = NIKU_ENUMS.NIKUDIR.UP; dir < NIKU_ENUMS.NIKUDIR.CNT; ++dir)
 		{
 			SetDisp(dir, false);
 		}
@@ -70,7 +70,7 @@ public class JuukiRakubanKuzushiBelt : MonoBehaviour
 	{
 		yield return StartCoroutine(Fade.FloatFade((_t) => {
 			float alpha = Fade.Lerp(1.0f, 0.0f, _t, Easing.Linear);
-			for (NIKU_ENUMS.NIKUDIR dir = NIKU_ENUMS.NIKUDIR.UP; dir < NIKU_ENUMS.NIKUDIR.NUM; ++dir)
+			for (NIKU_ENUMS.NIKUDIR dir = NIKU_ENUMS.NIKUDIR.UP; dir < NIKU_ENUMS.NIKUDIR.CNT; ++dir)
 			{
 				SetAlpha(dir, alpha);
 			}

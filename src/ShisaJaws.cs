@@ -44,9 +44,9 @@ public class ShisaJaws : Beltelio.Scene.BaseScript
 
         yield return StartCoroutine(
             NORVIRIX.Fade.FloatFade((_t) =>{         
-                // SineIn is used when closing and SineOut when opening relative to the current
+                // SinIn is used when closing and SinOut when opening relative to the current
                 // position.
-                Vector3 newPos = NikuEase.Lerp(currentJawPos, targetJawPos, _t, (currentOpenRate > _openRate) ? NikuEase.EASING.SineIn : NikuEase.EASING.SineOut);
+                Vector3 newPos = NikuEase.Lerp(currentJawPos, targetJawPos, _t, (currentOpenRate > _openRate) ? NikuEase.EASING.SinIn : NikuEase.EASING.SinOut);
                 lowerJaw.localPosition = newPos;
             }, _time)
         );

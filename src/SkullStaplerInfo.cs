@@ -6,7 +6,7 @@ public partial class SeqBattle : UIBase {
         public const float JUMP_PEAK_Y        = 380f;
         public const float JUMP_SHADOW_PEAK_Y = 120f;
 
-        public const NIKU_ENUMS.CHR_STS_ICON_EFECT_TYPE StatusEffect = NIKU_ENUMS.CHR_STS_ICON_EFECT_TYPE.CHR_STS_ICON_STUN;
+        public const NIKU_ENUMS.CHR_STS_ICON_EFECT_TYPE StatusEffect = NIKU_ENUMS.CHR_STS_ICON_EFECT_TYPE.STUN;
         public const int StatusDuration = 2;
 
         // Hole in

@@ -22,5 +22,11 @@ namespace UnityEngine
 			float halfH = orthographic ? orthographicSize : position.z * Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
 			return transform.position + transform.rotation * new Vector3(vx * halfH * w / h, vy * halfH, position.z);
 		}
+
+		/// <summary>A screen point (pixels) as a fraction of the camera's rect; z is kept.</summary>
+		public Vector3 ScreenToViewportPoint(Vector3 position)
+		{
+			return new Vector3((position.x - Screen.width * rect.x) / (Screen.width * rect.width), (position.y - Screen.height * rect.y) / (Screen.height * rect.height), position.z);
+		}
 	}
 }

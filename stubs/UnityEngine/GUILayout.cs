@@ -19,5 +19,15 @@ namespace UnityEngine
 		public static GUILayoutOption MinWidth(float minWidth) { return new GUILayoutOption(); }
 
 		public static GUILayoutOption MinHeight(float minHeight) { return new GUILayoutOption(); }
+
+		public static void BeginHorizontal(params GUILayoutOption[] options) { }
+
+		public static void EndHorizontal() { }
+
+		public static void BeginVertical(params GUILayoutOption[] options) { }
+
+		public static void EndVertical() { }
+
+		public static GUILayoutOption MaxWidth(float maxWidth) { return new GUILayoutOption(); }
 	}
 }

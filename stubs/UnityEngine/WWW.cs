@@ -83,5 +83,13 @@ namespace UnityEngine
 		{
 			return System.Web.HttpUtility.UrlEncode(s, e);
 		}
+
+		/// <summary>Nothing reports partial downloads here: 0 until the request is done, then 1.</summary>
+		public float progress { get { return isDone ? 1f : 0f; } }
+
+		public static string UnEscapeURL(string s)
+		{
+			return Uri.UnescapeDataString(s.Replace('+', ' '));
+		}
 	}
 }
