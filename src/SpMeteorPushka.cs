@@ -1,5 +1,3 @@
-using DataBase;
-using Niku.Foundation;
 using Niku.Models.Data;
 
 

@@ -91,5 +91,23 @@ namespace UnityEngine
 		{
 			return Uri.UnescapeDataString(s.Replace('+', ' '));
 		}
+
+		/// <summary>Nothing is cached (see Caching), so this downloads every time.</summary>
+		public static WWW LoadFromCacheOrDownload(string url, int version, uint crc = 0)
+		{
+			return new WWW(url);
+		}
+
+		AssetBundle _assetBundle;
+
+		/// <summary>The bundle format isn't read: a finished download without error gives an empty bundle named after the url.</summary>
+		public AssetBundle assetBundle
+		{
+			get
+			{
+				if (!isDone || _error != null) return null;
+				return _assetBundle ?? (_assetBundle = new AssetBundle { name = url });
+			}
+		}
 	}
 }
