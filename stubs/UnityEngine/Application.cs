@@ -70,6 +70,21 @@ namespace UnityEngine
 			logMessageReceived?.Invoke(message, "", type);
 			logMessageReceivedThreaded?.Invoke(message, "", type);
 		}
+
+		// Read only by the debug inspector, which prints them: the engine's enum values stand as their names.
+		// No integrity check runs here, so the build never counts as genuine.
+		public static string absoluteURL { get { return ""; } }
+		public static string cloudProjectId { get { return ""; } }
+		public static bool genuine { get { return false; } }
+		public static bool genuineCheckAvailable { get { return false; } }
+		public static string installMode { get { return "Unknown"; } }
+		public static bool isShowingSplashScreen { get { return false; } }
+		public static string sandboxType { get { return "Unknown"; } }
+		public static string srcValue { get { return ""; } }
+		public static string stackTraceLogType { get { return "ScriptOnly"; } }
+		public static int streamedBytes { get { return 0; } }
+		public static bool webSecurityEnabled { get { return false; } }
+		public static string webSecurityHostUrl { get { return ""; } }
 	}
 
 	public enum RuntimePlatform

@@ -91,6 +91,14 @@ namespace UnityEngine
 			readonly ParticleSystem system;
 			internal EmissionModule(ParticleSystem system) { this.system = system; }
 			public bool enabled { get { return system.emissionEnabled; } set { system.emissionEnabled = value; } }
+			public MinMaxCurve rate { get { return new MinMaxCurve(system.emissionRate); } set { system.emissionRate = value.constant; } }
+		}
+
+		/// <summary>A value that a module reads over a system's life; here only a constant.</summary>
+		public struct MinMaxCurve
+		{
+			public float constant;
+			public MinMaxCurve(float constant) { this.constant = constant; }
 		}
 	}
 }
