@@ -346,7 +346,7 @@ public abstract class MultiplayerSession
     {
         get
         {
-            int id = Beltelio.PlayerPrefsX.GetInt("niku_battle_serif_id", 1);
+            int id = PlayerPrefsX.GetInt("niku_battle_serif_id", 1);
 
             if (Niku.Models.Data.PlayerBattleSerifData.GetDataByBattleSerifId(id).isNull)
             {
@@ -357,7 +357,7 @@ public abstract class MultiplayerSession
         }
         set
         {
-            Beltelio.PlayerPrefsX.SetIntAndSave("niku_battle_serif_id", value);
+            PlayerPrefsX.SetIntAndSave("niku_battle_serif_id", value);
         }
     }
     

@@ -3,6 +3,7 @@ namespace QuestSkillAction
   using System.Collections;
   using System.Collections.Generic;
   using UnityEngine;
+  using static ChrBall;
 
   /// <summary>
   /// スキル回避時の演出「四次元移動」

@@ -148,4 +148,10 @@ public class UIScrollView : MonoBehaviour
 	}
 
 	public void Scroll(float delta) { }
+
+	/// <summary>A press on the view; releasing it pulls the content back inside the panel.</summary>
+	public void Press(bool pressed)
+	{
+		if (!pressed && restrictWithinPanel) RestrictWithinBounds(dragEffect == DragEffect.None);
+	}
 }
