@@ -16,7 +16,7 @@ public class DebugToastManager : Singleton<DebugToastManager>
     private void ShowInner(string message)
     {
         var obj = Instantiate(debugToastPrefab);
-        obj.SetParent(gameObject);
+        obj.gameObject.SetParent(transform);
         obj.transform.Identify();
         obj.transform.localPosition = Vector3.down * 300;
         obj.SetMessage(message);
