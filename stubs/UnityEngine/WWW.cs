@@ -83,5 +83,31 @@ namespace UnityEngine
 		{
 			return System.Web.HttpUtility.UrlEncode(s, e);
 		}
+
+		/// <summary>Nothing reports partial downloads here: 0 until the request is done, then 1.</summary>
+		public float progress { get { return isDone ? 1f : 0f; } }
+
+		public static string UnEscapeURL(string s)
+		{
+			return Uri.UnescapeDataString(s.Replace('+', ' '));
+		}
+
+		/// <summary>Nothing is cached (see Caching), so this downloads every time.</summary>
+		public static WWW LoadFromCacheOrDownload(string url, int version, uint crc = 0)
+		{
+			return new WWW(url);
+		}
+
+		AssetBundle _assetBundle;
+
+		/// <summary>The bundle format isn't read: a finished download without error gives an empty bundle named after the url.</summary>
+		public AssetBundle assetBundle
+		{
+			get
+			{
+				if (!isDone || _error != null) return null;
+				return _assetBundle ?? (_assetBundle = new AssetBundle { name = url });
+			}
+		}
 	}
 }
