@@ -608,14 +608,7 @@ namespace ExitGames.Client.Photon.LoadBalancing
 
 		public void SetCustomProperties(Hashtable propertiesToSet, Hashtable expectedValues = null, bool webForward = false)
 		{
-			var sent = new Hashtable();
-			foreach (var pair in new List<KeyValuePair<object, object>>(propertiesToSet))
-			{
-				if (pair.Key is string)
-				{
-					sent[pair.Key] = pair.Value;
-				}
-			}
+			var sent = CustomPropertiesOf(propertiesToSet);
 			if (expectedValues == null)
 			{
 				Apply(sent);
@@ -628,6 +621,20 @@ namespace ExitGames.Client.Photon.LoadBalancing
 			var properties = new Hashtable();
 			properties[GamePropertyKey.PropsListedInLobby] = propsListedInLobby;
 			client.SendProperties(0, properties, null);
+		}
+
+		/// <summary>The custom properties of a set: those with string keys.</summary>
+		internal static Hashtable CustomPropertiesOf(Hashtable properties)
+		{
+			var custom = new Hashtable();
+			foreach (var pair in new List<KeyValuePair<object, object>>(properties))
+			{
+				if (pair.Key is string)
+				{
+					custom[pair.Key] = pair.Value;
+				}
+			}
+			return custom;
 		}
 
 		internal Player AddPlayer(Player player)
@@ -672,14 +679,7 @@ namespace ExitGames.Client.Photon.LoadBalancing
 		/// <summary>Sets the properties here at once and, in a room, on the server, which tells the others.</summary>
 		public void SetCustomProperties(Hashtable propertiesToSet, Hashtable expectedValues = null, bool webForward = false)
 		{
-			var sent = new Hashtable();
-			foreach (var pair in new List<KeyValuePair<object, object>>(propertiesToSet))
-			{
-				if (pair.Key is string)
-				{
-					sent[pair.Key] = pair.Value;
-				}
-			}
+			var sent = Room.CustomPropertiesOf(propertiesToSet);
 			if (expectedValues == null)
 			{
 				Merge(sent);
