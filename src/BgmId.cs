@@ -107,5 +107,13 @@ public enum BgmId
 	[SoundId("BGM_39", LoopMethod.SINGLE_FILE, -1f, -1f, false)]
 	BGM_39,
 	[SoundId("BGM_40", LoopMethod.SEPARATE_INTRO_WITH_LOOP_BUFFER, -1f, -1f, false, loopStart = 1.3040f, loopEnd = 34.2660f)]
-	BGM_40
+	BGM_40,
+	/// <summary>
+	/// The battle's win and lose tracks under the names the result panels use: the same files as
+	/// BGM_29, which the won PvP battle plays, and BGM_31, the battle's 敗北BGM.
+	/// </summary>
+	[SoundId("BGM_29", LoopMethod.NO_LOOP, -1f, -1f, false)]
+	BTL_VICTORY = BGM_29,
+	[SoundId("BGM_31", LoopMethod.NO_LOOP, -1f, -1f, false)]
+	BTL_GAMEOVER = BGM_31,
 }

@@ -16,6 +16,13 @@ public class ChrInfo
 	}
 	private CONF_STS _ConfState;
 	public const float NUM_DISP_DX10 = 12, NUM_DISP_DX01 = 4;
+
+	// スロット: the player's four characters take slots 0 to 3 (one ChrInfo icon each) and the
+	// enemies follow from 4; a PvP ring holds eight characters, four to each team.
+	public const int SLOTID_MYPC_TOP = 0;
+	public const int SLOTMAX_MYPC = 4;
+	public const int SLOTID_CHARAEM_TOP = SLOTMAX_MYPC;
+	public const int CHRSLOTMAX_MYPC = BattleManager.PVP_UNIT_COUNT;
 	
 	
 	private List<int> SkillChargeCntList;

@@ -61,6 +61,74 @@ public class ChrStatus : ISerializableState, IHasAbility
     public const ulong CHR_USESTS_HAVEBOMB_STS = 1099511627776UL;
     public const ulong CHR_USESTS_ESCAPE = 2199023255552UL;
     public const ulong CHR_USESTS_GIANT = 4398046511104UL;
+    /// <summary>
+    /// The bits below are set and cleared by the battle sequences under the names that
+    /// NIKU_ENUMS, STATUS_FLAG and the nested flag classes give them. None of them overlaps a bit
+    /// above; bit 9 is the one free bit below 32, for the callers that cast the flag to uint.
+    /// </summary>
+    public const ulong CHR_USESTS_NOTACTONTEXT = 1UL << 9;        // 行動不能テキスト表示中
+    public const int CHR_USESTS_BIT_IGNORE_BOSS_SIZE = 43;         // ボスの拡大を受けない (bit number)
+    public const int CHR_USESTS_BIT_FIXED_DIR = 44;                // 向きを操作させない (bit number)
+    public const ulong CHR_USESTS_IGNORE_BOSS_SIZE = 1UL << CHR_USESTS_BIT_IGNORE_BOSS_SIZE;
+    public const ulong CHR_USESTS_FIXED_DIR = 1UL << CHR_USESTS_BIT_FIXED_DIR;
+    public const ulong CHR_USESTS_HIDE_LIFEGAUGE = 1UL << 45;     // ライフゲージ非表示
+    public const ulong CHR_USESTS_TARGET = 1UL << 46;             // スキルの対象 (cleared at turn end)
+    public const ulong CHR_USESTS_TURN_USED = 1UL << 47;          // このターンに使用済み (cleared at turn end)
+    public const ulong CHR_USESTS_PASSIVE_DEATH = 1UL << 48;      // パッシブ: 死亡時
+    public const ulong CHR_USESTS_SP_JUMP = 1UL << 49;            // 必殺技でジャンプ中
+    public const ulong CHR_USESTS_NOCONF = 1UL << 50;             // 演出中で状態遷移しない
+    public const ulong CHR_USESTS_SP_HOLD = 1UL << 51;            // 必殺技で捕まれている
+    public const ulong CHR_USESTS_INVINCIBLE = 1UL << 52;         // 無敵
+    public const ulong CHR_USESTS_OMNI_INVALID = 1UL << 53;       // 全方位無効
+    public const ulong CHR_USESTS_THROWN = 1UL << 54;             // 投げられ中
+    public const ulong CHR_USESTS_STEALTH = 1UL << 55;            // 隠れている
+    public const ulong CHR_USESTS_CUTIN_BLACKOUT = 1UL << 56;     // カットインの暗転中
+    public const ulong CHR_USESTS_NEW_BORN = 1UL << 57;           // 出現直後
+    public const ulong CHR_USESTS_XTHROUGH = 1UL << 58;           // 当たりを抜ける
+    public const ulong CHR_USESTS_SHOW_DETAIL = 1UL << 59;        // 演出後も表示する
+    public const ulong CHR_USESTS_FINISH_POSE = 1UL << 60;        // フィニッシュの専用ポーズ
+    public const ulong CHR_USESTS_NOT_LOCK = 1UL << 61;           // 手動で動かす
+    public const ulong CHR_USESTS_LINKSP_INEFFECTIVE = 1UL << 62; // リンクスペシャル効果なし
+    public const ulong CHR_USESTS_SPHURRIKEN = 1UL << 63;         // ハリケーンミキサー適応中
+    public const ulong KANSEI_SHOCK = CHR_USESTS_SP_HOLD;          // 必殺技で捕まれている間
+
+    // The flag names of the special moves, each pointing at the bit above that holds the state.
+    public static class STATUSFLAG
+    {
+        public const ulong ATK_SP_PERFORMANCE = CHR_USESTS_EXPRI;
+        public const ulong RCV_SP_PERFORMANCE = CHR_USESTS_EXPRI;
+    }
+
+    public static class StatusFlag
+    {
+        public const ulong SEQBATTLE_SP = CHR_USESTS_EXPRI;
+        public const ulong CHR_NEAR = CHR_USESTS_SP_HOLD;
+    }
+
+    public static class STS_FLAG
+    {
+        public const ulong FLAG_SHUTTERCHANCE_TARGET = CHR_USESTS_TARGET;
+    }
+
+    public static class NEWSTS
+    {
+        public const ulong DEAD = CHR_USESTS_DOWNDEAD;
+    }
+
+    public static class CHRSTS_BYTE
+    {
+        public const ulong SPHURRIKEN = CHR_USESTS_SPHURRIKEN;
+    }
+
+    public static class BAT_STS
+    {
+        public const ulong ENEMY_COUNTER = CHR_USESTS_COUNTER;
+    }
+
+    public static class Status3
+    {
+        public const ulong XTHROUGH = CHR_USESTS_XTHROUGH;
+    }
     private const float COMBO_BUFFPOW_MAX = 5f;
     private const double COMBO_BUFFSPD_MAX = 15000.0;
     private const float ITEM_BUFFPOW_MAX = 1.5f;
@@ -3284,6 +3352,111 @@ public void ToggleAllEffects(bool showEffect, ChrStatus.ToggleEffectsParam optio
             this.chrBall.DispBackFire(showEffect);
         }
     }
+}
+
+/// <summary>Display name of the character, from its hero data.</summary>
+public string chrName
+{
+    get
+    {
+        return this.heroData.name;
+    }
+}
+
+/// <summary>
+/// The ring column the character stands in, 1 to 3 from left to right (NikuMath.PostoAreaNumX
+/// plus one), as RingStatus.G_FIXED_X_POS is indexed with X_ID - 1.
+/// </summary>
+public int X_ID
+{
+    get
+    {
+        return Mathf.Clamp(NikuMath.PostoAreaNumX(this.nowpos.x), (int)NIKU_ENUMS.AREA_NUMBER.L, (int)NIKU_ENUMS.AREA_NUMBER.R) + 1;
+    }
+}
+
+/// <summary>The display direction (dispdir) as its number.</summary>
+public int chrDir
+{
+    get
+    {
+        return (int)this.dispdir;
+    }
+    set
+    {
+        this.dispdir = (NIKU_ENUMS.DISPDIR)value;
+    }
+}
+
+/// <summary>The ball is round, so its width and its size for turning offsets equal sizeH.</summary>
+public float sizeW
+{
+    get
+    {
+        return this.sizeH;
+    }
+}
+
+public float rotSize
+{
+    get
+    {
+        return this.sizeH;
+    }
+}
+
+/// <summary>Move speed in the same unit as getMoveSpd.</summary>
+public float chrSpeed
+{
+    get
+    {
+        return (float)this.getMoveSpd();
+    }
+}
+
+/// <summary>
+/// The horizontal part of the current movement: above 0 moving right, below 0 moving left.
+/// </summary>
+public double GetAttackSpdTwist()
+{
+    return this.getMoveSpd() * Math.Cos(this.getMoveDir() * Math.PI / 180.0);
+}
+
+/// <summary>The sprite is drawn mirrored while the character faces left (LU, LT, LD).</summary>
+public bool isReverseDisp
+{
+    get
+    {
+        return this.dispdir == NIKU_ENUMS.DISPDIR.LU || this.dispdir == NIKU_ENUMS.DISPDIR.LT || this.dispdir == NIKU_ENUMS.DISPDIR.LD;
+    }
+}
+
+/// <summary>Whether _target is an opponent still in the fight, so an attack of this character can hit it.</summary>
+public bool isEnemyTargetChr(ChrStatus _target)
+{
+    return _target.chrid != this.chrid && _target.team != this.team && _target.isEnemyAlive;
+}
+
+/// <summary>Set by the special moves when the character can be targeted again, and cleared while it attacks.</summary>
+public bool isTarget { get; set; }
+
+public bool isAttack { get; set; }
+
+/// <summary>キーアニメーション番号 (NIKU_ENUMS.KEY_ANM) that the combo sets.</summary>
+public int animationIndex { get; private set; }
+
+public void setAnimationIndex(int _index)
+{
+    this.animationIndex = _index;
+}
+
+/// <summary>
+/// Runs _step with the progress 0 to 1 over _duration seconds, one fixed step at a time
+/// (NORVIRIX.Fade.FloatFade); _isUnscaledTime ignores the time scale.
+/// </summary>
+public IEnumerator DoMove(Action<float> _step, float _duration, bool _isUnscaledTime = false)
+{
+    return NORVIRIX.Fade.FloatFade(_step, _duration, _isUnscaledTime);
 }
 
 public class ToggleEffectsParam

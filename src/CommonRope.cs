@@ -127,6 +127,9 @@ public class CommonRope : MonoBehaviour{
 		Bottom,
 		Left,
 		Right,
+		// The two side ropes under the names the rope effects use.
+		LT = Left,
+		LB = Right,
 	}
 
 	/// <summary>

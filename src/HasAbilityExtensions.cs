@@ -69,4 +69,54 @@ public static class HasAbilityExtensions
 	public static int GetMakibishiBoostTurn(this ChrStatus chr) { AbilityData d = Find(chr, AbilityData.Type.MakibishiBoost); return d == null ? 0 : d.valueB; }
 	/// <summary>超人パワーコントロール: the speed added to the first shot (valueA)</summary>
 	public static double ChoujinPowerControlSpeedBoost(this ChrStatus chr) { AbilityData d = Find(chr, AbilityData.Type.ChoujinPowerControl); return d == null ? 0.0 : d.valueA; }
+	/// <summary>超人パワーコントロール: how many shots get the boost (valueB), as an evasion's valueB is its limit</summary>
+	public static int ChoujinPowerControlUsageLimit(this ChrStatus chr) { AbilityData d = Find(chr, AbilityData.Type.ChoujinPowerControl); return d == null ? 0 : d.valueB; }
+	/// <summary>正義の務め: how many times it may take an ally's hit (valueB)</summary>
+	public static int DutyOfJusticeLimitCount(this ChrStatus chr) { AbilityData d = Find(chr, AbilityData.Type.DutyOfJustice); return d == null ? 0 : d.valueB; }
+	/// <summary>顔面の強い技術 (加強不死身): works while the character has it and its abilities are not locked</summary>
+	public static bool IsStrongFaceTechniqueActive(this ChrStatus chr) { return chr.isAbilityAvailable() && chr.HasStrongFaceTechnique(); }
+
+	/// <summary>ロープガード: an NRopeGuard ability for this rope type (valueA)</summary>
+	public static bool IsNRopeGuard(this ChrStatus chr, RopeData.Type rope)
+	{
+		foreach (AbilityData aData in chr.abilityDataList)
+		{
+			if (!aData.isNull && aData.IsRopeGuard(rope))
+			{
+				return true;
+			}
+		}
+		return false;
+	}
+
+	/// <summary>
+	/// アンチギミック: an AntiGimick ability for this trap type (valueA). canRemove tells whether it
+	/// also takes the trap away (valueB not 0).
+	/// </summary>
+	public static bool HasAntiGimmick(this ChrStatus chr, EnemyTrapData.Type trap, ref bool canRemove)
+	{
+		foreach (AbilityData aData in chr.abilityDataList)
+		{
+			if (!aData.isNull && aData.abilityType == AbilityData.Type.AntiGimick && aData.valueA == (int)trap)
+			{
+				canRemove = aData.valueB != 0;
+				return true;
+			}
+		}
+		return false;
+	}
+
+	// The ability fires when the character can use its abilities and a logic roll of 0 to 100
+	// falls under valueA, the chance in percent.
+	static bool Invoked(ChrStatus chr, AbilityData.Type type)
+	{
+		AbilityData d = Find(chr, type);
+		return d != null && chr.isAbilityAvailable() && (float)NikuMath.GetRandFLogic(100f, 0f) < d.valueA;
+	}
+
+	public static bool IsDutyOfJusticeInvoked(this ChrStatus chr) { return Invoked(chr, AbilityData.Type.DutyOfJustice); }
+	public static bool IsNekoJarashiInvoked(this ChrStatus chr) { return Invoked(chr, AbilityData.Type.NekoJyarashi); }
+	public static bool IsSnakeBodyInvoked(this ChrStatus chr) { return Invoked(chr, AbilityData.Type.SnakeBody); }
+	public static bool IsNeckPumpUpInvoked(this ChrStatus chr) { return Invoked(chr, AbilityData.Type.NeckPumpUp); }
+	public static bool IsYakouchuuInvoked(this ChrStatus chr) { return Invoked(chr, AbilityData.Type.Yakouchuu); }
 }

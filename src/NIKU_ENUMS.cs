@@ -62,6 +62,10 @@ public class NIKU_ENUMS
         FREEZE		  ,
         COMBOSEAL	  ,					// ★コンボSeal
         SLASHFIXEDAREAPURSUIT,          // ★行動制限 3秒 敵グルグルシールド
+        DARKNESS      ,                 // 暗闇 (the last of the bad states that recovery cures)
+        SPD_DOWN      ,                 // 速度ダウン
+        DEFENCE_DOWN  ,                 // 防御ダウン
+        SPECIAL       ,                 // 必殺技による状態
         CNT           , 
     };
 
@@ -119,6 +123,7 @@ public class NIKU_ENUMS
         PCSTART             = 0,        // プレイヤー開始
         ENSTART             ,           // 敵開始
         ENUPDATE            ,           // 敵動作中
+        PCEND               ,           // プレイヤー終了
         CNT                 ,
     };
 
@@ -131,6 +136,7 @@ public class NIKU_ENUMS
         DIRECTION           = 0,        // 方向
         TARGET1             ,           // ターゲット1
         TARGET2             ,           // ターゲット2
+        SELF                ,           // 自分
         CNT                 ,
     };
 
@@ -177,6 +183,8 @@ public class NIKU_ENUMS
         DW                  ,           // ↓
         LT                  ,           // ←
         CNT                 ,
+        ROTEND              = CNT,      // 壁の数 (one wall bit to each direction)
+        LEFTTOP             = DW,       // LEFTTOP + 1 is LT and LEFTTOP - 1 is RT, the two side ropes
     }
 
     // 表示パターン
@@ -190,6 +198,8 @@ public class NIKU_ENUMS
         DMAGE               ,           // ダメージ
         ELECTORIC           ,           // しびれ
         ELECTORIC_RED       ,           // しびれ（赤ダメージ）
+        JUMP                ,           // ジャンプ
+        DASH                ,           // ダッシュ
         CNT                 ,
     }
  
@@ -211,6 +221,13 @@ public class NIKU_ENUMS
         BOSS                ,           // ★ボス
         OTHER               ,           // ★その他
         CNT                 ,
+        // Other names of the hit types above: a normal hit stops the character like an attack,
+        // a shock like a skill; the weak (finishing) hit slows the whole ring like OTHER and the
+        // ultimate one like BOSS.
+        NORMAL              = ATACK,
+        SHOCK               = SKILL,
+        WEAK                = OTHER,
+        ULTIMATE            = BOSS,
     }
  
     // 当たり回数
@@ -326,6 +343,13 @@ public class NIKU_ENUMS
         /// ROPE_CNT is 8, covering corners and segments together.
         /// </summary>
         ROPE_CNT,
+
+        // Other names: the bottom posts, and the side rope between a post and its vertical
+        // mirror (left for RUCC, right for RDCC).
+        BOTTOM_RIGHT = POST_RD,
+        BOTTOM_LEFT = POST_LD,
+        ROPE_RUCC = ROPE_LT,
+        ROPE_RDCC = ROPE_RT,
     }
 
     // ドロップタイプ
@@ -399,7 +423,7 @@ public class NIKU_ENUMS
     public enum ITEM_TYPE : int
     {
         /// <summary>
-        /// Values are explicit, and CNT is fixed at 10, so it must be raised by hand when an item
+        /// Values are explicit, and CNT is fixed at 13, so it must be raised by hand when an item
         /// is added.
         /// </summary>
         GYUDON            = 0,      // 牛丼
@@ -412,7 +436,10 @@ public class NIKU_ENUMS
         NINNIKU_S         = 7,      // にんにく小
         NINNIKU_M         = 8,      // にんにく中
         NINNIKU_L         = 9,      // にんにく大
-        CNT               = 10,
+        TECHNIQUE         = 10,     // 技
+        POWER             = 11,     // パワー
+        DESTROY_CELL      = 12,     // ハカイセル
+        CNT               = 13,
     }
 
     // バフタイプ
@@ -524,4 +551,216 @@ public class NIKU_ENUMS
         Special,
         Num,
     }
+
+    // キーアニメーション番号 (ChrStatus.setAnimationIndex)
+    public enum KEY_ANM : int
+    {
+        WA9000 = 9000,          // ロケット発射の構え
+    }
+
+    // キャラボールの表示プライオリティ: ChrBall.SetPriority takes LAYER02 + an offset; +6, +10
+    // and +14 give 848, 852 and 856, the depths that the special moves set by hand.
+    public static class PRIORITY_BALLLIST
+    {
+        public const int PRIORITY_LAYER02 = 842;
+    }
+
+    // エリア番号: the ring in 3 x 3 cells, as NikuMath.PostoAreaNumX (L..R) and PostoAreaNumY
+    // (U..D) count them.
+    public enum AREA_NUMBER : int
+    {
+        L = 0, C = 1, R = 2,
+        U = 0, M = 1, D = 2,
+    }
+
+    // ターゲットスロット: every character slot of the ring.
+    public enum TRGSLOT_NO : int
+    {
+        TRGSLOT_NO_MAX = NIKU.MAXPLAYER,
+    }
+
+    // キャラID: enemies (COM) take the slots from 4 up, after the four players.
+    public enum NIKUCHR_ID : int
+    {
+        COMTOP = 4,
+    }
+
+    // 表示モード
+    public enum DISPMODE : int
+    {
+        NONE = 0,               // 通常
+        MIRROR,                 // 左右反転
+    }
+
+    // キャラ制御ID, passed where ChrBall.SetCommonJumpTurn takes its extra turn count: a skill's
+    // jump adds no extra turn.
+    public static class CHRCTRL_ID
+    {
+        public const int SKILL = 0;
+    }
+
+    // スキルの種類
+    public enum SKILLTYPE : int
+    {
+        SPECIAL = 0,            // 必殺技
+        TAG,                    // タッグ技
+    }
+
+    // キャラへのコマンド
+    public enum NIKUCOMMAND : int
+    {
+        NONE = 0,
+        BACK,                   // 後ろへ下がる
+    }
+
+    // ポップ時のコマンド, in NIKUCOMMAND's numbering.
+    public enum POPCOMMAND : int
+    {
+        BACK = NIKUCOMMAND.BACK,
+    }
+
+    // 弾のスキル効果
+    public enum SKILLSTS : int
+    {
+        NONE = 0,
+        STAN,                   // スタン
+    }
+
+    // 状態エフェクトの開始ターン (ChrBall.SetBatStatusEffect's turn): 0 starts it in this turn.
+    public static class STATUSEFFECT_TIMMING
+    {
+        public const int NOW_TURN_START = 0;
+    }
+
+    // 重複ステータスID: a skill hit's speed down lasts 3 turns, as the other callers of
+    // SeqBattle._SetSpeedDownStatus pass.
+    public static class OVERLAPSTATUSID
+    {
+        public const int SKLHIT = 3;
+    }
+
+    //--------------------------------------------------------------------
+    // ChrStatus のステータスフラグ (setStatusFlag / clrStatusFlag / chkStatusFlag) under the names
+    // the battle sequences use. Each points at the ChrStatus.CHR_USESTS_* bit that holds that
+    // state; IGNORE_BOSS_SIZE_INCREASE and CANT_DIRECTION_CTRL are bit numbers, which the callers
+    // shift (1UL << n).
+    //--------------------------------------------------------------------
+    public static class STATUSFLAG
+    {
+        public const int IGNORE_BOSS_SIZE_INCREASE = ChrStatus.CHR_USESTS_BIT_IGNORE_BOSS_SIZE;
+        public const int CANT_DIRECTION_CTRL = ChrStatus.CHR_USESTS_BIT_FIXED_DIR;
+        public const ulong MOVE_STOP = ChrStatus.CHR_USESTS_FSTOP;
+        public const ulong PRIOTITY_FIX = ChrStatus.CHR_USESTS_SPPRI;
+        public const ulong NEW_HIDE_LIFEGAUGE = ChrStatus.CHR_USESTS_HIDE_LIFEGAUGE;
+        public const ulong SKILLWAIT = ChrStatus.CHR_USESTS_SKILL;
+        public const ulong TAGRUN = ChrStatus.CHR_USESTS_SKILLTAG;
+        public const ulong SKILL_TARGET = ChrStatus.CHR_USESTS_TARGET;
+        public const ulong TARGET = ChrStatus.CHR_USESTS_TARGET;
+        public const ulong SP_IGNORE = ChrStatus.CHR_USESTS_DOWNDEAD;
+        public const ulong STATUSERR = ChrStatus.CHR_USESTS_EXDMAGE;
+        public const ulong USE_GUTS = ChrStatus.CHR_USESTS_TURN_USED;
+        public const ulong USE_ABILITY_CLEAR = ChrStatus.CHR_USESTS_TURN_USED;
+        public const ulong WARP_BLOCKED_IMMOTORALITY_USED = ChrStatus.CHR_USESTS_TURN_USED;
+        public const ulong USED_INDIVIDUAL_POWER_UP_FROM_SKILL = ChrStatus.CHR_USESTS_TURN_USED;
+    }
+
+    public static class STATUS_FLAG
+    {
+        public const ulong BATL_THROWN = ChrStatus.CHR_USESTS_THROWN;
+        public const ulong SIDE_RL = ChrStatus.CHR_USESTS_FIXED_DIR;
+        public const ulong FREE_RL = ChrStatus.CHR_USESTS_FIXED_DIR;
+        public const ulong PHASE_SP_CUTIN_BLACKOUT = ChrStatus.CHR_USESTS_CUTIN_BLACKOUT;
+    }
+
+    public static class STATUS_FLAGS
+    {
+        public const ulong NOCONF_FLAG = ChrStatus.CHR_USESTS_NOCONF;
+    }
+
+    public static class STATUS
+    {
+        public const ulong SPSTART = ChrStatus.CHR_USESTS_EXPRI;
+        public const ulong KATANA_WAIT = ChrStatus.CHR_USESTS_DOWNDEAD;
+    }
+
+    public static class CHR_STATUS
+    {
+        public const ulong IS_INVINCIBLE = ChrStatus.CHR_USESTS_INVINCIBLE;
+        public const ulong IS_OMNIDIRECTIONAL_INVALIDATION = ChrStatus.CHR_USESTS_OMNI_INVALID;
+        public const ulong SKLSTART = ChrStatus.CHR_USESTS_SKILL;
+    }
+
+    public static class CHR_STATUS_FLAG
+    {
+        public const ulong SKILL_MOTION = ChrStatus.CHR_USESTS_SKILL;
+        public const ulong LASTCOMMAND_DEAD = ChrStatus.CHR_USESTS_DOWNDEAD;
+        public const ulong SP_ATTR_FLAG_4 = ChrStatus.CHR_USESTS_EXPRI;
+        public const ulong CHR_HIDE_DAMAGE_GAUGE = ChrStatus.CHR_USESTS_HIDE_LIFEGAUGE;
+        public const ulong CHRCMN_BUFCHR_HIDEALL = ChrStatus.CHR_USESTS_HIDE_LIFEGAUGE;
+    }
+
+    public static class CHRSTATUSFLAG
+    {
+        public const ulong SKLFLAG1 = ChrStatus.CHR_USESTS_SKILLTAG;
+        public const ulong SKLFLAG2 = ChrStatus.CHR_USESTS_SKILLTAG;
+        public const ulong SKLFLAG3 = ChrStatus.CHR_USESTS_DOWNDEAD;
+    }
+
+    public static class CHARACTER_STATUS
+    {
+        public const ulong HIT_STOP_NOASIS = ChrStatus.CHR_USESTS_HITSTOP;
+    }
+
+    public static class CHR_STA_FLAG
+    {
+        public const ulong ROBIN_MEMO = ChrStatus.CHR_USESTS_SP_HOLD;
+        public const ulong ATTACKER = ChrStatus.CHR_USESTS_EXPRI;
+        public const ulong VICTIM = ChrStatus.CHR_USESTS_EXPRI;
+    }
+
+    public static class CHR_STS_FLAG
+    {
+        public const ulong STS_GOD = ChrStatus.CHR_USESTS_INVINCIBLE;
+        public const ulong STS_STEALTH = ChrStatus.CHR_USESTS_STEALTH;
+    }
+
+    public static class STS_FLAG
+    {
+        public const ulong ALIVE = ChrStatus.CHR_USESTS_ALIVE;
+        public const ulong KILLINPHASE = ChrStatus.CHR_USESTS_DOWNDEAD;
+        public const ulong NOTACTONTEXTDISP = ChrStatus.CHR_USESTS_NOTACTONTEXT;
+    }
+
+    public static class ST_FLAG
+    {
+        public const ulong NOT_LOCK = ChrStatus.CHR_USESTS_NOT_LOCK;
+    }
+
+    public static class STSFLG
+    {
+        public const ulong WIND = ChrStatus.CHR_USESTS_FIXED_DIR;
+    }
+
+    public static class NIKU_STATUSFLG
+    {
+        public const ulong DEAD = ChrStatus.CHR_USESTS_DOWNDEAD;
+    }
+
+    public static class COND
+    {
+        public const ulong DEAD = ChrStatus.CHR_USESTS_DOWNDEAD;
+    }
+
+    public static class BIT_PASSIVE
+    {
+        public const ulong DEATH = ChrStatus.CHR_USESTS_PASSIVE_DEATH;
+    }
+
+    public static class BTL_STATUS
+    {
+        public const ulong LINKSP_INEFFECTIVE_NEXTTURNBEFORE = ChrStatus.CHR_USESTS_LINKSP_INEFFECTIVE;
+    }
+
+    // バウンド後の攻撃許可: the bound kick sets SKILLEX on landing (SeqBattle.SetSkillAtackEX).
+    public const ulong STS_FLAG_ENAB_ATK = ChrStatus.CHR_USESTS_SKILLEX;
 }

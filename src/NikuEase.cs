@@ -346,7 +346,20 @@ public static class NikuEase
         BackInOut,
         BounceOut,
         BounceIn,
-        BounceInOut
+        BounceInOut,
+        // スリング: the launch eases out fast like QuartOut, the pull back in like QuartIn.
+        Sling0 = QuartOut,
+        Sling1 = QuartIn,
+    }
+
+    /// <summary>
+    /// The point at _t on the Bezier curve from _start through the control point _control to _end
+    /// (one control point, so the curve is quadratic).
+    /// </summary>
+    public static Vector2 CubeBezierCurve(Vector2 _start, Vector2 _control, Vector2 _end, float _t)
+    {
+        float u = 1f - _t;
+        return u * u * _start + 2f * u * _t * _control + _t * _t * _end;
     }
 
     /// <summary>

@@ -27,6 +27,18 @@ public class RingStatus : ISerializableState
 		}
 	
 		public const int DefaultEntryTurn = 1;
+
+		// ChrStatus のフラグ under the names the ring's callers use: NOT_SORT keeps a character at its
+		// fixed priority (CHR_USESTS_SPPRI), IS_STOP_ABILITY is the locked-ability bit.
+		public static class BIT
+		{
+			public const ulong NOT_SORT = ChrStatus.CHR_USESTS_SPPRI;
+			public const ulong IS_STOP_ABILITY = ChrStatus.CHR_USESTS_AB_LOCK_STS;
+		}
+
+		// 列ごとの固定X座標: the centres of the ring's three columns (NikuMath.PostoAreaNumX, 200
+		// wide from x -300), indexed by ChrStatus.X_ID - 1.
+		public readonly float[] G_FIXED_X_POS = { -200f, 0f, 200f };
 	
 		/////////////////////////////////////////////////
 		// メンバ

@@ -9,7 +9,7 @@ public enum SeId : int
 {
 	/// <summary>
 	/// None is 0, so an unset SeId field or default(SeId) is None. Casting any int to SeId compiles
-	/// and runs unchecked, so a number past 165 gives a value with no declared member and no
+	/// and runs unchecked, so a number past 171 gives a value with no declared member and no
 	/// SoundId.
 	/// </summary>
 	[SoundId("", LoopMethod.SINGLE_FILE, -1f, -1f, false)]
@@ -368,9 +368,23 @@ public enum SeId : int
 	[SoundId("se_190", LoopMethod.SINGLE_FILE, -1f, -1f, false)]
 	SE_190 = 164,
 	/// <summary>
-	/// This is the highest value, 165. Adding after it as 166 leaves every existing value
-	/// unchanged.
+	/// This is the highest value of the files from se_20 on, 165; the lower files follow it.
 	/// </summary>
 	[SoundId("se_191", LoopMethod.SINGLE_FILE, -1f, -1f, false)]
 	SE_191 = 165,
+	/// <summary>
+	/// The files below se_20 and se_396 follow from 166 on, in file order.
+	/// </summary>
+	[SoundId("se_01", LoopMethod.SINGLE_FILE, -1f, -1f, false)]
+	SE_01 = 166,
+	[SoundId("se_09", LoopMethod.SINGLE_FILE, -1f, -1f, false)]
+	SE_09 = 167,
+	[SoundId("se_10", LoopMethod.SINGLE_FILE, -1f, -1f, false)]
+	SE_10 = 168,
+	[SoundId("se_18", LoopMethod.SINGLE_FILE, -1f, -1f, false)]
+	SE_18 = 169,
+	[SoundId("se_19", LoopMethod.SINGLE_FILE, -1f, -1f, false)]
+	SE_19 = 170,
+	[SoundId("se_396", LoopMethod.SINGLE_FILE, -1f, -1f, false)]
+	SE_396 = 171,
 }

@@ -595,7 +595,7 @@ public partial class SeqBattle : UIBase {
 
 		// When the attacker's special data carries an added status, an extra MIXER_SCA_UP_MOVE
 		// delay runs before spMobAnaStart.
-		if(G_Ring.ChrList[G_SklUseID].tagSpecialData.addStatusTypeEnum != NIKU_ENUMS.STATUS.NON) {
+		if(G_Ring.ChrList[G_SklUseID].tagSpecialData.addStatusTypeEnum != AddStatusType.None) {
 			yield return MonoBehaviourExtensions.WaitForFixedSeconds(this, MIXER_SCA_UP_MOVE);
 		}
 

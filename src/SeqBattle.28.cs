@@ -474,7 +474,7 @@ public partial class SeqBattle : UIBase
 			int nActualDamage = GetSkillDamageWeakCheck(_hitid, bWeak);
 			Vector2 MedPos = NikuMath.GetMedPoint(atkStatus.nowpos2, hitStatus.nowpos2);
 
-			Beltelio.Singleton<SoundManagerUI>.Instance.PlaySE(atkStatus.isPVEComChara ? SeId.SE_19 : SeId.SE_1);
+			Beltelio.Singleton<SoundManagerUI>.Instance.PlaySE(atkStatus.isPVEComChara ? SeId.SE_19 : SeId.SE_01);
 
 			//ダメージ実測値を取る
 			int dmg_pryvalue_atack = (int)ACTUAL_SP_UpdateDamageWithAddStatus(hittrg, atktrg, nActualDamage, -1, NIKU_ENUMS.HIT_COUNT_TYPE.LAST);
@@ -492,7 +492,7 @@ public partial class SeqBattle : UIBase
 			int nActualDamage = GetSkillDamageWeakCheck(_hitid, bWeak);
 			Vector2 MedPos = NikuMath.GetMedPoint(atkStatus.nowpos2, hitStatus.nowpos2);
 
-			Beltelio.Singleton<SoundManagerUI>.Instance.PlaySE(atkStatus.isPVEComChara ? SeId.SE_19 : SeId.SE_1);
+			Beltelio.Singleton<SoundManagerUI>.Instance.PlaySE(atkStatus.isPVEComChara ? SeId.SE_19 : SeId.SE_01);
 
 			//ダメージ実測値を取る
 			int dmg_pryvalue_atack = (int)ACTUAL_SP_UpdateDamageWithAddStatus(hittrg, atktrg, nActualDamage, -1, NIKU_ENUMS.HIT_COUNT_TYPE.LAST);

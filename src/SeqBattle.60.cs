@@ -61,8 +61,8 @@ public partial class SeqBattle : UIBase
 		// Re-enables automatic sorting, which _FatalSquare_ChangePriority turned off just before
 		// this step.
 		SortFlag = true;
-		_mySts.clrStatusFlag((ulong)CHR_STATUS_FLAG.CHR_HIDE_DAMAGE_GAUGE);
-		_enSts.clrStatusFlag((ulong)CHR_STATUS_FLAG.CHR_HIDE_DAMAGE_GAUGE);
+		_mySts.clrStatusFlag((ulong)NIKU_ENUMS.CHR_STATUS_FLAG.CHR_HIDE_DAMAGE_GAUGE);
+		_enSts.clrStatusFlag((ulong)NIKU_ENUMS.CHR_STATUS_FLAG.CHR_HIDE_DAMAGE_GAUGE);
 		result = Instantiate(_tmpEffectObjDic["FatalSquare"], Vector3.zero, Quaternion.LookRotation(Vector3.forward)) as GameObject;
 		result.transform.parent = _enBall.G_TransChrBase;
 		// Resets the local transform after parenting so the effect sits at the target's base with
@@ -80,7 +80,7 @@ public partial class SeqBattle : UIBase
 		// End point drops the target by the combined heights of both fighters, so it sinks below
 		// its spot before the door sequence; example sizeH 40 and 60 give a drop of 100.
 		Vector3 posMoveEnd = _enSts.nowpos + new Vector3(0f, -(_mySts.sizeH + _enSts.sizeH), 0f);
-		_mySts.setStatusFlag((ulong)CHR_STATUS_FLAG.CHRCMN_BUFCHR_HIDEALL);
+		_mySts.setStatusFlag((ulong)NIKU_ENUMS.CHR_STATUS_FLAG.CHRCMN_BUFCHR_HIDEALL);
 		_enSts.chrBall.ChgChrIdleOFF();
 		_enSts.SetCharaPat(NIKU_ENUMS.DISPPAT.DMAGE);
 		yield return StartCoroutine(NORVIRIX.Fade.FloatFade(delegate (float _t)
@@ -399,8 +399,8 @@ public partial class SeqBattle : UIBase
 		execInfo.atkBall.SetPriority(852);
 		execInfo.rcvBall.SetPriority(872);
 
-		execInfo.atkStatus.setStatusFlag((ulong)CHR_STATUS_FLAG.CHR_HIDE_DAMAGE_GAUGE);
-		execInfo.rcvStatus.setStatusFlag((ulong)CHR_STATUS_FLAG.CHR_HIDE_DAMAGE_GAUGE);
+		execInfo.atkStatus.setStatusFlag((ulong)NIKU_ENUMS.CHR_STATUS_FLAG.CHR_HIDE_DAMAGE_GAUGE);
+		execInfo.rcvStatus.setStatusFlag((ulong)NIKU_ENUMS.CHR_STATUS_FLAG.CHR_HIDE_DAMAGE_GAUGE);
 
 		yield return MonoBehaviourExtensions.WaitForFixedSeconds(this, 0.3f);
 
@@ -541,8 +541,8 @@ public partial class SeqBattle : UIBase
 	private void MakaiOlapCleanup(MakaiOlapInfo execInfo)
 	{
 		SortFlag = true;
-		execInfo.atkStatus.clrStatusFlag((ulong)CHR_STATUS_FLAG.CHR_HIDE_DAMAGE_GAUGE);
-		execInfo.rcvStatus.clrStatusFlag((ulong)CHR_STATUS_FLAG.CHR_HIDE_DAMAGE_GAUGE);
+		execInfo.atkStatus.clrStatusFlag((ulong)NIKU_ENUMS.CHR_STATUS_FLAG.CHR_HIDE_DAMAGE_GAUGE);
+		execInfo.rcvStatus.clrStatusFlag((ulong)NIKU_ENUMS.CHR_STATUS_FLAG.CHR_HIDE_DAMAGE_GAUGE);
 		execInfo.atkBall.ChgChrIdleON();
 
 		RingCamera.ZoomOUT();

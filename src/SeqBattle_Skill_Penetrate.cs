@@ -717,7 +717,7 @@ public partial class SeqBattle : UIBase
             var med = NikuMath.GetMedPoint(atkStatus.nowpos2, hitStatus.nowpos2);
 
             // 吹き飛ばしSE
-            var se = atkStatus.isPVEComChara ? SeId.SE_19 : SeId.SE_1;
+            var se = atkStatus.isPVEComChara ? SeId.SE_19 : SeId.SE_01;
             SoundManagerUI.Instance.PlaySE(se);
 
             var tmpDamage = 0;
