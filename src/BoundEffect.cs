@@ -10,6 +10,21 @@ using UnityEngine;
 public class BoundEffect : MonoBehaviour
 {
 	private const float GUL_WAIT = 0.06666667f;
+
+	// 揺れの大きさ (SetBoundEndless): NORMAL is the 5 that most special moves pass, HAGESHII2 the 10 of
+	// the hardest shakes.
+	public static class BOUNDPAT
+	{
+		public const double NORMAL = 5.0;
+		public const double HAGESHII2 = 10.0;
+	}
+
+	// 揺れと一緒に出す画面効果
+	public enum EffectType
+	{
+		NONE = 0,
+		WHITEOUT,	// 白フラッシュ
+	}
 	private const float GUL_WAIT2 = 0.033333335f;
 
 
@@ -352,7 +367,7 @@ public class BoundEffect : MonoBehaviour
 	/// 時間再生度外視検証用...カメラのぐらぐら時間をLoop中に置き去りにして止める
 	/// </summary>
 	/// <param name="_value"></param>
-	public void SetBoundEndless(double _value)
+	public void SetBoundEndless(double _value = BOUNDPAT.NORMAL)
 	{
 		// Runs until SetBoundFinish is called. G_Value can be changed while running through
 		// SetBoundValue.

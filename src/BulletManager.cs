@@ -48,6 +48,7 @@ public class BulletManager : MonoBehaviour
         MONGOLBOMBER,
         COMBOHOMING,
 		COMBOPIERCEHOMING,
+		GUN_N,
 		CNT ,
     }
 

@@ -1018,7 +1018,7 @@ public partial class ChrBall : UIPartsBase {
 			BulletManager.SetBulletPos(_bulletid, _myPos2);
 
 			//! 必要な終点を指定する.
-			var _radian = Mathf.Deg2Rad * (NikuMath.GetRot(_setDegree - 270 + 90));
+			var _radian = Mathf.Deg2Rad * (NikuMath.ModRotValF(_setDegree - 270 + 90));
 			var _tPos = new Vector2(Mathf.Cos(_radian), Mathf.Sin(_radian));
 			// Integer division puts beams in pairs at the same distance. i = 0 and 1 reach 150, 2
 			// and 3 reach 300, and so on.
@@ -1026,7 +1026,7 @@ public partial class ChrBall : UIPartsBase {
 			// Y is subtracted, so the beam's y runs opposite to the sine of the angle.
 			var _myEndPos = new Vector2((_myPos2.x + _tPos.x), (_myPos2.y - _tPos.y));
 
-			BulletManager.SetMovePos(_bulletid, _myPos2, _myEndPos, 1.2f);
+			BulletManager.SetAnimeMovePos(_bulletid, _myPos2, _myEndPos, 1.2f);
 		}
 		
 		//! 貫通攻撃開始.

@@ -40,6 +40,8 @@ public class GimicManager : MonoBehaviour
         VOLCANO,
         HELL_CANVAS,
         RAKURAI,
+        IMPACT_SMALL,           // 着地の衝撃(小)
+        IMPACT_BIG,             // 着地の衝撃(大)
         CNT
     }
     /// <summary>
@@ -357,7 +359,7 @@ public class GimicManager : MonoBehaviour
     //引数：シーン座標、ギミッック番号、表示時間、サイズ、名前
     //戻値：生成したオブジェクト
     /////
-    public GameObject SetGimicPrefab(float _dx, float _dy, GIMIC_OBJ_ID _gimicNo, float _destroy_time = 0f, float _sx = 1f, float _sy = 1f, string _name = null)
+    public GameObject SetGimicPrefab(float _dx, float _dy, GIMIC_OBJ_ID _gimicNo = GIMIC_OBJ_ID.CRACK, float _destroy_time = 0f, float _sx = 1f, float _sy = 1f, string _name = null)
     {
         // The same vector is used for the world-space spawn and for the local position after
         // reparenting, so the spawn position is only temporary.

@@ -198,6 +198,13 @@ public class HitEffectManager : MonoBehaviour
 		new HitEffectParam( PRI_MD,	"dummy",							UIWidget.Pivot.Center, false,	new ScalingParam( false, 0, new Vector2( 0, 0 ), new Vector2( 0, 0 ) ),					new AlphaParam( false, 0, 0, 0 ),							new TranslationParam(),			new RotationParam(),	false,	0, 2, 0, false, -1, HIT_ANIME_TYPE.REVERSE_BODY_CLOCK, false, true, 1),
 		new HitEffectParam( PRI_MD,	"dummy",							UIWidget.Pivot.Center, false,	new ScalingParam( false, 0, new Vector2( 0, 0 ), new Vector2( 0, 0 ) ),					new AlphaParam( false, 0, 0, 0 ),							new TranslationParam(),			new RotationParam(),	false,	0, 2, 0, false, -1, HIT_ANIME_TYPE.HITEFFECT_PLAZMA, false, true, 30),
 		new HitEffectParam( PRI_MD,	"dummy",							UIWidget.Pivot.Center, false,	new ScalingParam( false, 0, new Vector2( 0, 0 ), new Vector2( 0, 0 ) ),					new AlphaParam( false, 0, 0, 0 ),							new TranslationParam(),			new RotationParam(),	false,	0, 2, 0, false, -1, HIT_ANIME_TYPE.HUMAN_FACE_PLANET, false, true, 8),
+		// The sprite effects below pop in like effect_18.
+		new HitEffectParam( PRI_MD,	"hiteffect_spd",					UIWidget.Pivot.Center, true,	new ScalingParam( true, 0.2f, new Vector2( 0.01f, 0.01f ), new Vector2( 1, 1 ) ),		new AlphaParam( true, 0.2f, 0, 1.0f ),						new TranslationParam(),			new RotationParam(),	false,	0, 0, 0, false, -1, HIT_ANIME_TYPE.NONE, false, false, 0),
+		new HitEffectParam( PRI_MD,	"hiteffect_kemuri",					UIWidget.Pivot.Center, true,	new ScalingParam( true, 0.2f, new Vector2( 0.01f, 0.01f ), new Vector2( 1, 1 ) ),		new AlphaParam( true, 0.2f, 0, 1.0f ),						new TranslationParam(),			new RotationParam(),	false,	0, 0, 0, false, -1, HIT_ANIME_TYPE.NONE, false, false, 0),
+		new HitEffectParam( PRI_MD,	"hiteffect_pikipiki",				UIWidget.Pivot.Center, true,	new ScalingParam( true, 0.2f, new Vector2( 0.01f, 0.01f ), new Vector2( 1, 1 ) ),		new AlphaParam( true, 0.2f, 0, 1.0f ),						new TranslationParam(),			new RotationParam(),	false,	0, 0, 0, false, -1, HIT_ANIME_TYPE.NONE, false, false, 0),
+		new HitEffectParam( PRI_MD,	"hiteffect_def",					UIWidget.Pivot.Center, true,	new ScalingParam( true, 0.2f, new Vector2( 0.01f, 0.01f ), new Vector2( 1, 1 ) ),		new AlphaParam( true, 0.2f, 0, 1.0f ),						new TranslationParam(),			new RotationParam(),	false,	0, 0, 0, false, -1, HIT_ANIME_TYPE.NONE, false, false, 0),
+		new HitEffectParam( PRI_MD,	"mon_40",							UIWidget.Pivot.Center, true,	new ScalingParam( true, 0.2f, new Vector2( 0.01f, 0.01f ), new Vector2( 1, 1 ) ),		new AlphaParam( true, 0.2f, 0, 1.0f ),						new TranslationParam(),			new RotationParam(),	false,	0, 0, 0, false, -1, HIT_ANIME_TYPE.NONE, false, false, 0),
+		new HitEffectParam( PRI_MD,	"buff_atkup",						UIWidget.Pivot.Center, true,	new ScalingParam( true, 0.2f, new Vector2( 0.01f, 0.01f ), new Vector2( 1, 1 ) ),		new AlphaParam( true, 0.2f, 0, 1.0f ),						new TranslationParam(),			new RotationParam(),	false,	0, 0, 0, false, -1, HIT_ANIME_TYPE.NONE, false, false, 0),
 	};
 	// ----------------------------------------------------
 	// ヒットイフェクト構造体ここまで
@@ -315,6 +322,13 @@ public class HitEffectManager : MonoBehaviour
 		REVERSE_BODY_CLOCK,
 		HITEFFECT_PLAZMA,
 		HUMAN_FACE_PLANET,
+		HITEFFECT_SPD,			// 通常攻撃のヒット (速さ)
+		HITEFFECT_KEMURI,		// 通常攻撃のヒット (煙)
+		HITEFFECT_PIKIPIKI,		// 貫通攻撃のヒット (ピキピキ)
+		HITEFFECT_DEF,			// 貫通攻撃のヒット (防御)
+		MON_40,					// イベントの敵のヒット
+		// The buff effects start here; the battle's preload registers the types before BUFF_ATKUP.
+		BUFF_ATKUP,				// 攻撃力アップ
 
 		CNT
 	}

@@ -592,11 +592,10 @@ public class NIKU_ENUMS
         MIRROR,                 // 左右反転
     }
 
-    // キャラ制御ID, passed where ChrBall.SetCommonJumpTurn takes its extra turn count: a skill's
-    // jump adds no extra turn.
-    public static class CHRCTRL_ID
+    // キャラ制御ID
+    public enum CHRCTRL_ID : int
     {
-        public const int SKILL = 0;
+        SKILL = 0,              // スキル演出中
     }
 
     // スキルの種類

@@ -66,7 +66,7 @@ public partial class SeqBattle : UIBase
         {
             // isMain chooses between the attack-side and receive-side tag types before the base
             // setup runs.
-            Niku.Models.Data.TagSpecialData.Type tagType = isMain ? Niku.Models.Data.TagSpecialData.Type.GaonTomboAttackAttack : Niku.Models.Data.TagSpecialData.Type.GaonTomboReceiveAttack;
+            Niku.Models.Data.TagSpecialData.Type tagType = isMain ? Niku.Models.Data.TagSpecialData.Type.GaonTomboMain : Niku.Models.Data.TagSpecialData.Type.GaonTomboSub;
 
             base.Initialize( _skillUseId, _tagRunId, tagType);
 
