@@ -73,8 +73,8 @@ public class ChrStatus : ISerializableState, IHasAbility
     public const ulong CHR_USESTS_FIXED_DIR = 1UL << CHR_USESTS_BIT_FIXED_DIR;
     public const ulong CHR_USESTS_HIDE_LIFEGAUGE = 1UL << 45;     // ライフゲージ非表示
     public const ulong CHR_USESTS_TARGET = 1UL << 46;             // スキルの対象 (cleared at turn end)
-    public const ulong CHR_USESTS_TURN_USED = 1UL << 47;          // このターンに使用済み (cleared at turn end)
-    public const ulong CHR_USESTS_PASSIVE_DEATH = 1UL << 48;      // パッシブ: 死亡時
+    public const ulong CHR_USESTS_TURN_USED = 1UL << 47;          // 使用済みの印 (cleared at turn end and after a move)
+    public const ulong CHR_USESTS_REBIRTH = 1UL << 48;            // 復活中
     public const ulong CHR_USESTS_SP_JUMP = 1UL << 49;            // 必殺技でジャンプ中
     public const ulong CHR_USESTS_NOCONF = 1UL << 50;             // 演出中で状態遷移しない
     public const ulong CHR_USESTS_SP_HOLD = 1UL << 51;            // 必殺技で捕まれている

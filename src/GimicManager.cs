@@ -42,6 +42,10 @@ public class GimicManager : MonoBehaviour
         RAKURAI,
         IMPACT_SMALL,           // 着地の衝撃(小)
         IMPACT_BIG,             // 着地の衝撃(大)
+        LASER,                  // レーザー
+        FIRE,                   // 炎
+        STAR,                   // 星
+        HEART,                  // ハート
         CNT
     }
     /// <summary>

@@ -752,7 +752,7 @@ public class NIKU_ENUMS
 
     public static class BIT_PASSIVE
     {
-        public const ulong DEATH = ChrStatus.CHR_USESTS_PASSIVE_DEATH;
+        public const ulong DEATH = ChrStatus.CHR_USESTS_TURN_USED;
     }
 
     public static class BTL_STATUS

@@ -1018,6 +1018,37 @@ public partial class NikuMath : MonoBehaviour {
         }
         return c;
     }
+
+    /// <summary>
+    /// 中心・大きさ・回転(ラジアン)から四角形の四隅を求める, going round the corners in order.
+    /// </summary>
+    public static List<Vector2> GetFourPointFromCenter(Vector2 center, Vector2 size, float radian)
+    {
+        Vector2 half = size * 0.5f;
+        float cos = Mathf.Cos(radian);
+        float sin = Mathf.Sin(radian);
+        List<Vector2> ret = new List<Vector2>();
+        foreach (Vector2 corner in new Vector2[] { new Vector2(-half.x, -half.y), new Vector2(half.x, -half.y), new Vector2(half.x, half.y), new Vector2(-half.x, half.y) })
+        {
+            ret.Add(center + new Vector2(corner.x * cos - corner.y * sin, corner.x * sin + corner.y * cos));
+        }
+        return ret;
+    }
+
+    /// <summary>
+    /// 四角形の四隅がすべて多角形の中にあるか (ChkPointInPolygon for each corner).
+    /// </summary>
+    public static bool Is4PointRectInPolygon(List<Vector2> rect, List<Vector2> polygon)
+    {
+        foreach (Vector2 point in rect)
+        {
+            if (!ChkPointInPolygon(polygon, point))
+            {
+                return false;
+            }
+        }
+        return true;
+    }
     
     // 四角形と円が交差しているかどうかを判定する関数
     public static bool ChkRectCircleIntersect(Vector2 rectA, Vector2 rectB, Vector2 rectC, Vector2 rectD, Vector2 circleCenter, float circleRadius)
