@@ -222,12 +222,13 @@ public class NIKU_ENUMS
         OTHER               ,           // ★その他
         CNT                 ,
         // Other names of the hit types above: a normal hit stops the character like an attack,
-        // a shock like a skill; the weak (finishing) hit slows the whole ring like OTHER and the
-        // ultimate one like BOSS.
+        // a shock like a skill, and the weak (finishing) hit slows the whole ring like OTHER. The
+        // ultimate hit is one attack's hit; the special moves pass NORMAL and ULTIMATE as a hit
+        // count, so both stand for one hit.
         NORMAL              = ATACK,
         SHOCK               = SKILL,
         WEAK                = OTHER,
-        ULTIMATE            = BOSS,
+        ULTIMATE            = ATACK,
     }
  
     // 当たり回数
