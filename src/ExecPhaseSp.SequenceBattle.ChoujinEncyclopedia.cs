@@ -69,7 +69,7 @@ public partial class SeqBattle : UIBase
 		// Extra damage is applied here with hit count 12 as the last hit, and the shown number is
 		// the part beyond firstDamage so the earlier amount is not counted again.
 		_sklInfo.totalDamage = (int)ACTUAL_SP_UpdateDamageWithAddStatus(_sklInfo.rcvId, _sklInfo.atkId, _sklInfo.hitDamage, 12, NIKU_ENUMS.HIT_COUNT_TYPE.LAST);
-		SetHitDmagePos(_sklInfo.rcvId, _sklInfo.atkId, _sklInfo.totalDamage - _sklInfo.firstDamage, _effect_flag: false, _IsTaget: false, add: true);
+		SetHitDmagePos(_sklInfo.rcvId, _sklInfo.atkId, _sklInfo.totalDamage - _sklInfo.firstDamage, false, false, true);
 	}
 
 	#endregion
@@ -162,7 +162,7 @@ public partial class SeqBattle : UIBase
 		// Zero base damage with the LAST hit type closes the damage count after the hit already
 		// dealt during the fall.
 		execInfo.totalDamage = (int)ACTUAL_SP_UpdateDamageWithAddStatus(execInfo.rcvId, execInfo.atkId, 0, 0, NIKU_ENUMS.HIT_COUNT_TYPE.LAST);
-		SetHitDmagePos(execInfo.rcvId, execInfo.atkId, 0, _effect_flag: false, _IsTaget: false, add: true);
+		SetHitDmagePos(execInfo.rcvId, execInfo.atkId, 0, false, false, true);
 		yield return spMobAnaStart(execInfo.totalDamage);
 
 		#endregion
@@ -362,7 +362,7 @@ public partial class SeqBattle : UIBase
 		execInfo.rcvStatus.SetCharaPat(NIKU_ENUMS.DISPPAT.DMAGE);
 		
 		int dmg = (int)BKUP_SP_UpdateDmage(execInfo.rcvId, execInfo.atkId, execInfo.skillDmg, (int)_GetSkillHitNum(), NIKU_ENUMS.HIT_COUNT_TYPE.LAST);
-		SetHitDmagePos(execInfo.rcvId, execInfo.atkId, dmg, _effect_flag: false, _IsTaget: false, add: true);
+		SetHitDmagePos(execInfo.rcvId, execInfo.atkId, dmg, false, false, true);
 		
 		G_BoundEffect.SetBoundEx(100d, 0.5f, false, 15, false);
 		

@@ -98,7 +98,7 @@ public partial class SeqBattle : UIBase
 			ACTUAL_SP_UpdateDamageWithAddStatus(_shi.RcvId, execInfo.atkId, 0, 0, NIKU_ENUMS.HIT_COUNT_TYPE.LAST)
 		);
 		
-		SetHitDmagePos(execInfo.rcvId, execInfo.atkId, default(int), _effect_flag: false, _IsTaget: false, add: true);
+		SetHitDmagePos(execInfo.rcvId, execInfo.atkId, default(int), false, false, true);
 		
 		#endregion
 		
@@ -132,7 +132,7 @@ public partial class SeqBattle : UIBase
 		execInfo.targetChocolates = new Dictionary<int, SpSkillEffect<TragicalValentineChocolate>>();
 		// Foes that are knocked down or already damaged are also collected, each getting its own
 		// chocolate keyed by id.
-		execInfo.targetList = GetAllEnemyInfoInRange(execInfo.atkId, execInfo.rcvPos, execInfo.hitAreaRadius, _attackLock: true, _getKnockDrown: true, _getDamagedenemies: true);
+		execInfo.targetList = GetAllEnemyInfoInRange(execInfo.atkId, execInfo.rcvPos, execInfo.hitAreaRadius, true, true, true);
 		execInfo.targetList.ForEach((_shi) =>
 		{
 			var choc = new SpSkillEffect<TragicalValentineChocolate>(layerTopMask, SpSkillEffectPrefabType.Other, "Chocolate");
@@ -217,6 +217,27 @@ public partial class SeqBattle : UIBase
 	#endregion
 	
 	#region Collect To Bowl
+
+	private IEnumerator _TragicalValentine_CollectToBowl(TragicalValentineInfo execInfo)
+	{
+		yield return YieldInstructionCache.WaitForFixedUpdate;
+
+		// The bowl rises on the spot where the target stood.
+		execInfo.skillEff.localPosition = execInfo.rcvInitialPos;
+		execInfo.skillEff.SetActive(true);
+		execInfo.skillEff.script.PlaySmoke();
+
+		yield return NORVIRIX.Fade.FloatFade(_t =>
+		{
+			execInfo.skillEff.script.BowlScale = NikuEase.Lerp(Vector3.zero, Vector3.one, _t, NikuEase.EASING.BackOut);
+			execInfo.skillEff.script.BowlAlpha = NikuEase.Lerp(0f, 1f, _t, NikuEase.EASING.Linear);
+		}, 0.3f);
+
+		// Every caught foe jumps into the bowl at once.
+		var crList = new List<Coroutine>();
+		execInfo.targetList.ForEach((_shi) => crList.Add(StartCoroutine(_TragicalValentine_IntoTheBowl(execInfo, _shi.RcvStatus))));
+		yield return this.WaitForCoroutineGroup(crList);
+	}
 
 	private IEnumerator _TragicalValentine_IntoTheBowl(TragicalValentineInfo execInfo, ChrStatus victim)
 	{

@@ -184,7 +184,7 @@ public partial class SeqBattle : UIBase {
 		SoundManagerUI.Instance.PlaySE(SeId.SE_20, 1f);
 		atkStatus.setStatusFlag(0x80000ul);
 		dmg = (int)this.COMBO_UpdateDamageWithAddStatus(_hitid, _atkid, dmg, -1);
-		this.SetHitDmagePos(_hitid, _atkid, dmg, isHit: true, isNoEffect: false, isKnockEffect: true);
+		this.SetHitDmagePos(_hitid, _atkid, dmg, true, false, true);
 		rcvStatus.chrBall.SetKnockBack();
 		return true;
 	}
@@ -235,7 +235,7 @@ public partial class SeqBattle : UIBase {
 		attackerStatus.setStatusFlag(0x80000ul);
 		this.SetComboHitEffect(_atkid, _hitid, checkStatus.nowpos2, isHitWeakPoint, checkStatus);
 		damage = (int)this.COMBO_UpdateDamageWithAddStatus(_hitid, _atkid, damage, -1);
-		this.SetHitDmagePos(_hitid, _atkid, damage, isHit: true, isNoEffect: false, isKnockEffect: true);
+		this.SetHitDmagePos(_hitid, _atkid, damage, true, false, true);
 		this.G_ChrBall[_hitid].SetKnockBack();
 	}
 
@@ -666,7 +666,7 @@ public partial class SeqBattle : UIBase {
 		HitManager.setHit(atkStatus.chrid, rcvStatus.chrid, rcvStatus.nowpos2);
 		atkStatus.setStatusFlag(0x80000ul);
 		dmg = (int)this.COMBO_UpdateDamageWithAddStatus(rcvStatus.chrid, atkStatus.chrid, dmg, -1);
-		this.SetHitDmagePos(rcvStatus.chrid, atkStatus.chrid, dmg, isHit: true, isNoEffect: false, isKnockEffect: true);
+		this.SetHitDmagePos(rcvStatus.chrid, atkStatus.chrid, dmg, true, false, true);
 		rcvStatus.chrBall.SetKnockBack();
 	}
 

@@ -317,7 +317,7 @@ public partial class SeqBattle : UIBase
         _ChkBoundExObj(execInfo.myStatus, false);
 
         //外壁
-        _ChkBoundWallEffectiveFriendAttack(execInfo.myStatus);
+        _ChkBoundWallEffectiveFriendAttack(execInfo.myStatus, false);
 
         _TeikuuDropKick2_UpdateBallAngle(execInfo);
 
@@ -761,7 +761,7 @@ public partial class SeqBattle : UIBase
             G_ChrBall[i].SetKnockBack();
 
             // Hit stop is applied to the attacker once for each target hit on this pass.
-            HitStop.Instance.SetHitStopRaw(_atkid);
+            HitStop.Instance.SetHitStopRaw(_atkid, 0.03f);
         }
     }
     #endregion

@@ -54,8 +54,8 @@ public partial class SeqBattle
 		execInfo.atkMainBall.BackFireOFF();
 		execInfo.atkSubBall.BackFireOFF();
 
-		execInfo.atkMainBall.SetCommonJumpTo(execInfo.mainPos);
-		execInfo.atkSubBall.SetCommonJumpTo(execInfo.subPos);
+		execInfo.atkMainBall.SetCommonJumpTo(execInfo.mainPos, SpAttackVar2vsBase.JumpHeight, SpAttackVar2vsBase.JumpSpeed);
+		execInfo.atkSubBall.SetCommonJumpTo(execInfo.subPos, SpAttackVar2vsBase.JumpHeight, SpAttackVar2vsBase.JumpSpeed);
 
 		var crList = new System.Collections.Generic.List<Coroutine>();
 		crList.Add(StartCoroutine(execInfo.atkMainBall.WaitForConfReady()));
@@ -179,7 +179,7 @@ public partial class SeqBattle
 		var startAngle = 180f * directionMod;
 
 		meteor.SetActive(true);
-		meteor.script.FireWrap();
+		meteor.script.FireWrap(null);
 		meteor.script.FireTrailOn();
 
 		yield return StartCoroutine(NORVIRIX.Fade.FloatFade(

@@ -458,7 +458,7 @@ public partial class SeqBattle : UIBase
 		Vector2 receiverPosition = execData.receiverStatus.nowpos2;
 		Vector2 onomatopePosition = receiverPosition + new Vector2(30f, 50f);
 
-		HitEffectManager.Instance.SetHitEffectPos(HitEffectManager.HIT_TYPE_STS.ONOMATOPE_05, onomatopePosition.x, onomatopePosition.y);
+		HitEffectManager.Instance.SetHitEffectPos(HitEffectManager.HIT_TYPE_STS.ONOMATOPE_05, onomatopePosition.x, onomatopePosition.y, 0.5f);
 
 		G_BoundEffect.SetBoundEx(40f, 0.5f, false, 15);
 
@@ -542,7 +542,7 @@ public partial class SeqBattle : UIBase
 	private void _DeadCruzArmBreaker_ApplyDamage( DeadCruzArmBreakerExecutionData execData )
 	{
 		// The power-down status is applied before the damage calculation.
-		_SetPowerDownStatus(G_SklHitID, 2);
+		_SetPowerDownStatus(G_SklHitID, 2, 0.5f);
 
 		int initialDamage = execData.totalDamage;
 		// The totalDamage value from before this call is kept so the number displayed at

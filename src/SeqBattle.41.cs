@@ -133,8 +133,8 @@ public partial class SeqBattle : UIBase {
 
 	private void DaisetsuzanOtoshiPriority( DaisetsuzanOtoshiInfo _execInfo ) {
 		SortFlag = false;
-		_execInfo.atkBall.SetPriority( PRIORITY.CHARA_SP_ATTACKER );
-		_execInfo.rcvBall.SetPriority( PRIORITY.CHARA_SP_RECEIVER );
+		_execInfo.atkBall.SetPriority( 856 );
+		_execInfo.rcvBall.SetPriority( 848 );
 	}
 
 	private IEnumerator DaisetsuzanOtoshiRollingMotion( DaisetsuzanOtoshiInfo _execInfo ) {
@@ -503,12 +503,12 @@ public partial class SeqBattle : UIBase {
 			// sort step does not overwrite them.
 			SortFlag = false;
 			yield return YieldInstructionCache.WaitForEndOfFrame; /// <see cref="SetSort"/> が終わるのを待つ
-			execData.atkBall.SetPriority( PRIORITY.CHARA_SP_ATTACKER );
-			execData.rcvBall.SetPriority( PRIORITY.CHARA_SP_SPECIAL );
+			execData.atkBall.SetPriority( 856 );
+			execData.rcvBall.SetPriority( 844 );
 		} else if( !execData.rcvStatus.isBoss || execData.rcvStatus.isEnemyAlive ) {
 			SortFlag = true;
-			execData.atkStatus.clrStatusFlag( ( ulong )CHR_STS.CHRIGNORESORT );
-			execData.rcvStatus.clrStatusFlag( ( ulong )CHR_STS.CHRIGNORESORT );
+			execData.atkStatus.clrStatusFlag( ChrStatus.CHR_USESTS_EXPRI );
+			execData.rcvStatus.clrStatusFlag( ChrStatus.CHR_USESTS_EXPRI );
 		}
 		yield return YieldInstructionCache.WaitForFixedUpdate;
 	}
@@ -579,7 +579,7 @@ public partial class SeqBattle : UIBase {
 		// The sign flips the splatter rotation and the hit-effect angle to suit which side the
 		// enemy is on.
 		float positionAdjustment = execData.IsEnemyOnRight ? -1f : 1f;
-		_SetSpeedDownStatus( execData.rcvId, CHR_STS.SPEEDDOWN, 0.1f );
+		_SetSpeedDownStatus( execData.rcvId, 3, 0.1f );
 		int sklDamage = ( int )ACTUAL_SP_UpdateDmage( execData.rcvId, execData.atkId, execData.oneHitDamage );
 		float hitEffectAngle = ( positionAdjustment * 20f ) + 90f;
 		Vector2 effectPos = ( Vector2 )execData.RcvPos + NikuMath.GetAng2Vect( execData.rcvStatus.sizeH, hitEffectAngle );

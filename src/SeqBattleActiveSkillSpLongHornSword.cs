@@ -169,6 +169,47 @@ public partial class SeqBattle
 	}
 
 	/// <summary>
+	/// The horn grows, the launched receiver drops onto it lying at ReceiveRot, bleeds and shakes,
+	/// and the attacker recovers HP; the damage is only backed up here and shown on the ring fall.
+	/// </summary>
+	private IEnumerator LongHornSwordDamageAndRecover(LongHornSwordInfo _param, LongHornSword _longHornSword, GameObject _bloodPrefab, bool _weakHitFlg, int _skldmg, System.Action<int> _callback)
+	{
+		yield return YieldInstructionCache.WaitForFixedUpdate;
+		if (_longHornSword != null)
+		{
+			yield return StartCoroutine(_longHornSword.StartAnimationPlay());
+		}
+		Vector2 stickPos = LongHornSwordConstant.stickPos + LongHornSwordCharaScaleAdjustPos(_param);
+		_param.rcvBall.SetOffsetRotZ(LongHornSwordConstant.ReceiveRot, false);
+		_param.rcvBall.SetOffsetMove(LongHornSwordConstant.jumpPos, stickPos, 8f);
+		while (!_param.rcvBall.IsConfReady())
+		{
+			yield return YieldInstructionCache.WaitForFixedUpdate;
+		}
+		StartCoroutine(_param.rcvBall.ShadowScaleIn(0.15f, 0f, 0f, 0f, NORVIRIX.Easing.Linear));
+		_SetSkillHitEffect(_param.atkId, _param.rcvId, (Vector2)_param.rcvStatus.nowpos + stickPos, 0.25f, false, _weakHitFlg, _param.atkStatus, 1f, 1f, false);
+		Beltelio.Singleton<SoundManagerUI>.Instance.PlaySE(SeId.SE_33, 1f);
+		G_BoundEffect.SetBoundEx(40.0, 0.5f, true);
+		var bloodEffect = Instantiate(_bloodPrefab, Vector3.zero, Quaternion.LookRotation(Vector3.forward)) as GameObject;
+		if (bloodEffect != null)
+		{
+			bloodEffect.transform.parent = _param.rcvBall.transform.parent;
+			bloodEffect.transform.localScale = Vector3.one;
+			bloodEffect.transform.localPosition = (Vector2)_param.rcvStatus.nowpos + stickPos;
+			bloodEffect.transform.localEulerAngles = Vector3.forward * 180f;
+			bloodEffect.SetActive(true);
+			Destroy(bloodEffect, 2f);
+		}
+		SetCharaPat(_param.rcvId, NIKU_ENUMS.DISPPAT.DMAGE);
+		_param.rcvBall.SetCharaVibe(1.5f);
+		int alldamage = (int)BKUP_SP_UpdateDmage(_param.rcvId, _param.atkId, _skldmg, 1, NIKU_ENUMS.HIT_COUNT_TYPE.LAST);
+		LongHornSwordRecover(_param);
+		yield return this.WaitForFixedSeconds(0.9f);
+		_param.rcvBall.ClrCharaVibe();
+		_callback(alldamage);
+	}
+
+	/// <summary>
 	/// Shifts the landing point up by three quarters of the receiver's height when the attacker is
 	/// enlarged, or down when only the receiver is; the attacker's size wins if both are.
 	/// </summary>

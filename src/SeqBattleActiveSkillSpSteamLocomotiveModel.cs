@@ -34,6 +34,57 @@ public partial class SeqBattle
 		StartCoroutine(_PhaseSP_SteamLocomotiveModel());
 	}
 
+	/// <summary>
+	/// The user leaps out of view, the train runs from its spot along the skill direction and hits
+	/// each target in its strip once, then the user lands back and the turn ends.
+	/// </summary>
+	private IEnumerator _PhaseSP_SteamLocomotiveModel()
+	{
+		yield return YieldInstructionCache.WaitForFixedUpdate;
+		SteamLocomotiveModelParames parames = new SteamLocomotiveModelParames();
+		parames.myBall.ChgChrIdleOFF();
+		_DispSpChrEffectJump(false, new int[1] { G_SklUseID });
+		if (ChkMyClientEnemy(G_SklUseID))
+		{
+			parames.myLife.SetGuageDispOFF();
+		}
+		yield return StartCoroutine(StartToEndCutinCo());
+		yield return StartCoroutine(SteamLocomotiveAttackJump(parames));
+		double trainAng = parames.myStatus.getSklDir();
+		Vector2 trainStPos = parames.myStatus.nowpos2;
+		Vector2 trainEdPos = (Vector2)(Quaternion.Euler(0f, 0f, (float)trainAng) * Vector3.right * 2000f) + trainStPos;
+		double trainSpd = GetBaseSpd() * 2;
+		int skillRank = Mathf.Clamp(StageDataManager.Instance.GetCharaSkillRank1(G_SklUseID), 1, 4);
+		float trainHitLen = SteamLovomotiveModelConstant.trainHitArea[skillRank];
+		GameObject trainEffectObj = SteamLocomotiveSkillEffect(parames, trainAng, trainStPos);
+		Transform trainTrans = (trainEffectObj != null) ? trainEffectObj.transform : null;
+		List<int> hitChrIdList = SteamLocomotiveHitChrList(trainStPos, trainEdPos, trainAng, trainHitLen, parames);
+		Singleton<SoundManagerUI>.Instance.PlaySE(SeId.SE_151, 1f);
+		double trainMoveDist = NikuMath.GetPoint2Dist(trainStPos, trainEdPos);
+		double trainAnimDist = 0.0;
+		int damageSum = 0;
+		while (trainAnimDist < trainMoveDist)
+		{
+			if (trainTrans != null)
+			{
+				damageSum += SteamLocomotiveHitCheck(hitChrIdList, trainTrans, trainEdPos, trainAng, trainHitLen, parames);
+			}
+			trainAnimDist = SteamLocomotiveMove(trainSpd, trainAng, parames, trainAnimDist, ref trainTrans);
+			yield return YieldInstructionCache.WaitForFixedUpdate;
+		}
+		foreach (int hitChrId in hitChrIdList)
+		{
+			HitManager.clrHit(G_SklUseID, hitChrId);
+		}
+		if (trainEffectObj != null)
+		{
+			UnityEngine.Object.Destroy(trainEffectObj);
+		}
+		yield return StartCoroutine(SteamLocomotiveRingLanding(parames));
+		yield return StartCoroutine(spMobAnaStart(damageSum));
+		SetPhaseSts(PHASE_STS.TURNEND);
+	}
+
 	private IEnumerator SteamLocomotiveAttackJump(SteamLocomotiveModelParames _parames)
 	{
 		yield return YieldInstructionCache.WaitForFixedUpdate;

@@ -198,17 +198,17 @@ public partial class SeqBattle : UIBase
         {
             if(isNotPvpMode)
             {
-                yield return StartCoroutine(StageDataManager.Instance.GetSetHeroChrAtlas());
-                yield return StartCoroutine(StageDataManager.Instance.GetSetHeroIconTexture());
+                yield return StartCoroutine(StageDataManager.Instance.GetHerosdChrAtlas());
+                yield return StartCoroutine(StageDataManager.Instance.GetHeroIconTexture());
                 
                 // TotalRoundInt is filled only in non-PvP mode, matching the check that requires
                 // it to be non-zero only there.
-                StageDataManager.Instance.TotalRoundInt = StageDataManager.Instance.GetTotalRoundInt();
+                StageDataManager.Instance.GetSetRoundInt();
             }
             else
             {
-                yield return StartCoroutine(StageDataManager.Instance.GetSetHeroChrAtlasPvP());
-                yield return StartCoroutine(StageDataManager.Instance.GetSetHeroIconTexturePvP());
+                yield return StartCoroutine(StageDataManager.Instance.GetHerosdChrAtlasPvP());
+                yield return StartCoroutine(StageDataManager.Instance.GetHeroIconTexturePvP());
             }
         }
         yield break;

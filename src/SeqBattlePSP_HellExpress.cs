@@ -176,9 +176,9 @@ public partial class SeqBattle : UIBase{
 		yield return new WaitForEndOfFrame();
 		
 		// プライオリティ調整
-		_sklInfo.atkBall.SetPriority(entityListManager.PRIORITY.CHARACTER_TOP);
+		_sklInfo.atkBall.SetPriority(856);
 		// The attacker is drawn above the receiver while grabbing, and the smash swaps this order.
-		_sklInfo.rcvBall.SetPriority(entityListManager.PRIORITY.CHARACTER_TOP -4);
+		_sklInfo.rcvBall.SetPriority(852);
 		
 		// 移動子の掴み演出表示
 		_sklInfo.armObjectH.SetActive(true);
@@ -403,8 +403,8 @@ public partial class SeqBattle : UIBase{
 		_sklInfo.armObjectV.SetActive(false);
 		
 		// プライオリティ調整
-		_sklInfo.atkBall.SetPriority(entityListManager.PRIORITY.CHARACTER_TOP -4);
-		_sklInfo.rcvBall.SetPriority(entityListManager.PRIORITY.CHARACTER_TOP);
+		_sklInfo.atkBall.SetPriority(852);
+		_sklInfo.rcvBall.SetPriority(856);
 		
 		// 引き戻して……
 		yield return StartCoroutine(NORVIRIX.Fade.FloatFade(_t => {

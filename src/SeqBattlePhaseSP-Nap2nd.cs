@@ -17,7 +17,7 @@ public partial class SeqBattle : UIBase
 
         // アフターイメージON
         _sklInfo.AfterImageEffect.SetActive(true);
-        _sklInfo.AfterImageEffect.script.ChrImageSet(_sklInfo.atkBall);
+        _sklInfo.AfterImageEffect.script.ChrImageSet(_sklInfo.atkBall, "RopeWorkTowerBridge");
 
         SoundManagerUI.Instance.PlaySE(SeId.SE_159, 1f);
         

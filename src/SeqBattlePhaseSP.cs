@@ -225,8 +225,8 @@ public partial class SeqBattle : UIBase
         _sklInfo.atkBall._DispBossFire(true);
         _sklInfo.atkStatus.ShowLifeGaugeIfMyClientEnemy();
 
-        _sklInfo.atkStatus.clrStatusFlag(Status.BATTLE_STATUS.SPCANNON);
-        _sklInfo.rcvStatus.clrStatusFlag(Status.BATTLE_STATUS.TURNEND_ABBR);
+        _sklInfo.atkStatus.clrStatusFlag(ChrStatus.CHR_USESTS_SPPRI);
+        _sklInfo.rcvStatus.clrStatusFlag(ChrStatus.CHR_USESTS_FSTOP);
 
         if (isChrAlive(_sklInfo.rcvId))
         {
@@ -254,10 +254,10 @@ public partial class SeqBattle : UIBase
         var standWidth = _sklInfo.standWidth * _sklInfo.sideDirection;
         _sklInfo.atkStatus.setNowPos(_sklInfo.rcvPos + Vector3.right * standWidth);
         _sklInfo.atkBall.SetPos(_sklInfo.atkPos);
-        _sklInfo.atkStatus.setStatusFlag(Status.BATTLE_STATUS.SPCANNON);
+        _sklInfo.atkStatus.setStatusFlag(ChrStatus.CHR_USESTS_SPPRI);
         // These flags are set here and cleared in KamehameLockExit, so the two steps must always
         // run as a pair.
-        _sklInfo.rcvStatus.setStatusFlag(Status.BATTLE_STATUS.TURNEND_ABBR);
+        _sklInfo.rcvStatus.setStatusFlag(ChrStatus.CHR_USESTS_FSTOP);
         var rotAngle = KMO_TURN_ROT * _sklInfo.sideDirection;
         yield return StartCoroutine(NORVIRIX.Fade.FloatFade((_t) =>
         {

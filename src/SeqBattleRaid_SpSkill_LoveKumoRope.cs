@@ -50,7 +50,7 @@ public partial class SeqBattle {
 
 		yield return StartCoroutine(LoveKumoRopeThrowHeart(_spInfo));
 		yield return StartCoroutine(LoveKumoRopeFascinateMove(_spInfo));
-		yield return StartCoroutine(LoveKumoRopeBlackOut(_spInfo));
+		yield return StartCoroutine(ExecKJ1Rope(_spInfo));
 		yield return StartCoroutine(LoveKumoRopeAttackStandby(_spInfo));
 		// The cut-in plays between the wind-up and the strike, and each step waits for the one
 		// before to finish.

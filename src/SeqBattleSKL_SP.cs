@@ -179,7 +179,7 @@ public partial class SeqBattle : UIBase
 
 		//強制アニメーション
 		_sklInfo.rcvStatus.SetCharaPat( NIKU_ENUMS.DISPPAT.DMAGE );
-		Coroutine rcvVibeCo = StartCoroutine( _sklInfo.rcvBall.SetCharaVibeTime( 0.5f ) );
+		Coroutine rcvVibeCo = StartCoroutine( _sklInfo.rcvBall.SetCharaVibeTime( 0.3f, 0.5f ) );
 
 		// Receiver and attacker tilt to mirrored angles chosen by targetRingLeftFlg;
 		// ManjiKatameAtkRollingKick starts its spin from these same values, so both places must
@@ -206,8 +206,8 @@ public partial class SeqBattle : UIBase
 		// Both characters shake for the same 0.7 s and the step ends only when both shakes have
 		// finished.
 		List<Coroutine> coList = new List<Coroutine>();
-		coList.Add( StartCoroutine( _sklInfo.atkBall.SetCharaVibeTime( 0.7f ) ) );
-		coList.Add( StartCoroutine( _sklInfo.rcvBall.SetCharaVibeTime( 0.7f ) ) );
+		coList.Add( StartCoroutine( _sklInfo.atkBall.SetCharaVibeTime( 0.3f, 0.7f ) ) );
+		coList.Add( StartCoroutine( _sklInfo.rcvBall.SetCharaVibeTime( 0.3f, 0.7f ) ) );
 		yield return this.WaitForCoroutineGroup( coList );
 	}
 
@@ -220,8 +220,8 @@ public partial class SeqBattle : UIBase
 		// Two small hits go through BKUP_SP_UpdateDmage before the final hit; coList is cleared on
 		// each pass so WaitForCoroutineGroup only waits on that pass's shakes.
 		while( damageNum < 2 ){
-			coList.Add( StartCoroutine( _sklInfo.atkBall.SetCharaVibeTime( 0.7f ) ) );
-			coList.Add( StartCoroutine( _sklInfo.rcvBall.SetCharaVibeTime( 0.7f ) ) );
+			coList.Add( StartCoroutine( _sklInfo.atkBall.SetCharaVibeTime( 0.3f, 0.7f ) ) );
+			coList.Add( StartCoroutine( _sklInfo.rcvBall.SetCharaVibeTime( 0.3f, 0.7f ) ) );
 			yield return this.WaitForCoroutineGroup( coList );
 
 			Beltelio.Singleton<SoundManagerUI>.Instance.PlaySE( SeId.SE_30 );

@@ -254,15 +254,17 @@ public partial class SeqBattle
         // ダメージ
         execInfo.OtherRcv.ForEach((chrid) =>
         {
-            execInfo.totalDamage += (int)ACTUAL_SP_UpdateDamageWithAddStatus(chrid, execInfo.skillUseId, 0, 0 , NIKU_ENUMS.HIT_COUNT_TYPE.LAST);
-            SetHitDmagePos(chrid, execInfo.skillUseId);
+            int dmg = (int)ACTUAL_SP_UpdateDamageWithAddStatus(chrid, execInfo.skillUseId, 0, 0 , NIKU_ENUMS.HIT_COUNT_TYPE.LAST);
+            execInfo.totalDamage += dmg;
+            SetHitDmagePos(chrid, execInfo.skillUseId, dmg);
         });
 
         yield return this.WaitForFixedSeconds(0.3f);
         yield return _FinishingDeathCross_DeathCrossAttack(execInfo);
 
-        execInfo.totalDamage += (int)ACTUAL_SP_UpdateDamageWithAddStatus(execInfo.rcvMainId, execInfo.skillUseId, 0, 0, NIKU_ENUMS.HIT_COUNT_TYPE.LAST);
-        SetHitDmagePos(execInfo.rcvMainId, execInfo.skillUseId);
+        int mainDmg = (int)ACTUAL_SP_UpdateDamageWithAddStatus(execInfo.rcvMainId, execInfo.skillUseId, 0, 0, NIKU_ENUMS.HIT_COUNT_TYPE.LAST);
+        execInfo.totalDamage += mainDmg;
+        SetHitDmagePos(execInfo.rcvMainId, execInfo.skillUseId, mainDmg);
 
         // 総ダメージ
         yield return StartCoroutine(spMobAnaStart(execInfo.totalDamage));

@@ -132,7 +132,7 @@ public partial class SeqBattle : UIBase
         SoundManagerUI.Instance.PlaySE(SeId.SE_26);
         // The glow coroutine keeps running while the shine line is switched on 0.3 seconds in; it
         // is awaited only afterwards.
-        Coroutine co = execInfo.glowEfc.script.Glow();
+        Coroutine co = execInfo.glowEfc.script.Glow(1f);
 
         yield return this.WaitForFixedSeconds(0.3f);
 

@@ -195,8 +195,8 @@ public partial class SeqBattle{
 		OneArmedShoulderThrowAllEffectsOnOff(true, _sklInfo.atkId);
         // Clears the OUT flag set on the attacker during the throw and the DASH flag set on the
         // receiver.
-        _sklInfo.atkStatus.clrStatusFlag( (ulong)SimpleStatus.FLAG_EX.OUT );
-        _sklInfo.rcvStatus.clrStatusFlag( (ulong)SimpleStatus.FLAG_EX.DASH );
+        _sklInfo.atkStatus.clrStatusFlag( ChrStatus.CHR_USESTS_NONPRI );
+        _sklInfo.rcvStatus.clrStatusFlag( ChrStatus.CHR_USESTS_HIGHPRI );
 
         if(isChrAlive(_sklInfo.rcvId))
         {
@@ -246,7 +246,7 @@ public partial class SeqBattle{
                 _sklInfo.atkStatus.setNowPos( NikuEase.Lerp( stAtkPos, edAtkPos, t, NikuEase.EASING.Linear ) ); 
             }, 0.1f ) );
         // DASH is set after the approach move, not before.
-        _sklInfo.atkStatus.setStatusFlag( (ulong)SimpleStatus.FLAG_EX.DASH );
+        _sklInfo.atkStatus.setStatusFlag( ChrStatus.CHR_USESTS_HIGHPRI );
         _sklInfo.rcvStatus.SetCharaPat( NIKU_ENUMS.DISPPAT.DMAGE );
 
         // カメラが動き終わるまで待つ
@@ -335,9 +335,9 @@ public partial class SeqBattle{
 
         // The attacker's DASH flag is handed over to the receiver, and the attacker is marked OUT
         // until Exit.
-        _sklInfo.atkStatus.clrStatusFlag( (ulong)SimpleStatus.FLAG_EX.DASH );
-        _sklInfo.atkStatus.setStatusFlag( (ulong)SimpleStatus.FLAG_EX.OUT );
-        _sklInfo.rcvStatus.setStatusFlag( (ulong)SimpleStatus.FLAG_EX.DASH );
+        _sklInfo.atkStatus.clrStatusFlag( ChrStatus.CHR_USESTS_HIGHPRI );
+        _sklInfo.atkStatus.setStatusFlag( ChrStatus.CHR_USESTS_NONPRI );
+        _sklInfo.rcvStatus.setStatusFlag( ChrStatus.CHR_USESTS_HIGHPRI );
 
         // ダッシュして向きを変える
         stRcvPos = _sklInfo.rcvPos;
