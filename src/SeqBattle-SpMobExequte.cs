@@ -77,8 +77,8 @@ public partial class SeqBattle : UIBase
 	IEnumerator _AlagnaClutch_ResetPriority(AlagnaClutchExecutionData execData)
 	{
 		SortFlag = true;
-		execData.atkStatus.clrStatusFlag(GlobalVariables.CHARACTER_STATUS_FLAG.COMMON_PRIORITY);
-		execData.rcvStatus.clrStatusFlag(GlobalVariables.CHARACTER_STATUS_FLAG.COMMON_PRIORITY);
+		execData.atkStatus.clrStatusFlag(ChrStatus.CHR_USESTS_EXPRI);
+		execData.rcvStatus.clrStatusFlag(ChrStatus.CHR_USESTS_EXPRI);
 		yield return YieldInstructionCache.WaitForFixedUpdate;
 	}
 
@@ -656,7 +656,7 @@ public partial class SeqBattle : UIBase
 		//1ターン目のスキルでダウンしたキャラにトキメキsetdown判定
 		if (isDownDead(_params.rcvId))
 		{
-			_params.rcvStatus.setStatusFlag(GlobalVariables.CHARACTER_STATUS_FLAG.DEAD_TOKIMEKI);
+			_params.rcvStatus.setStatusFlag(ChrStatus.CHR_USESTS_DOWNDEAD);
 		}
 
 		// Result goes back through the callback because a coroutine cannot return a value.

@@ -153,7 +153,7 @@ public partial class SeqBattle : UIBase
 		}
 
 		// _rcvの弱体化判定
-		if (this._isHitWeakComboType( cb_type ) && this._ChkHitWeakProc(_rcvId, _checkPos, _checkSize, hitCheckWithWeakPointState:false, hitcheckEnableCounter:hit_enableflag) )
+		if (this._isHitWeakComboType( cb_type ) && this._ChkHitWeakProc(_rcvId, _checkPos, _checkSize, false, hit_enableflag) )
 		{
 			_isHitWeak = true;
 			_weekHitIdSet.Add(_rcvId);
@@ -408,7 +408,7 @@ public partial class SeqBattle : UIBase
 
 		// 中弾の無視:弱体化判定
 		var hit_enableflag = !_execInfo.weakHitChrIdSet.Contains( _rcvId );
-		if (this._isHitWeakComboType( cb_type ) && Instance._ChkHitWeakProc( _rcvId, _checkPos, _x, hitCheckWithWeakPointState:false, hitcheckEnableCounter:hit_enableflag ) )
+		if (this._isHitWeakComboType( cb_type ) && Instance._ChkHitWeakProc( _rcvId, _checkPos, _x, false, hit_enableflag ) )
 		{
 			_isHitWeak = true;
 			_execInfo.weakHitChrIdSet.Add( _rcvId );
@@ -490,7 +490,7 @@ public partial class SeqBattle : UIBase
 		var hit_enableflag = !_weekHitIdSet.Contains(_rcvId);
 
 		// _rcvの弱体化判定
-		if (this._isHitWeakComboType( cb_type ) && this._ChkHitWeakProc(_rcvId, _checkPos, _checkSize, hitCheckWithWeakPointState:false, hitcheckEnableCounter: hit_enableflag) )
+		if (this._isHitWeakComboType( cb_type ) && this._ChkHitWeakProc(_rcvId, _checkPos, _checkSize, false, hit_enableflag) )
 		{
 			_isHitWeak = true;
 			_weekHitIdSet.Add(_rcvId);

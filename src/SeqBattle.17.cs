@@ -29,7 +29,7 @@ public partial class SeqBattle : UIBase
         // isCrtl is set by GetComboDmage and passed on so the hit effect can show a critical hit.
         int nDmage = (int)GetComboDmage(atkStatus.chrid, rcvInfo.RcvStatus.chrid, ref isCrtl);
         //速度半減
-        _SetSpeedDownStatus(rcvInfo.RcvStatus.chrid, (int)SPEED_DOWN_EFFECT.COMBO, 0.5f);
+        _SetSpeedDownStatus(rcvInfo.RcvStatus.chrid, 1, 0.5f);
         //ヒットエフェクト
         SetComboHitEffect(atkStatus.chrid, rcvInfo.RcvStatus.chrid, rcvInfo.RcvStatus.nowpos2, isCrtl, rcvInfo.RcvStatus);
         //--多段ヒットターゲット     

@@ -692,7 +692,7 @@ public partial class SeqBattle : UIBase
 
                 if ((IsHitAround == true) && (!HitManager.chkHit(atkStatus.chrid, cd.chrid)))
                 {
-                    hitInfos.Add(new SimpleHitInformation { RcvStatus = cd, isWeakHit = false });
+                    hitInfos.Add(new SimpleHitInformation(cd, false));
                 }
             }
         );

@@ -100,9 +100,9 @@ public partial class SeqBattle : UIBase
         SetSpFilterOFF();
 
         //フィルター解除
-        for(int i = 0; i < BattleUtility.MAX_CHARACTOR; i++)
+        for(int i = 0; i < CHARA_MAX; i++)
         {
-            // ChrList may hold fewer entries than MAX_CHARACTOR, so out-of-range slots are skipped
+            // ChrList may hold fewer entries than CHARA_MAX, so out-of-range slots are skipped
             // rather than indexed.
             if( G_Ring.ChrList.Count > i )
             {
@@ -132,7 +132,7 @@ public partial class SeqBattle : UIBase
     private bool _WaitOverBodyEndCommon()
     {
         // Returns true while any over-body state other than NONE is active.
-        if( (AuthModel.PlayData.over_bodysts)  == OverBodyState.NONE )    { return false; }
+        if( (AuthModel.PlayData.over_bodysts)  == (int)ANIMATIONOVER_STS.NONE )    { return false; }
         return true;
     }
 
@@ -890,7 +890,7 @@ public partial class SeqBattle : UIBase
     {
         // Invalid ids, summoned characters and characters that cannot act all return 0, meaning no
         // wall was hit.
-        if( _id < 0 || _id >= BattleUtility.MAX_CHARACTOR )                 { return 0;     }                     //IDが不正
+        if( _id < 0 || _id >= CHARA_MAX )                 { return 0;     }                     //IDが不正
 
         //召喚キャラは壁にめり込みが発生するため判定対象外
         if (GetChrStatus(_id).chkSummonsChara() == true)
@@ -988,7 +988,7 @@ public partial class SeqBattle : UIBase
             tmpBall.setNowPos( new UnityEngine.Vector3( tmpPosX , tmpPosY , tmpBall.nowpos.z ) , true );
             if( tmpBall.setMoveDir( movedir ) )
             {
-                G_instance.G_ChrBall[ tmpBall.getChrid() ].ChgChrDir( (int)tmpBall.getDispDir() );
+                G_instance.G_ChrBall[ tmpBall.getChrid() ].ChgChrDir( tmpBall.getDispDir() );
             }
         }
         // Returns the bitmask of the walls hit, with one bit per NIKUDIR value.

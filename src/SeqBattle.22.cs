@@ -447,7 +447,7 @@ public partial class SeqBattle : UIBase
                 }
 
                 //連打中のチャラは除外
-                if (charaStatus.chkComboUse() == false && ChkWallBound(charaStatus.getChrid(), false, true, NIKU_ENUMS.NIKUDIR.NONE) != NIKU_ENUMS.NIKUDIR.NONE)
+                if (charaStatus.chkComboUse() == false && ChkWallBound(charaStatus.getChrid(), false, true, NIKU_ENUMS.NIKUDIR.NONE) != 0)
                 {
                     isStackRefresh = true;
                     fl = true;
@@ -956,7 +956,7 @@ public partial class SeqBattle : UIBase
         bool result = false;
 
         // スペシャル能力あり && 特殊攻撃専用行動
-        if (spabl != EnemyTrapData.Type.None && StageDataManager.Instance.G_EnemyAttackAction == EnemyData.AttackAction.Unique)
+        if (spabl != EnemyTrapData.Type.None && StageDataManager.Instance.G_EnemyAttackAction == AttackAction.Unique)
         {
             result = true;
         }
@@ -998,7 +998,7 @@ public partial class SeqBattle : UIBase
                 {
                     continue;
                 }
-                if (SeqBattle.ChkActionDisabledStatus(i))
+                if (this.ChkActionDisabledStatus(i))
                 {
                     continue;
                 }

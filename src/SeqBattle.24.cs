@@ -45,7 +45,7 @@ public partial class SeqBattle : UIBase
 				// cleared only in the else branch below, when the character leaves the radius.
 				if (_exObj.G_HitThroughFlg) continue;              // この場で判定を無視しない場合、有効範囲内からでても当たり判定があるため通り抜けられない
 
-				if ( ChkExobjAnti( _id , _objtype ,ref _Aantif , true ) ){
+				if ( _isAntiGimmick( _id , _objtype ,ref _Aantif , true ) ){
 					if( _Aantif ){
 						ExtendTrapDataClasses.GetParam (_objtype).SetAnimeAnti (_exObj, _id);
 					}
@@ -154,7 +154,7 @@ public partial class SeqBattle : UIBase
 					HitManager.clrHit(_chkchrid, _exid);
 
 				}else{
-					if( ChkExobjAnti( _chkchrid, _objtype ,ref _Aantif , true ) ){
+					if( _isAntiGimmick( _chkchrid, _objtype ,ref _Aantif , true ) ){
 						if( _Aantif ){
 							ExtendTrapDataClasses.GetParam (_objtype).SetAnimeAnti (_exObj, _chkchrid);
 						}
@@ -841,8 +841,8 @@ public partial class SeqBattle : UIBase
 		// Modes 1 and 3 only add to the receiver's running skill-damage total and leave team life
 		// untouched. Only modes 0 and 2 reduce a life bar.
 		if( _sklmode == 1 || _sklmode == 3){
-			int	_skldmage = G_Ring.ChrList[ _rcvid ].getSklDmage();
-			G_Ring.ChrList[ _rcvid ].setSklDmage( _dmage + _skldmage );
+			int	_rcvskldmage = G_Ring.ChrList[ _rcvid ].getSklDmage();
+			G_Ring.ChrList[ _rcvid ].setSklDmage( _dmage + _rcvskldmage );
 		}else{
 			if (isPvpMode) {
                 if (!_gimicf || (_gimicf && ChkTeamDefence(_rcvid) )) {

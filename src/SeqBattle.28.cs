@@ -579,7 +579,7 @@ public partial class SeqBattle : UIBase
 						// character moves instead.
 						if (nRefObjId == G_Ring.GetBossSlotL()) {
 							// 同値とボス側は無視する
-							NikuUtil.Swap(ref nOtObjId, ref nRefObjId);
+							(nOtObjId, nRefObjId) = (nRefObjId, nOtObjId);
 						}
 
 						if (nOtObjId != -1 && nRefObjId != -1) {
@@ -608,7 +608,7 @@ public partial class SeqBattle : UIBase
 						}
 						if (nRefObjId == G_Ring.GetBossSlotL()) {
 							// 同値とボス側は無視する
-							NikuUtil.Swap(ref nOtObjId, ref nRefObjId);
+							(nOtObjId, nRefObjId) = (nRefObjId, nOtObjId);
 						}
 
 						if (nOtObjId != -1 && nRefObjId != -1) {

@@ -416,6 +416,75 @@ public partial class SeqBattle : UIBase
         }
     }
 
+    /// <summary>
+    /// The rotor flashes six rounds of hits on every target within its area, then each target takes
+    /// its damage once; the main target counts the skill's own hits, the others three.
+    /// </summary>
+    private IEnumerator _Siberian_ApacheAreaDamage(ChrStatus MySts, ChrStatus EnSts, int skillDamage, int skillRank)
+    {
+        Coroutine onomatopeCoroutine = null;
+        // The rotor visual and its sound words are optional; hits and damage run without them.
+        if (this._siberianMainSkillEffect != null)
+        {
+            var rotorEffect = this._siberianMainSkillEffect.GetComponent<SiberianTaruranaApache>();
+            rotorEffect.StartAttackRotor();
+            onomatopeCoroutine = StartCoroutine(this._Siberian_PlayOnomatope(MySts));
+        }
+        float hitArea = 70;
+        if (this._siberianMainRotorHitArea.ContainsKey(skillRank))
+        {
+            hitArea = this._siberianMainRotorHitArea[skillRank];
+        }
+        Vector3 rotorPos = MySts.nowpos;
+        if (this._siberianMainSkillEffect != null)
+        {
+            // The hit test is centred on the rotor, not on the user's piece.
+            rotorPos += this._siberianMainSkillEffect.transform.localPosition;
+        }
+        List<int> hitIdList = new List<int>();
+        for (int chrIndex = 0; chrIndex < 20; chrIndex++)
+        {
+            ChrStatus chrStatus = G_Ring.ChrList[chrIndex];
+            if (!chrStatus.isTargetChr())
+            {
+                continue;
+            }
+            float hitRange = hitArea + chrStatus.sizeH;
+            if (!NikuMath.ChkHitPosition(rotorPos.x, rotorPos.y, chrStatus.nowpos.x, chrStatus.nowpos.y, hitRange))
+            {
+                continue;
+            }
+            hitIdList.Add(chrIndex);
+        }
+        G_BoundEffect.SetBoundEndless(10);
+        for (int hitCount = 0; hitCount < 6; hitCount++)
+        {
+            foreach (int hitId in hitIdList)
+            {
+                ChrStatus hitStatus = G_Ring.ChrList[hitId];
+                // Each flash is jittered within 30 units of the target's centre.
+                _SetSkillHitEffect(G_SklUseID, hitId, (Vector2)(hitStatus.nowpos + (Vector3)UnityEngine.Random.insideUnitCircle * 30f), 0.25f, false, false, MySts, 1f, 1f, false);
+                SoundManagerUI.Instance.PlaySE(SeId.SE_20, 1f);
+                G_ChrBall[hitId].ChgChrFace(NIKU_ENUMS.DISPPAT.DMAGE);
+            }
+            yield return this.WaitForFixedSeconds(0.1f);
+            hitIdList.ForEach(id => G_ChrBall[id].ChgChrFace(NIKU_ENUMS.DISPPAT.WAIT));
+            yield return this.WaitForFixedSeconds(0.1f);
+        }
+        G_BoundEffect.SetBoundFinish();
+        foreach (int damageId in hitIdList)
+        {
+            int hitNum = (damageId == G_SklHitID) ? -1 : 3;
+            int damage = (int)ACTUAL_SP_UpdateDmage(damageId, G_SklUseID, skillDamage, hitNum, NIKU_ENUMS.HIT_COUNT_TYPE.LAST);
+            SetHitDmagePos(damageId, G_SklUseID, damage, false, false, true);
+            this._siberianTotalDamage += damage;
+        }
+        if (onomatopeCoroutine != null)
+        {
+            StopCoroutine(onomatopeCoroutine);
+        }
+    }
+
     private IEnumerator _Siberian_PlayOnomatope(ChrStatus MyStatus)
     {
         // およそ半径200くらい中心位置を振動させる

@@ -402,6 +402,57 @@ public partial class SeqBattle : UIBase
     }
 
     /// <summary>
+    /// SP演出「シングデモリションウェイブ」の演出: the hit foes shake while the sound words pop up
+    /// with the loop sound, then the wave stops and the shakes are awaited.
+    /// </summary>
+    /// <param name="_sklInfo"> スキル情報 </param>
+    private IEnumerator SingDemolitionWavePlayEffect(SingDemolitionWaveInfo _sklInfo)
+    {
+        yield return YieldInstructionCache.WaitForFixedUpdate;
+
+        List<Coroutine> shakeList = new List<Coroutine>();
+        foreach (ChrStatus hitChara in _sklInfo.hitCharaList) {
+            shakeList.Add(StartCoroutine(_SingDemolitionWaveEnemyShake(hitChara)));
+        }
+        // Skill types other than the three listed keep one sound word and no loop sound.
+        int onomatopoeiaCount = 1;
+        SeId loopSe = SeId.None;
+        switch (G_SkillType1) {
+        case SpecialData.Type.SingDemolitionWave:
+            loopSe = SeId.SE_133;
+            onomatopoeiaCount = 4;
+            break;
+        case SpecialData.Type.TraumaVoiceDial:
+            loopSe = SeId.SE_155;
+            onomatopoeiaCount = 1;
+            break;
+        case SpecialData.Type.SparklingFlash:
+            loopSe = SeId.SE_133;
+            onomatopoeiaCount = 1;
+            break;
+        }
+        SoundManagerUI.Instance.PlayLoopSE(loopSe);
+        for (int onomatopoeiaIndex = 0; onomatopoeiaIndex < onomatopoeiaCount; onomatopoeiaIndex++) {
+            float posX = (float)NikuMath.GetRandF(100f, JRS_RCVSTAND_X);
+            float posY = (float)NikuMath.GetRandF(140f, 60f);
+            _StartSkillOnomatopoeia(_sklInfo.atkId, posX, posY, false, 1.0f, 1.0f);
+            yield return this.WaitForFixedSeconds(KUMO_SPD_WAIT);
+        }
+        // The bound and the wave stop as soon as the last sound word is out.
+        G_BoundEffect.SetBoundFinish();
+        if (_sklInfo.effectScript != null) {
+            _sklInfo.effectScript.AnimationStop();
+        }
+        // For TraumaVoiceDial the loop sound keeps playing 1.5 s longer.
+        if (G_SkillType1 == SpecialData.Type.TraumaVoiceDial) {
+            yield return this.WaitForFixedSeconds(1.5f);
+        }
+        SoundManagerUI.Instance.StopLoopSE();
+        yield return this.WaitForCoroutineGroup(shakeList);
+        yield return this.WaitForFixedSeconds(2.4f);
+    }
+
+    /// <summary>
     /// 敵がプルプルする演出
     /// </summary>
     /// <param name="hitChrStatus"> 対象の敵 </param>
@@ -822,6 +873,88 @@ public partial class SeqBattle : UIBase
         chrList.ForEach(aChrStatus => {
             aChrStatus.chrBall.ChgChrIdleON();
         });
+    }
+
+    /// <summary>
+    /// 集まる: the caught foes are pulled up on either side of the user and held there.
+    /// </summary>
+    IEnumerator _PhaseSP_CalamityCrossHoldMotion(ChrStatus myStatus,
+        List<ChrStatus> hitChrList, List<ChrStatus> chrList)
+    {
+        yield return YieldInstructionCache.WaitForFixedUpdate;
+
+        myStatus.SetCharaPat(NIKU_ENUMS.DISPPAT.WAIT);
+        myStatus.chrBall.SetOffsetRotZ(0f, false);
+        G_Ring.ChrList.ForEach(aChrStatus => aChrStatus.setMoveSpd(0));
+        Beltelio.Singleton<SoundManagerUI>.Instance.PlaySE(SeId.SE_30, 1.0f);
+
+        // The first foe goes to the user's left and the second to its right, a little above it.
+        List<Vector3> startPosList = hitChrList.Select(aChrStatus => aChrStatus.nowpos).ToList();
+        List<Vector3> endPosList = hitChrList.Select((aChrStatus, index) =>
+            myStatus.nowpos
+            + ((index == 0) ? Vector3.left : Vector3.right) * ((myStatus.sizeH + aChrStatus.sizeH) * 0.8f)
+            + Vector3.up * (myStatus.sizeH * 0.5f)).ToList();
+        hitChrList.ForEach(aChrStatus => {
+            aChrStatus.SetCharaPat(NIKU_ENUMS.DISPPAT.DMAGE);
+            aChrStatus.setStatusFlag(134217728ul);
+        });
+
+        yield return StartCoroutine(NORVIRIX.Fade.FloatFade(_t => {
+            for (int i = 0; i < hitChrList.Count; i++) {
+                Vector3 movePos = NikuEase.Lerp(startPosList[i], endPosList[i], _t, NikuEase.EASING.QuadOut);
+                hitChrList[i].setNowPos(movePos, false);
+            }
+        }, 0.3f));
+
+        yield return this.WaitForFixedSeconds(0.3f);
+    }
+
+    /// <summary>
+    /// 落とす: the user and the held foes leap up together and crash down onto the user's spot.
+    /// </summary>
+    IEnumerator _PhaseSP_CalamityCrossDropMotion(ChrStatus myStatus,
+        List<ChrStatus> hitChrList, List<ChrStatus> chrList)
+    {
+        yield return YieldInstructionCache.WaitForFixedUpdate;
+
+        Vector2 jumpOffset = Vector2.up * 150f;
+        yield return StartCoroutine(NORVIRIX.Fade.FloatFade(_t => {
+            chrList.ForEach(aChrStatus => aChrStatus.chrBall.SetOffsetPos(NikuEase.Lerp(Vector2.zero, jumpOffset, _t, NikuEase.EASING.QuadOut)));
+        }, 0.25f));
+
+        // The foes fall onto the user's head position, crossing over it.
+        Vector3 hitPos = myStatus.nowpos + Vector3.up * (myStatus.sizeH * 0.5f);
+        List<Vector3> startPosList = hitChrList.Select(aChrStatus => aChrStatus.nowpos).ToList();
+        yield return StartCoroutine(NORVIRIX.Fade.FloatFade(_t => {
+            chrList.ForEach(aChrStatus => aChrStatus.chrBall.SetOffsetPos(NikuEase.Lerp(jumpOffset, Vector2.zero, _t, NikuEase.EASING.QuadIn)));
+            for (int i = 0; i < hitChrList.Count; i++) {
+                hitChrList[i].setNowPos(NikuEase.Lerp(startPosList[i], hitPos, _t, NikuEase.EASING.QuadIn), false);
+            }
+        }, 0.15f));
+    }
+
+    /// <summary>
+    /// 復帰演出: surviving foes hop back up, the user returns to its waiting pose.
+    /// </summary>
+    IEnumerator _CalamityCrossRestore(ChrStatus myStatus,
+        List<ChrStatus> hitChrList, List<ChrStatus> chrList)
+    {
+        yield return YieldInstructionCache.WaitForFixedUpdate;
+
+        List<Coroutine> coList = new List<Coroutine>();
+        hitChrList.FindAll(aChrStatus => aChrStatus.isEnemyAlive).ForEach(aChrStatus => {
+            aChrStatus.SetCharaPat(NIKU_ENUMS.DISPPAT.WAIT);
+            aChrStatus.chrBall.SetOffsetRotZ(0f, false);
+            // Each foe lands one combined size away from the user, on its own side.
+            Vector2 side = (aChrStatus.nowpos.x < myStatus.nowpos.x) ? Vector2.left : Vector2.right;
+            aChrStatus.chrBall.SetCommonJumpTurnTo(myStatus.nowpos2 + side * (myStatus.sizeH + aChrStatus.sizeH), 40, 3, 0, 0);
+            coList.Add(StartCoroutine(aChrStatus.chrBall.WaitForConfReady()));
+        });
+        myStatus.SetCharaPat(NIKU_ENUMS.DISPPAT.WAIT);
+        myStatus.chrBall.SetCommonJumpTurnTo(myStatus.nowpos, 40, 3, 0, 0);
+        coList.Add(StartCoroutine(myStatus.chrBall.WaitForConfReady()));
+
+        yield return this.WaitForCoroutineGroup(coList);
     }
 
     int _CalamityCrossDamage (ChrStatus myStatus,

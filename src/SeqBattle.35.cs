@@ -455,6 +455,23 @@ public partial class SeqBattle : UIBase	//BattleProc SeqBattle
         return _tmpgo;
     }
 
+    private IEnumerator _bc_e_HitDamege()
+    {
+        yield return YieldInstructionCache.WaitForFixedUpdate;
+        // With no hit ids the wait is skipped.
+        if (ns_hit_ids.Count > 0)
+        {
+            yield return this.WaitForFixedSeconds(0.75f);
+            foreach (var hitPair in ns_hit_ids)
+            {
+                // The stored value is the weak-hit flag of that character's hit.
+                _SetSkillHitEffect(G_SklUseID, hitPair.Key, (Vector2)G_Ring.ChrList[hitPair.Key].nowpos, 0.25f, false, hitPair.Value, G_Ring.ChrList[G_SklUseID], 1.0f, 1.0f, false);
+                ACTUAL_SP_UpdateDmage(hitPair.Key, G_SklUseID, 0, 0, NIKU_ENUMS.HIT_COUNT_TYPE.LAST);
+                SetHitDmagePos(hitPair.Key, G_SklUseID, G_Ring.ChrList[hitPair.Key].getSklDmage(), false, false, true);
+            }
+        }
+    }
+
     private void _bc_e_EnemyCleanup()
     {
         if (ns_hit_ids.Count > 0)

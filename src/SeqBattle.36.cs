@@ -58,18 +58,18 @@ public partial class SeqBattle : UIBase
 		yield return StartCoroutine(receiverBall.WaitForConfReady());
 
 		G_BoundEffect.SetBoundEx(
-			strength: 40.0f,
-			time: 0.5f, 
-			isVibe: false, 
-			cnt: 15, 
-			useProtect: false);
+			40.0f,
+			0.5f, 
+			false, 
+			15, 
+			false);
 		GimicManager.Instance.SetGimicPrefab(
-			x: receiverSts.nowpos.x,
-			y: receiverSts.nowpos.y,
-			gimicObjID: GimicManager.GIMIC_OBJ_ID.CRACK,
-			scale: 5.0f,
-			animationSpeed: 1.0f,
-			scaleDecay: 1.0f
+			receiverSts.nowpos.x,
+			receiverSts.nowpos.y,
+			GimicManager.GIMIC_OBJ_ID.CRACK,
+			5.0f,
+			1.0f,
+			1.0f
 		);
 		HitStop.Instance.SetHitStop(G_SklUseID, NIKU_ENUMS.HITTYPE.SKILL);
 		if (ChkMyClientEnemy(G_SklUseID)) {
@@ -115,9 +115,9 @@ public partial class SeqBattle : UIBase
 		// ダメージ計算.
 		totalDamage = (int)ACTUAL_SP_UpdateDmage(
 			G_SklHitID, G_SklUseID,
-			_skldmage: skillDamage,
-			_speffct: -1,
-			_hittype: NIKU_ENUMS.HIT_COUNT_TYPE.LAST);
+			skillDamage,
+			-1,
+			NIKU_ENUMS.HIT_COUNT_TYPE.LAST);
 
 		bool isBossDefeated = false;
 		var receiverHp = receiverSts.getHitpoint();

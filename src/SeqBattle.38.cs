@@ -28,9 +28,8 @@ public partial class SeqBattle
 		Beltelio.Singleton<SoundManagerUI>.Instance.PlaySE (SeId.SE_28, 1.0f);
 		_StartSkillOnomatopoeia (G_SklHitID, 30, 50, false);
 		SetCharaPat (G_SklHitID, NIKU_ENUMS.DISPPAT.DMAGE);
-		// The user's status is passed as dmghaneru, so the hit effect gets the attacker as well as
-		// the target.
-		_SetSkillHitEffect (G_SklUseID, G_SklHitID, EnSts.nowpos, 0.25f, false, tmpweak, dmghaneru: G_Ring.ChrList [G_SklUseID]);
+		// The user's status is passed, so the hit effect gets the attacker as well as the target.
+		_SetSkillHitEffect (G_SklUseID, G_SklHitID, EnSts.nowpos, 0.25f, false, tmpweak, G_Ring.ChrList [G_SklUseID]);
 		// Gauges are shown again only for characters that ChkMyClientEnemy accepts, which matches
 		// where they were hidden before the sequence.
 		if (ChkMyClientEnemy (G_SklUseID)) {
@@ -532,7 +531,7 @@ public partial class SeqBattle
 		GimicManager.Instance.SetGimicPrefab (sklInfo.rcvStatus.nowpos.x, sklInfo.rcvStatus.nowpos.y, GimicManager.GIMIC_OBJ_ID.CRACK, 5, 1, 1, null);
 		G_BoundEffect.SetBoundEx ((double)40, 0.5f, false, 15, false);
 		_StartSkillOnomatopoeia (G_Ring.G_PhaseID, 30, 50, false);
-		_SetSkillHitEffect (G_SklUseID, G_SklHitID, G_Ring.ChrList [G_SklHitID].nowpos, 0.25f, false, false, dmghaneru: G_Ring.ChrList[G_SklUseID]);
+		_SetSkillHitEffect (G_SklUseID, G_SklHitID, G_Ring.ChrList [G_SklHitID].nowpos, 0.25f, false, false, G_Ring.ChrList[G_SklUseID]);
 		yield return this.WaitForFixedSeconds (0.3f);
 	}
 
@@ -602,6 +601,25 @@ public partial class SeqBattle
 
 		// Slam anime and running
 		yield return StartCoroutine (sklInfo.rcvBall._ChrBallSub_BoundAnime(4, (sklInfo.rcvChrSize * 0.4f)));
+	}
+
+	IEnumerator PhaseHaitenDengakuExit (HaitenDengakuInfo sklInfo)
+	{
+		// Every piece's move speed is zeroed first, so nothing keeps sliding once the turn is handed off.
+		foreach (ChrStatus chr in G_Ring.ChrList) {
+			chr.setMoveSpd (0d);
+		}
+		// The jump back to idle is only played when the hit character is still a valid target.
+		if (isTargetChr (G_SklHitID)) {
+			SetCharaPat (G_SklHitID, NIKU_ENUMS.DISPPAT.WAIT);
+			sklInfo.rcvBall.SetCommonJumpTurn (sklInfo.rcvStatus.nowpos2, sklInfo.rcvStatus.nowpos2, sklInfo.rcvChrSize, 5f, 90f, 0f, 0);
+		}
+		_DispSpChrEffectJump (true, new int[] { G_SklUseID });
+		sklInfo.atkBall.ChgChrIdleON ();
+		sklInfo.rcvBall.ChgChrIdleON ();
+		RingCamera.ZoomOUT (0.25f);
+		yield return this.WaitForFixedSeconds (0.5f);
+		SetPhaseSts (PHASE_STS.TURNEND);
 	}
 
 	// Clamp the position into Ring area

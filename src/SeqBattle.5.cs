@@ -6,9 +6,6 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 
-using CashCounter = NIKU_ENUMS.CASH_COUNTER;
-using SmashType   = ChrStatus.SMASH_TYPE;
-
 /// <summary>
 /// バトルシーケンス
 /// </summary>
@@ -896,8 +893,8 @@ public partial class SeqBattle : UIBase
 			AnotherEffectsDispOnOff(
 									false,
 									new List<int>{ _hitid },
-									_ChkBossFlag: true,
-									_ChkOtherEffectFlag: false
+									true,
+									false
 								);
 
 			// A stop timer is cleared if present; otherwise a petrify timer is cleared.
@@ -1072,8 +1069,8 @@ public partial class SeqBattle : UIBase
 				AnotherEffectsDispOnOff(
 										false,
 										new List<int>{ _hitid },
-										_ChkBossFlag: true,
-										_ChkOtherEffectFlag: false
+										true,
+										false
 									);
 			}
 

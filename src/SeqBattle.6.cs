@@ -121,11 +121,11 @@ public partial class SeqBattle : UIBase
             bool isMyPhase = (myid == G_Ring.G_PhaseID);
 
             StartCoroutine(G_ChrBall[myid].SpeedDownEffectOn(
-                bStop: false,
-                bPlayer: isMyPhase,
-                bBoss: false,
-                bRecoverStop: false,
-                charaSize: RingCashManager.GetCharaSize(myid)));
+                false,
+                isMyPhase,
+                false,
+                false,
+                RingCashManager.GetCharaSize(myid)));
 
             return;
         }
@@ -1029,7 +1029,7 @@ public partial class SeqBattle : UIBase
         // 爆発ランク別爆弾エフェクト再生 エフェクトID=21 22 23 24
         _rank = Mathf.Clamp(_rank, 1, 4) - 1;
         Beltelio.Singleton<SoundManagerUI>.Instance.PlaySE(SeId.SE_28, 1f);
-        GameObject obj = Instantiate(ModelManager.Instance.GetBattleGameObje(ModelManager.BATTLEOBJID.BO_LVBOMB_1 + _rank), Vector3.zero, Quaternion.LookRotation(Vector3.forward)) as GameObject;
+        GameObject obj = Instantiate(ModelManager.Instance.GetBattleGameObje(ModelManager.BATTLEOBJID.BOMBEFFECT01 + _rank), Vector3.zero, Quaternion.LookRotation(Vector3.forward)) as GameObject;
         if (obj == null)
         {
             return;

@@ -235,7 +235,7 @@ public partial class SeqBattle : UIBase
 			if( G_Ring.ChrList[ _rcvid ].getHitpoint() <= 0 ) {	//	敵を倒した場合
 				G_Ring.ChrList[ _rcvid ].chrBall.ClearGankyou();
 				G_Ring.ChrList[ _rcvid ].setHitpoint( 0 );
-				G_Ring.ChrList[ _rcvid ].setStatusFlag( StatusFlag.DOWNED );
+				G_Ring.ChrList[ _rcvid ].setStatusFlag( ChrStatus.CHR_USESTS_DOWNDEAD );
 				G_ChrBall[ _rcvid ].ClrCounterEffect();
 
 				G_Ring.ChrList[ _rcvid ].ClearAdditionalWeak();

@@ -180,11 +180,18 @@ public partial class SeqBattle
 			yield return StartCoroutine(_longHornSword.StartAnimationPlay());
 		}
 		Vector2 stickPos = LongHornSwordConstant.stickPos + LongHornSwordCharaScaleAdjustPos(_param);
-		_param.rcvBall.SetOffsetRotZ(LongHornSwordConstant.ReceiveRot, false);
-		_param.rcvBall.SetOffsetMove(LongHornSwordConstant.jumpPos, stickPos, 8f);
-		while (!_param.rcvBall.IsConfReady())
+		// The receiver turns to lie across the horn while it drops onto it.
+		float rotZ = LongHornSwordConstant.ReceiveRot;
+		List<Coroutine> coroutineList = new List<Coroutine>();
+		coroutineList.Add(StartCoroutine(NORVIRIX.Fade.FloatFade(delegate(float _t)
 		{
-			yield return YieldInstructionCache.WaitForFixedUpdate;
+			_param.rcvBall.SetOffsetRotZ(NORVIRIX.Fade.Lerp(0f, rotZ, _t, NORVIRIX.Easing.QuadOut), false);
+		}, 0.2f, false)));
+		_param.rcvBall.SetOffsetMove(LongHornSwordConstant.jumpPos, stickPos, 8f);
+		coroutineList.Add(StartCoroutine(_param.rcvBall.WaitForConfReady()));
+		foreach (Coroutine coroutine in coroutineList)
+		{
+			yield return coroutine;
 		}
 		StartCoroutine(_param.rcvBall.ShadowScaleIn(0.15f, 0f, 0f, 0f, NORVIRIX.Easing.Linear));
 		_SetSkillHitEffect(_param.atkId, _param.rcvId, (Vector2)_param.rcvStatus.nowpos + stickPos, 0.25f, false, _weakHitFlg, _param.atkStatus, 1f, 1f, false);

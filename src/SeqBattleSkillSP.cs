@@ -578,6 +578,96 @@ partial class SeqBattle
 	}
 
 	/// <summary>
+	/// リング類を画面外に落とす
+	/// </summary>
+	private IEnumerator GodKinnikuDriverFallDownRing( GodKinnikuDriverInfo _sklInfo )
+	{
+		yield return YieldInstructionCache.WaitForFixedUpdate;
+
+		var stRingPos = _sklInfo.angelRingEffect.localPosition;
+		var edRingPos = NIKU.RING_CENTER_POS3 + Vector3.down * 1000f;
+		yield return StartCoroutine( Fade.FloatFade( ( _t ) =>
+			{
+				_sklInfo.angelRingEffect.localPosition = NikuEase.Lerp( stRingPos, edRingPos, _t, NikuEase.EASING.QuadIn );
+			},
+			0.3f )
+		);
+		_sklInfo.BGEffect.SetActive( false );
+
+		// The pile hits the ground below the screen: every caught character takes its damage at once.
+		SoundManagerUI.Instance.PlaySE( SeId.SE_28, 1.00f );
+		G_BoundEffect.SetBoundEx( 40.0, 0.5f, false, 15, false );
+		foreach( var hitChrStatus in _sklInfo.hitChrList )
+		{
+			int skillDamage = (int)GetSkillDmage( hitChrStatus.chrid );
+			int damage = (int)ACTUAL_SP_UpdateDamageWithAddStatus( hitChrStatus.chrid, _sklInfo.atkId, skillDamage, -1, NIKU_ENUMS.HIT_COUNT_TYPE.LAST );
+			_sklInfo.totalDamage += damage;
+			SetHitDmagePos( hitChrStatus.chrid, _sklInfo.atkId, damage, false, false, true );
+		}
+		yield return this.WaitForFixedSeconds( 0.3f );
+	}
+
+	/// <summary>
+	/// 天使輪を戻る
+	/// </summary>
+	private IEnumerator GodKinnikuDriverSetAngelRing( GodKinnikuDriverInfo _sklInfo )
+	{
+		yield return YieldInstructionCache.WaitForFixedUpdate;
+		SortFlag = true;
+
+		// The caught characters come back down into the ring upright, and the small ring closes over them.
+		foreach( var hitChrStatus in _sklInfo.hitChrList )
+		{
+			hitChrStatus.chrBall.SetNonScaleOffset( Vector3.one );
+			hitChrStatus.chrBall.SetOffsetRotZ( 0.0f, false );
+			hitChrStatus.chrBall.SetShadowON();
+		}
+		var stRingPos = NIKU.RING_CENTER_POS3 + Vector3.up * 1000f;
+		var edRingPos = NIKU.RING_CENTER_POS3;
+		_sklInfo.angelRingEffect.localScale = GodKinnikuDriverConst.AngelRingMinScale;
+		Vector2 stOffsetPos = Vector2.up * 1000f;
+		yield return StartCoroutine( Fade.FloatFade( ( _t ) =>
+			{
+				foreach( var hitChrStatus in _sklInfo.hitChrList )
+				{
+					hitChrStatus.chrBall.SetOffsetPos( NikuEase.Lerp( stOffsetPos, Vector2.zero, _t, NikuEase.EASING.QuadIn ) );
+				}
+				_sklInfo.angelRingEffect.localPosition = NikuEase.Lerp( stRingPos, edRingPos, _t, NikuEase.EASING.QuadIn );
+			},
+			0.3f )
+		);
+		SoundManagerUI.Instance.PlaySE( SeId.SE_25, 1.00f );
+		_sklInfo.angelRingEffect.SetActive( false );
+
+		if( RingCashManager.GetBossSlot() != -1 )
+		{
+			G_IngameUIManager.ShowBossHpBar();
+		}
+	}
+
+	/// <summary>
+	/// 元の位置へ戻る
+	/// </summary>
+	private IEnumerator GodKinnikuDriverReturnJump( GodKinnikuDriverInfo _sklInfo )
+	{
+		yield return YieldInstructionCache.WaitForFixedUpdate;
+
+		_sklInfo.charaEffect.SetActive( false );
+		_sklInfo.atkStatus.setNowPos( _sklInfo.atkInitialPos );
+		_sklInfo.atkBall.SetCharaDispON();
+		Vector2 stOffsetPos = Vector2.up * 1000f;
+		yield return StartCoroutine( Fade.FloatFade( ( _t ) =>
+			{
+				_sklInfo.atkBall.SetOffsetPos( NikuEase.Lerp( stOffsetPos, Vector2.zero, _t, NikuEase.EASING.QuadIn ) );
+			},
+			0.3f )
+		);
+		_sklInfo.atkStatus.SetCharaPat( NIKU_ENUMS.DISPPAT.WAIT );
+		_sklInfo.atkBall.SetWaitJump();
+		yield return StartCoroutine( _sklInfo.atkBall.WaitForConfReady() );
+	}
+
+	/// <summary>
 	/// ガーリック・コロンの覚醒スキル
 	/// </summary>
 	public void PhaseGarlicCologneStart()

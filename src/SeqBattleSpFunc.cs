@@ -659,7 +659,7 @@ public partial class SeqBattle : UIBase
 
         // A single info object is made for the whole skill. Every step casts it back to
         // FlyingSwordfishInfo.
-        SpSkillSet Param = new FlyingSwordfishInfo(G_SklUseID);       //　汎用データセット
+        SpAttackVar1vsNone Param = new FlyingSwordfishInfo(G_SklUseID);       //　汎用データセット
 
         FlyingSwordfishSetup(Param as FlyingSwordfishInfo);  //　スキル前の事前設定
 

@@ -373,6 +373,48 @@ public partial class SeqBattle : UIBase
         StartCoroutine(_PhaseSP_HeavyRedRainOfBerlin());
     }
 
+    /// <summary>
+    /// Aims at every target, slashes them one after another, then the red rain falls and the blood
+    /// lands the damage on each; the user jumps back and the turn ends.
+    /// </summary>
+    private IEnumerator _PhaseSP_HeavyRedRainOfBerlin()
+    {
+        yield return YieldInstructionCache.WaitForFixedUpdate;
+
+        var execInfo = new HeavyRedRainOfBerlinInfo();
+        execInfo.Initialize(G_SklUseID);
+        StartSP(SP_STARTMODE.MODE1VSALL);
+        _HeavyRedRainOfBerlin_Preparation(execInfo);
+        SetPhaseSts(PHASE_STS.SKLEXECWAIT);
+
+        // With no living targets the sequence is skipped, but cleanup and the turn end still run.
+        if (execInfo.skillHitIdList.Count > 0)
+        {
+            _HeavyRedRainOfBerlin_UpdateTargetAim(execInfo);
+            yield return StartCoroutine(StartToEndCutinCo());
+            TargetAimManager.StopAll();
+
+            execInfo.atkBall.ChgChrIdleOFF();
+            foreach (int targetId in execInfo.skillHitIdList)
+            {
+                yield return StartCoroutine(_HeavyRedRainOfBerlin_Attack(execInfo, targetId));
+            }
+
+            execInfo.atkBall.SetCommonJumpTo(execInfo.atkInitialPos, 200f, 3f);
+            yield return StartCoroutine(execInfo.atkBall.WaitForConfReady());
+
+            yield return StartCoroutine(_HeavyRedRainOfBerlin_RedRainEffect());
+            execInfo.skillHitIdList.ForEach((targetId) => _HeavyRedRainOfBerlin_BloodEffect(execInfo, targetId));
+            yield return StartCoroutine(_HeavyRedRainOfBerlin_FadeAllEffect(execInfo));
+
+            yield return StartCoroutine(spMobAnaStart(execInfo.totalDamage));
+            execInfo.atkBall.ChgChrIdleON();
+        }
+
+        _HeavyRedRainOfBerlin_Cleanup(execInfo);
+        SetPhaseSts(PHASE_STS.TURNEND);
+    }
+
     /// <param name="execInfo">Execution information of this SP skill. Function reads AtkId from this.</param>
     private void _HeavyRedRainOfBerlin_Preparation(HeavyRedRainOfBerlinInfo execInfo)
     {

@@ -623,7 +623,7 @@ public partial class SeqBattle : UIBase
         G_Ring.ChrList[G_Ring.G_PhaseID].setSklPow(1);
 
         SetPhaseSts(PHASE_STS.SKLEXECWAIT);
-        StartCoroutine(_PhaseSP_NozeFreezing());
+        StartCoroutine(NozeFreezing());
     }
 
     /// <summary>

@@ -37,7 +37,7 @@ public partial class SeqBattle{
     /// N発目のパンチの部分
     private IEnumerator FourArmDragonFistRandomHitEffect( FourArmDragonFistInfo _sklInfo )
     {
-        for ( int i = 0; i < _sklInfo.HitCountMAX; i++ )
+        for ( int i = 0; i < _sklInfo.RandomPunchMaxNum; i++ )
         {
             foreach ( SPHitInfo chrInfo in _sklInfo.HitCharaList )
             {
@@ -46,29 +46,26 @@ public partial class SeqBattle{
                     UnityEngine.Random.Range( 40, 40 ),
                     UnityEngine.Random.Range( 30, 30 ) );
 
-                // The hit is pushed half the effect width away from HitPos, left for HitId 0 and
-                // right for any other id. With a width of 40 that is 20 units.
+                // The hit is pushed half the effect width away from where the target was hit, left
+                // for HitId 0 and right for any other id. With a width of 40 that is 20 units.
                 Vector2 pos =
-                    chrInfo.HitPos +
+                    chrInfo.PositionWhenHit +
                     new Vector2( chrInfo.HitId == 0 ? -size.x / 2 : size.x / 2, 0f );
 
                 _SetSkillHitEffect(
                     _sklInfo.atkId,
                     chrInfo.HitId,
                     pos,
-                    size,
-                    false );
+                    0.25f,
+                    false,
+                    chrInfo.WeakHit,
+                    _sklInfo.atkStatus );
             }
 
-            // A single random factor scales both shake values, so their ratio stays fixed. For
-            // example, 2.0 gives 0.02 and -26.
+            // A single random factor scales the shake; for example 2.0 shakes the camera by 26.
             float cameraShakeRandomPower = UnityEngine.Random.Range( 1.5f , 2.5f );
 
-            RingCamera.Instance.CameraShake(
-                0.01f * cameraShakeRandomPower,
-                -13f * cameraShakeRandomPower,
-                1,
-                0.06f );
+            G_BoundEffect.SetBoundEx( 13f * cameraShakeRandomPower, 0.06f, false, 1, false );
             // Id2Gimmicks is indexed by AtkId, so AtkId must be a key in it or the lookup throws.
             foreach(GimmickObjHitInformation gimmick in _sklInfo.Id2Gimmicks[_sklInfo.atkId])
             {
@@ -79,10 +76,8 @@ public partial class SeqBattle{
                                                        5,
                                                        200f);
             }
-            // HitCountMIN and HitCountMAX are used here as the bounds of a wait in seconds. The
-            // float overload of Random.Range includes both ends, so the interval lies between
-            // those two values.
-            yield return this.WaitForFixedSeconds( UnityEngine.Random.Range( _sklInfo.HitCountMIN, _sklInfo.HitCountMAX ) );
+            // The punches are spread evenly over LastPunchTime, the time the punch phase waits.
+            yield return this.WaitForFixedSeconds( _sklInfo.LastPunchTime / _sklInfo.RandomPunchMaxNum );
         }
     }
 
@@ -111,15 +106,14 @@ public partial class SeqBattle{
     /// ダメージ処理を行う
     private IEnumerator FourArmDragonFistUpdateDamage( FourArmDragonFistInfo _sklInfo )
     {
-        for ( int i = 0; i < _sklInfo.HitCountMAX; i++ )
+        for ( int i = 0; i < _sklInfo.RandomPunchMaxNum; i++ )
         {
             foreach ( var info in _sklInfo.HitCharaList )
             {
-                int hitCnt = _sklInfo.HitCountMAX;
-                // Integer division when HitDamageSp1atk is an int: a total of 100 over 3 hits
-                // gives 33 per hit, with the remainder dropped. A HitCountMAX of zero skips the
-                // loop, so this line never divides by zero.
-                float hitOneSkillDamage = _sklInfo.HitDamageSp1atk / hitCnt;
+                int hitCnt = _sklInfo.RandomPunchMaxNum;
+                // Integer division: a skill damage of 100 over 3 hits gives 33 per hit, with the
+                // remainder dropped.
+                float hitOneSkillDamage = GetSkillDamageWeakCheck( info.HitId, info.WeakHit ) / hitCnt;
                 int backUpDamage = G_Ring.ChrList[info.HitId].getSklDmage();
                 BKUP_SP_UpdateDmage( 
                     info.HitId, 

@@ -44,7 +44,7 @@ public partial class SeqBattle : UIBase
 
 		yield return cr;
 
-		MySts.setStatusFlag((ulong)Gacha.ChrFlag.PlayerToward);
+		MySts.setStatusFlag(ChrStatus.CHR_USESTS_EXPRI);
 		
 		//敵位置・自分位置 更新
 		enpos = EnSts.nowpos;
@@ -337,7 +337,7 @@ public partial class SeqBattle : UIBase
 
 		SetPhaseSts(SeqBattle.PHASE_STS.SKLEXECWAIT);
 
-		StartCoroutine(_PhaseSP_WBerlin());
+		StartCoroutine(spSkill_204_208_216_ns(null));
 	}
 
 	#region 目玉さま
@@ -377,7 +377,7 @@ public partial class SeqBattle : UIBase
 			MyLif.SetGuageDispOFF();
 		}
 
-		StartCoroutine(_PhaseAttackMokutesuma());
+		StartCoroutine(__FireRayBoss_SuperFire());
 	}
 
 	private IEnumerator _MokutesumaEndPhase()
