@@ -769,8 +769,9 @@ public partial class SeqBattle : UIBase
 		int nearestid;
 		double nearestDist;
 		double tmpdist;
-		// Outside PvP mode all 20 unit slots are scanned; in PvP the first 8.
-		int chrNum = isNotPvpMode ? 20 : 8;
+		// Outside PvP mode the number of units scanned is COMBAT_UNIT_COUNT; in PvP it is
+		// PVP_UNIT_COUNT.
+		int chrNum = isNotPvpMode ? BattleManager.COMBAT_UNIT_COUNT : BattleManager.PVP_UNIT_COUNT;
 		for (enemyid = 0; enemyid < chrNum; enemyid++) {
 			if (isTargetChr(enemyid)) {
 				selectableChrList.Add(enemyid);
@@ -833,7 +834,7 @@ public partial class SeqBattle : UIBase
 		// Keeps at most the two candidates nearest to _mypos; a farther entry is swapped out for a
 		// closer one as the list is walked.
 		List<int> tryList = new List<int>(2);
-		int chrNum = isNotPvpMode ? 20 : 8;
+		int chrNum = isNotPvpMode ? BattleManager.COMBAT_UNIT_COUNT : BattleManager.PVP_UNIT_COUNT;
 		for (enemyid = 0; enemyid < chrNum; enemyid++)
 		{
 			if (isTargetChr(enemyid))

@@ -377,7 +377,7 @@ public partial class SeqBattle
 		// null.
 		_parames.objSpSkillEffect.obj.SetActive(true);
 
-		G_BoundEffect.SetBoundEndless(5.0);
+		G_BoundEffect.SetBoundEndless();
 		_parames.atkSubBall.SetCharaVibe(0.3f);
 		if (_parames.atkSubStatus.isBoss)
 		{

@@ -431,8 +431,8 @@ public partial class SeqBattle : UIBase
 	}
 
 	/// <summary>
-	/// Waits for any mob sequence to finish, then runs ChkStartEvlevex. The trailing pause is 0.5
-	/// s after a mob sequence and 1.0 s without one.
+	/// Waits for any mob sequence to finish, then starts the commentator if the hits call for it.
+	/// The trailing pause is 0.5 s after a mob sequence and 1.0 s without one.
 	/// </summary>
 	private IEnumerator spMobAnaStart(int _dmage_sum)
 	{
@@ -446,7 +446,7 @@ public partial class SeqBattle : UIBase
 			}
 		}
 
-		ChkStartEvlevex();
+		ChkStartNakano();
 		if (tmpmob_use)
 		{
 			yield return this.WaitForFixedSeconds(0.5f);

@@ -389,33 +389,12 @@ public partial class SeqBattle : UIBase
 
     IEnumerator OnForcedLeaveHandler(Action onCloseComplete, bool isHostGiveUp)
     {
-        MessageRelayDataManager.MessageRelayData messageRelayData = null;
         BattleLogger.WriteLog("Force quit room");
-        
-        // -2: BASIC_DIALOG_ID
-        string messageID = K_IsCoopHost ? "SYS_0409" : "SYS_0411";
-        MessageRelayDataManager.Instance.Request(-2, PopupMode.NoCallback, messageID, false, true,
-            delegate(MessageRelayDataManager.MessageRelayData resObj)
-            {
-                messageRelayData = resObj;
-            }
-        );
-        while (messageRelayData == null)
-        {
-            yield return YieldInstructionCache.WaitForFixedUpdate;
-        }
 
-        // The popup text is stored and the leave flag set before the popup opens, so other
-        // handlers see the leave right away.
-        GamePageScene.KOtxTmp = messageRelayData.MessageText;
+        // The leave flag is set before the window opens, so other handlers see the leave right
+        // away. The page's leave window takes the player back to My Page.
         K_LeaveCoopGame = true;
-        setReStart(true);
-
-        // Does not open a second message window on top of one already showing.
-        if (!UIManager.IsOpen<MessageWindowPopup>())
-        {
-            messageRelayData.Open();
-        }
+        GamePageScene.GameLeave(null, isHostGiveUp);
 
         yield return YieldInstructionCache.WaitForFixedUpdate;
         onCloseComplete.Call();

@@ -276,7 +276,7 @@ public partial class SeqBattle : UIBase
 		// SetBoundFinish.
 		if (!G_BoundEffect.ChkBoundEnd())
 		{
-			G_BoundEffect.SetBoundEndless(5.0);
+			G_BoundEffect.SetBoundEndless();
 		}
 
 		_DispSpChrEffectJump(false, _targetID);

@@ -105,21 +105,20 @@ public partial class SeqBattle
     {
         Vector3 targetChrPos = _spInfo.rcvPos;
 
-        _spInfo.ChrIcon.localPosition = (Vector2)_spInfo.rcvPos;
+        // The torpedo's bomb goes off on the target.
+        _spInfo.BombEffect.localPosition = (Vector2)_spInfo.rcvPos;
 
 
         yield return new WaitForFixedSeconds(.2f);
 
-        _spInfo.ChrIcon.SetActive(true);
-
-        StartCoroutine(_spInfo.ChrIcon.AlphaOut(0.5f));
+        _spInfo.BombEffect.SetActive(true);
 
         //ヒットエフェクト
         Vector3 effPos = targetChrPos + Vector3.right * 50f;
-        _SetSkillHitEffect(_spInfo.skillUseID, _spInfo.rcvMainStatus.chrid, effPos, _spInfo.hitEff.HitDyingTime, false, false, _spInfo.atkMainStatus, _spInfo.hitEff.AngleRate, _spInfo.hitEff.EffectSize);
+        _SetSkillHitEffect(_spInfo.skillUseId, _spInfo.rcvMainStatus.chrid, effPos, 0.25f, false, false, _spInfo.atkMainStatus, 1f, 1f);
 
         GimicManager.GIMIC_OBJ_ID objId = GimicManager.GIMIC_OBJ_ID.FIRE;
-        switch (_spInfo.skillType)
+        switch (G_SkillType2)
         {
             case TagSpecialData.Type.IMAGINE:
                 objId = GimicManager.GIMIC_OBJ_ID.STAR;
@@ -130,7 +129,7 @@ public partial class SeqBattle
         }
 
         //中央標的
-        if (_spInfo.isDispGimic)
+        if (GimicManager.Instance.GimicActive)
             GimicManager.Instance.SetGimicPrefab(targetChrPos.x, targetChrPos.y, objId, 5f, 1f, 1f);
 
         SoundManagerUI.Instance.PlaySE(SeId.SE_160);//キャラアイコン出現
@@ -138,10 +137,10 @@ public partial class SeqBattle
 
         //ダメージ算出と表示
 #if ROM
-        _UpdateSpLastButtleAddDmg(_spInfo.skillUseID, _spInfo.rcvMainStatus.chrid);//バトル終了前に報酬アイテム増加位置を計算しておく
+        _UpdateSpLastButtleAddDmg(_spInfo.skillUseId, _spInfo.rcvMainStatus.chrid);//バトル終了前に報酬アイテム増加位置を計算しておく
 #endif
-        int dmg = (int)ACTUAL_SP_UpdateDamageWithAddStatus(_spInfo.rcvMainStatus.chrid, _spInfo.skillUseID, 25, 0);
-        SetHitDmagePos(_spInfo.rcvMainStatus.chrid, _spInfo.skillUseID, dmg);
+        int dmg = (int)ACTUAL_SP_UpdateDamageWithAddStatus(_spInfo.rcvMainStatus.chrid, _spInfo.skillUseId, 25, 0);
+        SetHitDmagePos(_spInfo.rcvMainStatus.chrid, _spInfo.skillUseId, dmg);
 
         yield return 0;
         //死ぬ

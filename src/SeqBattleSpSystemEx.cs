@@ -66,16 +66,6 @@ public partial class SeqBattle{
             float cameraShakeRandomPower = UnityEngine.Random.Range( 1.5f , 2.5f );
 
             G_BoundEffect.SetBoundEx( 13f * cameraShakeRandomPower, 0.06f, false, 1, false );
-            // Id2Gimmicks is indexed by AtkId, so AtkId must be a key in it or the lookup throws.
-            foreach(GimmickObjHitInformation gimmick in _sklInfo.Id2Gimmicks[_sklInfo.atkId])
-            {
-                // ギミックのHITアニメーション（暴拳とちょい違う、MaxになるまでPlayAnimationHit
-                GimicManager.Instance.PlayAnimationHit(gimmick.GimmickId.Value, false,
-                                                       RingCamera.GetCenter().x + gimmick.ImpactPosition.Value.x,
-                                                       RingCamera.GetCenter().y + gimmick.ImpactPosition.Value.y,
-                                                       5,
-                                                       200f);
-            }
             // The punches are spread evenly over LastPunchTime, the time the punch phase waits.
             yield return this.WaitForFixedSeconds( _sklInfo.LastPunchTime / _sklInfo.RandomPunchMaxNum );
         }
