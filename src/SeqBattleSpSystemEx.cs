@@ -37,7 +37,7 @@ public partial class SeqBattle{
     /// N発目のパンチの部分
     private IEnumerator FourArmDragonFistRandomHitEffect( FourArmDragonFistInfo _sklInfo )
     {
-        for ( int i = 0; i < _sklInfo.HitCountMAX; i++ )
+        for ( int i = 0; i < _sklInfo.RandomPunchMaxNum; i++ )
         {
             foreach ( SPHitInfo chrInfo in _sklInfo.HitCharaList )
             {
@@ -46,43 +46,28 @@ public partial class SeqBattle{
                     UnityEngine.Random.Range( 40, 40 ),
                     UnityEngine.Random.Range( 30, 30 ) );
 
-                // The hit is pushed half the effect width away from HitPos, left for HitId 0 and
-                // right for any other id. With a width of 40 that is 20 units.
+                // The hit is pushed half the effect width away from where the target was hit, left
+                // for HitId 0 and right for any other id. With a width of 40 that is 20 units.
                 Vector2 pos =
-                    chrInfo.HitPos +
+                    chrInfo.PositionWhenHit +
                     new Vector2( chrInfo.HitId == 0 ? -size.x / 2 : size.x / 2, 0f );
 
                 _SetSkillHitEffect(
                     _sklInfo.atkId,
                     chrInfo.HitId,
                     pos,
-                    size,
-                    false );
+                    0.25f,
+                    false,
+                    chrInfo.WeakHit,
+                    _sklInfo.atkStatus );
             }
 
-            // A single random factor scales both shake values, so their ratio stays fixed. For
-            // example, 2.0 gives 0.02 and -26.
+            // A single random factor scales the shake; for example 2.0 shakes the camera by 26.
             float cameraShakeRandomPower = UnityEngine.Random.Range( 1.5f , 2.5f );
 
-            RingCamera.Instance.CameraShake(
-                0.01f * cameraShakeRandomPower,
-                -13f * cameraShakeRandomPower,
-                1,
-                0.06f );
-            // Id2Gimmicks is indexed by AtkId, so AtkId must be a key in it or the lookup throws.
-            foreach(GimmickObjHitInformation gimmick in _sklInfo.Id2Gimmicks[_sklInfo.atkId])
-            {
-                // ギミックのHITアニメーション（暴拳とちょい違う、MaxになるまでPlayAnimationHit
-                GimicManager.Instance.PlayAnimationHit(gimmick.GimmickId.Value, false,
-                                                       RingCamera.GetCenter().x + gimmick.ImpactPosition.Value.x,
-                                                       RingCamera.GetCenter().y + gimmick.ImpactPosition.Value.y,
-                                                       5,
-                                                       200f);
-            }
-            // HitCountMIN and HitCountMAX are used here as the bounds of a wait in seconds. The
-            // float overload of Random.Range includes both ends, so the interval lies between
-            // those two values.
-            yield return this.WaitForFixedSeconds( UnityEngine.Random.Range( _sklInfo.HitCountMIN, _sklInfo.HitCountMAX ) );
+            G_BoundEffect.SetBoundEx( 13f * cameraShakeRandomPower, 0.06f, false, 1, false );
+            // The punches are spread evenly over LastPunchTime, the time the punch phase waits.
+            yield return this.WaitForFixedSeconds( _sklInfo.LastPunchTime / _sklInfo.RandomPunchMaxNum );
         }
     }
 
@@ -111,15 +96,14 @@ public partial class SeqBattle{
     /// ダメージ処理を行う
     private IEnumerator FourArmDragonFistUpdateDamage( FourArmDragonFistInfo _sklInfo )
     {
-        for ( int i = 0; i < _sklInfo.HitCountMAX; i++ )
+        for ( int i = 0; i < _sklInfo.RandomPunchMaxNum; i++ )
         {
             foreach ( var info in _sklInfo.HitCharaList )
             {
-                int hitCnt = _sklInfo.HitCountMAX;
-                // Integer division when HitDamageSp1atk is an int: a total of 100 over 3 hits
-                // gives 33 per hit, with the remainder dropped. A HitCountMAX of zero skips the
-                // loop, so this line never divides by zero.
-                float hitOneSkillDamage = _sklInfo.HitDamageSp1atk / hitCnt;
+                int hitCnt = _sklInfo.RandomPunchMaxNum;
+                // Integer division: a skill damage of 100 over 3 hits gives 33 per hit, with the
+                // remainder dropped.
+                float hitOneSkillDamage = GetSkillDamageWeakCheck( info.HitId, info.WeakHit ) / hitCnt;
                 int backUpDamage = G_Ring.ChrList[info.HitId].getSklDmage();
                 BKUP_SP_UpdateDmage( 
                     info.HitId, 
@@ -195,8 +179,8 @@ public partial class SeqBattle{
 		OneArmedShoulderThrowAllEffectsOnOff(true, _sklInfo.atkId);
         // Clears the OUT flag set on the attacker during the throw and the DASH flag set on the
         // receiver.
-        _sklInfo.atkStatus.clrStatusFlag( (ulong)SimpleStatus.FLAG_EX.OUT );
-        _sklInfo.rcvStatus.clrStatusFlag( (ulong)SimpleStatus.FLAG_EX.DASH );
+        _sklInfo.atkStatus.clrStatusFlag( ChrStatus.CHR_USESTS_NONPRI );
+        _sklInfo.rcvStatus.clrStatusFlag( ChrStatus.CHR_USESTS_HIGHPRI );
 
         if(isChrAlive(_sklInfo.rcvId))
         {
@@ -246,7 +230,7 @@ public partial class SeqBattle{
                 _sklInfo.atkStatus.setNowPos( NikuEase.Lerp( stAtkPos, edAtkPos, t, NikuEase.EASING.Linear ) ); 
             }, 0.1f ) );
         // DASH is set after the approach move, not before.
-        _sklInfo.atkStatus.setStatusFlag( (ulong)SimpleStatus.FLAG_EX.DASH );
+        _sklInfo.atkStatus.setStatusFlag( ChrStatus.CHR_USESTS_HIGHPRI );
         _sklInfo.rcvStatus.SetCharaPat( NIKU_ENUMS.DISPPAT.DMAGE );
 
         // カメラが動き終わるまで待つ
@@ -335,9 +319,9 @@ public partial class SeqBattle{
 
         // The attacker's DASH flag is handed over to the receiver, and the attacker is marked OUT
         // until Exit.
-        _sklInfo.atkStatus.clrStatusFlag( (ulong)SimpleStatus.FLAG_EX.DASH );
-        _sklInfo.atkStatus.setStatusFlag( (ulong)SimpleStatus.FLAG_EX.OUT );
-        _sklInfo.rcvStatus.setStatusFlag( (ulong)SimpleStatus.FLAG_EX.DASH );
+        _sklInfo.atkStatus.clrStatusFlag( ChrStatus.CHR_USESTS_HIGHPRI );
+        _sklInfo.atkStatus.setStatusFlag( ChrStatus.CHR_USESTS_NONPRI );
+        _sklInfo.rcvStatus.setStatusFlag( ChrStatus.CHR_USESTS_HIGHPRI );
 
         // ダッシュして向きを変える
         stRcvPos = _sklInfo.rcvPos;
