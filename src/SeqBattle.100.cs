@@ -19,8 +19,8 @@ public partial class SeqBattle : UIBase
 	{
 		var execInfo = new DemonicFightInfo();
 		execInfo.Initialize(
-			aAtkID: G_SklUseID,
-			aRcvID: G_SklHitID);
+			G_SklUseID,
+			G_SklHitID);
 
 		StartSP(NIKU_ENUMS.SP_STARTMODE.MODE1VS1, false);
 		SetPhaseSts(PHASE_STS.SKLEXECWAIT);
@@ -194,15 +194,15 @@ public partial class SeqBattle : UIBase
 				duration / 2);
 
 			_SetSkillHitEffect(
-				aAtkID: execInfo.atkId,
-				aRcvID: execInfo.rcvId,
-				hitPos: execInfo.rcvStatus.nowpos2,
-				damageDuration: 0.25f,
-				aIsBufDropFLg: false,
-				aIsWeakPoint: execInfo.isWeakPoint,
-				rAtkStatus: execInfo.atkStatus,
-				effectScale: 0.5f,
-				viblation: 0.5f);
+				execInfo.atkId,
+				execInfo.rcvId,
+				execInfo.rcvStatus.nowpos2,
+				0.25f,
+				false,
+				execInfo.isWeakPoint,
+				execInfo.atkStatus,
+				0.5f,
+				0.5f);
 			SoundManagerUI.Instance.PlaySE(seId: SeId.SE_29);
 			execInfo.rcvBall.ChgChrIdleOFF();
 			execInfo.rcvStatus.SetCharaPat(NIKU_ENUMS.DISPPAT.DMAGE);
@@ -213,7 +213,7 @@ public partial class SeqBattle : UIBase
 				execInfo.atkId,
 				execInfo.skillDmg,
 				_hitcnt: 1,
-				HitNum: NIKU_ENUMS.HIT_COUNT_TYPE.LAST);
+				_hitCntType: NIKU_ENUMS.HIT_COUNT_TYPE.LAST);
 			SetHitDmagePos(
 				execInfo.rcvId,
 				execInfo.atkId,
@@ -263,15 +263,15 @@ public partial class SeqBattle : UIBase
 		SoundManagerUI.Instance.PlaySE(seId: SeId.SE_28);
 		G_BoundEffect.SetBoundEx(120, 0.1f, true, 3);
 		_SetSkillHitEffect(
-			aAtkID: execInfo.atkId,
-			aRcvID: execInfo.rcvId,
-			hitPos: execInfo.rcvStatus.nowpos2,
-			damageDuration: 0.5f,
-			aIsBufDropFLg: false,
-			aIsWeakPoint: execInfo.isWeakPoint,
-			rAtkStatus: G_Ring.ChrList[execInfo.atkId],
-			effectScale: 1f,
-			viblation: 1f);
+			execInfo.atkId,
+			execInfo.rcvId,
+			execInfo.rcvStatus.nowpos2,
+			0.5f,
+			false,
+			execInfo.isWeakPoint,
+			G_Ring.ChrList[execInfo.atkId],
+			1f,
+			1f);
 		int dmg = (int)BKUP_SP_UpdateDmage(
 			execInfo.rcvId,
 			execInfo.atkId,
@@ -361,17 +361,17 @@ public partial class SeqBattle : UIBase
 			},
 			0.1f);
 
-		G_BoundEffect.SetBoundEx(100, 0.3f, aDashFlg: false, aFrm: 15);
+		G_BoundEffect.SetBoundEx(100, 0.3f, false, 15);
 		_SetSkillHitEffect(
-			aAtkID: execInfo.atkId,
-			aRcvID: execInfo.rcvId,
-			hitPos: execInfo.rcvStatus.nowpos2,
-			damageDuration: 0.25f,
-			aIsBufDropFLg: false,
-			aIsWeakPoint: execInfo.isWeakPoint,
-			rAtkStatus: execInfo.atkStatus,
-			effectScale: 0.5f,
-			viblation: 0.5f);
+			execInfo.atkId,
+			execInfo.rcvId,
+			execInfo.rcvStatus.nowpos2,
+			0.25f,
+			false,
+			execInfo.isWeakPoint,
+			execInfo.atkStatus,
+			0.5f,
+			0.5f);
 		SoundManagerUI.Instance.PlaySE(seId: SeId.SE_29);
 
 		var dispDamage = (int)BKUP_SP_UpdateDmage(
@@ -490,23 +490,23 @@ public partial class SeqBattle : UIBase
 			NIKU_ENUMS.HITTYPE.SKILL, true);
 
 		_StartSkillOnomatopoeia(
-			aRcvId: execInfo.rcvId,
-			aRadius: 0f,
-			aRad: 0f,
-			aIsBig: false,
-			aEffectScale: 1f,
-			aScale: 1f
+			execInfo.rcvId,
+			0f,
+			0f,
+			false,
+			1f,
+			1f
 			);
 		_SetSkillHitEffect(
-			aAtkID: execInfo.atkId,
-			aRcvID: execInfo.rcvId,
-			hitPos: execInfo.rcvStatus.nowpos2,
-			damageDuration: 0.5f,
-			aIsBufDropFLg: false,
-			aIsWeakPoint: execInfo.isWeakPoint,
-			rAtkStatus: G_Ring.ChrList[execInfo.atkId],
-			effectScale: 1f,
-			viblation: 1f);
+			execInfo.atkId,
+			execInfo.rcvId,
+			execInfo.rcvStatus.nowpos2,
+			0.5f,
+			false,
+			execInfo.isWeakPoint,
+			G_Ring.ChrList[execInfo.atkId],
+			1f,
+			1f);
 		int dmg = (int)BKUP_SP_UpdateDmage(
 			execInfo.rcvId,
 			execInfo.atkId,
@@ -583,7 +583,7 @@ public partial class SeqBattle : UIBase
 		yield return this.WaitForFixedSeconds(0.5f);
 		// The info is built only after the 0.5 s pause, so the positions it captures are the ones
 		// at that moment.
-		ReversalPileDriverInfo sklInfo = new ReversalPileDriverInfo(atkId: G_SklUseID, rcvId: G_SklHitID);
+		ReversalPileDriverInfo sklInfo = new ReversalPileDriverInfo(G_SklUseID, G_SklHitID);
 		ReversalPileDriverSetUp(sklInfo);
 
 		//攻撃側と受け側をリングの中央へジャンプさせる

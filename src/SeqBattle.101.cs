@@ -184,7 +184,7 @@ public partial class SeqBattle : UIBase
 		_SetSkillHitEffect(_sklInfo.atkId, _sklInfo.rcvId, _sklInfo.rcvPos, 0.25f, false, _sklInfo.hitWeak, _sklInfo.atkStatus);
 		GimicManager.Instance.SetGimicPrefab(_sklInfo.rcvPos.x, _sklInfo.rcvPos.y, GimicManager.GIMIC_OBJ_ID.CRACK);
 		_StartSkillOnomatopoeia(_sklInfo.rcvId, 30f, 50f);
-		ShockWaveHitCheckAndDamageWithAddStatusVs1(_sklInfo, _sklInfo.rcvPos, _sklInfo.shockWaveRadius);
+		ShockWaveHitCheckAndDamageWithAddStatusVs1(_sklInfo, _sklInfo.rcvPos, _sklInfo.shockWaveRadius, -1);
 		_sklInfo.rcvStatus.ShowLifeGaugeIfMyClientEnemy();
 		_sklInfo.rcvLife.DispDamageAnime(true);
 

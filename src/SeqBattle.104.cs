@@ -259,7 +259,7 @@ public partial class SeqBattle : UIBase
 
         Vector3 startPos = _sklInfo.atkPos;
         Vector2 ropePos  = NikuMath.GetWallHitPos(startPos, _sklInfo.atkStatus.getMoveDir(), _sklInfo.atkSize);
-        float   moveTime = _sklInfo.GetMoveTime(Vector2.Distance(startPos, ropePos));
+        float   moveTime = _sklInfo.GetMoveTime(Vector2.Distance(startPos, ropePos), ReturnOfBrocken2Const.PostMoveSpeed);
         yield return StartCoroutine(Fade.FloatFade(
             (_t) =>
             {
@@ -296,7 +296,7 @@ public partial class SeqBattle : UIBase
         Vector2 postJumpHeight = Vector2.up * 150;
         Vector3 postStartPos   = _sklInfo.atkPos;
         Vector3 postEndPos     = NikuMath.GetFarthestPostPos(postStartPos);
-        float   postMoveTime   = _sklInfo.GetMoveTime(Vector2.Distance(postStartPos, postEndPos));
+        float   postMoveTime   = _sklInfo.GetMoveTime(Vector2.Distance(postStartPos, postEndPos), ReturnOfBrocken2Const.PostMoveSpeed);
         RingRope.Instance.ShootStretchRopeAnime(ropeDir);
         yield return StartCoroutine(Fade.FloatFade(
             (_t) =>
@@ -393,7 +393,7 @@ public partial class SeqBattle : UIBase
         float endAngle        = -1080 + NikuMath.GetPoint2AngF(_sklInfo.atkPos, _endPos) + 90;
 
         int playSeCount = 2;
-        StartCoroutine(SoundManagerUI.Instance.ContinuousPlaySE(SeId.SE_122, playSeCount));
+        StartCoroutine(SoundManagerUI.Instance.ContinuousPlaySE(SeId.SE_122, playSeCount, TURN_TIME / playSeCount));
 
         float rotateLength = _sklInfo.atkSize * 0.7f;
         yield return StartCoroutine(Fade.FloatFade(
@@ -661,6 +661,30 @@ public partial class SeqBattle : UIBase
         }
 
         return hitIdList;
+    }
+
+    /// <summary>
+    /// 当たったキャラに血しぶきを出す
+    /// </summary>
+    IEnumerator ReturnOfBrocken2DispBloodEffect(ReturnOfBrocken2Info _sklInfo, List<int> _hitIdList)
+    {
+        var bloodList = new List<SpSkillEffect<ReturnOfBrocken2BloodEffect>>();
+        foreach (int id in _hitIdList)
+        {
+            var blood = new SpSkillEffect<ReturnOfBrocken2BloodEffect>(
+                G_ChrBall[id].G_TransChrBase.gameObject, SpSkillEffectPrefabType.Other, "BloodEffect"
+            );
+            blood.SetActive(true);
+            blood.script.ShowSplatter();
+            bloodList.Add(blood);
+        }
+
+        yield return this.WaitForFixedSeconds(0.8f);
+
+        foreach (var blood in bloodList)
+        {
+            blood.SafeDestroy();
+        }
     }
 
     // } 降魔

@@ -148,7 +148,7 @@ public partial class SeqBattle : UIBase
         _spInfo.rcvStatus.setStatusFlag((1UL << (byte)NIKU_ENUMS.STATUSFLAG.CANT_DIRECTION_CTRL));
 
         // ←上からスタート→
-        G_BoundEffect.SetBoundEndless();
+        G_BoundEffect.SetBoundEndless(5.0);
         // Example: with the attacker straight above the receiver, GetAngleZ gives the angle of
         // that vector and +90 starts the orbit from that side. The end value of 1170 means about
         // three full turns plus 90 degrees.
@@ -492,7 +492,7 @@ public partial class SeqBattle : UIBase
     void AridangoDamageAction(AridangoInfo _spInfo)
     {
         // ダメージ処理実施
-        _SetSkillHitEffect(_spInfo.atkId, _spInfo.rcvId, (Vector2)_spInfo.rcvPos, 0.25f);
+        _SetSkillHitEffect(_spInfo.atkId, _spInfo.rcvId, (Vector2)_spInfo.rcvPos, 0.25f, false, false, _spInfo.atkStatus);
         _spInfo.rcvStatus.ShowLifeGaugeIfMyClientEnemy();
 
         int _dmg = (int)GetSkillDmage(_spInfo.rcvId);
@@ -517,7 +517,7 @@ public partial class SeqBattle : UIBase
 
             // ダメージ処理実施
 
-            _SetSkillHitEffect(_spInfo.atkId, _target, aStatus.nowpos2, 0.25f);
+            _SetSkillHitEffect(_spInfo.atkId, _target, aStatus.nowpos2, 0.25f, false, false, _spInfo.atkStatus);
             aStatus.ShowLifeGaugeIfMyClientEnemy();
 
             _dmg = (int)GetSkillDmage(_target);

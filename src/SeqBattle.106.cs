@@ -22,7 +22,7 @@ public partial class SeqBattle : UIBase {
             // before the push starts.
             float share = NikuEase.LerpWave(-3f, 3f, t, NikuEase.EASINGWAVE.LinearWave, 5f, 0.25f);
 
-            _LastOne_SetupPosition(execInfo, rcvPos + Vector2.right * share);
+            _LastOne_SetupPosition(execInfo, rcvPos + Vector2.right * share, 0f, 0f);
 
         }, 1f);
 
@@ -52,9 +52,8 @@ public partial class SeqBattle : UIBase {
                                    false,
                                    execInfo.isWeakPoint,
                                    execInfo.atkStatus,
-                                   hitSklDmgAniSpd: 1f,
-                                   hitSklDmgAniDlySpd: 1f,
-                                   isAttacker: true);
+                                   1f,
+                                   1f);
 
                 int dmg = (int)BKUP_SP_UpdateDmage(execInfo.rcvId, execInfo.atkId, execInfo.skillDmg, 3, NIKU_ENUMS.HIT_COUNT_TYPE.LAST);
                 SetHitDmagePos(execInfo.rcvId, execInfo.atkId, dmg);
@@ -96,9 +95,8 @@ public partial class SeqBattle : UIBase {
                            false,
                            execInfo.isWeakPoint,
                            execInfo.atkStatus,
-                           hitSklDmgAniSpd: 1f,
-                           hitSklDmgAniDlySpd: 1f,
-                           isAttacker: true);
+                           1f,
+                           1f);
 
         // The knockout hit uses 5 as its count argument, where the shaking hits above use 3.
         int fatalDmg = (int)BKUP_SP_UpdateDmage(execInfo.rcvId, execInfo.atkId, execInfo.skillDmg, 5, NIKU_ENUMS.HIT_COUNT_TYPE.LAST);
@@ -233,7 +231,7 @@ public partial class SeqBattle : UIBase {
 
         // The skill damage is computed once here with the weak-point check. Every strike and the
         // finishing blow reuse this value.
-        _spInfo.SkillDamage = GetSkillDamageWeakCheck(_spInfo.rcvId);
+        _spInfo.SkillDamage = GetSkillDamageWeakCheck(_spInfo.rcvId, ChkHitWeak(_spInfo.rcvId, _spInfo.atkId));
         #endregion
         return true;
     }
@@ -275,8 +273,8 @@ public partial class SeqBattle : UIBase {
                                         headEndPos, 
                                         t, 
                                         NikuEase.EASINGWAVE.LinearWave, 
-                                        wideRate: 2f, 
-                                        wideRateRev: 0)
+                                        2f, 
+                                        0)
                                     , KUMO_SPD_WAIT));
     }
 
@@ -549,7 +547,7 @@ public partial class SeqBattle : UIBase {
         // the jump would start from a squashed, sunk body.
         _spInfo.rcvBall.ClearBodyPartDisp();
         _spInfo.rcvBall.ClrOffsetPos();
-        _spInfo.rcvBall.SetCommonJumpTurn((Vector2)_spInfo.rcvPos, (Vector2)_spInfo.rcvPos, 100f, 2.5f, turnRotZ: KMO_TURN_ROT);
+        _spInfo.rcvBall.SetCommonJumpTurn((Vector2)_spInfo.rcvPos, (Vector2)_spInfo.rcvPos, 100f, 2.5f, _edang: KMO_TURN_ROT);
         // The turn waits for the jump to finish before idling is switched off. This keeps the idle
         // animation from fighting the jump motion.
         yield return StartCoroutine(_spInfo.rcvBall.WaitForConfReady());

@@ -108,8 +108,8 @@ public partial class SeqBattle : UIBase
             endPos.x, 
             endPos.y, 
             0.25f, 
-            scale_x: MIXER_SCA_UP_MOVE, 
-            scale_y: MIXER_SCA_UP_MOVE);
+            _scaleX: MIXER_SCA_UP_MOVE, 
+            _scaleY: MIXER_SCA_UP_MOVE);
 
         G_BoundEffect.SetBoundEx(100);
 
@@ -189,7 +189,7 @@ public partial class SeqBattle : UIBase
         Coroutine co = StartCoroutine(_RockingKoushienStadium_RockAllEnemy(execInfo));
         // The endless bound runs while the rock coroutine started just above plays in parallel,
         // and the rock is then awaited so the looped sound stops only after both are done.
-        yield return G_BoundEffect.CallBoundEndless(20);
+        yield return G_BoundEffect.CallBoundEndless(20, 2.5f);
 
         yield return co;
 
@@ -215,7 +215,7 @@ public partial class SeqBattle : UIBase
         // across targets in random order.
         List<float> adjustmentValues = (from _i in Enumerable.Range(0, execInfo.targetList.Count) 
                                               select Mathf.Pow(_i, 2) % 100 / 100).ToList();
-        adjustmentValues.Shuffle(useSecureRandom: false);
+        adjustmentValues.Shuffle(false);
 
         yield return Fade.FloatFade(
             (t) =>
@@ -267,11 +267,11 @@ public partial class SeqBattle : UIBase
                                  select _i).ToList();
         // Both hands draw from their own shuffled order of slam positions 0 to 2, so within one
         // run a hand never repeats a position.
-        leftSlamList.Shuffle(useSecureRandom: true);
+        leftSlamList.Shuffle(true);
 
         List<int> rightSlamList = (from _i in Enumerable.Range(0, 3)
                                  select _i).ToList();
-        rightSlamList.Shuffle(useSecureRandom: true);
+        rightSlamList.Shuffle(true);
 
         // Each pass slams once with each hand and reads usedList[i] from a three-element list, so
         // NumberOfIndex must not exceed 3 or the index goes out of range.

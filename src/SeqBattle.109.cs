@@ -45,7 +45,7 @@ public partial class SeqBattle : UIBase
                 execInfo.mafuubaEff.script.ChangeSpinTime(spinTime);
                 speedUpTiming += 0.4f;
             }
-        });
+        }, 1.0f);
         // Pull-ins started late in the fade may still be running, so wait for all of them before
         // the book closes.
         yield return MonoBehaviourExtensions.WaitForCoroutineGroup(this, pullList);

@@ -32,7 +32,7 @@ public partial class SeqBattle : UIBase
 		RingCamera.ZoomOUT(0.25f);
 		// Reads the final total with hit count and base damage of zero. This only collects the
 		// accumulated damage for the closing display; it adds no new hit.
-		execInfo.totalDamage = (int)ACTUAL_SP_UpdateDamageWithAddStatus(execInfo.rcvId, execInfo.atkId, _hitcnt: 0, baseDamage: 0, innerHitCountType: NIKU_ENUMS.HIT_COUNT_TYPE.LAST);
+		execInfo.totalDamage = (int)ACTUAL_SP_UpdateDamageWithAddStatus(execInfo.rcvId, execInfo.atkId, _skldmage: 0, _hitcnt: 0, _hitCntType: NIKU_ENUMS.HIT_COUNT_TYPE.LAST);
 		SetHitDmagePos (execInfo.rcvId, execInfo.atkId, 0, false, false, true);
 		yield return spMobAnaStart (execInfo.totalDamage);
 		_Fuurinkazan_Cleanup(execInfo);
@@ -194,7 +194,7 @@ public partial class SeqBattle : UIBase
 		yield return this.WaitForFixedSeconds (0.3f);
 	}
 	void _Fuurinkazan_RinDamage(FuurinkazanInfo execInfo) {
-		_SetSkillHitEffect (execInfo.atkId, execInfo.rcvId, execInfo.rcvStatus.nowpos2 + execInfo.rcvBall.GetOffsetPos(), 0.1f, false, execInfo.isWeakHit, execInfo.rcvStatus, hitCutMod: 1.0f, hitCutLengthMod: 1.0f, isBackAttack: true);
+		_SetSkillHitEffect (execInfo.atkId, execInfo.rcvId, execInfo.rcvStatus.nowpos2 + execInfo.rcvBall.GetOffsetPos(), 0.1f, false, execInfo.isWeakHit, execInfo.rcvStatus, 1.0f, 1.0f);
 
 		var damage = (int)BKUP_SP_UpdateDmage (execInfo.rcvId, execInfo.atkId, execInfo.skillDamage, 1, NIKU_ENUMS.HIT_COUNT_TYPE.LAST);
 		SetHitDmagePos (execInfo.rcvId, execInfo.atkId, damage, false, false, true);
@@ -218,7 +218,7 @@ public partial class SeqBattle : UIBase
 		execInfo.atkBall.SetCommonJumpTurnTo(atkStartPos, 200f, 2.5f, atkStartAngle);
 		
 		yield return execInfo.atkBall.WaitForConfReady();
-		_SetSkillHitEffect(execInfo.atkId, execInfo.rcvId, execInfo.rcvStatus.nowpos2, 0.1f, false, execInfo.isWeakHit, execInfo.rcvStatus, hitCutMod: 1.0f, hitCutLengthMod: 1.0f, isBackAttack: true);
+		_SetSkillHitEffect(execInfo.atkId, execInfo.rcvId, execInfo.rcvStatus.nowpos2, 0.1f, false, execInfo.isWeakHit, execInfo.rcvStatus, 1.0f, 1.0f);
 
 		var damage = (int)BKUP_SP_UpdateDmage (execInfo.rcvId, execInfo.atkId, execInfo.skillDamage, 5, NIKU_ENUMS.HIT_COUNT_TYPE.LAST);
 		SetHitDmagePos (execInfo.rcvId, execInfo.atkId, damage, false, false, true);
@@ -405,7 +405,7 @@ public partial class SeqBattle : UIBase
 			},0.2f);
 		
 		// 着弾
-		_SetSkillHitEffect (execInfo.atkId, execInfo.rcvId, execInfo.rcvStatus.nowpos2 + execInfo.rcvBall.GetOffsetPos(), 0.1f, false, execInfo.isWeakHit, execInfo.rcvStatus, hitCutMod: 1.0f, hitCutLengthMod: 1.0f, isBackAttack: true);
+		_SetSkillHitEffect (execInfo.atkId, execInfo.rcvId, execInfo.rcvStatus.nowpos2 + execInfo.rcvBall.GetOffsetPos(), 0.1f, false, execInfo.isWeakHit, execInfo.rcvStatus, 1.0f, 1.0f);
 
 		var damage = (int)BKUP_SP_UpdateDmage (execInfo.rcvId, execInfo.atkId, execInfo.skillDamage, 5, NIKU_ENUMS.HIT_COUNT_TYPE.LAST);
 		SetHitDmagePos (execInfo.rcvId, execInfo.atkId, damage, false, false, true);
@@ -467,7 +467,7 @@ public partial class SeqBattle : UIBase
 		// 着弾
 		G_BoundEffect.SetBoundEx(100, 0.1f, true, 15);
 		SoundManagerUI.Instance.PlaySE (SeId.SE_29);
-		_SetSkillHitEffect (execInfo.atkId, execInfo.rcvId, execInfo.rcvStatus.nowpos2 + execInfo.rcvBall.GetOffsetPos(), 0.1f, false, execInfo.isWeakHit, execInfo.rcvStatus, hitCutMod: 1.0f, hitCutLengthMod: 1.0f, isBackAttack: true);
+		_SetSkillHitEffect (execInfo.atkId, execInfo.rcvId, execInfo.rcvStatus.nowpos2 + execInfo.rcvBall.GetOffsetPos(), 0.1f, false, execInfo.isWeakHit, execInfo.rcvStatus, 1.0f, 1.0f);
 
 		// Damage is applied at impact, but its number is shown only after the return motion at the
 		// end of this phase.

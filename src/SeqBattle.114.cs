@@ -262,7 +262,7 @@ public partial class SeqBattle : UIBase {
     ShowCommonShockWaveEffect(execInfo, execInfo.rcvPos, StrawHatRevolution_getShocwave());
 
     //衝撃波当たり判定
-    ShockWaveHitCheckAndDamageVs1(execInfo, rcvEndPos, StrawHatRevolution_getShocwave());
+    ShockWaveHitCheckAndDamageVs1(execInfo, rcvEndPos, StrawHatRevolution_getShocwave(), -1);
 
     //効果音用のおまけ
     _StartSkillOnomatopoeia(execInfo.atkId, 100f, 120f);
@@ -427,7 +427,7 @@ public partial class SeqBattle : UIBase {
     // matches the offset used at 394, so the sprite faces the direction of travel.
     var endAngle = (-360 * 3) + NikuMath.GetPoint2AngF(_sklInfo.atkPos, endPos) + 90f;
 
-    StartCoroutine(SoundManagerUI.Instance.ContinuousPlaySE(SeId.SE_122, 3));
+    StartCoroutine(SoundManagerUI.Instance.ContinuousPlaySE(SeId.SE_122, 3, KUMO_SPD_WAIT / 3));
     var roleLength = _sklInfo.atkSize * 0.7f;
 
     yield return StartCoroutine(

@@ -48,7 +48,7 @@ public partial class SeqBattle : UIBase
             float hairAngle = NikuEase.LerpWave(0f, 30f, ratio, NikuEase.EASINGWAVE.LinearWave) * (float)direction;
             execInfo.SkillEfc.script.SetHairAngle(hairAngle);
         }, 0.2f);
-        _SetSkillHitEffect(execInfo.atkId, execInfo.rcvId, execInfo.rcvStatus.nowpos2, 0.25f, isMainEfc: false, is_weak: false, execInfo.atkStatus, 1f, 1f, is_bypass_simple: true);
+        _SetSkillHitEffect(execInfo.atkId, execInfo.rcvId, execInfo.rcvStatus.nowpos2, 0.25f, false, false, execInfo.atkStatus, 1f, 1f);
         Singleton<SoundManagerUI>.Instance.PlaySE(SeId.SE_29);
         // The grab hit passes 3 to BKUP_SP_UpdateDmage. The slam below passes LINK_LINE_SIZEH, and
         // bystander hits pass 1.
@@ -142,7 +142,7 @@ public partial class SeqBattle : UIBase
         }, giantSwingDuration);
         SetBoundEffect(150f, 0.5f, _sideF: false);
         GimicManager.Instance.SetGimicPrefab(execInfo.rcvStatus.nowpos2.x, execInfo.rcvStatus.nowpos2.y, GimicManager.GIMIC_OBJ_ID.CRACK, 5f, 1f, 1f);
-        _SetSkillHitEffect(execInfo.atkId, execInfo.rcvId, execInfo.rcvStatus.nowpos2, 0.25f, isMainEfc: false, is_weak: false, execInfo.atkStatus, 1f, 1f, is_bypass_simple: false);
+        _SetSkillHitEffect(execInfo.atkId, execInfo.rcvId, execInfo.rcvStatus.nowpos2, 0.25f, false, false, execInfo.atkStatus, 1f, 1f);
         Singleton<SoundManagerUI>.Instance.PlaySE(SeId.SE_28);
         int slamDamage = (int)BKUP_SP_UpdateDmage(execInfo.rcvId, execInfo.atkId, (int)GetSkillDmage(execInfo.rcvId), LINK_LINE_SIZEH);
         execInfo.rcvStatus.SetCharaPat(NIKU_ENUMS.DISPPAT.DMAGE);
@@ -200,7 +200,7 @@ public partial class SeqBattle : UIBase
             // The hit record keeps a target from taking damage on every frame while it stays in
             // contact.
             if (!HitManager.chkHit(execInfo.atkId, checkId)) {
-                _SetSkillHitEffect(execInfo.atkId, checkId, chrStatus.nowpos2, 0.25f, isMainEfc: false, is_weak: false, execInfo.atkStatus, 1f, 1f, is_bypass_simple: true);
+                _SetSkillHitEffect(execInfo.atkId, checkId, chrStatus.nowpos2, 0.25f, false, false, execInfo.atkStatus, 1f, 1f);
                 Singleton<SoundManagerUI>.Instance.PlaySE(SeId.SE_29);
                 int damage = (int)BKUP_SP_UpdateDmage(checkId, execInfo.atkId, (int)GetSkillDmage(checkId), 1);
                 chrStatus.SetCharaPat(NIKU_ENUMS.DISPPAT.DMAGE);
@@ -357,7 +357,7 @@ public partial class SeqBattle : UIBase
         G_BoundEffect.SetBoundEx(40, 0.5f);
         Singleton<SoundManagerUI>.Instance.PlaySE(SeId.SE_28);
         _StartSkillOnomatopoeia(_spInfo.atkId, 30f, 50f);
-        _SetSkillHitEffect(_spInfo.atkId, _spInfo.rcvId, _spInfo.rcvPos, 0.25f, isMainEfc: false, _spInfo.IsHitWeak, _spInfo.rcvStatus, 1f, 1f, is_bypass_simple: false);
+        _SetSkillHitEffect(_spInfo.atkId, _spInfo.rcvId, _spInfo.rcvPos, 0.25f, false, _spInfo.IsHitWeak, _spInfo.rcvStatus, 1f, 1f);
         _spInfo.rcvStatus.ShowLifeGaugeIfMyClientEnemy();
         _spInfo.rcvStatus.chrLife.DispDamageAnime(_dispFlag: true);
         MuscleImpactShowShockWaveEffect(_spInfo);
@@ -473,7 +473,7 @@ public partial class SeqBattle : UIBase
         StartSP(NIKU_ENUMS.SP_STARTMODE.MODE1VS1);
         _DispSpChrEffectJump(false, _spInfo.atkId, _spInfo.rcvId);
         ReverseRobinSpecialEffectsOnOff(false, _spInfo.atkId, _spInfo.rcvId);
-        _spInfo.skillDamage = GetSkillDamageWeakCheck(_spInfo.rcvId);
+        _spInfo.skillDamage = GetSkillDamageWeakCheck(_spInfo.rcvId, ChkHitWeak(_spInfo.rcvId, _spInfo.atkId));
         // The flag set here is never cleared in ReverseRobinSpecialExit.
         _spInfo.rcvStatus.setStatusFlag(134217728uL);
         return true;

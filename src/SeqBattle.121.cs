@@ -87,12 +87,12 @@ public partial class SeqBattle :UIBase
 											 5f,1f,1f,null);
 
 		//--- しっかりヒット
-		this._SetSkillHitEffect(execInfo.atkId, execInfo.rcvId, execInfo.rcvStatus.nowpos2, hideDelay: 0.5f, ignoreAlive: false, isWeekHit: execInfo.isWeakPoint, followTarget: execInfo.atkStatus, rotZ: 1f, StartPat: 1f, isSe: false);
+		this._SetSkillHitEffect(execInfo.atkId, execInfo.rcvId, execInfo.rcvStatus.nowpos2, 0.5f, false, execInfo.isWeakPoint, execInfo.atkStatus, 1f, 1f, false);
 		Beltelio.Singleton<SoundManagerUI>.Instance.PlaySE(SeId.SE_28, 1.0f);
 		this._StartSkillOnomatopoeia(execInfo.rcvId,execInfo.rcvSize,0f,true,1f,1f);
 		// ダメージ演出
 		var _dmg = (int) this.BKUP_SP_UpdateDmage( execInfo.rcvId, execInfo.atkId, execInfo.skillDmg, 15, HIT_COUNT_TYPE.LAST );
-		SetHitDmagePos( execInfo.rcvId, execInfo.atkId, _dmg, shake: false, ignoreAlive: false, beatMode: true );
+		SetHitDmagePos( execInfo.rcvId, execInfo.atkId, _dmg, false, false, true );
 
 		this.ShowCommonShockWaveEffect(execInfo, execInfo.rcvPos, execInfo.shockWaveRadius);
 		// The shockwave check uses rcvPos, not rcvStatus.nowpos2.

@@ -102,7 +102,7 @@ public partial class SeqBattle : UIBase
 	void ChoujinFloater_Preparation(ChoujinFloaterInfo execInfo)
 	{
 		// ダメージ計算
-		execInfo.skillDmg = GetSkillDamageWeakCheck(execInfo.rcvId);
+		execInfo.skillDmg = GetSkillDamageWeakCheck(execInfo.rcvId, ChkHitWeak(execInfo.rcvId, execInfo.atkId));
 		// 必殺技演出中は状態異常のエフェクトを見せない
 		execInfo.atkStatus.ToggleAllEffects(false);
 		execInfo.rcvStatus.ToggleAllEffects(false);
@@ -511,7 +511,7 @@ public partial class SeqBattle : UIBase
 			int damage = (int)NikuMath.MulIntFloat((int)GetSkillDmage(id), 5f);
 			// The pursuit gets one turn fewer than addStatusTurn, and each target is registered as
 			// its own entry.
-			AddStatusExecuterExtensions.AddStatusExecute(AddStatusType.SmashPursuit, id, execInfo.atkId, addStatusData.addStatusTurn - 1, damage);
+			AddStatusExecuterExtensions.AddStatusExecute(AddStatusType.SmashPursuit, id, execInfo.atkId, addStatusData.addStatusTurn - 1, damage, false);
 		}
 
 		// カーソルエイムが終わるのを待つ

@@ -110,7 +110,7 @@ public partial class SeqBattle : UIBase
 		yield return YieldInstructionCache.WaitForFixedUpdate;
 
 		// ステータスの記載をスキル使用へ変更
-		G_BoundEffect.SetBoundEndless();
+		G_BoundEffect.SetBoundEndless(5.0);
 		_sklInfo.atkStatus.setStatusFlag( ChrStatus.STATUSFLAG.ATK_SP_PERFORMANCE );
 		_sklInfo.rcvStatus.setStatusFlag( ChrStatus.STATUSFLAG.RCV_SP_PERFORMANCE );
 

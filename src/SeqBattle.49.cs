@@ -36,7 +36,7 @@ public partial class SeqBattle : UIBase {
 			if (!NikuMath.ChkHitPosition(atkPosX, atkPosY, status.nowpos.x, status.nowpos.y, hitRadius)) continue;
 
 			int dmage = (int)GetSkillDmage(chrID);
-			_SetSkillHitEffect(_sklInfo.atkId, chrID, (Vector2)pos, atkStatus: _sklInfo.atkStatus);
+			_SetSkillHitEffect(_sklInfo.atkId, chrID, (Vector2)pos, 0.25f, false, false, _sklInfo.atkStatus);
 
 			G_ChrBall[chrID].SetKnockBack();
 			// Only the chosen receiver takes damage with the default mode; every other fighter in
@@ -281,7 +281,7 @@ public partial class SeqBattle : UIBase {
 		_sklInfo.atkStatus.clrStatusFlag(NIKU_ENUMS.CHR_STS_FLAG.STS_GOD);
 		SoundManagerUI.Instance.PlaySE(SeId.SE_25);
 		SetCharaPat(_sklInfo.atkId, NIKU_ENUMS.DISPPAT.ATACK);
-		_sklInfo.atkBall.SetCharaVibe();
+		_sklInfo.atkBall.SetCharaVibe(1.0f);
 
 		yield return this.WaitForFixedSeconds(0.3f);	//	WAIT
 		_sklInfo.atkBall.ClrCharaVibe();
@@ -329,7 +329,7 @@ public partial class SeqBattle : UIBase {
 
 	private IEnumerator JudgementPenaltyHit1st(JudgementPenaltyInfo _sklInfo) {
 		G_BoundEffect.SetBoundEx(50f, 0.3f);
-		_SetSkillHitEffect(_sklInfo.atkId, _sklInfo.rcvId, _sklInfo.rcvStatus.nowpos2, 1 / 4f, hitSpe: _sklInfo.hitWeak, atkStatus: _sklInfo.atkStatus);
+		_SetSkillHitEffect(_sklInfo.atkId, _sklInfo.rcvId, _sklInfo.rcvStatus.nowpos2, 1 / 4f, false, _sklInfo.hitWeak, _sklInfo.atkStatus);
 		GimicManager.Instance.SetGimicPrefab(_sklInfo.rcvStatus.nowpos.x, _sklInfo.rcvStatus.nowpos.y, GimicManager.GIMIC_OBJ_ID.CRACK, 5f);
 		SoundManagerUI.Instance.PlaySE(SeId.SE_28);
 
@@ -342,7 +342,7 @@ public partial class SeqBattle : UIBase {
 		if(_sklInfo.hitEffectObj != null) _sklInfo.hitEffectObj.SetActive(true);
 		SoundManagerUI.Instance.PlaySE(SeId.SE_28);
 
-		_sklInfo.atkBall.SetCharaVibe();
+		_sklInfo.atkBall.SetCharaVibe(1.0f);
 
 		yield return this.WaitForFixedSeconds(0.3f);
 

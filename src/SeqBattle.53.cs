@@ -224,7 +224,7 @@ public partial class SeqBattle : UIBase
         {
             readyPos = new Vector2(readyPos.x, -260f + execInfo.atkStatus.sizeH);
         }
-        execInfo.atkBall.SetCommonJumpTo(readyPos);
+        execInfo.atkBall.SetCommonJumpTo(readyPos, 70.0f, 3.0f);
         yield return StartCoroutine(execInfo.atkBall.WaitForConfReady());
 
         // カウガールの構えにする

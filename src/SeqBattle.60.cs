@@ -347,7 +347,7 @@ public partial class SeqBattle : UIBase
 		//ジャンプ斬り
 		yield return StartCoroutine(MakaiOlapAttack(execInfo));
 
-		_DispSpChrEffectDefault();
+		_DispSpChrEffectDefault(true);
 		execInfo.atkStatus.ShowLifeGaugeIfMyClientEnemy();
 		execInfo.rcvStatus.ShowLifeGaugeIfMyClientEnemy();
 

@@ -299,7 +299,7 @@ public partial class SeqBattle : UIBase
 		//ロープの回転
 		var ropeDir = _sklInfo.ringLeftFlg ? NIKU_ENUMS.NIKUDIR.LT : NIKU_ENUMS.NIKUDIR.RT;
 
-		RingRope.Instance.SetRopeDisp(ropeDir);
+		RingRope.Instance.SetRopeDisp(ropeDir, false);
 
 		Vector2 stPos = Vector2.zero;
 		// The atk fighter is pulled back 1.5 × sizeH past the rope, away from the ring centre.

@@ -252,7 +252,7 @@ public partial class SeqBattle : UIBase
 
 		Vector2 onomatopePos = NIKU.RING_CENTER_POS2 + new Vector2(30f, 50f);
 
-		HitEffectManager.Instance.SetHitEffectPos(HitEffectManager.HIT_TYPE_STS.ONOMATOPEIA_S, onomatopePos.x, onomatopePos.y, HIT_REGIST_MODE:HitEffect.HIT_REGIST_MODE.COMMON);
+		HitEffectManager.Instance.SetHitEffectPos(HitEffectManager.HIT_TYPE_STS.ONOMATOPEIA_S, onomatopePos.x, onomatopePos.y, _mode: HitEffect.HIT_REGIST_MODE.COMMON);
 
 		bool playSound = true;
 		execInfo.skillHitStatusList.ForEach(_cs => {

@@ -77,15 +77,15 @@ public partial class SeqBattle : UIBase
         Singleton<SoundManagerUI>.Instance.PlaySE(SeId.SE_28);
 
         int chrid = (int)_hitStatus.getChrid();
-        bool IsHitWeak = ChkHitWeakBullet(chrid, _sklInfo.atkId, BulletManager.GetBulletPos(_sklInfo.WaterBallBulletID), isBullet: true);
+        bool IsHitWeak = ChkHitWeakBullet(chrid, _sklInfo.atkId, BulletManager.GetBulletPos(_sklInfo.WaterBallBulletID), _skillFlag: true);
         // Damage before attack and defence modifiers. fixedDamage below is the amount actually
         // applied and added to allDamage.
         int tdmage = GetSkillDamageWeakCheck(chrid, IsHitWeak); // ダメージ
         // The hit effect appears halfway between the bullet and the target. The weak-point marker
         // uses the weak spot nearest the bullet instead.
         Vector2 tTamaApos = NikuMath.GetMedPoint(BulletManager.GetBulletPos(_sklInfo.WaterBallBulletID), _hitStatus.nowpos2);
-        Vector2 _mTamaApos = _GetNearestWeakHitPos(chrid, BulletManager.GetBulletPos(_sklInfo.WaterBallBulletID));
-        _SetSkillObjectHitEffect(_sklInfo.atkId, (int)chrid, tTamaApos, 0.2f, false, isAtkWeak: IsHitWeak, atkRad: (float)_sklInfo.atkStatus.getMoveDir(), hitPos: _mTamaApos);
+        Vector2 _mTamaApos = _GetNearestWeakHitPos(chrid, BulletManager.GetBulletPos(_sklInfo.WaterBallBulletID), (float)_hitStatus.sizeH);
+        _SetSkillObjectHitEffect(_sklInfo.atkId, (int)chrid, tTamaApos, 0.2f, false, IsHitWeak, (float)_sklInfo.atkStatus.getMoveDir(), _mTamaApos);
         WaterBallCreateHitEffect(_sklInfo, tTamaApos);
         var chrId = (int)_hitStatus.getChrid();
         // HIT_COUNT_TYPE.LAST marks this as the last hit of the count for this target.
@@ -455,7 +455,7 @@ public partial class SeqBattle : UIBase
         execInfo.skillEffectGaisenMon = new SpSkillEffect<GameObject>(execInfo.atkBall.G_BallHeadTrn.gameObject,
                                                                       SpSkillEffectPrefabType.Other, "GaisenMon");
 
-        StartSP(NIKU_ENUMS.SP_STARTMODE.MODE1VSALL, _isLockSkipEvent: true);
+        StartSP(NIKU_ENUMS.SP_STARTMODE.MODE1VSALL);
 
         // The weak-point result is kept for the two falls, so both use the same weak or normal
         // damage.

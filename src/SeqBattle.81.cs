@@ -110,7 +110,7 @@ public partial class SeqBattle : UIBase
 
         // The display direction comes from 2 + directionModifier. A modifier of 1 gives direction
         // 3, and -1 gives direction 1.
-        RingRope.Instance.SetRopeDisp((NIKU_ENUMS.NIKUDIR)(2 + execInfo.directionModifier));
+        RingRope.Instance.SetRopeDisp((NIKU_ENUMS.NIKUDIR)(2 + execInfo.directionModifier), false);
 
         yield return Fade.FloatFade(_t =>
         {

@@ -142,7 +142,7 @@ public partial class SeqBattle
         _spInfo.atkBall.SetOffsetRotZ(rot, true);
 
         //攻撃モーションへ
-        SetCharaPat(_spInfo.atkId, NIKU_ENUMS.DISPPAT.ATACK, false);
+        SetCharaPat(_spInfo.atkId, NIKU_ENUMS.DISPPAT.ATACK);
 
         // 残像用データ取得
         if(_spInfo.AfterImageEffect != null && _spInfo.MoveEffect.script != null)

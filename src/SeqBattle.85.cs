@@ -247,7 +247,7 @@ public partial class SeqBattle : UIBase {
             _StartSkillOnomatopoeia(_sklInfo.atkId, leftHandFlg ? 150f : JRS_TRNS_INIT_TY, 130, true, 1.0f, 1.0f);
             _SetSkillHitEffect(_sklInfo.atkId, _sklInfo.rcvId, _sklInfo.rcvPos, 0.2f, false, _sklInfo.hitWeak, _sklInfo.atkStatus);
             int tmpDamage = (int)BKUP_SP_UpdateDmage(_sklInfo.rcvId, _sklInfo.atkId, _sklInfo.hitDamage, _hitcnt : 1,
-                hitResultType : NIKU_ENUMS.HIT_COUNT_TYPE.LAST);
+                _hitCntType : NIKU_ENUMS.HIT_COUNT_TYPE.LAST);
             SetHitDmagePos(_sklInfo.rcvId, _sklInfo.atkId, tmpDamage);
 
             // 被害者の落下動作
@@ -346,7 +346,7 @@ public partial class SeqBattle : UIBase {
             _StartSkillOnomatopoeia(_sklInfo.atkId, onomatopeFlg ? 150f : JRS_TRNS_INIT_TY, 130, true, 1.0f, 1.0f);
             _SetSkillHitEffect(_sklInfo.atkId, _sklInfo.rcvId, _sklInfo.rcvPos + (Vector3)_sklInfo.rcvBall.GetOffsetPos(), 0.2f, false, _sklInfo.hitWeak, _sklInfo.atkStatus);
             int tmpDamage = (int)BKUP_SP_UpdateDmage(_sklInfo.rcvId, _sklInfo.atkId, _sklInfo.hitDamage, _hitcnt : 1,
-                hitResultType : NIKU_ENUMS.HIT_COUNT_TYPE.LAST);
+                _hitCntType : NIKU_ENUMS.HIT_COUNT_TYPE.LAST);
             SetHitDmagePos(_sklInfo.rcvId, _sklInfo.atkId, tmpDamage);
 
             // 手をフェードして消す
@@ -416,7 +416,7 @@ public partial class SeqBattle : UIBase {
         ShockWaveHitCheckAndDamageWithAddStatusVs1(_sklInfo, _sklInfo.rcvPos, _sklInfo.shockWaveRadius, 3, false);
         int tmpDamage = _sklInfo.rcvStatus.getSklDmage();
         _sklInfo.totalDamage = (int)ACTUAL_SP_UpdateDamageWithAddStatus(_sklInfo.rcvId, _sklInfo.atkId, _sklInfo.hitDamage, _hitcnt : 14,
-            hitResultType : NIKU_ENUMS.HIT_COUNT_TYPE.LAST);
+            _hitCntType : NIKU_ENUMS.HIT_COUNT_TYPE.LAST);
         // Only the part of the total not shown before is displayed. For example, with 300 already
         // shown and a total of 1000, the number shown here is 700.
         SetHitDmagePos(_sklInfo.rcvId, _sklInfo.atkId, _sklInfo.totalDamage - tmpDamage);

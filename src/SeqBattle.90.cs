@@ -432,7 +432,7 @@ public partial class SeqBattle : UIBase
 		{
 			// 事前準備
 			execInfo.PunchCombo.localPosition = execInfo.atkStatus.nowpos;
-			yield return execInfo.PunchCombo.script.PunchCombo( execInfo.PunchCount, punch: v =>
+			yield return execInfo.PunchCombo.script.PunchCombo( execInfo.PunchCount, hitEffect: v =>
 																							{
 																								_SetSkillHitEffect( execInfo.atkId, execInfo.rcvId, v, 0.25f, false, execInfo.isWeakHit, execInfo.atkStatus, 0.5f, 0.5f );
 																								SoundManagerUI.Instance.PlaySE( SeId.SE_20, 1f );
@@ -524,7 +524,7 @@ public partial class SeqBattle : UIBase
 		execInfo.RibsEffect.SetActive( true );
 		// The effect priority of 3800 places it above both characters at 700 and below.
 		execInfo.RibsEffect.script.SetPriority( 3800 );
-		StartCoroutine( execInfo.RibsEffect.script.ClampAnimation( 0.2f, 0.5f ) );// 演出の時間は若干かかるのでここに同期
+		StartCoroutine( execInfo.RibsEffect.script.ClampAnimation( 0.2f, 0.5f, 0.2f ) );// 演出の時間は若干かかるのでここに同期
 		yield return this.WaitForFixedSeconds( 0.2f );
 
 		Vector2 rcvStartPos = execInfo.rcvStatus.nowpos2;

@@ -219,7 +219,7 @@ public partial class SeqBattle : UIBase
         // すり抜け移動
         var crList = new System.Collections.Generic.List<Coroutine>();
         crList.Add( CommonOffsetJumpOutOfScreen( _sklInfo.atkStatus ) );
-        crList.Add( CommonOffsetJumpOutOfScreen( _sklInfo.rcvStatus, NIKU_ENUMS.DISPPAT.DMAGE ) );
+        crList.Add( CommonOffsetJumpOutOfScreen( _sklInfo.rcvStatus, NIKU_ENUMS.DISPPAT.DMAGE, true ) );
         // Waits for both jumps to finish before the damage step runs.
         yield return this.WaitForCoroutineGroup( crList );
     }

@@ -247,7 +247,7 @@ public partial class SeqBattle : UIBase {
 		_spInfo.SplashEffect.SetActive( true );
 		// This area hit uses the same 190 radius as the target filter in setup, so only
 		// filtered-in units are hit. Changing one radius without the other splits the two sets.
-		ShockWaveHitCheckAndDamageWithAddStatusVs1( _spInfo, _spInfo.rcvPos, 190 );
+		ShockWaveHitCheckAndDamageWithAddStatusVs1( _spInfo, _spInfo.rcvPos, 190, -1 );
 		int skillDamage						= ( int ) GetSkillDmage( _spInfo.rcvId );
 		int damage							= ( int ) ACTUAL_SP_UpdateDamageWithAddStatus( _spInfo.rcvId, _spInfo.atkId, skillDamage, -1, NIKU_ENUMS.HIT_COUNT_TYPE.LAST );
 		SetHitDmagePos( _spInfo.rcvId, _spInfo.atkId, damage );

@@ -55,7 +55,7 @@ public partial class SeqBattle : UIBase
         _sklInfo.LightningEffect.SetActive(true);
         // The beam is fully shot before the victim reacts, so the sound and damage pose line up
         // with impact.
-        yield return _sklInfo.LightningEffect.script.ShootBeam(_sklInfo.atkStatus.nowpos2, _sklInfo.rcvStatus.nowpos2);
+        yield return _sklInfo.LightningEffect.script.ShootBeam(_sklInfo.atkStatus.nowpos2, _sklInfo.rcvStatus.nowpos2, 0.2f);
 
         Beltelio.Singleton<SoundManagerUI>.Instance.PlaySE(SeId.SE_29);
         _sklInfo.rcvBacklight.SetActive(true);
