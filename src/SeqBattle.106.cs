@@ -635,6 +635,19 @@ public partial class SeqBattle : UIBase {
         SetPhaseSts(PHASE_STS.TURNEND);
     }
 
+    /// <summary>
+    /// リング上のダイブ位置を順にダイブ移動する
+    /// </summary>
+    IEnumerator ShadowBoundDragonSuplexDiveRingMove(ShadowBoundDragonSuplexInfo _sklInfo)
+    {
+        yield return YieldInstructionCache.WaitForFixedUpdate;
+        ShadowBoundDragonSuplexGetDivePosList(_sklInfo);
+        foreach (Vector3 divePos in _sklInfo.ringDivePosList)
+        {
+            yield return StartCoroutine(ShadowBoundDragonSuplexDiveMove(_sklInfo, divePos));
+        }
+    }
+
     void ShadowBoundDragonSuplexSetUp(ShadowBoundDragonSuplexInfo _sklInfo)
     {
         _sklInfo.atkStatus.SetCharaPat(NIKU_ENUMS.DISPPAT.WAIT);

@@ -568,7 +568,7 @@ public partial class SeqBattle : UIBase {
 		yield return YieldInstructionCache.WaitForFixedUpdate;
 
 		_StartSkillOnomatopoeia(_sklInfo.atkId, 70f, 70f);
-		yield return StartCoroutine(RealDoomBallRotMove(_sklInfo));
+		yield return StartCoroutine(_SSE_RealDoomBall(_sklInfo));
 	}
 
 	/// <summary>

@@ -141,7 +141,7 @@ public partial class SeqBattle : UIBase
         {
             crList.Add(StartCoroutine(NORVIRIX.Fade.FloatFade((_t) => _sklInfo.rcvBall.SetOffsetRotZ(Fade.Lerp(180.0f, 270.0f, _t, Easing.Linear), false), 0.2f)));
         }
-        yield return WaitForCoroutineGroup(crList);
+        yield return this.WaitForCoroutineGroup(crList);
     }
 
     private void PhaseJikiarashiDriverUpdateDepth(JikiArashiDriverInfo _sklInfo)

@@ -162,7 +162,7 @@ public partial class SeqBattle : UIBase
 		SetCharaPat(this.G_SklUseID, DISPPAT.WAIT);
 		StartSP(SP_STARTMODE.MODE1VSALL, false);
 		this.SetPhaseSts(PHASE_STS.SKLEXECWAIT);
-		base.StartCoroutine(this.PhaseSceneChangerMain());
+		base.StartCoroutine(this._SceneChangerExec());
 	}
 
 	private List<int> SceneChangeGetHitCharaList()
@@ -471,7 +471,7 @@ public partial class SeqBattle : UIBase
 	{
 		yield return YieldInstructionCache.WaitForFixedUpdate;
 		yield return this.StartCoroutine(this._AtomicDrop_GetInPosition(execInfo));
-		yield return this.StartCoroutine(base.StartToEndCutinCo(null, null, null));
+		yield return this.StartCoroutine(this.StartToEndCutinCo(null, null, null));
 		yield return this.StartCoroutine(this._AtomicDrop_Shoulder(execInfo));
 		yield return this.WaitForFixedSeconds(0.5f);
 		yield return this.StartCoroutine(this._AtomicDrop_Execute(execInfo));

@@ -738,7 +738,7 @@ public partial class SeqBattle : UIBase
         yield return StartCoroutine(spMobAnaStart(alldamage));
 
         // 終了処理
-        yield return StartCoroutine(LonelyCrossBomberExit(sklInfo, hitIDList, lineEffect, particleEffect));
+        yield return StartCoroutine(_LonelyCrossBomberExecIdle(lineEffect, particleEffect, sklInfo, hitIDList));
         SetPhaseSts(PHASE_STS.TURNEND);
     }
 

@@ -91,7 +91,7 @@ public partial class SeqBattle : UIBase
 		SecondActFanningDollSetup( sklInfo );
         yield return StartCoroutine(SecondActFanningDollStart( sklInfo ));
         yield return StartCoroutine(StartToEndCutinCo());
-        yield return StartCoroutine(SecondActFanningDollBlow( sklInfo ));
+        yield return StartCoroutine(_SecondActFanningDoll( sklInfo ));
 		// The summed damage is passed to spMobAnaStart. It must be computed after the blow
 		// animation and before Exit.
 		int allDamage = SecondActFanningDollDamage( sklInfo );

@@ -254,7 +254,7 @@ public partial class SeqBattle : UIBase
         // The death flag is set only after the final settle.
         if (isDownDead(_sklInfo.rcvId))
         {
-            _sklInfo.rcvStatus.setStatusFlag((ulong)FLG.CHAR_DIE);
+            _sklInfo.rcvStatus.setStatusFlag(ChrStatus.CHR_USESTS_DOWNDEAD);
         }
     }
     //==================-==================-==================-==================
@@ -625,7 +625,7 @@ public partial class SeqBattle : UIBase
 
         if (isDownDead(_sklInfo.rcvId))
         {
-            _sklInfo.rcvStatus.setStatusFlag((ulong)FLG.CHAR_DIE);
+            _sklInfo.rcvStatus.setStatusFlag(ChrStatus.CHR_USESTS_DOWNDEAD);
         }
 
         // The number shown is the total minus the value read in setup. For example, with

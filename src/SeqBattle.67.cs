@@ -15,7 +15,7 @@ public partial class SeqBattle : UIBase {
 
     private IEnumerator _BladeSensation_Kick(BladeSensationInfo execInfo) {
         // Set rcv as being kicked
-        execInfo.rcvStatus.setStatusFlag(STS_FLG.IS_ON_KICK);
+        execInfo.rcvStatus.setStatusFlag(ChrStatus.CHR_USESTS_KICK);
         // Waits one frame so the kick flag is set before any movement begins.
         yield return YieldInstructionCache.WaitForEndOfFrame;
         
@@ -329,7 +329,7 @@ public partial class SeqBattle : UIBase {
             execInfo.rcvBall.BackFireReStart();
             if (execInfo.rcvStatus.isLBoss) {execInfo.rcvBall._DispBossFire(true);}
             _DispSpChrEffectJump(true, new []{execInfo.rcvId});
-            execInfo.rcvStatus.clrStatusFlag(STS_FLG.IS_ON_KICK);
+            execInfo.rcvStatus.clrStatusFlag(ChrStatus.CHR_USESTS_KICK);
         }
         
         // Restore User

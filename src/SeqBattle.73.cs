@@ -249,7 +249,7 @@ public partial class SeqBattle : UIBase
         double rad = _sklInfo.atkStatus.getMoveDir();
         // A wall hit writes the corrected position and reflected direction back through the ref
         // arguments.
-        if(WaterBallBulletCheckWall(ref rad, ref tmpPos.x, ref tmpPos.y) != NikuWallCheck.CWRSTS.NONE)
+        if(WaterBallBulletCheckWall(ref rad, ref tmpPos.x, ref tmpPos.y) != 0)
         {
             BulletManager.SetBulletPos(_sklInfo.WaterBallBulletID, tmpPos);
             _sklInfo.atkStatus.setMoveDir(rad);

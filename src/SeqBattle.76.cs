@@ -112,7 +112,7 @@ public partial class SeqBattle : UIBase
 		SoundManagerUI.Instance.PlaySE(SeId.SE_30, 1f);
 		// Only this one hit is counted and shown; its integer value is added to the running total
 		// used for the final summary.
-		shielded_int dmg = BKUP_SP_UpdateDmage(execInfo.rcvId, execInfo.atkId, execInfo.oneHitDamage, SPSKILLID.ID10, NIKU_ENUMS.HIT_COUNT_TYPE.LAST);
+		shielded_int dmg = BKUP_SP_UpdateDmage(execInfo.rcvId, execInfo.atkId, execInfo.oneHitDamage, 1, NIKU_ENUMS.HIT_COUNT_TYPE.LAST);
 		execInfo.totalDamage += (int)dmg;
 		
 		SetHitDmagePos(execInfo.rcvId, execInfo.atkId, (int)dmg, false );
@@ -278,7 +278,7 @@ public partial class SeqBattle : UIBase
 		
 		// The shown damage is the result minus the receiver's skill damage value, and that same
 		// reduced number is added to the total, so the display and the summary match.
-		shielded_int dmg = ACTUAL_SP_UpdateDamageWithAddStatus(execInfo.rcvId, execInfo.atkId, execInfo.oneHitDamage, SPSKILLID.ID999);
+		shielded_int dmg = ACTUAL_SP_UpdateDamageWithAddStatus(execInfo.rcvId, execInfo.atkId, execInfo.oneHitDamage, -1);
 		
 		// 最終ダメージ減算補正で表示したいダメージを調整
 		var showDamage = (int)dmg - execInfo.rcvStatus.getSklDmage();

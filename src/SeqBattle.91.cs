@@ -407,7 +407,7 @@ public partial class SeqBattle : UIBase
         _sklInfo.atkBall.SetCharaDispOFF();
         _sklInfo.atkBall.SetShadowON();
         _sklInfo.tankObject.SetActive(true);
-        _sklInfo.tankObject.script.SetAnime(new DisasterTankEffect.LegAnime[] { DisasterTankEffect.LegAnime.Wait });
+        _sklInfo.tankObject.script.SetAnime(new DisasterTankEffect.LegAnime[] { DisasterTankEffect.LegAnime.Neutral });
         _sklInfo.tankObject.script.SetDispDir(_sklInfo.isLeftStand);
         yield return StartCoroutine(Fade.FloatFade(t =>
         {

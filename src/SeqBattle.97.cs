@@ -292,7 +292,7 @@ public partial class SeqBattle : UIBase
         yield return StartCoroutine(CharkhaStingMainJumpAttack(_sklInfo));
         yield return StartCoroutine(CharkhaStingLastAttackReady(_sklInfo));
         yield return StartCoroutine(StartToEndCutinCo());
-        yield return StartCoroutine(CharkhaStingLastAttack(_sklInfo));
+        yield return StartCoroutine(ExecCharkhaSting(_sklInfo));
         
         // The return jump and the post-hit scene run side by side; waiting on both keeps the phase
         // from ending before the attacker has landed.
@@ -473,6 +473,37 @@ public partial class SeqBattle : UIBase
             _sklInfo.atkBall.SetOffsetRotZ(NikuEase.Lerp(0, edAngle, to));
         },
         0.1f));
+    }
+
+    // サブジャンプ. メインの受け手以外を順に叩く.
+    private IEnumerator CharkhaStingSubAttack(CharkhaStingInfo _sklInfo)
+    {
+        yield return YieldInstructionCache.WaitForFixedUpdate;
+
+        foreach (ChrStatus hitChrStatus in _sklInfo.hitChrList)
+        {
+            int hitChrId = hitChrStatus.getChrid();
+            if (hitChrId == _sklInfo.rcvId) continue;
+
+            yield return StartCoroutine(CharkhaStingJumpAttack(_sklInfo, hitChrStatus));
+
+            Beltelio.Singleton<SoundManagerUI>.Instance.PlaySE(SeId.SE_29);
+            _SetSkillHitEffect(_sklInfo.atkId, hitChrId, hitChrStatus.nowpos, 0.2f, false, false, _sklInfo.atkStatus);
+            int tmpDamage = (int)BKUP_SP_UpdateDmage(hitChrId, _sklInfo.atkId, (int)GetSkillDmage(hitChrId), CharkhaStingConst.SubHitNum);
+            SetHitDmagePos(hitChrId, _sklInfo.atkId, tmpDamage, true);
+            hitChrStatus.SetCharaPat(NIKU_ENUMS.DISPPAT.DMAGE);
+
+            if (_sklInfo.slashEffectDict.ContainsKey(hitChrId) && _sklInfo.slashSpriteAnimationDict.ContainsKey(hitChrId))
+            {
+                float effectAngle = (NikuMath.GetPoint2AngF(hitChrStatus.nowpos, (Vector2)_sklInfo.atkPos + _sklInfo.atkBall.GetOffsetPos()) + (float)NikuMath.GetRandFLogic(30.0f, KUMO_ROT_MOVERT2Z));
+                _sklInfo.slashEffectDict[hitChrId].localEulerAngles = Vector3.forward * effectAngle;
+                _sklInfo.slashSpriteAnimationDict[hitChrId].enabled = true;
+                _sklInfo.slashSpriteAnimationDict[hitChrId].Reset();
+                _sklInfo.slashEffectDict[hitChrId].SetActive(true);
+            }
+
+            yield return this.WaitForFixedSeconds(0.2f);
+        }
     }
 
     // メインジャンプ.

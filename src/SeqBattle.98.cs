@@ -450,13 +450,13 @@ public partial class SeqBattle : UIBase
         if (_isAtkInFront)
         {
             // The larger priority value is given to whichever character should be drawn in front.
-            execInfo.atkBall.SetPriority(UIPRIORITY.PRIORITY_856);
-            execInfo.rcvBall.SetPriority(UIPRIORITY.PRIORITY_848);
+            execInfo.atkBall.SetPriority(856);
+            execInfo.rcvBall.SetPriority(848);
         }
         else
         {
-            execInfo.atkBall.SetPriority(UIPRIORITY.PRIORITY_848);
-            execInfo.rcvBall.SetPriority(UIPRIORITY.PRIORITY_856);
+            execInfo.atkBall.SetPriority(848);
+            execInfo.rcvBall.SetPriority(856);
         }
 
         yield return new WaitForFixedUpdate();
@@ -466,8 +466,8 @@ public partial class SeqBattle : UIBase
     {
         this.SortFlag = true;
 
-        execInfo.atkStatus.clrStatusFlag((ulong)STATUS.SKL_SPECIAL);
-        execInfo.rcvStatus.clrStatusFlag((ulong)STATUS.SKL_SPECIAL);
+        execInfo.atkStatus.clrStatusFlag(134217728UL);
+        execInfo.rcvStatus.clrStatusFlag(134217728UL);
 
         yield return new WaitForFixedUpdate();
     }
