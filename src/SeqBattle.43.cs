@@ -416,6 +416,19 @@ public partial class SeqBattle : UIBase
         yield return this.WaitForFixedSeconds(0.5f);
     }
 
+    private IEnumerator _FourPointImpact_Acceleration(FourPointImpactExecutionData execData)
+    {
+        // 縮地: 空いている象限を順に移動して、最後に敵の横へ
+        execData.GenerateShukuchiCoords();
+        foreach (Vector3 coord in execData.shukuchiCoords)
+        {
+            yield return StartCoroutine(_FourPointImpact_Acceleration_Internal(execData, coord, false));
+        }
+        Vector3 side = execData.IsEnemyOnRightRing ? Vector3.left : Vector3.right;
+        Vector3 lastCoord = execData.RcvPos + side * (execData.atkStatus.sizeH + execData.rcvStatus.sizeH);
+        yield return StartCoroutine(_FourPointImpact_Acceleration_Internal(execData, lastCoord, true));
+    }
+
     private IEnumerator _FourPointImpact_Acceleration_Internal(FourPointImpactExecutionData execData, Vector3 _targetCoord, bool _isLast)
     {
         execData.atkSkillAnim.AnimateForward();
@@ -581,6 +594,54 @@ public partial class SeqBattle : UIBase
     public void PhaseSP_LionFinger()
     {
         StartCoroutine(_PhaseSP_LionFinger());
+    }
+
+    /// <summary>
+    /// 移動中に当てた敵(G_SkillHitIdList)を、カットインの後に順に切り裂く
+    /// </summary>
+    private IEnumerator _PhaseSP_LionFinger()
+    {
+        LionFingerInfo execInfo = new LionFingerInfo();
+        execInfo.Initialize(G_SklUseID);
+        SetPhaseSts(PHASE_STS.SKLEXECWAIT);
+
+        execInfo.skillHitIdList = G_SkillHitIdList.FindAll(aId => GetChrStatus(aId).isTargetChr());
+
+        StartSP(NIKU_ENUMS.SP_STARTMODE.MODE1VSALL);
+        execInfo.atkStatus.SetCharaPat(NIKU_ENUMS.DISPPAT.WAIT);
+        execInfo.atkBall.SetOffsetRotZ(0f, false);
+        _DispSpChrEffectDefaultChrId(false, new int[] { execInfo.atkId });
+        LionFingerAttachCrow(execInfo);
+        UpdateTargetAim(execInfo);
+
+        yield return YieldInstructionCache.WaitForFixedUpdate;
+
+        if (execInfo.skillHitIdList.Count > 0)
+        {
+            yield return StartCoroutine(StartToEndCutinCo());
+            TargetAimManager.StopAll();
+
+            foreach (int targetId in execInfo.skillHitIdList)
+            {
+                yield return StartCoroutine(LionFingerSlashTarget(execInfo, targetId));
+            }
+            yield return this.WaitForFixedSeconds(0.3f);
+
+            execInfo.skillHitIdList.ForEach(aTargetId => LionFingerDamageAndBlood(execInfo, aTargetId));
+            yield return this.WaitForFixedSeconds(0.5f);
+
+            LionFingerHideSlashEffects(execInfo);
+            yield return StartCoroutine(spMobAnaStart(execInfo.totalDamage));
+        }
+        TargetAimManager.StopAll();
+        LionFingerHideCrow(execInfo);
+
+        execInfo.atkStatus.SetCharaPat(NIKU_ENUMS.DISPPAT.WAIT);
+        execInfo.atkBall.SetOffsetRotZ(0f, false);
+        _DispSpChrEffectDefaultChrId(true, new int[] { execInfo.atkId });
+        execInfo.atkBall.ChgChrIdleON();
+
+        SetPhaseSts(PHASE_STS.TURNEND);
     }
 
     private void UpdateTargetAim(LionFingerInfo _execInfo)

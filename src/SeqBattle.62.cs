@@ -131,7 +131,7 @@ public partial class SeqBattle : UIBase
 
 
         //　沈んで、
-        yield return StartCoroutine(HellSwampSinkAndDamageMotion(execInfo));
+        yield return StartCoroutine(spHellSwamp(execInfo));
         // 演出待ち
         yield return this.WaitForFixedSeconds(0.5f);
 

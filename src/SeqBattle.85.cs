@@ -169,6 +169,42 @@ public partial class SeqBattle : UIBase {
         }, 0.3f, false));
     }
 
+    /// <summary>
+    /// 両手で受け側を左右から挟み込む。_rot は挟む向き、_moveTime で寄せて _waitTime だけ止める。
+    /// 最初の一回(_firstFlg)は手が寄りながら浮かび上がる。
+    /// </summary>
+    private IEnumerator SeaOfBloodHellJunkClush(SeaOfBloodHellInfo _sklInfo, float _moveTime, float _rot, float _waitTime, bool _firstFlg = false) {
+        yield return YieldInstructionCache.WaitForFixedUpdate;
+
+        Vector3 centerPos = _sklInfo.rcvPos + (Vector3)_sklInfo.rcvBall.GetOffsetPos();
+        List<Vector3> stPosList = new List<Vector3>();
+        List<Vector3> edPosList = new List<Vector3>();
+        float sidePos = 1f;
+
+        // 手0は左、手1は右から、受け側の幅2つ分から幅1つ分まで寄せる
+        for (int i = 0; i < 2; i++) {
+            Vector3 sideVec = Vector3.right.GetZRotated(_rot) * sidePos;
+            stPosList.Add(centerPos - sideVec * (_sklInfo.rcvStatus.sizeH * 2f));
+            edPosList.Add(centerPos - sideVec * _sklInfo.rcvStatus.sizeH);
+            _sklInfo.junkHandEffectList[i].localPosition = stPosList[i];
+            _sklInfo.junkHandEffectList[i].localRotation = Quaternion.Euler(Vector3.forward * _rot);
+            _sklInfo.junkHandSpriteList[i].alpha = _firstFlg ? 0f : 1f;
+            _sklInfo.junkHandEffectList[i].SetActive(true);
+            sidePos *= -1f;
+        }
+
+        yield return StartCoroutine(NORVIRIX.Fade.FloatFade(_t => {
+            for (int i = 0; i < 2; i++) {
+                _sklInfo.junkHandEffectList[i].localPosition = NikuEase.Lerp(stPosList[i], edPosList[i], _t, NikuEase.EASING.QuadIn);
+                if (_firstFlg) {
+                    _sklInfo.junkHandSpriteList[i].alpha = _t;
+                }
+            }
+        }, _moveTime, false));
+
+        yield return this.WaitForFixedSeconds(_waitTime);
+    }
+
     private IEnumerator SeaOfBloodHellRemoveJunkHand(SeaOfBloodHellInfo _sklInfo) {
         yield return YieldInstructionCache.WaitForFixedUpdate;
         float sidePos = 1f;

@@ -561,6 +561,23 @@ public partial class SeqBattle : UIBase
 		SetPhaseSts(PHASE_STS.TURNEND);
 	}
 
+	/// <summary>
+	/// 散らばったプレゼントを決まった順に回って拾い、最後に射出した位置へ戻る
+	/// </summary>
+	IEnumerator MachinegunKickCircularOrbit(MachinegunKickInfo _spInfo)
+	{
+		yield return YieldInstructionCache.WaitForFixedUpdate;
+
+		foreach (int moveIndex in _spInfo.PresentPositionIndexList)
+		{
+			Vector3 endPos = _spInfo.saveAtkPos + _spInfo.GetPresentBasePostion(moveIndex) * _spInfo.presentBaseWidth;
+			yield return StartCoroutine(MachinegunKickAToBMotion(_spInfo, 0.25f, endPos));
+			MachinegunKickPresentContact(_spInfo, moveIndex);
+		}
+
+		yield return StartCoroutine(MachinegunKickAToBMotion(_spInfo, 0.25f, _spInfo.saveAtkPos));
+	}
+
 	IEnumerator MachinegunKickSetup(MachinegunKickInfo _spInfo)
 	{
 		yield return YieldInstructionCache.WaitForFixedUpdate;

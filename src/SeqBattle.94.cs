@@ -473,6 +473,32 @@ public partial class SeqBattle : UIBase
 	/// <summary>
 	/// 対象の横へジャンプする
 	/// </summary>
+	/// <summary>
+	/// 攻撃者の副攻撃
+	/// 主目標以外の巻き込んだキャラへ順に跳んで打ち付ける
+	/// </summary>
+	private IEnumerator HumanBulletElbowDropSubAttack(HumanBulletElbowDropInfo _sklInfo)
+	{
+		yield return YieldInstructionCache.WaitForFixedUpdate;
+
+		foreach (ChrStatus hitChrStatus in _sklInfo.hitChrList)
+		{
+			if (hitChrStatus.chrid == _sklInfo.rcvId) continue;
+
+			yield return StartCoroutine(this.HumanBulletElbowDropJumpAttack(_sklInfo, hitChrStatus));
+			Beltelio.Singleton<SoundManagerUI>.Instance.PlaySE(SeId.SE_29);
+
+			this._SetSkillHitEffect(_sklInfo.atkId, hitChrStatus.chrid, hitChrStatus.nowpos, 0.2f, false, false, _sklInfo.atkStatus);
+			hitChrStatus.SetCharaPat(NIKU_ENUMS.DISPPAT.DMAGE);
+
+			int tmpDamage = (int)this.BKUP_SP_UpdateDmage(hitChrStatus.chrid, _sklInfo.atkId, (int)this.GetSkillDmage(hitChrStatus.chrid),
+											HumanBulletElbowDropConst.SubHitNum, NIKU_ENUMS.HIT_COUNT_TYPE.LAST);
+			this.SetHitDmagePos(hitChrStatus.chrid, _sklInfo.atkId, tmpDamage, true, false, false);
+
+			yield return this.WaitForFixedSeconds(0.2f);
+		}
+	}
+
 	private IEnumerator HumanBulletElbowDropJumpAttack(HumanBulletElbowDropInfo _sklInfo, ChrStatus _hitChrStatus)
 	{
 		yield return YieldInstructionCache.WaitForFixedUpdate;

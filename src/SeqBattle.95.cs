@@ -171,6 +171,44 @@ public partial class SeqBattle : UIBase {
 	}
 
 	/*!
+	 @brief 場面転換(SubmarineModel) 白フラッシュの裏で海の背景とフィルタを切り替える
+	 @param _spInfo 演出情報
+	 @param _bgDispFlag true:海の背景を出す/false:リングに戻す
+	 */
+	private IEnumerator SubmarineModelSneceChange( SubmarineModelInfo _spInfo, bool _bgDispFlag ) {
+		yield return YieldInstructionCache.WaitForFixedUpdate;
+		_spInfo.WhiteFadeEffect.SetActive( true );
+		_spInfo.WhiteFadeEffect.script.alpha	= 1f;
+		G_instance.G_SprSpFilterMD.alpha		= _bgDispFlag ? 0f : _spInfo.SprSpFilterBaseAlpha;
+		_spInfo.BgEffect.SetActive( _bgDispFlag );
+		// リングに戻すときだけ、沈めたユニットのフィルとオフセットを戻す
+		if ( !_bgDispFlag ) {
+			foreach( var chrStatus in _spInfo.TargetCharaList ) {
+				SubmarineFillSetting( chrStatus.chrBall, false );
+				chrStatus.chrBall.ClrOffsetPos();
+			}
+		}
+		yield return this.WaitForFixedSeconds( .2f );
+		yield return StartCoroutine( Fade.FloatFade( _t => {
+			_spInfo.WhiteFadeEffect.script.alpha	= NikuEase.Lerp( 1f, 0f, _t, NikuEase.EASING.QuadIn );
+		}, .15f, _isUnscaledTime: false ) );
+		_spInfo.WhiteFadeEffect.SetActive( false );
+	}
+
+	/*!
+	 @brief 巻き込まれたユニットを一斉に沈める(SubmarineModel)
+	 @param _spInfo 演出情報
+	 */
+	private IEnumerator SubmarineModelDrown( SubmarineModelInfo _spInfo ) {
+		yield return this.WaitForFixedSeconds( .2f );
+		var coList				= new List<Coroutine>();
+		foreach( var chrStatus in _spInfo.TargetCharaList ) {
+			coList.Add( StartCoroutine( SubmarineModelSnek( _spInfo, chrStatus ) ) );
+		}
+		yield return this.WaitForCoroutineGroup( coList );
+	}
+
+	/*!
 	 @brief 浮上(SubmarineModel)
 	 @param _spInfo 演出情報
 	 */
