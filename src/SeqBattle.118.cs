@@ -331,46 +331,45 @@ public partial class SeqBattle : UIBase
         StartCoroutine(_PhaseSP_PigtailGiantSwing());
     }
     IEnumerator _PhaseSP_PigtailGiantSwing() {
-        yield return StartCoroutine(_SkillExecute((execInfo) => {
-            _PigtailGiantSwing_Preparation(execInfo);
-            return true;
-        }));
+        var execInfo = new PigtailGiantSwingInfo();
+        execInfo.Initialize(G_SklUseID);
+        execInfo.SetMainRcv(G_SklHitID);
+        SetPhaseSts(PHASE_STS.SKLEXECWAIT);
+        _PigtailGiantSwing_Preparation(execInfo);
+        yield return YieldInstructionCache.WaitForFixedUpdate;
 
         #region スキル名カットイン演出
-        yield return StartCoroutine(_SkillCutIn());
+        yield return StartCoroutine(StartToEndCutinCo());
         #endregion
 
-        // Not awaited; the cloud effect runs alongside the attack.
-        StartCoroutine(_Kumocchi2());    // 雲忿りSP演出
+        // 攻撃モーション
+        yield return StartCoroutine(_PigtailGiantSwing_ShowEffect(execInfo, true));
 
         // 攻撃モーション
-        yield return StartCoroutine(_SkillExecuteMoving((execInfo) => {
-            return StartCoroutine(_PigtailGiantSwing_ShowEffect(execInfo, true));
-        }));
+        // Target markers are reset, and one marker is placed for each remaining target before
+        // the per-target attacks.
+        _PigtailGiantSwing_UpdateTargetAim(execInfo);
+        for (int i = 0; i < execInfo.skillHitIdList.Count; i++) {
+            yield return StartCoroutine(_PigtailGiantSwing_Attack(execInfo, execInfo.skillHitIdList[i]));
+        }
+        TargetAimManager.StopAll();
 
-        // 攻撃モーション
-        yield return StartCoroutine(_SkillExecuteMoving((execInfo) => {
-            // Target markers are reset, and one marker is placed for each remaining target before
-            // the per-target attacks.
-            _PigtailGiantSwing_UpdateTargetAim(execInfo);
-            return null;
-        }, null,
-        (execInfo, i) => {
-            return StartCoroutine(_PigtailGiantSwing_Attack(execInfo, execInfo.skillHitIdList[i]));
-        }, PhaseSP_MOVING_WAIT));
+        // 当てたキャラのダメージを確定
+        execInfo.skillHitIdList.ForEach((aId) => {
+            execInfo.totalDamage += (int)ACTUAL_SP_UpdateDamageWithAddStatus(aId, execInfo.atkId, 0, 0, NIKU_ENUMS.HIT_COUNT_TYPE.LAST);
+        });
 
-        yield return StartCoroutine(_SkillExecute((execInfo) =>
+        StartCoroutine(_PigtailGiantSwing_ShowEffect(execInfo, false));
+        _DispChrEffectJump(execInfo.atkId, true);
+        if (execInfo.atkStatus.isMyClientEnemy)
         {
-            StartCoroutine(_PigtailGiantSwing_ShowEffect(execInfo, false));
-            _DispChrEffectJump(execInfo.atkId, true);
-            if (execInfo.atkStatus.isMyClientEnemy)
-            {
-                execInfo.atkLife.SetGuageDispON();
-            }
-            return true;
-        }));
+            execInfo.atkLife.SetGuageDispON();
+        }
 
-        ExecuteContinue();      // スキル発動処理を終わって次のフェーズへ
+        yield return StartCoroutine(spMobAnaStart(execInfo.totalDamage));
+        execInfo.CleanUp();
+
+        SetPhaseSts(PHASE_STS.TURNEND);      // スキル発動処理を終わって次のフェーズへ
     }
     void _PigtailGiantSwing_Preparation(PigtailGiantSwingInfo execInfo) {
         _DispChrEffectJump(execInfo.atkId, false);

@@ -253,11 +253,7 @@ public partial class SeqBattle : UIBase
             enemySpHit.Initialize(targetInfo.HitStatus.chrid);
             StartCoroutine( enemySpHit.ExecEffCO() );
 
-            var sparkEffect = _SetSkillHitEffect( _sklInfo.atkId, targetInfo.HitStatus.chrid, targetInfo.HitStatus.nowpos, 0, false, false );
-            if ( sparkEffect != null )
-            {
-                sparkEffect.SetStatus( targetInfo.HitStatus );
-            }
+            _SetSkillHitEffect( _sklInfo.atkId, targetInfo.HitStatus.chrid, targetInfo.HitStatus.nowpos, 0, false, false, _sklInfo.atkStatus );
 
             // Only shows a damage display for the others; no new damage is added, since their
             // damage was already recorded by the gas attack.
@@ -294,4 +290,47 @@ public partial class SeqBattle : UIBase
     }
 
     #endregion
+
+    /// <summary>バトルドライブのエフェクトを置く親（リング座標のパーティクル層）</summary>
+    private GameObject gUi { get { return ParticleEffect.Instance.gameObject; } }
+
+    /// <summary>
+    /// ガスを受けたキャラに出る破片エフェクト（ライト部分）。キャラの位置に出て、表示時間が過ぎると
+    /// 自分を消す。絵は空のプレースホルダ。
+    /// </summary>
+    private class GassLight : MonoBehaviour
+    {
+        private const float PlayTime = 0.5f;
+
+        public void Initialize( int _chrId )
+        {
+            transform.localPosition = GetChrStatus( _chrId ).nowpos;
+        }
+
+        public IEnumerator ExecEffCO()
+        {
+            yield return this.WaitForFixedSeconds( PlayTime );
+            Destroy( gameObject );
+        }
+    }
+
+    /// <summary>
+    /// 巻き込まれた敵に出るヒットエフェクト。キャラの位置に出て、表示時間が過ぎると自分を消す。
+    /// 絵は空のプレースホルダ。
+    /// </summary>
+    private class EnemySpHit : MonoBehaviour
+    {
+        private const float PlayTime = 0.5f;
+
+        public void Initialize( int _chrId )
+        {
+            transform.localPosition = GetChrStatus( _chrId ).nowpos;
+        }
+
+        public IEnumerator ExecEffCO()
+        {
+            yield return this.WaitForFixedSeconds( PlayTime );
+            Destroy( gameObject );
+        }
+    }
 }
