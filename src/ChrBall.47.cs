@@ -1095,4 +1095,15 @@ public partial class ChrBall : UIPartsBase {
       G_FootCircleObj.SetActive( true );
     }
   }
+
+  /// <summary>
+  /// 指定座標まで一直線に突進する（オブジェクトの移動, _time 秒）
+  /// </summary>
+  public IEnumerator ChargeToPos(Vector2 _pos, float _time) {
+    Vector3 startPos = GetPos();
+    Vector3 endPos = new Vector3(_pos.x, _pos.y, startPos.z);
+    yield return StartCoroutine(NORVIRIX.Fade.FloatFade((_t) => {
+      SetPos(NikuEase.Lerp(startPos, endPos, _t, NikuEase.EASING.Linear));
+    }, _time));
+  }
 }

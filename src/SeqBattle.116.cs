@@ -413,8 +413,8 @@ public partial class SeqBattle : UIBase
 		yield return YieldInstructionCache.WaitForFixedUpdate;
 
 		//敵をノーダメージで前方に表示
-		MySts.setStatusFlag(NikuStatusFlag.NIKU_FLAG_BS_SILENCE);
-		EnSts.setStatusFlag(NikuStatusFlag.NIKU_FLAG_BS_SILENCE);
+		MySts.setStatusFlag(ChrStatus.CHR_USESTS_EXPRI);
+		EnSts.setStatusFlag(ChrStatus.CHR_USESTS_EXPRI);
 
 		EnBall.ClrCounterEffect();
 		if (ChkMyClientEnemy(G_SklHitID)) EnLife.SetGuageDispOFF();
@@ -486,7 +486,7 @@ public partial class SeqBattle : UIBase
 		//復帰
 		EnPos = EnSts.nowpos;
 		Vector3 _sklhit_backpos=Vector3.zero;
-		MySts.setStatusFlag(NikuStatusFlag.NIKU_FLAG_BS_SILENCE);
+		MySts.setStatusFlag(ChrStatus.CHR_USESTS_EXPRI);
 
 		if (EnSts.ChkArmor()) DispArmorEffect(G_SklHitID, true);
 		if (EnSts.isStopAbility) DispStopAbilityEffect(G_SklHitID, true);
