@@ -868,6 +868,8 @@ public partial class SeqBattle : UIBase
 			kumoRopeObj = null;
 			kumoRopeEffect = null;
 		}
+
+		public bool backFlg;
 	}
 	private class BaseRobinSpecialInfo : SpAttackVar1vs1
     {

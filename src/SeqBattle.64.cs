@@ -145,14 +145,40 @@ public partial class SeqBattle : UIBase
 		G_Ring.ChrTypeRingOut(_sklInfo.atkId);
 		this.G_Ring.ChrTypeRingOut(_sklInfo.rcvId);
 
-		_sklInfo.atkBall.ShadowDisp = false;
-		_sklInfo.rcvBall.ShadowDisp = false;
+		_sklInfo.atkBall.SetShadowOFF();
+		_sklInfo.rcvBall.SetShadowOFF();
 
-		yield return StartCoroutine(_sklInfo.shineLineEffect.FadeColorTo(0.15f, Color.clear, Beltelio.OZ.EasingType.easeInOutQuad));
+		var shineLineSprite = _sklInfo.shineLineEffect.obj.GetComponentInChildren<UISprite>();
+		yield return StartCoroutine(Fade.FloatFade((_t) =>
+		{
+			shineLineSprite.alpha = NikuEase.Lerp(1.0f, 0.0f, _t, NikuEase.EASING.QuadInOut);
+		}, 0.15f, false));
 
 		yield return this.WaitForFixedSeconds(0.4f);
 
 		SpOutFinishing(_sklInfo.atkId, _sklInfo.rcvId);
+	}
+
+	/// <summary>
+	/// 1vs1 スペシャルの後始末: SetUp で隠した表示を戻し、攻撃側と（生きていれば）受け側を待機に戻す
+	/// </summary>
+	private void SpOutFinishing(int _atkId, int _rcvId)
+	{
+		_DispSpChrEffectJump(true, _atkId, _rcvId);
+
+		foreach (int id in new int[] { _atkId, _rcvId })
+		{
+			if (id == _rcvId && !isChrAlive(id)) continue;
+
+			SetCharaPat(id, NIKU_ENUMS.DISPPAT.WAIT);
+			G_ChrBall[id].SetOffsetRotZ(0.0f, false);
+			G_ChrBall[id].SetShadowON();
+			G_ChrBall[id].ChgChrIdleON();
+			G_ChrBall[id].BackFireReStart();
+			G_Ring.ChrList[id].ShowLifeGaugeIfMyClientEnemy();
+		}
+
+		RingCamera.ZoomOUT(0.25f);
 	}
 
 	private IEnumerator MuscleMillenniumKaiRcvRingOut(MuscleMillenniumKaiInfo _sklInfo)
@@ -539,19 +565,19 @@ public partial class SeqBattle : UIBase
 	{
 		MuscleMillenniumKaiUpdateDamage(_sklInfo);
 
-		var attackAsh = _sklInfo.atkBall.GetCircAsh(G_Ring.ChrList[_sklInfo.rcvId].sizeV);
-
-		_sklInfo.atkBall.PlayCirc(attackAsh, null, 0.0f, -1);
+		ShowCommonShockWaveEffect(_sklInfo, _sklInfo.atkPos, G_Ring.ChrList[_sklInfo.rcvId].sizeV);
 
 		var crList = new List<Coroutine>();
 
 		// ダメージ
-		crList.Add(StartCoroutine(_sklInfo.rcvBall.Set_KnckbackForce(((_sklInfo.atkPos - _sklInfo.rcvPos).normalized * -1), 12.0f, 10.1f, null)));
+		_sklInfo.rcvBall.SetKnockBack();
+		crList.Add(StartCoroutine(_sklInfo.rcvBall.WaitKnockBack()));
 
 		// 相手方の吹き飛び
 		foreach (var id in _sklInfo.hitIDList)
 		{
-			crList.Add(StartCoroutine(G_ChrBall[id].Set_KnckbackForce(((_sklInfo.atkPos - G_ChrBall[id].GetCenterPos()).normalized * -1), 12.0f, 10.1f, null)));
+			G_ChrBall[id].SetKnockBack();
+			crList.Add(StartCoroutine(G_ChrBall[id].WaitKnockBack()));
 		}
 
 		yield return this.WaitForCoroutineGroup(crList);
@@ -626,23 +652,13 @@ public partial class SeqBattle : UIBase
 
 		var addPos = _sklInfo.ringLeftFlg ? (Vector2.left * G_Ring.ChrList[_sklInfo.rcvId].sizeH) : (Vector2.right * G_Ring.ChrList[_sklInfo.rcvId].sizeH);
 		var backPos = G_Ring.ChrList[_sklInfo.rcvId].nowpos + (Vector3)addPos;
-		// Starting speed grows with the distance from the centre and points toward it; e.g.
-		// backPos.x = 250 gives -0.5.
-		float stSpd = -backPos.x / 500.0f;
 
-		_sklInfo.changeRes = NikuShadowCorutine.SpChgJump(G_ChrBall[_sklInfo.rcvId], (NIKU_ENUMS.NIKUCOMMAND)NIKU_ENUMS.POPCOMMAND.BACK, null, null, stSpd);
+		// 壁から跳ね返る
+		G_ChrBall[_sklInfo.rcvId].SetCommonJumpTurnTo((Vector2)backPos, 80.0f, 5.0f);
 
-		// Waits first for Finish, then for Execute, then for the body spawn to be idle, before the
-		// rcv fighter leaves the ring.
-		while (!_sklInfo.changeRes.Finish)
-		{
-			yield return YieldInstructionCache.WaitForFixedUpdate;
-		}
-
-		while (!_sklInfo.changeRes.Execute)
-		{
-			yield return YieldInstructionCache.WaitForFixedUpdate;
-		}
+		// Waits first for the jump, then for the body spawn to be idle, before the rcv fighter
+		// leaves the ring.
+		yield return StartCoroutine(G_ChrBall[_sklInfo.rcvId].WaitForConfReady());
 
 		while (G_Ring.ChrList[_sklInfo.rcvId].isBodySpwanBusy)
 		{
@@ -665,12 +681,19 @@ public partial class SeqBattle : UIBase
 			//リング外へ
 			float endAngle = _sklInfo.rcvPos.x <= _sklInfo.rcvPos.x ? 90.0f : KMO_TURN_ROT;
 
-			yield return StartCoroutine(NikuShadowCorutine.SetRingAngleEffect(G_ChrBall[_sklInfo.rcvId], 0.0f, endAngle, 0.5f, NikuEase.EASING.Linear));
+			yield return StartCoroutine(Fade.FloatFade((_t) =>
+			{
+				G_ChrBall[_sklInfo.rcvId].SetOffsetRotZ(NikuEase.Lerp(0.0f, endAngle, _t, NikuEase.EASING.Linear), false);
+			}, 0.5f, false));
 
 			Beltelio.Singleton<SoundManagerUI>.Instance.PlaySE(SeId.SE_25, 1.0f);
 
 			StartCoroutine(G_ChrBall[_sklInfo.rcvId].ShadowScaleOut(0.4f));
-			yield return (RingOut(G_ChrBall[_sklInfo.rcvId], 0.4f));
+			// リングの下へ落ちて消える
+			yield return StartCoroutine(Fade.FloatFade((_t) =>
+			{
+				G_ChrBall[_sklInfo.rcvId].SetOffsetPos(NikuEase.Lerp(Vector2.zero, Vector2.down * 1000.0f, _t, NikuEase.EASING.SinIn));
+			}, 0.4f, false));
 		}
 
 		// nowStopFlg is never set to true here, so the return rush always runs.
@@ -678,33 +701,19 @@ public partial class SeqBattle : UIBase
 		{
 			//戻り位置へ移動
 			_sklInfo.backFlg = true;
-			yield return StartCoroutine(NikuShadowCorutine.ChargeRush(G_ChrBall[_sklInfo.rcvId], NIKU.CHR_LARGE_SPEED * -1.0f, backPos, "back"));
+			yield return StartCoroutine(G_ChrBall[_sklInfo.rcvId].ChargeToPos((Vector2)backPos, 0.25f));
 			_sklInfo.backFlg = false;
 		}
 
-		// Puts the rcv fighter back at backPos with no offset, and faces it according to the side
-		// the move came from.
+		// Puts the rcv fighter back at backPos with no offset.
 		G_Ring.ChrTypeRingIn(_sklInfo.rcvId);
 		G_ChrBall[_sklInfo.rcvId].SetPos((Vector2)backPos);
 		G_ChrBall[_sklInfo.rcvId].SetOffsetPos(Vector2.zero);
 
-		SetMirror(_sklInfo.rcvId, _sklInfo.ringLeftFlg ? NIKU_ENUMS.DISPMODE.MIRROR : NIKU_ENUMS.DISPMODE.NONE);
-
-		isChrDispModeLock[_sklInfo.rcvId] = false;
-
-		G_ChrBall[_sklInfo.rcvId].SetIdleStart();
+		G_ChrBall[_sklInfo.rcvId].ChgChrIdleON();
 
 		//射線ON
-		G_ChrBall[_sklInfo.rcvId].BackFireDisp(G_ChrBall[_sklInfo.rcvId]._DirLR());
-
-		//戻った際に再度射線チェック
-		if (G_Ring.ChrList[_sklInfo.rcvId].CheckBackFire())
-		{
-			var core_bmp_rect = G_BackFireUIObj[0] as UISprite;
-		 	core_bmp_rect.color = new Color( BACKFIRE_COLOR.r, BACKFIRE_COLOR.g, BACKFIRE_COLOR.b, 1.0f);
-
-			G_BackFireObj[0].GetComponent<UITextureAnimationController>().SetStartLoopStopFrame(0, 0);
-		}
+		G_ChrBall[_sklInfo.rcvId].BackFireReStart();
 
 		G_Ring.ChrList[_sklInfo.rcvId].ShowLifeGaugeIfMyClientEnemy();
 	}
