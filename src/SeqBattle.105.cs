@@ -472,7 +472,7 @@ public partial class SeqBattle : UIBase
         var co = _spInfo.TargetCharaList.Select(
             _status => _status.chrBall).Select(
                 _ball => 
-                    StartCoroutine(_ball.ChargeToPos((Vector2)_ball.GetPos() + Vector2.up * 1000, 0.25f))).ToArray();
+                    StartCoroutine(_ball.ChargeToPos((Vector2)_ball.GetPos() + Vector2.up * 1000, 0.25f))).ToList();
 
         yield return StartCoroutine(MonoBehaviourExtensions.WaitForCoroutineGroup(this, co));
     }

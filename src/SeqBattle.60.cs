@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using NORVIRIX;
+using static NIKU_ENUMS;
 using Beltelio;
 
 public partial class SeqBattle : UIBase
