@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using NORVIRIX;
+using static NIKU_ENUMS;
 using Beltelio;
 
 public partial class SeqBattle : UIBase
@@ -347,7 +348,7 @@ public partial class SeqBattle : UIBase
 		//ジャンプ斬り
 		yield return StartCoroutine(MakaiOlapAttack(execInfo));
 
-		_DispSpChrEffectDefault();
+		_DispSpChrEffectDefault(true);
 		execInfo.atkStatus.ShowLifeGaugeIfMyClientEnemy();
 		execInfo.rcvStatus.ShowLifeGaugeIfMyClientEnemy();
 

@@ -169,6 +169,42 @@ public partial class SeqBattle : UIBase {
         }, 0.3f, false));
     }
 
+    /// <summary>
+    /// 両手で受け側を左右から挟み込む。_rot は挟む向き、_moveTime で寄せて _waitTime だけ止める。
+    /// 最初の一回(_firstFlg)は手が寄りながら浮かび上がる。
+    /// </summary>
+    private IEnumerator SeaOfBloodHellJunkClush(SeaOfBloodHellInfo _sklInfo, float _moveTime, float _rot, float _waitTime, bool _firstFlg = false) {
+        yield return YieldInstructionCache.WaitForFixedUpdate;
+
+        Vector3 centerPos = _sklInfo.rcvPos + (Vector3)_sklInfo.rcvBall.GetOffsetPos();
+        List<Vector3> stPosList = new List<Vector3>();
+        List<Vector3> edPosList = new List<Vector3>();
+        float sidePos = 1f;
+
+        // 手0は左、手1は右から、受け側の幅2つ分から幅1つ分まで寄せる
+        for (int i = 0; i < 2; i++) {
+            Vector3 sideVec = Vector3.right.GetZRotated(_rot) * sidePos;
+            stPosList.Add(centerPos - sideVec * (_sklInfo.rcvStatus.sizeH * 2f));
+            edPosList.Add(centerPos - sideVec * _sklInfo.rcvStatus.sizeH);
+            _sklInfo.junkHandEffectList[i].localPosition = stPosList[i];
+            _sklInfo.junkHandEffectList[i].localRotation = Quaternion.Euler(Vector3.forward * _rot);
+            _sklInfo.junkHandSpriteList[i].alpha = _firstFlg ? 0f : 1f;
+            _sklInfo.junkHandEffectList[i].SetActive(true);
+            sidePos *= -1f;
+        }
+
+        yield return StartCoroutine(NORVIRIX.Fade.FloatFade(_t => {
+            for (int i = 0; i < 2; i++) {
+                _sklInfo.junkHandEffectList[i].localPosition = NikuEase.Lerp(stPosList[i], edPosList[i], _t, NikuEase.EASING.QuadIn);
+                if (_firstFlg) {
+                    _sklInfo.junkHandSpriteList[i].alpha = _t;
+                }
+            }
+        }, _moveTime, false));
+
+        yield return this.WaitForFixedSeconds(_waitTime);
+    }
+
     private IEnumerator SeaOfBloodHellRemoveJunkHand(SeaOfBloodHellInfo _sklInfo) {
         yield return YieldInstructionCache.WaitForFixedUpdate;
         float sidePos = 1f;
@@ -247,7 +283,7 @@ public partial class SeqBattle : UIBase {
             _StartSkillOnomatopoeia(_sklInfo.atkId, leftHandFlg ? 150f : JRS_TRNS_INIT_TY, 130, true, 1.0f, 1.0f);
             _SetSkillHitEffect(_sklInfo.atkId, _sklInfo.rcvId, _sklInfo.rcvPos, 0.2f, false, _sklInfo.hitWeak, _sklInfo.atkStatus);
             int tmpDamage = (int)BKUP_SP_UpdateDmage(_sklInfo.rcvId, _sklInfo.atkId, _sklInfo.hitDamage, _hitcnt : 1,
-                hitResultType : NIKU_ENUMS.HIT_COUNT_TYPE.LAST);
+                _hitCntType : NIKU_ENUMS.HIT_COUNT_TYPE.LAST);
             SetHitDmagePos(_sklInfo.rcvId, _sklInfo.atkId, tmpDamage);
 
             // 被害者の落下動作
@@ -346,7 +382,7 @@ public partial class SeqBattle : UIBase {
             _StartSkillOnomatopoeia(_sklInfo.atkId, onomatopeFlg ? 150f : JRS_TRNS_INIT_TY, 130, true, 1.0f, 1.0f);
             _SetSkillHitEffect(_sklInfo.atkId, _sklInfo.rcvId, _sklInfo.rcvPos + (Vector3)_sklInfo.rcvBall.GetOffsetPos(), 0.2f, false, _sklInfo.hitWeak, _sklInfo.atkStatus);
             int tmpDamage = (int)BKUP_SP_UpdateDmage(_sklInfo.rcvId, _sklInfo.atkId, _sklInfo.hitDamage, _hitcnt : 1,
-                hitResultType : NIKU_ENUMS.HIT_COUNT_TYPE.LAST);
+                _hitCntType : NIKU_ENUMS.HIT_COUNT_TYPE.LAST);
             SetHitDmagePos(_sklInfo.rcvId, _sklInfo.atkId, tmpDamage);
 
             // 手をフェードして消す
@@ -416,7 +452,7 @@ public partial class SeqBattle : UIBase {
         ShockWaveHitCheckAndDamageWithAddStatusVs1(_sklInfo, _sklInfo.rcvPos, _sklInfo.shockWaveRadius, 3, false);
         int tmpDamage = _sklInfo.rcvStatus.getSklDmage();
         _sklInfo.totalDamage = (int)ACTUAL_SP_UpdateDamageWithAddStatus(_sklInfo.rcvId, _sklInfo.atkId, _sklInfo.hitDamage, _hitcnt : 14,
-            hitResultType : NIKU_ENUMS.HIT_COUNT_TYPE.LAST);
+            _hitCntType : NIKU_ENUMS.HIT_COUNT_TYPE.LAST);
         // Only the part of the total not shown before is displayed. For example, with 300 already
         // shown and a total of 1000, the number shown here is 700.
         SetHitDmagePos(_sklInfo.rcvId, _sklInfo.atkId, _sklInfo.totalDamage - tmpDamage);
