@@ -758,4 +758,12 @@ public partial class ChrBall : UIPartsBase
 		G_TurnAng = (float)NikuMath.GetRot2RotVal(G_TurnST, G_TurnED);
 		SetConf(CONF_STS.CONF_COMMONROT);
 	}
+
+	/// <summary>
+	/// SetCommonMove / SetCommonJump / SetCommonJumpTurn の移動が終点まで進んだか
+	/// </summary>
+	public bool IsCommonMoveFinish()
+	{
+		return G_MoveFRM >= 1.0f;
+	}
 }

@@ -105,7 +105,7 @@ public partial class SeqBattle : UIBase
             t =>
             {
                 _spInfo.atkStatus.setNowPos(NikuEase.Lerp(startPos, endPos, t));
-                _spInfo.atkBall.SetOffsetPos(NikuEase.Lerp((Vector3) StartOffset, (Vector3) Vector2.zero, t) + NikuEase.LerpWave((Vector3) Vector2.zero, (Vector3) JumpOffset, t));
+                _spInfo.atkBall.SetOffsetPos(NikuEase.Lerp((Vector3) StartOffset, (Vector3) Vector2.zero, t) + NikuEase.LerpWave((Vector3) Vector2.zero, (Vector3) JumpOffset, t, NikuEase.EASINGWAVE.LinearWave));
                 // Spins from 180 to 720, a 540-degree flip, and ends upright from the 180 pose set
                 // just above.
                 _spInfo.atkBall.SetOffsetRotZ(NikuEase.Lerp(180, 720, t));
@@ -176,8 +176,8 @@ public partial class SeqBattle : UIBase
         execInfo.totalDamage += (int) ACTUAL_SP_UpdateDamageWithAddStatus(execInfo.rcvId,
             execInfo.atkId,
             _skldmage: 0,
-            seHitNum: 0,
-            hitCountType: HIT_COUNT_TYPE.LAST);
+            _hitcnt: 0,
+            _hitCntType: HIT_COUNT_TYPE.LAST);
         SetHitDmagePos(execInfo.rcvId,
             execInfo.atkId,
             0);
@@ -508,7 +508,7 @@ public partial class SeqBattle : UIBase
 
         yield return NORVIRIX.Fade.FloatFade(t =>
         {
-            var height = NikuEase.LerpWave(0f, 100f, t);
+            var height = NikuEase.LerpWave(0f, 100f, t, NikuEase.EASINGWAVE.LinearWave);
             execInfo.rcvBall.SetOffsetPos(Vector2.up * height);
 
             var bodyRotZ = NikuEase.Lerp(30f, 0, t, NikuEase.EASING.QuadOut) * execInfo.DirectionMod;

@@ -429,8 +429,8 @@ public partial class SeqBattle : UIBase {
 				_cs.chrid,
 				execInfo.atkId,
 				_kv.Value,
-				kmRate: -1,
-				hitType: NIKU_ENUMS.HIT_COUNT_TYPE.LAST
+				_hitcnt: -1,
+				_hitCntType: NIKU_ENUMS.HIT_COUNT_TYPE.LAST
 			);
 			// This running total is used by the team effect that follows.
 			execInfo.totalDamage += _dmg;

@@ -504,7 +504,7 @@ public partial class SeqBattle : UIBase
 													(int)_GetSkillHitNum(),
 													NIKU_ENUMS.HIT_COUNT_TYPE.LAST);
 		//ダメージポップ表示
-		SetHitDmagePos(rcver, _sklInfo.atkId, skill_damage, isCheckOn: false, isSpSkill: true);
+		SetHitDmagePos(rcver, _sklInfo.atkId, skill_damage, false, true);
 
 		Vector2 pos_med = NikuMath.GetMedPoint(_shotBallStatus.nowpos2, _targetStatus.nowpos2);
 
@@ -551,7 +551,7 @@ public partial class SeqBattle : UIBase
 																		NIKU_ENUMS.HIT_COUNT_TYPE.LAST);
 
 			//ダメージポップ表示
-			SetHitDmagePos(hitid, _sklInfo.atkId, 0, isCheckOn: false, isSpSkill: true);
+			SetHitDmagePos(hitid, _sklInfo.atkId, 0, false, true);
 
 			hitStatus.setMoveSpd(0);
 
@@ -756,6 +756,18 @@ public partial class SeqBattle : UIBase
 		_sklInfo.rcvStatus.SetCharaPat(NIKU_ENUMS.DISPPAT.DMAGE);
 
 		_sklInfo.rcvBall.ChgChrIdleOFF();
+	}
+
+	/// <summary>
+	/// 羊兜倒立：ダメージ時の演出及びダメージの決定
+	/// </summary>
+	private IEnumerator RopeWorkTowerBridgeDamage(RopeWorkTowerBridgeInfo _sklInfo)
+	{
+		//ロープ際で止めて押し出し、ダメージを与える
+		yield return StartCoroutine(_StopAtkChr(_sklInfo));
+
+		//ロープに跳ね返されて吹っ飛ぶ
+		yield return StartCoroutine(_SetRopeWorkTowerBridgeStan(_sklInfo));
 	}
 	#endregion //RopeWorkTowerBridge
 

@@ -463,7 +463,7 @@ public partial class SeqBattle : UIBase
 
 	public void PhaseSP_GiantSwing()
 	{
-		StartCoroutine(_PhaseSP_GiantSwing());
+		StartCoroutine(_FloorSlideDmage());
 	}
 
 	private void _GiantSwingDamage(int atkId ,int _enemy_id, ref int damage_sum)

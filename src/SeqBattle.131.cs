@@ -407,7 +407,7 @@ public partial class SeqBattle : UIBase
         G_Ring.ChrList[G_SklUseID].setMoveDir(G_Ring.ChrList[G_SklUseID].getSklDir() + 90);
 
         SetPhaseSts(PHASE_STS.SKLEXECWAIT);
-        StartCoroutine(_PhaseSP_NoseFensing());
+        StartCoroutine(spAS_NormalSkill(null));
     }
 
     #region ジュビレーション中ギミック
@@ -804,5 +804,14 @@ public partial class SeqBattle : UIBase
         }
 
         _screw_effect.SetActive(true);
+    }
+
+    /// <summary>
+    /// 演出中、ソートを止めて手動で付けるキャラの表示優先度(SetPriority)
+    /// </summary>
+    enum RING_PRIORITY
+    {
+        TARGETMIDDLE = 848,
+        TARGETTOP = 856,
     }
 }

@@ -78,7 +78,7 @@ public partial class SeqBattle : UIBase
 
         SetPhaseSts(PHASE_STS.SKLEXECWAIT);
 
-        StartCoroutine(_PhaseSP_SMP());
+        StartCoroutine(spSkill_203_205_207_ns(null));
     }
 
     IEnumerator _randHitSound(List<int> chrlist)

@@ -504,7 +504,7 @@ public partial class SeqBattle : UIBase
         this.G_ChrBall[this.G_SklUseID].SetOffsetRotZ(0f);
         SetCharaPat(this.G_SklUseID, NIKU_ENUMS.DISPPAT.WAIT);
         SetPhaseSts(SeqBattle.PHASE_STS.SKLEXECWAIT);
-        StartCoroutine(this._PhaseSP_IceRockGyro());
+        StartCoroutine(this.JutyaSub());
     }
 
     private void IceBulletMove(int _bulletid, double _bulletang, bool _ropeflg)

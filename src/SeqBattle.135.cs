@@ -264,7 +264,7 @@ public partial class SeqBattle : UIBase
         // A computer-controlled target reduced to zero HP is hidden, unless it is an LBoss.
         if (ChkCharaCom(G_SklHitID) && _EnHp <= 0 && !execInfo.rcvStatus.isLBoss)
         {
-            execInfo.rcvStatus.setStatusFlag((ulong)SpecialData.Effect.CHRFlag.HIDDING_CHARACTER);
+            execInfo.rcvStatus.setStatusFlag(ChrStatus.CHR_USESTS_DOWNDEAD);
         }
 
 
@@ -454,10 +454,10 @@ public partial class SeqBattle : UIBase
         EnBall.SetPriority(872);
 
         //無効化エフェクトSTART
-        MySts.setStatusFlag((ulong)Niku.Models.Data.SpecialData.Effect.CHRFlag.INVALID_EFFECT);
-        // INVALID_EFFECT stays set on both characters for the whole sequence and is cleared just
+        MySts.setStatusFlag(ChrStatus.CHR_USESTS_EXPRI);
+        // CHR_USESTS_EXPRI stays set on both characters for the whole sequence and is cleared just
         // before the turn ends.
-        EnSts.setStatusFlag((ulong)Niku.Models.Data.SpecialData.Effect.CHRFlag.INVALID_EFFECT);
+        EnSts.setStatusFlag(ChrStatus.CHR_USESTS_EXPRI);
 
         //演出通常スキルステートへ☆
         EnBall.ChgChrIdleOFF();
@@ -592,8 +592,8 @@ public partial class SeqBattle : UIBase
         SortFlag = true;
 
         //無効化エフェクトEND
-        MySts.clrStatusFlag((ulong)Niku.Models.Data.SpecialData.Effect.CHRFlag.INVALID_EFFECT);
-        EnSts.clrStatusFlag((ulong)Niku.Models.Data.SpecialData.Effect.CHRFlag.INVALID_EFFECT);
+        MySts.clrStatusFlag(ChrStatus.CHR_USESTS_EXPRI);
+        EnSts.clrStatusFlag(ChrStatus.CHR_USESTS_EXPRI);
 
         _DispSpChrEffectDefault(true);
 
@@ -625,7 +625,7 @@ public partial class SeqBattle : UIBase
         StartSP(NIKU_ENUMS.SP_STARTMODE.MODE1VS1, false);
 
         double _Rad = NikuMath.GetPoint2Ang(G_Ring.ChrList[(int)G_SklUseID].nowpos2, G_Ring.ChrList[(int)G_SklHitID].nowpos2);
-        SetCharaPat(G_Ring.G_PhaseID, Niku.NIKU_ENUMS.DISPPAT.ATACK);
+        SetCharaPat(G_Ring.G_PhaseID, NIKU_ENUMS.DISPPAT.ATACK);
         // Offsets the aim by 90 degrees to get the sprite rotation.
         float _isRot = (float)_Rad + 90f;
 

@@ -61,9 +61,9 @@ public partial class SeqBattle : UIBase
         BfBall.SetStatusIconEffectBaseDisp(false);
         SpBall.SetStatusIconEffectBaseDisp(false);
 
-        // The launched fighter is flagged as evading for the whole rush. The flag is cleared only
+        // The launched fighter is flagged for the whole rush, as in XmaspringBazooka. The flag is cleared only
         // after the return jump.
-        SpSts.setStatusFlag(METHOD_FLAG.EVASION);
+        SpSts.setStatusFlag(ChrStatus.CHR_USESTS_EXPRI);
 
         StartSP(SP_STARTMODE.MODE2VSALL, false);
 
@@ -307,7 +307,7 @@ public partial class SeqBattle : UIBase
 
         }
 
-        SpSts.clrStatusFlag(METHOD_FLAG.EVASION);
+        SpSts.clrStatusFlag(ChrStatus.CHR_USESTS_EXPRI);
         if (ChkMyClientEnemy(SpSts.getChrid()) == true)
         {
             SpLife.SetGuageDispON();

@@ -578,7 +578,7 @@ public partial class SeqBattle : UIBase
         // スキル開始演出
         _sklInfo.atkMainStatus.SetCharaPat( NIKU_ENUMS.DISPPAT.WAIT );
         // The charge-wait flag is set on the skill user before the attackers jump.
-        _sklInfo.skillUseStatus.setStatusFlag(NIKU_FLAG.ST_A_CHARGE_WAIT);
+        _sklInfo.skillUseStatus.setStatusFlag(NIKU_ENUMS.STATUSFLAG.SKILLWAIT);
         // The main attacker lands 1 unit below the main target and the sub 1 unit above the sub
         // target, both with jump height 160.
         _sklInfo.atkMainBall.SetCommonJumpTurn(_sklInfo.atkMainStatus.nowpos2,_sklInfo.rcvMainStatus.nowpos2 - Vector2.up,160.0f,4.0f);

@@ -212,7 +212,7 @@ public partial class SeqBattle : UIBase {
 
 		SetPhaseSts(PHASE_STS.SKLEXECWAIT);
 
-		StartCoroutine(_PhaseNejimawashi());
+		StartCoroutine(RunAwayRandome());
 	}
 
 	/**

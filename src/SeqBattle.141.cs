@@ -166,7 +166,7 @@ public partial class SeqBattle : UIBase
         yield return base.StartCoroutine(this.FinaleOfClumblingJusticeGiantSwing(sklInfo));
         yield return base.StartCoroutine(this.FinaleOfClumblingJusticeAtkSubShootUp(sklInfo));
         yield return base.StartCoroutine(this.StartToEndCutinCo(null, null, null));
-        yield return base.StartCoroutine(this.FinaleOfClumblingJusticeFallDownDamage(sklInfo));
+        yield return base.StartCoroutine(this.FinaleOfClumblingJusticeExec(sklInfo));
         yield return base.StartCoroutine(this.FinaleOfClumblingJusticeFinishMove(sklInfo));
         // allDamage collects only the roll hits made during the swing.
         yield return base.StartCoroutine(this.spMobAnaStart(sklInfo.allDamage));

@@ -54,9 +54,9 @@ public partial class SeqBattle : UIBase
 		yield return YieldInstructionCache.WaitForFixedUpdate;
 		G_BoundEffect.SetBoundEx(30.0, 0.5f);
 		Singleton<SoundManagerUI>.Instance.PlaySE(SeId.SE_29);
-		_StartSkillOnomatopoeia(_spInfo.rcvMainId, 60f, 90f, turnFlag: false, 1f);
+		_StartSkillOnomatopoeia(_spInfo.rcvMainId, 60f, 90f, false, 1f);
 		ShowCommonShockWaveEffect(_spInfo.rcvMainPos, _spInfo.shockWaveRadius);
-		_SetSkillHitEffect(G_SklUseID, _spInfo.rcvMainId, _spInfo.rcvMainPos, 0.25f, isChrBase: false, _spInfo.isHitWeakPoint, _spInfo.atkMainStatus);
+		_SetSkillHitEffect(G_SklUseID, _spInfo.rcvMainId, _spInfo.rcvMainPos, 0.25f, false, _spInfo.isHitWeakPoint, _spInfo.atkMainStatus);
 		GimicManager.Instance.SetGimicPrefab(_spInfo.rcvMainPos.x, _spInfo.rcvMainPos.y, GimicManager.GIMIC_OBJ_ID.CRACK, 5f, 1f, 1f);
 		yield return this.WaitForFixedSeconds(1f);
 		_spInfo.rcvMainStatus.ShowLifeGaugeIfMyClientEnemy();
@@ -65,7 +65,7 @@ public partial class SeqBattle : UIBase
 		// damage already includes the earlier shock-wave hits.
 		int backupDamage = _spInfo.rcvMainStatus.getSklDmage();
 		int damage = (int)ACTUAL_SP_UpdateDamageWithAddStatus(_spInfo.rcvMainId, G_SklUseID, _spInfo.hitDamage, -1, NIKU_ENUMS.HIT_COUNT_TYPE.LAST);
-		SetHitDmagePos(_spInfo.rcvMainId, G_SklUseID, damage - backupDamage, _bC: false, _bReven: false, isCl: true);
+		SetHitDmagePos(_spInfo.rcvMainId, G_SklUseID, damage - backupDamage, false, false, true);
 		_spInfo.totalDamage += damage;
 		yield return this.WaitForFixedSeconds(0.35f);
 	}
@@ -366,7 +366,7 @@ public partial class SeqBattle : UIBase
 				ang2Vect *= 0.1f;
 			}
 			AddCharaPosi(_spInfo.atkSubId, ang2Vect);
-			if (ChkWallBoundNonBreak(_spInfo.atkSubId) != WallBoundType.NO_BOUND)
+			if (ChkWallBoundNonBreak(_spInfo.atkSubId) != 0)
 			{
 				G_AtkSpCnt++;
 				// Each wall bounce pauses movement for 0.08 seconds and counts toward the bounce
@@ -401,10 +401,10 @@ public partial class SeqBattle : UIBase
 						bool isMyClientBlock = ChkHitWeak(i, _spInfo.atkSubId);
 						int skillDamageWeakCheck = GetSkillDamageWeakCheck(i, isMyClientBlock);
 						Vector2 medPoint = NikuMath.GetMedPoint(_spInfo.atkSubPos, chrStatus.nowpos2);
-						_SetSkillHitEffect(_spInfo.skillUseId, i, medPoint, 0.2f, isChrBase: true, isMyClientBlock, _spInfo.atkSubStatus);
+						_SetSkillHitEffect(_spInfo.skillUseId, i, medPoint, 0.2f, true, isMyClientBlock, _spInfo.atkSubStatus);
 						HitManager.setHit(_spInfo.atkSubId, i, _spInfo.atkSubPos);
 						int damage = (int)ACTUAL_SP_UpdateDamageWithAddStatus(i, _spInfo.skillUseId, skillDamageWeakCheck);
-						SetHitDmagePos(i, _spInfo.atkSubId, damage, _bC: true, _bReven: false, isCl: true);
+						SetHitDmagePos(i, _spInfo.atkSubId, damage, true, false, true);
 						_spInfo.totalDamage += damage;
 						G_ChrBall[i].SetKnockBack();
 						double tmpAngle = _spInfo.atkSubStatus.getMoveDir();
@@ -433,6 +433,25 @@ public partial class SeqBattle : UIBase
 		// awaited twice.
 		yield return StartCoroutine(_spInfo.atkSubBall.WaitForConfReady());
 		yield return StartCoroutine(_spInfo.atkMainBall.WaitForConfReady());
+	}
+
+	/// <summary>
+	/// 投げて出ているプレゼントを一斉にフェードアウトし、全部消えるまで待つ(破棄はExitで行う)
+	/// </summary>
+	private IEnumerator XmaspringBazookPresentFadeOut(XmaspringBazookaInfo _spInfo)
+	{
+		List<SpSkillEffect<XmaspringBazookaAnime>> presents = new List<SpSkillEffect<XmaspringBazookaAnime>>(_spInfo.presentObjList.Values);
+		presents.AddRange(_spInfo.secondsPresentObjList);
+		List<Coroutine> crList = new List<Coroutine>();
+		foreach (SpSkillEffect<XmaspringBazookaAnime> present in presents)
+		{
+			// 使われずに非表示のままのプールは飛ばす
+			if (present.obj != null && present.obj.activeSelf)
+			{
+				crList.Add(StartCoroutine(present.script.FadeOut()));
+			}
+		}
+		yield return this.WaitForCoroutineGroup(crList);
 	}
 
 	private void XmaspringBazookaExit(XmaspringBazookaInfo _spInfo)

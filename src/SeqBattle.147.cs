@@ -109,10 +109,8 @@ public partial class SeqBattle : UIBase
 
         G_BoundEffect.SetBoundEx(100, 0.5f);
         // 大ダメージ
-        _SetSkillHitEffect(execInfo.skillUseId, execInfo.rcvMainId, execInfo.rcvMainPos, preScaleChrops: execInfo.isHitWeak,
-            useStatus: execInfo.skillUseStatus, effLoopTime: 0.5f, manualBlurSpot: false, hitEffStayBottom: false);
-        _SetSkillHitEffect(execInfo.skillUseId, execInfo.rcvSubId, execInfo.rcvSubPos, preScaleChrops: execInfo.isHitWeak,
-            useStatus: execInfo.skillUseStatus, effLoopTime: 0.5f, manualBlurSpot: false, hitEffStayBottom: false);
+        _SetSkillHitEffect(execInfo.skillUseId, execInfo.rcvMainId, execInfo.rcvMainPos, 0.5f, false, execInfo.isHitWeak, execInfo.skillUseStatus);
+        _SetSkillHitEffect(execInfo.skillUseId, execInfo.rcvSubId, execInfo.rcvSubPos, 0.5f, false, execInfo.isHitWeak, execInfo.skillUseStatus);
 
         _StartSkillOnomatopoeiaPosAssign(NIKU.RING_CENTER_POS3);
         
@@ -129,9 +127,7 @@ public partial class SeqBattle : UIBase
             var dmg = ACTUAL_SP_UpdateDamageWithAddStatus(_cs.chrid,execInfo.skillUseId,dmgpre,3,HIT_COUNT_TYPE.LAST);
             SetHitDmagePos(_cs.chrid,execInfo.skillUseId,(int)dmg);
             execInfo.totalDamage += (int)dmg;
-            // Unlike the main targets, bystander hit effects stay at the bottom.
-            _SetSkillHitEffect(execInfo.skillUseId,_cs.chrid,_cs.nowpos,preScaleChrops:execInfo.isHitWeak,
-                               useStatus:execInfo.skillUseStatus,effLoopTime:0.5f,manualBlurSpot:false,hitEffStayBottom:true);
+            _SetSkillHitEffect(execInfo.skillUseId,_cs.chrid,_cs.nowpos,0.5f,false,execInfo.isHitWeak,execInfo.skillUseStatus);
             _cs.chrBall.SetKnockBack();
         });
 

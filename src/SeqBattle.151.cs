@@ -836,7 +836,7 @@ public partial class SeqBattle : UIBase
             G_ChrBall[atkid].SetCommonJump((Vector2)G_Ring.ChrList[atkid].nowpos, new Vector2(G_Ring.G_FIXED_X_POS[G_Ring.ChrList[atkid].X_ID - 1] + 150, -30), 200, 2);
         }
         //escape
-        G_Ring.ChrList[defid_wk].chrDir = (atkid == atkid_wk) ? SkillAreaControll.LEFT : SkillAreaControll.RIGHT;
+        G_Ring.ChrList[defid_wk].chrDir = (atkid == atkid_wk) ? NIKU_ENUMS.DISPDIR.LT : NIKU_ENUMS.DISPDIR.RT;
         G_ChrBall[defid_wk].ChgChrDir(G_Ring.ChrList[defid_wk].chrDir);
 
         G_ChrBall[defid].SetChrBaseRot(-90);

@@ -575,8 +575,8 @@ public partial class SeqBattle : UIBase
         StartCoroutine(StartCharaShake(gurimCharaId, 1f));
 
         var fireTornadoObj = ParticleEffect.Instance.SetEffect(0f, 0f, gurimBall.BallWidget, ParticleEffect.EFCNO.CNT, false
-            , followObj: gurimBall.gameObject
-            , _parent: 1);
+            , _parent_obj: gurimBall.gameObject
+            , _effectNum: 1);
 
         var tornadoEffect = fireTornadoObj.GetComponent<IgnitionDressEffect>();
         tornadoEffect.AnimationPlay(skillRank);

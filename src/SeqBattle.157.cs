@@ -133,7 +133,7 @@ public partial class SeqBattle : UIBase
 
         // SKLEXECWAIT is set before the coroutine starts, so the phase is already marked as
         // executing while the sequence runs over later frames.
-        StartCoroutine(_PhaseSP_Tearrain());
+        StartCoroutine(_CharacterChage_Smokebom_Co());
     }
 
     private IEnumerator CharacterChage(ChrStatus _mainStatus, ChrBall _mainBall, ChrStatus _tagStatus, ChrBall _tagBall, float _hitsize, bool _sizeMainFlg, Action<GameObject> _callback)
@@ -547,7 +547,7 @@ public partial class SeqBattle : UIBase
 
         // The endless bound effect lasts through the whole rocket rise and is finished only after
         // the offset move reports ready.
-        G_BoundEffect.SetBoundEndless();
+        G_BoundEffect.SetBoundEndless(5.0);
 
         _execInfo.atkMainBall.SetCharaVibe(1.0f);
 

@@ -242,7 +242,7 @@ public partial class SeqBattle : UIBase
 		yield return StartCoroutine(DestructionBellKickBellMotion(_execInfo));
 
 		// 波動
-		yield return StartCoroutine(DestructionBellWaveRadiationMotion(_execInfo));
+		yield return StartCoroutine(ExecCommon(_execInfo));
 
 		// 元のポジションに戻る
 		yield return StartCoroutine(DestructionBellRestoreMotion(_execInfo));

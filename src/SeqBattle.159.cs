@@ -137,7 +137,7 @@ public partial class SeqBattle : UIBase {
 
             ChrStatus cdata = G_Ring.ChrList[chk_ball_id];
 
-            if (_ChkNonTargetChara(cdata, group_only: false) || _ChkCounterPass(calcer, chk_ball_id)) {
+            if (_ChkNonTargetChara(cdata, false) || _ChkCounterPass(calcer, chk_ball_id)) {
                 continue;
             }
 
@@ -560,8 +560,9 @@ public partial class SeqBattle : UIBase {
         // for two turns.
         StartCoroutine(TwoPlatoonDropKick_SpinningJumpTo(execInfo.atkMainStatus, mainLandingPos, 300.0f, 0.7f, isClockWise: isClockwise, rotationCount: 2));
         StartCoroutine(TwoPlatoonDropKick_SpinningJumpTo(execInfo.atkSubStatus, subLandingPos, 300.0f, 0.7f, isClockWise: isClockwise, rotationCount: 2));
-        // Knockback distance is -300 times the modifier over 1.5, e.g. -200 for a modifier of 1.
-        yield return StartCoroutine(TwoPlatoonDropKick_PowerfulKnockback(execInfo.rcvMainStatus, (execInfo.HorizontalModifier * -300.0f) / 1.5f));
+        // Knockback distance is -300 times the modifier over 1.5, e.g. -200 for a modifier of 1, over the
+        // 0.7 s of the attackers' jumps.
+        yield return StartCoroutine(TwoPlatoonDropKick_PowerfulKnockback(execInfo.rcvMainStatus, (execInfo.HorizontalModifier * -300.0f) / 1.5f, 0.7f));
     }
 
     private System.Collections.IEnumerator TwoPlatoonDropKick_SpinningJumpTo(

@@ -461,7 +461,7 @@ AuthModel.PlayData.roundMoveFlag = true;
 		float rate = abilityDataList.Max(aData => aData.valueARate);
 		// 一瞬待ってからやる。(大カウントが消えるのを待たせる)
 		yield return YieldInstructionCache.WaitForFixedUpdate;
-		if (NikuMath.GetRandFLogic() <= rate)
+		if (NikuMath.GetRandFLogic(1f, 0f) <= rate)
 		{
 			yield return StartCoroutine(chrStatus.chrBall.YogaPoseCo());
 		}

@@ -218,7 +218,7 @@ public partial class SeqBattle : UIBase
 		}
 		// The shown damage is what UpdateDmage returns, after any changes it makes, not the value
 		// passed in.
-		num = (int)this.UpdateDmage(defid, atkid, (float)num, false, 1, 0, _sklmode, boss_KO_TYPE, NIKU_ENUMS.HIT_COUNT_TYPE.SIMPLE);
+		num = (int)this.UpdateDmage(defid, atkid, num, false, 1, 0, _sklmode, boss_KO_TYPE, NIKU_ENUMS.HIT_COUNT_TYPE.SIMPLE);
 		this.SetHitDmagePos(defid, atkid, num, false, false, true);
 		// Counters, hits with no defender and hits marked to ignore knockback do not push the
 		// defender back.
@@ -277,7 +277,7 @@ public partial class SeqBattle : UIBase
 			}
 		}
 		// Applies zero damage so the normal damage path, gauge animation and hit stop still run.
-		int num3 = (int)this.UpdateDmage(defid, atkid, 0f, false, 1, 0, 0, NIKU_ENUMS.BOSS_KO_TYPE.DOWN, NIKU_ENUMS.HIT_COUNT_TYPE.SIMPLE);
+		int num3 = (int)this.UpdateDmage(defid, atkid, 0, false, 1, 0, 0, NIKU_ENUMS.BOSS_KO_TYPE.DOWN, NIKU_ENUMS.HIT_COUNT_TYPE.SIMPLE);
 		this.SetHitDmagePos(defid, atkid, num3, false, false, true);
 		if (_hittype == HitEffectManager.HIT_TYPE_STS.HITEFFECT_02)
 		{
@@ -925,7 +925,7 @@ public partial class SeqBattle : UIBase
 		int num = 0;
 		for (int i = 0; i < 4; i++)
 		{
-			int chrId = this.GetINFO2CHR(i, GetMyClientTeam());
+			int chrId = GetINFO2CHR(i, GetMyClientTeam());
 			if (this.G_Ring.ChrList[chrId].isInSkill)
 			{
 				SetIconBlightON(i);

@@ -200,7 +200,7 @@ public partial class SeqBattle : UIBase
 	{
 		foreach(var cs in G_Ring.ChrList)
 		{
-			if((cs.abilityEvasionType != EvasionType.None) &&
+			if((cs.abilityEvasionType != AbilityData.Type.None) &&
 				cs.IsInEvasion)
 			{
 				cs.TurnEndClearEvade();
@@ -215,7 +215,7 @@ public partial class SeqBattle : UIBase
 		// After the player turn, status is updated for player slots; enemy slots only update after
 		// the last enemy's turn, and any other turn just ends the damage-up and first-attack
 		// buffs.
-		if (this.G_Ring.GetTurnState () == TurnState.PLAYER)
+		if (this.G_Ring.GetTurnState () == NIKU_ENUMS.TURNSTATE.PCEND)
 		{
 			//次のターンが回復ターンのときのみステータスを更新
 			for (int k = ChrInfo.SLOTID_MYPC_TOP; k < ChrInfo.SLOTMAX_MYPC; k++)

@@ -922,6 +922,14 @@ public partial class SeqBattle
         /// 被攻撃キャラのサポート側の位置
         /// </summary>
         public Vector3 rcvSubPos { get { return rcvSubStatus.nowpos; } }
+        /// <summary>
+        /// 横方向の向き。メインはこの向きへ、サブは逆へ離れる(メインがサブより右なら1、左なら-1)
+        /// </summary>
+        public int horizonModifier { get { return (atkMainPos.x >= atkSubPos.x) ? 1 : -1; } }
+        /// <summary>
+        /// 縦方向の向き。リング中央へ向かう(メインが中央より下なら1、上なら-1)
+        /// </summary>
+        public int goalModifier { get { return (atkMainPos.y <= NIKU.RING_CENTER_POS3.y) ? 1 : -1; } }
     }
 
     private class FinaleOfClumblingJusticeConst
@@ -931,6 +939,10 @@ public partial class SeqBattle
         /// 上方向の高さ
         /// </summary>
         public static readonly Vector2 ShootUpHeight = Vector2.up * 1000f;
+        /// <summary>
+        /// 移動量の単位(1で1ユニット)
+        /// </summary>
+        public const float OFFSET_UNIT = 1f;
     }
 
 

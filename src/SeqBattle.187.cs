@@ -4,7 +4,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using System;
 
-using CommonState = Bullet.BulletStateMachine.CommonState;
 using Beltelio;
 
 public partial class SeqBattle : UIBase

@@ -289,7 +289,7 @@ public partial class SeqBattle : UIBase
 			this.G_Ring.ChrList[i].setMoveSpd(0.0);
 		}
 		yield return this.WaitForFixedSeconds(0.5f);
-		yield return base.StartCoroutine(base.spMobAnaStart(_nTotalDamage));
+		yield return base.StartCoroutine(this.spMobAnaStart(_nTotalDamage));
 		// Both characters jump back to their pre-skill positions, unrotating from num3 to 0.
 		atkBall.SetCommonJumpTurn(atkStatus.nowpos2, pre_pos1, 200f, 4f, num3, 0f, 0);
 		defBall.SetCommonJumpTurn(defStatus.nowpos2, pre_pos2, 200f, 4f, num3, 0f, 0);

@@ -155,8 +155,8 @@ public partial class SeqBattle : UIBase
 
         yield return StartCoroutine(spMobAnaStart(totalDamage));
 
-        ClrCharaStatus(G_SklUseID, ENUM_CHRSTATUS.ALWAYS_BBPS);
-        ClrCharaStatus(G_TagRunID, ENUM_CHRSTATUS.ALWAYS_BBPS);
+        ClrCharaStatus(G_SklUseID, ChrStatus.CHR_USESTS_EXPRI);
+        ClrCharaStatus(G_TagRunID, ChrStatus.CHR_USESTS_EXPRI);
         _DispSpChrEffectJump(true, new int[] { G_SklUseID, G_TagRunID });
 
         foreach (int chrid in hitList)
@@ -203,8 +203,8 @@ public partial class SeqBattle : UIBase
         this.SortFlag = true;
 
         // set as no-bbps
-        execInfo.atkMainStatus.clrStatusFlag(ENUM_CHRSTATUS.ALWAYS_BBPS);
-        execInfo.atkSubStatus.clrStatusFlag(ENUM_CHRSTATUS.ALWAYS_BBPS);
+        execInfo.atkMainStatus.clrStatusFlag(ChrStatus.CHR_USESTS_EXPRI);
+        execInfo.atkSubStatus.clrStatusFlag(ChrStatus.CHR_USESTS_EXPRI);
 
         StartSP(SP_STARTMODE.MODE2VSALL, true);
 
@@ -213,7 +213,7 @@ public partial class SeqBattle : UIBase
         var enemyList = this.G_Ring.ChrList.FindAll(chr => !chrListHitTarget.Contains(chr));
         enemyList.Remove(execInfo.atkMainStatus);
         enemyList.Remove(execInfo.atkSubStatus);
-        enemyList.ForEach(chr => chr.clrStatusFlag(ENUM_CHRSTATUS.HIDDEN));
+        enemyList.ForEach(chr => chr.clrStatusFlag(NikuDefine.STS_FLAG.SP_DISP_NONE));
 
         // effect of forms
         RingCamera.ZoomINCHR(execInfo.atkMainId,execInfo.atkMainId,0.25f);
@@ -254,7 +254,7 @@ public partial class SeqBattle : UIBase
         // Six onomatopoeia pop-ups are spaced by KUMO_SPD_WAIT, each at a random height and depth.
         for (int i = 0; i < 6; i++)
         {
-            seq.AppendCallback(delegate
+            seq.AppendCallback(delegate ()
             {
                 float ty = UnityEngine.Random.Range(JRS_TRNS_INIT_TY, 150f);
                 float tz = UnityEngine.Random.Range(60f, 140f);

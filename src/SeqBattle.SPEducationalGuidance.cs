@@ -49,7 +49,7 @@ public partial class SeqBattle : UIBase
         // Damage is applied to all targets after the animation ends rather than at each hit.
         execInfo.hitTargetList.ForEach(_cs =>
         {
-            ACTUAL_SP_UpdateDamageWithAddStatus(_cs.chrid, execInfo.atkId);
+            ACTUAL_SP_UpdateDamageWithAddStatus(_cs.chrid, execInfo.atkId, 0, 0, NIKU_ENUMS.HIT_COUNT_TYPE.LAST);
         });
 
         yield return RingCamera.Instance.zoomOutCoroutine(0.25f);

@@ -152,4 +152,18 @@ public class SkillItem : MonoBehaviour, ISerializableState
 		writeOnlyData.Write(ref pos);
 		writeOnlyData.Write(ref isActive);
 	}
+
+	[SerializeField]
+	private UIPanel MyPanel = null;
+
+	/// <summary>
+	/// Drawn in front while it flies in or moves, as a dropping RingBomb is.
+	/// </summary>
+	public bool HighPriority { get { return CheckMovement; } }
+
+	public void SetPriority(int _depth)
+	{
+		MyPanel.startingRenderQueue = 3100 + _depth;
+		MyPanel.depth = 100 + _depth;
+	}
 }
