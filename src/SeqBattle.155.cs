@@ -190,7 +190,7 @@ public partial class SeqBattle : UIBase
 		SetCharaPat(G_Ring.G_PhaseID, NIKU_ENUMS.DISPPAT.WAIT);
 		G_ChrBall[G_Ring.G_PhaseID].SetOffsetRotZ(0f);
 		SetPhaseSts(PHASE_STS.SKLEXECWAIT);
-		StartCoroutine(_PhaseSP_NewTrain());
+		StartCoroutine(spRourkeSweetStart());
 	}
 
 	private IEnumerator NewTrainPartnerJump(int _mainID, int _tagRunID, Action<double> _callBack)

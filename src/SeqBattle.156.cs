@@ -257,15 +257,8 @@ public partial class SeqBattle : UIBase {
 		//========================================================
 		//↓　全体初期化
 		//========================================================
-		//パラメータクラスの作成
-		MotoCrashParames parames = new MotoCrashParames();
-		
-		//保存用の技保存 
-		G_SklHitID = NibankoBasho.UseInfo.hitCharaID;
-		// These globals must be set before MotoCrashWeaknessHit and the gauge and effect helpers
-		// read them.
-		G_SklUseID = NibankoBasho.UseInfo.useCharaID;
-		G_TagRunID = NibankoBasho.UseInfo.tagRunCharaID;
+		//パラメータクラスの作成 (G_SklUseID / G_TagRunID / G_SklHitID は技の発動時に入っている)
+		MotoCrashParames parames = new MotoCrashParames(G_SklUseID, G_TagRunID);
 
 		//--------------------------------------------
 		//もとくらっしゅ判定

@@ -201,7 +201,7 @@ public partial class SeqBattle : UIBase
 		int buildCount = 0;
 		while(objix < G_SeqBattleObjInfoTbl.Length)
 		{
-			if(G_SeqBattleObjInfoTbl[objix].usests == SEQBATTLE_PREFABUSE.ALL ||
+			if(G_SeqBattleObjInfoTbl[objix].usests == SEQBATTLE_PREFABUSE.BOTHUSE ||
 				(G_SeqBattleObjInfoTbl[objix].usests == SEQBATTLE_PREFABUSE.PVEUSE && btlmode != SessionMode.PVP) ||
 				(G_SeqBattleObjInfoTbl[objix].usests == SEQBATTLE_PREFABUSE.PVPUSE && btlmode == SessionMode.PVP))
 			{
@@ -720,7 +720,7 @@ public partial class SeqBattle : UIBase
 
 		activeObjects.ForEach(_obj =>
 		{
-			var state = ChkTeamAtack(_obj.G_LinkSlotID) ? RingPlayerExObj.ExObjectDisplayState.ATTACK : RingPlayerExObj.ExObjectDisplayState.PROTECT;
+			var state = ChkTeamAtack(_obj.G_LinkSlotID) ? RingPlayerExObj.ExObjectDisplayState.Active : RingPlayerExObj.ExObjectDisplayState.InActive;
 			_obj.ChangeDisplayState(state);
 		});
 	}

@@ -207,6 +207,14 @@ public partial class SeqBattle : UIBase
             // already be set.
             base.Initialize(_atkMainId, _atkSubId, SeqBattle.Instance.G_SklHitID);
         }
+
+        /// <summary>
+        /// 使用者・相方・被弾者の情報を読み直す(weakHitFlag はそのまま)
+        /// </summary>
+        public void InitParams()
+        {
+            base.Initialize(atkMainId, atkSubId, rcvMainId);
+        }
     }
 
 

@@ -291,7 +291,7 @@ public partial class SeqBattle : UIBase
         yield return this.WaitForFixedSeconds( 2f );
 
         G_BoundEffect.SetBoundFinish();
-        yield return StartCoroutine( HellSwampHitEffectMotion( _execInfo ) );
+        yield return StartCoroutine( spKomadoriMud( _execInfo ) );
         yield return this.WaitForFixedSeconds( 0.4f );
         _execInfo.atkStatus.ShowLifeGaugeIfMyClientEnemy();
         yield return StartCoroutine( _execInfo.hellSwampEffect.script.Hide() );

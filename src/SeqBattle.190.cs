@@ -358,4 +358,32 @@ public partial class SeqBattle : UIBase
 		this.SetPhaseSts(SeqBattle.PHASE_STS.TURNEND);
 		yield break;
 	}
+
+	/// <summary>
+	/// The carrying fighter charges along _tgtAng with its partner until the pair meets a rope
+	/// (NewTrainWallCheck moves both), damaging every target it touches on the way. The damage
+	/// total is handed to _callBack.
+	/// </summary>
+	private IEnumerator NewTrainMove(int _mainID, int _subID, double _tgtAng, Action<int> _callBack)
+	{
+		ChrStatus mainChr = this.G_Ring.ChrList[_mainID];
+		ChrStatus subChr = this.G_Ring.ChrList[_subID];
+		// The carrier is sorted by depth during the charge; the bit is cleared when the move ends.
+		SeqBattle.SetCharaStatus(_mainID, 268435456UL);
+		// Half the base speed, as in the other paired charges.
+		mainChr.setMoveDir(_tgtAng);
+		mainChr.setMoveSpd(GetBaseSpd() * 1d * 0.5);
+		int dmageSum = 0;
+		List<int> hitIDList = new List<int>();
+		while (!this.NewTrainWallCheck(_mainID, _subID))
+		{
+			dmageSum = this.NewTrainHitCheck(_mainID, _subID, dmageSum, hitIDList, false);
+			yield return YieldInstructionCache.WaitForFixedUpdate;
+		}
+		SetBoundEffect(30f, 0.5f, true);
+		mainChr.setMoveSpd(0d);
+		subChr.setMoveSpd(0d);
+		yield return this.WaitForFixedSeconds(0.5f);
+		_callBack(dmageSum);
+	}
 }

@@ -543,7 +543,7 @@ public partial class SeqBattle : UIBase
         ZoomInX = (atkSubStartPos.x - RingCamera.Instance.transform.localPosition.x);
         ZoomInY = atkSubStartPos.y - RingCamera.Instance.transform.localPosition.y;
         RingCamera.ZoomInFree(ZoomInX, ZoomInY, 0.25f, false, null);
-        execInfo.atkSubBall.SetCommonJumpTo(atkSubStartPos);
+        execInfo.atkSubBall.SetCommonJumpTo(atkSubStartPos, 200f, 4f);
         yield return this.WaitForFixedSeconds(0.25f);     
 
         // サブキャラ移動
@@ -681,7 +681,7 @@ public partial class SeqBattle : UIBase
         // サブキャラ体制開始。　サブキャラのアバターは隠れた状態で、隕石は出現。隕石が攻撃相手に降ると同時に、サブキャラはそのまま降下する。
         execInfo.Meteor.obj.SetActive(true);
         execInfo.Meteor.script.Reset();
-        execInfo.Meteor.script.FireWrap();
+        execInfo.Meteor.script.FireWrap(null);
         StartCoroutine(NORVIRIX.Fade.FloatFade(_t =>
         {
             var ev_atk_s_r = NORVIRIX.Fade.Lerp(90f * execInfo.HorizontalModifier, 0, _t, NORVIRIX.Easing.QuadOut);

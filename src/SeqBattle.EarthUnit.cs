@@ -35,7 +35,7 @@ public partial class SeqBattle : UIBase
 
         _spInfo.earthUnitEffect.SetActive(true);
 
-        StartCoroutine(_spInfo.atkBall.ShadowScaleOut());
+        StartCoroutine(_spInfo.atkBall.ShadowScaleOut(0.2f));
 
         yield return StartCoroutine(Fade.FloatFade((_t) =>
         {
@@ -73,7 +73,7 @@ public partial class SeqBattle : UIBase
         _StartSkillOnomatopoeia(_spInfo.rcvId, 40f, 60f);
 
         _spInfo.earthUnitEffect.script.StartEarthFlath();
-        _spInfo.rcvBall.SetCharaVibe();
+        _spInfo.rcvBall.SetCharaVibe(0.5f);
 
         _spInfo.bodyEffect.SetActive(true);
 

@@ -47,7 +47,7 @@ public partial class SeqBattle : UIBase
 
         // Jumps the attacker back to the position stored at setup. Waiting on WaitForConfReady
         // below keeps cleanup from restoring effects while the attacker is still mid-jump.
-        execInfo.atkBall.SetCommonJumpTurnTo(execInfo.atkInitialPos);
+        execInfo.atkBall.SetCommonJumpTurnTo(execInfo.atkInitialPos, 160f, 4f);
         _KingGermanSuplex_ShowEffect(execInfo, false);
         RingCamera.ZoomOUT(0.25f);
         yield return execInfo.atkBall.WaitForConfReady();

@@ -1463,5 +1463,14 @@ namespace Niku.Models.Data
         }
 
         #endregion
+
+        /// <summary>
+        /// 火事場のクソ力(KKD)アビリティでの回復率(valueA)。アビリティが無ければ0
+        /// </summary>
+        public float GetKKDHealRate()
+        {
+            var kkdAbility = abilityDataList.Find(aData => aData != null && !aData.isNull && aData.abilityType == AbilityData.Type.KajibaNoKusoDikara);
+            return kkdAbility == null ? 0f : kkdAbility.valueARate;
+        }
     }
 }
