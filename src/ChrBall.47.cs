@@ -1095,4 +1095,45 @@ public partial class ChrBall : UIPartsBase {
       G_FootCircleObj.SetActive( true );
     }
   }
+
+  //-----------------------------------------------------
+  // 吐き出し演出
+  //-----------------------------------------------------
+  /// <summary>
+  /// キャラクターベース全体を _top まで _count 回跳ね上げて戻す(_time 秒)。
+  /// オフセット(SetOffsetPos)とは別の Transform なので、オフセット移動と重ねて動かせる
+  /// </summary>
+  public void SetAbove(Vector2 _top, int _count, float _time) {
+    StartCoroutine(NORVIRIX.Fade.FloatFade(_t => {
+      SetChrBasePos(NikuEase.LerpWave(Vector3.zero, (Vector3)_top, _t, NikuEase.EASINGWAVE.QuadOutInWave, _count));
+    }, _time));
+  }
+
+  /// <summary>
+  /// _val の強さで _time 秒の揺れを _count 回分続ける
+  /// </summary>
+  public void StartVibe(float _time, int _count, float _val) {
+    StartCoroutine(SetCharaVibeTime(_val, _time * _count));
+  }
+
+  /// <summary>
+  /// 上から降りる光を受けて体が伸びる演出。体を縦 _stretch 倍へ _inTime で伸ばしつつ _lift 持ち上げて
+  /// _startTilt から _tilt 度へ傾け、_stayTime の間 _vibe の強さで揺らして保ち、_outTime で戻して
+  /// オフセットを (_endOffsetX, _endOffsetY) に置く
+  /// </summary>
+  public IEnumerator SpwTransDownLight(float _stretch, float _inTime, float _stayTime, float _outTime, float _lift, float _tilt, float _startTilt, float _vibe, float _endOffsetX, float _endOffsetY) {
+    Vector2 baseScale = GetBodyScale();
+    Vector2 topScale = new Vector2(baseScale.x, baseScale.y * _stretch);
+    yield return StartCoroutine(NORVIRIX.Fade.FloatFade(_t => {
+      SetBodyScale(NikuEase.Lerp((Vector3)baseScale, (Vector3)topScale, _t, NikuEase.EASING.QuadOut));
+      SetOffsetPos(Vector2.up * NikuEase.Lerp(0f, _lift, _t, NikuEase.EASING.QuadOut));
+      SetOffsetRotZ(NikuEase.Lerp(_startTilt, _tilt, _t, NikuEase.EASING.Linear));
+    }, _inTime));
+    yield return StartCoroutine(SetCharaVibeTime(_vibe, _stayTime));
+    yield return StartCoroutine(NORVIRIX.Fade.FloatFade(_t => {
+      SetBodyScale(NikuEase.Lerp((Vector3)topScale, (Vector3)baseScale, _t, NikuEase.EASING.QuadIn));
+      SetOffsetPos(NikuEase.Lerp(Vector3.up * _lift, new Vector3(_endOffsetX, _endOffsetY, 0f), _t, NikuEase.EASING.QuadIn));
+      SetOffsetRotZ(NikuEase.Lerp(_tilt, _startTilt, _t, NikuEase.EASING.Linear));
+    }, _outTime));
+  }
 }

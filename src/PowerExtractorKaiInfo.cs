@@ -62,5 +62,55 @@ public partial class SeqBattle : UIBase {
 
             punchEffectObjList.Clear();
         }
+
+        /// <summary>
+        /// 吸い込んで吐き出す側(技の使用者)。吸い込み中にリング中央へ寄る
+        /// </summary>
+        public ChrStatus powStatus {
+            get { return atkStatus; }
+        }
+
+        /// <summary>
+        /// 吸い込み口: 使用者の頭の上。吸い込まれたキャラはここへ飛び込む(PowerExtractorKaiEnemyShake)
+        /// </summary>
+        public Vector3 attHeadPos {
+            get { return atkStatus.nowpos + Vector3.up * atkStatus.sizeH; }
+        }
+
+        /// <summary>
+        /// 最初に吸い込まれる相手
+        /// </summary>
+        public ChrStatus enemyStatus {
+            get { return hitChrList[0]; }
+        }
+
+        /// <summary>
+        /// 最初の相手が吸い込み口に届くまでの時間
+        /// </summary>
+        public HitTiming enemyHitTimer {
+            get;
+            set;
+        }
+
+        /// <summary>
+        /// 吸い込み中に回す演出(蓋の演出 effectObj)
+        /// </summary>
+        public List<Transform> powerEffectList {
+            get { return new List<Transform> { effectObj.transform }; }
+        }
+    } // class
+
+    /// <summary>
+    /// 当たるまでの時間: _time に _delay を足した秒数で当たる
+    /// </summary>
+    public class HitTiming {
+        public HitTiming(float _time, float _delay) {
+            HitTime = _time + _delay;
+        }
+
+        public float HitTime {
+            get;
+            private set;
+        }
     } // class
 } // class SeqBattle

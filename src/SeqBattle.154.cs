@@ -518,7 +518,7 @@ public partial class SeqBattle : UIBase
     {
         // The parameters snapshot the current user, partner, hit and sub-hit IDs for the whole
         // sequence.
-        TeddyCrusherParames _pram = new TeddyCrusherParames(G_SklUseID, G_TagRunID, G_SklHitID, G_SklHitIDSub, G_Ring);
+        TeddyCrusherParames _pram = new TeddyCrusherParames(G_SklUseID, G_TagRunID, G_SklHitID, G_SklHitIDSub);
         TeddyCrusherDispLifeGuage(false);
 
         // Priorities are set before any movement so the receivers draw above the attackers
@@ -540,8 +540,8 @@ public partial class SeqBattle : UIBase
         _pram.rcvSubBall.ChgChrIdleON();
 
         //ダメージ計算
-        int main_dmg = (int)ACTUAL_SP_UpdateDmage(_pram.rcvMainId, G_Ring.G_PhaseID, (int)GetSkillMainDmage(_pram.rcvMainId));
-        int sub_dmg = (int)ACTUAL_SP_UpdateDmage(_pram.rcvSubId, G_Ring.G_PhaseID, (int)GetSkillSubDmage(_pram.rcvSubId));
+        int main_dmg = (int)ACTUAL_SP_UpdateDmage(_pram.rcvMainId, G_Ring.G_PhaseID, (int)GetSkillDmage(_pram.rcvMainId));
+        int sub_dmg = (int)ACTUAL_SP_UpdateDmage(_pram.rcvSubId, G_Ring.G_PhaseID, (int)GetSkillDmage(_pram.rcvSubId));
 
         //ヒット位置
         SetHitDmagePos(_pram.rcvMainId, G_SklUseID, main_dmg);
@@ -551,12 +551,8 @@ public partial class SeqBattle : UIBase
         _DispSpChrEffectDefaultChrId(false, G_TagRunID);
         _DispSpChrEffectJump(true, G_SklUseID);
 
-        Vector2 cen_vec = new Vector2(0.5f, 0f);
-        Vector2 lef_vec = new Vector2(-1.1f, 0f);
-        Vector2 rig_vec = new Vector2(1.1f, 0f);
-        // Both calls take the same centre vector and mirrored side vectors of -1.1 and +1.1.
-        yield return StartCoroutine(spMobDangoStart(G_SklUseID, main_dmg, 1, lef_vec, cen_vec));
-        yield return StartCoroutine(spMobDangoStart(G_TagRunID, sub_dmg, 1, rig_vec, cen_vec));
+        // The crowd reacts once to the damage of both receivers together.
+        yield return StartCoroutine(spMobAnaStart(main_dmg + sub_dmg));
         _DispSpChrEffectDefault(true);
 
         //UP技進化
@@ -587,7 +583,7 @@ public partial class SeqBattle : UIBase
                 dmg += GetSkillDamageWeakCheckVal(aIndex, dmg2);
                 SetHitDmagePos(aIndex, G_SklUseID, dmg, true, true);
                 var aPos = G_Ring.ChrList[aIndex].nowpos2;
-                _SetSkillHitEffect(G_SklUseID, aIndex, aPos, 0, true, true);
+                _SetSkillHitEffect(G_SklUseID, aIndex, aPos, 0, true, true, G_Ring.ChrList[G_SklUseID]);
             }
         }
         //技終了
@@ -598,6 +594,26 @@ public partial class SeqBattle : UIBase
             chrStatus.setMoveSpd(0);
         });
         SetPhaseSts(SeqBattle.PHASE_STS.TURNEND);
+    }
+
+    /// <summary>
+    /// 進化したタッグ技で受け手以外の敵全員に追加で入るダメージ(技ダメージと同じ計算)
+    /// </summary>
+    private int GetSkillAllEnmAddDmage(int _hitid)
+    {
+        return (int)GetSkillDmage(_hitid);
+    }
+
+    /// <summary>
+    /// _dmage に、弱点に当たった時だけ弱点倍率を掛ける(GetSkillDamageWeakCheck の値を渡す版)
+    /// </summary>
+    private int GetSkillDamageWeakCheckVal(int _hitid, int _dmage)
+    {
+        if (ChkHitWeak(_hitid, G_SklUseID))
+        {
+            return NikuMath.MulIntFloat(_dmage, GetWeakHitDamageRate(G_Ring.G_PhaseID));
+        }
+        return _dmage;
     }
 
     private void TeddyCrusherDispLifeGuage(bool _flag)

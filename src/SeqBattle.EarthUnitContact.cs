@@ -234,6 +234,36 @@ public partial class SeqBattle : UIBase
             StartCoroutine(EarthUnitContactBallTrans(_spInfo, scaleVal, id, colStatus));
         }
     }
+    /// <summary>
+    /// The bolt put in the attacker's hand (thunderAtkEffect[_id]) grows from nothing to its size
+    /// in 0.1 s; ids 2 and 3 are mirrored on x, as the caller sets them. _colStatus is the owner of
+    /// the paired bolt read by the caller; the bolt's own owner is already set.
+    /// </summary>
+    private IEnumerator EarthUnitContactBallTrans(EarthUnitContactInfo _spInfo, float _scaleVal, int _id, ChrStatus _colStatus)
+    {
+        var thunder = _spInfo.thunderAtkEffect[_id];
+        var endScale = new Vector3(_id < 2 ? _scaleVal : -_scaleVal, _scaleVal, 1);
+        yield return StartCoroutine(NORVIRIX.Fade.FloatFade(_t =>
+        {
+            thunder.localScale = NikuEase.Lerp(Vector3.zero, endScale, _t, NikuEase.EASING.QuadOut);
+        }, 0.1f));
+    }
+
+    /// <summary>
+    /// A bolt on the receiver (thunderRcvEffect[_id]) is owned by _colStatus and grows from nothing
+    /// to its size in 0.1 s, as the attacker's bolts do.
+    /// </summary>
+    private IEnumerator EarthUnitContactReceiveThunder(EarthUnitContactInfo _spInfo, float _scaleVal, int _id, ChrStatus _colStatus)
+    {
+        var thunder = _spInfo.thunderRcvEffect[_id];
+        thunder.script.GetComponentInChildren<ColObject>().ColStatus = _colStatus;
+        var endScale = new Vector3(_id < 2 ? _scaleVal : -_scaleVal, _scaleVal, 1);
+        yield return StartCoroutine(NORVIRIX.Fade.FloatFade(_t =>
+        {
+            thunder.localScale = NikuEase.Lerp(Vector3.zero, endScale, _t, NikuEase.EASING.QuadOut);
+        }, 0.1f));
+    }
+
     private IEnumerator EarthUnitContactWhiteFlash(EarthUnitContactInfo _spInfo)
     {
         _spInfo.whiteOutEffect.SetActive(true);
@@ -436,4 +466,12 @@ public partial class SeqBattle : UIBase
         }
     }
 
+}
+
+/// <summary>
+/// 当たり判定の持ち主を持つ部品(地球神激突の雷のプレハブに付く)
+/// </summary>
+public class ColObject : MonoBehaviour
+{
+    public ChrStatus ColStatus { get; set; }
 }

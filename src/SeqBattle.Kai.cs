@@ -273,7 +273,7 @@ public partial class SeqBattle : UIBase
         SetPhaseSts(PHASE_STS.SKLEXECWAIT);
         execInfo.atkBall.ChgChrIdleOFF();
 
-        StartCoroutine(_PhaseSPPowerExtractorKai(execInfo));
+        StartCoroutine(_PowerExtractorKaiExec(execInfo));
     }
 
     private IEnumerator _PhaseSPPowerExtractorKai(PowerExtractorKaiInfo execInfo)
@@ -302,7 +302,7 @@ public partial class SeqBattle : UIBase
         execInfo.atkStatus.SetCharaPat(NIKU_ENUMS.DISPPAT.WAIT);
         execInfo.atkBall.ChgChrIdleON();
 
-        _ResetArrow();
+        _SetArrowAllOFF();
     }
 
     private void PowerExtractorKaiCreateObject(PowerExtractorKaiInfo execInfo)
@@ -491,7 +491,7 @@ public partial class SeqBattle : UIBase
 
             StartCoroutine(NORVIRIX.Fade.FloatFade((t) =>
             {
-                aChrStatus.chrBall.SetChrAngleZ(360 * t);
+                aChrStatus.chrBall.SetOffsetRotZ(360 * t);
 
                 Vector2 tmpPos = NikuEase.Lerp(new Vector2(0, execInfo.powStatus.nowpos.y + 90),
                     oldEnemyPosList[num], t, NikuEase.EASING.ExpoOut);

@@ -1324,4 +1324,13 @@ public partial class StageDataManager : MonoBehaviour {
         return retstr;
     }
 
+    /// <summary>
+    /// 技が _step 段より上に進化(ランクアップ)しているか。TAG はタッグ技、それ以外は必殺技のランクで見る
+    /// </summary>
+    public bool GetSkillIsEvolved2(int _slotno, NIKU_ENUMS.SKILLTYPE _type, int _step)
+    {
+        int rank = (_type == NIKU_ENUMS.SKILLTYPE.TAG) ? GetCharaSkillRank2(_slotno) : GetCharaSkillRank1(_slotno);
+        return rank > _step;
+    }
+
 }
