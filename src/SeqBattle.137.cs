@@ -61,8 +61,8 @@ public partial class SeqBattle : UIBase
         BfBall.SetStatusIconEffectBaseDisp(false);
         SpBall.SetStatusIconEffectBaseDisp(false);
 
-        // The launched fighter is flagged for the whole rush, as in XmaspringBazooka. The flag is cleared only
-        // after the return jump.
+        // The launched fighter is flagged for the whole rush, as in XmaspringBazooka. The flag is
+        // cleared only after the return jump.
         SpSts.setStatusFlag(ChrStatus.CHR_USESTS_EXPRI);
 
         StartSP(SP_STARTMODE.MODE2VSALL, false);
