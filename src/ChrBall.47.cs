@@ -280,7 +280,7 @@ public partial class ChrBall : UIPartsBase {
   }
 
   // スケールを0にするのに使用
-  public IEnumerator ShadowScaleOut(float _spd, float _endScale_x = 0, float _endScale_y = 0, float _endScale_z = 0, NORVIRIX.Easing _easing = NORVIRIX.Easing.Linear) {
+  public IEnumerator ShadowScaleOut(float _spd = 0.1f, float _endScale_x = 0, float _endScale_y = 0, float _endScale_z = 0, NORVIRIX.Easing _easing = NORVIRIX.Easing.Linear) {
     // Negative end scales are clamped to 0.
     if ( _endScale_x < 0 ) {
       _endScale_x = 0;
@@ -308,7 +308,7 @@ public partial class ChrBall : UIPartsBase {
   }
 
   // スケールをあげるのに使用（必ずOutにスケールさせた変数と同じ変数で使用してください）
-  public IEnumerator ShadowScaleIn(float _spd, float _startScale_x = 0, float _startScale_y = 0, float _startScale_z = 0, NORVIRIX.Easing _easing = NORVIRIX.Easing.Linear) {
+  public IEnumerator ShadowScaleIn(float _spd = 0.1f, float _startScale_x = 0, float _startScale_y = 0, float _startScale_z = 0, NORVIRIX.Easing _easing = NORVIRIX.Easing.Linear) {
     if ( _startScale_x < 0 ) {
       _startScale_x = 0;
     }

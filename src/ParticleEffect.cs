@@ -256,4 +256,11 @@ public class ParticleEffect : MonoBehaviour
 
 		return _effect_obj;
 	}
+
+	/// <summary>
+	/// キャラの位置に現在のスキルエフェクトを弾けさせる
+	/// </summary>
+	public GameObject EffectBurstCreate(ChrStatus _sts){
+		return SetEffect(_sts.nowpos.x, _sts.nowpos.y, null, EFCNO.CNT, true, 1.5f);
+	}
 }

@@ -35,4 +35,16 @@ public class SandHellEffect : MonoBehaviour {
 			colorObj.alpha = NORVIRIX.Fade.Lerp(1f, 0.5f, _t, NORVIRIX.Easing.Linear);
 		},0.4f));
 	}
+
+	/// <summary>
+	/// Draws in from 1.5 times the full size to full size over 0.66 s at full alpha.
+	/// </summary>
+	public IEnumerator Vacuum()
+	{
+		yield return StartCoroutine(NORVIRIX.Fade.FloatFade((_t)=>
+		{
+			scaleObj.transform.localScale = (Vector3.one * NORVIRIX.Fade.Lerp(1.5f, 1f, _t, NORVIRIX.Easing.QuadIn));
+			colorObj.alpha = 1f;
+		},0.66f));
+	}
 }

@@ -613,6 +613,11 @@ public partial class SeqBattle : UIBase {
         public UTurnSeeSawInfo(int _atkId, int _rcvId) {
             Initialize(_atkId, _rcvId);
         }
+
+        /// <summary>板の厚み (上端と下端の高さの差)</summary>
+        public float PlateThickness { get { return PlatePosRightUP.y - PlatePosRightDW.y; } }
+        /// <summary>板の長さの半分 (中心から端まで)</summary>
+        public float PlateLengthHalf { get { return PlatePosRightUP.x; } }
     }
 
     /// <summary>

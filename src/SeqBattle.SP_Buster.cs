@@ -54,7 +54,7 @@ public partial class SeqBattle : UIBase
         // never does.
         if ((ChkCharaCom(_defid)) && (0 >= _EnHp) && (!defsts.isLBoss))
 		{
-			defsts.setStatusFlag( (ulong)COM_STATUS.SP_DEAD );
+			defsts.setStatusFlag( (ulong)ChrStatus.CHR_USESTS_DOWNDEAD );
             //JMM_MEMO	お助けマンはSP_DEADで、衝突死は消えない
 
 		}
@@ -670,11 +670,11 @@ public partial class SeqBattle : UIBase
 		SortFlag = true;
 
 		//	明滅状態維持のため両方でフラグ解除
-		G_Ring.ChrList[ G_Ring.G_PhaseID ].clrStatusFlag( ( ulong )COM_STATUS.SP_MELT );
-		G_Ring.ChrList[ G_TagRunID ].clrStatusFlag( ( ulong )COM_STATUS.SP_MELT );
+		G_Ring.ChrList[ G_Ring.G_PhaseID ].clrStatusFlag( ( ulong )ChrStatus.CHR_USESTS_EXPRI );
+		G_Ring.ChrList[ G_TagRunID ].clrStatusFlag( ( ulong )ChrStatus.CHR_USESTS_EXPRI );
 
-		G_Ring.ChrList[ G_SklHitID ].clrStatusFlag( ( ulong )COM_STATUS.SP_MELT );
-		G_Ring.ChrList[ G_SklHitIDSub ].clrStatusFlag( ( ulong )COM_STATUS.SP_MELT );
+		G_Ring.ChrList[ G_SklHitID ].clrStatusFlag( ( ulong )ChrStatus.CHR_USESTS_EXPRI );
+		G_Ring.ChrList[ G_SklHitIDSub ].clrStatusFlag( ( ulong )ChrStatus.CHR_USESTS_EXPRI );
 
 		SetPhaseSts( PHASE_STS.TURNEND );
 	}

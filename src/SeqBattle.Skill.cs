@@ -302,7 +302,7 @@ public partial class SeqBattle : UIBase
 		// The jump arc is raised by half the vertical drop when the start point lies below the
 		// current position, on top of a base height of 300. Example: yDiff of -200 gives a height
 		// of 400.
-		execInfo.atkBall.SetCommonJumpTurnTo(execInfo.atkInitialPos, ((yDiff<0f) ? (Mathf.Abs(yDiff)/2f) : 0f) + 300f);
+		execInfo.atkBall.SetCommonJumpTurnTo(execInfo.atkInitialPos, ((yDiff<0f) ? (Mathf.Abs(yDiff)/2f) : 0f) + 300f, 2.5f);
 
 		// Blocks until the jump lands, so damage is only applied once the attacker is back in
 		// place.

@@ -242,6 +242,26 @@ public partial class SeqBattle : UIBase
         targetStatus.chrBall.SetOffsetPos(new Vector2(0f, 1000f));
         targetStatus.chrBall.SetBodyScale(targetScale);
     }
+
+    // 砂地獄の範囲内にいる敵のIDを全て取得
+    private int[] FindAllSandHellTargetId(SandHellInfo _execInfo)
+    {
+        _execInfo.hitChrList = SPCircleAreaHitCheck(_execInfo, _execInfo.atkStatus.nowpos, SandHellInfo.hitAreaRadius);
+        _execInfo.hitChrList.ForEach(_sts => _execInfo.initialPosDict[_sts.chrid] = _sts.nowpos);
+        return _execInfo.hitChrList.ConvertAll(_sts => _sts.chrid).ToArray();
+    }
+
+    // 巻き込んだ敵にダメージを与え、その合計を返す
+    private int GetSandHellTotalDamage(int[] _targetIds)
+    {
+        int total = 0;
+        foreach (var targetId in _targetIds)
+        {
+            total += (int)ACTUAL_SP_UpdateDamageWithAddStatus(targetId, G_SklUseID, 0, 0, NIKU_ENUMS.HIT_COUNT_TYPE.LAST);
+            SetHitDmagePos(targetId, G_SklUseID, 0);
+        }
+        return total;
+    }
     #endregion
 
     #region ガロル　豪槌の一突撃
@@ -378,9 +398,9 @@ public partial class SeqBattle : UIBase
         _sklInfo.shineEffect.SetActive(true);
         _sklInfo.chrFlashEffectObj.SetActive(true);
 
-        yield return _sklInfo.chrFlashEffectScript.Glow();
+        yield return _sklInfo.chrFlashEffectScript.Glow(0.8f);
         _sklInfo.shineEffect.SetActive(false);
-        yield return _sklInfo.chrFlashEffectScript.LightsOut();
+        yield return _sklInfo.chrFlashEffectScript.LightsOut(0.2f);
 
         _sklInfo.atkBall.SetBodyDispON();
         _sklInfo.chrFlashEffectObj.SetActive(false);
@@ -512,13 +532,13 @@ public partial class SeqBattle : UIBase
             _ChkBoundExObj_Bound(_sklInfo.atkStatus);
             _ChkBoundExObj_Stop(_sklInfo.atkStatus);
             _ChkBoundExObj_RoundGimmick(_sklInfo.atkStatus, false, false);
-            _ChkBoundExObj_Warp(_sklInfo.atkStatus);
+            _ChkBoundExObj_Warp(_sklInfo.atkStatus, false);
             _ChkBoundPlayerExObj_Dmage(_sklInfo.atkStatus);
             GoldenMaelstromPowerChrHitCheck(_sklInfo);
 
             // The wall check runs after every gimmick and character check in the same step. The
             // rotation below then uses the direction after any bounce.
-            _ChkBoundWall(_sklInfo.atkStatus);
+            _ChkBoundWall(_sklInfo.atkStatus, false);
 
             _sklInfo.atkBall.SetOffsetRotZ((float)(_sklInfo.atkStatus.getMoveDir() + 90.0d), false);
 
@@ -715,7 +735,7 @@ public partial class SeqBattle : UIBase
         _sklInfo.rcvStatus.ShowLifeGaugeIfMyClientEnemy();
         _sklInfo.atkStatus.ShowLifeGaugeIfMyClientEnemy();
 
-        for (int i = 0; i < ThunderSaberInfo.THUNDER_SHOOT_MAX; i++)
+        for (int i = 0; i < ThunderSaberConst.EffectNum; i++)
         {
             _sklInfo.thunderEffect[i].Destroy();
         }

@@ -186,7 +186,7 @@ public partial class SeqBattle : UIBase
     // スキル全体の終了処理
     void ThreeTonneShovelTwistExit(ThreeTonneShovelTwistInfo _sklInfo)
     {
-        _sklInfo.rcvStatus.clrStatusFlag(ChrStateFlag.NOATTACK_OPPONNENT);
+        _sklInfo.rcvStatus.clrStatusFlag(ChrStatus.CHR_USESTS_EXPRI);
 
         if (_sklInfo.armChara != null)
         {
@@ -280,7 +280,7 @@ public partial class SeqBattle : UIBase
         yield return this.WaitForFixedSeconds(0.1f);
 
         // 敵の表示をずらす
-        _sklInfo.rcvStatus.setStatusFlag(ChrStateFlag.NOATTACK_OPPONNENT);
+        _sklInfo.rcvStatus.setStatusFlag(ChrStatus.CHR_USESTS_EXPRI);
         // The target is parked far off-ring at y 1000 with no-attack set until the arm grabs it.
         _sklInfo.rcvStatus.setNowPos(Vector3.up * 1000);
 
@@ -488,7 +488,7 @@ public partial class SeqBattle : UIBase
         // A target downed by the finish is flagged no-attack movable.
         if (isDownDead(_sklInfo.rcvId) == true)
         {
-            _sklInfo.rcvStatus.setStatusFlag(ChrStateFlag.NOATTACK_MOVEABLE);
+            _sklInfo.rcvStatus.setStatusFlag(ChrStatus.CHR_USESTS_DOWNDEAD);
         }
 
 

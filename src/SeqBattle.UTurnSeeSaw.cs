@@ -330,7 +330,7 @@ public partial class SeqBattle : UIBase
 		int bossSlot = GetBossSlot ();
 		foreach (ChrStatus rcvChara in _sklInfo.hitCharaList) {
 			// 実ダメ
-			int snglDmg = (int)ACTUAL_SP_UpdateDamageWithAddStatus (rcvChara.chrid, _sklInfo.atkId);
+			int snglDmg = (int)ACTUAL_SP_UpdateDamageWithAddStatus (rcvChara.chrid, _sklInfo.atkId, 0);
 			// ダメージ表記
 			if (bossSlot.Equals (-1) || isChrAlive (bossSlot)) {
 				SetHitDmagePos (rcvChara.chrid, _sklInfo.atkId, snglDmg, false, false, true);

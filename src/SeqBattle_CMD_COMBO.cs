@@ -515,7 +515,7 @@ public void CheerTextHitCheck (int _atkID, int _bulletID, float _width, int _fir
 				// it an ally in range is passed over and the loop moves on to the next character.
 				if (target.team == self.team) {
 						// 自分だったら、回復
-						if (self.comboData.addStatusType == (int)ComboData.AttackType.CHEER_UP) {
+						if (self.comboData.addStatusType == (int)AddStatusType.LifeRecovery) {
 								CheerRecover (self, tmpTargetId, bulletPos, dblHitID);
 								// Both the heal and the damage branches stop the loop, so one call
 								// affects at most one character.
@@ -1154,7 +1154,7 @@ public void ComboCrowFeatherFireballUpdateDamage (ChrStatus _atkStatus, ChrStatu
 		
 		bool isCounter = false;
 		// Damage comes straight from the attack value, with no counter check; isCounter always
-		// stays false, and the hit is passed on as POISON type.
+		// stays false, and the hit count is derived from the combo.
 		int dmage = this.GetComboAtkDamage (_atkStatus.chrid, _atkStatus.isBreakOn);
 		SetComboHitEffect (_atkStatus.chrid, hitID, _hitStatus.nowpos2, isCounter, _hitStatus);
 
@@ -1162,7 +1162,7 @@ public void ComboCrowFeatherFireballUpdateDamage (ChrStatus _atkStatus, ChrStatu
 
 		HitManager.setHit (_atkStatus.chrid, hitID, _hitStatus.nowpos2);
 		// ダメージを表示
-		int dspDMG = (int)this.COMBO_UpdateDamageWithAddStatus (hitID, _atkStatus.chrid, dmage, (int)ComboData.AttackType.POISON);
+		int dspDMG = (int)this.COMBO_UpdateDamageWithAddStatus (hitID, _atkStatus.chrid, dmage);
 		SetHitDmagePos (hitID, _atkStatus.chrid, dspDMG, true, false, true);
 	G_ChrBall[hitID].SetKnockBack();
 }

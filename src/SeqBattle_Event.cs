@@ -23,10 +23,7 @@ public partial class SeqBattle {
             // キャラフェイズ終了処理（火山イベント）
             // バトルフィールドの情報作成（火山イベント）
             // キャラフェイズ開始処理（火山イベント）
-            if (G_Ring.G_RingType != CanvasData.Type.Volcano &&
-                G_Ring.G_RingType != CanvasData.Type.AccelerationVolcano &&
-                G_Ring.G_RingType != CanvasData.Type.CenterVolcano3Turn  &&
-                G_Ring.G_RingType != CanvasData.Type.CenterVolcano4Turn) {
+            if (!G_Ring.G_RingType.isVolcanoCanvas()) {
                 // 火山イベント以外であれば処理終了
                 if (isPvpMode) {
                     G_PhaseSub = 13;
@@ -48,7 +45,7 @@ public partial class SeqBattle {
                 }
                 if (isNotPvpMode == true && volcano_num > 0) {
                     // 自動操作でフィールドギミックが発動した
-                    LogUtil.Log("auto gimmick !! ");
+                    Debug.Log("auto gimmick !! ");
                 }
                 G_PhaseSub = 10;
             }
@@ -155,7 +152,7 @@ public partial class SeqBattle {
                             backup_damage = (int)(backup_damage * chrStatus.VolcanoReductionDamageRate());
 
                             // ここ以降は噴火によるダメージを与える場合の処理
-                            LogUtil.Log("Damaged by volcanic eruption! CharaID["
+                            Debug.Log("Damaged by volcanic eruption! CharaID["
                                        + chrid + "] ,BackupDamage[" + backup_damage + "]");
                             dmg_result = 0;
 
@@ -416,7 +413,7 @@ public partial class SeqBattle {
 
         // パラメータを入れなおし
         for (int i = 0; i < 20; i++) {
-            G_Ring._setCharaParameter(i);
+            G_Ring._setCharaParameter(i, false);
         }
 
         StartCoroutine(EnableBattleDebugExec());

@@ -41,7 +41,7 @@ public partial class SeqBattle : UIBase {
         // stacking the boost or the hit stop.
         moveInfo.AllyHitCallback = (int allyId) => {
             if (!execInfo.boostedFriendList.Contains(allyId)) {
-                SetPowerUpStatus(allyId, KASEKI_SIGN_STS.SP_FR_ATKUP, 1.5f);
+                SetPowerUpStatus(allyId, 3, 1.5f);
                 execInfo.boostedFriendList.Add(allyId);
                 // Hit stop on both user and ally, scaled by each one's move speed.
                 HitStop.Instance.SetHitStop(execInfo.atkId, NIKU_ENUMS.HITTYPE.COMBO1, true,(float)execInfo.atkStatus.getMoveSpd2Val());

@@ -723,7 +723,7 @@ public partial class SeqBattle : UIBase
 		// touch.
 		Vector3 backpos = new Vector3(defpos.x,defpos.y+atksize+defsize,defpos.z);
 		
-		atksts.setStatusFlag(STATUSBIT.AT_SHOT);
+		atksts.setStatusFlag(ChrStatus.CHR_USESTS_EXPRI);
 		yield return StartCoroutine( NORVIRIX.Fade.FloatFade((float _t)=>{
 			atksts.setNowPos(NORVIRIX.Fade.Lerp(atkpos , backpos , _t), false );
 		}, 0.1f	) );
@@ -764,7 +764,7 @@ public partial class SeqBattle : UIBase
 		float atksize = atksts.sizeH*0.8f;
 		float defsize = defsts.sizeH*0.8f;
 		
-		atksts.setStatusFlag(STATUSBIT.AT_SHOT);
+		atksts.setStatusFlag(ChrStatus.CHR_USESTS_EXPRI);
 		SortFlag = false;
 		
 		yield return YieldInstructionCache.WaitForFixedUpdate;

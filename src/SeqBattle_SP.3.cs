@@ -11,7 +11,7 @@ public partial class SeqBattle : UIBase
 	{
 		_execInfo.wafersPressBottomEffect.AnimationPlay();
 		G_BoundEffect.SetBoundEx(40.0, 0.5f);
-		GimicManager.Instance.SetGimicPrefab(_execInfo.rcvStatus.nowpos.x, _execInfo.rcvStatus.nowpos.y);
+		GimicManager.Instance.SetGimicPrefab(_execInfo.rcvStatus.nowpos.x, _execInfo.rcvStatus.nowpos.y, GimicManager.GIMIC_OBJ_ID.CRACK, 5f);
 		HitStop.Instance.SetHitStop(G_SklUseID, NIKU_ENUMS.HITTYPE.SKILL, true);
 		// Gauges are refreshed at impact so the damage shows at the moment of the hit.
 		_execInfo.atkLife.SetGaugeDisp(_execInfo.atkStatus.isMyClientEnemy);
@@ -352,7 +352,7 @@ public partial class SeqBattle : UIBase
 		_SetSkillHitEffect(G_Ring.G_PhaseID, G_SklHitID, (Vector2)_execInfo.rcvStatus.nowpos, 0.25f, false, false, _execInfo.atkStatus);
 		G_BoundEffect.SetBoundEx(60.0, 0.5f);
 		Vector2 effectPos = (Vector2)_execInfo.rcvStatus.nowpos;
-		GimicManager.Instance.SetGimicPrefab(effectPos.x, effectPos.y);
+		GimicManager.Instance.SetGimicPrefab(effectPos.x, effectPos.y, GimicManager.GIMIC_OBJ_ID.CRACK, 5f);
 		SoundManagerUI.Instance.PlaySE(SeId.SE_29);
 		Vector3 tmpPos = _execInfo.rcvStatus.nowpos;
 		yield return StartCoroutine(Fade.FloatFade((t) => {

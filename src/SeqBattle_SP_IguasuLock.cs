@@ -36,7 +36,7 @@ public partial class SeqBattle {
 		execInfo.atkStatus.ShowLifeGaugeIfMyClientEnemy();
 		// The NOINVINCIBLE flag is cleared here, so this cleanup must run at the end of every
 		// execution.
-		execInfo.atkStatus.clrStatusFlag(CHRSTATUSFLAG.NOINVINCIBLE);
+		execInfo.atkStatus.clrStatusFlag(ChrStatus.CHR_USESTS_EXPRI);
 	}
 
 	#endregion

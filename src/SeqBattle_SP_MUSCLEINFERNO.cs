@@ -568,7 +568,7 @@ public partial class SeqBattle : UIBase
 
         // The SP flag is set on the attacker, and the target switches to its damage pose before it
         // reappears.
-        MySts.setStatusFlag( (ulong)StsCmd.SP );
+        MySts.setStatusFlag( (ulong)ChrStatus.CHR_USESTS_SKILL );
         SetCharaPat( G_SklHitID, NIKU_ENUMS.DISPPAT.DMAGE );
         enpos = EnSts.nowpos;
 
@@ -662,7 +662,7 @@ public partial class SeqBattle : UIBase
         int _EnHp = EnSts.getHitpoint();
         // Death is flagged here only for a target that ChkCharaCom accepts, with HP at 0 or below,
         // and not isLBoss. Other targets are left to other checks.
-        if( ChkCharaCom( G_SklHitID ) && _EnHp <= 0 && !EnSts.isLBoss ) { EnSts.setStatusFlag( (ulong)StsCmd.Dead ); }
+        if( ChkCharaCom( G_SklHitID ) && _EnHp <= 0 && !EnSts.isLBoss ) { EnSts.setStatusFlag( (ulong)ChrStatus.CHR_USESTS_DOWNDEAD ); }
 
         yield return this.WaitForFixedSeconds( 0.5f );
 

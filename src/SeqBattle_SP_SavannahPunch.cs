@@ -108,7 +108,7 @@ public partial class SeqBattle : UIBase
 
             //  攻撃側外周リングアウト移動
             float cameraPosX = _sklInfo.rightRopeFlg ? -300f : 300f;
-            RingCamera.ZoomInFree(cameraPosX);
+            RingCamera.ZoomInFree(cameraPosX, _sklInfo.atkPos.y);
 
             // The positions are read again because the first fade has already moved both
             // characters.

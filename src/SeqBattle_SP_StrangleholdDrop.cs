@@ -80,7 +80,7 @@ public partial class SeqBattle {
 			_sklInfo.setupSafeF = false;
 			return;
 		}
-		_sklInfo.hariteObject.script.Setup(true, _sklInfo.isLeftStand);
+		_sklInfo.hariteObject.script.Setup(true, _sklInfo.isLeftStand, 1f);
 		_sklInfo.nodowaObject = new SpSkillEffect<StrangleholdDropEffect>(_sklInfo.rcvBall.G_BallHeadTrn.gameObject, SpSkillEffectPrefabType.Main);
 		if (_sklInfo.nodowaObject.script == null) {
 			_sklInfo.setupSafeF = false;

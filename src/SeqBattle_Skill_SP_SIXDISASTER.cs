@@ -183,7 +183,7 @@ public partial class SeqBattle
         ChrStatus atkSubStatus = execInfo.atkSubStatus;
         ChrBall rcvMainBall = execInfo.rcvMainBall;
         ChrStatus rcvMainStatus = execInfo.rcvMainStatus;
-        LifeCtrl rcvMainLife = execInfo.rcvMainLife;
+        ChrLife rcvMainLife = execInfo.rcvMainLife;
 
         // ChrBall management
         rcvMainBall.StopDamagedAnim();

@@ -284,11 +284,11 @@ public partial class SeqBattle : UIBase
         G_BoundEffect.SetBoundEx(40, 0.5f, false, 15);
         yield return this.WaitForFixedSeconds(1.0f);
 
-        StartCoroutine(execInfo.rcvBall.MixerShake());
+        StartCoroutine(execInfo.rcvBall.MixerShake(2, 5.0));
 
         yield return this.WaitForFixedSeconds(0.5f);
 
-        StartCoroutine(execInfo.rcvBall.MixerShake());
+        StartCoroutine(execInfo.rcvBall.MixerShake(2, 5.0));
 
         yield return this.WaitForFixedSeconds(0.5f);
 

@@ -934,4 +934,7 @@ public partial class SeqBattle : UIBase
 		}
 		return is_hit;
 	}
+
+	// 弾ごとのヒット記録の番号の基点 (HitManager の 20 番以降が弾 ID ごとの枠)
+	public enum ENEMY_ARM_HIT_TYPE { WEA_01 = 20, TORNADE = WEA_01 }
 }

@@ -763,14 +763,14 @@ public partial class SeqBattle : UIBase
 			oneHitDamageSub = SeqBattle.Instance.GetSkillDamageWeakCheck(rcvSubId, isHitWeak);
 			totalDamage = rcvMainStatus.getSklDmage();
 
-			var atlas = StageDataManager.Instance.GetSdChrAtlas(atkMainId);
+			var atlas = StageDataManager.Instance.GetSdChrAtlas(atkMainId, null);
 			// If no atlas is found, the name stays empty.
 			if (atlas != null)
 			{
 				mainAtlasName = atlas.name;
 			}
 
-			atlas = StageDataManager.Instance.GetSdChrAtlas(atkSubId);
+			atlas = StageDataManager.Instance.GetSdChrAtlas(atkSubId, null);
 			if (atlas != null)
 			{
 				subAtlasName = atlas.name;

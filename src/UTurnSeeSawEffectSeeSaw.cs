@@ -12,6 +12,11 @@ public class UTurnSeeSawEffectSeeSaw : MonoBehaviour
 	/// </summary>
 	public bool BoundSeeSawOnce { get; private set; }
 
+	/// <summary>
+	/// The number of SeeSawBound calls, one per character landing on the seesaw.
+	/// </summary>
+	public int SwingCountMax { get; private set; }
+
 	private const float SeeSawClipInitOX = 0f;
 	private const float SeeSawClipInitOY = 245f;
 	private const float SeeSawClipDispOX = 0f;
@@ -70,6 +75,7 @@ public class UTurnSeeSawEffectSeeSaw : MonoBehaviour
 	/// </summary>
 	public void SeeSawBound()
 	{
+		SwingCountMax++;
 		if(!BoundSeeSawOnce)
 		{
 			BoundSeeSawOnce = true;
