@@ -166,8 +166,8 @@ public partial class SeqBattle : UIBase {
 
     private IEnumerator ShutterChance_AbsorbPicture(ShutterChanceExecutionData execInfo) {
         foreach (ChrStatus target in execInfo.TargetEnemy) {
-            // Writes each target's name to the debug console.
-            JConsole.AddLog(this, "HOLLANDE: {0} ", target.chrName);
+            // Writes each target's id to the debug console.
+            Debug.Log("HOLLANDE: " + target.chrid);
         }
 
         // Every picture and its character fly together into the book; the moves start in parallel
@@ -287,14 +287,14 @@ public partial class SeqBattle : UIBase {
             Vector2 targetStartPos = target.nowpos2;
             // The impact point is 200 above the hit effect; the fly-out goes 300 to 450 toward the
             // outer side it faces.
-            Vector2 impactPos = (Vector2)execInfo.HitEffect.localPosition + Vector2.up * 200f;
-            int directionMod = execInfo.HitEffect.localPosition.x >= 0 ? 1 : -1;
+            Vector2 impactPos = (Vector2)execInfo.bg.localPosition + Vector2.up * 200f;
+            int directionMod = execInfo.bg.localPosition.x >= 0 ? 1 : -1;
             Vector2 outsidePos = new Vector2(
                 (300f + (float)NikuMath.GetRandFLogic(0f, 150f)) * directionMod,
-                execInfo.HitEffect.localPosition.y + (float)NikuMath.GetRandFLogic(-75f, 75f));
+                execInfo.bg.localPosition.y + (float)NikuMath.GetRandFLogic(-75f, 75f));
             // The first spin turns toward the hit effect, depending on which side of it the target
             // is on.
-            int initialRotationDirection = execInfo.HitEffect.localPosition.x >= targetStartPos.x ? -1 : 1;
+            int initialRotationDirection = execInfo.bg.localPosition.x >= targetStartPos.x ? -1 : 1;
 
             StartCoroutine(targetBall.ShadowScaleOut(0.15f, 0.3f, 0.3f, 0.3f, Easing.QuadOut));
             StartCoroutine(Fade.FloatFade((float _t) => {
@@ -321,7 +321,7 @@ public partial class SeqBattle : UIBase {
 
             yield return MonoBehaviourExtensions.WaitForFixedSeconds(this, 0.15f);
 
-            SpSkillEffect<ShuttleChance_Hit> HitEffect = _SetSkillHitEffect(atkerId: execInfo.atkId, rcvId: target.chrid, pos: target.nowpos2 + Vector2.down * target.sizeH, holdMode: false);
+            _SetSkillHitEffect(execInfo.atkId, target.chrid, target.nowpos2 + Vector2.down * target.sizeH, 0.25f, false, false, execInfo.atkStatus);
             SoundManagerUI.Instance.PlaySE(SeId.SE_29);
 
             // The damage is counted once per target here as its single LAST hit.

@@ -153,6 +153,9 @@ public partial class SeqBattle : UIBase
 #endregion
     // ------------------------------------------------------------
     // 単体技・魚：「獲物を投げる」
+    // 獲物を投げる (ピラニアンブレス) の別版. どこからも呼ばれず, このツリーにない API
+    // (AfterActionQueue, ScrollBG, G_HevSoundManager, testtest2 ...) で書かれているためビルドから外す.
+#if SEQBATTLE_MOBVSMOB_PIRANIANBRESS
     #region SeqBattle_PhasePiranianBress
     /// <summary>
     /// 獲物を投げる：メインフェーズ
@@ -535,6 +538,7 @@ public partial class SeqBattle : UIBase
     }
     #endregion
     #endregion
+#endif
     #region SeqBattle_PhaseSP_RagingOx
     public void PhaseSP_RagingOx()
     {

@@ -114,4 +114,12 @@ public class ShutterChance_BG : MonoBehaviour {
         }, duration, false);
     }
 
+
+    /// <summary>
+    /// Moves the background sprite by the given offset within its panel.
+    /// </summary>
+    public void SetOffsetPos(Vector2 offset)
+    {
+        bgTransform.localPosition = offset;
+    }
 }
