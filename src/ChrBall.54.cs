@@ -513,6 +513,7 @@ public partial class ChrBall : UIPartsBase {
         CONF_BOSSKOST,
         CONF_BOSSKOWAIT,
         CONF_GENERALWAIT,
+        CONF_JUMPING,
         CONF_CNT
     }
     public enum ComboSkillEffectPrefabType {

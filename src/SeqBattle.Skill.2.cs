@@ -393,6 +393,48 @@ public partial class SeqBattle : UIBase
 	}
 
 	/// <summary>
+	/// Absorbs every target in the fan of the skill direction into the caster, damages them
+	/// together, then drops them back where they stood. The fan is the arrow's: 90 degrees with
+	/// radius _SMP_HIT_AREA, and for the extreme black hole 45 degrees with twice the radius.
+	/// </summary>
+	private IEnumerator _PhaseSP_AbsorbBH()
+	{
+		yield return YieldInstructionCache.WaitForFixedUpdate;
+		int dmage_sum = 0;
+		ChrStatus _useSts = G_Ring.ChrList[G_Ring.G_PhaseID];
+		bool _extreme = G_SkillType1 == SpecialData.Type.ExtremeBlackhole;
+		Vector2 _dir = NikuMath.GetAng2Vect(1f, (float)_useSts.getSklDir());
+		List<int> _absorbList = SPFanAreaHitCheck(G_Ring.G_PhaseID, _useSts.nowpos2, _dir, _extreme ? 45f : 90f, _extreme ? _SMP_HIT_AREA * 2f : _SMP_HIT_AREA).ConvertAll(_hit => _hit.HitId);
+		RingCamera.ZoomINCHR(G_Ring.G_PhaseID, G_Ring.G_PhaseID, 0.25f);
+		yield return this.WaitForFixedSeconds(0.5f);
+		GameObject tmpgo = ParticleEffect.Instance.SetEffect(_useSts.nowpos.x, _useSts.nowpos.y, G_ChrBall[G_Ring.G_PhaseID].BallWidget, ParticleEffect.EFCNO.CNT, false, 0f, null, 1);
+		_StartSkillOnomatopoeia(G_SklUseID, 100f, 120f, false);
+		// All targets are drawn in together; damage waits until the slowest one is absorbed.
+		yield return this.WaitForCoroutineGroup(_absorbList.ConvertAll(_chrId => StartCoroutine(_AbsorbMove(_chrId))));
+		yield return StartCoroutine(_AbsorbDamage(_absorbList, _sum => dmage_sum = _sum));
+		if (tmpgo != null)
+		{
+			UnityEngine.Object.Destroy(tmpgo);
+			tmpgo = null;
+		}
+		// 吸い込んだ敵を元の位置へ落とす
+		yield return StartCoroutine(NORVIRIX.Fade.FloatFade(delegate(float _t)
+		{
+			_absorbList.ForEach(_chrId => G_ChrBall[_chrId].SetOffsetPos(Fade.Lerp(new Vector2(0f, 1000f), Vector2.zero, _t, Easing.Linear)));
+		}, 0.3f));
+		_absorbList.ForEach(delegate(int _chrId)
+		{
+			ClrCharaStatus(_chrId, 134217728uL);
+			G_ChrBall[_chrId].SetOffsetRotZ(0f);
+			G_ChrBall[_chrId].SetShadowON();
+		});
+		yield return StartCoroutine(spMobAnaStart(dmage_sum));
+		RingCamera.ZoomOUT(0.25f);
+		yield return this.WaitForFixedSeconds(0.5f);
+		SetPhaseSts(PHASE_STS.TURNEND);
+	}
+
+	/// <summary>
 	/// Drags a target to the midpoint between itself and the caster over 1 second, then shrinks it
 	/// into the caster over 0.2 seconds.
 	/// </summary>

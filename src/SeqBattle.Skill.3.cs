@@ -348,7 +348,8 @@ public partial class SeqBattle : UIBase
 
 		SetPhaseSts(PHASE_STS.SKLEXECWAIT);
 
-		StartCoroutine(_PhaseSP_ShootingArrow());
+		// 矢の発射と当たり判定は spMobAnaCast (SeqBattleSkill3Rd.cs) が行う
+		StartCoroutine(spMobAnaCast());
 	}
 
 	private GameObject _transformAttakPose(GameObject _tmpgo, double _zang)

@@ -466,6 +466,61 @@ public partial class SeqBattle {
 		StartCoroutine(PhaseTenshoJizainoZyutsuMain());
 	}
 
+	// 天翔の術の本体: ポストへ跳び、火を吹いてリングを油の海に変え、爆発で範囲内の全員にダメージを与える
+	private IEnumerator PhaseTenshoJizainoZyutsuMain() {
+		yield return YieldInstructionCache.WaitForFixedUpdate;
+
+		TenshoJizainoZyutsuInfo execInfo = new TenshoJizainoZyutsuInfo();
+		execInfo.Initialize(G_SklUseID);
+		List<int> hitCharaList = TenshoJizainoZyutsuGetHitCharaList();
+
+		execInfo.atkBall.ChgChrIdleOFF();
+		execInfo.atkStatus.HideLifeGaugeIfMyClientEnemy();
+		_DispSpChrEffectJump(false, execInfo.atkId);
+
+		// ポストへ移動
+		yield return StartCoroutine(_TenshoJizainoJutsu_MoveToRingPost(execInfo));
+		execInfo.atkBall.SetBodyScale(Vector2.one);
+		execInfo.atkBall.SetOffsetPos(Vector2.zero);
+
+		yield return StartCoroutine(StartToEndCutinCo());
+
+		// 水の背景を出し、火を吹きながら油の背景へ切り替える
+		execInfo.BG.SetActive(true);
+		yield return StartCoroutine(execInfo.BG.script.ShowBG(0.5f));
+		StartCoroutine(execInfo.BG.script.SwitchToOilBG(2f));
+		yield return StartCoroutine(_TenshoJizainoJutsu_Firebreath(execInfo));
+		execInfo.Flame.SetActive(false);
+
+		// リング中央で爆発させ、爆発の連鎖が終わるのを待ってからダメージ
+		execInfo.ExplosionEffect.localPosition = NIKU.RING_CENTER_POS3;
+		execInfo.ExplosionEffect.SetActive(true);
+		G_BoundEffect.SetBoundEx(60.0, 0.5f);
+		yield return execInfo.ExplosionEffect.script.Explode();
+		execInfo.totalDamage = TenshoJizainoZyutsuGetDamage(execInfo, hitCharaList);
+		yield return execInfo.ExplosionEffect.script.WearOff();
+
+		// ポストから元の位置へ戻る
+		execInfo.atkStatus.SetCharaPat(DISPPAT.WAIT);
+		execInfo.atkBall.SetOffsetRotZ(0f);
+		execInfo.atkBall.SetCommonJumpTurnTo(execInfo.atkInitialPos, 300f, 2.5f);
+		yield return StartCoroutine(execInfo.atkBall.WaitForConfReady());
+
+		execInfo.ClearEffect();
+		foreach (var chrId in hitCharaList) {
+			if (isChrAlive(chrId)) {
+				SetCharaPat(chrId, DISPPAT.WAIT);
+				G_ChrBall[chrId].ChgChrIdleON();
+			}
+		}
+		execInfo.atkBall.ChgChrIdleON();
+		_DispSpChrEffectJump(true, execInfo.atkId);
+		execInfo.atkStatus.ShowLifeGaugeIfMyClientEnemy();
+
+		yield return StartCoroutine(spMobAnaStart(execInfo.totalDamage));
+		SetPhaseSts(PHASE_STS.TURNEND);
+	}
+
 	//攻撃範囲内に存在するキャラIDをリストにして返す
 	private List<int> TenshoJizainoZyutsuGetHitCharaList() {
 		// 攻撃対象範囲取得するよ

@@ -182,6 +182,45 @@ public partial class SeqBattle : UIBase
 		yield return this.WaitForFixedSeconds(1.0f);
 	}
 	
+	/// <summary>
+	/// Slaps the receiver back to the rope on its far side, then lets it rebound toward the
+	/// attacker; _CycloneOceanKick_EnemyGoToRope starts the kick once it comes within reach.
+	/// </summary>
+	IEnumerator _CycloneOceanKick_Harite(CycloneOceanKickHeadInfo execInfo)
+	{
+		execInfo.bPlayerIsOnLeft = execInfo.atkStatus.nowpos2.x <= execInfo.rcvStatus.nowpos2.x;
+		execInfo.bStartKicking = false;
+		execInfo.bStopMoving = false;
+		execInfo.atkBall.SetOffsetRotZ(0, false);
+
+		// 張り手の連打
+		execInfo.HariteEffect.SetActive(true);
+		execInfo.HariteEffect.script.setPlay(true, execInfo.bPlayerIsOnLeft ? CycloneOceanKickHarite.DirectionType.Right : CycloneOceanKickHarite.DirectionType.Left, execInfo.rcvBall);
+		Coroutine harite = StartCoroutine(execInfo.HariteEffect.script.AnimationPlay());
+
+		// 張り手で相手を奥のロープまで押し込む
+		Vector2 rcvStartPos = execInfo.rcvStatus.nowpos2;
+		Vector2 dir = execInfo.bPlayerIsOnLeft ? Vector2.right : Vector2.left;
+		Vector2 rcvTargetRope = new Vector2(execInfo.bPlayerIsOnLeft ? NIKU.PostPosTopRight.x : NIKU.PostPosTopLeft.x, rcvStartPos.y);
+		while (Mathf.Abs(rcvTargetRope.x - execInfo.rcvStatus.nowpos2.x) > execInfo.rcvStatus.sizeH)
+		{
+			yield return StartCoroutine(_CycloneOceanKick_EnemyGoToRope(execInfo, rcvStartPos, rcvTargetRope, dir, 300f));
+		}
+		execInfo.HariteEffect.script.setPlay(false);
+		yield return harite;
+		yield return StartCoroutine(execInfo.HariteEffect.script.AnimationPlayLast());
+		SoundManagerUI.Instance.PlaySE(SeId.SE_28);
+
+		// ロープの反動で戻ってくる。近づいたら蹴りが始まり、移動が止まる
+		while (!execInfo.bStopMoving)
+		{
+			yield return StartCoroutine(_CycloneOceanKick_EnemyGoToRope(execInfo, rcvTargetRope, rcvStartPos, -dir, 600f, true));
+		}
+		// The kick's spin launches the receiver 0.3 s after it starts; waiting past that lets the
+		// caller's WaitForConfReady see the flight.
+		yield return this.WaitForFixedSeconds(0.4f);
+	}
+
 	IEnumerator _CycloneOceanKick_Kick(CycloneOceanKickHeadInfo execInfo, Vector2 kickPos, float delay)
 	{
 		yield return this.WaitForFixedSeconds(delay);

@@ -664,7 +664,8 @@ public partial class SeqBattle : UIBase
     G_Ring.ChrList[ G_Ring.G_PhaseID ].setSklPow(1);
 
     SetPhaseSts(PHASE_STS.SKLEXECWAIT);
-    StartCoroutine(_PhaseSP_AngelWing());
+    // 本体は __FireFlower_AngelWing_Once (SeqBattle_G.cs)
+    StartCoroutine(__FireFlower_AngelWing_Once());
   }
 
 	private IEnumerator _AngelWingReadyMove(int _id){

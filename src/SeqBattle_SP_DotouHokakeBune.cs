@@ -274,6 +274,26 @@ public partial class SeqBattle {
 		}, 0.3f));
 	}
 
+	//リングに落ちて戻る
+	private IEnumerator DotouHokakeBuneRingInFallDown(DotouHokakeBuneInfo _sklInfo) {
+		yield return YieldInstructionCache.WaitForFixedUpdate;
+
+		// 舟を消して海の背景を引かせる (RideBoat の逆)
+		_sklInfo.boatEffect.SetActive(false);
+		List<Coroutine> crList = new List<Coroutine>();
+		crList.Add(StartCoroutine(_sklInfo.bgEffectNormal.script.BgTextureAlphaOut(true)));
+		crList.Add(StartCoroutine(_sklInfo.bgEffectAdditive.script.BgTextureAlphaOut(false)));
+		yield return this.WaitForCoroutineGroup(crList);
+
+		// 舟から降りたボスを画面外から元の位置へ落とす
+		_sklInfo.atkBall.SetCharaDispON();
+		yield return CommonOffsetJumpFallToRing(_sklInfo.atkStatus);
+
+		// SE
+		Singleton<SoundManagerUI>.Instance.PlaySE(SeId.SE_57);
+		G_BoundEffect.SetBoundEx(40.0, 0.3f);
+	}
+
 	// 船の始点終点位置
 	private void DotouHokakeBuneStartEndPos(DotouHokakeBuneInfo _sklInfo) {
 		// The DEVIL_MOVEPAT values not listed below leave the start and end points from the pass

@@ -569,6 +569,37 @@ public partial class SeqBattle : UIBase
 		yield return this.WaitForCoroutineGroup( coList );
 	}
 
+	private IEnumerator FightSettlementExit( FightSettlementInfo _spInfo )
+	{
+		yield return YieldInstructionCache.WaitForFixedUpdate;
+
+		// ?マークを消す
+		foreach( GameObject aHatena in _spInfo.hatenaObjects )
+		{
+			if( aHatena != null ) Destroy( aHatena );
+		}
+		_spInfo.hatenaObjects.Clear();
+		if( _spInfo.BaseHatenaObject != null )
+		{
+			Destroy( _spInfo.BaseHatenaObject );
+			_spInfo.BaseHatenaObject = null;
+		}
+
+		// 首を傾げた全員に状態異常を付与
+		FightSettlementAddBadStatus();
+
+		// リング中央から元の位置へ戻る
+		Vector3 startPos = _spInfo.atkStatus.nowpos;
+		Vector3 endPos = _spInfo.atkInitialPos;
+		yield return StartCoroutine( NORVIRIX.Fade.FloatFade( ( _t ) =>
+		{
+			_spInfo.atkStatus.setNowPos( NORVIRIX.Fade.Lerp( startPos, endPos, _t, Easing.QuadOut ), false );
+		}, 0.25f ) );
+
+		// 全てのキャラのエフェクトを戻す
+		FightSettlementAllEffectsOnOff( true, _spInfo.atkId );
+	}
+
 	private bool IsFightSettlementTarget( ChrStatus _checkStatus )
 	{
 		// The user of the skill is excluded, so it never confuses itself.

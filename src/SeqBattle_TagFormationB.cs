@@ -570,6 +570,45 @@ public partial class SeqBattle : UIBase
         _sklInfo.moveAngle = (float)NikuMath.GetPoint2Ang(this.G_VectED, this.G_VectST);
     }
 
+    /// <summary> 松・芝 ハリケーン＆ボマー：本体が跳び、打ち上げられた敵を一人ずつリングに叩き落とす </summary>
+    private IEnumerator HurricaneBomberJumpingLastAttack(HurricaneBomberInfo _sklInfo)
+    {
+        yield return YieldInstructionCache.WaitForFixedUpdate;
+
+        var targetList = _sklInfo.moveParam.HitList.Values.ToList();
+        for (int ii = 0; ii < targetList.Count; ii++)
+        {
+            var targetStatus = targetList[ii];
+
+            // 本体が打ち上がった敵の頭上へ跳ぶ
+            var stPos = _sklInfo.atkMainPos;
+            var edPos = targetStatus.nowpos;
+            var stOffsetPos = _sklInfo.atkMainBall.GetOffsetPos();
+            var edOffsetPos = targetStatus.chrBall.GetOffsetPos() + Vector2.up * targetStatus.sizeH;
+            _sklInfo.atkMainStatus.SetCharaPat(DISPPAT.ATACK);
+            yield return StartCoroutine(NORVIRIX.Fade.FloatFade(_t =>
+            {
+                _sklInfo.atkMainStatus.setNowPos(NikuEase.Lerp(stPos, edPos, _t, NikuEase.EASING.Linear));
+                _sklInfo.atkMainBall.SetOffsetPos((Vector2)NikuEase.Lerp((Vector3)stOffsetPos, (Vector3)edOffsetPos, _t, NikuEase.EASING.QuadOut));
+            }, 0.2f));
+
+            // 横回転を止めてリングへ叩き落とす。最後の一人は大きく揺らす
+            _sklInfo.hurricaneMixerRotateDic[targetStatus.chrid] = false;
+            Singleton<SoundManagerUI>.Instance.PlaySE(SeId.SE_28);
+            _SetSkillHitEffect(_sklInfo.skillUseId, targetStatus.chrid, targetStatus.nowpos, 0.2f, false, false, _sklInfo.skillUseStatus);
+            yield return StartCoroutine(this.HurricaneBomberFallDownToRing(_sklInfo, targetStatus.chrid, ii == targetList.Count - 1));
+
+            // 打ち上げで積んだダメージをここで確定させる
+            _sklInfo.totalDamage += (int)ACTUAL_SP_UpdateDamageWithAddStatus(targetStatus.chrid, _sklInfo.skillUseId, 0, 0, HIT_COUNT_TYPE.LAST);
+            SetHitDmagePos(targetStatus.chrid, _sklInfo.skillUseId, 0);
+        }
+
+        _sklInfo.atkMainStatus.SetCharaPat(DISPPAT.WAIT);
+        _sklInfo.atkMainBall.ClearOffsetRotZ();
+        yield return StartCoroutine(this.HurricaneBomberMainReturnJump(_sklInfo));
+        G_BoundEffect.SetBoundFinish();
+    }
+
     /// <summary> 松・芝 ハリケーン＆ボマー：クリーンアップ </summary>
     private void HurricaneBomberExit(HurricaneBomberInfo _sklInfo)
     {
