@@ -267,7 +267,11 @@ public partial class SeqBattle : UIBase
             this.riftCharaCount = 0;
             this.moveParam = new SeqBattle.SPMovementInfo();
             this.targetParam = new List<SimpleTuple<ChrStatus, float, float>>();
+            this.ringEFF = new SeqBattle.SpSkillEffect<GameObject>(this.atkBall.G_TransChrBase.gameObject, SeqBattle.SpSkillEffectPrefabType.Main);
         }
+
+        /// <summary>ジャンプ攻撃中に攻撃者に付くエフェクト</summary>
+        public SeqBattle.SpSkillEffect<GameObject> ringEFF;
     }
 
     private class AridangoInfo : SpAttackVar1vs1

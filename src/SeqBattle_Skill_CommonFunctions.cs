@@ -374,6 +374,7 @@ public partial class SeqBattle : UIBase {
         yield return StartCoroutine(DangerousDragonSuplexJumpAttack(sklInfo));
 
         yield return this.WaitForFixedSeconds(1);
+        DangerousDragonSuplexDamage(sklInfo);
         // Landing runs alongside the damage display; both are awaited before the exit.
         Coroutine landingStatus = StartCoroutine(DangerousDragonSuplexLanding(sklInfo));
 
@@ -399,6 +400,7 @@ public partial class SeqBattle : UIBase {
     }
 
     void DangerousDragonSuplexExit(DangerousDragonSuplexInfo _sklInfo) {
+        _sklInfo.ringEFF.Destroy();
         _DispSpChrEffectJump(true, _sklInfo.atkId);
         _sklInfo.atkStatus.SetCharaPat(NIKU_ENUMS.DISPPAT.WAIT);
         _sklInfo.atkBall.SetOffsetRotZ(0f, false);
@@ -496,19 +498,20 @@ public partial class SeqBattle : UIBase {
         // collect move, and only if one exists.
         G_Ring.GetTargetChr(_sklInfo.atkStatus.chrid, _sklInfo.atkStatus.team, _sklInfo.atkStatus.rankGrp, _sklInfo.atkStatus.nowpos, out rcvId, out subId);
 
-        G_Ring.ChrList[rcvId].chrBall.ChgCursorColor(RingStatus.COLOR_PTN.RED, 10);
+        StartCoroutine(G_Ring.ChrList[rcvId].chrBall.CommonCursorAim(_sklInfo.atkId, G_Ring.ChrList[rcvId], true));
 
         if (subId == RingStatus.NONE) {
             yield break;
         } 
 
         yield return StartCoroutine(CommonDragonSuplexTwinCollectPreliminaryMove(_sklInfo.atkStatus, G_Ring.ChrList[rcvId].chrBall));
-        G_Ring.ChrList[subId].chrBall.ChgCursorColor(RingStatus.COLOR_PTN.RED, 10);
+        StartCoroutine(G_Ring.ChrList[subId].chrBall.CommonCursorAim(_sklInfo.atkId, G_Ring.ChrList[subId], true));
     }
 
     IEnumerator DangerousDragonSuplexJumpAttack(DangerousDragonSuplexInfo _sklInfo) {
         yield return YieldInstructionCache.WaitForFixedUpdate;
 
+        DangerousDragonSuplexMakeRiftParam(_sklInfo);
         Coroutine riftStatus = StartCoroutine(DangerousDragonSuplexRiftUp(_sklInfo));
         // The hold count passed in is one less than the number of targets.
         int maxRiftCounts = _sklInfo.targetParam.Count - 1;
@@ -522,15 +525,12 @@ public partial class SeqBattle : UIBase {
 
         _sklInfo.atkStatus.SetCharaPat(NIKU_ENUMS.DISPPAT.JUMP);
 
-        _sklInfo.atkBall.SetEffectRetire(false);
         _sklInfo.ringEFF.SetActive(true);
 
         yield return StartCoroutine(spJustStayInMyArea(_sklInfo.atkStatus, maxRiftCounts));
 
         Singleton<SoundManagerUI>.Instance.PlaySE(SeId.SE_67);
 
-        _sklInfo.atkBall.SetJumpCurveScale(new CharaJumpDesc(HEIGHT_MIDDLE, 1f, 2f, HOP_NUM_SUPLEX));
-        _sklInfo.atkBall.SetChrJumpCurve(JUMPCURVETYPE.CURVE1);
         yield return StartCoroutine(DangerousDragonSuplexMovePos(_sklInfo, startPos, upPos, upMoveSpd));
 
         yield return StartCoroutine(dTP_flipMove(_sklInfo.atkBall, upPos, filpPos, true, 0.1f, 1f));
@@ -538,7 +538,7 @@ public partial class SeqBattle : UIBase {
         Singleton<SoundManagerUI>.Instance.PlaySE(SeId.SE_48);
         // Forces the position back to the holding height after the flip, so the next move starts
         // from a known point.
-        _sklInfo.atkBall.SetPosForce(stayPos);
+        _sklInfo.atkBall.SetPos(stayPos);
         _sklInfo.atkStatus.nowpos = stayPos;
 
         // Waits for the lift coroutine started earlier, so the target list is filled in before
@@ -610,6 +610,34 @@ public partial class SeqBattle : UIBase {
             DangerousDragonSuplexTargetPosUpdate(_sklInfo);
         }, _moveTime, false));
 
+    }
+
+    // 二人目を拾う前に、一人目の手前まで跳んで寄る
+    IEnumerator CommonDragonSuplexTwinCollectPreliminaryMove(ChrStatus _atkStatus, ChrBall _rcvBall) {
+        yield return YieldInstructionCache.WaitForFixedUpdate;
+
+        Vector2 rcvPos = _rcvBall.GetPos();
+        Vector2 backDir = ((Vector2)_atkStatus.nowpos - rcvPos).normalized;
+        _atkStatus.chrBall.SetCommonJumpTo(rcvPos + backDir * _atkStatus.sizeH, 100f, 3f);
+        yield return StartCoroutine(_atkStatus.chrBall.WaitForConfReady());
+    }
+
+    // その場に _frames 回の固定更新のあいだ留まる
+    IEnumerator spJustStayInMyArea(ChrStatus _chrStatus, float _frames) {
+        Vector3 stayPos = _chrStatus.nowpos;
+        for (int ii = 0; ii < _frames; ii++) {
+            _chrStatus.setNowPos(stayPos);
+            yield return YieldInstructionCache.WaitForFixedUpdate;
+        }
+    }
+
+    // _st から _ed へ表示位置を動かしながら宙返りする (_turnRight で回転の向き、_time 秒で _turns 回転)
+    IEnumerator dTP_flipMove(ChrBall _ball, Vector3 _st, Vector3 _ed, bool _turnRight, float _time, float _turns) {
+        float turnAngle = SD_ROT_RETURNJUMP * _turns * (_turnRight ? -1f : 1f);
+        yield return StartCoroutine(NORVIRIX.Fade.FloatFade((t) => {
+            _ball.SetPos(NikuEase.Lerp(_st, _ed, t, NikuEase.EASING.QuadOut));
+            _ball.SetOffsetRotZ(NikuEase.Lerp(0f, turnAngle, t, NikuEase.EASING.Linear), false);
+        }, _time, false));
     }
 
     void DangerousDragonSuplexTargetPosUpdate(DangerousDragonSuplexInfo _sklInfo) {

@@ -19,22 +19,15 @@ public partial class SeqBattle : UIBase
     /// <returns></returns>
     private IEnumerator _TragicalValentine_Pops(TragicalValentineInfo execInfo)
     {
-        // The array is sized by flickingChrIds. The skill effect must contain children named
-        // choco1 to chocoN for that count.
-        SpSkillEffect<TragicalValentineChocolate>[] chocoList = new SpSkillEffect<TragicalValentineChocolate>[execInfo.flickingChrIds.Count];
-        
-        for (int i = 0; i < execInfo.flickingChrIds.Count; i++)
-        {
-            chocoList[i] = execInfo.skillEff.getSpSkillEffect<TragicalValentineChocolate>("choco" + (i + 1));
-            chocoList[i].ResetPosRot();
+        // 巻き込んだ敵のチョコ (targetChocolates) とダミーのチョコを全て湯呑みから弾き出す
+        List<SpSkillEffect<TragicalValentineChocolate>> chocoList = execInfo.targetChocolates.Values.ToList();
+        chocoList.AddRange(execInfo.dummyChocolates);
 
+        for (int i = 0; i < chocoList.Count; i++)
+        {
             // 初期化
             chocoList[i].script.ShadowAlpha = 0f;
             chocoList[i].script.ChocolatePosition = Vector3.zero;
-
-            HitEffect hitEffect = HitEffectManager.Instance.SetHitEffectPos(HitEffectManager.HIT_TYPE_STS.HITEFFECT_SP, 0f, 0f, 0.1f, 0f, 0f, 1f, 1f, HitEffect.HIT_REGIST_MODE.COMMON);
-            hitEffect.offsetRotationZ = NikuMath.GetRandLogic(-360f, 360f, true);
-            hitEffect.MyRect().localPosition = Vector3.up * 1000f;
 
             // 少しずつずらしながら弾く
             StartCoroutine(_TragicalValentine_Pop(execInfo, chocoList[i]));
@@ -45,57 +38,30 @@ public partial class SeqBattle : UIBase
 
         // 飛んでいく時間待機
         yield return this.WaitForFixedSeconds(2f);
-        
-        // チョコが敵の頭上にセットされるまで待機
-        List<StepComponent<int>> stepCorList = new();
-        List<int> fallenChrIds = new();
-        
-        // 落下を同時に実行する
-        for (int i = 0; i < execInfo.flickingChrIds.Count; i++)
-        {
-            int chrId = execInfo.flickingChrIds[i];
-            ChrStatus readSts = G_Ring.ChrList[chrId];
 
-            // Only living targets are recorded as hit. A chocolate for a dead target still falls,
-            // at a random spot with no target.
-            if (readSts.isEnemyAlive)
+        // 落下を同時に実行する
+        List<Coroutine> fallList = new List<Coroutine>();
+        foreach (var target in execInfo.targetChocolates)
+        {
+            // A living foe falls with its chocolate. A chocolate of a dead foe still falls, at a
+            // random spot with no one inside.
+            if (G_Ring.ChrList[target.Key].isEnemyAlive)
             {
-                // 生き残っている敵の上に落下
-                fallenChrIds.Add(chrId);
-                stepCorList.Add(new StepComponent<int>(i, 0, _TragicalValentine_Fall(execInfo, chocoList[i], chrId)));
+                // 生き残っている敵を入れたまま落下
+                fallList.Add(StartCoroutine(_TragicalValentine_Fall(execInfo, target.Value, target.Key)));
             }
             else
             {
-                // 敵がいない場合はフィールド上にランダムな位置で落下
-                stepCorList.Add(new StepComponent<int>(i, 0, _TragicalValentine_Fall(execInfo, chocoList[i])));
+                fallList.Add(StartCoroutine(_TragicalValentine_Fall(execInfo, target.Value)));
             }
         }
-        // All falls run together. Damage is applied only after every chocolate has landed.
-        yield return this.WaitForStepCoroutine(stepCorList);
-
-        // ダメージが入っている敵をアレする
-        foreach (var fallenChrId in fallenChrIds)
+        // ダミーはフィールド上にランダムな位置で落下
+        foreach (var dummy in execInfo.dummyChocolates)
         {
-            ChrStatus fallenSts = G_Ring.ChrList[fallenChrId];
-            var hitInfo = new SimpleHitInformation()
-            {
-                RcvStatus   = fallenSts,
-                RcvId       = fallenChrId,
-                RcvNowPos   = (Vector2)fallenSts.nowpos,
-                NmlHitPos   = Vector2.zero,
-                NmlHitSize  = 0f,
-                SpEfk_Scale = 1f,
-
-            };
-            // targetList determines which chocolate explodes where later. Entry i is paired with
-            // choco(i+1).
-            execInfo.targetList.Add(hitInfo);
-            ApplyActualSpDamageParams(fallenChrId, execInfo.atkId, 0, 0, 0, 1, NIKU_ENUMS.HIT_COUNT_TYPE.LAST);
-            SetTransWaitFalgOn();
+            fallList.Add(StartCoroutine(_TragicalValentine_Fall(execInfo, dummy)));
         }
-
-        // WaitTrans実行後ポップアップ表示
-        ShowRenzokuPopup();
+        // The explosions wait until every chocolate has landed.
+        yield return this.WaitForCoroutineGroup(fallList);
     }
 
     /// <summary>
@@ -218,7 +184,7 @@ public partial class SeqBattle : UIBase
         yield return YieldInstructionCache.WaitForFixedUpdate;
         // 元の位置へジャンプで退避させる
         execInfo.atkBall.SetCommonJumpTurnTo(execInfo.atkInitialPos,
-                                            200f, 3f, 0f, ChrJumpMode.RINGIN);
+                                            200f, 3f, 0f);
 
         yield return FloatFade(_t =>
         {
@@ -240,24 +206,18 @@ public partial class SeqBattle : UIBase
     /// <returns></returns>
     private IEnumerator _TragicalValentine_Explodes(TragicalValentineInfo execInfo)
     {
-        SpSkillEffect<TragicalValentineChocolate>[] chocoList = new SpSkillEffect<TragicalValentineChocolate>[execInfo.flickingChrIds.Count];
-        for (int i = 0; i < execInfo.flickingChrIds.Count; i++)
+        // 生き残っている敵のチョコはその敵に、それ以外のチョコは対象なしで、同時に爆発させる
+        List<Coroutine> explodeList = new List<Coroutine>();
+        foreach (var target in execInfo.targetChocolates)
         {
-            chocoList[i] = execInfo.skillEff.getSpSkillEffect<TragicalValentineChocolate>("choco" + (i + 1));
+            int explodeId = G_Ring.ChrList[target.Key].isEnemyAlive ? target.Key : -1;
+            explodeList.Add(StartCoroutine(_TragicalValentine_Explode(execInfo, target.Value, explodeId)));
         }
-
-        // 敵のもっとも近くにチョコを移動させる
-        // 爆発対象の敵の位置に近づける
-        List<StepComponent<int>> stepCorList = new();
-        // 複数のチョコが対象の敵に近づくアレ
-        for (int i = 0; i < execInfo.targetList.Count; i++)
+        foreach (var dummy in execInfo.dummyChocolates)
         {
-            int explodeId = execInfo.targetList[i].RcvId;
-            // chocoList[i] is indexed by targetList position. This requires that targetList never
-            // holds more entries than flickingChrIds.
-            stepCorList.Add(new StepComponent<int>(i, 0, _TragicalValentine_Explode(execInfo, chocoList[i], explodeId)));
+            explodeList.Add(StartCoroutine(_TragicalValentine_Explode(execInfo, dummy)));
         }
-        yield return this.WaitForStepCoroutine(stepCorList);
+        yield return this.WaitForCoroutineGroup(explodeList);
     }
 
     /// <summary>
@@ -305,7 +265,7 @@ public partial class SeqBattle : UIBase
                     0f, NORVIRIX.Easing.Linear));
 
                 explode.chrBall.SetCommonJumpTurnTo(explode.nowpos, 70f, 3f,
-                                NikuMath.GetRandBool() ? 90f : -90f, ChrJumpMode.COLISIONPASSJUMP);
+                                NikuMath.GetRandBool() ? 90f : -90f);
             }
             else
             {
@@ -391,7 +351,7 @@ public partial class SeqBattle : UIBase
         _ChoujinBowling_Preparation(execInfo);
 
         // 移動ジャンプ
-        execInfo.atkBall.SetCommonJumpTurnTo(execInfo.atkStartPos, 200f, 2.5f, 0f, ChrJumpMode.COLISIONPASSJUMP);
+        execInfo.atkBall.SetCommonJumpTurnTo(execInfo.atkStartPos, 200f, 2.5f, 0f);
         yield return execInfo.atkBall.WaitForConfReady();
 
         // エフェクト有効化
@@ -435,7 +395,7 @@ public partial class SeqBattle : UIBase
         _ChoujinBowling_ShowEffect(execInfo, false);
 
         // 自キャラを元の位置に戻す
-        execInfo.atkBall.SetCommonJumpTurnTo(execInfo.atkInitialPos, 200f, 2.5f, 0f, ChrJumpMode.COLISIONPASSJUMP);
+        execInfo.atkBall.SetCommonJumpTurnTo(execInfo.atkInitialPos, 200f, 2.5f, 0f);
         yield return execInfo.atkBall.WaitForConfReady();
 
         _ChoujinBowling_Cleanup(execInfo);
