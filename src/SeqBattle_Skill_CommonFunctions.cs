@@ -544,6 +544,10 @@ public partial class SeqBattle : UIBase {
         // Waits for the lift coroutine started earlier, so the target list is filled in before
         // positions are synced.
         yield return riftStatus;
+        // 二人目以降もここで一人ずつ持ち上げる
+        while (_sklInfo.riftCharaCount < _sklInfo.targetParam.Count) {
+            yield return StartCoroutine(DangerousDragonSuplexRiftUp(_sklInfo));
+        }
 
         DangerousDragonSuplexTargetPosUpdate(_sklInfo);
 
