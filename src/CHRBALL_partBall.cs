@@ -26,7 +26,7 @@ public partial class ChrBall : UIPartsBase {
 	// 必殺技用コルーチン
 
 	//逆風突き処理
-	IEnumerator _PunchRush(){
+	IEnumerator _PuncheRushAnime(){
 
 		yield return YieldInstructionCache.WaitForFixedUpdate;
 
@@ -189,7 +189,7 @@ public partial class ChrBall : UIPartsBase {
 
 	////////////////////////
 	//ヴァンパイア
-	IEnumerator _Vampirism(VampirismExecutionData execData) {
+	IEnumerator _Vampirism_Attack(VampirismExecutionData execData) {
 		execData.inRangeTargetIdList = SeqBattle.GetAllEnemyInRange(execData.myStatus.nowpos2, execData.Radius);
 
 		var coroutineGroup = new List<Coroutine>();
@@ -207,7 +207,7 @@ public partial class ChrBall : UIPartsBase {
 
 	////////////////////////
 	//シルバースラッシュ
-	IEnumerator _SilverSlash(SilverSlashInfo _execInfo) {
+	IEnumerator SilverSlashAttack(SilverSlashInfo _execInfo) {
 
 		yield return YieldInstructionCache.WaitForFixedUpdate;
 
@@ -276,8 +276,8 @@ public partial class ChrBall : UIPartsBase {
 
 	////////////////////////
 	//怒涛の攻撃
-	IEnumerator _FuryFight(FuryFightInfo execInfo) {
-		var startPos = myPos;
+	IEnumerator _FuryFight_Attack(FuryFightInfo execInfo) {
+		var startPos = execInfo.myPos;
 		float startAngle = 0;
 		float tmpAngle = 0;
 
@@ -302,6 +302,11 @@ public partial class ChrBall : UIPartsBase {
 			execInfo.myBall.SetOffsetRotZ(tmpAngle, false);
 			execInfo.myStatus.nowpos = startPos + newPos;
 		}));
+	}
+
+	// 怒涛の攻撃の回転: _duration 秒かけて _update に 0..1 を渡す
+	IEnumerator RotateFurFight(float _duration, System.Action<float> _update) {
+		return NORVIRIX.Fade.FloatFade(_update, _duration);
 	}
 
 	////////////////////////

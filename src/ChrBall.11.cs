@@ -157,7 +157,7 @@ public partial class ChrBall : UIPartsBase
         Vector2 onaraSourcePos = execData.myStatus.nowpos2 + execData.DirectionToTarget * 140f * (execData.BodyScaleFromDefault * 0.392f);
         // Hits are only gathered after Blow finishes, so damage lands at the end of the animation,
         // within a 30-degree fan up to BlowRadius.
-        List<SeqBattle.SimpleHitInformation> hitInfo = SeqBattle.GetAllEnemyInfoInFanShapedArea(execData.myStatus.chrid, onaraSourcePos, execData.DirectionToTarget, 30f, execData.BlowRadius, enableEscape: true, damageHit: true, enableNoHitDash: false);
+        List<SeqBattle.SimpleHitInformation> hitInfo = SeqBattle.GetAllEnemyInfoInFanShapedArea(execData.myStatus.chrid, onaraSourcePos, execData.DirectionToTarget, 30f, execData.BlowRadius, true, true, false);
         // Each hit carries its distance from the caster's body, not from the fan origin.
         execData.hitInfoList = Enumerable.ToList(Enumerable.Select(hitInfo, (SeqBattle.SimpleHitInformation hi) => new SeqBattle.GasExplosionHitInfo(hi.RcvStatus, Vector2.Distance(hi.RcvStatus.nowpos2, execData.myStatus.nowpos2))));
         execData.hitInfoList.ForEach(delegate (SeqBattle.GasExplosionHitInfo hi)
@@ -230,7 +230,7 @@ public partial class ChrBall : UIPartsBase
         SoundManagerUI.Instance.PlaySE(SeId.SE_41);
         SeqBattle.Instance.InstanceG_BoundEffect.SetBoundEx(30.0, 0.5f, _sideF: false, 15);
         SeqBattle.Instance.ShowCommonShockWaveEffect(execInfo.TargetPos, execInfo.Radius);
-        StartCoroutine(SeqBattle.Instance.ComboDamageAreaWithAddStatus(execInfo.myChrId, execInfo.TargetPos, execInfo.Radius, 0.1f, SeId.SE_20, ignoreMakeChr: false));
+        StartCoroutine(SeqBattle.Instance.ComboDamageAreaWithAddStatus(execInfo.myChrId, execInfo.TargetPos, execInfo.Radius, 0.1f, SeId.SE_20));
     }
     private IEnumerator ForceEndComboMeteorFall(MeteorFallInfo execInfo)
     {

@@ -277,7 +277,7 @@ using NORVIRIX;
 			// Only a valid target id (-1 means none) is used to index ChrList; with no target the
 			// cursor just stays where it stopped.
 			var targetBall = RingStatus.Instance.ChrList[_execInfo.TargetId].chrBall;
-			( _execInfo.TargetCursor as SightObject ).Homing( targetBall.transform );
+			_execInfo.TargetCursor.Homing( targetBall.transform );
 		}
 
 		yield break;

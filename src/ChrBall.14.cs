@@ -600,7 +600,7 @@ public partial class ChrBall : UIPartsBase {
 		var edRot = _execInfo.TargetLeftFlg ? -20f : 20f;
 
 		//今のチャージ状態が分かりにくいので微振動させる
-		StartCoroutine(SetCharaVibeTime(0.3f));
+		StartCoroutine(SetCharaVibeTime(0.3f, 1f));
 
 		yield return StartCoroutine(NORVIRIX.Fade.FloatFade(_t => {
 			_execInfo.myStatus.setNowPos(NikuEase.Lerp(stPos, edPos, _t, NikuEase.EASING.SinOut), false);

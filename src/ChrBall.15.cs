@@ -2,6 +2,7 @@ using Beltelio;
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Runtime.CompilerServices;
 using UnityEngine;
 
@@ -433,11 +434,12 @@ public partial class ChrBall : UIPartsBase
 		{
 			// Only ids under 100 are moved and hit-checked. Other values in the set are skipped,
 			// so a beam may not fire.
-			if (_execInfo.BulletIdSet[i] < 100)
+			int bulletId = _execInfo.BulletIdSet.ElementAt(i);
+			if (bulletId < 100)
 			{
-				Vector3 startPos = BulletManager.bulletInfo[_execInfo.BulletIdSet[i]].Now;
+				Vector3 startPos = BulletManager.bulletInfo[bulletId].Now;
 				Vector3 endPos = _execInfo.WaterEffect.transform.FindChild((i != 1) ? "Point00" : "Point01").position;
-				base.StartCoroutine(_DoubleBoilingShotHitChkOne(_execInfo, _execInfo.BulletIdSet[i], startPos, endPos));
+				base.StartCoroutine(_DoubleBoilingShotHitChkOne(_execInfo, bulletId, startPos, endPos));
 			}
 		}
 		yield break;
@@ -543,6 +545,22 @@ public partial class ChrBall : UIPartsBase
 		}, 0.5f));
 	}
 
+	/// <summary>
+	/// Lays the shock waves out along the beam from where it lands, 90 apart (the damage radius),
+	/// and starts each one's animation.
+	/// </summary>
+	private void SpitfireGeneticShockWaveCreate(SpitfireGeneticInfo _execInfo, Vector2 startPos, Vector3 comboEffectRot)
+	{
+		Vector2 dir = Vector2.right.GetRotated(comboEffectRot.z);
+		for (int i = 0; i < _execInfo.ShockWaveEffectList.Count; i++)
+		{
+			ComboSkillEffect<SpitfireShockWave> shockWave = _execInfo.ShockWaveEffectList[i];
+			shockWave.localPosition = startPos + dir * (90f * i);
+			shockWave.SetActive(true);
+			base.StartCoroutine(shockWave.script.ShockWaveAnimationStart(0.9f, 0.3f));
+		}
+	}
+
 	private IEnumerator SpitfireGeneticUpdateDamage(SpitfireGeneticInfo _execInfo)
 	{
 		// Waits one fixed step at a time until the 133x400 rectangle around the effect, rotated by
@@ -559,10 +577,8 @@ public partial class ChrBall : UIPartsBase
 		Vector3 stPos = _execInfo.SpitfireEffect.localPosition;
 		Vector3 edPos = stPos + _execInfo.SpitfireEffect.transform.InverseTransformDirection(Vector3.right) * 6500f;
 		SoundManagerUI.Instance.PlaySE(SeId.SE_57);
-		GimicManager.Instance.SetGimicPrefab(stPos.x, stPos.y, GimicManager.GIMIC_OBJ_ID.LASER, 6f, 1f, 1f, delegate(GimicActor gimicActor)
-		{
-			gimicActor.transform.localRotation = Quaternion.Euler(comboEffectRot + Vector3.forward * 90f);
-		});
+		GameObject laserObj = GimicManager.Instance.SetGimicPrefab(stPos.x, stPos.y, GimicManager.GIMIC_OBJ_ID.LASER, 6f, 1f, 1f);
+		laserObj.transform.localRotation = Quaternion.Euler(comboEffectRot + Vector3.forward * 90f);
 		yield return base.StartCoroutine(NORVIRIX.Fade.FloatFade(delegate(float _t)
 		{
 			Vector3 position = NikuEase.Lerp(stPos, edPos, _t, NikuEase.EASING.SinIn);
@@ -571,7 +587,7 @@ public partial class ChrBall : UIPartsBase
 			// The z offset of 12500 is added after scaling.
 			Vector3 pos = position * (1f / 30f);
 			pos.z += 12500f;
-			SeqBattle.Instance.ComboDamageAreaWithAddStatus(_execInfo.myStatus, pos, 90f, false);
+			SeqBattle.Instance.ComboDamageAreaWithAddStatusForSpitfireGenetic(_execInfo.weakHitChrIdSet, _execInfo.myChrId, pos, 90f);
 			// edPos is recomputed each step from the current effect orientation. The next step's
 			// Lerp then follows any rotation made during the sweep, while stPos stays fixed.
 			edPos = stPos + _execInfo.SpitfireEffect.transform.InverseTransformDirection(Vector3.right) * 6500f;

@@ -201,6 +201,43 @@ public partial class ChrBall : UIPartsBase {
         _callback(true);
     }
 
+    /// <summary>
+    /// 弾を設定済みの角度へ一斉に飛ばし (塔天釘と同じ 150 を 0.15 秒で)、当たった相手に当たり判定を付ける。
+    /// 止まった所に煙を出し、煙の中の相手 (弾の当たったキャラは除く) にも当てて、煙の 1.2 秒を待つ
+    /// </summary>
+    private IEnumerator SmokeDischargerShootBullet(SmokeDischagerInfo _execInfo)
+    {
+        Vector2 startPos = _execInfo.myPos;
+        var endPosList = new List<Vector2>();
+        foreach (var _bulletID in _execInfo.BulletIdSet)
+        {
+            endPosList.Add(startPos + NikuMath.GetAng2Vect(150.0, BulletManager.GetBulletRot(_bulletID)));
+            BulletManager.Instance.SetBulletActive(_bulletID);
+        }
+
+        yield return StartCoroutine(NORVIRIX.Fade.FloatFade((_t) =>
+        {
+            int i = 0;
+            foreach (var _bulletID in _execInfo.BulletIdSet)
+            {
+                BulletManager.SetBulletPos(_bulletID, Vector2.Lerp(startPos, endPosList[i++], _t));
+            }
+            SmokeDischagerBulletHitCheck(_execInfo);
+        }, 0.15f));
+
+        int smokeIndex = 0;
+        foreach (var _bulletID in _execInfo.BulletIdSet)
+        {
+            BulletManager.StopBullet(_bulletID);
+            var smokeEffect = _execInfo.SmokeEffectList[smokeIndex];
+            smokeEffect.localPosition = endPosList[smokeIndex];
+            smokeEffect.SetActive(true);
+            SeqBattle.Instance.SmokeDischagerSmokeHitCheck(_execInfo.myStatus, endPosList[smokeIndex], _execInfo.BulletHitIdList);
+            smokeIndex++;
+        }
+        yield return this.WaitForFixedSeconds(1.2f);
+    }
+
     private void SmokeDischagerBulletHitCheck(SmokeDischagerInfo _execInfo)
     {
         // Hit radius is a base of 30 plus a 12 margin. Every character slot 0 through 19 is tested

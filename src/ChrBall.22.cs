@@ -483,6 +483,14 @@ public partial class ChrBall : UIPartsBase
 
     }
 
+    //塔天釘用　弾の初期位置(自分の位置)と標的への角度。標的がいない時はリング中央 (0, 85) へ撃つ
+    private float _getBulletAngle(Vector2 _mypos, int _targetId, ref Vector2 _bullet_pos)
+    {
+        _bullet_pos = _mypos;
+        Vector2 _target_pos = (_targetId != -1) ? SeqBattle.GetChrStatus(_targetId).nowpos2 : new Vector2(0, 85);
+        return (float)NikuMath.GetPoint2Ang(_bullet_pos, _target_pos);
+    }
+
     //塔天釘用
     private void _tsutenkaku_Onomatope()
     {
@@ -888,6 +896,63 @@ public partial class ChrBall : UIPartsBase
         }
 
         _EndCombo_AssaultRifle();
+    }
+
+    /// <summary>
+    /// 施自動小銃: 弾を AR_BULLET_FIREWAIT 秒おきに1発ずつ、標的への角度を中心に AR_BULLET_ANGLE の幅で
+    /// 端から端へ散らして撃つ。撃つたびに背中の発射アニメと反動を出し、全弾の当たり判定が終わるまで待つ
+    /// </summary>
+    IEnumerator AssaultRifleShootHitCheck(GameObject _BulletObj, GameObject _FireObj, AssaultRifle _FireAnime)
+    {
+        var _crList = new List<Coroutine>();
+        _FireObj.SetActive(true);
+        for (int i = 0; i < ARBulletIDList.Count; i++)
+        {
+            _FireObj.transform.localPosition = G_Transform.localPosition;
+            _FireAnime.SetFireAnime();
+            float _spread = (ARBulletIDList.Count > 1) ? AR_BULLET_ANGLE * ((float)i / (ARBulletIDList.Count - 1) - 0.5f) : 0f;
+            _shootAssaultRifleBullet(ARBulletIDList[i], _BulletObj, (float)G_AtkComAngle + _spread, AR_BULLET_SPEED);
+            BulletManager.GetBulletObj(ARBulletIDList[i]).GetComponentsInChildren<AssaultRifle>(true)[0].SetBulletAnime();
+            StartCoroutine(_AssaultRifleKnockBackMove());
+            _crList.Add(StartCoroutine(_WaitRifleShotEnd(ARBulletIDList[i])));
+            yield return this.WaitForFixedSeconds(AR_BULLET_FIREWAIT);
+        }
+        foreach (var _cr in _crList)
+        {
+            yield return _cr;
+        }
+    }
+
+    /// <summary>
+    /// 輪石: 弾を RS_BULLET_FIREWAIT 秒おきに標的へまっすぐ撃ち、全弾の当たり判定が終わるまで待つ
+    /// </summary>
+    IEnumerator RingStoneShootHitCheck(GameObject _BulletObj)
+    {
+        var _crList = new List<Coroutine>();
+        foreach (int _bulletId in ARBulletIDList)
+        {
+            _shootAssaultRifleBullet(_bulletId, _BulletObj, (float)G_AtkComAngle, RS_BULLET_SPEED);
+            _crList.Add(StartCoroutine(_WaitRingStoneShotEnd(_bulletId)));
+            yield return this.WaitForFixedSeconds(RS_BULLET_FIREWAIT);
+        }
+        foreach (var _cr in _crList)
+        {
+            yield return _cr;
+        }
+    }
+
+    // 施自動小銃・輪石用　弾を自分の位置から _zang の方向へ _speed で撃つ
+    void _shootAssaultRifleBullet(int _bulletId, GameObject _BulletObj, float _zang, float _speed)
+    {
+        Vector2 _st_pos = (Vector2)G_Transform.localPosition;
+        // The end point lies 1000 units along the angle, as for the double bazooka; the hit check
+        // or the end of the animation stops the bullet first.
+        Vector2 _ed_pos = _st_pos + NikuMath.GetAng2Vect(1000, _zang);
+        BulletManager.SetComboGameObject(_bulletId, _BulletObj);
+        BulletManager.SetBulletPos(_bulletId, _st_pos);
+        BulletManager.SetBulletRot(_bulletId, _zang, Bullet.DIRTYPE.NONE, 0);
+        BulletManager.Instance.SetBulletActive(_bulletId);
+        BulletManager.SetAnimeMovePos(_bulletId, _st_pos, _ed_pos, _speed, Bullet.DIRTYPE.HEAD);
     }
 
     /// <summary>

@@ -197,6 +197,59 @@ public partial class ChrBall : UIPartsBase
 		return false;
 	}
 
+	/// <summary>
+	/// 忍刀・魔弾: 弾を _BulletNum 発拾い、標的へ向けて撃って当たり判定が終わるまで待つ。魔弾は照準を標的まで
+	/// 動かしてから、忍刀は斬る音を鳴らしてから撃つ
+	/// </summary>
+	private IEnumerator _StartCombo_NinjaSword(int _BulletNum)
+	{
+		yield return YieldInstructionCache.WaitForFixedUpdate;
+		ComboData.Type comboType = this._NinjaSwordGetComboDataType();
+		this.G_AtcComLevel = Mathf.Clamp(RingCashManager.GetCharaComboValueB(this.G_ObjIndex, SeqBattle.GetChrStatus(this.G_ObjIndex).isBreakOn), 1, 4);
+		// Gives up after 100 frames without enough free bullets, like the rifle.
+		int _G_MoveWait = 0;
+		while (this.ninjaSwordBulletIdList.Count < _BulletNum)
+		{
+			int _id = BulletManager.SerchFreeBullet(BulletManager.BULLETTYPE.COMBOSHARE, this.G_ObjIndex);
+			if (_id != -1)
+			{
+				this.ninjaSwordBulletIdList.Add(_id);
+				continue;
+			}
+			if (_G_MoveWait++ >= 100)
+			{
+				Debug.LogError("prefabみつからないんじゃぁ～～");
+				this._EndCombo_NinjaSword();
+				yield break;
+			}
+			yield return YieldInstructionCache.WaitForFixedUpdate;
+		}
+		this.ChgChrIdleOFF();
+		Vector3 myPos = this.G_Transform.localPosition;
+		if (comboType == ComboData.Type.MagicBullet)
+		{
+			yield return base.StartCoroutine(this._MagicBulletTargetingAnim(myPos, SeqBattle.GetCharaPosi(this.G_TargetID)));
+		}
+		else
+		{
+			yield return base.StartCoroutine(this._NinjaSwordSlash());
+		}
+		GameObject bulletObj = this._getComboPrefab(false);
+		foreach (int bulletId in this.ninjaSwordBulletIdList)
+		{
+			Vector2 stPos = myPos.ToVector2();
+			Vector2 edPos = stPos + NikuMath.GetAng2Vect(1000.0, this.G_AtkComAngle);
+			BulletManager.SetComboGameObject(bulletId, bulletObj);
+			BulletManager.SetBulletPos(bulletId, stPos);
+			BulletManager.SetBulletRot(bulletId, (float)this.G_AtkComAngle, Bullet.DIRTYPE.NONE, 0f);
+			BulletManager.Instance.SetBulletActive(bulletId);
+			BulletManager.SetAnimeMovePos(bulletId, stPos, edPos, this._NinjaSwordGetBulletSpeed(comboType), Bullet.DIRTYPE.HEAD);
+			base.StartCoroutine(this._MagicBulletKnockBackMove());
+			yield return base.StartCoroutine(this._WaitNinjaSwordEnd(bulletId));
+		}
+		this._EndCombo_NinjaSword();
+	}
+
 	private IEnumerator _MagicBulletKnockBackMove()
 	{
 		yield return YieldInstructionCache.WaitForFixedUpdate;

@@ -531,7 +531,7 @@ public partial class ChrBall : UIPartsBase
             // The angle is normalised so the 0–180 range test below chooses which of the two
             // animation directions to use.
             _zang = NikuMath.ModRotValF(_zang, 0);
-            _bootsTmpAni[0].SetupAnime((_zang > 0 && _zang < 180) ? Combo_4101.ANMTYPE.DIR_270 : Combo_4101.ANMTYPE.DIR_90, _edscale);
+            _bootsTmpAni[0].SetupAnime((_zang > 0 && _zang < 180) ? Combo_4101.ANMTYPE.TYPELT : Combo_4101.ANMTYPE.TYPERT, _edscale);
 
             BulletManager.SetBulletPos(BTTuskBulletIDList[iii], _bullet_pos);
             BulletManager.SetBulletRot(BTTuskBulletIDList[iii], _zang, Bullet.DIRTYPE.NONE, 0f);
@@ -750,6 +750,29 @@ public partial class ChrBall : UIPartsBase
     {
         HOTween.To(G_BasePanel, 0.3f, new TweenParms().Prop("alpha", 0f).Ease(EaseType.EaseInExpo));
         yield return YieldInstructionCache.WaitForFixedUpdate;
+    }
+
+    /**
+    標的があるとき：NumberOfPeck 回、標的ごとのアニメーターでつつき、当たりはアニメーションから受け取る
+    */
+    private IEnumerator _CrowBeak_Peck(CrowBeakExecutionData execData)
+    {
+        for (int peckIndex = 0; peckIndex < execData.NumberOfPeck; peckIndex++)
+        {
+            foreach (int targetId in execData.inRangeTargetIdList)
+            {
+                ChrStatus targetStatus = SeqBattle.GetChrStatus(targetId);
+                if (targetStatus.isPVEComChara && !targetStatus.isEnemyAlive && targetStatus.isLBoss)
+                {
+                    continue;
+                }
+                execData.enemyIndexToAnimationObjectDictionary[targetId].Peck((int id, Vector2 pos) =>
+                {
+                    SeqBattle.Instance._CrowBeakHit(G_ObjIndex, id);
+                });
+            }
+            yield return this.WaitForFixedSeconds(0.2f);
+        }
     }
 
     private IEnumerator _CrowBeak_PostExecution(CrowBeakExecutionData execData)

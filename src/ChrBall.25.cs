@@ -604,7 +604,7 @@ public partial class ChrBall : UIPartsBase
 
 			ChrStatus target = targetList[0];
 			targetList.RemoveAt(0);         // 取得したら消しておく
-			float angle = SeqBattle.Instance.AutoCalculateAngle(myStatus, target.nowpos2 - myStatus.nowpos2);
+			float angle = (target.nowpos2 - myStatus.nowpos2).GetAngle();
 			_bulletObj.transform.localRotation = Quaternion.Euler(0.0f, 0.0f, angle);
 
 			//攻撃対象キャラステータス取得してとびだす仕込み
@@ -625,8 +625,27 @@ public partial class ChrBall : UIPartsBase
 			{
 				yield break;
 			}
-			yield return this.WaitForFixedSeconds(PolaNailParameter.PolaNailTimeBetweenNails);
+			yield return this.WaitForFixedSeconds(PolaNailSlashFireWait);
 		}
+	}
+
+	// 弾を自分の位置から標的まで飛ばし、当たるかアニメが終わるまで待つ
+	IEnumerator _StartBullet_PolaNail(int _bulletId, int _myId, int _targetId, GameObject _bulletObj)
+	{
+		Vector2 stPos = SeqBattle.GetChrStatus(_myId).nowpos2;
+		Vector2 edPos = SeqBattle.GetChrStatus(_targetId).nowpos2;
+		BulletManager.SetComboGameObject(_bulletId, _bulletObj);
+		BulletManager.SetBulletPos(_bulletId, stPos);
+		BulletManager.SetAnimeMovePos(_bulletId, stPos, edPos, 9.0, Bullet.DIRTYPE.HEAD);
+		yield return StartCoroutine(PolaNailSlashWaitEnd(_bulletId, _targetId));
+	}
+
+	// だめそーの演出: 標的の手前 (爪の飛んでくる側) におのまとぺを出す
+	IEnumerator _StartBullet_PolaNailDameso(ChrStatus _target, float _angle)
+	{
+		yield return YieldInstructionCache.WaitForFixedUpdate;
+		Vector2 onoPos = _target.nowpos2 - NikuMath.GetAng2Vect(40.0, _angle);
+		HitEffectManager.Instance.SetHitEffectPos(HitEffectManager.HIT_TYPE_STS.ONOMATOPE_07, onoPos.x, onoPos.y, 0.55f, 0.0f, 0.0f, 1.0f, 1.0f, HitEffect.HIT_REGIST_MODE.COMMON);
 	}
 
 	List<ChrStatus> PolaNailGetTargetList()

@@ -149,6 +149,12 @@ public partial class ChrBall : UIPartsBase
         });
         yield return this.WaitForCoroutineGroup (coList);
     }
+
+    // 標的ごとの噛みつき: DragonBitePeckRoutine が NumberOfPeck 回、0.2秒おきに噛む
+    IEnumerator DragonBiteBite (CrowBeakExecutionData execData)
+    {
+        return new DragonBitePeckRoutine { execData = execData, execDataArg = execData, owner = this };
+    }
     #endregion
 
     #region HeadbuttTodome
@@ -565,7 +571,7 @@ public partial class ChrBall : UIPartsBase
     {
         // Returns through the shared jump-turn and waits for the ball to reach the ready state
         // before the finish runs.
-        _execInfo.myBall.SetCommonJumpTurnTo ((Vector2)_execInfo.initialPos);
+        _execInfo.myBall.SetCommonJumpTurnTo ((Vector2)_execInfo.initialPos, 150f, 3f);
         yield return StartCoroutine (_execInfo.myBall.WaitForConfReady ());
     }
     #endregion

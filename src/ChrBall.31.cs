@@ -446,6 +446,12 @@ public partial class ChrBall : UIPartsBase
 		StartCoroutine(_StartCombo_CrowBeak(execInfo));
 	}
 
+	partial class CrowBeakExecutionData
+	{
+		// 標的に向かう前の自分の位置 (開始位置)
+		public Vector3 MyPositionBeforeTarget { get { return initialPos; } }
+	}
+
 	private IEnumerator RexBiteBite(CrowBeakExecutionData execData)
 	{
 

@@ -866,7 +866,7 @@ public partial class ChrBall : UIPartsBase
 
 	    // The jump height of 150 and the ground move share G_MoveSPD, so both finish at about the
 	    // same time.
-	    G_JumpBody.SetJump(150, G_MoveSPD, (int)JumpEffect.JumpType.JUMPEND);
+	    G_JumpBody.SetJump(150, G_MoveSPD, 1);
 		
 		SeqBattle.SetCharaStatus(G_ObjIndex, 131072ul);
 
@@ -945,7 +945,7 @@ public partial class ChrBall : UIPartsBase
 			if(G_MoveWait <= 0f)
 			{
 	            //ジャンプ高さは小さめに
-	            G_JumpBody.SetJump(96, G_MoveSPD, (int)JumpEffect.JumpType.JUMPEND);
+	            G_JumpBody.SetJump(96, G_MoveSPD, 1);
 				// The z value is lowered by DH_MOVE_BULLET2NDDOWN as the jump starts.
 				SeqBattle.SetCharaPosi(G_ObjIndex, new Vector3(G_Transform.localPosition.x, G_Transform.localPosition.y, G_Transform.localPosition.z - DH_MOVE_BULLET2NDDOWN));
 			}

@@ -1035,6 +1035,28 @@ public partial class ChrBall : UIPartsBase {
 
 //=============================================================================
 /*
+ * 貫通攻撃: ビームを全部出して反動をつけ、全ビームの当たり判定が終わったら終了.
+ * (ダメージ倍率はビームごとの判定がブレイク状態から引く)
+ */
+//=============================================================================
+	IEnumerator _LineShotBullet(bool _isBreakOn, List<int> _bulletList) {
+		yield return YieldInstructionCache.WaitForFixedUpdate;
+
+		var _crList = new List<Coroutine>();
+		foreach(var _bullet in _bulletList) {
+			BulletManager.Instance.SetBulletActive(_bullet);
+			_crList.Add(StartCoroutine(_WaitLineShotEnd(_bullet)));
+		}
+		StartCoroutine(_LineShotKnockBackMove());
+
+		foreach(var _cr in _crList) {
+			yield return _cr;
+		}
+		_EndCombo_LineShot();
+	}
+
+//=============================================================================
+/*
  * 貫通攻撃用ビーム取得.
  */
 //=============================================================================

@@ -839,6 +839,7 @@ public partial class ChrBall : UIPartsBase
     }
     #endregion
     #region SkillName   : Caetano Ex XX - Lv3 - 200
+    private const int RR_WIDTH = RR_HITAREA;                // 判定の幅 (ロケットリバーサーの判定の広さと同じ)
     class RengeUchiExAshuraInfo : AcAttackVar
     {
         public ComboSkillEffect<RengeUchiExAshura> comboEff;

@@ -128,11 +128,15 @@ public partial class ChrBall : UIPartsBase
 		// _EndCombo_MagnetPower, but this routine still continues.
 		yield return StartCoroutine(MagnetPowerInitEffect(execInfo));
 
-        // ターゲットに近い2箇所から弾を撃つ
-        execInfo.targetPos = SeqBattle.GetCharaPosi(SeqBattle.GetHomingAttackTarget());
-        List<Vector2> startPos = MagnetPowerInfo.GetDefaultStartPos(execInfo.targetPos);
+        // ターゲットに向けて4本のポストから弾を撃つ
+        Vector3 targetPos = SeqBattle.GetCharaPosi(SeqBattle.GetHomingAttackTarget());
+        List<Coroutine> coroutineGroup = new List<Coroutine>();
+		if (execInfo.effectObj != null)
+		{
+			execInfo.effectObj.SetActive(true);
+		}
 
-		// 弾がホーミング(.HomingForagePos)無しで指定した場所(レーザー発射開始位置と襲う位置)を通って移動し続ける
+		// 弾がホーミング無しでポストと襲う位置を通って移動し続ける
 	    for (int i = 0; i < MagnetPowerInfo.BulletNum; ++i)
 	    {
 	        // A -1 id means no free combo bullet; that shot is skipped and the others are still
@@ -140,47 +144,18 @@ public partial class ChrBall : UIPartsBase
 	        int         id = BulletManager.SerchFreeBullet(BulletManager.BULLETTYPE.COMBOSHARE, execInfo.myChrId);
 	        if (id != -1)
 	        {
-	            BulletInfo bulletInfo = BulletManager.GetBulletInfo(id); // コンボ弾の情報取得
-	            bulletInfo.COMBOINDEX = G_ObjIndex;							// 発射したキャラのインデックス
-	            bulletInfo.COMBOTYPE = SkillManager.ComboInfo.LionMane; // 使用スキル
-	            bulletInfo.DMGPERCENT = 1f;													// ダメージ倍率(ここは1で)
-	            bulletInfo.BULLETSIZE = 65f;
-	            bulletInfo.STATUS = NIKU_ENUMS.SKILLSTS.STAN;						// 1sスタン
-	            bulletInfo.SHOTPOS = startPos[i];
-	            bulletInfo.HomingObjFlg = false;
-	            bulletInfo.FIXED = true; // trueにするとホーミング無しで移動する
-	            bulletInfo.MOVEDIR = (float) NikuMath.GetPoint2Ang(startPos[i], execInfo.targetPos);
-				// スキルコンボの弾速が他スキル,バトル(攻撃力や回避)に影響しない様に.
-				// 新しく作ったsetEarlyBulletSpeedを使用
-	            BulletManager.GetBulletObj(id).GetComponent<bullet_move>().setEarlyBulletSpeed(550f);
-	            bulletInfo.SHOW = false;
-	            BulletManager.SetBulletParam(id, bulletInfo);
-	            // Activation must come after SetBulletParam and SetBulletClear, so that the
-	            // per-combo speed set above is seen before the bullet starts moving.
-	            BulletManager.SetBulletClear(id);
-				// Beamのみ先に出しておく
-				// 以前はここから Bullet.SetActive(true) だったが
-				// battlebullet_base の CheckLen_fixedで*全てのSkillコンボ/*バトル攻撃で弾の速度切り替えをし始める弾が移動をし始める前にActiveをTrueにしてしまうと確認できなかった
-	            BulletManager.SetBulletActive(id);
-				Beltelio.Singleton<SoundManagerUI>.Instance.PlaySE( SeId.SE_43 );					// 攻撃SE(揃った時点で撃っているのと同じにするなら鳴らす場所違う)
+	            Vector3 startPos = NIKU.PostPosList[i % NIKU.PostPosList.Count];
+	            BulletManager.SetBulletPos(id, startPos);
+	            BulletManager.Instance.SetBulletActive(id);
+	            execInfo.bulletIdList.Add(id);
+				Beltelio.Singleton<SoundManagerUI>.Instance.PlaySE( SeId.SE_43 );
+	            coroutineGroup.Add(StartCoroutine(MagnetPowerBulletMove(execInfo, id, startPos, targetPos)));
 	        }
 
 	    }
-		SeqBattle.Instance.AddEffectPlayList(
-			new SeqBattle.BattleEffectParam()
-			{
-				type = SeqBattle.BattleEffectType.AttackOarsmenZanshin,
-				range = 450,	// 弾が一回弾く判定場所(大体ここら辺で弾く)
-				chrId = G_ObjIndex,
-				randomSeed = (UInt32)(UnityEngine.Random.value * 100000),
-				attackPow = G_AtcComLevel,
-				ExecutionInfo = execInfo
-			}
-		);
 		box.isTrigger = true;
-		// Completion is decided by MagnetPowerInfo.WaitForCallEnd; only after it returns is the
-		// effect destroyed and state reset.
-		yield return StartCoroutine(ChrBall.MagnetPowerInfo.WaitForCallEnd(execInfo));
+		// Only once every bullet has stopped is the effect destroyed and state reset.
+		yield return MonoBehaviourExtensions.WaitForCoroutineGroup(this, coroutineGroup);
 		_EndCombo_MagnetPower(execInfo);
 	}
 
@@ -227,7 +202,7 @@ public partial class ChrBall : UIPartsBase
 		}
 		if (effectObj != null)
 		{
-			effectObj.transform.SetParent(execInfo.myBall);
+			effectObj.transform.SetParent(execInfo.myBall.transform);
 			effectObj.transform.Identify();
 			effectObj.gameObject.SetActive(false);
 			NGUITools.SetLayer(effectObj, execInfo.myBall.gameObject.layer);
@@ -351,7 +326,7 @@ public partial class ChrBall : UIPartsBase
 		Beltelio.Singleton<SoundManagerUI>.Instance.PlaySE( SeId.SE_27 );
 		yield return StartCoroutine (Fade.FloatFade ((_t) => {
 			var angle = NikuEase.Lerp (jumpAngle, kickAngle, _t);
-			var offset = NikuEase.LerpWave (0f, PolaNailAttackRadius, _t);
+			var offset = NikuEase.LerpWave (0f, PolaNailAttackRadius, _t, NikuEase.EASINGWAVE.QuadOutInWave);
 			var offsetPos = Vector2.up.GetRotated (angle) * execInfo.myStatus.sizeH * 2;
 			var pos = execInfo.targetPostPos + (pulledDir * offset) + (Vector3)offsetPos;
 			execInfo.myBall.SetOffsetRotZ (angle);
@@ -515,7 +490,7 @@ public partial class ChrBall : UIPartsBase
 		execData.AfterImageEffect.Play();
 		
 		Vector2 startPos         = execData.myStatus.nowpos2;
-		Vector2 runDirection     = (execData.FirstJumpPos - startPos).normalized;
+		Vector2 runDirection     = ((Vector2)execData.FirstJumpPos - startPos).normalized;
 		float   runDistance		 = Vector2.Distance(startPos, execData.FirstJumpPos);
 		// Runs at 900 units per second; a 450-unit run takes 0.5 s.
 		float   runDuration		 = runDistance/900f;

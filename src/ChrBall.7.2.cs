@@ -65,5 +65,8 @@ public partial class ChrBall: UIPartsBase
 			get{ return rankShockWaveCountDict[comboRank]; }
 		}
 
+		// リングの内側 (4本のポスト)
+		public List<Vector2> ringInPosList { get { return NIKU.PostPosList; } }
+
 	}
 }

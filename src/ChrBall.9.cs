@@ -656,7 +656,7 @@ public partial class ChrBall : UIPartsBase {
 		}, 0.1f));
 		
 		// ﾊﾞｲﾌﾞ
-		SeqBattle.Instance.InstanceG_BoundEffect.SetBoundEx(25.0f, 0.3f, false, NikuEase.EASING.CircuOut, false);
+		SeqBattle.Instance.InstanceG_BoundEffect.SetBoundEx(25.0f, 0.3f, false, 15, false);
 
 		// ﾀｰｹﾞｯﾄの設定
 		if (_execInfo.TargetId != -1)

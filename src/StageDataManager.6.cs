@@ -461,7 +461,7 @@ public partial class StageDataManager : MonoBehaviour {
             // Only heroes with face-swap data need an extra atlas, taken from the swapped hero's
             // character id rather than their own.
             if (GetBattleDeckHerosListData[i].facedeckData != null) {
-                HeroData heroDataForSD = HeroData.Online.GetById(GetBattleDeckHerosListData[i].facedeckData.heroId);
+                HeroData heroDataForSD = HeroData.GetDataById(GetBattleDeckHerosListData[i].facedeckData.heroId);
                 int sdCharacterId = heroDataForSD.sdCharacterId;
 
                 if (!sdChrAtlasList.ContainsKey(sdCharacterId)) {
@@ -480,10 +480,10 @@ public partial class StageDataManager : MonoBehaviour {
 
     public IEnumerator GetRingRopeAtlas()
     {
-        foreach (RopePatternData ropePatternData in currentRoundData.ropeData.patternDataList) {
+        foreach (RopePatternData ropePatternData in currentRoundData.ropePatternDataList) {
             // Rope atlases are cached by rope position, so only one atlas is loaded per position.
             if (!RopeAtlasList.ContainsKey(ropePatternData.position)) {
-                yield return StartCoroutine(assetBundleManager.GetRopeAtlasCo(ropePatternData.position,
+                yield return StartCoroutine(assetBundleManager.GetBattleRopeAtlasCo(currentRoundData.GetRopeData(ropePatternData.turnNo, ropePatternData.position),
                     (UIAtlas Atlas) => {
                         if (Atlas != null) {
                             RopeAtlasList[ropePatternData.position] = Atlas;

@@ -243,7 +243,7 @@ public partial class StageDataManager : MonoBehaviour
                 // Each load is awaited before the next loop pass, so heroId still holds this hero
                 // when the callback runs. Running these loads in parallel would make the callbacks
                 // read a later id.
-                yield return StartCoroutine(assetBundleManager.GetHeroiconTextureCo(heroId, type,
+                yield return StartCoroutine(assetBundleManager.GetHeroIconTextureCo(heroId,
                 (Texture texture) =>
                 {
                     if (texture != null)
@@ -276,7 +276,7 @@ public partial class StageDataManager : MonoBehaviour
             {
                 // The load is awaited inside the loop because the callback captures the shared
                 // heroId variable.
-                yield return StartCoroutine(assetBundleManager.GetSdChrAtlasCo(heroId,
+                yield return StartCoroutine(assetBundleManager.GetSdCharacterAtlasCo(heroId,
                 (UIAtlas sdChrAtlas) =>
                 {
                     if (sdChrAtlas != null)
@@ -294,27 +294,19 @@ public partial class StageDataManager : MonoBehaviour
     /// <returns></returns>
     public IEnumerator GetRingRopeAtlasPvP()
     {
-        var ropeCount = ColiseumStageData.LEVEL_FRAME_MAX;
-
-        var ropeImageNumList = GetColiseumStageData.ropeData.ropeImageNumList;
-
-        foreach (var imageNum in ropeImageNumList)
+        // ４つのコーナーが存在、そして、中立配線も入ってるから、繰り返す回数は＋１にする
+        for (var cnt = 0; cnt <= (int)RopePatternData.RopePosition.Right; cnt++)
         {
-            // ４つのコーナーが存在、そして、中立配線も入ってるから、繰り返す回数は＋１にする
-            for (var cnt = 0; cnt <= (int)RopePatternData.RopePosition.Right; cnt++)
+            var ropePosition = (RopePatternData.RopePosition)cnt;
+            // Each position loads the rope of the stage's first turn. Dictionary.Add throws on a
+            // duplicate key, so this runs once per battle.
+            yield return StartCoroutine(assetBundleManager.GetBattleRopeAtlasCo(GetColiseumStageData.GetRopeData(1, ropePosition), (atlas) =>
             {
-                var ropePosition = (RopePatternData.RopePosition)cnt;
-                // Every position is loaded from the same imageNum. Dictionary.Add throws on a
-                // duplicate key, so a second image number in the list would add to positions that
-                // are already filled.
-                yield return StartCoroutine(assetBundleManager.GetBattleCanvasAtlasCo(imageNum, (atlas) =>
+                if (atlas != null)
                 {
-                    if (atlas != null)
-                    {
-                        RopeAtlasList.Add(ropePosition, atlas);
-                    }
-                }));
-            }
+                    RopeAtlasList.Add(ropePosition, atlas);
+                }
+            }));
         }
     }
 

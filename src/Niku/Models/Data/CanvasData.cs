@@ -15,6 +15,7 @@ namespace Niku.Models.Data
             DropDamage = 1,
             Eruption = 2,
             Rakurai = 3,
+            DamageUp = 4,
         }
 
         public enum Type : int

@@ -1463,5 +1463,10 @@ namespace Niku.Models.Data
         }
 
         #endregion
+
+        /// <summary>
+        /// 顔を入れ替えた相手の超人 (入れ替えていなければ null)
+        /// </summary>
+        public PlayerHeroData facedeckData;
     }
 }
