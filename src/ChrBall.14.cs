@@ -120,87 +120,90 @@ public partial class ChrBall : UIPartsBase {
 		myBall.BackFireStop();
 	}
 
+	/// <summary>
+	/// Two horse passes of 2 seconds across the fighter's height, entering from the side opposite
+	/// the facing direction, 600 units out. Pass 0 picks the fighter up as the horse crosses the
+	/// start point and pass 1 drops the fighter back there; hits are checked on every step and
+	/// cleared between the passes, so the second pass can hit the same targets again.
+	/// </summary>
 	private IEnumerator _Matsukaze_Animation(MatsukazeExecutionData execData) {
-		var baseAngle = 0.0;
-		var baseAnimationWait = 0.6f;
-		// The sweep starts 120 degrees before the base angle and turns one full circle over
-		// totalTime.
-		var startAngle = baseAngle - 120.0;
-
-		var effectAngle = -(float)baseAngle;
-		var effectPos = SeqBattle.GetCharaPosi(execData.myChrId);
-
 		var myStatus = execData.myStatus;
-		var space = execData.Space;
-		var attackEffelctWait = execData.AttackEffectLife;
-		var horse = execData.Horse;
-		var fireBallA = execData.FireBallA;
-		var fireBallB = execData.FireBallB;
-		var fireBallC = execData.FireBallC;
-		var hitEffect = execData.HitEffectA;
+		var myBall = myStatus.chrBall;
+		var posY = myStatus.nowpos.y;
+		var startX = (execData.Direction >= 0) ? -600f : 600f;
+		const float runTime = 2f;
+		// The seat is on top of the horse: the fighter's sizeH plus half the horse height.
+		var seatOffset = new Vector2(0f, myStatus.sizeH + execData.Horse.script.height / 2f);
+		Vector2 initialPos = execData.initialPos;
+		Vector2 seatPos = initialPos + seatOffset;
 
-		hitEffect.SetActive(true);
+		StartCoroutine(_Matsukaze_BackfireStop(myBall));
+		execData.Horse.localPosition = new Vector2(startX, posY);
+		execData.Horse.SetActive(true);
 
-		horse.localPosition = effectPos;
-		horse.localEulerAngles = Vector3.forward * effectAngle;
-		horse.SetActive(true);
+		for (var pass = 0; pass < 2; ++pass) {
+			// Odd passes swap the start side, so pass 1 runs back the way pass 0 came.
+			var passIndex = pass;
+			var side = (passIndex % 2 == 0) ? 1 : -1;
+			Vector2 fromPos = new Vector2(startX * side, posY);
+			Vector2 toPos = new Vector2(-startX * side, posY);
+			// The sign of the start x flips the horse sprite so it faces its direction of travel.
+			var facing = Mathf.Sign(startX * side);
+			execData.Horse.localScale = new Vector2(facing, 1f);
+			// Time until the horse is over the start point: from -600 to 600 with the start at
+			// x 0, this is 2 × 0.5 = 1.0 seconds.
+			var crossTime = runTime * (Vector2.Distance(fromPos, initialPos) / Vector2.Distance(fromPos, toPos));
 
-		StartCoroutine(_Matsukaze_BackfireStop(execData.myBall));
+			Singleton<SoundManagerUI>.Instance.PlaySE(SeId.SE_187, 1f);
+			StartCoroutine(NORVIRIX.Fade.FloatFade(_t => {
+				Vector2 horsePos = NikuEase.Lerp(fromPos, toPos, _t);
+				execData.Horse.localPosition = horsePos;
+				var tiltAngle = NikuEase.LerpWave(-20f, 10f, _t, NikuEase.EASINGWAVE.SinOutInWave, 9f) * facing;
+				execData.Horse.localRotation = Quaternion.Euler(Vector3.forward * tiltAngle);
+				// Pass 0 carries the fighter only after the crossing point, pass 1 only before it.
+				var isRiding = (passIndex == 0) ? _t >= crossTime / runTime : _t < crossTime / runTime;
+				if (isRiding) {
+					Vector2 ridePos = horsePos + seatOffset.GetRotated(tiltAngle);
+					myStatus.setNowPos(ridePos);
+					myBall.SetPos(ridePos);
+					myBall.SetOffsetRotZ(tiltAngle);
+				}
+				_Matsukaze_HitCheck(execData);
+			}, runTime, destroy: false));
 
-		yield return horse.script.FadeStart(1f);
-
-		// The horse rises from the character to a point one character height up. This endPos is
-		// local, not offset from effectPos.
-		var endPos = Vector3.up * (myStatus.sizeH * 1f);
-		yield return horse.transform.FadeLerp(0.35f, effectPos, endPos, 1f, NikuEase.EASING.CubicIn);
-
-		fireBallA.panel_a.transform.localEulerAngles = Vector3.forward * (float)startAngle;
-		var time = 0f;
-		// The orbit lasts 0.6 seconds per unit of Space. For example, Space = 3 gives 1.8 seconds.
-		var totalTime = baseAnimationWait * space;
-		var _prevSE = 18;
-		while (time < totalTime) {
-			// The angle grows linearly with elapsed time. Halfway through, it is startAngle + 180.
-			var angle = (float)startAngle + (time / totalTime) * 360 * 1;
-			fireBallB.panel_a.transform.localEulerAngles = Vector3.forward * angle + new Vector3(0, 90, 0);
-
-			var radA = angle * (Mathf.PI / 180);
-			// r = h·sinθ with x = r·cosθ and y = r·sinθ traces a circle of diameter h that passes
-			// through the origin.
-			var posAx = myStatus.sizeH * 1 * Mathf.Sin(radA) * Mathf.Cos(radA);
-			var posAy = myStatus.sizeH * 1 * Mathf.Sin(radA) * Mathf.Sin(radA);
-			fireBallA.panel_a.transform.localPosition = Vector3.right * posAx + Vector3.up * posAy;
-
-			var radC = angle * (Mathf.PI / 180);
-			// radC equals radA here, so fireball C follows the same path as fireball A.
-			var posCx = myStatus.sizeH * 1 * Mathf.Sin(radA) * Mathf.Cos(radC);
-			var posCy = myStatus.sizeH * 1 * Mathf.Sin(radA) * Mathf.Sin(radC);
-			fireBallC.panel_a.transform.localPosition = Vector3.right * posCx + Vector3.up * posCy;
-			time += Time.fixedDeltaTime;
-			// _prevSE starts at 18, so the check passes once and the sound plays a single time, at
-			// 25% of the sweep.
-			if (time >= totalTime * 0.25f
-				&& _prevSE <= 18) {
-				_prevSE++;
-				Singleton<SoundManagerUI>.Instance.PlaySE(SeId.SE_18, 1f);
+			if (pass == 0) {
+				// The 0.2 second ride-up begins just ahead of the horse's arrival.
+				yield return this.WaitForFixedSeconds(crossTime - 0.25f);
+				StartCoroutine(myBall.ShadowScaleOut(0.5f, 0f, 0f, 0f, NORVIRIX.Easing.QuadOut));
+				yield return StartCoroutine(NORVIRIX.Fade.FloatFade(_t => _Matsukaze_Ride(execData, initialPos, seatPos, _t), 0.2f, destroy: false));
+				// Set only once the fighter has landed on the horse.
+				myStatus.setStatusFlag(134217728UL);
+				yield return this.WaitForFixedSeconds(runTime - crossTime);
+			} else {
+				// On the way back the ride-down starts exactly when the horse reaches the start point.
+				yield return this.WaitForFixedSeconds(crossTime);
+				StartCoroutine(myBall.ShadowScaleIn(0.5f, 0f, 0f, 0f, NORVIRIX.Easing.QuadIn));
+				StartCoroutine(NORVIRIX.Fade.FloatFade(_t => _Matsukaze_Ride(execData, seatPos, initialPos, _t), 0.2f, destroy: false));
+				yield return this.WaitForFixedSeconds(runTime - crossTime);
 			}
 
-			_Matsukaze_HitCheck(execData);
-
-			yield return YieldInstructionCache.WaitForFixedUpdate;
+			SeqBattle.Instance.RingStatus.ChrList.ForEach((checkStatus) => {
+				if (checkStatus.isTargetChr() && HitManager.chkHit(execData.myChrId, checkStatus.chrid)) {
+					HitManager.clrHit(execData.myChrId, checkStatus.chrid);
+				}
+			});
 		}
-		// One step is taken off up front because the sweep loop already used the frame in which it
-		// exited.
-		attackEffelctWait -= Time.fixedDeltaTime;
-		while (attackEffelctWait > 0) {
-			yield return YieldInstructionCache.WaitForFixedUpdate;
-			attackEffelctWait -= Time.fixedDeltaTime;
-		}
+	}
 
-		// Eases the horse back to the character's position, then fades it out before hiding it.
-		yield return horse.FadeLerp(0.35f, horse.localPosition, effectPos, 1f, NikuEase.EASING.CubicOut);
-		yield return horse.script.FadeEnd(0.4f);
-		horse.SetActive(false);
+	// 馬への乗り降り: 一回転しながら跳ねて _fromPos から _toPos へ
+	private void _Matsukaze_Ride(MatsukazeExecutionData execData, Vector2 _fromPos, Vector2 _toPos, float _t) {
+		var jump = NikuEase.LerpWave(0f, PolaNailAttackRadius, _t, NikuEase.EASINGWAVE.QuadOutInWave, 1f);
+		var spin = NikuEase.Lerp(0f, SPREAD_BULLET_ANGLE, _t) * execData.Direction;
+		execData.myBall.SetOffsetPos(Vector2.up * jump);
+		execData.myBall.SetOffsetRotZ(spin);
+		Vector2 pos = NikuEase.Lerp(_fromPos, _toPos, _t);
+		execData.myStatus.setNowPos(pos);
+		execData.myBall.SetPos(pos);
 	}
 
 	private void _Matsukaze_HitCheck(MatsukazeExecutionData execData) {
@@ -274,86 +277,34 @@ public partial class ChrBall : UIPartsBase {
 			yield break;
 		}
 
-		//扱かれていく拳で攻撃ID
-		const int PunchSet1BulletID = BulletManager.BATTLEBULLET_MAX + 4;
-
-		//拳を飛ばしてIDを初期化
-		for (var i = 0; i < _comboInfo.PunchEffectList.Count; ++i) {
-			// Stops at the first missing bullet slot, so only contiguous slots get a punch object.
-			if (BulletManager.GetBulletObj(PunchSet1BulletID + i) == null) {
-				break;
-			}
-			BulletManager.SetComboGameObject(PunchSet1BulletID + i, _comboInfo.PunchEffectList[i].obj);
+		yield return StartCoroutine(CommonGetComboBullet(_comboInfo, RocketPunchComboInfo.UseBulletNum));
+		// With fewer than two bullets the combo waits the same delay and ends without firing.
+		if (_comboInfo.BulletIdSet.Count() < RocketPunchComboInfo.UseBulletNum) {
+			yield return this.WaitForFixedSeconds(1.2f);
+			EndComboRocketPunch(_comboInfo);
+			yield break;
 		}
 
-		var _fadeTime = 0f;
-		var _fadeTimeMax = 0.35f;
-		while (_fadeTime < _fadeTimeMax) {
-			// The guard avoids dividing by zero if the fade length is ever zero.
-			var _fadeRate = _fadeTimeMax <= 0f ? 1.0f : _fadeTime / _fadeTimeMax;
-			_comboInfo.TransformationEffect.localScale = Vector3.one * _fadeRate;
+		SetCharaDispOFF();
+		_comboInfo.TransformationEffect.SetActive(true);
 
-			_fadeTime += Time.fixedDeltaTime;
-			yield return YieldInstructionCache.WaitForFixedUpdate;
+		// Punches alternate sides: odd ones launch from the other side, sizeH out from the body,
+		// each at its own target. All are started together and awaited as one group.
+		var _punchIndex = 0;
+		var _punchCoroutines = new List<Coroutine>();
+		foreach (var _bulletId in _comboInfo.BulletIdSet) {
+			var _isOddPunch = _punchIndex % 2 == 1;
+			Vector2 _startPos = (Vector2)_comboInfo.myPos + _comboInfo.GetDirection(_isOddPunch) * _comboInfo.myStatus.sizeH;
+			var _shotAngle = NikuMath.GetPoint2Ang(_startPos, _comboInfo.TargetPos(_punchIndex));
+			_punchCoroutines.Add(StartCoroutine(RocketPunchShoot(_comboInfo, _bulletId, _shotAngle, _comboInfo.GetPunchEffect(_punchIndex), _startPos, _isOddPunch)));
+			_punchIndex++;
 		}
+		yield return this.WaitForCoroutineGroup(_punchCoroutines);
 
-		ShowCommonShockWaveEffect(_comboInfo.myPos, 435, new Color(1, 0, 0, 0.4f));
-
-		_comboInfo.myStatus.setNowPos(_comboInfo.myPos, false, true);
-		_comboInfo.myStatus.setStatusFlag(131072UL);
-		_comboInfo.myStatus.setAnimationIndex((int)NIKU_ENUMS.KEY_ANM.WA9000);
-
-		if (_comboInfo.TargetIdList.Any()) {
-			var _rocketIndex = 0;
-			// A total time budget. Each target uses ROCKETCOMBO_WAITTIME, and shooting stops early
-			// once the budget runs out. Any leftover budget is waited out afterwards.
-			var _totalWaitTime = ROCKETCOMBO_STARTMARGIN;
-			foreach (var targetId in _comboInfo.TargetIdList) {
-				foreach (var _punch in _comboInfo.PunchEffectList) {
-					// Cycles through the punch bullet slots. With two punches, indices 0,1,2,3 map
-					// to slots +0,+1,+0,+1.
-					var _bulletId = PunchSet1BulletID + (_rocketIndex % _comboInfo.PunchEffectList.Count);
-					StartCoroutine(RocketPunchShoot(_comboInfo, _bulletId, _comboInfo.CalcShootRad(targetId, _rocketIndex), _punch, _comboInfo.myPos, _comboInfo.TargetLeftFlg));
-				}
-
-				const float _easingBaseTime = 0.1f;
-				_comboInfo.myStatus.setNowPos(
-					NikuEase.Lerp(
-						_comboInfo.myStatus.nowpos2,
-						_comboInfo.myStatus.nowpos2 + _comboInfo.GetDirection(_comboInfo.TargetLeftFlg) * UnityEngine.Random.Range(1, _comboInfo.myStatus.sizeH),
-						_easingBaseTime,
-						NikuEase.EASING.QuartOut),
-					false);
-
-				var _waitTime = 0f;
-				while (_waitTime < ROCKETCOMBO_WAITTIME) {
-					_waitTime += Time.fixedDeltaTime;
-					yield return YieldInstructionCache.WaitForFixedUpdate;
-				}
-
-				// _rocketIndex moves forward by the number of punches, one per punch fired this
-				// round.
-				foreach (var _punch in _comboInfo.PunchEffectList) {
-					_rocketIndex += 1;
-				}
-
-				_totalWaitTime -= ROCKETCOMBO_WAITTIME;
-				if (_totalWaitTime <= 0f) {
-					break;
-				}
-			}
-
-			if (_totalWaitTime > 0f) {
-				yield return this.WaitForFixedSeconds(_totalWaitTime);
-			}
-		}
-
-		// Waits until every punch with a script has set HasShoot. Punches without a script are
-		// ignored.
-		while (_comboInfo.PunchEffectList.Any(_punch => _punch.script && !_punch.script.HasShoot)) {
-			yield return YieldInstructionCache.WaitForFixedUpdate;
-		}
-
+		// A 0.4 second pause after the last punch before the character is shown again.
+		yield return this.WaitForFixedSeconds(0.4f);
+		_comboInfo.TransformationEffect.SetActive(false);
+		SetCharaDispON();
 		EndComboRocketPunch(_comboInfo);
 	}
 
@@ -745,24 +696,21 @@ public partial class ChrBall : UIPartsBase {
 	private IEnumerator HundredTearHariteHitAndDamage(HundredTearHariteComboInfo _comboInfo, Vector2 _directionToTarget) {
 		yield return this.WaitForFixedSeconds(0.5f);
 		SoundManagerUI.Instance.PlaySE(SeId.SE_25);
-		Vector2 DamageRectRight = _comboInfo.myPos.DivideRect(new Vector2(0.376f / 4, 0.0f), _directionToTarget.GetAngle() *-1, false);
-		Vector2 DamageRectLeft = _comboInfo.myPos.DivideRect(new Vector2(0.376f / 4, 0.0f), _directionToTarget.GetAngle(), false);
-		// Moves a rectangle forward 0.753 units at a time, dealing damage each step, until the
-		// effect reports no next rectangle.
-		while (_comboInfo.HariteEffect.script.CheckNextRect() != 0) {
-			ComboDamageRectangleWithAddStatus(_comboInfo.myChrId, DamageRectRight, DamageRectLeft, _directionToTarget.GetAngle()*-1, 0.5f, SeId.SE_25, false);
-			ShowCommonShockWaveEffect(DamageRectRight.AddMiddlePoint(DamageRectLeft), 69,new Color(1,0,0,0.4f));
-			ShowCommonShockWaveEffect(DamageRectRight, 35,new Color(1,0,0,0.1f));
-			ShowCommonShockWaveEffect(DamageRectLeft, 35, new Color(1, 0, 0, 0.1f));
-			DamageRectRight += (_directionToTarget * 0.753f);
-			DamageRectLeft += (_directionToTarget * 0.753f);
-			yield return this.WaitForFixedSeconds(0.453f/4f);
+		// The combo type is read once, so the break state at the start holds for every hit. The
+		// fan is centred halfway up the body rather than at the feet.
+		var comboType = RingCashManager.GetCharaComboType(_comboInfo.myStatus.chrid, _comboInfo.myStatus.isBreakOn);
+		Vector2 centerPos = _comboInfo.myPos + Vector3.up * _comboInfo.myStatus.sizeH / 2f;
+		// HariteLoopNum hits 0.325 s apart, then a 0.15 s tail: every enemy in the AreaAngle fan
+		// reaching HitRadius toward the target takes one hit per round.
+		for (int i = 0; i < HundredTearHariteComboInfo.HariteLoopNum; i++) {
+			var hitInfoList = SeqBattle.GetAllEnemyInfoInFanShapedArea(_comboInfo.myChrId, centerPos, _directionToTarget,
+				HundredTearHariteComboInfo.AreaAngle, HundredTearHariteComboInfo.HitRadius, comboType, true, true, false);
+			foreach (var receiverId in hitInfoList.Select(info => info.RcvId).ToList()) {
+				SeqBattle.Instance.HundredTearHariteHitDamage(_comboInfo.myChrId, receiverId);
+			}
+			yield return this.WaitForFixedSeconds(0.325f);
 		}
-		// The final blow lands 12 steps out, measured from the start and not from where the loop
-		// ended.
-		DamageRectRight = _comboInfo.myPos.DivideRect(new Vector2(0.376f / 4, 0.0f), _directionToTarget.GetAngle() * -1, false) + (_directionToTarget * 0.753f) * 12f;
-		DamageRectLeft = _comboInfo.myPos.DivideRect(new Vector2(0.376f / 4, 0.0f), _directionToTarget.GetAngle(), false) + (_directionToTarget * 0.753f) * 12f;
-		ComboDamageRectangleWithAddStatus(_comboInfo.myChrId, DamageRectRight, DamageRectLeft, _directionToTarget.GetAngle() * -1, 0.5f, SeId.SE_20, false);
+		yield return this.WaitForFixedSeconds(0.15f);
 	}
 
 	private void EndComboHundredTearHarite(HundredTearHariteComboInfo _comboInfo) {

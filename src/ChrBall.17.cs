@@ -202,40 +202,54 @@ public partial class ChrBall : UIPartsBase {
     }
 
     /// <summary>
-    /// 弾を設定済みの角度へ一斉に飛ばし (塔天釘と同じ 150 を 0.15 秒で)、当たった相手に当たり判定を付ける。
-    /// 止まった所に煙を出し、煙の中の相手 (弾の当たったキャラは除く) にも当てて、煙の 1.2 秒を待つ
+    /// 弾を設定済みの角度へ 210 ずつ、山なりに 0.35 秒で散らし、向きは真下へ回す。散り終わった所で弾の当たりを
+    /// 判定し、弾を止めてそこに煙を出す。煙の中の相手 (弾の当たったキャラは除く) にも当てて、煙の 2.5 秒を待つ
     /// </summary>
     private IEnumerator SmokeDischargerShootBullet(SmokeDischagerInfo _execInfo)
     {
-        Vector2 startPos = _execInfo.myPos;
-        var endPosList = new List<Vector2>();
+        yield return YieldInstructionCache.WaitForFixedUpdate;
+
+        Vector2 waveOffset = Vector2.up * PolaNailAttackRadius;
+        Vector2 originPos = _execInfo.myPos;
+        var toPosList = new List<Vector2>();
+        var fromRotList = new List<float>();
+        var toRotList = new List<float>();
         foreach (var _bulletID in _execInfo.BulletIdSet)
         {
-            endPosList.Add(startPos + NikuMath.GetAng2Vect(150.0, BulletManager.GetBulletRot(_bulletID)));
+            float bulletRot = BulletManager.GetBulletRot(_bulletID);
+            toPosList.Add(originPos + NikuMath.GetAng2Vect(210d, bulletRot));
+            fromRotList.Add(bulletRot);
+            // Both 270 and -90 point straight down; the choice makes each bullet turn the shorter
+            // way from its start angle.
+            toRotList.Add(bulletRot > 90f ? 270f : -90f);
             BulletManager.Instance.SetBulletActive(_bulletID);
         }
 
+        // The list order fixes which smoke effect pairs with which bullet.
+        List<int> bulletIdList = _execInfo.BulletIdSet.ToList();
         yield return StartCoroutine(NORVIRIX.Fade.FloatFade((_t) =>
         {
-            int i = 0;
-            foreach (var _bulletID in _execInfo.BulletIdSet)
+            for (int i = 0; i < bulletIdList.Count; i++)
             {
-                BulletManager.SetBulletPos(_bulletID, Vector2.Lerp(startPos, endPosList[i++], _t));
+                Vector2 movePos = NikuEase.Lerp(originPos, toPosList[i], _t);
+                Vector2 wavePos = NikuEase.LerpWave(Vector2.zero, waveOffset, _t, NikuEase.EASINGWAVE.QuadOutInWave, 1f);
+                BulletManager.SetBulletPos(bulletIdList[i], movePos + wavePos);
+                BulletManager.SetBulletRot(bulletIdList[i], NikuEase.Lerp(fromRotList[i], toRotList[i], _t));
             }
-            SmokeDischagerBulletHitCheck(_execInfo);
-        }, 0.15f));
+        }, 0.35f));
 
-        int smokeIndex = 0;
+        SmokeDischagerBulletHitCheck(_execInfo);
+        for (int smokeIndex = 0; smokeIndex < bulletIdList.Count; smokeIndex++)
+        {
+            _execInfo.SmokeEffectList[smokeIndex].localPosition = BulletManager.GetBulletPos(bulletIdList[smokeIndex]);
+            _execInfo.SmokeEffectList[smokeIndex].SetActive(true);
+            BulletManager.StopBullet(bulletIdList[smokeIndex]);
+        }
         foreach (var _bulletID in _execInfo.BulletIdSet)
         {
-            BulletManager.StopBullet(_bulletID);
-            var smokeEffect = _execInfo.SmokeEffectList[smokeIndex];
-            smokeEffect.localPosition = endPosList[smokeIndex];
-            smokeEffect.SetActive(true);
-            SeqBattle.Instance.SmokeDischagerSmokeHitCheck(_execInfo.myStatus, endPosList[smokeIndex], _execInfo.BulletHitIdList);
-            smokeIndex++;
+            SeqBattle.Instance.SmokeDischagerSmokeHitCheck(_execInfo.myStatus, BulletManager.GetBulletPos(_bulletID), _execInfo.BulletHitIdList);
         }
-        yield return this.WaitForFixedSeconds(1.2f);
+        yield return this.WaitForFixedSeconds(2.5f);
     }
 
     private void SmokeDischagerBulletHitCheck(SmokeDischagerInfo _execInfo)

@@ -753,7 +753,7 @@ public partial class ChrBall : UIPartsBase
     }
 
     /**
-    標的があるとき：NumberOfPeck 回、標的ごとのアニメーターでつつき、当たりはアニメーションから受け取る
+    標的があるとき：NumberOfPeck 回、0.1秒おきに標的ごとのアニメーターでつつき、当たりはアニメーションから受け取る
     */
     private IEnumerator _CrowBeak_Peck(CrowBeakExecutionData execData)
     {
@@ -762,7 +762,7 @@ public partial class ChrBall : UIPartsBase
             foreach (int targetId in execData.inRangeTargetIdList)
             {
                 ChrStatus targetStatus = SeqBattle.GetChrStatus(targetId);
-                if (targetStatus.isPVEComChara && !targetStatus.isEnemyAlive && targetStatus.isLBoss)
+                if (SeqBattle.ChkCharaCom(targetId) && targetStatus.getHitpoint() <= 0 && targetStatus.isLBoss)
                 {
                     continue;
                 }
@@ -771,7 +771,7 @@ public partial class ChrBall : UIPartsBase
                     SeqBattle.Instance._CrowBeakHit(G_ObjIndex, id);
                 });
             }
-            yield return this.WaitForFixedSeconds(0.2f);
+            yield return this.WaitForFixedSeconds(0.1f);
         }
     }
 

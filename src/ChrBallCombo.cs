@@ -140,7 +140,7 @@ public partial class ChrBall : UIPartsBase {
 
 		// Inner hits are collected once from the start position before the roll-out motion begins,
 		// so enemies that move into the circle during the motion are not added.
-		List<SeqBattle.MantarouAirHitInfo> hitList = SeqBattle.Instance._MantarouAir_InnerHitInfo(execData.atkId, center, execData.SpinRadius);
+		List<SeqBattle.MantarouAirHitInfo> hitList = SeqBattle.Instance._MantarouAir_InnerHitInfo(execData.atkId, center, execData.SpinRadius, true);
 
 		// Multiple reel apply all damage outer
 		StartCoroutine(_MantarouAir_ApplyDamage(execData, hitList, true));
@@ -215,95 +215,19 @@ public partial class ChrBall : UIPartsBase {
 
 	IEnumerator _MantarouAir_ApplyDamage(MantarouAirExecutionData execData, List<SeqBattle.MantarouAirHitInfo> hitList, bool isInnerCircle = false)
 	{
-		// The flag is raised on every call but cleared only for inner-circle calls, so the two
-		// outer passes leave it set until an inner pass finishes.
-		execData.isAnimationInProgress = true;
-		SeqBattle.ChrInfo attackStatus;
-		if (!SeqBattle.Instance.TryGetCharaInfo(execData.atkStatus.id, out attackStatus))
-		{
-			// If the attacker's info cannot be found, no hit in the list is processed and the flag
-			// stays set.
-			yield break;
-		}
-
+		// The list is sorted by angle: each hit waits until the sweep reaches the target's angle,
+		// over AURA_BASE_TIME for the roll-out and roll-in and half of DH_SCA_1STDOWN for each
+		// orbit pass, then goes through the battle's hit routine at the spin radius.
+		float circleTime = isInnerCircle ? AURA_BASE_TIME : DH_SCA_1STDOWN * 0.5f;
+		float elapsedTime = 0.0f;
 		foreach (SeqBattle.MantarouAirHitInfo hitInfo in hitList)
 		{
-			// Check if counterattack is possible
-			IncAtkBullet counterBullet = null;
-			StatusLevel levelInfo = new StatusLevel();
-			int hitObjID = hitInfo.id;
-			ChrStatus hitStatus = SeqBattle.GetChrStatus(hitObjID);
-			Vector2 ghostPos = Vector2.zero;
-
-			// Skip the counter process during these combos
-			bool ignoreCounter = false;
-			if (SeqBattle.Instance.IsChrStatus(G_ObjIndex, ChrStatus.CHR_USESTS_SPABLON))
+			while (elapsedTime < circleTime * hitInfo.Angle / SPREAD_BULLET_ANGLE)
 			{
-				ComboKind currentComboKind = SeqBattle.Instance.ChkCharaCombo(G_ObjIndex);
-				ignoreCounter = ((currentComboKind == ComboKind.MAGNET_CANON) ||
-								 (currentComboKind == ComboKind.DEVIL_SHARK)  ||
-								 (currentComboKind == ComboKind.BIG_WAVE));
+				yield return YieldInstructionCache.WaitForFixedUpdate;
+				elapsedTime += Time.fixedDeltaTime;
 			}
-
-			if (ignoreCounter == false)
-			{
-				// Each barrier kind reads the attacker's item level for a different power type;
-				// when the wall check succeeds, the hit enemy becomes the attacker's counter
-				// target.
-				switch (hitStatus.chrMove)
-				{
-					case AItemPowerUP.BARRIER_SMALL_MOVE:
-					{
-						levelInfo = AItemPowerUP.GetStatusItemType(attackStatus.id, SeqBattle.GetCommandedChrArrayValue(attackStatus.id).itempow, AItemPowerUP.PowType.BARRIER);
-						if (_MantarouAir_CheckHit_Wall(ref counterBullet, levelInfo, ref ghostPos))
-						{
-							SeqBattle.GetChrInfo(attackStatus.id).counterTarget = hitObjID;
-						}
-						break;
-					}
-					case AItemPowerUP.BARRIER_LIGHT_MOVE:
-					{
-						levelInfo = AItemPowerUP.GetStatusItemType(attackStatus.id, SeqBattle.GetCommandedChrArrayValue(attackStatus.id).itempow, AItemPowerUP.PowType.MAGNET);
-						if (_MantarouAir_CheckHit_Wall(ref counterBullet, levelInfo, ref ghostPos))
-						{
-							SeqBattle.GetChrInfo(attackStatus.id).counterTarget = hitObjID;
-						}
-						break;
-					}
-					case AItemPowerUP.BARRIER_HARD_MOVE:
-					{
-						levelInfo = AItemPowerUP.GetStatusItemType(attackStatus.id, SeqBattle.GetCommandedChrArrayValue(attackStatus.id).itempow, AItemPowerUP.PowType.SHADOW);
-						if (_MantarouAir_CheckHit_Wall(ref counterBullet, levelInfo, ref ghostPos))
-						{
-							SeqBattle.GetChrInfo(attackStatus.id).counterTarget = hitObjID;
-						}
-						break;
-					}
-				}
-			}
-
-			// A counter bullet replaces the damage for that hit; without one, normal enemy damage
-			// is applied immediately for each entry.
-			if (counterBullet != null)
-			{
-				// Reflect
-				if (attackStatus != null)
-				{
-					SeqBattle.EnableTeleporterInfo(attackStatus, ghostPos);
-
-					SeqBattle.CallCounterCharacter(hitStatus, attackStatus);
-					SeqBattle.DefenserCounter(hitObjID, counterBullet, execData.atkId, levelInfo, 1, G_AtkComFrame, true);
-				}
-			}
-			else
-			{
-				SeqBattle.SetDamageEnemyAttack( execData.atkId, hitInfo.id );
-				SeqBattle.Instance.ExecDamage( false );
-			}
-		}
-		if (isInnerCircle)
-		{
-			execData.isAnimationInProgress = false;
+			SeqBattle.Instance._MantarouAir_ApplyHit(execData.atkStatus, hitInfo, execData.SpinRadius);
 		}
 	}
 
@@ -396,7 +320,7 @@ public partial class ChrBall : UIPartsBase {
 	void ShowBelmond(ScrewDriverInfo _execInfo) {
 		// player animation creation & display
 		ComboScrewDriverEffect belmond = ScrewDriverCreateBelmond();
-		belmond.SetParent(G_Transform.parent);
+		belmond.gameObject.SetParent(G_Transform.parent);
 		NGUITools.SetLayer(belmond.gameObject, G_TransChrBase.gameObject.layer );
 		belmond.transform.Identify();
 		belmond.transform.localPosition = G_Transform.localPosition;
@@ -416,7 +340,7 @@ public partial class ChrBall : UIPartsBase {
 	void ShowWarsMan(ScrewDriverInfo _execInfo) {
 		// player animation creation & display
 		ComboScrewDriverEffect belmond = ScrewDriverCreateBelmond();
-		belmond.SetParent(G_TransChrBase);
+		belmond.gameObject.SetParent(G_TransChrBase);
 		NGUITools.SetLayer(belmond.gameObject, G_TransChrBase.gameObject.layer );
 		belmond.transform.Identify();
 		belmond.transform.localScale = Vector3.one * 2.5510204f;
@@ -686,7 +610,6 @@ public partial class ChrBall : UIPartsBase {
 	IEnumerator _StartCombo_DiamondDust2(DiamondDust2Info _execInfo) {
 
 		// Change direction.
-		SetChrDisp(0, G_ObjIndex);
 		{
 			// Return Z change
 			Vector3	curr_rot	=	G_Transform.localEulerAngles;
@@ -694,35 +617,33 @@ public partial class ChrBall : UIPartsBase {
 			G_Transform.localEulerAngles = curr_rot;
 		}
 
-		// Seed generation
-		SetSparkleOn();
-		yield return StartCoroutine(GenParent.Instance.StartGenerateSparkleOrbit());
-
-		float	r		=	DiamondDust2Info.CREATE_EFFECT_DISTANCE * _execInfo.myStatus.sizeH;
-		// Bullets are spread evenly around a full circle; with 12 bullets each one is 30 degrees
-		// from the last.
-		float	angle	=	360.0f / (float)DiamondDust2Info.BulletNum;	// Unlike other things, the number of bullets is independent of rank.
-
+		// One bullet sweeps vertically and one horizontally; unlike other things, the number of
+		// bullets is independent of rank.
+		if (!_GetComboBulletIds(DiamondDust2Info.BulletNum))
+		{
+			_EndCombo_DiamondDust2();
+			yield break;
+		}
 		for (int i = 0; i < DiamondDust2Info.BulletNum; i ++)
 		{
-			// Create a bullet
-
-			float	shoot_dir	=	_execInfo.myStatus.chrDir + angle * i;
-			Vector2	offset		=	r * new Vector2(Mathf.Cos(shoot_dir*Mathf.Deg2Rad), Mathf.Sin(shoot_dir*Mathf.Deg2Rad));
-
-			yield return StartCoroutine(_execInfo.CreateBullet(i, offset));
-
-			// A shoot sound plays once per group of BULLETSET_COUNT bullets, its pitch rising from
-			// 0.75 toward 1.0 with the bullet index.
-			if ((i % DiamondDust2Info.BULLETSET_COUNT) == (DiamondDust2Info.BULLETSET_COUNT-1))
-			{
-				Beltelio.Singleton<SoundManagerUI>.Instance.PlaySE		( SeId.SE_31, 0.75f + (float)i / (float)DiamondDust2Info.BulletNum * 0.25f);	// Shoot
-			}
+			_execInfo.bulletInfoList.Add(new DiamondDust2BulletInfo(G_ComboBulletIdList[i], i == 0));
 		}
 
-		yield return YieldInstructionCache.WaitForFixedUpdate;
+		GameObject	bulletObj	=	_getComboPrefab(false);
+		List<Coroutine>	coroutineList	=	new List<Coroutine>();
+		foreach (DiamondDust2BulletInfo bulletInfo in _execInfo.bulletInfoList)
+		{
+			BulletManager.SetComboGameObject(bulletInfo.id, bulletObj);
+			BulletManager.SetBulletScale(bulletInfo.id, _execInfo.GetBulletScale());
+			BulletManager.SetBulletPos(bulletInfo.id, _execInfo.myPos);
+			BulletManager.Instance.SetBulletActive(bulletInfo.id);
+			bulletInfo.gameObj = BulletManager.GetBulletObj(bulletInfo.id);
+			DiamondDust2BulletBase bullet = bulletInfo.gameObj.GetComponentInChildren<DiamondDust2BulletBase>();
+			coroutineList.Add(StartCoroutine(bullet.MoveAttack2(_execInfo, bulletInfo)));
+			Beltelio.Singleton<SoundManagerUI>.Instance.PlaySE		( SeId.SE_31, 1.0f);	// Shoot
+		}
 
-		yield return StartCoroutine(_execInfo.EndCombo_DiamondDust2());
+		yield return this.WaitForCoroutineGroup(coroutineList);
 
 		_EndCombo_DiamondDust2();
 	}
@@ -769,7 +690,6 @@ public partial class ChrBall : UIPartsBase {
 	IEnumerator _StartCombo_DevilShark(DevilSharkInfo _execInfo)
 	{
 		// Change direction.
-		SetChrDisp(0, G_ObjIndex);
 		{
 			// Return the Z change as well.
 			Vector3 curr_rot = G_Transform.localEulerAngles;
@@ -777,22 +697,12 @@ public partial class ChrBall : UIPartsBase {
 			G_Transform.localEulerAngles = curr_rot;
 		}
 
-		// Crystal Point Lucky Dice Effect
-		SetSparkleOn();
-
-		// Transparent crystal point creation
-		SeparateParent.Instance.CreateArea(G_Transform);
-
-		float	r		=	DevilSharkInfo.CREATE_EFFECT_DISTANCE * _execInfo.myStatus.sizeH;
-		float	angle	=	360.0f / (float)DevilSharkInfo.BulletNum;
-
 		float	time	=	0.0f;					// How long have I been here?
 
 		// Timers add Time.deltaTime inside fixed-update waits, so the phases last about 0.3 s
-		// before the first shot and 1 s after it, with the sparkle turned off from 0.9 s.
+		// before the first shot and 1 s after the last one.
 		const float	seed_turn_front	=	0.9f / 3.0f;			// Wait before the first shot.
 		const float	seed_turn_back	=	1.0f;					// It takes 1 second to return to the area after firing the bullets.
-		const float	seed_wait_time	=	0.9f;					// Seed generation wait time
 
 		while(time < seed_turn_front){
 
@@ -801,22 +711,27 @@ public partial class ChrBall : UIPartsBase {
 			time	+=	Time.deltaTime;
 		}
 
-		for (int i = 0; i < DevilSharkInfo.BulletNum; i ++)
+		if (!_GetComboBulletIds(DevilSharkInfo.BulletNum))
 		{
-			// Create a bullet
-
-			float	shoot_dir	=	_execInfo.myStatus.chrDir + angle * i;
-			Vector2	offset		=	r * new Vector2(Mathf.Cos(shoot_dir*Mathf.Deg2Rad), Mathf.Sin(shoot_dir*Mathf.Deg2Rad));
-
-			yield return StartCoroutine(_execInfo.CreateBullet(i, offset));
-
-			if ((i % DevilSharkInfo.BULLETSET_COUNT) == (DevilSharkInfo.BULLETSET_COUNT-1))
-			{
-				Beltelio.Singleton<SoundManagerUI>.Instance.PlaySE		( SeId.SE_31, 0.75f + (float)i / (float)DevilSharkInfo.BulletNum * 0.25f);	// Shoot
-			}
+			_EndCombo_DevilShark();
+			yield break;
 		}
 
-		// Returning of crystal points
+		// The first shark runs from lower right to upper left, the second from lower left to upper
+		// right, one after the other.
+		GameObject	bulletObj	=	_getComboPrefab(false);
+		for (int i = 0; i < DevilSharkInfo.BulletNum; i ++)
+		{
+			DevilSharkBulletInfo	bulletInfo	=	new DevilSharkBulletInfo(G_ComboBulletIdList[i], i == 0, _execInfo);
+			_execInfo.bulletInfoList.Add(bulletInfo);
+
+			BulletManager.SetComboGameObject(bulletInfo.id, bulletObj);
+			BulletManager.SetBulletPos(bulletInfo.id, bulletInfo.startPos);
+			BulletManager.Instance.SetBulletActive(bulletInfo.id);
+			bulletInfo.gameObj = BulletManager.GetBulletObj(bulletInfo.id);
+			DevilSharkBullet bullet = bulletInfo.gameObj.GetComponentInChildren<DevilSharkBullet>();
+			yield return StartCoroutine(bullet.MoveAttack(_execInfo, bulletInfo));
+		}
 
 		// Return the Z change as well.
 		{
@@ -828,20 +743,30 @@ public partial class ChrBall : UIPartsBase {
 		time	=	0.0f;
 
 		while(time < seed_turn_back){
-			if (time >= seed_wait_time)
-			{
-				SetSparkleOff();
-
-			}
 
 			yield return YieldInstructionCache.WaitForFixedUpdate;
 
 			time	+=	Time.deltaTime;
 		}
 
-		yield return StartCoroutine(_execInfo.EndCombo_DevilShark());
-
 		_EndCombo_DevilShark();
+	}
+
+	// コンボ弾 (SetCombo で作っておいたもの) を _bulletNum 発拾って G_ComboBulletIdList に入れる。足りなければ false
+	List<int> G_ComboBulletIdList = new List<int>();
+	bool _GetComboBulletIds(int _bulletNum)
+	{
+		G_ComboBulletIdList.Clear();
+		for (int i = 0; i < _bulletNum; i ++)
+		{
+			int id = BulletManager.SerchFreeBullet(BulletManager.BULLETTYPE.COMBOSHARE, G_ObjIndex);
+			if (id == -1)
+			{
+				return false;
+			}
+			G_ComboBulletIdList.Add(id);
+		}
+		return true;
 	}
 
 	void _EndCombo_DevilShark()
@@ -979,7 +904,7 @@ public partial class ChrBall : UIPartsBase {
 	// スタンプエフェクト表示生成
 	void GroundImpactShowEffect(GroundImpactInfo _execInfo) {
 		GroundImpactEffect	effect = GroundImpactCreateEffect();
-		effect.SetParent(G_Transform.parent);
+		effect.gameObject.SetParent(G_Transform.parent);
 		NGUITools.SetLayer( effect.gameObject, G_TransChrBase.gameObject.layer );
 		effect.transform.Identify();
 		effect.transform.localPosition = G_Transform.localPosition;
