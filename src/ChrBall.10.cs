@@ -742,4 +742,39 @@ public partial class ChrBall : UIPartsBase
 
     #endregion
 #endregion
+
+	////////////////////////
+	//怒涛の攻撃
+	IEnumerator _FuryFight_Attack(FuryFightInfo execInfo) {
+		var startPos = execInfo.myPos;
+		float startAngle = 0;
+		float tmpAngle = 0;
+
+		//引く
+		yield return StartCoroutine(RotateFurFight(0.4f, _t =>
+		{
+			tmpAngle = NikuEase.Lerp(startAngle, execInfo.PullBackAngle, _t, NikuEase.EASING.CubicOut);
+			// The ball moves along a circle of radius sizeH around startPos, and its offset
+			// matches the rotation angle.
+			var newPos = Vector3Extensions.GetZRotated(Vector3.up, tmpAngle) * execInfo.myStatus.sizeH;
+			execInfo.myBall.SetOffsetRotZ(tmpAngle, false);
+			execInfo.myStatus.nowpos = startPos + newPos;
+		}));
+
+		//回転処理
+		yield return StartCoroutine(RotateFurFight(1.2f, _t =>
+		{
+			// Both phases lerp from startAngle, which is 0, so the spin starts again from the
+			// upright angle rather than from PullBackAngle.
+			tmpAngle = NikuEase.Lerp(startAngle, execInfo.FuryFightAngle, _t, NikuEase.EASING.CubicIn);
+			var newPos = Vector3Extensions.GetZRotated(Vector3.up, tmpAngle) * execInfo.myStatus.sizeH;
+			execInfo.myBall.SetOffsetRotZ(tmpAngle, false);
+			execInfo.myStatus.nowpos = startPos + newPos;
+		}));
+	}
+
+	// 怒涛の攻撃の回転: _duration 秒かけて _update に 0..1 を渡す
+	IEnumerator RotateFurFight(float _duration, System.Action<float> _update) {
+		return NORVIRIX.Fade.FloatFade(_update, _duration);
+	}
 }

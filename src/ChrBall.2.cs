@@ -816,4 +816,115 @@ public partial class ChrBall : UIPartsBase
 			SetConf(CONF_STS.CONF_DROPAIM);
 		}
 	}
+
+	//--------------------------------------------------
+	public abstract partial class AcAttackVar {
+		public Vector3 myPos { get{ return myStatus.nowpos; }}
+		public float   mySize{ get{ return myStatus.sizeH; }}
+
+
+		public virtual void Initialize( int _myChrId ){
+			this.myChrId = _myChrId;
+			this.myStatus = RingStatus.Instance.ChrList[ _myChrId ];
+			this.myBall   = myStatus.chrBall;
+			this.initialPos = myStatus.nowpos;
+			int _chrComboValue = RingCashManager.GetCharaComboValueB( myStatus.chrid, myStatus.isBreakOn );
+			// The combo rank is kept between 1 and 4 whatever value the cash manager returns.
+			this.comboRank = Mathf.Clamp( _chrComboValue, 1, 4 );
+		}
+	}
+
+	//逆風突き処理
+	IEnumerator _PuncheRushAnime(){
+
+		yield return YieldInstructionCache.WaitForFixedUpdate;
+
+		//plrの位置取得
+		var plrRelPos = SeqBattle.GetCharaPosi( G_ObjIndex );
+		//攻撃数計算
+		var attackCount = RingCashManager.GetCharaComboValueB(
+			G_ObjIndex,
+			SeqBattle.GetChrStatus(G_ObjIndex).isBreakOn
+		);
+		// The array size depends on the combo value for this call, with no clamp, so a combo value
+		// of 0 gives no hits and only the 5 onomatope passes.
+		Vector4[] eftPosAndFlickAngles = new Vector4[attackCount * 5];
+		StartCoroutine( PlaySePunchRush(attackCount) );
+
+		int k = 0;
+
+		// Each entry of NIKU.ComboPunchePosRot must hold exactly 5 vectors, because the array is
+		// sized attackCount * 5 and k fills it straight through. A longer entry overflows the
+		// array, and a shorter one leaves zero vectors that later draw effects at the player
+		// position.
+		for( int _pazcnt = 0; _pazcnt < attackCount; _pazcnt++ ){
+			foreach( Vector4 _posang in NIKU.ComboPunchePosRot[ _pazcnt ] ){
+				eftPosAndFlickAngles[k] = _posang;
+				k++;
+			}
+		}
+
+		//シャッフル
+		eftPosAndFlickAngles = NikuMath.ShuffleLogic(eftPosAndFlickAngles);
+
+		int _coinAssistI = 0;
+		float _coinAssistDir = DH_SPD_BULLET2NDDOWN;
+		// There are 5 passes of attackCount hits each, which reads all attackCount * 5 shuffled
+		// entries once. For example, attackCount 3 uses indices 0 to 14.
+		for( int _pazz = 0; _pazz < 5 ; _pazz++ ){
+
+			for( int _cntt = 0 ; _cntt < attackCount ; _cntt++ ){
+
+				//エフェクト表示
+				float _flickdx = eftPosAndFlickAngles[_coinAssistI].x;
+				float _flickdy = eftPosAndFlickAngles[_coinAssistI].y;
+				float _scal_f  = eftPosAndFlickAngles[_coinAssistI].w;
+				float _angl_z  = eftPosAndFlickAngles[_coinAssistI].z;
+
+				HitEffectManager.Instance.SetHitEffectPos (
+					HitEffectManager.HIT_TYPE_STS.NEW_PUNCH,
+					plrRelPos.x + _flickdx,
+					plrRelPos.y + _flickdy,
+					0.5f, 
+					_scal_f,
+					_angl_z, 
+					1.0f, 1.0f,
+					HitEffect.HIT_REGIST_MODE.COMMON
+				);
+
+				//本命攻撃
+				SeqBattle.Instance._PuncheRushHitJudge( G_ObjIndex, new Vector2(plrRelPos.x + _flickdx,plrRelPos.y + _flickdy) );
+
+				_coinAssistI++;
+
+			}
+
+			float _rdmPos_x = plrRelPos.x + _coinAssistDir;
+			float _rdmPos_y = plrRelPos.y + (float)NikuMath.GetRandFloat(20.0f, -20.0f);
+			HitEffectManager.Instance.SetHitEffectPos (
+				HitEffectManager.HIT_TYPE_STS.ONOMATOPE_06,
+				_rdmPos_x, _rdmPos_y, 0.55f, 
+				0.0f, 0.0f,
+				1.0f, 1.0f,
+				HitEffect.HIT_REGIST_MODE.COMMON
+			);
+
+			yield return this.WaitForFixedSeconds( 0.25f );
+
+			// The onomatope effect switches between the two sides of the player on each pass, at
+			// +dir, -dir, +dir and so on.
+			_coinAssistDir *= -1.0f;
+		}
+		
+		//終端処理
+		SeqBattle.SetCharaPat( G_ObjIndex, NIKU_ENUMS.DISPPAT.WAIT );
+		SeqBattle.SetCharaDir( G_ObjIndex, -90.0d );
+		SeqBattle.SetCharaSpeed( G_ObjIndex, 0.0d );
+		SetOffsetRotZ(0, false);
+		SeqBattle.ClrComboUse( G_ObjIndex );
+		// Only this status bit is cleared. ClrComboUse above releases the combo before the fighter
+		// goes back to the ready state.
+		SeqBattle.ClrCharaStatus( G_ObjIndex, 0x00800000UL );
+		SetConf(CONF_STS.CONF_READY, false);
+	}
 }

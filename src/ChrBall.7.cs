@@ -732,4 +732,22 @@ public partial class ChrBall : UIPartsBase
         yield return StartCoroutine(KevinTornadoReturnMovement(_comboInfo));
         yield return StartCoroutine(KevinTornadoFinishingMovement(_comboInfo));
     }
+
+	////////////////////////
+	//ヴァンパイア
+	IEnumerator _Vampirism_Attack(VampirismExecutionData execData) {
+		execData.inRangeTargetIdList = SeqBattle.GetAllEnemyInRange(execData.myStatus.nowpos2, execData.Radius);
+
+		var coroutineGroup = new List<Coroutine>();
+		foreach (var _id in execData.inRangeTargetIdList) {
+			var _tchr = SeqBattle.GetChrStatus(_id);
+
+			if(SeqBattle.ChkCharaCom(_id) && _tchr.getHitpoint() <= 0 && _tchr.isLBoss) {
+				continue;
+			}
+
+			coroutineGroup.Add(StartCoroutine(_Vampirism_AttackTarget(_tchr, execData)));
+		}
+		yield return this.WaitForCoroutineGroup(coroutineGroup);
+	}
 }

@@ -864,4 +864,73 @@ public partial class ChrBall : UIPartsBase {
 	}
 
 	// [ｺﾝﾎﾞ_シルバースラッシュ]
+
+	////////////////////////
+	//シルバースラッシュ
+	IEnumerator SilverSlashAttack(SilverSlashInfo _execInfo) {
+
+		yield return YieldInstructionCache.WaitForFixedUpdate;
+
+		float AttackAngle = NikuMath.GetPoint2AngF( _execInfo.myPos, _execInfo.TargetPos );
+		_execInfo.SwordEffect.localPosition = _execInfo.myPos;
+		_execInfo.SwordEffect.localRotation = Quaternion.Euler( Vector3.forward * AttackAngle );
+		_execInfo.SwordEffect.localScale    = new Vector3( _execInfo.myStatus.chrScale, _execInfo.myStatus.chrScale, 1.0f );
+		_execInfo.SwordEffect.SetActive(true);
+		int cnt = 0;
+		int SilverSlashAnimNo = 1;
+		var coroutineGroup = new List<Coroutine>();
+
+		while(cnt < _execInfo.SlashMaxNum) {
+			coroutineGroup.Add(StartCoroutine(_execInfo.SwordEffect.script.SwordAnimationStart(0.2f, !_execInfo.IsTargetOnRight)));
+
+			// Slashes beyond the number of pooled effects still deal damage and move the ball, but
+			// show no slash effect.
+			if(cnt < _execInfo.SlashEffectList.Count) {
+				_execInfo.SlashEffectList[cnt].localPosition = _execInfo.TargetPos;
+				_execInfo.SlashEffectList[cnt].localRotation = Quaternion.Euler( Vector3.forward * AttackAngle );
+				_execInfo.SlashEffectList[cnt].localScale    = new Vector3( _execInfo.myStatus.chrScale, _execInfo.myStatus.chrScale, 1.0f );
+				_execInfo.SlashEffectList[cnt].SetActive(true);
+				_execInfo.SlashEffectList[cnt].script.SlashAnimationStart(SilverSlashAnimNo);
+			}
+			SilverSlashUpdateDamage(_execInfo);
+
+			var startPos = _execInfo.myPos;
+
+			coroutineGroup.Add(StartCoroutine(NORVIRIX.Fade.FloatFade((t) => {
+				// The end point is worked out again on every frame, so the dash follows TargetPos
+				// and TargetAngle if they change during the 0.2 second move.
+				var endPos = (Vector3)(NikuMath.GetAng2Vect(_execInfo.attackDistance, _execInfo.TargetAngle)) + _execInfo.TargetPos;
+				_execInfo.myStatus.setNowPos(NikuEase.Lerp(startPos, endPos, t, NikuEase.EASING.Linear));
+				SetPos(_execInfo.myPos);
+				AttackAngle = NikuMath.GetPoint2AngF( _execInfo.myPos, _execInfo.TargetPos );
+				_execInfo.SwordEffect.localPosition = _execInfo.myPos;
+				_execInfo.SwordEffect.localRotation = Quaternion.Euler( Vector3.forward * AttackAngle );
+				// The lambda captures cnt. It still points at this slash because cnt is only
+				// incremented after the group has been awaited.
+				if(cnt < _execInfo.SlashEffectList.Count) {
+					_execInfo.SlashEffectList[cnt].localPosition = _execInfo.TargetPos;
+					_execInfo.SlashEffectList[cnt].localRotation = Quaternion.Euler( Vector3.forward * AttackAngle );
+				}
+			}, 0.2f)));
+
+			yield return this.WaitForCoroutineGroup(coroutineGroup);
+
+			cnt++;
+			SilverSlashAnimNo++;
+			// Slash animation numbers cycle from 1 to 5.
+			if(SilverSlashAnimNo > 5) {
+				SilverSlashAnimNo = 1;
+			}
+			// The group is cleared so that each slash only waits on its own two coroutines.
+			coroutineGroup.Clear();
+		}
+
+		// 剣を鞘に戻す
+		_execInfo.SwordEffect.SetActive(false);
+
+		// スラッシュエフェクトを非表示
+		foreach(var it in _execInfo.SlashEffectList) {
+			it.SetActive(false);
+		}
+	}
 }
