@@ -152,7 +152,8 @@ public partial class ChrBall : UIPartsBase
         bool flag = true;
 
         //ダメージ付加分のアタックアップを、ステータスにて無視して計算している場合は外す
-        if(SeqBattle.GetChrStatus(G_ObjIndex).ability_damage_attackup_type != SeqBattle.AbilityDamageUpType.ALL)
+        //(このツリーではダメージアタックアップのアビリティはどれも全攻撃の倍率に乗るので、アビリティが無い時だけ)
+        if(SeqBattle.GetChrStatus(G_ObjIndex).ability_damage_attackup_type == Niku.Models.Data.AbilityData.Type.None)
         {
             flag = false;
         }

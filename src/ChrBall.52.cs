@@ -957,10 +957,30 @@ public partial class ChrBall : UIPartsBase {
 		{ get { return (obj != (null)) ? obj.transform.localEulerAngles : Vector3.zero; }
 			set { if (obj != (null)) obj.transform.localEulerAngles = value; }
 		}
+		/// <summary>Z 軸まわりの角度(度)</summary>
+		public float localRotationAngle
+		{ get { return localEulerAngles.z; }
+			set { localEulerAngles = Vector3.forward * value; }
+		}
 
 		public void SetActive(bool value)
 		{
 			if (obj != (null)) obj.SetActive(value);
+		}
+		/// <summary>
+		/// obj の Animation を _startTime 秒の位置から _speed 倍で再生する。obj や Animation がなければ何もしない
+		/// </summary>
+		public void SafePlayAnimation(float _speed, float _startTime)
+		{
+			Animation anim = (obj != (null)) ? obj.GetComponent<Animation>() : (null);
+			if (anim == (null) || anim.clip == (null)) return;
+			AnimationState state = anim[anim.clip.name];
+			if (state != (null))
+			{
+				state.speed = _speed;
+				state.time = _startTime;
+			}
+			anim.Play();
 		}
 		public void Destroy()
 		{

@@ -695,6 +695,19 @@ public partial class ChrBall : UIPartsBase
 	}
 
 	/// <summary>
+	/// 本体振動: _duration 秒のあいだ、表示位置を _pos を中心に x は _freqX 回、y は _freqY 回ゆらす。
+	/// 振れ幅は経過率 (0..1) から _amplitude で決め、最後は _pos に戻す (ステータスの座標は変えない)
+	/// </summary>
+	public void vibeCharaPostDuration(Vector3 _pos, System.Func<float, float> _amplitude, float _freqX, float _freqY, float _duration)
+	{
+		StartCoroutine(NORVIRIX.Fade.FloatFade(_t => {
+			float amp = _amplitude(_t);
+			Vector3 offset = new Vector3(Mathf.Sin(_t * _freqX * 2f * Mathf.PI), Mathf.Sin(_t * _freqY * 2f * Mathf.PI), 0f) * amp;
+			SetPos(_t < 1f ? _pos + offset : _pos);
+		}, _duration));
+	}
+
+	/// <summary>
 	/// 玉ねぎスイサイドドロップ攻撃による
 	/// クラック演出。
 	/// </summary>

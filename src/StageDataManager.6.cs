@@ -482,11 +482,11 @@ public partial class StageDataManager : MonoBehaviour {
     {
         foreach (RopePatternData ropePatternData in currentRoundData.ropePatternDataList) {
             // Rope atlases are cached by rope position, so only one atlas is loaded per position.
-            if (!RopeAtlasList.ContainsKey(ropePatternData.position)) {
-                yield return StartCoroutine(assetBundleManager.GetBattleRopeAtlasCo(currentRoundData.GetRopeData(ropePatternData.turnNo, ropePatternData.position),
+            if (!RopeAtlasList.ContainsKey(ropePatternData.popePositionEnum)) {
+                yield return StartCoroutine(assetBundleManager.GetBattleRopeAtlasCo(ropePatternData.ropeData,
                     (UIAtlas Atlas) => {
                         if (Atlas != null) {
-                            RopeAtlasList[ropePatternData.position] = Atlas;
+                            RopeAtlasList[ropePatternData.popePositionEnum] = Atlas;
                         }
                     }
                 ));

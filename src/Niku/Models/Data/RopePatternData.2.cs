@@ -25,15 +25,6 @@ namespace Niku.Models.Data
         }
 
         /// <summary>
-        /// 上下左右の位置 (ropePosition を enum で)
-        /// </summary>
-        public RopePosition position {
-            get {
-                return (RopePosition)this.ropePosition;
-            }
-        }
-
-        /// <summary>
         /// One master row per combination of type, turn number and position.
         /// </summary>
         string key {
