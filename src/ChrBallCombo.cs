@@ -718,8 +718,9 @@ public partial class ChrBall : UIPartsBase {
 		}
 
 		// The first shark runs from lower right to upper left, the second from lower left to upper
-		// right, one after the other.
+		// right; both run at once and the combo waits for the two of them.
 		GameObject	bulletObj	=	_getComboPrefab(false);
+		List<Coroutine>	coroutineList	=	new List<Coroutine>();
 		for (int i = 0; i < DevilSharkInfo.BulletNum; i ++)
 		{
 			DevilSharkBulletInfo	bulletInfo	=	new DevilSharkBulletInfo(G_ComboBulletIdList[i], i == 0, _execInfo);
@@ -730,8 +731,9 @@ public partial class ChrBall : UIPartsBase {
 			BulletManager.Instance.SetBulletActive(bulletInfo.id);
 			bulletInfo.gameObj = BulletManager.GetBulletObj(bulletInfo.id);
 			DevilSharkBullet bullet = bulletInfo.gameObj.GetComponentInChildren<DevilSharkBullet>();
-			yield return StartCoroutine(bullet.MoveAttack(_execInfo, bulletInfo));
+			coroutineList.Add(StartCoroutine(bullet.MoveAttack(_execInfo, bulletInfo)));
 		}
+		yield return this.WaitForCoroutineGroup(coroutineList);
 
 		// Return the Z change as well.
 		{
