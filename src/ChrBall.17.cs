@@ -201,6 +201,57 @@ public partial class ChrBall : UIPartsBase {
         _callback(true);
     }
 
+    /// <summary>
+    /// 弾を設定済みの角度へ 210 ずつ、山なりに 0.35 秒で散らし、向きは真下へ回す。散り終わった所で弾の当たりを
+    /// 判定し、弾を止めてそこに煙を出す。煙の中の相手 (弾の当たったキャラは除く) にも当てて、煙の 2.5 秒を待つ
+    /// </summary>
+    private IEnumerator SmokeDischargerShootBullet(SmokeDischagerInfo _execInfo)
+    {
+        yield return YieldInstructionCache.WaitForFixedUpdate;
+
+        Vector2 waveOffset = Vector2.up * PolaNailAttackRadius;
+        Vector2 originPos = _execInfo.myPos;
+        var toPosList = new List<Vector2>();
+        var fromRotList = new List<float>();
+        var toRotList = new List<float>();
+        foreach (var _bulletID in _execInfo.BulletIdSet)
+        {
+            float bulletRot = BulletManager.GetBulletRot(_bulletID);
+            toPosList.Add(originPos + NikuMath.GetAng2Vect(210d, bulletRot));
+            fromRotList.Add(bulletRot);
+            // Both 270 and -90 point straight down; the choice makes each bullet turn the shorter
+            // way from its start angle.
+            toRotList.Add(bulletRot > 90f ? 270f : -90f);
+            BulletManager.Instance.SetBulletActive(_bulletID);
+        }
+
+        // The list order fixes which smoke effect pairs with which bullet.
+        List<int> bulletIdList = _execInfo.BulletIdSet.ToList();
+        yield return StartCoroutine(NORVIRIX.Fade.FloatFade((_t) =>
+        {
+            for (int i = 0; i < bulletIdList.Count; i++)
+            {
+                Vector2 movePos = NikuEase.Lerp(originPos, toPosList[i], _t);
+                Vector2 wavePos = NikuEase.LerpWave(Vector2.zero, waveOffset, _t, NikuEase.EASINGWAVE.QuadOutInWave, 1f);
+                BulletManager.SetBulletPos(bulletIdList[i], movePos + wavePos);
+                BulletManager.SetBulletRot(bulletIdList[i], NikuEase.Lerp(fromRotList[i], toRotList[i], _t));
+            }
+        }, 0.35f));
+
+        SmokeDischagerBulletHitCheck(_execInfo);
+        for (int smokeIndex = 0; smokeIndex < bulletIdList.Count; smokeIndex++)
+        {
+            _execInfo.SmokeEffectList[smokeIndex].localPosition = BulletManager.GetBulletPos(bulletIdList[smokeIndex]);
+            _execInfo.SmokeEffectList[smokeIndex].SetActive(true);
+            BulletManager.StopBullet(bulletIdList[smokeIndex]);
+        }
+        foreach (var _bulletID in _execInfo.BulletIdSet)
+        {
+            SeqBattle.Instance.SmokeDischagerSmokeHitCheck(_execInfo.myStatus, BulletManager.GetBulletPos(_bulletID), _execInfo.BulletHitIdList);
+        }
+        yield return this.WaitForFixedSeconds(2.5f);
+    }
+
     private void SmokeDischagerBulletHitCheck(SmokeDischagerInfo _execInfo)
     {
         // Hit radius is a base of 30 plus a 12 margin. Every character slot 0 through 19 is tested

@@ -1472,5 +1472,10 @@ namespace Niku.Models.Data
             var kkdAbility = abilityDataList.Find(aData => aData != null && !aData.isNull && aData.abilityType == AbilityData.Type.KajibaNoKusoDikara);
             return kkdAbility == null ? 0f : kkdAbility.valueARate;
         }
+
+        /// <summary>
+        /// 顔を入れ替えた相手の超人 (入れ替えていなければ null)
+        /// </summary>
+        public PlayerHeroData facedeckData;
     }
 }
