@@ -44,7 +44,7 @@ public class AbstractHeroDetailParameterPanel : BaseScript {
 	}
 
 	protected virtual void UpdateDisplay () {
-		heroIcon.SetPlayerHeroData(playerHeroData, useMaxHeroFrame:true);
+		heroIcon.SetPlayerHeroData(playerHeroData);
 		favoriteSprite.gameObject.SetActive(playerHeroData.isProtected);
 		typeSprite.spriteName = playerHeroData.attackTypeEnum.GetIconSpriteName();
 		kizunaLabel.text = playerHeroData.kizunaText;

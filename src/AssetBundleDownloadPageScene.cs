@@ -48,7 +48,7 @@ public class AssetBundleDownloadPageScene : PageSceneRoot
     private List<Niku.Models.Data.HeroIntroductionData> heroIntroductionDataList = new List<Niku.Models.Data.HeroIntroductionData>();
     private List<HeroIntroductionPanel> heroIntroductionPanelList = new List<HeroIntroductionPanel>();
 
-    private Niku.Models.Data.HeroIntroductionData currentIntroductionData = Niku.Models.Data.HeroIntroductionDataGenerated.Null;
+    private Niku.Models.Data.HeroIntroductionData currentIntroductionData = Valtetec.Models.Data.HeroIntroductionDataGenerated.Null;
 
     private int lastPage = -1;
     private bool needUpdateTexture = true;

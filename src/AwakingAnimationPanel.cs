@@ -214,11 +214,11 @@ public class AwakingAnimationPanel : BaseScript
 
         foreach (var cBTexture in this.charaBeforeTextures)
         {
-            cBTexture.SetHeroFullTexture(this.heroAwakeSectionData.basePlayerHeroData.heroId, needPoolReturn: true);
+            cBTexture.SetHeroFullTexture(this.heroAwakeSectionData.basePlayerHeroData.heroId);
         }
         foreach (var cAfTexture in this.charaAfterTextures)
         {
-            cAfTexture.SetHeroFullTexture(afterPlayerHeroData.heroId,needPoolReturn: true);
+            cAfTexture.SetHeroFullTexture(afterPlayerHeroData.heroId);
         }
         this.heroName.SetHeroName(afterPlayerHeroData.heroData.titleName, afterPlayerHeroData.heroData.name);
         // Index 0 stands for rarity 1. A rarity outside 1..rarityList.Count shows no rarity

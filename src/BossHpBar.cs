@@ -3,8 +3,6 @@ using System.Collections;
 using UnityEngine;
 using NORVIRIX;
 
-using HeroAttribute = Niku.Models.Data.CharacterData.HeroAttribute;
-
 /// <summary>
 /// Boss HP bar. Its entrance sends balls from the boss to the gauge, then scales the gauge up.
 /// </summary>

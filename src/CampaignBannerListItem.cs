@@ -33,7 +33,7 @@ public class CampaignBannerListItem : MonoBehaviour
         this.onClickCampaignBanner = onClickCampaignBanner;
 
         // 期間限定キャンペーンの場合
-        if (shopData.type == (int)ShopType.Banner)
+        if (shopData.type == (int)ShopData.ShopTypes.Banner)
         {
             // Sets the width first so the term label lays out against it, then raises the height
             // to 280 to fit the period line.

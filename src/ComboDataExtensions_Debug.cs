@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Text;
 using Niku.Models.Data;
 
 public static class ComboDataExtensions_Debug
@@ -17,5 +18,31 @@ public static class ComboDataExtensions_Debug
 			list.Add(aData);
 		}
 		return list;
+	}
+
+	/// <summary>
+	/// Dump for the combo select window: id and name, then the values of its rank.
+	/// </summary>
+	public static string GetDumpedText(this ComboData thisValue)
+	{
+		var aData = thisValue;
+		var sb = new StringBuilder();
+		sb.Append("id=" + aData.id + " ");
+		sb.Append("\n");
+		sb.Append(aData.name + " ");
+		sb.Append("\n");
+		sb.Append("type=" + aData.type + " ");
+		sb.Append("rank=" + aData.rank + " ");
+		sb.Append("assetId=" + aData.assetId + " ");
+		sb.Append("\n");
+		sb.Append("valueA=" + aData.valueA + " ");
+		sb.Append("valueB=" + aData.valueB + " ");
+		sb.Append("\n");
+		sb.Append("addStatusType=" + aData.addStatusType + " ");
+		sb.Append("addStatusTurn=" + aData.addStatusTurn + " ");
+		sb.Append("addStatusValue=" + aData.addStatusValue + " ");
+		sb.Append("\n");
+		sb.Append(aData.description);
+		return sb.ToString();
 	}
 }

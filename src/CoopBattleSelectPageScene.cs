@@ -37,7 +37,7 @@ public class CoopBattleSelectPageScene : PageSceneRoot
         EventScheduleData.ClearOpenScheduleCache();
 
         var episodeDataList = PlayerEpisodeData.GetEventEpisodeData();
-        var playerQuestDataList = episodeDataList.GetPlayerQuestDataList(isContainQuestProgress: true, isContainQuestTicket: false, isContainLinkedQuest: false);
+        var playerQuestDataList = episodeDataList.GetPlayerQuestDataList(false, false, false);
         // Ticket quests and single-only quests cannot be played in co-op, so they are left out.
         playerQuestDataList = playerQuestDataList.Where(p => p.isTicketQuest == false && p.isSingleOnly == false).ToList();
 
@@ -105,13 +105,13 @@ public class CoopBattleSelectPageScene : PageSceneRoot
     {
         PlayerQuestData playerQuestData = (PlayerQuestData)param.itemValue;
 
-        InAppLinkQuestSelectPageHelper.ResultType resultType = InAppLinkQuestSelectPageHelper.Instance.ToStageSelectPage(playerQuestData);
+        int resultType = InAppLinkQuestSelectPageHelper.Instance.ToStageSelectPage(playerQuestData);
 
         switch (resultType)
         {
             // Quests above the player's coliseum grade stay on this page and show the required
             // grade instead of opening rooms.
-            case InAppLinkQuestSelectPageHelper.ResultType.Fail_LimitColiseumGradeId:
+            case InAppLinkQuestSelectPageHelper.UnderShougoGrade:
                 var questDataManager = playerQuestData.questData;
                 var limitColiseumGradeId = questDataManager.limitColiseumGradeId;
                 var gradeMapData = ColiseumGradeMapData.GetDataById(limitColiseumGradeId);

@@ -125,7 +125,7 @@ public class CoopDeckSelectPageScene : PageSceneRoot
         // The same one-page offset applies when the current deck is selected: deck 0 sits on page
         // 1 when the container loops.
         num2 = (pageContainer.IsFlickableLoop ? (num2 + 1) : num2);
-        pageContainer.SetCurrentPage(coopDeckPanelList[num2].gameObject, isContentEquals: false);
+        pageContainer.SetCurrentPage(coopDeckPanelList[num2].gameObject, false);
         base.InitAsync(onComplete);
     }
 

@@ -91,6 +91,10 @@ public class DataBackUpRoot : PageSceneRoot
 	public enum TransferType
 	{
 		/// <summary>
+		/// 未選択 (the static field's value until a button sets it; the server's sns_type then starts at 1)
+		/// </summary>
+		NONE,
+		/// <summary>
 		/// Googleアカウント
 		/// </summary>
 		Google,

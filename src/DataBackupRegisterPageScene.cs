@@ -17,7 +17,7 @@ public class DataBackupRegisterPageScene : DataBackUpRoot
         {
             string code = "bak-b002";
             // With no transfer type chosen yet the page reports a different code.
-            if (transferType == SNSTransferType.NONE)
+            if (transferType == TransferType.NONE)
             {
                 code = "bak-a002";
             }

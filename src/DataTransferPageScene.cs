@@ -97,7 +97,7 @@ public class DataTransferPageScene : PageSceneRoot
 
         // The steps run strictly in order: transfer, then master and material data, then user
         // info. Only after all three does the story resume and the completion window open.
-        Niku.Service.SystemServiceGenerated.New().Transfer(playerCode, transferCode, transferResponse =>
+        Niku.Service.SystemServiceGenerated.New().Transfer(transferCode, transferResponse =>
         {
             // master、material更新処理を呼び、終了後userinfo更新処理を呼ぶ
             Niku.Service.SystemServiceGenerated.New().MasterAndMaterial(()=>

@@ -59,7 +59,7 @@ public class DebugStoryListPageScene : PageSceneRoot {
     StoryManager.instance.CallApiToPlayStory(storyNumber, () => {
       // テスト用BGM
       Beltelio.Singleton<SoundManagerUI>.Instance.PlayBGM(BgmId.BGM_13);
-    }, isDebugPlaying: true);
+    });
   }
 
   /// <summary> リロードボタンが押された </summary>

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System;
 using Niku.Models.Data;
-using MasterData;
 
 /// <summary>
 /// Only rows near the viewport are instantiated; the others are returned to ListItemPoolContainer.

@@ -138,7 +138,7 @@ public class GachaBanner : AbstractSwipeBanner
 					}
 				});
 
-		previousBanner.gameObject.GetComponents<NikuGachaUIDragScrollView>()
+		nextBanner.gameObject.GetComponents<NikuGachaUIDragScrollView>()
 			.ForEach(next => 
 				{
 					if (next.DragMovementType == BannerMovementType)

@@ -125,7 +125,7 @@ public class GameResultPageScene : PageSceneRoot
         } else {
             // ストーリーがあれば再生。
             int stageId = battleSectionData.stageData.id;
-            StoryManager.instance.PlayStoryIfNeeded(stageId, StoryData.StageTiming.OnStageClear, () => ToNextPageScene(), isTutorial: false);
+            StoryManager.instance.PlayStoryIfNeeded(stageId, StoryData.StageTiming.OnStageClear, () => ToNextPageScene());
         }
     }
 

@@ -443,4 +443,36 @@ public partial class GameSimulator : MonoBehaviour
 
         return new Vector2(float.NaN, float.NaN);
     }
+
+    /// <summary>
+    /// Where the line through lineStart and lineEnd meets the circle: returns the count (0, 1 or 2);
+    /// points that do not exist are NaN.
+    /// </summary>
+    private int FindLineCircleIntersections(float cx, float cy, float radius, Vector2 lineStart, Vector2 lineEnd, out Vector2 intersection1, out Vector2 intersection2)
+    {
+        float dx = lineEnd.x - lineStart.x;
+        float dy = lineEnd.y - lineStart.y;
+        float a = dx * dx + dy * dy;
+        float b = 2 * (dx * (lineStart.x - cx) + dy * (lineStart.y - cy));
+        float c = (lineStart.x - cx) * (lineStart.x - cx) + (lineStart.y - cy) * (lineStart.y - cy) - radius * radius;
+        float det = b * b - 4 * a * c;
+
+        intersection1 = new Vector2(float.NaN, float.NaN);
+        intersection2 = new Vector2(float.NaN, float.NaN);
+        if (a <= 0f || det < 0f)
+        {
+            return 0;
+        }
+        if (det == 0f)
+        {
+            float t = -b / (2 * a);
+            intersection1 = new Vector2(lineStart.x + t * dx, lineStart.y + t * dy);
+            return 1;
+        }
+        float t1 = (-b + Mathf.Sqrt(det)) / (2 * a);
+        float t2 = (-b - Mathf.Sqrt(det)) / (2 * a);
+        intersection1 = new Vector2(lineStart.x + t1 * dx, lineStart.y + t1 * dy);
+        intersection2 = new Vector2(lineStart.x + t2 * dx, lineStart.y + t2 * dy);
+        return 2;
+    }
 }

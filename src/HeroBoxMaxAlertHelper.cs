@@ -42,8 +42,7 @@ public class HeroBoxMaxAlertHelper
                 new Button.Params("売却", () => sceneManager.JumpPageSceneWithBlackOut<SaleHeroPageScene>()),
                 null,
                 null,
-                shareBackgroundWithin2Messages: false,
-                canCloseWindow: true);
+                isBackgroundTapClose: true);
             return true;
         }
         return false;
@@ -66,8 +65,7 @@ public class HeroBoxMaxAlertHelper
                 new Button.Params("売却", () => sceneManager.JumpPageSceneWithBlackOut<SaleHeroPageScene>()),
                 new Button.Params("拡張", () => sceneManager.JumpPageSceneWithBlackOut<ShopMenuPageScene>()),
                 null,
-                shareBackgroundWithin2Messages: false,
-                canCloseWindow: true);
+                isBackgroundTapClose: true);
             return true;
         }
         // The material boxes are checked in the order awake, sale, enhancement, and only the first
@@ -89,8 +87,7 @@ public class HeroBoxMaxAlertHelper
             new Button.Params("売却", () => sceneManager.JumpPageSceneWithBlackOut<SaleHeroPageScene>()),
             null,
             null,
-            shareBackgroundWithin2Messages: false,
-            canCloseWindow: true);
+            isBackgroundTapClose: true);
         return true;
     }
 }

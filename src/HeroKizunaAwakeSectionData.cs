@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Text;
 using Niku.Models.Data;
 using Niku.Models.Data.Response;
 
@@ -40,5 +41,21 @@ public class HeroKizunaAwakeSectionData : AbstractSectionData
 	public bool hasEnoughFightMoney
 	{
 		get { return totalRequiredMoney <= PlayerDataManager.instance.playerData.money; }
+	}
+
+	/// <summary>
+	/// ダンプするテキストを取得
+	/// </summary>
+	public string GetDumpedText()
+	{
+		StringBuilder result = new StringBuilder();
+		result.Append("basePlayerHeroData.id=" + basePlayerHeroData.id + " heroId=" + basePlayerHeroData.heroId + "\n");
+		result.Append("afterKizunaAwakePlayerHeroData=" + afterKizunaAwakePlayerHeroData + "\n");
+		result.Append("kizunaEvolutionMaterialDataList.Count=" + kizunaEvolutionMaterialDataList.Count + "\n");
+		result.Append("heroMaterialDataList.Count=" + heroMaterialDataList.Count + "\n");
+		result.Append("materialDataList.Count=" + materialDataList.Count + "\n");
+		result.Append("totalRequiredMoney=" + totalRequiredMoney + "\n");
+		result.Append("kizunaAwakeResponse=" + kizunaAwakeResponse + "\n");
+		return result.ToString();
 	}
 }

@@ -41,20 +41,20 @@ public class HeroMaterialGridContainer : ListContainer
 	{
 		switch (type)
 		{
-		case (int)HeroMaterialDetailModel.MaterialType.BONUS_POINT:
+		case (int)HeroData.Type.Natigron:
 			return "ボーナス値";
-		case (int)HeroMaterialDetailModel.MaterialType.SALE_EXP:
+		case (int)HeroData.Type.Iwao:
 			return "売却素材";
-		case (int)HeroMaterialDetailModel.MaterialType.HERO_EXP:
+		case (int)HeroData.Type.Kamehame:
 			return "経験値";
-		case (int)HeroMaterialDetailModel.MaterialType.OPERATION:
+		case (int)HeroData.Type.KizunaAwake:
 			return "絆覚醒素材";
-		case (int)HeroMaterialDetailModel.MaterialType.PLUS:
+		case (int)HeroData.Type.OpeMaterial:
 			return "オペ素材";
-		case (int)HeroMaterialDetailModel.MaterialType.AWAKENNINSU:
+		case (int)HeroData.Type.LimitBreaking:
 			return "限界突破素材";
-		case (int)HeroMaterialDetailModel.MaterialType.MATERIAL_OTHER:
-		case (int)HeroMaterialDetailModel.MaterialType.MATERIAL_OTHER_SOIL:
+		case (int)HeroData.Type.OtherKamehame:
+		case (int)HeroData.Type.OtherIwao:
 			return "その他";
 		default:
 			return string.Empty;

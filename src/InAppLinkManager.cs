@@ -247,7 +247,7 @@ public class InAppLinkManager
 			"sgt-a001",
 			delegate
 			{
-				WebViewPageScene.ShowGachaRate();
+				WebViewPageScene.ShowGachaRate(0);
 			}
 		},
 		{

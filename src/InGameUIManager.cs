@@ -151,8 +151,8 @@ public class InGameUIManager : MonoBehaviour
 			// PVP_HPNUM_CNT 7, 4 digits gives dx + 20*3*0.7 = dx + 42. The layout is not adjusted
 			// outside PvP.
 			G_PlayerHpCounter.transform.localPosition = new Vector3(
-				SeqBattle.Instance.G_SeqBattleObjInfoTbl[(int)SeqBattle.SEQBATTLE_OBJINFO.FRIENDHP_CUR].dx + (HPNUM_SIZE*(PVP_HPNUM_CNT-digit_num)*0.7f),
-				SeqBattle.Instance.G_SeqBattleObjInfoTbl[(int)SeqBattle.SEQBATTLE_OBJINFO.FRIENDHP_CUR].dy,
+				SeqBattle.Instance.G_SeqBattleObjInfoTbl[(int)SeqBattle.SEQBATTLE_PREFABS.PLAYERHPVAL2].dx + (HPNUM_SIZE*(PVP_HPNUM_CNT-digit_num)*0.7f),
+				SeqBattle.Instance.G_SeqBattleObjInfoTbl[(int)SeqBattle.SEQBATTLE_PREFABS.PLAYERHPVAL2].dy,
 				G_PlayerHpCounter.transform.localPosition.z
 			);
 		}
@@ -302,8 +302,8 @@ public class InGameUIManager : MonoBehaviour
 		int digit_num = _EnemyHpCounter.SetMaxHP(_val);
 		
 		_EnemyHpCounter.transform.localPosition = new Vector3(
-			SeqBattle.Instance.G_SeqBattleObjInfoTbl[(int)SeqBattle.SEQBATTLE_OBJINFO.ENEMYHP_CUR].dx + (HPNUM_SIZE*(PVP_HPNUM_CNT-digit_num)*0.7f),
-			SeqBattle.Instance.G_SeqBattleObjInfoTbl[(int)SeqBattle.SEQBATTLE_OBJINFO.ENEMYHP_CUR].dy,
+			SeqBattle.Instance.G_SeqBattleObjInfoTbl[(int)SeqBattle.SEQBATTLE_PREFABS.ENEMYHPVAL].dx + (HPNUM_SIZE*(PVP_HPNUM_CNT-digit_num)*0.7f),
+			SeqBattle.Instance.G_SeqBattleObjInfoTbl[(int)SeqBattle.SEQBATTLE_PREFABS.ENEMYHPVAL].dy,
 			_EnemyHpCounter.transform.localPosition.z
 		);
 	}

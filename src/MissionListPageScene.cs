@@ -137,7 +137,7 @@ public class MissionListPageScene : ToggleSceneRoot
 		toggleList.ForEach(aToggle =>
 		{
 			aToggle.onValueChanged = OnChangeValue;
-			aToggle.Setting();
+			aToggle.Setting(false);
 		});
 	}
 
@@ -657,7 +657,7 @@ public class MissionListPageScene : ToggleSceneRoot
 	{
 		DebugScreen.Log(this.name + "#CallMissionAchieve missionId=" + missionId);
 		bool waitFlag = true;
-		var playerMission = PlayerMissionData.GetDataByMissionId(missionId);
+		var playerMission = PlayerMissionData.GetDataByMissionId(missionId, PlayerMissionData.GetTermInfoId((PlayerMissionData.MissionType)GetMissionType));
 		// Normal missions already past Init skip the popup.
 		if (playerMission.isNormalMission && playerMission.status != (int)PlayerMissionData.Status.Init)
 		{

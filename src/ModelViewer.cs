@@ -11,9 +11,6 @@ using Holoville.HOTween;
 using Niku.Models;
 using Niku.Models.Data;
 /// MessagePanelSystem
-using Myd = Piece.ViewModel.Definition.MyDefinition;
-using SharedHeap = At.Pkgs.SharedHeap.SharedHeap;
-using Sh = Piece.ViewModel.Static;
 #endregion
 
 #region 時渦ドライバー

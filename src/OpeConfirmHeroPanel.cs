@@ -27,7 +27,8 @@ public class OpeConfirmHeroPanel : Beltelio.Scene.BaseScript
     {
         // Equipment is hidden on this icon; the icon object is then forced active in case an
         // earlier state hid it.
-        playerHeroIcon.SetPlayerHeroData(playerHeroData, isPublicHideEquipments: true);
+        playerHeroIcon.SetPlayerHeroData(playerHeroData);
+        playerHeroIcon.HideEquipIcon();
         playerHeroIcon.Icon.gameObject.SetActive(true);
 
         typeSprite.spriteName = playerHeroData.attackTypeEnum.GetIconSpriteName();

@@ -391,7 +391,7 @@ public class OperationAnimationPageScene : PageSceneRoot
         // When an exchange item is present, the flow stops after the exchange window closes. The
         // equip, character and result stages are skipped, and the page leaves through
         // EndAnimation.
-        if(animationParameters.exchangeItem != null && animationParameters.exchangeItem.itemTypeEnum != UsableItemConstant.ItemType.Empty)
+        if(animationParameters.exchangeItem != null && animationParameters.exchangeItem.itemTypeEnum != ItemType.None)
         {
             isShowingExchangeWindow = true;
 

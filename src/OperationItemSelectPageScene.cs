@@ -43,7 +43,7 @@ public class OperationItemSelectPageScene : PageSceneRoot {
 	public override void InitAsync(Action onComplete){
 		base.InitAsync(onComplete);
 		// Clears the reservation cache before the rows read it to show their reserve marks.
-		LocalNotificationHelper.ClearHeroReserveNotifCache(synchronized: false, asyncFullScan: true);
+		LocalNotificationHelper.ClearHeroReserveNotifCache(false, true);
 		SetUp();
 		// Reopens the confirm window if one was open when this page was left, such as after
 		// opening a detail page from it.

@@ -149,7 +149,7 @@ public class OverBoss : UIBase
 	{
 		yield return YieldInstructionCache.WaitForFixedUpdate;
 		OverBossPanel.enabled = true;
-		Singleton<SoundManagerUI>.Instance.SEChangePitch(SeId.SE_75);
+		Singleton<SoundManagerUI>.Instance.SEChangePitch(SeId.SE_75, 0f);
 		Singleton<SoundManagerUI>.Instance.PlayLoopSE(SeId.SE_75);
 		BossAnimation[0].SetActive(value: true);
 		BossAnimation[0].GetComponent<Animation>().Play();

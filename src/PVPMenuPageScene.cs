@@ -773,7 +773,7 @@ public class PVPMenuPageScene : PageSceneRoot
 
         PvPTutorialManager.instance.ForceResetTutorial(isSoloPvp);
         // The solo and tag versions start from different rule tutorials.
-        yield return StartCoroutine(PvPTutorialManager.instance.ShowTutorialIfNeededCo(isSoloPvp ? TutorialData.Code.OnSoloColloseumVersusRule : TutorialData.Code.OnColloseumVersusRule));
+        yield return StartCoroutine(PvPTutorialManager.instance.ShowTutorialIfNeededCo(isSoloPvp ? TutorialData.Code.OnSoloColiseumStart : TutorialData.Code.OnColloseumStart));
 
         // Ends by pointing the player at the deck button. The next tutorial step continues from
         // there.

@@ -3,7 +3,6 @@ using System;
 using System.Collections;
 using Holoville.HOTween;
 using Holoville.HOTween.Core;
-using Holoville.HOTween.Core.Easing;
 using Holoville.HOTween.Plugins;
 using Niku.Models.Data;
 using Beltelio;

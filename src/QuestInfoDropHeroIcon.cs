@@ -41,6 +41,6 @@ public class QuestInfoDropHeroIcon : MonoBehaviour
 		{
 			this.onBack.Call();
 		});
-		HeroDetailPageScene.Show(playerHeroData, HeroDetailPageMode.HeroCollection, onBack, isOnlyImage: true);
+		HeroDetailPageScene.Show(playerHeroData, HeroDetailPageMode.HeroCollection, onBack, isFromQuestInfo: true);
 	}
 }

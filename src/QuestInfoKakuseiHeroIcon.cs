@@ -53,6 +53,6 @@ public class QuestInfoKakuseiHeroIcon : MonoBehaviour
 		                        {
 									this.onBack.Call();
 		});
-		HeroDetailPageScene.Show(playerHeroData, HeroDetailPageMode.HeroCollection, onBack, isOnlyImage: true);
+		HeroDetailPageScene.Show(playerHeroData, HeroDetailPageMode.HeroCollection, onBack, isFromQuestInfo: true);
 	}
 }

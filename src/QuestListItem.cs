@@ -381,7 +381,7 @@ public class QuestListItem : ListItemBase   {
         heroName.gameObject.SetActive(!heroData.isNull);
         if (!heroData.isNull && !string.IsNullOrEmpty(heroData.name)) {
             heroName.text = heroData.name;
-            heroName.color = heroData.GetAttributeColor(includesEffectColor:true);
+            heroName.color = heroData.GetAttributeColor(true);
         }
     }
 

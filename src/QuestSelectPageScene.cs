@@ -204,7 +204,7 @@ public class QuestSelectPageScene : PageSceneRoot
             ListItemParam param;
             // Tower rows get their own click handler, which checks the open term before any
             // transition.
-            if (playerQuestList[i].questData.category == QuestHelper.Category.UltimateTower)
+            if (playerQuestList[i].questData.categoryEnum == QuestData.Category.WarsTower)
             {
                 var warsTowerParam = new ListItemParam(playerQuestList[i], OnClickWarsTower);
                 param = warsTowerParam;
@@ -393,17 +393,17 @@ public class QuestSelectPageScene : PageSceneRoot
         var result = InAppLinkQuestSelectPageHelper.Instance.ToStageSelectPage(playerQuestData);
         switch (result)
         {
-            case QuestHelper.CharacterQuestAccessError.CharacterShougoLevel:
+            case InAppLinkQuestSelectPageHelper.UnderShougoGrade:
                 BattleSelectHelper.UnderShougoGradeWarning(playerQuestData.questId);
                 break;
-            case QuestHelper.CharacterQuestAccessError.BattleRankRown:
+            case InAppLinkQuestSelectPageHelper.UnderRanked:
                 // This runs only if the player goes on from the rank warning. The bool decides
                 // which direction the later slide out takes.
                 System.Action<bool> adaptBackToBattleMenu = (isBackToBattle) => {
                     isBackToBattleMenu = isBackToBattle;
                     this.ChangePageSceneWithSlideFade<StageSelectPageScene>();
                 };
-                BattleSelectHelper.UnderRankedWarning(playerQuestData, onTransitionToCharacterEditSelect: adaptBackToBattleMenu);
+                BattleSelectHelper.UnderRankedWarning(playerQuestData, onOk: adaptBackToBattleMenu);
                 break;
             default:
                 isBackToBattleMenu = false;

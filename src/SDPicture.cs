@@ -100,7 +100,7 @@ public class SDPicture : MonoBehaviour
 	private IEnumerator	_FadeOut(float _time)
 	{
 		yield return StartCoroutine(NORVIRIX.Fade.FloatFade(
-			(_t) => (G_SDPanel.alpha = NORVIRIX.Fade.Lerp(1.0f, 0.0f, _t, NORVIRIX.Easing.Linear)),
+			(_t) => G_SDPanel.alpha = NORVIRIX.Fade.Lerp(1.0f, 0.0f, _t, NORVIRIX.Easing.Linear),
 			_time,
 			false
 		));

@@ -112,7 +112,7 @@ public class SeqTitle : UIBase
                     Time.timeScale = 1.0f;
                     // This is 0.0234375 seconds, about 42.7 fixed steps per second.
                     Time.fixedDeltaTime = 0.0234375f;
-                    AuthModel.PlayData.btl_boot_mode = (int)AuthModel.btl_boot_mode.BOSS;
+                    AuthModel.PlayData.btl_boot_mode = 1;
                     UIManager.NextScene("SeqBattle", false, true);
 
                     _TitleSts = TITLE_STS.EXIT;

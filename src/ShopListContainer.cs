@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using Niku.Models.Data;
@@ -31,6 +32,22 @@ public partial class ShopListContainer : ListContainer
         // list.
         campaignBanners.ForEach(banner => Destroy(banner));
         campaignBanners.Clear();
+    }
+
+    /// <summary>
+    /// After a frame, adds one banner a shop to the table, after the top terminator and before the items.
+    /// </summary>
+    private IEnumerator InstantiateBanners(List<ShopData> shopData, Action<ShopData> onClickBanner)
+    {
+        yield return null;
+        for (int i = 0; i < shopData.Count; i++)
+        {
+            var banner = NGUITools.AddChild(itemTable.gameObject, campaignBannerPrefab);
+            banner.name = "1.CampaignBanner" + i.ToString("0000");
+            banner.GetComponent<CampaignBannerListItem>().InitCampaignBanner(shopData[i], onClickBanner);
+            campaignBanners.Add(banner);
+        }
+        TableScrollBarReload();
     }
 
     #endregion Methods

@@ -59,6 +59,14 @@ public static class BgmIdExtention
 	{	
 		return GetFileNameList(thisValue).Contains(clipName);
 	}
+
+	/// <summary>
+	/// Every id that has a file of its own: None, NoChange and obsolete ids are left out, as AssetBundleListMaker does.
+	/// </summary>
+	public static List<BgmId> GetAllBgm()
+	{
+		return SoundIdAttribute.BgmList.FindAll(id => id != BgmId.None && id != BgmId.NoChange && !id.IsObsolete());
+	}
 }
 
 /// <summary>
@@ -94,5 +102,13 @@ public static class SeIdExtention
 	public static bool IsObsolete(this SeId thisValue)
 	{
 		return SoundIdAttribute.IsObsolete(thisValue);
+	}
+
+	/// <summary>
+	/// Every id that has a file of its own: None and obsolete ids are left out, as AssetBundleListMaker does.
+	/// </summary>
+	public static List<SeId> GetAllSE()
+	{
+		return SoundIdAttribute.SeList.FindAll(id => id != SeId.None && !id.IsObsolete());
 	}
 }

@@ -82,6 +82,17 @@ public class SoundManagerUI : Beltelio.Singleton<SoundManagerUI>
 
 		// ループポイントにジャンプ
 		JumpToLoopStart = JUMP_TO_LOOPSTART, //0001 0000
+
+		// Names the screens pass: fade both sources at the same time, cut the old track, or the default crossfade
+		Both = CrossFade,
+		SameTime = CrossFade,
+		Mute = StopWhilePlay,
+		Overwrite = StopWhilePlay,
+		Back = CrossFade,
+		NormalSoundVolume = CrossFade,
+		PlayFinalBGMLoop = CrossFade,
+		SpendTime = CrossFade,
+		Time = CrossFade,
 	}
 
 	private const float DefaultPitch = 1.0f;

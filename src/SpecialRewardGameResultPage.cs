@@ -289,7 +289,7 @@ public class SpecialRewardGameResultPage : AbstractGameResultPage
 
     protected void SelectNoContinueRewardType(BattleSectionData battleSectionData) 
     {
-        if (battleSectionData.stageData.noContinueRewardType != NoContinueRewardType.None)
+        if (battleSectionData.stageData.noContinueRewardType != 0)
         {
             noContinueRewardIcon.gameObject.SetActive(true);
             noContinueRewardIcon.SetRewardData(specialRewards.noContinueReward);

@@ -17,7 +17,7 @@ public class TagMatchHeroIcon : BaseScript
 		playerHeroIcon.Icon.gameObject.SetActive(!playerHeroData.isNull);
 		playerHeroIcon.LevelLabel.gameObject.SetActive(!playerHeroData.isNull);
 
-		playerHeroIcon.SetPlayerHeroData(playerHeroData, isAttackVisivle: true);
+		playerHeroIcon.SetPlayerHeroData(playerHeroData);
 		attackLabel.text = playerHeroData.isNull ? "-" : playerHeroData.attack.ToString();
 	}
 }

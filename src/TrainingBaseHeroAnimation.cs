@@ -20,9 +20,9 @@ public class TrainingBaseHeroAnimation : Beltelio.Scene.BaseScript
 		var selectedPlayerHeroDataList = heroTrainSectionData.selectedHeroDataList;
 		int heroID = heroTrainSectionData.basePlayerHeroData.heroId;
 
-		heroTexture.SetHeroFullTexture (heroID, withHyakkei: true);
+		heroTexture.SetHeroFullTexture (heroID);
 		// The white mask uses the same hero texture, so its outline matches the hero.
-		whiteMaskTexture.SetHeroFullTexture (heroID, withHyakkei: true);
+		whiteMaskTexture.SetHeroFullTexture (heroID);
 		whiteMaskBaseWidget.alpha = 0;
 	}
 

@@ -190,7 +190,7 @@ public static class UITextureExtension {
 	/// <summary>
 	/// Does not clear first, so the previous caption stays visible until the new one loads.
 	/// </summary>
-	public static void SetTutorialCaptionTexture(this UITexture uiTexture, Niku.Service.TutorialData tutorialData, bool animation = true){
+	public static void SetTutorialCaptionTexture(this UITexture uiTexture, TutorialData tutorialData, bool animation = true){
 		assetBundleManager.GetTutorialCaptionTexture((int)tutorialData.captionTextureCode, (texture) => {
 			uiTexture.SetTexture(texture, animation);
 		});

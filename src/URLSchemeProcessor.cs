@@ -247,6 +247,11 @@ public class URLSchemeProcessor
 		return GetQueryParamValues(urlScheme, "serial_code");
 	}
 
+	public static string GetTransferSessionId(string urlScheme)
+	{
+		return GetQueryParamValues(urlScheme, "transfer_session_id");
+	}
+
 	private static string GetQueryParamValues(string urlScheme, string key)
 	{
 		string result = string.Empty;

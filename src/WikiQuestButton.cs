@@ -77,8 +77,7 @@ public class WikiQuestButton : MonoBehaviour
                                 {
                                     SetWikiButtonProperties(iconAtlas);
                                 });
-                        },
-                        transparentAlert: false);
+                        });
                 }
             });
     }

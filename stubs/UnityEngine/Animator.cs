@@ -8,5 +8,7 @@ namespace UnityEngine
 		public void Play(string stateName) { }
 		public void Play(string stateName, int layer) { }
 		public void Play(string stateName, int layer, float normalizedTime) { }
+		public void SetTime(double time) { }
+		public void Stop() { }
 	}
 }

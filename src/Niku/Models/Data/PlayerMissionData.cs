@@ -124,7 +124,7 @@ namespace Niku.Models.Data
         {
             return missionId;
         }
-        static int GetTermInfoId(MissionType missionType)
+        public static int GetTermInfoId(MissionType missionType)
         {
             //missionTypeのindexが0からのため、 指定に使用するidは missionTypeから 1を引く
             return (int)missionType - 1;

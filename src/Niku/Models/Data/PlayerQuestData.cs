@@ -238,6 +238,17 @@ namespace Niku.Models.Data
             }
             return isShowRestoreButton;
         }
+
+        /// <summary>
+        /// 出現を知らせていない、開放済みのクエスト群を返す
+        /// </summary>
+        public static List<PlayerQuestData> GetNewAppearedQuestList() {
+            return QuestData.GetDataList().ConvertAll(aData => GetDataByQuestId(aData.id)).FindAll(aData => aData.isNeedShowNewAppear && aData.IsOpen());
+        }
+
+        public static bool HasNewApperedQuest() {
+            return GetNewAppearedQuestList().Count > 0;
+        }
     }
 
     [Serializable]

@@ -8,11 +8,11 @@ namespace Niku.Models.Data
 		/// Throws if trials was never set, since foreach cannot walk a null list; an empty list
 		/// returns false.
 		/// </summary>
-		public bool isExistsTrial(Define.TrialID trialType)
+		public bool isExistsTrial(TrialData.Type trialType)
 		{
 			foreach(var id in trials)
 			{
-				if (((Define.TrialID)id) == trialType)
+				if (((TrialData.Type)id) == trialType)
 				{
 					return true;
 				}

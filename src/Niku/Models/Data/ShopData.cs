@@ -20,7 +20,9 @@ namespace Niku.Models.Data {
 		{
 			Normal = 0,
 			BeginnerSet = 1,
-			PremiumSet = 2
+			PremiumSet = 2,
+			// 期間限定キャンペーン: CampaignBannerListItem shows its period
+			Banner = 3
 		}
 
 		public static void SetDataList(List<ShopData> dataList)
