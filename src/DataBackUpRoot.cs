@@ -11,7 +11,7 @@ public class DataBackUpRoot : PageSceneRoot
 	/// <summary>
 	/// Static, so the chosen transfer type outlives this page for the pages that follow.
 	/// </summary>
-	public static TransferType transferType;
+	public static TransferType transferType = TransferType.NONE;
 
 	[SerializeField]
 	protected UILabel textLabel;
@@ -91,9 +91,9 @@ public class DataBackUpRoot : PageSceneRoot
 	public enum TransferType
 	{
 		/// <summary>
-		/// 未選択 (the static field's value until a button sets it; the server's sns_type then starts at 1)
+		/// 未選択 (until a button sets it; Google and Line keep the values PlayerNormalData.SNSTransferType gives them)
 		/// </summary>
-		NONE,
+		NONE = -1,
 		/// <summary>
 		/// Googleアカウント
 		/// </summary>

@@ -99,6 +99,8 @@ public class DataTransferPageScene : PageSceneRoot
         // info. Only after all three does the story resume and the completion window open.
         Niku.Service.SystemServiceGenerated.New().Transfer(transferCode, transferResponse =>
         {
+            ApplicationLogic.instance.sessionId = transferResponse.sessionId;
+            ApplicationLogic.instance.gameToken = transferResponse.gameToken;
             // master、material更新処理を呼び、終了後userinfo更新処理を呼ぶ
             Niku.Service.SystemServiceGenerated.New().MasterAndMaterial(()=>
             {
