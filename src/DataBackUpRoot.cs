@@ -11,7 +11,7 @@ public class DataBackUpRoot : PageSceneRoot
 	/// <summary>
 	/// Static, so the chosen transfer type outlives this page for the pages that follow.
 	/// </summary>
-	public static TransferType transferType;
+	public static TransferType transferType = TransferType.NONE;
 
 	[SerializeField]
 	protected UILabel textLabel;
@@ -90,6 +90,10 @@ public class DataBackUpRoot : PageSceneRoot
 	/// </summary>
 	public enum TransferType
 	{
+		/// <summary>
+		/// 未選択 (until a button sets it; Google and Line keep the values PlayerNormalData.SNSTransferType gives them)
+		/// </summary>
+		NONE = -1,
 		/// <summary>
 		/// Googleアカウント
 		/// </summary>
