@@ -62,7 +62,7 @@ public class AsyncAssetCacheRemover : UnityEngine.MonoBehaviour
 				onProgress.Call(string.Empty, progress, dict.Count);
 			}
 		}
-		yield return UnityEngine.YieldInstructionCache.WaitForFixedUpdate;
+		yield return YieldInstructionCache.WaitForFixedUpdate;
 
 		// Runs only after every request is done, so no bundle is still in use while the cache is
 		// cleared.

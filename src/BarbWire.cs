@@ -245,7 +245,7 @@ public class BarbWire : Rope
     /// Gets the type of the damage.
     /// </summary>
     /// <value>The type of the damage.</value>
-    public override NIKU_ENUMS.EXDMAGE DamageType
+    public NIKU_ENUMS.EXDMAGE DamageType
     {
         get
         {

@@ -715,7 +715,7 @@ public class BattleLogger : MonoBehaviour
 					onFailed.Call();
 				}
 			}
-			, endProcessOnThread : true, shieldLoadingType : ShieldLoadingType.Short, threadPriority : System.Threading.ThreadPriority.Normal
+			, showLoading : true, loadingType : ShieldLoadingType.Short, threadPriority : System.Threading.ThreadPriority.Normal
 			);
     }
 

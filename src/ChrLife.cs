@@ -325,7 +325,7 @@ public class ChrLife : UIPartsBase
   {
     // During the wave-start phase, or when animate is false, the icon is switched instantly with
     // no seal or peel animation.
-    bool isRunningWave = SeqBattle.Instance.G_PhaseSts == SeqBattle.PhaseState.WAVE_START;
+    bool isRunningWave = SeqBattle.Instance.G_PhaseSts == SeqBattle.PHASE_STS.INIT;
 
     if (isRunningWave || !animate)
     {

@@ -518,7 +518,7 @@ public class CoopSession : MultiplayerSession
         }
 
         CoopQuestServiceGenerated.New().CoopQuestStart(questHash: _coopQuestInitResponse.questHash, 
-            validationRoutineAfter: () => isValidSessionState,
+            shouldRetryOnError: () => isValidSessionState,
             onSuccess: (response) => 
             {
                 RaiseEventOptions evOpt = new RaiseEventOptions();

@@ -74,7 +74,7 @@ public class DanmatsuGuillotineBloodEffect : MonoBehaviour
 			}
 			else
 			{
-				t.localPosition = NIKU.RING_CENTER_POS3 + NikuMath.GetAng2Vect(160, (float) NikuMath.GetRandF(360f, 0f));
+				t.localPosition = NIKU.RING_CENTER_POS3 + (Vector3)NikuMath.GetAng2Vect(160, (float) NikuMath.GetRandF(360f, 0f));
 				yield return StartCoroutine(Fade.FloatFade(delegate(float _t)
 						{
 							var scaler = NikuEase.Lerp(0f, 1.0f, _t, NikuEase.EASING.QuadOut);

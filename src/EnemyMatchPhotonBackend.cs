@@ -242,6 +242,23 @@ public partial class EnemyMatchPhotonBackend {
 			HandleMatchingFailed(false, false);
 		});
 	}
+
+	/// <summary>
+	/// Ends this matching and hands back to the page. retry: the failure came from the connection
+	/// or the server and matching may simply be tried again; otherwise no enemy was found and the
+	/// menu says so. forceCancel: the matching is also stopped on the server, as the 301003 path
+	/// does itself, so that a new matching can start.
+	/// </summary>
+	private void HandleMatchingFailed(bool retry, bool forceCancel) {
+		MatchLogger(string.Format("[HandleMatchingFailed] retry: {0}, forceCancel: {1}", retry, forceCancel));
+		StopAllTimers("OnHandleMatchingFailed");
+		UnregisterCallbacks("OnHandleMatchingFailed");
+		if(forceCancel) {
+			ColiseumServiceGenerated.New().ColiseumStop((ColiseumStopResponse response) => { });
+		}
+		pvpSectionData.isEnemyNotFound = !retry;
+		OnMatchingFailed.Call();
+	}
 	#endregion CANCEL
 
 	#region SYNC DECK

@@ -240,7 +240,7 @@ public class FireRope : Rope
     /// Gets the type of the damage.
     /// </summary>
     /// <value>The type of the damage.</value>
-    public override NIKU_ENUMS.EXDMAGE DamageType
+    public NIKU_ENUMS.EXDMAGE DamageType
     {
         get
         {

@@ -57,7 +57,7 @@ public class FourArmDragonFistEffect : MonoBehaviour
 			yield return StartCoroutine(Fade.FloatFade((_t)=>
 			{
 				float scaleY = ValtetecEase.Lerp(0f, 1f, _t, ValtetecEase.EASING.ExpoOut);
-				obj.scaleY = scaleY;
+				obj.transform.localScale = new Vector3(obj.transform.localScale.x, scaleY, obj.transform.localScale.z);
 				obj.alpha = ValtetecEase.Lerp(0f, 1f, _t, ValtetecEase.EASING.ExpoOut);
 			},during,true));
 		}

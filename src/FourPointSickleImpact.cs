@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -69,6 +70,33 @@ public class FourPointSickleImpact : AbstractAnimatedObject
     #endregion
 
     #region Overrides
+
+    /// <summary>
+    /// Plays HitNumber impacts 0.08 s apart, each with its shock wave at its coordinate around
+    /// the parent; the hit effect is given the coordinate itself.
+    /// </summary>
+    protected override IEnumerator AnimateForwardCoroutineImplementation()
+    {
+        firstAnimationSound.Call();
+
+        for ( var i = 0; i < HitNumber; i++ )
+        {
+            var hitSpot = shuffledCoordinates[i];
+            var relativePos = GetRelativePosition( hitSpot );
+
+            hitEffectAction.Call( hitSpot );
+
+            hitImpactList[i].transform.localPosition = relativePos;
+            hitImpactList[i].transform.localScale = Vector3.one * HitImpactScale;
+            hitImpactList[i].transform.localRotation = Quaternion.Euler( 0f, 0f, angleHitEffect );
+            shockWaveList[i].transform.localPosition = relativePos;
+
+            hitImpactList[i].AnimateForward();
+            shockWaveList[i].AnimateForward();
+
+            yield return this.WaitForFixedSeconds( DelayBetweenImpact );
+        }
+    }
 
     protected override void ResetForward()
     {

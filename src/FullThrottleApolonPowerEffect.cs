@@ -289,7 +289,7 @@ public class FullThrottleApolonPowerEffect : MonoBehaviour
         // a fixed 0.45 s.
         fallContainerList.ForEach(aFallContainer => 
         {
-            aCorList.Add(StartCoroutine(aFallContainer.StartFallAnimation()));
+            aCorList.Add(StartCoroutine(aFallContainer.StartFallAnimation(execInfo)));
         });
 
         yield return YieldInstructionCache.WaitForFixedUpdate;

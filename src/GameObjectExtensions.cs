@@ -65,4 +65,12 @@ public static class GameObjectExtensions
 	{
 		return thisValue.gameObject.GetParent();
 	}
+
+	/// <summary>
+	/// The GameObject of the child at the index under the object's transform.
+	/// </summary>
+	public static GameObject GetChild(this GameObject thisValue, int index)
+	{
+		return thisValue.transform.GetChild(index).gameObject;
+	}
 }

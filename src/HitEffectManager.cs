@@ -464,7 +464,7 @@ public class HitEffectManager : MonoBehaviour
 	/// Returns the list index of the effect it started, or -1 when no object is free. Calls made
 	/// before initialization always return -1 because the list is empty.
 	/// </summary>
-	public int SetHitEffectPos( HIT_TYPE_STS _type, float _dx, float _dy, float _wait
+	public int SetHitEffectPos( HIT_TYPE_STS _type, float _dx, float _dy, float _wait = 0.0f
 		, float _rotZ = 0
 		, float _rotY = 0
 		, float _scaleX = 1.0f

@@ -18,7 +18,7 @@ public class ModeJoinContextController : MonoBehaviour {
 		while(roomList.Count != roomCount) {
 			rebuildFlag = true;
 			if(roomCount > roomList.Count) {
-				var param = new ListItemParam(value: null, onTapped: OnSelectRoom);
+				var param = new ListItemParam(itemValue: null, onSelect: OnSelectRoom);
 				roomList.Add<RoomItem>(param);
 			} else if(roomCount < roomList.Count) {
 			}

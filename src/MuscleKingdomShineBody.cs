@@ -28,9 +28,9 @@ public class MuscleKingdomShineBody : BaseScript
 	public void ChrImageSet(ChrBall _chrball, string _DictName)
 	{
 		//モデルセット
-		this.headChanger.Init(_chrball.headSprite,  ChangeShader, _DictName, (int)AffineTransform.GX4UvTypes.PosXY_UvXY);
+		this.headChanger.Init(_chrball.headSprite,  ChangeShader, _DictName, 2);
 		// Head and body share the shader and atlas so they render alike.
-		this.bodyChanger.Init(_chrball.bodySprite, ChangeShader, _DictName, (int)AffineTransform.GX4UvTypes.PosXY_UvXY);
+		this.bodyChanger.Init(_chrball.bodySprite, ChangeShader, _DictName, 2);
 	}
 
 	//首のみの回転

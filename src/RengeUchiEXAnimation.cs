@@ -51,6 +51,26 @@ public partial class RengeUchiEXAnimation : MonoBehaviour
     }
 
     /// <summary>
+    /// Every fist drops in turn, spaced FistWidth apart across the centre and alternately half a
+    /// FistHeight above and below it; the first hitCount fists hit. Ends when the last fist is gone.
+    /// </summary>
+    IEnumerator PlayAnimation(int hitCount, float radius, float effectScale, Action callBack, float duration)
+    {
+        FistTarget = new List<Vector2>();
+        var fistCoList = new List<Coroutine>();
+        for (int i = 0; i < FistObject.Count; i++)
+        {
+            FistTarget.Add(new Vector2((i - (FistObject.Count - 1) / 2f) * FistWidth, (i % 2 - 0.5f) * FistHeight));
+            fistCoList.Add(StartCoroutine(AnimateFist(FistObject[i], radius, effectScale, FistTarget[i], duration, i < hitCount, callBack)));
+            yield return this.WaitForFixedSeconds(duration / FistObject.Count);
+        }
+        foreach (var fistCo in fistCoList)
+        {
+            yield return fistCo;
+        }
+    }
+
+    /// <summary>
     /// 持っている拳をフェードインし、所定の位置に飛ばす
     /// </summary>
     IEnumerator AnimateFist(Transform animationTarget, float radius, float effectScale, Vector2 impactPoint, float duration, bool isApplyHit, Action callback)

@@ -23,5 +23,14 @@ public abstract class Rope
         get ; 
         protected set;
     }
-	
+
+	/// <summary>
+	/// The damage the rope deals on a bounce, as given to the rope's constructor.
+	/// </summary>
+	public int DamagePoint { get; private set; }
+
+	protected void SetDamagePoint(int damagePoint)
+	{
+		DamagePoint = damagePoint;
+	}
 }

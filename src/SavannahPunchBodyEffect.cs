@@ -114,7 +114,7 @@ public class SavannahPunchBodyEffect : Beltelio.Scene.BaseScript
 			if (curWaitFrame[i]-- <= 0)
 			{
 				// 位置
-				afterImage[i].localPosition = _userStatus.nowpos + _userStatus.chrBall.GetOffsetPos();
+				afterImage[i].localPosition = _userStatus.nowpos + (Vector3)_userStatus.chrBall.GetOffsetPos();
 				// 角度
 				afterImage[i].localRotation = Quaternion.AngleAxis(_userStatus.chrBall.GetOffsetRotZ(), Vector3.forward);
 				// スケール
@@ -133,7 +133,7 @@ public class SavannahPunchBodyEffect : Beltelio.Scene.BaseScript
 		{
 			_t.gameObject.SetActive(true);
 			// 座標
-			_t.localPosition = _userStatus.nowpos + _userStatus.chrBall.GetOffsetPos();
+			_t.localPosition = _userStatus.nowpos + (Vector3)_userStatus.chrBall.GetOffsetPos();
 			// 角度
 			_t.localRotation = Quaternion.AngleAxis(_userStatus.chrBall.GetOffsetRotZ(), Vector3.forward);
 			// スケール

@@ -528,4 +528,9 @@ public partial class SeqBattle : UIBase
 	{
 		StartCoroutine(_PhaseSP_RIVOLVER());
 	}
+
+	public void PhaseSP_IronGlove()
+	{
+		StartCoroutine(_PhaseSP_IronGlove());
+	}
 }

@@ -71,6 +71,23 @@ public partial class SixDemonKnightManager : BaseScript
         return StartCoroutine(Show_Inner(_showTime));
     }
 
+    IEnumerator Show_Inner(float _showTime)
+    {
+        yield return YieldInstructionCache.WaitForFixedUpdate;
+
+        // Every paired sword fades in at once in its stay pose; this ends when the last has shown.
+        var appearList = new List<Coroutine>();
+        foreach (var _dk in dkDict)
+        {
+            _dk.Value.SwitchToStayPose();
+            appearList.Add(_dk.Value.Appear(_showTime));
+        }
+        foreach (var _co in appearList)
+        {
+            yield return _co;
+        }
+    }
+
     public Coroutine Attack()
     {
         return StartCoroutine(Attack_Inner());

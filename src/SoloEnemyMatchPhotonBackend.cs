@@ -264,6 +264,30 @@ public partial class SoloEnemyMatchPhotonBackend
 		}
 	}
 
+	/// <summary>
+	/// Ends this matching and hands back to the page. retry: the failure came from the connection
+	/// or the server and matching may simply be tried again; otherwise no enemy was found and the
+	/// menu says so. forceCancel: the matching is also stopped on the server, as the 301003 path
+	/// does itself, so that a new matching can start.
+	/// </summary>
+	private void HandleMatchingFailed(bool retry, bool forceCancel)
+	{
+		MatchLogger($"[HandleMatchingFailed] retry: {retry}, forceCancel: {forceCancel}");
+
+		StopRetryTimer(info: "OnHandleMatchingFailed");
+
+		UnregisterCallbacks(info: "OnHandleMatchingFailed");
+
+		if(forceCancel)
+		{
+			ColiseumServiceGenerated.New().ColiseumStop(_ => { });
+		}
+
+		pvpSectionData.isEnemyNotFound = !retry;
+
+		OnMatchingFailed.Call();
+	}
+
 	private void MatchLogger(string log)
 	{
 		CustomLogger.CompleteLog($"RETRY:{retryCount} - {log}", "PVPSOLO", "g");

@@ -900,10 +900,10 @@ public class StageObject : MonoBehaviour
 		// Each Read is passed the current value as the expected one. A mismatch is logged as a
 		// possible desync, not a confirmed one. The read order must match the write order in
 		// SaveState.
-		readOnlyData.Read(ref _NowCapsuleBattleNum, _NowCapsuleBattleNum, (string assertFailLog) => { BattleLogger.LogException(string.Format("Desynchronized StageObject.NowCapsuleBattleNum: {0}", assertFailLog), confirmedDesynchronized: false); });
-		readOnlyData.Read(ref _NowCapsuleNonBattleNum, _NowCapsuleNonBattleNum, (string assertFailLog) => { BattleLogger.LogException(string.Format("Desynchronized StageObject.NowCapsuleNonBattleNum: {0}", assertFailLog), confirmedDesynchronized: false); });
-		readOnlyData.Read(ref _NowAwakeNum, _NowAwakeNum, (string assertFailLog) => { BattleLogger.LogException(string.Format("Desynchronized StageObject.NowAwakeNum: {0}", assertFailLog), confirmedDesynchronized: false); });
-		readOnlyData.Read(ref _NowMoneyNum, _NowMoneyNum, (string assertFailLog) => { BattleLogger.LogException(string.Format("Desynchronized StageObject.NowMoneyNum: {0}", assertFailLog), confirmedDesynchronized: false); });
+		readOnlyData.Read(ref _NowCapsuleBattleNum, _NowCapsuleBattleNum, (string assertFailLog) => { BattleLogger.LogException(string.Format("Desynchronized StageObject.NowCapsuleBattleNum: {0}", assertFailLog)); });
+		readOnlyData.Read(ref _NowCapsuleNonBattleNum, _NowCapsuleNonBattleNum, (string assertFailLog) => { BattleLogger.LogException(string.Format("Desynchronized StageObject.NowCapsuleNonBattleNum: {0}", assertFailLog)); });
+		readOnlyData.Read(ref _NowAwakeNum, _NowAwakeNum, (string assertFailLog) => { BattleLogger.LogException(string.Format("Desynchronized StageObject.NowAwakeNum: {0}", assertFailLog)); });
+		readOnlyData.Read(ref _NowMoneyNum, _NowMoneyNum, (string assertFailLog) => { BattleLogger.LogException(string.Format("Desynchronized StageObject.NowMoneyNum: {0}", assertFailLog)); });
 
 		// Redraws the counters from the values just read. In PvP these calls return early, so only
 		// the static counts change.

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using At.Pkgs.Extensions;
 using Niku.Models.Data;
 using Niku.Models.Data.Response;
 using Niku.Service;

@@ -463,7 +463,7 @@ public class TagMatchPhotonBackend
                 TagLogger(String.Format("JoinOrCreatePVPSession Service : Failed"));
 
                 SystemMessageManager.OpenDialog(Localization.Get("connection_error_title"), Localization.Get("connection_error_message"),
-                    new SystemMessageWindow.Button.Params("OK"));
+                    new Button.Params("OK"));
             }
         });
     }

@@ -142,7 +142,7 @@ public static class UITextureExtension {
 		});
 	}
 
-	public static void SetBattleItemIconTextures(this UITexture uiTexture, Niku.Models.Data.BattleItemType battleItemType, bool animation = true) {
+	public static void SetBattleItemIconTextures(this UITexture uiTexture, BattleItemType battleItemType, bool animation = true) {
 		// No icon is shown while the item has no current open image data; the old texture is then
 		// left as it was.
 		var openBattleItemData = Niku.Models.Data.BattleItemImageData.GetCurrentOpenBattleItemData(battleItemType);
@@ -190,7 +190,7 @@ public static class UITextureExtension {
 	/// <summary>
 	/// Does not clear first, so the previous caption stays visible until the new one loads.
 	/// </summary>
-	public static void SetTutorialCaptionTexture(this UITexture uiTexture, Niku.Service.TutorialData tutorialData, bool animation = true){
+	public static void SetTutorialCaptionTexture(this UITexture uiTexture, TutorialData tutorialData, bool animation = true){
 		assetBundleManager.GetTutorialCaptionTexture((int)tutorialData.captionTextureCode, (texture) => {
 			uiTexture.SetTexture(texture, animation);
 		});

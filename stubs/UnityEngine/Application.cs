@@ -85,6 +85,12 @@ namespace UnityEngine
 		public static int streamedBytes { get { return 0; } }
 		public static bool webSecurityEnabled { get { return false; } }
 		public static string webSecurityHostUrl { get { return ""; } }
+
+		/// <summary>Nothing is drawn, so the shot is a blank image of the screen's size, written under persistentDataPath.</summary>
+		public static void CaptureScreenshot(string filename)
+		{
+			File.WriteAllBytes(Path.Combine(persistentDataPath, filename), new Texture2D(Screen.width, Screen.height).EncodeToPNG());
+		}
 	}
 
 	public enum RuntimePlatform

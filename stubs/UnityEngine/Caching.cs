@@ -8,5 +8,6 @@ namespace UnityEngine
 		public static int expirationDelay { get; set; } = 150 * 24 * 3600;
 		public static bool CleanCache() { return true; }
 		public static bool IsVersionCached(string url, int version) { return false; }
+		public static bool IsVersionCached(string url, Hash128 hash) { return false; }
 	}
 }

@@ -38,7 +38,11 @@ namespace UnityEngine
 				foreach (var pair in headers)
 				{
 					if (!message.Headers.TryAddWithoutValidation(pair.Key, pair.Value) && message.Content != null)
+					{
+						// A content header given here replaces the form's own, such as Content-Type.
+						message.Content.Headers.Remove(pair.Key);
 						message.Content.Headers.TryAddWithoutValidation(pair.Key, pair.Value);
+					}
 				}
 			}
 			task = Send(message);
@@ -107,6 +111,29 @@ namespace UnityEngine
 			{
 				if (!isDone || _error != null) return null;
 				return _assetBundle ?? (_assetBundle = new AssetBundle { name = url });
+			}
+		}
+
+		/// <summary>Nothing is cached (see Caching), so this downloads every time.</summary>
+		public static WWW LoadFromCacheOrDownload(string url, Hash128 hash, uint crc = 0)
+		{
+			return new WWW(url);
+		}
+
+		Texture2D _texture;
+
+		/// <summary>The downloaded image (PNG, see Texture2D.LoadImage); data it can't read leaves a blank 2×2 texture.</summary>
+		public Texture2D texture
+		{
+			get
+			{
+				if (!isDone) return null;
+				if (_texture == null)
+				{
+					_texture = new Texture2D(2, 2);
+					_texture.LoadImage(_bytes);
+				}
+				return _texture;
 			}
 		}
 	}

@@ -48,6 +48,7 @@ namespace Niku.Models.Data
             AbyssGuardian,                //奈落の番人
             Block,                        //ブロック
             PopEnemyGimmick,               //敵出現ギミック
+            PanishmentHPRecovery,          //お仕置き棒_HP回復
             /// <summary>
             /// Cnt is one past the last value in the 1001 range. It does not count all the entries.
             /// </summary>
