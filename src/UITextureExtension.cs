@@ -142,7 +142,7 @@ public static class UITextureExtension {
 		});
 	}
 
-	public static void SetBattleItemIconTextures(this UITexture uiTexture, Niku.Models.Data.BattleItemType battleItemType, bool animation = true) {
+	public static void SetBattleItemIconTextures(this UITexture uiTexture, BattleItemType battleItemType, bool animation = true) {
 		// No icon is shown while the item has no current open image data; the old texture is then
 		// left as it was.
 		var openBattleItemData = Niku.Models.Data.BattleItemImageData.GetCurrentOpenBattleItemData(battleItemType);
