@@ -353,6 +353,24 @@ public class BulletManager : MonoBehaviour
 		return false;
 	}
 	/// <summary>
+	/// 弾の情報 by bullet id: Now is where the bullet is now, as GetBulletPos gives it.
+	/// </summary>
+	public struct BulletPosInfo
+	{
+		public Vector3 Now;
+	}
+
+	public class BulletInfoTable
+	{
+		public BulletPosInfo this[int _id]
+		{
+			get { return new BulletPosInfo { Now = GetBulletPos(_id) }; }
+		}
+	}
+
+	public static readonly BulletInfoTable bulletInfo = new BulletInfoTable();
+
+	/// <summary>
 	/// 位置取得
 	/// </summary>
 	public static Vector2 GetBulletPos(int _id)

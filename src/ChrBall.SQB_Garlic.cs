@@ -121,7 +121,7 @@ public partial class ChrBall : UIPartsBase
 		// Every bullet gets the same facing, so moveAngle ends up as the caster's forward angle.
 		foreach (var bulletID in _execInfo.BulletIdSet) {
 			// 矢印の向きを正面に
-			BulletManager.SetBulletDegree(bulletID, (float)ChrBall_dash.ArrowAngleTable[_execInfo.myStatus.muki]);
+			BulletManager.SetBulletRot(bulletID, (float)ChrBall_dash.ArrowAngleTable[_execInfo.myStatus.muki]);
 			// 飛んでいく方向
 			moveAngle = ChrBall_dash.ArrowAngleTable[_execInfo.myStatus.muki];
 		}

@@ -3375,21 +3375,50 @@ public int X_ID
     }
 }
 
-/// <summary>The display direction (dispdir) as its number.</summary>
-public int chrDir
+/// <summary>
+/// The ring row the character stands in, 0 to 2 from the top (NikuMath.PostoAreaNumY), beside
+/// X_ID's column.
+/// </summary>
+public int rankGrp
+{
+    get
+    {
+        return Mathf.Clamp(NikuMath.PostoAreaNumY(this.nowpos.y), (int)NIKU_ENUMS.AREA_NUMBER.U, (int)NIKU_ENUMS.AREA_NUMBER.D);
+    }
+}
+
+/// <summary>向き: the display direction as its index 0 to 7 (NIKU_ENUMS.DISPDIR, counter-clockwise from right).</summary>
+public int muki
 {
     get
     {
         return (int)this.dispdir;
     }
+}
+
+/// <summary>The display direction (dispdir), as ChrBall.ChgChrDir takes it.</summary>
+public NIKU_ENUMS.DISPDIR chrDir
+{
+    get
+    {
+        return this.dispdir;
+    }
     set
     {
-        this.dispdir = (NIKU_ENUMS.DISPDIR)value;
+        this.dispdir = value;
     }
 }
 
 /// <summary>The ball is round, so its width and its size for turning offsets equal sizeH.</summary>
 public float sizeW
+{
+    get
+    {
+        return this.sizeH;
+    }
+}
+
+public float sizeV
 {
     get
     {
@@ -3435,6 +3464,29 @@ public bool isReverseDisp
 public bool isEnemyTargetChr(ChrStatus _target)
 {
     return _target.chrid != this.chrid && _target.team != this.team && _target.isEnemyAlive;
+}
+
+/// <summary>
+/// A special move has knocked out a second body of the character (分身) that is still on the ring;
+/// it is busy while it still slides.
+/// </summary>
+public bool isBodySpwan { get; set; }
+
+public bool isBodySpwanBusy
+{
+    get
+    {
+        return this.isBodySpwan && this.getMoveSpd() > 0.0;
+    }
+}
+
+/// <summary>
+/// Drops the draw-priority bits (HIGHPRI, SPPRI, EXPRI, NONPRI), so the ring sorts the character
+/// by its place again.
+/// </summary>
+public void ClearSortik()
+{
+    this.clrStatusFlag(CHR_USESTS_HIGHPRI | CHR_USESTS_SPPRI | CHR_USESTS_EXPRI | CHR_USESTS_NONPRI);
 }
 
 /// <summary>Set by the special moves when the character can be targeted again, and cleared while it attacks.</summary>

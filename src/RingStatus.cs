@@ -39,6 +39,15 @@ public class RingStatus : ISerializableState
 		// 列ごとの固定X座標: the centres of the ring's three columns (NikuMath.PostoAreaNumX, 200
 		// wide from x -300), indexed by ChrStatus.X_ID - 1.
 		public readonly float[] G_FIXED_X_POS = { -200f, 0f, 200f };
+
+		// キャラ無し: the id GetTargetChr gives back when there is no character.
+		public const int NONE = -1;
+
+		// ドラゴンスープレックス: how many characters the dash caught, and the direction and speed
+		// of the dash, which GetTargetChr searches along.
+		public int dragonSuplexcarryCount;
+		public double hitCharaMoveDir;
+		public double hitCharaMoveSpd;
 	
 		/////////////////////////////////////////////////
 		// メンバ
@@ -922,6 +931,42 @@ public class RingStatus : ISerializableState
 		#endregion
 	
 		#region 状態
+		/// <summary>
+		/// A character taken out of the ring by a special move: the ring's hits pass through it
+		/// (CHR_USESTS_XTHROUGH) until ChrTypeRingIn puts it back.
+		/// </summary>
+		public void ChrTypeRingOut (int _id)
+		{
+				ChrList [_id].setStatusFlag (ChrStatus.CHR_USESTS_XTHROUGH);
+		}
+
+		public void ChrTypeRingIn (int _id)
+		{
+				ChrList [_id].clrStatusFlag (ChrStatus.CHR_USESTS_XTHROUGH);
+		}
+
+		/// <summary>
+		/// 移動方向から対象を探す: of the opponents of _team still in the fight, those ahead of _pos
+		/// along hitCharaMoveDir come first, nearest first, then those behind. The first is _rcvId;
+		/// when the dash caught two (dragonSuplexcarryCount) the second is _subId, else NONE.
+		/// _rankGrp is the attacker's ring row (ChrStatus.rankGrp); every row is searched.
+		/// </summary>
+		public void GetTargetChr (int _chrid, NIKU_ENUMS.BTL_TEAM _team, int _rankGrp, Vector3 _pos, out int _rcvId, out int _subId)
+		{
+				Vector2 dir = NikuMath.GetAng2Vect (1.0, hitCharaMoveDir);
+				List<ChrStatus> found = ChrList.FindAll (chr => chr.chrid != _chrid && chr.team != _team && chr.isEnemyAlive);
+				found.Sort ((a, b) => {
+						bool aheadA = Vector2.Dot (dir, (Vector2)(a.nowpos - _pos)) >= 0f;
+						bool aheadB = Vector2.Dot (dir, (Vector2)(b.nowpos - _pos)) >= 0f;
+						if (aheadA != aheadB) {
+								return aheadA ? -1 : 1;
+						}
+						return Vector2.Distance (a.nowpos, _pos).CompareTo (Vector2.Distance (b.nowpos, _pos));
+				});
+				_rcvId = (found.Count > 0) ? found [0].chrid : NONE;
+				_subId = (dragonSuplexcarryCount >= 2 && found.Count > 1) ? found [1].chrid : NONE;
+		}
+
 		/// <summary>
 		/// ターン状態取得
 		/// </summary>

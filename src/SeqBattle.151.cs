@@ -590,7 +590,7 @@ public partial class SeqBattle : UIBase
             G_ChrBall[defid].SetCommonJump((Vector2)G_Ring.ChrList[defid].nowpos, new Vector2(G_Ring.G_FIXED_X_POS[G_Ring.ChrList[defid].X_ID - 1] - 350, -30), 200, 4);
         }
         
-        int chrDrect = G_Ring.ChrList[atkid].chrDir;
+        int chrDrect = (int)G_Ring.ChrList[atkid].chrDir;
 
         // The target starts rotated -90 and lifted 70 times its scale, then rights itself over 0.4
         // s. This coroutine is not awaited.

@@ -169,6 +169,10 @@ namespace Niku.Models.Data {
             HurricaneBomberSub = 144,
             DoubleSpearDressMain = 145,
             DoubleSpearDressSub = 146,
+            // The finishing blow's star and heart variants (SeqBattleSkillFinishing); no tag special
+            // of the master data has these types yet.
+            IMAGINE = 147,
+            AIROU = 148,
         }
 
 		public Type tagSpecialType
