@@ -474,7 +474,7 @@ public partial class SeqBattle : UIBase
                 _ball => 
                     StartCoroutine(_ball.ChargeToPos((Vector2)_ball.GetPos() + Vector2.up * 1000, 0.25f))).ToList();
 
-        yield return StartCoroutine(MonoBehaviourExtensions.WaitForCoroutineGroup(this, co));
+        yield return MonoBehaviourExtensions.WaitForCoroutineGroup(this, co);
     }
     void AridangoRingFallAction(ChrBall _Ball)
     {
