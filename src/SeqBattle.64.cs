@@ -646,9 +646,6 @@ public partial class SeqBattle : UIBase
 	private IEnumerator MuscleMillenniumKaiRcvReturnJump(MuscleMillenniumKaiInfo _sklInfo)
 	{
 		yield return YieldInstructionCache.WaitForFixedUpdate;
-		//ぶっ飛ばされた敵２BODY Spawnする。
-
-		G_Ring.ChrList[_sklInfo.rcvId].isBodySpwan = true;
 
 		var addPos = _sklInfo.ringLeftFlg ? (Vector2.left * G_Ring.ChrList[_sklInfo.rcvId].sizeH) : (Vector2.right * G_Ring.ChrList[_sklInfo.rcvId].sizeH);
 		var backPos = G_Ring.ChrList[_sklInfo.rcvId].nowpos + (Vector3)addPos;
@@ -656,19 +653,10 @@ public partial class SeqBattle : UIBase
 		// 壁から跳ね返る
 		G_ChrBall[_sklInfo.rcvId].SetCommonJumpTurnTo((Vector2)backPos, 80.0f, 5.0f);
 
-		// Waits first for the jump, then for the body spawn to be idle, before the rcv fighter
-		// leaves the ring.
+		// Waits for the jump before the rcv fighter leaves the ring.
 		yield return StartCoroutine(G_ChrBall[_sklInfo.rcvId].WaitForConfReady());
 
-		while (G_Ring.ChrList[_sklInfo.rcvId].isBodySpwanBusy)
-		{
-			yield return YieldInstructionCache.WaitForFixedUpdate;
-		}
-
-		//１BODY退場
-		G_Ring.ChrList[_sklInfo.rcvId].ClearSortik();
 		G_Ring.ChrTypeRingOut(_sklInfo.rcvId);
-		G_Ring.ChrList[_sklInfo.rcvId].isBodySpwan = false;
 
 		G_ChrBall[_sklInfo.rcvId].SetOffsetPos(_sklInfo.rcvBall.GetOffsetPos());
 		G_ChrBall[_sklInfo.rcvId].SetPos(_sklInfo.rcvBall.GetPos());
