@@ -18,13 +18,6 @@ public class BoundEffect : MonoBehaviour
 		public const double NORMAL = 5.0;
 		public const double HAGESHII2 = 10.0;
 	}
-
-	// 揺れと一緒に出す画面効果
-	public enum EffectType
-	{
-		NONE = 0,
-		WHITEOUT,	// 白フラッシュ
-	}
 	private const float GUL_WAIT2 = 0.033333335f;
 
 

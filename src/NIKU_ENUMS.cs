@@ -593,12 +593,6 @@ public class NIKU_ENUMS
         MIRROR,                 // 左右反転
     }
 
-    // キャラ制御ID
-    public enum CHRCTRL_ID : int
-    {
-        SKILL = 0,              // スキル演出中
-    }
-
     // スキルの種類
     public enum SKILLTYPE : int
     {

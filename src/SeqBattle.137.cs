@@ -793,7 +793,7 @@ public partial class SeqBattle : UIBase
         }, 0.4f, false));
 
         // The whiteout bound lasts DEVIL_WAIT_TIME, which is the same wait that ends this stage.
-        G_BoundEffect.SetBoundEx(150.0d, DEVIL_WAIT_TIME, false, BoundEffect.EffectType.WHITEOUT);
+        G_BoundEffect.SetBoundEx(150.0d, DEVIL_WAIT_TIME, false);
         // hit
 
         _SetSkillHitEffect(
