@@ -77,7 +77,7 @@ public class ChrStatus : ISerializableState, IHasAbility
     public const ulong CHR_USESTS_REBIRTH = 1UL << 48;            // 復活中
     public const ulong CHR_USESTS_SP_JUMP = 1UL << 49;            // 必殺技でジャンプ中
     public const ulong CHR_USESTS_NOCONF = 1UL << 50;             // 演出中で状態遷移しない
-    public const ulong CHR_USESTS_SP_HOLD = 1UL << 51;            // 必殺技で捕まれている
+    public const ulong CHR_USESTS_SP_HOLD = 1UL << 51;            // 必殺技で組み合っている (held by or holding in a special move)
     public const ulong CHR_USESTS_INVINCIBLE = 1UL << 52;         // 無敵
     public const ulong CHR_USESTS_OMNI_INVALID = 1UL << 53;       // 全方位無効
     public const ulong CHR_USESTS_THROWN = 1UL << 54;             // 投げられ中
@@ -90,7 +90,7 @@ public class ChrStatus : ISerializableState, IHasAbility
     public const ulong CHR_USESTS_NOT_LOCK = 1UL << 61;           // 手動で動かす
     public const ulong CHR_USESTS_LINKSP_INEFFECTIVE = 1UL << 62; // リンクスペシャル効果なし
     public const ulong CHR_USESTS_SPHURRIKEN = 1UL << 63;         // ハリケーンミキサー適応中
-    public const ulong KANSEI_SHOCK = CHR_USESTS_SP_HOLD;          // 必殺技で捕まれている間
+    public const ulong KANSEI_SHOCK = CHR_USESTS_SP_HOLD;          // 必殺技で組み合っている間
 
     // The flag names of the special moves, each pointing at the bit above that holds the state.
     public static class STATUSFLAG

@@ -681,12 +681,12 @@ public class NIKU_ENUMS
     {
         public const ulong IS_INVINCIBLE = ChrStatus.CHR_USESTS_INVINCIBLE;
         public const ulong IS_OMNIDIRECTIONAL_INVALIDATION = ChrStatus.CHR_USESTS_OMNI_INVALID;
-        public const ulong SKLSTART = ChrStatus.CHR_USESTS_SKILL;
+        public const ulong SKLSTART = ChrStatus.CHR_USESTS_EXPRI;
     }
 
     public static class CHR_STATUS_FLAG
     {
-        public const ulong SKILL_MOTION = ChrStatus.CHR_USESTS_SKILL;
+        public const ulong SKILL_MOTION = ChrStatus.CHR_USESTS_SP_HOLD;
         public const ulong LASTCOMMAND_DEAD = ChrStatus.CHR_USESTS_DOWNDEAD;
         public const ulong SP_ATTR_FLAG_4 = ChrStatus.CHR_USESTS_EXPRI;
         public const ulong CHR_HIDE_DAMAGE_GAUGE = ChrStatus.CHR_USESTS_HIDE_LIFEGAUGE;
@@ -708,7 +708,7 @@ public class NIKU_ENUMS
     public static class CHR_STA_FLAG
     {
         public const ulong ROBIN_MEMO = ChrStatus.CHR_USESTS_SP_HOLD;
-        public const ulong ATTACKER = ChrStatus.CHR_USESTS_EXPRI;
+        public const ulong ATTACKER = ChrStatus.CHR_USESTS_NONPRI;
         public const ulong VICTIM = ChrStatus.CHR_USESTS_EXPRI;
     }
 
