@@ -694,24 +694,23 @@ public partial class SeqBattle : UIBase
         {
             G_KKDFlg = true;
             this.G_ChrInfo[0].Taunt.StartKKDCutin();
-            // The flashing background runs only on non-Android devices; the wait times follow the
-            // current frame timing.
-            if( PlayerAppController.Instance.GetPlayerSystemData().AndroidFlg == false )
+            // The background behind the fighters flashes only on non-Android devices.
+            if( Application.platform != RuntimePlatform.Android )
             {
-                WaitForSeconds kkdBgWaitTime = new WaitForSeconds(FrameTiming.GetNowFrameTime(0.15f));
-                this.G_KKDBg.HideEffect();
+                WaitForSeconds kkdBgWaitTime = new WaitForSeconds(0.15f);
+                SetSpFilterOFF();
                 yield return kkdBgWaitTime;
                 
-                this.G_KKDBg.ShowEffect(true);
+                SetSpFilterON(true);
                 yield return kkdBgWaitTime;
 
-                this.G_KKDBg.HideEffect();
+                SetSpFilterOFF();
                 yield return kkdBgWaitTime;
 
-                this.G_KKDBg.ShowEffect(true);
+                SetSpFilterON(true);
                 yield return kkdBgWaitTime;
 
-                this.G_KKDBg.HideEffect();
+                SetSpFilterOFF();
                 yield return kkdBgWaitTime;
             }
             
@@ -720,17 +719,15 @@ public partial class SeqBattle : UIBase
                 yield return YieldInstructionCache.WaitForFixedUpdate;
             }
             
-            this.G_KKDBg.HideEffect();
+            SetSpFilterOFF();
             
             while (this.G_ChrInfo[0].Taunt.chkKKDFlag())
             {
                 yield return YieldInstructionCache.WaitForFixedUpdate;
             }
-            this.EndKKDEvent(true);
-            yield break;
+            // The KKD event ends with its flag, which lets the continue sync go on.
+            G_KKDFlg = false;
         }
-        
-        yield return StartCoroutine(base.StartDamarankaSuguruBiku());
     }
 
     void _HpBarDisp(bool _restoreF = false)
