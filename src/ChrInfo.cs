@@ -754,5 +754,61 @@ public class ChrInfo
 		}
 	}
 
+	/// <summary>
+	/// 火事場のクソ力の演出 on the player's first icon in co-op (SeqBattle.StartDamarankaSuguruBiku):
+	/// the icon shows the KKD mark with its glow while the cut-in plays, as long as the five 0.15 s
+	/// background flashes that run beside it; the event's flag stays up KKD_HOLD_TIME longer, then
+	/// the mark goes.
+	/// </summary>
+	public class TauntCutin
+	{
+		private const float KKD_CUTIN_TIME = 0.75f;
+		private const float KKD_HOLD_TIME = 0.5f;
 
+		private readonly ChrInfo G_Owner;
+		private bool G_AnimeEnd = true;
+		private bool G_KKDFlag;
+
+		public TauntCutin(ChrInfo _owner)
+		{
+			G_Owner = _owner;
+		}
+
+		public void StartKKDCutin()
+		{
+			G_KKDFlag = true;
+			G_AnimeEnd = false;
+			G_Owner.StartCoroutine(_KKDCutin());
+		}
+
+		public bool chkKKDCutinAnime()
+		{
+			return G_AnimeEnd;
+		}
+
+		public bool chkKKDFlag()
+		{
+			return G_KKDFlag;
+		}
+
+		private IEnumerator _KKDCutin()
+		{
+			G_Owner.OKSprite.spriteName = "icn_KKD";
+			G_Owner.OKSprite.enabled = true;
+			G_Owner.HissatsuGlowObj.SetActive(true);
+			yield return new WaitForSeconds(KKD_CUTIN_TIME);
+			G_AnimeEnd = true;
+			yield return new WaitForSeconds(KKD_HOLD_TIME);
+			G_Owner.OKSprite.enabled = false;
+			G_Owner.HissatsuGlowObj.SetActive(false);
+			G_KKDFlag = false;
+		}
+	}
+
+	private TauntCutin G_Taunt;
+
+	public TauntCutin Taunt
+	{
+		get { return G_Taunt ?? (G_Taunt = new TauntCutin(this)); }
+	}
 }

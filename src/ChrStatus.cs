@@ -3466,29 +3466,6 @@ public bool isEnemyTargetChr(ChrStatus _target)
     return _target.chrid != this.chrid && _target.team != this.team && _target.isEnemyAlive;
 }
 
-/// <summary>
-/// A special move has knocked out a second body of the character (分身) that is still on the ring;
-/// it is busy while it still slides.
-/// </summary>
-public bool isBodySpwan { get; set; }
-
-public bool isBodySpwanBusy
-{
-    get
-    {
-        return this.isBodySpwan && this.getMoveSpd() > 0.0;
-    }
-}
-
-/// <summary>
-/// Drops the draw-priority bits (HIGHPRI, SPPRI, EXPRI, NONPRI), so the ring sorts the character
-/// by its place again.
-/// </summary>
-public void ClearSortik()
-{
-    this.clrStatusFlag(CHR_USESTS_HIGHPRI | CHR_USESTS_SPPRI | CHR_USESTS_EXPRI | CHR_USESTS_NONPRI);
-}
-
 /// <summary>Set by the special moves when the character can be targeted again, and cleared while it attacks.</summary>
 public bool isTarget { get; set; }
 
