@@ -674,7 +674,7 @@ public partial class SeqBattle : UIBase
 			float stAngle = _sklInfo.rcvBall.GetOffsetRotZ();
 			Vector2 edPos = _sklInfo.rcvPos;
 			_sklInfo.rcvBall.SetCommonJumpTurn(_sklInfo.rcvPos, edPos, 80f,
-											   5f, stAngle, 0, NIKU_ENUMS.CHRCTRL_ID.SKILL);
+											   5f, stAngle, 0);
 			yield return StartCoroutine(_sklInfo.rcvBall.WaitForConfReady());
 
 			RopeWorkTowerBridgeAllEffectsOnOff(true, _sklInfo.rcvId);
@@ -698,7 +698,7 @@ public partial class SeqBattle : UIBase
 				Vector2 edPos = hitCharaStatus.nowpos2;
 				hitCharaBall.SetCommonJumpTurn(hitCharaStatus.nowpos2, edPos,
 						80f, 5f, stAngle,
-						0, NIKU_ENUMS.CHRCTRL_ID.SKILL);
+						0);
 				yield return StartCoroutine(hitCharaBall.WaitForConfReady());
 			}
 		}

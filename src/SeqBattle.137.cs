@@ -792,8 +792,8 @@ public partial class SeqBattle : UIBase
             execInfo.Tusk.SetAngle(tuskAngle, execInfo.HorizontalModifier > 0.0f);
         }, 0.4f, false));
 
-        // The whiteout bound lasts DEVIL_WAIT_TIME, which is the same wait that ends this stage.
-        G_BoundEffect.SetBoundEx(150.0d, DEVIL_WAIT_TIME, false, BoundEffect.EffectType.WHITEOUT);
+        // The bound lasts DEVIL_WAIT_TIME, which is the same wait that ends this stage.
+        G_BoundEffect.SetBoundEx(150.0d, DEVIL_WAIT_TIME, false);
         // hit
 
         _SetSkillHitEffect(
