@@ -155,8 +155,8 @@ public partial class SeqBattle : UIBase
 
         yield return StartCoroutine(spMobAnaStart(totalDamage));
 
-        ClrCharaStatus(G_SklUseID, ChrStatus.CHR_USESTS_EXPRI);
-        ClrCharaStatus(G_TagRunID, ChrStatus.CHR_USESTS_EXPRI);
+        ClrCharaStatus(G_SklUseID, NIKU_ENUMS.CHRSTATUSFLAG.SKLFLAG1);
+        ClrCharaStatus(G_TagRunID, NIKU_ENUMS.CHRSTATUSFLAG.SKLFLAG1);
         _DispSpChrEffectJump(true, new int[] { G_SklUseID, G_TagRunID });
 
         foreach (int chrid in hitList)
