@@ -473,8 +473,7 @@ public partial class SeqBattle : UIBase {
 			200,
 			MIXER_SCA_UP_MOVE,
 			180,
-			0,
-			GimicManager.GIMIC_OBJ_ID.IMPACT_SMALL);
+			0);
 		// 相手 終了モーション
 		execInfo.rcvBall.SetOffsetBuried(1.0f);
 		yield return this.WaitForFixedSeconds(0.1f);
@@ -555,7 +554,7 @@ public partial class SeqBattle : UIBase {
 		SetHitDmagePos(execInfo.rcvId, execInfo.atkId, 0, false, false, true);
 
 		execInfo.atkStatus.SetCharaPat(NIKU_ENUMS.DISPPAT.WAIT);
-		execInfo.atkBall.SetCommonJumpTurnTo(execInfo.atkInitialPos, 150.0f, 3.0f, 0.0f, GimicManager.GIMIC_OBJ_ID.IMPACT_BIG);
+		execInfo.atkBall.SetCommonJumpTurnTo(execInfo.atkInitialPos, 150.0f, 3.0f, 0.0f);
 
 		yield return StartCoroutine(spMobAnaStart(execInfo.totalDamage));
 		SpaceShuttle2_Cleanup(execInfo);
