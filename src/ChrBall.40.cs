@@ -802,24 +802,4 @@ public partial class ChrBall : UIPartsBase
 		}, _time));
 		SetOffsetPos(Vector2.zero);
 	}
-
-	// 着地の衝撃: the jump-turns of the special moves that leave an impact gimmick (GimicManager) where
-	// they land, for as long as the cracks the moves leave (5 s).
-	public void SetCommonJumpTurn(Vector2 _st, Vector2 _ed, float _height, float _speed, float _stang, float _edang, GimicManager.GIMIC_OBJ_ID _impact)
-	{
-		SetCommonJumpTurn(_st, _ed, _height, _speed, _stang, _edang);
-		StartCoroutine(_SetImpactOnLanding(_ed, _impact));
-	}
-
-	public void SetCommonJumpTurnTo(Vector2 _ed, float _height, float _speed, float _edang, GimicManager.GIMIC_OBJ_ID _impact)
-	{
-		SetCommonJumpTurnTo(_ed, _height, _speed, _edang);
-		StartCoroutine(_SetImpactOnLanding(_ed, _impact));
-	}
-
-	private IEnumerator _SetImpactOnLanding(Vector2 _pos, GimicManager.GIMIC_OBJ_ID _impact)
-	{
-		yield return StartCoroutine(WaitForConfReady());
-		GimicManager.Instance.SetGimicPrefab(_pos.x, _pos.y, _impact, 5f);
-	}
 }

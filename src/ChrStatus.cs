@@ -3354,15 +3354,6 @@ public void ToggleAllEffects(bool showEffect, ChrStatus.ToggleEffectsParam optio
     }
 }
 
-/// <summary>Display name of the character, from its hero data.</summary>
-public string chrName
-{
-    get
-    {
-        return this.heroData.name;
-    }
-}
-
 /// <summary>
 /// The ring column the character stands in, 1 to 3 from left to right (NikuMath.PostoAreaNumX
 /// plus one), as RingStatus.G_FIXED_X_POS is indexed with X_ID - 1.
@@ -3470,14 +3461,6 @@ public bool isEnemyTargetChr(ChrStatus _target)
 public bool isTarget { get; set; }
 
 public bool isAttack { get; set; }
-
-/// <summary>キーアニメーション番号 (NIKU_ENUMS.KEY_ANM) that the combo sets.</summary>
-public int animationIndex { get; private set; }
-
-public void setAnimationIndex(int _index)
-{
-    this.animationIndex = _index;
-}
 
 /// <summary>
 /// Runs _step with the progress 0 to 1 over _duration seconds, one fixed step at a time

@@ -40,8 +40,6 @@ public class GimicManager : MonoBehaviour
         VOLCANO,
         HELL_CANVAS,
         RAKURAI,
-        IMPACT_SMALL,           // 着地の衝撃(小)
-        IMPACT_BIG,             // 着地の衝撃(大)
         LASER,                  // レーザー
         FIRE,                   // 炎
         STAR,                   // 星

@@ -553,12 +553,6 @@ public class NIKU_ENUMS
         Num,
     }
 
-    // キーアニメーション番号 (ChrStatus.setAnimationIndex)
-    public enum KEY_ANM : int
-    {
-        WA9000 = 9000,          // ロケット発射の構え
-    }
-
     // キャラボールの表示プライオリティ: ChrBall.SetPriority takes LAYER02 + an offset; +6, +10
     // and +14 give 848, 852 and 856, the depths that the special moves set by hand.
     public static class PRIORITY_BALLLIST
@@ -586,38 +580,11 @@ public class NIKU_ENUMS
         COMTOP = 4,
     }
 
-    // 表示モード
-    public enum DISPMODE : int
-    {
-        NONE = 0,               // 通常
-        MIRROR,                 // 左右反転
-    }
-
     // スキルの種類
     public enum SKILLTYPE : int
     {
         SPECIAL = 0,            // 必殺技
         TAG,                    // タッグ技
-    }
-
-    // キャラへのコマンド
-    public enum NIKUCOMMAND : int
-    {
-        NONE = 0,
-        BACK,                   // 後ろへ下がる
-    }
-
-    // ポップ時のコマンド, in NIKUCOMMAND's numbering.
-    public enum POPCOMMAND : int
-    {
-        BACK = NIKUCOMMAND.BACK,
-    }
-
-    // 弾のスキル効果
-    public enum SKILLSTS : int
-    {
-        NONE = 0,
-        STAN,                   // スタン
     }
 
     // 状態エフェクトの開始ターン (ChrBall.SetBatStatusEffect's turn): 0 starts it in this turn.

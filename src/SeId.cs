@@ -381,8 +381,6 @@ public enum SeId : int
 	SE_09 = 167,
 	[SoundId("se_10", LoopMethod.SINGLE_FILE, -1f, -1f, false)]
 	SE_10 = 168,
-	[SoundId("se_18", LoopMethod.SINGLE_FILE, -1f, -1f, false)]
-	SE_18 = 169,
 	[SoundId("se_19", LoopMethod.SINGLE_FILE, -1f, -1f, false)]
 	SE_19 = 170,
 	[SoundId("se_396", LoopMethod.SINGLE_FILE, -1f, -1f, false)]
