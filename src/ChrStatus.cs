@@ -69,7 +69,6 @@ public class ChrStatus : ISerializableState, IHasAbility
     public const ulong CHR_USESTS_NOTACTONTEXT = 1UL << 9;        // 行動不能テキスト表示中
     public const int CHR_USESTS_BIT_IGNORE_BOSS_SIZE = 43;         // ボスの拡大を受けない (bit number)
     public const int CHR_USESTS_BIT_FIXED_DIR = 44;                // 向きを操作させない (bit number)
-    public const ulong CHR_USESTS_IGNORE_BOSS_SIZE = 1UL << CHR_USESTS_BIT_IGNORE_BOSS_SIZE;
     public const ulong CHR_USESTS_FIXED_DIR = 1UL << CHR_USESTS_BIT_FIXED_DIR;
     public const ulong CHR_USESTS_HIDE_LIFEGAUGE = 1UL << 45;     // ライフゲージ非表示
     public const ulong CHR_USESTS_TARGET = 1UL << 46;             // スキルの対象 (cleared at turn end)
