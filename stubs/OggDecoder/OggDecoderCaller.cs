@@ -1,3 +1,5 @@
+// Stand-in for the native Ogg Vorbis decoder plugin behind MeldaNia.Sound.OggDecoderCaller: the same calls,
+// decoded by the NVorbis package.
 using System;
 using System.IO;
 using System.Runtime.InteropServices;
