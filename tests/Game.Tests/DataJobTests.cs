@@ -17,10 +17,29 @@ namespace Game.Tests
 			GameServerProcess.Start();
 			// The singletons the first scene holds.
 			var root = new UnityEngine.GameObject("BaseScene");
+			root.SetActive(false);
 			root.AddComponent<BackendWWWAsynchronousSender>();
-			root.AddComponent<LoadingManager>();
+			// LoadingManager's serialized fields, as the scene file sets them: the loading shield with its
+			// panel, and the transition shield's panel.
+			var shield = new UnityEngine.GameObject("LoadingShield").AddComponent<ShieldPanel>();
+			shield.transform.SetParent(root.transform, false);
+			Set(shield, "panel", shield.GetComponent<UIPanel>());
+			var transition = new UnityEngine.GameObject("TransitionShield");
+			transition.transform.SetParent(root.transform, false);
+			var loading = root.AddComponent<LoadingManager>();
+			Set(loading, "loadingSheld", shield);
+			Set(loading, "_transitionShieldPanel", transition.AddComponent<UIPanel>());
+			root.SetActive(true);
 			// Worker threads hand their results back to the game thread through it.
 			GooglePlayGames.OurUtils.PlayGamesHelperObject.CreateObject();
+		}
+
+		static void Set(object target, string field, object value)
+		{
+			var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+			var type = target.GetType();
+			while (type.GetField(field, flags) == null) type = type.BaseType;
+			type.GetField(field, flags).SetValue(target, value);
 		}
 
 		static void RunUntil(System.Func<bool> done)
