@@ -1,6 +1,7 @@
 // The first scene, as the engine would load it from the scene file: the objects it holds, each
 // with its components, created in order and then woken.
 using System;
+using System.Reflection;
 using UnityEngine;
 
 public static class FirstScene
@@ -9,32 +10,49 @@ public static class FirstScene
 	public static Action<string> Print = Console.WriteLine;
 
 	/// <summary>
-	/// The legacy first scene: a root object holding MainSystem, with the cameras that MainSystem
-	/// looks up under UIManager.
+	/// The production first scene: BaseScene's root, holding the managers that the code finds as
+	/// singletons and the UI root's display adjuster. SceneManager.Init then goes on to
+	/// LaunchGroupScene and its pages, which the engine loads by name.
 	/// </summary>
 	public static GameObject Load()
 	{
-		Print("scene MainSystem");
-		var root = Create("MainSystem", null);
-		var ui = Create("UIManager", root.transform);
-		Create("CameraMain", ui.transform).AddComponent<Camera>().tag = "MainCamera";
-		Create("CameraRing", ui.transform).AddComponent<Camera>();
-		// The scene's components wake once the whole tree stands, as when a scene file is read.
+		Print("scene BaseScene");
+		var root = new GameObject("BaseScene");
 		root.SetActive(false);
-		root.AddComponent<MainSystem>();
+		Add(root, typeof(BaseScene), 0);
+		foreach (var type in new[] { typeof(SceneManager), typeof(ShieldManager), typeof(LoadingManager),
+			typeof(BackendWWWAsynchronousSender), typeof(AssetBundleManager), typeof(AssetBundleListLoader),
+			typeof(UnityAtlasAssetBundleLoader), typeof(SoundManagerUI), typeof(BaseDisplayAdjuster) })
+			Add(Create(type.Name, root.transform), type, 0);
+		// The scene's components wake once the whole tree stands, as when a scene file is read.
 		root.SetActive(true);
-		Print("object MainSystem [MainSystem]");
 		return root;
+	}
+
+	/// <summary>Adds a component and fills the serialized references that the scene file would set:
+	/// a component on the same object, else a hidden object under it that holds the referenced one
+	/// (shields, spinners and the like wait hidden until the code shows them).</summary>
+	static Component Add(GameObject go, Type type, int depth)
+	{
+		var component = go.GetComponent(type) ?? go.AddComponent(type);
+		if (depth == 0) Print("object " + Path(go.transform) + " [" + type.Name + "]");
+		for (var t = type; depth < 2 && t.Assembly == typeof(BaseScene).Assembly; t = t.BaseType)
+			foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+			{
+				var ft = f.FieldType;
+				if ((f.IsPublic ? f.IsNotSerialized : f.GetCustomAttribute<SerializeField>() == null) || f.GetValue(component) != null) continue;
+				if (ft != typeof(GameObject) && (!typeof(Component).IsAssignableFrom(ft) || ft.IsAbstract)) continue;
+				var child = go.GetComponent(ft) != null ? go : Create(f.Name, go.transform);
+				f.SetValue(component, ft == typeof(GameObject) ? child : Add(child, ft, depth + 1));
+				if (child != go) child.SetActive(false);
+			}
+		return component;
 	}
 
 	static GameObject Create(string name, Transform parent)
 	{
 		var go = new GameObject(name);
-		if (parent != null)
-		{
-			go.transform.SetParent(parent, false);
-			Print("object " + Path(go.transform));
-		}
+		go.transform.SetParent(parent, false);
 		return go;
 	}
 

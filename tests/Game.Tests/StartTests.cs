@@ -1,3 +1,7 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -7,23 +11,37 @@ namespace Game.Tests
 {
 	public class StartTests
 	{
-		[Fact]
-		public void FirstSceneKeepsOneMainSystemWithBothCameras()
+		/// <summary>Loads the first scene afresh and runs frames until the title page stands. The game's
+		/// singletons initialise once a process, as in the app, so each test lets them initialise again.</summary>
+		internal static SceneManager StartToTitle(List<string> pages = null)
 		{
 			EngineLoop.Reset();
+			foreach (var t in typeof(SceneManager).Assembly.GetTypes())
+				if (t.BaseType != null && t.BaseType.IsGenericType && t.BaseType.GetGenericTypeDefinition() == typeof(Beltelio.Singleton<>))
+					t.BaseType.GetField("isInitialized", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
 			FirstScene.Print = _ => { };
-			var first = FirstScene.Load();
-			EngineLoop.RunFrames(2);
+			FirstScene.Load();
+			var scenes = SceneManager.Instance;
+			if (pages != null) scenes.onFinishChangePageScene += () => pages.Add(scenes.currentPageScene.GetType().Name);
+			RunUntil(() => scenes.currentPageScene is TitlePageScene && !scenes.isLoading);
+			return scenes;
+		}
 
-			Assert.Same(first.GetComponent<MainSystem>(), MainSystem.Instance);
-			Assert.Equal("CameraMain", MainSystem.G_MainCamera.name);
-			Assert.Equal("CameraRing", MainSystem.G_RingCamera.name);
+		internal static void RunUntil(Func<bool> done)
+		{
+			for (int i = 0; i < 1000 && !done(); i++) EngineLoop.RunFrame();
+			Assert.True(done());
+		}
 
-			// Loading the scene again, as a scene reload does, leaves the first instance in charge.
-			var second = FirstScene.Load();
-			EngineLoop.RunFrame();
-			Assert.True(second == null);
-			Assert.Same(first.GetComponent<MainSystem>(), MainSystem.Instance);
+		[Fact]
+		public void StartGoesFromBaseSceneThroughSplashToTitle()
+		{
+			var pages = new List<string>();
+			var scenes = StartToTitle(pages);
+
+			Assert.IsType<LaunchGroupScene>(scenes.currentGroupScene);
+			Assert.Equal(new[] { "SplashPageScene", "TitlePageScene" }, pages.Distinct());
+			Assert.True(scenes.IsActive<BaseScene>());
 			Assert.Empty(EngineLoop.Exceptions);
 		}
 	}

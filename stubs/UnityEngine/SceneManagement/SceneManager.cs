@@ -82,9 +82,13 @@ namespace UnityEngine.SceneManagement
 			return types.FirstOrDefault(t => t.Namespace == null) ?? types.FirstOrDefault();
 		}
 
-		/// <summary>As reading a scene file does: serialized strings, lists and arrays are never null; references to engine objects stay empty, since the build has no assets.</summary>
-		static void SetSerializedDefaults(object target)
+		/// <summary>As reading a scene file does: serialized strings, lists and arrays are never null; a reference to an
+		/// object or component gets a blank child object holding it (filled the same way, within the scene's own
+		/// code), since the scene's objects are not in the build. The public slots of abstract bases (a page's
+		/// optional scroll view) stay empty.</summary>
+		static void SetSerializedDefaults(object target, int depth = 0)
 		{
+			var owner = target as Component;
 			for (var t = target.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
 				foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
@@ -94,6 +98,18 @@ namespace UnityEngine.SceneManagement
 					if (ft == typeof(string)) f.SetValue(target, "");
 					else if (ft.IsArray && ft.GetArrayRank() == 1) f.SetValue(target, Array.CreateInstance(ft.GetElementType(), 0));
 					else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(target, Activator.CreateInstance(ft));
+					else if (owner != null && depth < 3 && !(t.IsAbstract && f.IsPublic) && (ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract))
+					{
+						var component = ft == typeof(GameObject) ? null : owner.GetComponent(ft);
+						if (component != null) { f.SetValue(target, component); continue; }
+						// A touch collider sits on the object that takes the touch, as NGUI's buttons have it.
+						if (typeof(Collider).IsAssignableFrom(ft)) { f.SetValue(target, owner.gameObject.AddComponent(ft)); continue; }
+						var child = new GameObject(f.Name);
+						child.transform.SetParent(owner.transform, false);
+						if (ft == typeof(GameObject)) { f.SetValue(target, child); continue; }
+						f.SetValue(target, component = child.AddComponent(ft));
+						if (ft.Assembly == owner.GetType().Assembly) SetSerializedDefaults(component, depth + 1);
+					}
 				}
 		}
 	}
