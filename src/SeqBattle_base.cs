@@ -762,6 +762,8 @@ public partial class SeqBattle : UIBase
 			}
 			G_Ring.G_PhaseID = G_Ring.G_PhaseSavePCID;
 			G_Ring.SetAtkSide(0);
+			// This ally's turn ends the player side: the turn end hands over to the enemies.
+			G_Ring.SetTurnState(NIKU_ENUMS.TURNSTATE.PCEND);
 		}
 		else if (G_Ring.GetTurnState() == NIKU_ENUMS.TURNSTATE.ENSTART)
 		{
