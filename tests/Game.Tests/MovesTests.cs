@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -29,6 +30,33 @@ namespace Game.Tests
 			Assert.Equal(unscaled, ignoring);
 			Assert.NotEqual(unscaled[1], scaled[1], 3);
 			Assert.Equal(1f, scaled[scaled.Count - 1]);
+		}
+
+		// The battle plays a special move through the setting its type finds: a single move by its type, a
+		// tag move under its main and its sub type alike, anything else through the None settings.
+		[Fact]
+		public void SpecialMoveSettingsAreFoundByTypeAndTagMovesByEitherHalf()
+		{
+			EngineLoop.Reset();
+			var mountain = Niku.Models.Data.SpecialData.Type.MountainDrop.GetSpSetting();
+			Assert.IsType<SpMountainDrop>(mountain);
+			Assert.Equal(SpSetting.BossWeakHit.True, mountain.GetSkillBossWeakHit());
+			Assert.Same(SingleSpSetting.None, ((Niku.Models.Data.SpecialData.Type)int.MaxValue).GetSpSetting());
+
+			var main = Niku.Models.Data.TagSpecialData.Type.XmaspringBazookaMain.GetTagSpSetting();
+			Assert.IsType<SpXmaspringBazooka>(main);
+			Assert.Same(main, Niku.Models.Data.TagSpecialData.Type.XmaspringBazookaSub.GetTagSpSetting());
+		}
+
+		// A combo's reach follows its rank where the move says so (Motor Kick: 3 to 6 times 70), and a
+		// combo with no settings of its own keeps the default of no reach.
+		[Fact]
+		public void ComboReachFollowsRankAndUnknownCombosKeepTheDefault()
+		{
+			EngineLoop.Reset();
+			var motorKick = Niku.Models.Data.ComboData.Type.MotorCyclingKick.GetComboSetting();
+			Assert.Equal(new[] { 210f, 280f, 350f, 420f }, new[] { 0, 1, 2, 3 }.Select(motorKick.GetComboHitLen));
+			Assert.Equal(-1f, ((Niku.Models.Data.ComboData.Type)int.MaxValue).GetComboSetting().GetComboHitLen(2));
 		}
 
 		class FloatNear : IEqualityComparer<float>
