@@ -59,6 +59,35 @@ namespace Game.Tests
 			Assert.Equal(-1f, ((Niku.Models.Data.ComboData.Type)int.MaxValue).GetComboSetting().GetComboHitLen(2));
 		}
 
+		// A special move's weak-point rule decides its hits on the boss: True always hits, False never,
+		// Decision only where the attacker reaches the boss's weak point; a tag move asks its tag setting.
+		[Fact]
+		public void SpecialMoveWeakPointHitFollowsTheMovesRule()
+		{
+			EngineLoop.Reset();
+			var battle = new GameObject("battle").AddComponent<SeqBattle>();
+			battle.gameObject.AddComponent<StageDataManager>();
+			battle.gameObject.AddComponent<RingCashManager>();
+			battle.gameObject.BroadcastMessage("OnStartScene", true, SendMessageOptions.DontRequireReceiver);
+			if (RingStatus.Instance != null) RingStatus.Instance.ClearResorce();
+			var ring = new RingStatus();
+			var flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+			typeof(SeqBattle).GetField("G_Ring", flags).SetValue(battle, ring);
+			ring.G_BossSlotL = 4;
+
+			battle.G_SkillType1 = Niku.Models.Data.SpecialData.Type.MountainDrop;
+			Assert.True(SeqBattle.ChkHitWeak(4, 0, 1, true));
+			battle.G_SkillType1 = Niku.Models.Data.SpecialData.Type.CamelClutch;
+			Assert.False(SeqBattle.ChkHitWeak(4, 0, 1, true));
+			ring.ChrList[0].setNowPos(ring.ChrList[4].GetWeakHitPos(), false);
+			Assert.True(SeqBattle.ChkHitWeak(4, 0, 1, true));
+			battle.G_SkillType1 = Niku.Models.Data.SpecialData.Type.None;
+			Assert.False(SeqBattle.ChkHitWeak(4, 0, 1, true));
+			battle.G_SkillTagFlag = true;
+			battle.G_SkillType2 = Niku.Models.Data.TagSpecialData.Type.XmaspringBazookaSub;
+			Assert.True(SeqBattle.ChkHitWeak(4, 0, 1, true));
+		}
+
 		class FloatNear : IEqualityComparer<float>
 		{
 			public bool Equals(float a, float b) { return System.Math.Abs(a - b) < 1e-4f; }
