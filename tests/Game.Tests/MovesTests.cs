@@ -88,6 +88,17 @@ namespace Game.Tests
 			Assert.True(SeqBattle.ChkHitWeak(4, 0, 1, true));
 		}
 
+		// A combo fires once a turn; Garlic, outside PvP, once more for each rank above the first.
+		[Fact]
+		public void ComboUsesInATurnFollowTheCombosRule()
+		{
+			EngineLoop.Reset();
+			new GameObject("battle").AddComponent<SeqBattle>();
+			var rank3 = new Niku.Models.Data.ComboData { rank = 2 };
+			Assert.Equal(3, Niku.Models.Data.ComboData.Type.Garlic.GetComboSetting().GetUsableCountInTurn(rank3));
+			Assert.Equal(1, Niku.Models.Data.ComboData.Type.MotorCyclingKick.GetComboSetting().GetUsableCountInTurn(rank3));
+		}
+
 		class FloatNear : IEqualityComparer<float>
 		{
 			public bool Equals(float a, float b) { return System.Math.Abs(a - b) < 1e-4f; }
