@@ -30,6 +30,80 @@ namespace Game.Tests
 			}
 		}
 
+		/// <summary>The first scene's singletons, the game's server and a room server of the test's own, then a signed-up player.</summary>
+		static void StartSignedIn()
+		{
+			EngineLoop.Reset();
+			UseNewRelay();
+			GameServerProcess.Start();
+			var root = new GameObject("BaseScene");
+			root.AddComponent<BackendWWWAsynchronousSender>();
+			root.AddComponent<BattleSessionManager>();
+			GooglePlayGames.OurUtils.PlayGamesHelperObject.CreateObject();
+			bool signedUp = false;
+			string err = null;
+			Niku.Service.SystemServiceGenerated.New().RequestChallenge(challenge => Niku.Service.SystemServiceGenerated.New()
+				.Signup(challenge.challenge, Config.platformCode, Config.version, response => signedUp = true, e => err = "s" + e), e => err = "c" + e);
+			RunUntil(() => signedUp || err != null);
+			Assert.Null(err);
+		}
+
+		/// <summary>Runs frames until done; BattleSessionManager services the newest session, the test the others.</summary>
+		static void RunUntil(Func<bool> done, params MultiplayerSession[] others)
+		{
+			for (int i = 0; i < 3000 && !done(); i++)
+			{
+				EngineLoop.RunFrame();
+				foreach (var session in others)
+				{
+					if (session != BattleSessionManager.instance.currentSession) session.Service();
+				}
+				System.Threading.Thread.Sleep(2);
+			}
+			Assert.True(done(), string.Join("\n", EngineLoop.Exceptions));
+		}
+
+		[Fact]
+		public void TwoPlayersMatchIntoOneTagRoomAndSyncATurnThroughPvpSession()
+		{
+			StartSignedIn();
+			PvpSession host = null, guest = null;
+			var hostPlayer = new PvpPlayer(true, 1, 0, new List<Niku.Models.Data.PlayerHeroData>(), new Niku.Models.Data.PlayerHelperData { id = 1 });
+			PvpSessionService.New().JoinOrCreateTagMatchingRoom(hostPlayer, 3, 1, 0, (metadata, session) => host = session);
+			RunUntil(() => host != null);
+			Assert.True(host.IsInRoom);
+			var guestPlayer = new PvpPlayer(true, 2, 0, new List<Niku.Models.Data.PlayerHeroData>(), new Niku.Models.Data.PlayerHelperData { id = 2 });
+			PvpSessionService.New().JoinOrCreateTagMatchingRoom(guestPlayer, 3, 1, 0, (metadata, session) => guest = session);
+			RunUntil(() => guest != null, host);
+			Assert.True(guest.IsInRoom);
+			Assert.Equal(2, guest.playerDeck.battlePlayers.Count);
+			RunUntil(() => host.playerDeck.battlePlayers.Count == 2, host);
+			Assert.True(host.isHost);
+
+			// The host shoots; the guest reads the turn decrypted with the room token.
+			TurnInfo shot = null;
+			guest.OnNewTurnInfoDelegate += info => shot = info;
+			host.ExecuteMyTurn(new Vector2(1f, 2f), new Vector2(3f, 4f), true);
+			RunUntil(() => shot != null, host, guest);
+			Assert.Equal(new Vector2(3f, 4f), shot.endPoint);
+			Assert.True(shot.useSkill);
+
+			// Both end the turn; the shooter's game state and one random seed reach both.
+			int guestState = 0, hostSeed = 0, guestSeed = 0;
+			guest.OnGameStateChangedDelegate += stream => stream.Read(ref guestState);
+			host.OnGameStateSyncedDelegate += seed => hostSeed = seed;
+			guest.OnGameStateSyncedDelegate += seed => guestSeed = seed;
+			int state = 4242;
+			var hostStream = new ByteStream();
+			hostStream.Write(ref state);
+			host.ReadyToSyncState(hostPlayer, true, hostStream);
+			guest.ReadyToSyncState(guest.playerDeck.GetBattlePlayerByPlayerId(1), false, new ByteStream());
+			RunUntil(() => hostSeed != 0 && guestSeed != 0, host, guest);
+			Assert.Equal(4242, guestState);
+			Assert.Equal(hostSeed, guestSeed);
+			Assert.Equal(1, guest.syncCount);
+		}
+
 		[Fact]
 		public void CoopMockClientsMeetInARoomAndExchangeATurn()
 		{
