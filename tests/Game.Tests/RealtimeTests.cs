@@ -63,22 +63,31 @@ namespace Game.Tests
 			Assert.True(done(), string.Join("\n", EngineLoop.Exceptions));
 		}
 
+		/// <summary>Two players go through tag matching, as the PvP menu starts it; the first makes the room, the second joins it.</summary>
+		static void MatchTwoPvpPlayers(out PvpSession host, out PvpSession guest)
+		{
+			StartSignedIn();
+			PvpSession made = null, joined = null;
+			var hostPlayer = new PvpPlayer(true, 1, 0, new List<Niku.Models.Data.PlayerHeroData>(), new Niku.Models.Data.PlayerHelperData { id = 1 });
+			PvpSessionService.New().JoinOrCreateTagMatchingRoom(hostPlayer, 3, 1, 0, (metadata, session) => made = session);
+			RunUntil(() => made != null);
+			Assert.True(made.IsInRoom);
+			var guestPlayer = new PvpPlayer(true, 2, 0, new List<Niku.Models.Data.PlayerHeroData>(), new Niku.Models.Data.PlayerHelperData { id = 2 });
+			PvpSessionService.New().JoinOrCreateTagMatchingRoom(guestPlayer, 3, 1, 0, (metadata, session) => joined = session);
+			RunUntil(() => joined != null, made);
+			Assert.True(joined.IsInRoom);
+			Assert.Equal(2, joined.playerDeck.battlePlayers.Count);
+			RunUntil(() => made.playerDeck.battlePlayers.Count == 2, made);
+			Assert.True(made.isHost);
+			host = made;
+			guest = joined;
+		}
+
 		[Fact]
 		public void TwoPlayersMatchIntoOneTagRoomAndSyncATurnThroughPvpSession()
 		{
-			StartSignedIn();
-			PvpSession host = null, guest = null;
-			var hostPlayer = new PvpPlayer(true, 1, 0, new List<Niku.Models.Data.PlayerHeroData>(), new Niku.Models.Data.PlayerHelperData { id = 1 });
-			PvpSessionService.New().JoinOrCreateTagMatchingRoom(hostPlayer, 3, 1, 0, (metadata, session) => host = session);
-			RunUntil(() => host != null);
-			Assert.True(host.IsInRoom);
-			var guestPlayer = new PvpPlayer(true, 2, 0, new List<Niku.Models.Data.PlayerHeroData>(), new Niku.Models.Data.PlayerHelperData { id = 2 });
-			PvpSessionService.New().JoinOrCreateTagMatchingRoom(guestPlayer, 3, 1, 0, (metadata, session) => guest = session);
-			RunUntil(() => guest != null, host);
-			Assert.True(guest.IsInRoom);
-			Assert.Equal(2, guest.playerDeck.battlePlayers.Count);
-			RunUntil(() => host.playerDeck.battlePlayers.Count == 2, host);
-			Assert.True(host.isHost);
+			PvpSession host, guest;
+			MatchTwoPvpPlayers(out host, out guest);
 
 			// The host shoots; the guest reads the turn decrypted with the room token.
 			TurnInfo shot = null;
@@ -96,12 +105,111 @@ namespace Game.Tests
 			int state = 4242;
 			var hostStream = new ByteStream();
 			hostStream.Write(ref state);
-			host.ReadyToSyncState(hostPlayer, true, hostStream);
+			host.ReadyToSyncState(host.myPlayer, true, hostStream);
 			guest.ReadyToSyncState(guest.playerDeck.GetBattlePlayerByPlayerId(1), false, new ByteStream());
 			RunUntil(() => hostSeed != 0 && guestSeed != 0, host, guest);
 			Assert.Equal(4242, guestState);
 			Assert.Equal(hostSeed, guestSeed);
 			Assert.Equal(1, guest.syncCount);
+		}
+
+		[Fact]
+		public void EncryptedPayloadsReadBackUnderTheRoomTokenBothSidesHold()
+		{
+			PvpSession host, guest;
+			MatchTwoPvpPlayers(out host, out guest);
+
+			// The host hands the battle room and its server token on, sealed with the matching room's token.
+			string roomToken = null;
+			guest.OnStartEnemyMatchingRoomDelegate += (actorGroup, roomId, token, key) => roomToken = token;
+			host.EnemyMatchStart(1, "7", "0f1e2d3c4b5a69788796a5b4c3d2e1f0", "k");
+			RunUntil(() => roomToken != null, host, guest);
+			Assert.Equal("0f1e2d3c4b5a69788796a5b4c3d2e1f0", roomToken);
+
+			// Both take the new token, as PvpSessionService.UpdateRoomToken does; the next payload reads back under it.
+			host.SetRoomToken(roomToken);
+			guest.SetRoomToken(roomToken);
+			int turnStart = 0;
+			guest.OnTimeoutTimerSyncedDelegate += timestamp => turnStart = timestamp;
+			host.SyncTimeoutTimer(86400);
+			RunUntil(() => turnStart != 0, host, guest);
+			Assert.Equal(86400, turnStart);
+		}
+
+		/// <summary>A co-op deck takes its lineup from each player's heroes in turn.</summary>
+		static List<Niku.Models.Data.PlayerHeroData> TwoHeroes()
+		{
+			return new List<Niku.Models.Data.PlayerHeroData> { new Niku.Models.Data.PlayerHeroData(), new Niku.Models.Data.PlayerHeroData() };
+		}
+
+		[Fact]
+		public void AHostMakesACoopRoomAGuestJoinsAndBothSyncATurnThroughCoopSession()
+		{
+			StartSignedIn();
+			CoopSession host = null, guest = null;
+			var hostPlayer = new CoopPlayer(true, true, 1, TwoHeroes(), new Niku.Models.Data.PlayerHelperData { id = 1 });
+			CoopSessionService.New().MakeCoopSession(hostPlayer, (metadata, session) => host = session);
+			RunUntil(() => host != null);
+			Assert.True(host.IsInRoom);
+			// The guest joins the room the game's server made, with its room token.
+			var guestPlayer = new CoopPlayer(false, true, 2, TwoHeroes(), new Niku.Models.Data.PlayerHelperData { id = 2 });
+			CoopSessionService.New().JoinCoopSession(guestPlayer, host.roomData, (metadata, session) => guest = session);
+			RunUntil(() => guest != null, host);
+			Assert.True(guest.IsInRoom);
+			RunUntil(() => host.playerDeck.battlePlayers.Count == 2, host);
+
+			// The host ends the turn with the game state, the guest with none; both get the host's seed and the guest reads the state.
+			bool hostSynced = false, guestSynced = false;
+			host.OnGameStateSyncedDelegate += seed => hostSynced = true;
+			guest.OnGameStateSyncedDelegate += seed => guestSynced = true;
+			int state = 4242;
+			var hostStream = new ByteStream();
+			hostStream.Write(ref state);
+			host.SyncrhonizeState(hostStream);
+			guest.ReadyToSyncState();
+			RunUntil(() => hostSynced && guestSynced, host, guest);
+			int guestState = 0;
+			guest.lastGameStateStream.Read(ref guestState);
+			Assert.Equal(4242, guestState);
+			Assert.Equal(1, guest.syncCount);
+		}
+
+		/// <summary>A custom event as another client's InternalLoadBalancingClient wraps it: serial, cache number, data and receivers.</summary>
+		static EventData Wrapped(int actorNr, int serial, int cacheNumber, int data)
+		{
+			var envelope = new ExitGames.Client.Photon.Hashtable();
+			envelope["S"] = serial;
+			envelope["T"] = cacheNumber;
+			envelope["D"] = data;
+			envelope["G"] = (byte)ReceiverGroup.All;
+			var photonEvent = new EventData { Code = (byte)MultiplayerEvent.TURN_INFO };
+			photonEvent.Parameters[ParameterCode.ActorNr] = actorNr;
+			photonEvent.Parameters[ParameterCode.Data] = envelope;
+			return photonEvent;
+		}
+
+		[Fact]
+		public void EventSerialsLetEachEventThroughOnceFromItsSenderAndTheCurrentCache()
+		{
+			EngineLoop.Reset();
+			var client = new InternalLoadBalancingClient(ConnectionProtocol.Udp);
+			var delivered = new List<int>();
+			client.IsCustomEventDelegate = code => code == (byte)MultiplayerEvent.TURN_INFO;
+			client.OnEventDelegate = e => delivered.Add((int)e[ParameterCode.Data]);
+			Crittercism.HandledExceptions.Clear();
+
+			client.OnEvent(Wrapped(2, (2 << 16) + 1, 0, 10));
+			client.OnEvent(Wrapped(2, (2 << 16) + 1, 0, 11));   // the same serial again
+			client.OnEvent(Wrapped(2, (3 << 16) + 2, 0, 12));   // a serial of another actor
+			client.OnEvent(Wrapped(2, (2 << 16) + 4, 0, 13));   // 2 and 3 went missing
+			Assert.Equal(new[] { 10, 13 }, delivered);
+			Assert.Contains(Crittercism.HandledExceptions, e => e.Message == "Event went missing! [pId 2] 131074 ~ 131075");
+
+			// After the cache slides, events of the older cache number are thrown away.
+			client.SlideCache();
+			client.OnEvent(Wrapped(2, (2 << 16) + 5, 0, 14));
+			client.OnEvent(Wrapped(2, (2 << 16) + 6, 1, 15));
+			Assert.Equal(new[] { 10, 13, 15 }, delivered);
 		}
 
 		[Fact]
