@@ -21,7 +21,7 @@ public static class FirstScene
 		root.SetActive(false);
 		Add(root, typeof(BaseScene), 0);
 		foreach (var type in new[] { typeof(SceneManager), typeof(ShieldManager), typeof(LoadingManager),
-			typeof(BackendWWWAsynchronousSender), typeof(AssetBundleManager), typeof(AssetBundleListLoader),
+			typeof(BackendWWWAsynchronousSender), typeof(AssetBundleManager), typeof(AssetBundleLoader), typeof(AssetBundleListLoader),
 			typeof(UnityAtlasAssetBundleLoader), typeof(SoundManagerUI), typeof(BaseDisplayAdjuster) })
 			Add(Create(type.Name, root.transform), type, 0);
 		// The scene's components wake once the whole tree stands, as when a scene file is read.

@@ -26,8 +26,109 @@ namespace Game.Tests
 			window.Close();
 			RunUntil(() => closed);
 			EngineLoop.RunFrames(30);
+			// A window's default cache kind keeps it, hidden, until the group changes.
 			Assert.False(scenes.IsActive<ButtonlessMessageWindowScene>());
+			Assert.Same(window, scenes.GetScene<ButtonlessMessageWindowScene>());
 			Assert.False(shields.isEnableWindowBackShield);
+			Assert.Empty(EngineLoop.Exceptions);
+		}
+	
+		static ButtonlessMessageWindowScene OpenAndClose(SceneManager scenes, Beltelio.Scene.SceneRootBase.CacheType cacheType)
+		{
+			ButtonlessMessageWindowScene.Open("title", "body");
+			RunUntil(() => scenes.IsActive<ButtonlessMessageWindowScene>() && !scenes.isLoading);
+			var window = scenes.GetActiveScene<ButtonlessMessageWindowScene>();
+			window.cacheType = cacheType;
+			EngineLoop.RunFrames(30);
+			window.Close();
+			EngineLoop.RunFrames(30);
+			return window;
+		}
+
+		[Fact]
+		public void CacheKindDecidesWhetherARemovedSceneIsKeptOrUnloaded()
+		{
+			var scenes = StartToTitle();
+			// None: closing unloads the window.
+			var window = OpenAndClose(scenes, Beltelio.Scene.SceneRootBase.CacheType.None);
+			Assert.Null(scenes.GetScene<ButtonlessMessageWindowScene>());
+			Assert.True(window == null);
+
+			// Always: kept through a group change, which unloads the pages kept until then.
+			window = OpenAndClose(scenes, Beltelio.Scene.SceneRootBase.CacheType.Always);
+			var title = scenes.currentPageScene;
+			scenes.ChangeGroupScene<LaunchGroupScene>();
+			RunUntil(() => scenes.currentPageScene is SplashPageScene && !scenes.isLoading);
+			EngineLoop.RunFrames(5);
+			Assert.Same(window, scenes.GetScene<ButtonlessMessageWindowScene>());
+			Assert.False(window.gameObject.activeSelf);
+			Assert.Null(scenes.GetScene<TitlePageScene>());
+			Assert.True(title == null);
+			Assert.Empty(EngineLoop.Exceptions);
+		}
+
+		[Fact]
+		public void PageChangeStacksThePageAndBackReturns()
+		{
+			var scenes = StartToTitle();
+			var title = (TitlePageScene)scenes.currentPageScene;
+			int depth = scenes.pageSceneStack.Count;
+			title.ChangePageSceneWithPageBlackOut<AboutTransferPageScene>();
+			RunUntil(() => scenes.currentPageScene is AboutTransferPageScene && !scenes.isLoading);
+			EngineLoop.RunFrames(30);
+
+			// The page joins the running group; the old page is kept hidden, and the shield is down.
+			Assert.IsType<LaunchGroupScene>(scenes.currentGroupScene);
+			Assert.False(title.gameObject.activeSelf);
+			Assert.Equal(depth + 1, scenes.pageSceneStack.Count);
+			Assert.False(shields.isEnableAnyShield);
+
+			scenes.currentPageScene.OnPressBackKey();
+			RunUntil(() => scenes.currentPageScene is TitlePageScene && !scenes.isLoading);
+			EngineLoop.RunFrames(30);
+			Assert.Same(title, scenes.currentPageScene);
+			Assert.True(title.gameObject.activeSelf);
+			Assert.False(scenes.IsActive<AboutTransferPageScene>());
+			Assert.Equal(depth, scenes.pageSceneStack.Count);
+			Assert.False(shields.isEnableAnyShield);
+			Assert.Empty(EngineLoop.Exceptions);
+		}
+
+		[Fact]
+		public void JumpLoadsThePagesGroupAndItsCommonScene()
+		{
+			var scenes = StartToTitle();
+			scenes.JumpPageSceneWithBlackOut<AboutTransferPageScene>();
+			RunUntil(() => scenes.currentPageScene is AboutTransferPageScene && !scenes.isLoading);
+			EngineLoop.RunFrames(30);
+
+			Assert.IsType<MyPageGroupScene>(scenes.currentGroupScene);
+			Assert.True(scenes.IsActive<CommonScene>());
+			Assert.Null(scenes.GetScene<TitlePageScene>());
+			Assert.Null(scenes.jumpTargetPageSceneType);
+			Assert.Empty(EngineLoop.Exceptions);
+		}
+
+		[Fact]
+		public void ShieldsNestAndCoverSceneLoading()
+		{
+			var scenes = StartToTitle();
+			shields.ShowBlackPageShield();
+			shields.ShowBlackPageShield();
+			shields.HideBlackPageShield();
+			EngineLoop.RunFrames(30);
+			Assert.True(shields.isEnableAnyShieldExcludeWindowBack);
+			shields.HideBlackPageShield();
+			EngineLoop.RunFrames(30);
+			Assert.False(shields.isEnableAnyShield);
+
+			// Loading a scene raises the clear shield until the load is done.
+			ButtonlessMessageWindowScene.Open("title", "body");
+			Assert.True(shields.isEnableAnyShieldExcludeWindowBack);
+			RunUntil(() => !scenes.isLoading);
+			EngineLoop.RunFrames(30);
+			Assert.False(shields.isEnableAnyShieldExcludeWindowBack);
+			Assert.True(shields.isEnableWindowBackShield);
 			Assert.Empty(EngineLoop.Exceptions);
 		}
 	}
