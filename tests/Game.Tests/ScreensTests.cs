@@ -32,7 +32,7 @@ namespace Game.Tests
 			Assert.False(shields.isEnableWindowBackShield);
 			Assert.Empty(EngineLoop.Exceptions);
 		}
-	
+
 		static ButtonlessMessageWindowScene OpenAndClose(SceneManager scenes, Beltelio.Scene.SceneRootBase.CacheType cacheType)
 		{
 			ButtonlessMessageWindowScene.Open("title", "body");
