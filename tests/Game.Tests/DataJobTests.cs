@@ -1,4 +1,8 @@
+using System.Collections.Generic;
+using Newtonsoft.Json;
 using Niku.Models.Data;
+using Niku.Models.Data.Request;
+using Niku.Models.Data.Response;
 using Niku.Service;
 using Valtetec.Models.Data;
 using Xunit;
@@ -101,6 +105,48 @@ namespace Game.Tests
 			// The server's code comes through; action None hands the error straight to the caller.
 			Assert.Equal(1002, error.errorCode);
 			Assert.Equal(ErrorData.ActionType.None, error.actionType);
+		}
+
+		[Fact]
+		public void ErrorActionsRetryOrHandTheErrorToTheCaller()
+		{
+			StartScene();
+			var handed = new List<ErrorData.ActionType>();
+			System.Action<ErrorData.ActionType, System.Func<bool>> handle = (action, canRetry) =>
+				ApiErrorHandler.HandleError<RequestChallengeResponse>(Metadata.CreateError(new ErrorData(1, "", action)), new RequestChallengeRequest(),
+					m => handed.Add(m.isSuccess ? ErrorData.ActionType.None : m.error.actionType), true, false, canRetry);
+			// The application decides; a retry that may not be retried goes back to the caller.
+			handle(ErrorData.ActionType.ApplicationDecide, null);
+			handle(ErrorData.ActionType.DialogConfirm, () => false);
+			Assert.Equal(new[] { ErrorData.ActionType.ApplicationDecide, ErrorData.ActionType.DialogConfirm }, handed);
+
+			// Retry sends the request again at once, and the caller gets the server's answer.
+			handle(ErrorData.ActionType.Retry, null);
+			RunUntil(() => handed.Count == 3);
+			Assert.Equal(ErrorData.ActionType.None, handed[2]);
+			Assert.Empty(UnityEngine.EngineLoop.Exceptions);
+		}
+
+		[Fact]
+		public void MasterDataCacheReadsBackWhatWasSavedUntilTheServersTableVersionChanges()
+		{
+			StartScene();
+			ApplicationLogic.instance.versionInfo = JsonConvert.DeserializeObject<RequiredVersionResponse>("{\"master_data_table_versions\":[{\"table_name\":\"secret_question\",\"version\":\"7\"}]}");
+			MasterDataManager.instance.SetMasterData(JsonConvert.DeserializeObject<MasterData>("{\"secret_question\":[{\"id\":3,\"question\":\"Q3\"}]}"));
+
+			List<IMasterDataCache> invalid = null;
+			bool loaded = false;
+			MasterDataManager.LoadFromCache(() => loaded = true, caches => invalid = caches);
+			RunUntil(() => loaded || invalid != null);
+			Assert.True(loaded);
+			Assert.Equal("Q3", SecretQuestionData.GetDataById(3).question);
+
+			// A newer version of the table on the server makes the saved one stale.
+			ApplicationLogic.instance.versionInfo.masterDataTableVersions[0].version = "8";
+			loaded = false;
+			MasterDataManager.LoadFromCache(() => loaded = true, caches => invalid = caches);
+			RunUntil(() => loaded || invalid != null);
+			Assert.Equal("secret_question", Assert.Single(invalid).tableName);
 		}
 	}
 }
