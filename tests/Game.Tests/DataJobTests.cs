@@ -10,8 +10,8 @@ using Xunit;
 namespace Game.Tests
 {
 	/// <summary>
-	/// The data part's jobs against the game's server stand-in. Game.Tests.csproj leaves this file
-	/// out until ApplicationLogic, LoginManager, SystemService and MasterDataManager are in the build.
+	/// The data part's jobs against the game's server stand-in, and the rules under them that need
+	/// the first scene's singletons.
 	/// </summary>
 	public class DataJobTests
 	{
@@ -114,7 +114,7 @@ namespace Game.Tests
 			var handed = new List<ErrorData.ActionType>();
 			System.Action<ErrorData.ActionType, System.Func<bool>> handle = (action, canRetry) =>
 				ApiErrorHandler.HandleError<RequestChallengeResponse>(Metadata.CreateError(new ErrorData(1, "", action)), new RequestChallengeRequest(),
-					m => handed.Add(m.isSuccess ? ErrorData.ActionType.None : m.error.actionType), true, false, canRetry);
+					m => handed.Add(m.isSuccess ? ErrorData.ActionType.None : m.error.actionType), false, false, canRetry);
 			// The application decides; a retry that may not be retried goes back to the caller.
 			handle(ErrorData.ActionType.ApplicationDecide, null);
 			handle(ErrorData.ActionType.DialogConfirm, () => false);
