@@ -1,4 +1,7 @@
+using System.Collections.Generic;
 using System.Reflection;
+using Niku.Models.Data;
+using RoundEnemyData = Valtetec.Models.Data.RoundEnemyData;
 using UnityEngine;
 using Xunit;
 
@@ -6,7 +9,8 @@ namespace Game.Tests
 {
 	public class BattleRulesTests
 	{
-		// A solo battle on a fresh ring: 4 allies (slots 0-3) with their special counters at 3, no enemy in play.
+		// A solo battle on a fresh ring: 4 allies (slots 0-3) with their special counters at 3; the enemy side's
+		// slots (4-19) are not in play.
 		static SeqBattle Battle()
 		{
 			var battle = new GameObject("battle").AddComponent<SeqBattle>();
@@ -15,14 +19,26 @@ namespace Game.Tests
 			for (int i = 0; i < 20; i++)
 			{
 				if (i < 4) RingStatus.Instance.ChrList[i].setSkillCnt(3);
-				else RingStatus.Instance.ChrList[i].setUseSts(0);
+				else RingStatus.Instance.ChrList[i].setTeam(NIKU_ENUMS.BTL_TEAM.TEAM_B);
+				if (i >= 4) RingStatus.Instance.ChrList[i].setUseSts(0);
 			}
 			return battle;
 		}
 
-		static object Call(SeqBattle battle, string name, params object[] args)
+		// The stage's one round: the deck's hero 1 in slot 0 and the given enemies from slot 4 on.
+		static StageDataManager Stage(params RoundEnemyData[] enemies)
 		{
-			return typeof(SeqBattle).GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(battle, args);
+			var stage = new GameObject("stage").AddComponent<StageDataManager>();
+			stage.GetBattleDeckHerosListData = new List<PlayerHeroData> { new PlayerHeroData { heroId = 1 } };
+			stage.HeroDataListCnt = 4;
+			stage.NowRoundInt = stage.TotalRoundInt = 1;
+			stage.RoundEnemyDataList = new Dictionary<int, List<RoundEnemyData>> { { 1, new List<RoundEnemyData>(enemies) } };
+			return stage;
+		}
+
+		static object Call(object target, string name, params object[] args)
+		{
+			return target.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(target, args);
 		}
 
 		// Turn order: an ally's turn ends the player side (PCEND), the turn end hands over to the enemies
@@ -88,6 +104,62 @@ namespace Game.Tests
 			chr.deadChara();
 			Assert.True(chr.chkUseChara() && chr.chkStatusFlag(ChrStatus.CHR_USESTS_LBOSS));
 			Assert.False(chr.chkAliveChara(true) || chr.chkLeaveChara() || chr.chkKKDBall());
+		}
+
+		// Damage by attribute: the attacker's attribute against the receiver's gives the master's good rate
+		// (Fire on Tree, Water on Fire, Tree on Water), its bad rate the other way round, and 1 against its
+		// own attribute; the same rule holds for the enemy's hits on an ally.
+		[Fact]
+		public void AttackDamageFollowsTheAttributeMatchupBothWays()
+		{
+			EngineLoop.Reset();
+			var battle = Battle();
+			HeroData.SetDataList(new List<HeroData> { new HeroData { id = 1, attribute = (int)HeroAttribute.Fire } });
+			BattleValueData.SetDataList(new List<BattleValueData> {
+				new BattleValueData { parameterName = "attribute_good", value = 150 },
+				new BattleValueData { parameterName = "attribute_bad", value = 50 } });
+			Stage(new RoundEnemyData { attribute = (int)HeroAttribute.Tree },
+				new RoundEnemyData { attribute = (int)HeroAttribute.Water },
+				new RoundEnemyData { attribute = (int)HeroAttribute.Fire });
+
+			var damage = new List<int>();
+			foreach (var (atk, rcv) in new[] { (0, 4), (0, 5), (0, 6), (4, 0), (5, 0) })
+				damage.Add((int)(shielded_int)Call(battle, "_getAttackDamage", 1000, atk, rcv, false, false));
+			Assert.Equal(new[] { 1500, 500, 1000, 500, 1500 }, damage.ToArray());
+		}
+
+		// Win and lose: the enemy side is beaten when every enemy in play is down to 0, or on a boss stage
+		// when the boss is; the player side loses when the shared life is gone or every ally is knocked out,
+		// but not when the enemies fall at the same moment.
+		[Fact]
+		public void TheRoundIsWonWhenTheEnemiesOrTheBossFallAndLostWhenLifeOrAlliesAreGone()
+		{
+			EngineLoop.Reset();
+			var battle = Battle();
+			var ring = RingStatus.Instance;
+			var stage = Stage(new RoundEnemyData(), new RoundEnemyData());
+			new GameObject("cash").AddComponent<RingCashManager>();
+			Call(RingCashManager.Instance, "InitCashData");
+			ring.ChrList[4].setUseSts(3);
+			ring.ChrList[5].setUseSts(3);
+			ring.G_LifePCNOW = 100;
+
+			ring.ChrList[4].setHitpoint(0);
+			Assert.Equal((false, false), (Call(battle, "_ChkAllKill", 1), Call(battle, "_ChkAllKill", 0)));
+			ring.G_LifePCNOW = 0;
+			Assert.Equal(true, Call(battle, "_ChkAllKill", 0));
+			ring.ChrList[5].setHitpoint(0);
+			Assert.Equal((true, false), (Call(battle, "_ChkAllKill", 1), Call(battle, "_ChkAllKill", 0)));
+
+			ring.G_LifePCNOW = 100;
+			ring.ChrList[4].setHitpoint(500);
+			ring.ChrList.GetRange(0, 4).ForEach(c => c.IsKnockedOut = true);
+			Assert.Equal(true, Call(battle, "_ChkAllKill", 0));
+
+			stage.RoundEnemyDataList[1][1].isBoss = (int)RoundEnemyData.Type.Boss;
+			Assert.Equal(true, Call(battle, "_ChkAllKill", 1));
+			ring.ChrList[5].setHitpoint(1);
+			Assert.Equal(false, Call(battle, "_ChkAllKill", 1));
 		}
 	}
 }
