@@ -398,8 +398,8 @@ public class InternalLoadBalancingClient : LoadBalancingClient
 			return;
 		}
 		int serialCode = (int)eventData[SERIAL_CODE];
-		// the serial code carries the sender's actor id in its upper bits
-		if((serialCode >> 16) != sourceActorId) {
+		// the serial code carries the sender's actor id in its upper bits; the room's global cache replays from actor 0
+		if(sourceActorId != 0 && (serialCode >> 16) != sourceActorId) {
 			DebugScreen.LogError("Event serial does not match sender [pId " + sourceActorId + "] " + serialCode, false);
 			return;
 		}

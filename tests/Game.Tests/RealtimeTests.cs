@@ -198,7 +198,9 @@ namespace Game.Tests
 			client.SlideCache();
 			client.OnEvent(Wrapped(2, (2 << 16) + 5, 0, 14));
 			client.OnEvent(Wrapped(2, (2 << 16) + 6, 1, 15));
-			Assert.Equal(new[] { 10, 13, 15 }, delivered);
+			// A turn the room kept for all (AddToRoomCacheGlobal) comes to a player who joins later from actor 0.
+			client.OnEvent(Wrapped(0, (2 << 16) + 7, 1, 16));
+			Assert.Equal(new[] { 10, 13, 15, 16 }, delivered);
 		}
 
 		[Fact]
