@@ -15,7 +15,7 @@ namespace Game.Tests
 		{
 			var battle = new GameObject("battle").AddComponent<SeqBattle>();
 			if (RingStatus.Instance != null) RingStatus.Instance.ClearResorce();
-			typeof(SeqBattle).GetField("G_Ring", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(battle, new RingStatus());
+			Set(battle, "G_Ring", new RingStatus());
 			for (int i = 0; i < 20; i++)
 			{
 				if (i < 4) RingStatus.Instance.ChrList[i].setSkillCnt(3);
@@ -34,6 +34,11 @@ namespace Game.Tests
 			stage.NowRoundInt = stage.TotalRoundInt = 1;
 			stage.RoundEnemyDataList = new Dictionary<int, List<RoundEnemyData>> { { 1, new List<RoundEnemyData>(enemies) } };
 			return stage;
+		}
+
+		static void Set(object target, string name, object value)
+		{
+			target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
 		}
 
 		static object Call(object target, string name, params object[] args)
@@ -160,6 +165,38 @@ namespace Game.Tests
 			Assert.Equal(true, Call(battle, "_ChkAllKill", 1));
 			ring.ChrList[5].setHitpoint(1);
 			Assert.Equal(false, Call(battle, "_ChkAllKill", 1));
+		}
+
+		// Damage: an ally's hit on an enemy is its attack less the enemy's defence, but never below 1, taken
+		// off the enemy's hit points (hit count 0: the hit counter's display is not set up here).
+		[Fact]
+		public void HitsTakeTheEnemysDefenceOffButNeverBelowOne()
+		{
+			EngineLoop.Reset();
+			var battle = Battle();
+			var ring = RingStatus.Instance;
+			HeroData.SetDataList(new List<HeroData> { new HeroData { id = 1 } });
+			Stage(new RoundEnemyData());
+			new GameObject("cash").AddComponent<RingCashManager>();
+			Call(RingCashManager.Instance, "InitCashData");
+			ring.ChrList[4].setUseSts(3);
+			ring.ChrList[4].setDefence(200);
+			var lives = new ChrLife[20];
+			for (int i = 0; i < 20; i++)
+			{
+				var go = new GameObject("life");
+				var bar = go.AddComponent<HpBar>();
+				foreach (var sprite in new[] { "FrontHpSprite", "BackHpSprite", "FrameHpSprite" })
+					Set(bar, sprite, go.AddComponent<UISprite>());
+				Set(bar, "HpBarObj", go);
+				Set(lives[i] = go.AddComponent<ChrLife>(), "G_HpBar", bar);
+			}
+			Set(battle, "G_ChrLife", lives);
+
+			Assert.Equal(200, (int)battle.UpdateDmage(4, 0, 400, false, 0));
+			Assert.Equal(800, ring.ChrList[4].getHitpoint());
+			Assert.Equal(1, (int)battle.UpdateDmage(4, 0, 100, false, 0));
+			Assert.Equal(799, ring.ChrList[4].getHitpoint());
 		}
 	}
 }
