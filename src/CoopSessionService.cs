@@ -255,7 +255,7 @@ public class CoopSessionService {
                 HandleOnSuccessRoomListEvent,
                 HandleOnFailureRoomList
             );
-        } else if (battleData.roomType == BattleSectionData.RoomType.Quest) {
+        } else if (battleData.roomType == BattleSectionData.RoomType.None) {
 
             // set room tag id for quest
             // room tag id will be either normal or ar
