@@ -131,7 +131,8 @@ class GameServer
 					["latest_version"] = "1.0.0",
 					["apply_version"] = "",
 					["master_data_version"] = MasterDataVersion,
-					["master_data_table_versions"] = new JArray(),
+					// Each table of the master-data file, at the master-data version.
+					["master_data_table_versions"] = new JArray(JObject.Parse(masterData).Properties().Select(t => new JObject { ["table_name"] = t.Name, ["version"] = MasterDataVersion })),
 					["latest_agreement_version"] = 1,
 					["assets_domain"] = baseUrl.TrimEnd('/'),
 					["unity5_assets_domain"] = baseUrl.TrimEnd('/'),
@@ -173,7 +174,7 @@ class GameServer
 				};
 			}
 			case "check_name":
-				return new JObject { ["ok"] = !string.IsNullOrEmpty(p["name"]) };
+				return new JObject { ["ok"] = string.IsNullOrEmpty(p["name"]) ? 0 : 1 };
 		}
 
 		Player me;
@@ -187,7 +188,7 @@ class GameServer
 				return new JObject { ["player"] = PlayerJson(me) };
 			case "agreement":
 				me.agreementId = int.Parse(p["agreement_id"] ?? "0");
-				return new JObject { ["ok"] = true };
+				return new JObject { ["ok"] = 1 };
 			case "userinfo":
 			{
 				// The whole player: the normal fields with every table the player owns.
@@ -213,7 +214,7 @@ class GameServer
 			}
 			case "hero/deck/select":
 				me.currentDeckId = int.Parse(p["deck_id"] ?? "1");
-				return new JObject { ["ok"] = true };
+				return new JObject { ["ok"] = 1 };
 			case "tutorial/init":
 			case "tutorial/start":
 			case "tutorial/clear":

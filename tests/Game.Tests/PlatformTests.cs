@@ -6,6 +6,48 @@ namespace Game.Tests
 {
 	public class PlatformTests
 	{
+		/// <summary>The first scene's managers that the screens reach, each loaded as the engine loads a scene.</summary>
+		static void LoadFirstScene()
+		{
+			foreach (var scene in new[] { "SceneManager", "ShieldManager", "LoadingManager", "BackendWWWAsynchronousSender",
+				"UnityAtlasAssetBundleLoader", "AssetBundleListLoader", "BaseScene", "LineLoginManager" })
+				UnityEngine.SceneManagement.SceneManager.LoadScene(scene, UnityEngine.SceneManagement.LoadSceneMode.Additive);
+		}
+
+		static void RunUntil(System.Func<bool> done)
+		{
+			// Server replies come over real HTTP, so each frame waits a little.
+			for (int i = 0; i < 3000 && !done(); i++)
+			{
+				EngineLoop.RunFrame();
+				System.Threading.Thread.Sleep(2);
+			}
+			Assert.True(done());
+		}
+
+		[Fact]
+		public void PurchaseThatTheStoreLeavesUnpaidIsNotGrantedAndTheShopSaysSo()
+		{
+			EngineLoop.Reset();
+			GameServerProcess.Start();
+			LoadFirstScene();
+			bool signedUp = false;
+			LoginManager.instance.StartSignupSequence(() => signedUp = true, e => Assert.Fail(e.ToString()));
+			RunUntil(() => signedUp);
+
+			// As the shop screens call it, for an item that the server lists.
+			bool granted = false;
+			bool? apiError = null;
+			var item = new Niku.Models.Data.ShopData { id = 1, productIdentifier = "hero_ball_10" };
+			ShopHelper.Instance.Purchase(item, response => granted = true, isApiError => apiError = isApiError);
+			// The store answers unpaid: the shop opens its purchase error window and waits for the player's OK.
+			RunUntil(() => MessageWindowScene.isActivating);
+			EngineLoop.RunFrames(10);
+
+			Assert.False(granted);
+			Assert.Null(apiError);
+		}
+
 		[Fact]
 		public void LineLoginThatTheAccountRefusesAnswersNoIdAndLetsThePlayerTryAgain()
 		{
@@ -33,6 +75,32 @@ namespace Game.Tests
 			const string prefix = "https://line.naver.jp/R/msg/text/?";
 			Assert.StartsWith(prefix, url);
 			Assert.Equal("一緒にやろう！ a&b", System.Web.HttpUtility.UrlDecode(url.Substring(prefix.Length)));
+		}
+
+		[Fact]
+		public void BackupScreensSendNothingWhenLineOrGoogleSignInIsRefused()
+		{
+			EngineLoop.Reset();
+			LoadFirstScene();
+
+			foreach (var scene in new[] { "DataBackupRegisterPageScene", "DataBackupConfirmPageScene" })
+			{
+				UnityEngine.SceneManagement.SceneManager.LoadScene(scene, UnityEngine.SceneManagement.LoadSceneMode.Additive);
+				var page = GameObject.Find(scene).GetComponent<DataBackUpRoot>();
+				EngineLoop.RunFrame();
+
+				page.OnClickLineButton();
+				Assert.Equal(DataBackUpRoot.TransferType.Line, DataBackUpRoot.transferType);
+				page.OnClickGoogleButton();
+				Assert.Equal(DataBackUpRoot.TransferType.Google, DataBackUpRoot.transferType);
+				EngineLoop.RunFrames(2);
+
+				// Nothing is sent and no window opens.
+				Assert.Null(SceneManager.Instance.currentWindowScene);
+			}
+
+			Assert.False(GooglePlusManager.instance.canAutoSignin);
+			Assert.Empty(EngineLoop.Exceptions);
 		}
 	}
 }

@@ -82,9 +82,12 @@ namespace UnityEngine.SceneManagement
 			return types.FirstOrDefault(t => t.Namespace == null) ?? types.FirstOrDefault();
 		}
 
-		/// <summary>As reading a scene file does: serialized strings, lists and arrays are never null; references to engine objects stay empty, since the build has no assets.</summary>
-		static void SetSerializedDefaults(object target)
+		/// <summary>As reading a scene file does: serialized strings, lists and arrays are never null; a reference to an
+		/// object or component gets a blank child object holding it (filled the same way, within the scene's own
+		/// code), since the scene's objects are not in the build.</summary>
+		static void SetSerializedDefaults(object target, int depth = 0)
 		{
+			var owner = target as Component;
 			for (var t = target.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
 				foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
@@ -94,6 +97,15 @@ namespace UnityEngine.SceneManagement
 					if (ft == typeof(string)) f.SetValue(target, "");
 					else if (ft.IsArray && ft.GetArrayRank() == 1) f.SetValue(target, Array.CreateInstance(ft.GetElementType(), 0));
 					else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(target, Activator.CreateInstance(ft));
+					else if (owner != null && depth < 2 && (ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract))
+					{
+						var child = new GameObject(f.Name);
+						child.transform.SetParent(owner.transform, false);
+						if (ft == typeof(GameObject)) { f.SetValue(target, child); continue; }
+						var component = owner.GetComponent(ft) ?? child.AddComponent(ft);
+						f.SetValue(target, component);
+						if (ft.Assembly == owner.GetType().Assembly) SetSerializedDefaults(component, depth + 1);
+					}
 				}
 		}
 	}
