@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -7,10 +8,10 @@ namespace Game.Tests
 	public class PlatformTests
 	{
 		/// <summary>The first scene's managers that the screens reach, each loaded as the engine loads a scene.</summary>
-		static void LoadFirstScene()
+		static void LoadFirstScene(params string[] more)
 		{
-			foreach (var scene in new[] { "SceneManager", "ShieldManager", "LoadingManager", "BackendWWWAsynchronousSender",
-				"UnityAtlasAssetBundleLoader", "AssetBundleListLoader", "BaseScene", "LineLoginManager" })
+			foreach (var scene in new[] { "SceneManager", "ShieldManager", "LoadingManager",
+				"UnityAtlasAssetBundleLoader", "AssetBundleListLoader", "BaseScene", "LineLoginManager" }.Concat(more))
 				UnityEngine.SceneManagement.SceneManager.LoadScene(scene, UnityEngine.SceneManagement.LoadSceneMode.Additive);
 		}
 
@@ -30,7 +31,7 @@ namespace Game.Tests
 		{
 			EngineLoop.Reset();
 			GameServerProcess.Start();
-			LoadFirstScene();
+			LoadFirstScene("BackendWWWAsynchronousSender");
 			bool signedUp = false;
 			LoginManager.instance.StartSignupSequence(() => signedUp = true, e => Assert.Fail(e.ToString()));
 			RunUntil(() => signedUp);
@@ -95,7 +96,7 @@ namespace Game.Tests
 				Assert.Equal(DataBackUpRoot.TransferType.Google, DataBackUpRoot.transferType);
 				EngineLoop.RunFrames(2);
 
-				// Nothing is sent and no window opens.
+				// No window opens, and nothing is sent: the scene holds no API sender, so a request would throw.
 				Assert.Null(SceneManager.Instance.currentWindowScene);
 			}
 
