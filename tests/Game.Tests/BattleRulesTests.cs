@@ -15,7 +15,7 @@ namespace Game.Tests
 		{
 			var battle = new GameObject("battle").AddComponent<SeqBattle>();
 			if (RingStatus.Instance != null) RingStatus.Instance.ClearResorce();
-			Set(battle, "G_Ring", new RingStatus());
+			DataJobTests.Set(battle, "G_Ring", new RingStatus());
 			for (int i = 0; i < 20; i++)
 			{
 				if (i < 4) RingStatus.Instance.ChrList[i].setSkillCnt(3);
@@ -34,11 +34,6 @@ namespace Game.Tests
 			stage.NowRoundInt = stage.TotalRoundInt = 1;
 			stage.RoundEnemyDataList = new Dictionary<int, List<RoundEnemyData>> { { 1, new List<RoundEnemyData>(enemies) } };
 			return stage;
-		}
-
-		static void Set(object target, string name, object value)
-		{
-			target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
 		}
 
 		static object Call(object target, string name, params object[] args)
@@ -187,11 +182,11 @@ namespace Game.Tests
 				var go = new GameObject("life");
 				var bar = go.AddComponent<HpBar>();
 				foreach (var sprite in new[] { "FrontHpSprite", "BackHpSprite", "FrameHpSprite" })
-					Set(bar, sprite, go.AddComponent<UISprite>());
-				Set(bar, "HpBarObj", go);
-				Set(lives[i] = go.AddComponent<ChrLife>(), "G_HpBar", bar);
+					DataJobTests.Set(bar, sprite, go.AddComponent<UISprite>());
+				DataJobTests.Set(bar, "HpBarObj", go);
+				DataJobTests.Set(lives[i] = go.AddComponent<ChrLife>(), "G_HpBar", bar);
 			}
-			Set(battle, "G_ChrLife", lives);
+			DataJobTests.Set(battle, "G_ChrLife", lives);
 
 			Assert.Equal(200, (int)battle.UpdateDmage(4, 0, 400, false, 0));
 			Assert.Equal(800, ring.ChrList[4].getHitpoint());

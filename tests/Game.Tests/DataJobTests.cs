@@ -38,7 +38,7 @@ namespace Game.Tests
 			GooglePlayGames.OurUtils.PlayGamesHelperObject.CreateObject();
 		}
 
-		static void Set(object target, string field, object value)
+		internal static void Set(object target, string field, object value)
 		{
 			var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
 			var type = target.GetType();
@@ -46,7 +46,7 @@ namespace Game.Tests
 			type.GetField(field, flags).SetValue(target, value);
 		}
 
-		static void RunUntil(System.Func<bool> done)
+		internal static void RunUntil(System.Func<bool> done)
 		{
 			// Replies come over real HTTP, so each frame waits a little; request timeouts run on game time.
 			for (int i = 0; i < 3000 && !done(); i++)

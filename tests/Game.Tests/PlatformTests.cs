@@ -15,17 +15,6 @@ namespace Game.Tests
 				UnityEngine.SceneManagement.SceneManager.LoadScene(scene, UnityEngine.SceneManagement.LoadSceneMode.Additive);
 		}
 
-		static void RunUntil(System.Func<bool> done)
-		{
-			// Server replies come over real HTTP, so each frame waits a little.
-			for (int i = 0; i < 3000 && !done(); i++)
-			{
-				EngineLoop.RunFrame();
-				System.Threading.Thread.Sleep(2);
-			}
-			Assert.True(done());
-		}
-
 		[Fact]
 		public void PurchaseThatTheStoreLeavesUnpaidIsNotGrantedAndTheShopSaysSo()
 		{
@@ -34,7 +23,7 @@ namespace Game.Tests
 			LoadFirstScene("BackendWWWAsynchronousSender");
 			bool signedUp = false;
 			LoginManager.instance.StartSignupSequence(() => signedUp = true, e => Assert.Fail(e.ToString()));
-			RunUntil(() => signedUp);
+			DataJobTests.RunUntil(() => signedUp);
 
 			// As the shop screens call it, for an item that the server lists.
 			bool granted = false;
@@ -42,7 +31,7 @@ namespace Game.Tests
 			var item = new Niku.Models.Data.ShopData { id = 1, productIdentifier = "hero_ball_10" };
 			ShopHelper.Instance.Purchase(item, response => granted = true, isApiError => apiError = isApiError);
 			// The store answers unpaid: the shop opens its purchase error window and waits for the player's OK.
-			RunUntil(() => MessageWindowScene.isActivating);
+			DataJobTests.RunUntil(() => MessageWindowScene.isActivating);
 			EngineLoop.RunFrames(10);
 
 			Assert.False(granted);
