@@ -318,19 +318,7 @@ public partial class SeqBattle : UIBase
     /// 巻き込まれた敵に出るヒットエフェクト。キャラの位置に出て、表示時間が過ぎると自分を消す。
     /// 絵は空のプレースホルダ。
     /// </summary>
-    private class EnemySpHit : MonoBehaviour
+    private class EnemySpHit : GassLight
     {
-        private const float PlayTime = 0.5f;
-
-        public void Initialize( int _chrId )
-        {
-            transform.localPosition = GetChrStatus( _chrId ).nowpos;
-        }
-
-        public IEnumerator ExecEffCO()
-        {
-            yield return this.WaitForFixedSeconds( PlayTime );
-            Destroy( gameObject );
-        }
     }
 }
