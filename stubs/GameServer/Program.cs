@@ -4,25 +4,30 @@
 // {error_code, error_message, error_action, status, timestamp, master_data_version, result},
 // signed in the X-SIGNATURE header the way BackendResult checks it: "1" followed by the
 // HMAC-SHA256 of "<request X-Signature>\n<X-EPOCH>\n<body>". Players, sessions, decks and quests
-// made by earlier calls live in memory; master data comes from master_data.json beside it.
+// made by earlier calls live in memory; master data comes from master_data.json beside it, with the
+// rows of each part's master_data.<part>.json added to its tables. Each part answers its own
+// endpoints in a file of its own beside this one: a method named Answer<Part>(path, parameters, me)
+// that returns null for a path it does not know, and FillUserinfo<Part>(me, player) for the tables
+// that part keeps in userinfo's player.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Reflection;
 using System.Security.Cryptography;
 using System.Text;
 using System.Web;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
-class GameServer
+partial class GameServer
 {
 	const string ApiSecretKey = "API_SECRET_KEY_PLACEHOLDER";
 	const string SignupHmacKey = "SIGNUP_HMAC_KEY_PLACEHOLDER";
 	const string MasterDataVersion = "1";
 
-	class Player
+	partial class Player
 	{
 		public int id;
 		public long playerCode;
@@ -47,14 +52,35 @@ class GameServer
 	{
 		this.baseUrl = baseUrl;
 		this.masterData = masterData;
+		foreach (var method in typeof(GameServer).GetMethods(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public))
+		{
+			if (method.Name.StartsWith("FillUserinfo")) userinfoParts.Add(method);
+			else if (method.Name.StartsWith("Answer") && method.Name != "Answer") answerParts.Add(method);
+		}
+	}
+
+	readonly List<MethodInfo> answerParts = new List<MethodInfo>();
+	readonly List<MethodInfo> userinfoParts = new List<MethodInfo>();
+
+	/// <summary>master_data.json with each part's master_data.*.json rows added to their tables.</summary>
+	static string LoadMasterData()
+	{
+		var master = JObject.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "master_data.json")));
+		foreach (string file in Directory.GetFiles(AppContext.BaseDirectory, "master_data.*.json").OrderBy(f => f, StringComparer.Ordinal))
+			foreach (var table in JObject.Parse(File.ReadAllText(file)).Properties())
+			{
+				var rows = master[table.Name] as JArray;
+				if (rows == null) master[table.Name] = rows = new JArray();
+				foreach (var row in (JArray)table.Value) rows.Add(row);
+			}
+		return master.ToString(Formatting.None);
 	}
 
 	static void Main(string[] args)
 	{
 		string port = args.Length > 0 ? args[0] : (Environment.GetEnvironmentVariable("GAME_SERVER_PORT") ?? "8080");
 		string baseUrl = "http://127.0.0.1:" + port + "/";
-		string masterPath = Path.Combine(AppContext.BaseDirectory, "master_data.json");
-		var server = new GameServer(baseUrl, File.ReadAllText(masterPath));
+		var server = new GameServer(baseUrl, LoadMasterData());
 		var listener = new HttpListener();
 		listener.Prefixes.Add(baseUrl);
 		listener.Start();
@@ -181,6 +207,12 @@ class GameServer
 		if (sessionId == null || !sessions.TryGetValue(sessionId, out me))
 			throw new ApiError(1003, "session expired");
 
+		foreach (var part in answerParts)
+		{
+			var answer = (JToken)Invoke(part, path, p, me);
+			if (answer != null) return answer;
+		}
+
 		switch (path)
 		{
 			case "edit_name":
@@ -198,6 +230,7 @@ class GameServer
 				large["decks"] = new JArray(me.decks.Values);
 				foreach (var single in new[] { "helper_deck", "coliseum_grade", "return_match_point", "shop_present_age" })
 					large[single] = new JObject();
+				foreach (var part in userinfoParts) Invoke(part, me, large);
 				return new JObject { ["player"] = large };
 			}
 			case "hero/deck/update":
@@ -251,6 +284,13 @@ class GameServer
 			default:
 				return new JObject { ["player"] = PlayerJson(me) };
 		}
+	}
+
+	/// <summary>Calls a part's method, handing on an ApiError it throws as it is.</summary>
+	object Invoke(MethodInfo method, params object[] args)
+	{
+		try { return method.Invoke(this, args); }
+		catch (TargetInvocationException e) when (e.InnerException is ApiError) { throw e.InnerException; }
 	}
 
 	string NewSession(Player player)
