@@ -37,6 +37,9 @@ partial class GameServer
 		public int tutorialStep;
 		public int currentDeckId = 1;
 		public Dictionary<int, JObject> decks = new Dictionary<int, JObject>();
+		// The player's heroes as userinfo's "heros" lists them (one row a player hero), and money.
+		public List<JObject> heroes = new List<JObject>();
+		public long money;
 		public Dictionary<int, int> questStates = new Dictionary<int, int>();
 	}
 
@@ -228,6 +231,7 @@ partial class GameServer
 				foreach (var table in new[] { "coliseum_decks", "solo_coliseum_decks", "medals", "heros", "materials", "collections", "stages", "quests", "trials", "tickets", "battle_serifs", "panel_missions", "gacha_tickets", "login_campaigns" })
 					large[table] = new JArray();
 				large["decks"] = new JArray(me.decks.Values);
+				large["heros"] = new JArray(me.heroes);
 				foreach (var single in new[] { "helper_deck", "coliseum_grade", "return_match_point", "shop_present_age" })
 					large[single] = new JObject();
 				foreach (var part in userinfoParts) Invoke(part, me, large);
@@ -311,7 +315,7 @@ partial class GameServer
 			["exp"] = 0,
 			["stamina"] = 10,
 			["max_stamina"] = 10,
-			["money"] = 0,
+			["money"] = player.money,
 			["hero_capacity"] = 100,
 			["friend_capacity"] = 20,
 			["current_deck_id"] = player.currentDeckId,
