@@ -1,5 +1,6 @@
-// Starts the game's server stand-in (stubs/GameServer) on this machine and points the client's
-// server setting (the player pref that Config.GameServerUrl reads) at it.
+// Starts the game's server stand-in (stubs/GameServer) on this machine, or takes the one already serving the
+// port GAME_SERVER_PORT names (so two starts meet), and points the client's server setting (the player pref
+// that Config.GameServerUrl reads) at it, and the setting PHOTON_SERVER, when unset, at its room relay.
 using System;
 using System.Diagnostics;
 using System.IO;
@@ -30,6 +31,19 @@ public static class GameServerProcess
 			probe.Start();
 			port = ((IPEndPoint)probe.LocalEndpoint).Port;
 			probe.Stop();
+		}
+		if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("PHOTON_SERVER")))
+		{
+			Environment.SetEnvironmentVariable("PHOTON_SERVER", "localhost:" + (port + 1));
+		}
+		try
+		{
+			// Another start's server already serves this port.
+			using (var running = new TcpClient()) running.Connect(IPAddress.Loopback, port);
+			return "http://127.0.0.1:" + port + "/";
+		}
+		catch (SocketException)
+		{
 		}
 		var start = new ProcessStartInfo("dotnet")
 		{

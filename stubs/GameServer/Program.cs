@@ -87,6 +87,7 @@ partial class GameServer
 		var listener = new HttpListener();
 		listener.Prefixes.Add(baseUrl);
 		listener.Start();
+		ExitGames.Client.Photon.LoadBalancing.RoomServer.Listen(int.Parse(port));
 		Console.WriteLine("game server listening on " + baseUrl);
 		while (true)
 		{

@@ -1,11 +1,14 @@
 // Stand-in for the Photon client library's base layer (ExitGames.Client.Photon): the peer that carries
 // operations to the room server and hands its answers, events and status changes to the listener from
-// Service(), the Hashtable, EventData and OperationResponse. The "server" is the in-process relay in
-// RoomServer.cs; every value that crosses it is copied, as the wire would.
+// Service(). The server is the room relay that the game's server stand-in hosts (stubs/GameServer/PhotonRelay.cs),
+// reached over a local socket; values travel in the wire form of Wire.cs.
 using System;
 using System.Collections.Generic;
-using System.Text;
-using ExitGames.Client.Photon.LoadBalancing;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
 
 namespace ExitGames.Client.Photon
 {
@@ -31,60 +34,6 @@ namespace ExitGames.Client.Photon
 		EncryptionFailedToEstablish = 1049,
 	}
 
-	/// <summary>A table of keys and values as Photon sends it; reading a missing key gives null.</summary>
-	public class Hashtable : Dictionary<object, object>
-	{
-		public new object this[object key]
-		{
-			get { object value; return TryGetValue(key, out value) ? value : null; }
-			set { base[key] = value; }
-		}
-
-		public override string ToString()
-		{
-			var sb = new StringBuilder("{");
-			foreach (var pair in this)
-			{
-				sb.Append(sb.Length > 1 ? ", " : "").Append(pair.Key).Append('=').Append(pair.Value);
-			}
-			return sb.Append('}').ToString();
-		}
-	}
-
-	public class EventData
-	{
-		public byte Code;
-		public Dictionary<byte, object> Parameters = new Dictionary<byte, object>();
-
-		public object this[byte parameterCode]
-		{
-			get { object value; return Parameters.TryGetValue(parameterCode, out value) ? value : null; }
-		}
-	}
-
-	public class OperationResponse
-	{
-		public byte OperationCode;
-		public short ReturnCode;
-		public string DebugMessage;
-		public Dictionary<byte, object> Parameters = new Dictionary<byte, object>();
-
-		public object this[byte parameterCode]
-		{
-			get { object value; return Parameters.TryGetValue(parameterCode, out value) ? value : null; }
-		}
-
-		public string ToStringFull()
-		{
-			var sb = new StringBuilder();
-			foreach (var pair in Parameters)
-			{
-				sb.Append(sb.Length > 0 ? ", " : "").Append(pair.Key).Append('=').Append(pair.Value);
-			}
-			return string.Format("OperationResponse {0}: ReturnCode: {1} ({2}). Parameters: {{{3}}}", OperationCode, ReturnCode, DebugMessage, sb);
-		}
-	}
-
 	public interface IPhotonPeerListener
 	{
 		void OnOperationResponse(OperationResponse operationResponse);
@@ -93,17 +42,19 @@ namespace ExitGames.Client.Photon
 	}
 
 	/// <summary>
-	/// One connection to the room server. Operations wait in a queue until Service() sends them; what the
-	/// server answers waits until a later Service() dispatches it, in the order it came.
+	/// One connection to the room server, a socket to the relay at the address given. Operations wait in a
+	/// queue until Service() sends them; what the server answers waits until a later Service() dispatches it,
+	/// in the order it came.
 	/// </summary>
 	public class PhotonPeer
 	{
-		static readonly HashSet<Type> registeredTypes = new HashSet<Type>();
+		/// <summary>The room relay's port when the address names none.</summary>
+		public const int DefaultPort = 5055;
 
 		readonly IPhotonPeerListener listener;
-		readonly Queue<Action> outgoing = new Queue<Action>();
+		readonly Queue<byte[]> outgoing = new Queue<byte[]>();
 		readonly Queue<Action> incoming = new Queue<Action>();
-		internal RoomServer server;
+		TcpClient socket;
 		int serverTimeOffset;
 		bool hasServerTime;
 
@@ -115,164 +66,196 @@ namespace ExitGames.Client.Photon
 
 		public ConnectionProtocol UsedProtocol { get; private set; }
 
-		public bool IsConnected { get { return server != null; } }
+		public bool IsConnected { get { return socket != null; } }
+
+		/// <summary>This process's clock, the engine's real time.</summary>
+		static int LocalMilliseconds { get { return (int)(UnityEngine.Time.realtimeSinceStartup * 1000f); } }
 
 		/// <summary>The server's clock, once the peer has fetched it; 0 before.</summary>
 		public int ServerTimeInMilliSeconds
 		{
-			get { return hasServerTime ? RoomServer.LocalMilliseconds + serverTimeOffset : 0; }
+			get { return hasServerTime ? LocalMilliseconds + serverTimeOffset : 0; }
 		}
 
 		/// <summary>Lets a value type travel in events and properties (the SDK's custom type registry).</summary>
 		public static bool RegisterType(Type customType)
 		{
-			return registeredTypes.Add(customType);
-		}
-
-		public virtual bool Connect(string serverAddress, string applicationName)
-		{
-			if (server != null)
+			if (Wire.CustomTypes.Contains(customType))
 			{
 				return false;
 			}
-			server = RoomServer.At(serverAddress);
-			if (server == null)
+			Wire.CustomTypes.Add(customType);
+			return true;
+		}
+
+		/// <summary>Connects to "host[:port][/region]" when the host is this machine.</summary>
+		public virtual bool Connect(string serverAddress, string applicationName)
+		{
+			if (socket != null)
 			{
+				return false;
+			}
+			string host = (serverAddress ?? "").Split('/')[0];
+			string port = null;
+			if (host.StartsWith("["))
+			{
+				int end = Math.Max(host.IndexOf(']'), 1);
+				port = host.Substring(end + 1).StartsWith(":") ? host.Substring(end + 2) : null;
+				host = host.Substring(1, end - 1);
+			}
+			else if (host.Count(c => c == ':') == 1)
+			{
+				port = host.Substring(host.IndexOf(':') + 1);
+				host = host.Substring(0, host.IndexOf(':'));
+			}
+			var client = new TcpClient { NoDelay = true };
+			try
+			{
+				if (!IsThisMachine(host))
+				{
+					throw new SocketException((int)SocketError.HostUnreachable);
+				}
+				client.Connect(IPAddress.Loopback, port != null ? int.Parse(port) : DefaultPort);
+			}
+			catch (Exception e) when (e is SocketException || e is FormatException)
+			{
+				client.Dispose();
 				Receive(() => listener.OnStatusChanged(StatusCode.ExceptionOnConnect));
 				Receive(() => listener.OnStatusChanged(StatusCode.Disconnect));
 				return true;
 			}
-			server.Attach(this);
+			socket = client;
+			var reader = new Thread(() => ReadFrom(client)) { IsBackground = true };
+			reader.Start();
 			Receive(() => listener.OnStatusChanged(StatusCode.Connect));
 			FetchServerTimestamp();
 			return true;
 		}
 
+		static bool IsThisMachine(string host)
+		{
+			IPAddress ip;
+			return string.Equals(host, "localhost", StringComparison.OrdinalIgnoreCase)
+				|| string.Equals(host, Environment.MachineName, StringComparison.OrdinalIgnoreCase)
+				|| (IPAddress.TryParse(host, out ip) && IPAddress.IsLoopback(ip));
+		}
+
 		public virtual void Disconnect()
 		{
-			if (server == null)
+			if (socket == null)
 			{
 				return;
 			}
 			outgoing.Clear();
-			server.Detach(this);
-			server = null;
+			socket.Dispose();
+			socket = null;
 			hasServerTime = false;
 			Receive(() => listener.OnStatusChanged(StatusCode.Disconnect));
 		}
 
 		public void FetchServerTimestamp()
 		{
-			RoomServer target = server;
-			if (target == null)
+			if (socket != null)
 			{
-				return;
+				outgoing.Enqueue(Wire.Frame(Wire.TimeRequest, writer => writer.Write(LocalMilliseconds)));
 			}
-			outgoing.Enqueue(() =>
-			{
-				int serverTime = target.Milliseconds;
-				Receive(() =>
-				{
-					serverTimeOffset = serverTime - RoomServer.LocalMilliseconds;
-					hasServerTime = true;
-				});
-			});
 		}
 
 		/// <summary>Dispatches what has arrived, then sends what is queued.</summary>
 		public void Service()
 		{
-			if (server != null)
+			Action[] arrived;
+			lock (incoming)
 			{
-				server.Expire();
+				arrived = incoming.ToArray();
+				incoming.Clear();
 			}
-			for (int count = incoming.Count; count > 0 && incoming.Count > 0; count--)
+			foreach (Action dispatch in arrived)
 			{
-				incoming.Dequeue()();
+				dispatch();
 			}
-			while (outgoing.Count > 0)
+			try
 			{
-				outgoing.Dequeue()();
+				while (socket != null && outgoing.Count > 0)
+				{
+					byte[] frame = outgoing.Dequeue();
+					socket.GetStream().Write(frame, 0, frame.Length);
+				}
+			}
+			catch (Exception e) when (e is IOException || e is ObjectDisposedException || e is InvalidOperationException)
+			{
+				Lost(socket);
 			}
 		}
 
+		/// <summary>Queues an operation in its wire form; a value that can't travel throws here.</summary>
 		internal bool SendOperation(byte operationCode, Dictionary<byte, object> parameters)
 		{
-			RoomServer target = server;
-			if (target == null)
+			if (socket == null)
 			{
 				return false;
 			}
-			var sent = (Dictionary<byte, object>)Copy(parameters);
-			outgoing.Enqueue(() => target.Handle(this, operationCode, sent));
+			outgoing.Enqueue(Wire.Frame(Wire.Operation, writer =>
+			{
+				writer.Write(operationCode);
+				Wire.Write(writer, parameters);
+			}));
 			return true;
 		}
 
 		internal void Receive(Action dispatch)
 		{
-			incoming.Enqueue(dispatch);
+			lock (incoming)
+			{
+				incoming.Enqueue(dispatch);
+			}
 		}
 
-		internal void ReceiveResponse(OperationResponse response)
+		/// <summary>Reads the relay's frames until the socket closes.</summary>
+		void ReadFrom(TcpClient client)
 		{
-			Receive(() => listener.OnOperationResponse(response));
-		}
-
-		internal void ReceiveEvent(EventData eventData)
-		{
-			var copy = new EventData { Code = eventData.Code, Parameters = (Dictionary<byte, object>)Copy(eventData.Parameters) };
-			Receive(() => listener.OnEvent(copy));
-		}
-
-		/// <summary>Copies a value the way serializing and reading it back would; refuses what can't travel.</summary>
-		internal static object Copy(object value)
-		{
-			if (value == null || value is string || value.GetType().IsPrimitive || registeredTypes.Contains(value.GetType()))
+			try
 			{
-				return value;
-			}
-			var table = value as Hashtable;
-			if (table != null)
-			{
-				var copy = new Hashtable();
-				foreach (var pair in table)
+				BinaryReader frame;
+				while ((frame = Wire.ReadFrame(client.GetStream())) != null)
 				{
-					copy[Copy(pair.Key)] = Copy(pair.Value);
-				}
-				return copy;
-			}
-			var parameters = value as Dictionary<byte, object>;
-			if (parameters != null)
-			{
-				var copy = new Dictionary<byte, object>();
-				foreach (var pair in parameters)
-				{
-					copy[pair.Key] = Copy(pair.Value);
-				}
-				return copy;
-			}
-			var array = value as Array;
-			if (array != null && array.Rank == 1)
-			{
-				Type elementType = array.GetType().GetElementType();
-				var copy = (Array)array.Clone();
-				if (elementType.IsValueType)
-				{
-					if (!elementType.IsPrimitive && !registeredTypes.Contains(elementType))
+					switch (frame.ReadByte())
 					{
-						throw new ArgumentException("Photon can't serialize " + elementType);
+						case Wire.Response:
+							var response = new OperationResponse { OperationCode = frame.ReadByte(), ReturnCode = frame.ReadInt16(), DebugMessage = (string)Wire.Read(frame) };
+							response.Parameters = (Dictionary<byte, object>)Wire.Read(frame);
+							Receive(() => listener.OnOperationResponse(response));
+							break;
+						case Wire.Event:
+							var eventData = new EventData { Code = frame.ReadByte() };
+							eventData.Parameters = (Dictionary<byte, object>)Wire.Read(frame);
+							Receive(() => listener.OnEvent(eventData));
+							break;
+						case Wire.Time:
+							int sent = frame.ReadInt32(), serverTime = frame.ReadInt32();
+							Receive(() =>
+							{
+								// The server's clock when the answer left, less half the way there and back.
+								serverTimeOffset = serverTime - (sent + LocalMilliseconds) / 2;
+								hasServerTime = true;
+							});
+							break;
 					}
 				}
-				else
-				{
-					for (int i = 0; i < copy.Length; i++)
-					{
-						copy.SetValue(Copy(array.GetValue(i)), i);
-					}
-				}
-				return copy;
 			}
-			throw new ArgumentException("Photon can't serialize " + value.GetType());
+			catch (Exception e) when (e is IOException || e is ObjectDisposedException || e is InvalidOperationException)
+			{
+			}
+			Receive(() => Lost(client));
+		}
+
+		/// <summary>The relay closed the connection or it broke: the peer is disconnected.</summary>
+		void Lost(TcpClient client)
+		{
+			if (socket == client && client != null)
+			{
+				Disconnect();
+			}
 		}
 	}
 

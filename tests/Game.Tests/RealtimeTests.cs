@@ -11,9 +11,10 @@ namespace Game.Tests
 	{
 		static int relayCount;
 
-		/// <summary>Points the clients made next at a room server of their own.</summary>
+		/// <summary>Points the clients made next at a room server of their own: a new game's server with its relay at this port.</summary>
 		static void UseNewRelay()
 		{
+			GameServerProcess.Stop();
 			Environment.SetEnvironmentVariable("PHOTON_SERVER", "localhost:" + (47000 + ++relayCount));
 		}
 

@@ -1,13 +1,17 @@
-// Stand-in for the Photon room server (the realtime cloud's master and game servers in one), run in this
-// process: it authenticates a connection by app id, version and custom auth token, keeps lobbies and rooms
+// Stand-in for the Photon room server (the realtime cloud's master and game servers in one), hosted by the
+// game's server stand-in's process and reached by the clients over a local socket (stubs/Photon/Wire.cs gives
+// the frames and the values' wire form). It authenticates a connection by app id, version and custom auth token, keeps lobbies and rooms
 // with their properties, matches random joins (SQL lobby filters included), relays raised events to the
 // room's players in the order they came, keeps the room's event cache for those who join later, and keeps
-// players inactive for the room's PlayerTtl. One server stands at each address of this machine.
+// players inactive for the room's PlayerTtl.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.IO;
 using System.Linq;
 using System.Net;
+using System.Net.Sockets;
+using System.Threading;
 using System.Text.RegularExpressions;
 
 namespace ExitGames.Client.Photon.LoadBalancing
@@ -16,7 +20,7 @@ namespace ExitGames.Client.Photon.LoadBalancing
 	{
 		class Session
 		{
-			public PhotonPeer Peer;
+			public Peer Peer;
 			public bool Authenticated;
 			public string App;
 			public string UserId;
@@ -29,7 +33,7 @@ namespace ExitGames.Client.Photon.LoadBalancing
 		{
 			public int Nr;
 			public string UserId;
-			public PhotonPeer Peer;
+			public Peer Peer;
 			public int InactiveSince;
 			public Hashtable Properties = new Hashtable();
 		}
@@ -64,54 +68,128 @@ namespace ExitGames.Client.Photon.LoadBalancing
 			public List<Actor> Active { get { return Actors.Values.Where(a => a.Peer != null).ToList(); } }
 		}
 
-		static readonly Dictionary<string, RoomServer> servers = new Dictionary<string, RoomServer>();
-
-		readonly Dictionary<PhotonPeer, Session> sessions = new Dictionary<PhotonPeer, Session>();
+		readonly Dictionary<Peer, Session> sessions = new Dictionary<Peer, Session>();
 		readonly List<GameRoom> rooms = new List<GameRoom>();
 		readonly Random random = new Random();
+		readonly System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
 
-		/// <summary>This process's clock, the engine's real time.</summary>
-		internal static int LocalMilliseconds { get { return (int)(UnityEngine.Time.realtimeSinceStartup * 1000f); } }
+		/// <summary>The relay's clock, which every client's server time follows.</summary>
+		internal int Milliseconds { get { return (int)clock.ElapsedMilliseconds; } }
 
-		internal int Milliseconds { get { return LocalMilliseconds; } }
-
-		/// <summary>The server at an address "host[:port][/region]", when the host is this machine.</summary>
-		internal static RoomServer At(string address)
+		/// <summary>One client's socket: what the relay answers and raises goes out on it as a frame.</summary>
+		internal class Peer
 		{
-			if (string.IsNullOrEmpty(address) || !IsThisMachine(address.Split('/')[0]))
+			public TcpClient Socket;
+
+			public void ReceiveResponse(OperationResponse response)
 			{
-				return null;
+				Send(Wire.Frame(Wire.Response, writer =>
+				{
+					writer.Write(response.OperationCode);
+					writer.Write(response.ReturnCode);
+					Wire.Write(writer, response.DebugMessage);
+					Wire.Write(writer, response.Parameters);
+				}));
 			}
-			RoomServer server;
-			if (!servers.TryGetValue(address, out server))
+
+			public void ReceiveEvent(EventData eventData)
 			{
-				servers[address] = server = new RoomServer();
+				Send(Wire.Frame(Wire.Event, writer =>
+				{
+					writer.Write(eventData.Code);
+					Wire.Write(writer, eventData.Parameters);
+				}));
 			}
-			return server;
+
+			public void Send(byte[] frame)
+			{
+				try
+				{
+					Socket.GetStream().Write(frame, 0, frame.Length);
+				}
+				catch (Exception e) when (e is IOException || e is ObjectDisposedException || e is InvalidOperationException)
+				{
+					Socket.Dispose();
+				}
+			}
 		}
 
-		static bool IsThisMachine(string host)
+		/// <summary>
+		/// Serves the relay on 127.0.0.1 at the port of the setting PHOTON_SERVER (host:port), else the one above
+		/// the game's server; each client's frames are handled in turn under the relay's lock.
+		/// </summary>
+		static Timer expiry;
+
+		internal static void Listen(int gameServerPort)
 		{
-			if (host.StartsWith("["))
+			string setting = Environment.GetEnvironmentVariable("PHOTON_SERVER") ?? "";
+			int port;
+			if (!int.TryParse(setting.Split('/')[0].Split(':').Last(), out port))
 			{
-				host = host.Substring(1, Math.Max(0, host.IndexOf(']') - 1));
+				port = gameServerPort + 1;
 			}
-			else if (host.Count(c => c == ':') == 1)
+			var server = new RoomServer();
+			var listener = new TcpListener(IPAddress.Loopback, port);
+			listener.Start();
+			new Thread(() =>
 			{
-				host = host.Substring(0, host.IndexOf(':'));
-			}
-			IPAddress ip;
-			return string.Equals(host, "localhost", StringComparison.OrdinalIgnoreCase)
-				|| string.Equals(host, Environment.MachineName, StringComparison.OrdinalIgnoreCase)
-				|| (IPAddress.TryParse(host, out ip) && IPAddress.IsLoopback(ip));
+				while (true)
+				{
+					var peer = new Peer { Socket = listener.AcceptTcpClient() };
+					peer.Socket.NoDelay = true;
+					new Thread(() => server.Serve(peer)) { IsBackground = true }.Start();
+				}
+			}) { IsBackground = true }.Start();
+			expiry = new Timer(state => { lock (server) server.Expire(); }, null, 100, 100);
+			Console.WriteLine("room relay listening on 127.0.0.1:" + port);
 		}
 
-		internal void Attach(PhotonPeer peer)
+		void Serve(Peer peer)
 		{
-			sessions[peer] = new Session { Peer = peer };
+			lock (this)
+			{
+				sessions[peer] = new Session { Peer = peer };
+			}
+			try
+			{
+				BinaryReader frame;
+				while ((frame = Wire.ReadFrame(peer.Socket.GetStream())) != null)
+				{
+					byte kind = frame.ReadByte();
+					lock (this)
+					{
+						if (kind == Wire.TimeRequest)
+						{
+							int sent = frame.ReadInt32();
+							peer.Send(Wire.Frame(Wire.Time, writer => { writer.Write(sent); writer.Write(Milliseconds); }));
+						}
+						else if (kind == Wire.Operation)
+						{
+							byte operationCode = frame.ReadByte();
+							try
+							{
+								Handle(peer, operationCode, (Dictionary<byte, object>)Wire.Read(frame));
+							}
+							catch (Exception e) when (!(e is IOException))
+							{
+								Console.Error.WriteLine("room relay: operation " + operationCode + ": " + e);
+								Reply(sessions[peer], operationCode, ErrorCode.InternalServerError, e.Message);
+							}
+						}
+					}
+				}
+			}
+			catch (Exception e) when (e is IOException || e is ObjectDisposedException || e is InvalidOperationException)
+			{
+			}
+			lock (this)
+			{
+				Detach(peer);
+			}
+			peer.Socket.Dispose();
 		}
 
-		internal void Detach(PhotonPeer peer)
+		internal void Detach(Peer peer)
 		{
 			Session session;
 			if (sessions.TryGetValue(peer, out session))
@@ -124,7 +202,7 @@ namespace ExitGames.Client.Photon.LoadBalancing
 			}
 		}
 
-		internal void Handle(PhotonPeer peer, byte operationCode, Dictionary<byte, object> parameters)
+		internal void Handle(Peer peer, byte operationCode, Dictionary<byte, object> parameters)
 		{
 			Session session;
 			if (!sessions.TryGetValue(peer, out session))
@@ -634,7 +712,7 @@ namespace ExitGames.Client.Photon.LoadBalancing
 				OperationCode = operationCode,
 				ReturnCode = (short)returnCode,
 				DebugMessage = debugMessage,
-				Parameters = (Dictionary<byte, object>)PhotonPeer.Copy(parameters ?? new Dictionary<byte, object>()),
+				Parameters = parameters ?? new Dictionary<byte, object>(),
 			});
 		}
 	}
