@@ -320,6 +320,8 @@ partial class GameServer
 			["hero_capacity"] = 100,
 			["friend_capacity"] = 20,
 			["current_deck_id"] = player.currentDeckId,
+			["current_coliseum_deck_id"] = player.currentColiseumDeckId,
+			["current_solo_coliseum_deck_id"] = player.currentSoloColiseumDeckId,
 		};
 	}
 

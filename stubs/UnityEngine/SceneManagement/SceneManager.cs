@@ -110,7 +110,23 @@ namespace UnityEngine.SceneManagement
 						f.SetValue(target, component = child.AddComponent(ft));
 						if (ft.Assembly == owner.GetType().Assembly) SetSerializedDefaults(component, depth + 1);
 					}
+					else if (owner != null && depth < 3 && !(t.IsAbstract && f.IsPublic) && ft.IsAbstract && typeof(MonoBehaviour).IsAssignableFrom(ft) && Concrete(ft, owner.GetType()) != null)
+					{
+						// A slot typed by an abstract script holds one of its scripts: the one named most like its owner's.
+						var child = new GameObject(f.Name);
+						child.transform.SetParent(owner.transform, false);
+						var component = child.AddComponent(Concrete(ft, owner.GetType()));
+						f.SetValue(target, component);
+						SetSerializedDefaults(component, depth + 1);
+					}
 				}
+		}
+
+		static Type Concrete(Type abstractType, Type owner)
+		{
+			Func<Type, int> shared = t => Enumerable.Range(0, Math.Min(t.Name.Length, owner.Name.Length)).TakeWhile(i => t.Name[i] == owner.Name[i]).Count();
+			return abstractType.Assembly.GetTypes().Where(t => abstractType.IsAssignableFrom(t) && !t.IsAbstract && !t.IsGenericType)
+				.OrderByDescending(shared).ThenBy(t => t.Name, StringComparer.Ordinal).FirstOrDefault();
 		}
 	}
 

@@ -1,0 +1,226 @@
+// The game's server stand-in, PvP part: the coliseum (tag decks, tag rooms, the enemy matching that pairs two
+// teams into one realtime room, start, finish and give-up with the grade's points), the solo coliseum, season
+// settlement with its grade reward, the matching-cancel penalty, and the battle record. Plain rules: a win, a
+// draw and a loss move the grade's point by the coliseum_value rows win_grade_point, draw_grade_point and
+// lose_grade_minus_point (never below 0), and a matching left under way costs as much as a loss; a season that
+// ended since the player's last settlement is settled at the next grade_reward, and the point starts again at half.
+using System;
+using System.Collections.Generic;
+using System.Collections.Specialized;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+
+partial class GameServer
+{
+	partial class Player
+	{
+		public Dictionary<int, JObject> coliseumDecks = new Dictionary<int, JObject>();
+		public Dictionary<int, JObject> soloColiseumDecks = new Dictionary<int, JObject>();
+		public int currentColiseumDeckId = 1, currentSoloColiseumDeckId = 1;
+		public int coliseumPoint, maxColiseumPoint, lastColiseumPoint, lastColiseumTermId;
+		// The coliseum battle under way (its hash) and the enemy matching room the player's team waits in.
+		public string coliseumHash;
+		public JObject matchingRoom;
+		public int pvpPlays, pvpWins, winningStreak;
+	}
+
+	// Enemy matching rooms that wait for a second team, and the passworded tag rooms, by owner.
+	readonly List<JObject> matchingRooms = new List<JObject>();
+	readonly Dictionary<int, JObject> tagRooms = new Dictionary<int, JObject>();
+	int nextMatchingRoomId = 1;
+
+	JToken AnswerPvp(string path, NameValueCollection p, Player me)
+	{
+		switch (path)
+		{
+			case "coliseum/deck/update":
+			case "solo_coliseum/deck/update":
+			{
+				bool solo = path.StartsWith("solo");
+				var sent = JObject.Parse(p[solo ? "solo_coliseum_deck_data" : "coliseum_deck_data"] ?? "{}");
+				var deck = PvpDeck(me, solo, (int?)sent["id"] ?? 0);
+				if (sent["player_hero_ids"] is JArray ids)
+				{
+					// Each hero is the player's own, and stands in the deck once.
+					var own = new HashSet<long>(me.heroes.Select(h => (long)h["id"]));
+					if (ids.Any(i => (long)i != 0 && !own.Contains((long)i)) || ids.Where(i => (long)i != 0).GroupBy(i => (long)i).Any(g => g.Count() > 1))
+						throw new ApiError(4001, "the deck holds a hero the player lacks or holds twice");
+					deck["player_hero_ids"] = ids;
+				}
+				if (sent["name"] != null) deck["name"] = sent["name"];
+				return new JObject { [solo ? "player_solo_coliseum_deck" : "player_coliseum_deck"] = deck };
+			}
+			case "coliseum/deck/select":
+				PvpDeck(me, false, PvpInt(p["coliseum_deck_id"]));
+				me.currentColiseumDeckId = PvpInt(p["coliseum_deck_id"]);
+				return new JObject { ["ok"] = 1 };
+			case "solo_coliseum/deck/select":
+				PvpDeck(me, true, PvpInt(p["solo_coliseum_deck_id"]));
+				me.currentSoloColiseumDeckId = PvpInt(p["solo_coliseum_deck_id"]);
+				return new JObject { ["ok"] = 1 };
+			case "coliseum/check":
+			case "solo_coliseum/check":
+				OpenColiseumSchedule(path.StartsWith("solo"));
+				return new JObject { ["is_medal_max_amount"] = false, ["is_daily_medal_max_amount"] = false };
+			case "coliseum/tag_room/create":
+			{
+				var room = new JObject
+				{
+					["id"] = me.id, ["name"] = me.name, ["rank"] = 1, ["player_code"] = me.playerCode,
+					["room_id"] = "tag" + nextMatchingRoomId++, ["room_token"] = Guid.NewGuid().ToString("N"),
+					["player_deck_heros"] = new JArray(PvpDeck(me, false, me.currentColiseumDeckId)["player_hero_ids"].Select(i => me.heroes.FirstOrDefault(h => (long)h["id"] == (long)i)).Where(h => h != null)),
+					["tag_id"] = p["tag_id"] ?? "", ["published"] = false,
+				};
+				tagRooms[me.id] = room;
+				return new JObject { ["room"] = room };
+			}
+			case "coliseum/tag_room/publish":
+				if (tagRooms.ContainsKey(me.id)) tagRooms[me.id]["published"] = true;
+				return new JObject { ["ok"] = 1 };
+			case "coliseum/tag_room/remove":
+				tagRooms.Remove(me.id);
+				return new JObject { ["ok"] = 1 };
+			case "coliseum/tag_room/list":
+				// The published rooms of others under the same password.
+				return new JObject { ["rooms"] = new JArray(tagRooms.Values.Where(r => (bool)r["published"] && (string)r["tag_id"] == (p["tag_id"] ?? "") && (int)r["id"] != me.id)) };
+			case "coliseum/matching":
+			{
+				OpenColiseumSchedule(false);
+				var team = (p["tag_player_ids"] ?? me.id.ToString()).Split(',').Where(s => s != "").ToList();
+				string tagId = p["tag_id"] ?? "";
+				// Another team waiting under the same password takes this team in as the second group; else this team waits.
+				var room = matchingRooms.FirstOrDefault(r => (string)r["tag_id"] == tagId && !((JArray)r["players"]).Any(x => team.Contains((string)x)));
+				int actorGroup = room != null ? 2 : 1;
+				if (room == null)
+				{
+					room = new JObject { ["room_id"] = "coliseum" + nextMatchingRoomId++, ["room_token"] = Guid.NewGuid().ToString("N"), ["key"] = Guid.NewGuid().ToString("N"), ["tag_id"] = tagId, ["players"] = new JArray(team) };
+					matchingRooms.Add(room);
+				}
+				else
+				{
+					matchingRooms.Remove(room);
+				}
+				me.matchingRoom = room;
+				return new JObject { ["actor_group"] = actorGroup, ["room_id"] = room["room_id"], ["room_token"] = room["room_token"], ["key"] = room["key"] };
+			}
+			case "coliseum/create_success":
+			case "coliseum/remove_matching_room":
+				if (path == "coliseum/remove_matching_room") matchingRooms.RemoveAll(r => (string)r["key"] == p["key"]);
+				return new JObject { ["ok"] = 1 };
+			case "coliseum/stop":
+				me.matchingRoom = null;
+				me.coliseumHash = null;
+				return new JObject { ["player"] = PlayerJson(me) };
+			case "coliseum/tag_matching_cancel":
+			case "coliseum/enemy_matching_cancel":
+				// Leaving a matching under way costs points.
+				me.coliseumPoint = Math.Max(0, me.coliseumPoint - PvpValue("lose_grade_minus_point"));
+				if (me.matchingRoom != null) matchingRooms.Remove(me.matchingRoom);
+				me.matchingRoom = null;
+				return new JObject { ["player"] = PlayerJson(me) };
+			case "coliseum/start":
+			case "solo_coliseum/start":
+				OpenColiseumSchedule(path.StartsWith("solo"));
+				me.coliseumHash = Guid.NewGuid().ToString("N");
+				me.matchingRoom = null;
+				return new JObject
+				{
+					["player"] = PlayerJson(me), ["coliseum_hash"] = me.coliseumHash, ["win_reward_medal_count"] = 3, ["lose_reward_medal_count"] = 1,
+					["draw_reward_medal_count"] = 2, ["special_finish_reward_medal_count"] = 1, ["tag_special_finish_reward_medal_count"] = 1,
+				};
+			case "coliseum/finish":
+			case "solo_coliseum/finish":
+			case "coliseum/giveup":
+			case "solo_coliseum/giveup":
+			{
+				if (me.coliseumHash == null || p["coliseum_hash"] != me.coliseumHash)
+					throw new ApiError(4002, "no such coliseum battle");
+				me.coliseumHash = null;
+				// battle_result: 1 win, 2 lose, 3 draw (PvpSectionData.PvpResult); a give-up loses.
+				int result = path.EndsWith("giveup") ? 2 : PvpInt(p["battle_result"]);
+				me.pvpPlays++;
+				if (result == 1) { me.pvpWins++; me.winningStreak++; me.coliseumPoint += PvpValue("win_grade_point"); }
+				else if (result == 2) { me.winningStreak = 0; me.coliseumPoint = Math.Max(0, me.coliseumPoint - PvpValue("lose_grade_minus_point")); }
+				else me.coliseumPoint += PvpValue("draw_grade_point");
+				me.maxColiseumPoint = Math.Max(me.maxColiseumPoint, me.coliseumPoint);
+				if (path.EndsWith("giveup")) return new JObject { ["player"] = PlayerJson(me) };
+				return new JObject
+				{
+					["player"] = PlayerJson(me), ["earned_money"] = 0, ["earned_exp"] = 0, ["earned_friend_point"] = 0,
+					["battle_rewards"] = new JArray(), ["special_finish_rewards"] = new JArray(), ["medals"] = new JArray(), ["player_friend_ids"] = new JArray(),
+					["coliseum_grade"] = ColiseumGradeJson(me), ["is_winning_streak"] = me.winningStreak > 1,
+				};
+			}
+			case "coliseum/grade_reward":
+			{
+				// The last season that has ended, when the player has not been settled for it.
+				var ended = PvpMasterRows("coliseum_term").Where(t => (long)t["end_at"] <= DateTimeOffset.UtcNow.ToUnixTimeSeconds()).OrderBy(t => (long)t["end_at"]).LastOrDefault();
+				if (ended != null && (int)ended["id"] != me.lastColiseumTermId)
+				{
+					me.lastColiseumTermId = (int)ended["id"];
+					me.lastColiseumPoint = me.coliseumPoint;
+					me.coliseumPoint /= 2;
+				}
+				return new JObject { ["medals"] = new JArray(), ["coliseum_grade"] = ColiseumGradeJson(me) };
+			}
+			case "battle_record":
+				return new JObject
+				{
+					["player_rank"] = 1, ["login_count"] = 1, ["play_count"] = me.pvpPlays + me.questStates.Count, ["clear_count"] = me.pvpWins + me.questStates.Count(q => q.Value == 2),
+					["hero_count"] = me.heroes.Count, ["total_hero_count"] = PvpMasterRows("hero").Count(),
+				};
+		}
+		return null;
+	}
+
+	void FillUserinfoPvp(Player me, JObject player)
+	{
+		PvpDeck(me, false, me.currentColiseumDeckId);
+		PvpDeck(me, true, me.currentSoloColiseumDeckId);
+		player["coliseum_decks"] = new JArray(me.coliseumDecks.Values);
+		player["solo_coliseum_decks"] = new JArray(me.soloColiseumDecks.Values);
+		player["coliseum_grade"] = ColiseumGradeJson(me);
+	}
+
+	/// <summary>The player's coliseum or solo coliseum deck of this id (1 to 3), made with three empty slots when first asked for.</summary>
+	static JObject PvpDeck(Player me, bool solo, int id)
+	{
+		if (id < 1 || id > 3) throw new ApiError(4003, "no such coliseum deck");
+		var decks = solo ? me.soloColiseumDecks : me.coliseumDecks;
+		JObject deck;
+		if (!decks.TryGetValue(id, out deck)) decks[id] = deck = new JObject { ["id"] = id, ["name"] = "", ["player_hero_ids"] = new JArray(0, 0, 0) };
+		return deck;
+	}
+
+	static JObject ColiseumGradeJson(Player me)
+	{
+		return new JObject
+		{
+			["id"] = me.id, ["point"] = me.coliseumPoint, ["max_point"] = me.maxColiseumPoint,
+			["last_coliseum_point"] = me.lastColiseumPoint, ["last_coliseum_term_id"] = me.lastColiseumTermId,
+		};
+	}
+
+	/// <summary>Refuses a coliseum request outside an open schedule of its kind.</summary>
+	void OpenColiseumSchedule(bool solo)
+	{
+		long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+		if (!PvpMasterRows("coliseum_schedule").Any(s => (long)s["start_at"] <= now && now < (long)s["end_at"] && (s["is_solo_match"].Type == JTokenType.Boolean ? (bool)s["is_solo_match"] : (int)s["is_solo_match"] != 0) == solo))
+			throw new ApiError(4004, "the coliseum is closed");
+	}
+
+	IEnumerable<JObject> PvpMasterRows(string table)
+	{
+		return (pvpMasterRows ?? (pvpMasterRows = JObject.Parse(masterData)))[table]?.OfType<JObject>() ?? Enumerable.Empty<JObject>();
+	}
+
+	JObject pvpMasterRows;
+
+	int PvpValue(string name)
+	{
+		var row = PvpMasterRows("coliseum_value").FirstOrDefault(r => (string)r["parameter_name"] == name);
+		return row != null ? (int)row["value"] : 0;
+	}
+
+	static int PvpInt(string value) { int n; return int.TryParse(value, out n) ? n : 0; }
+}
