@@ -44,9 +44,19 @@ namespace UnityEngine
 		/// <summary>Runs frames one after another.</summary>
 		public static void RunFrames(int count) { for (int i = 0; i < count; i++) RunFrame(); }
 
-		/// <summary>Runs one frame of the engine's loop.</summary>
+		static readonly System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
+
+		/// <summary>Runs one frame of the engine's loop. While an HTTP request is in flight the frame lasts
+		/// at least its game time on the clock, as on a device, so that timeouts counted in game time
+		/// (BackendWWWAsynchronousSender's) are not reached before a slow reply has had its real time.</summary>
 		public static void RunFrame()
 		{
+			if (WWW.inFlight > 0)
+			{
+				int wait = (int)(1000f / (Application.targetFrameRate > 0 ? Application.targetFrameRate : 60) - clock.ElapsedMilliseconds);
+				if (wait > 0) System.Threading.Thread.Sleep(wait);
+			}
+			clock.Restart();
 			InFrame = true;
 			try
 			{

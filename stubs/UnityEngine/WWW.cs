@@ -12,6 +12,9 @@ namespace UnityEngine
 	{
 		static readonly HttpClient client = new HttpClient();
 
+		/// <summary>Requests sent and not yet answered; while there are any, EngineLoop keeps game time to the clock.</summary>
+		internal static int inFlight;
+
 		readonly Task task;
 		byte[] _bytes = new byte[0];
 		string _error;
@@ -50,6 +53,7 @@ namespace UnityEngine
 
 		async Task Send(HttpRequestMessage message)
 		{
+			System.Threading.Interlocked.Increment(ref inFlight);
 			try
 			{
 				using (var response = await client.SendAsync(message).ConfigureAwait(false))
@@ -66,6 +70,10 @@ namespace UnityEngine
 			catch (Exception e)
 			{
 				_error = e.GetBaseException().Message;
+			}
+			finally
+			{
+				System.Threading.Interlocked.Decrement(ref inFlight);
 			}
 		}
 
