@@ -1,4 +1,5 @@
-// The start command: loads the first scene and runs the number of frames named on the command line.
+// The start command: loads the first scene, runs the number of frames named on the command line,
+// then sends each further argument as a tap (see Taps) and runs frames until the screen settles.
 using System;
 using UnityEngine;
 
@@ -16,9 +17,17 @@ public static class Program
 			if (page != Name(scenes.currentPageScene)) Console.WriteLine("frame " + Time.frameCount + ": page " + (page = Name(scenes.currentPageScene)));
 		};
 		EngineLoop.RunFrames(frames);
-		Console.WriteLine("ran " + Time.frameCount + " frames, " + Time.time.ToString("F2") + " s; "
-			+ "group " + Name(scenes.currentGroupScene) + ", page " + Name(scenes.currentPageScene)
-			+ ", window " + Name(scenes.currentWindowScene));
+		Console.WriteLine("ran " + Time.frameCount + " frames, " + Time.time.ToString("F2") + " s; " + Taps.Describe());
+		for (int i = 1; i < args.Length; i++)
+		{
+			if (!Taps.Tap(args[i]))
+			{
+				Console.WriteLine("tap " + args[i] + ": no such handler or button");
+				return 1;
+			}
+			Taps.Settle();
+			Console.WriteLine("tap " + args[i] + " -> frame " + Time.frameCount + ": " + Taps.Describe());
+		}
 		return EngineLoop.Exceptions.Count == 0 ? 0 : 1;
 	}
 

@@ -48,8 +48,12 @@ namespace UnityEngine
 			task = Send(message);
 		}
 
+		/// <summary>Not an engine member: the requests sent and not answered yet, which the start waits for.</summary>
+		public static int pending;
+
 		async Task Send(HttpRequestMessage message)
 		{
+			System.Threading.Interlocked.Increment(ref pending);
 			try
 			{
 				using (var response = await client.SendAsync(message).ConfigureAwait(false))
@@ -66,6 +70,10 @@ namespace UnityEngine
 			catch (Exception e)
 			{
 				_error = e.GetBaseException().Message;
+			}
+			finally
+			{
+				System.Threading.Interlocked.Decrement(ref pending);
 			}
 		}
 

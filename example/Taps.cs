@@ -1,0 +1,112 @@
+// The start's taps: each is sent as the engine hands a touch to a button, and then the frames run
+// until the screen settles. Type.Method calls an active component's public handler, Type.Method:Name
+// hands it the object named Name, flick:dx,dy pulls on the touch screen, and any other word clicks
+// the code-made Button with that text.
+using System;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+
+public static class Taps
+{
+	/// <summary>Sends one tap; false when no handler or button answers to it.</summary>
+	public static bool Tap(string tap)
+	{
+		if (tap.StartsWith("flick:")) return Flick(tap.Substring(6));
+		int dot = tap.IndexOf('.');
+		var type = dot > 0 ? typeof(BaseScene).Assembly.GetType(tap.Substring(0, dot)) : null;
+		if (type == null)
+		{
+			var button = Top<Button>(b => b.labelText == tap);
+			if (button != null) button.OnClick();
+			return button != null;
+		}
+		string[] method = tap.Substring(dot + 1).Split(new[] { ':' }, 2);
+		var handler = type.GetMethods().FirstOrDefault(m => m.Name == method[0] && !m.IsStatic && m.GetParameters().Length == method.Length - 1);
+		var target = handler == null ? null : Top<Component>(c => type.IsInstanceOfType(c));
+		if (target == null) return false;
+		object[] args = new object[0];
+		if (method.Length == 2)
+		{
+			var named = target.GetComponentsInChildren<Transform>().Select(t => t.gameObject).FirstOrDefault(g => g.name == method[1]) ?? GameObject.Find(method[1]);
+			var parameter = handler.GetParameters()[0].ParameterType;
+			if (named == null || (parameter != typeof(GameObject) && named.GetComponent(parameter) == null)) return false;
+			args = new object[] { parameter == typeof(GameObject) ? (object)named : named.GetComponent(parameter) };
+		}
+		handler.Invoke(target, args);
+		return true;
+	}
+
+	/// <summary>The active component that answers, on the top screen first: window, page, group, the rest.</summary>
+	static T Top<T>(Func<T, bool> match) where T : Component
+	{
+		var scenes = SceneManager.Instance;
+		Component[] order = { Window(), scenes.currentPageScene, scenes.currentGroupScene };
+		return UnityEngine.Object.FindObjectsOfType<T>().Where(match)
+			.OrderBy(c => order.Select((s, i) => s != null && c.transform.IsChildOf(s.transform) ? i : order.Length).Min())
+			.FirstOrDefault();
+	}
+
+	/// <summary>Presses the middle of the screen, pulls by dx,dy pixels over some frames and lets go.</summary>
+	static bool Flick(string delta)
+	{
+		var d = delta.Split(',').Select(s => float.Parse(s, CultureInfo.InvariantCulture)).ToArray();
+		var middle = new Vector3(Screen.width / 2f, Screen.height / 2f, 0f);
+		Input.SimulateMouseMove(middle);
+		Input.SimulateMouseButton(0, true);
+		for (int i = 1; i <= 10; i++)
+		{
+			Frame();
+			Input.SimulateMouseMove(middle + new Vector3(d[0], d[1], 0f) * (i / 10f));
+		}
+		Frame();
+		Input.SimulateMouseButton(0, false);
+		return true;
+	}
+
+	static void Frame()
+	{
+		EngineLoop.RunFrame();
+		// Replies come over real HTTP, so each frame waits a little; request timeouts run on game time.
+		System.Threading.Thread.Sleep(2);
+	}
+
+	/// <summary>Runs frames until the screen settles: no page change, shield, loading or request
+	/// pending for a second of game time (at most the given number of frames).</summary>
+	public static void Settle(int most = 6000)
+	{
+		var scenes = SceneManager.Instance;
+		string last = null;
+		for (int quiet = 0, i = 0; quiet < 60 && i < most; i++)
+		{
+			Frame();
+			string now = Describe();
+			bool busy = scenes.isLoading || scenes.isBackendLoading || WWW.pending > 0
+				|| ShieldManager.Instance.isEnableAnyShieldExcludeWindowBack || LoadingManager.Instance.isEnableAnyShiled;
+			quiet = busy || now != last ? 0 : quiet + 1;
+			last = now;
+		}
+	}
+
+	/// <summary>The group, page and window, and a window's title and message.</summary>
+	public static string Describe()
+	{
+		var scenes = SceneManager.Instance;
+		string text = "group " + Name(scenes.currentGroupScene) + ", page " + Name(scenes.currentPageScene) + ", window " + Name(Window());
+		if (Window() != null)
+			foreach (var label in Window().GetComponentsInChildren<UILabel>())
+				if ((label.name.StartsWith("title") || label.name.StartsWith("body") || label.name.StartsWith("message")) && !string.IsNullOrEmpty(label.text))
+					text += " | " + label.text.Replace("\n", " ");
+		return text;
+	}
+
+	/// <summary>The window last opened, while it stays open.</summary>
+	static WindowSceneRoot Window()
+	{
+		var window = SceneManager.Instance.currentWindowScene;
+		return window != null && window.gameObject.activeInHierarchy ? window : null;
+	}
+
+	static string Name(Component scene) { return scene != null ? scene.GetType().Name : "none"; }
+}
