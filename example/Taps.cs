@@ -1,7 +1,8 @@
 // The start's taps: each is sent as the engine hands a touch to a button, and then the frames run
 // until the screen settles. Type.Method calls an active component's public handler, Type.Method:Name
-// hands it the object named Name, flick:dx,dy pulls on the touch screen, and any other word clicks
-// the code-made Button with that text.
+// hands it the object named Name, flick:dx,dy pulls on the touch screen, wait:Screen runs frames until
+// that page or window opens (the other player's turn), and any other word clicks the code-made Button
+// with that text.
 using System;
 using System.Globalization;
 using System.Linq;
@@ -14,6 +15,7 @@ public static class Taps
 	public static bool Tap(string tap)
 	{
 		if (tap.StartsWith("flick:")) return Flick(tap.Substring(6));
+		if (tap.StartsWith("wait:")) return Wait(tap.Substring(5));
 		int dot = tap.IndexOf('.');
 		var type = dot > 0 ? typeof(BaseScene).Assembly.GetType(tap.Substring(0, dot)) : null;
 		if (type == null)
@@ -63,6 +65,17 @@ public static class Taps
 		Frame();
 		Input.SimulateMouseButton(0, false);
 		return true;
+	}
+
+	/// <summary>Runs frames until the page or window of that name is open; false when it has not opened in 60000 frames.</summary>
+	static bool Wait(string screen)
+	{
+		for (int i = 0; i < 60000; i++)
+		{
+			if (Name(SceneManager.Instance.currentPageScene) == screen || Name(Window()) == screen) return true;
+			Frame();
+		}
+		return false;
 	}
 
 	static void Frame()
