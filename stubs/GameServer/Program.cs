@@ -237,21 +237,6 @@ partial class GameServer
 				foreach (var part in userinfoParts) Invoke(part, me, large);
 				return new JObject { ["player"] = large };
 			}
-			case "hero/deck/update":
-			case "edit_deck_name":
-			{
-				// deck_data is the deck's JSON {id, player_hero_ids}; edit_deck_name names a deck by id.
-				var sent = p["deck_data"] != null ? JObject.Parse(p["deck_data"]) : new JObject { ["id"] = int.Parse(p["deck_id"] ?? "1") };
-				int deckId = (int)sent["id"];
-				JObject deck;
-				if (!me.decks.TryGetValue(deckId, out deck)) me.decks[deckId] = deck = new JObject { ["id"] = deckId, ["name"] = "", ["player_hero_ids"] = new JArray() };
-				if (p["name"] != null) deck["name"] = p["name"];
-				if (sent["player_hero_ids"] != null) deck["player_hero_ids"] = sent["player_hero_ids"];
-				return new JObject { ["player_deck"] = deck };
-			}
-			case "hero/deck/select":
-				me.currentDeckId = int.Parse(p["deck_id"] ?? "1");
-				return new JObject { ["ok"] = 1 };
 			case "tutorial/init":
 			case "tutorial/start":
 			case "tutorial/clear":
@@ -316,7 +301,7 @@ partial class GameServer
 			["stamina"] = 10,
 			["max_stamina"] = 10,
 			["money"] = player.money,
-			["hero_capacity"] = 100,
+			["hero_capacity"] = player.heroCapacity, ["crystal"] = player.crystal, ["free_crystal"] = player.crystal, ["friend_point"] = player.friendPoint,
 			["friend_capacity"] = 20,
 			["current_deck_id"] = player.currentDeckId,
 		};

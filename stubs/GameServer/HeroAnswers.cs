@@ -1,0 +1,392 @@
+// The game's server stand-in, heroes, gacha, shop and exchanges part: decks and the helper deck,
+// favourites, training, awakening, bond awakening, material upgrade, selling, equipment, gacha draws,
+// the shop (its purchases need a receipt that the billing stand-in never gives) and the medal and
+// point exchanges. Plain rules over the player kept in memory and the master rows, not the real game's.
+using System;
+using System.Collections.Generic;
+using System.Collections.Specialized;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+
+partial class GameServer
+{
+	partial class Player
+	{
+		public long crystal = 30;
+		public long friendPoint = 200;
+		public int kajibaPoint;
+		public int heroCapacity = 100;
+		// material id -> amount, medal id -> amount; exchange item id -> times taken
+		public Dictionary<int, int> materials = new Dictionary<int, int> { [2001] = 6, [2002] = 1 };
+		public Dictionary<int, int> medals = new Dictionary<int, int> { [2001] = 30 };
+		public Dictionary<int, int> medalExchanges = new Dictionary<int, int>();
+		public Dictionary<int, int> kajibaExchanges = new Dictionary<int, int>();
+		public JObject helperDeck = new JObject { ["id"] = 1, ["player_hero_ids"] = new JArray() };
+		public JObject shopPresentAge = new JObject { ["id"] = 1, ["range"] = 0 };
+		public string pendingEquipToken;
+		public JObject pendingEquip;
+	}
+
+	JObject heroMaster;
+	JArray Rows(string table)
+	{
+		if (heroMaster == null) heroMaster = JObject.Parse(masterData);
+		return heroMaster[table] as JArray ?? new JArray();
+	}
+	JObject Row(string table, int id) { return Rows(table).OfType<JObject>().FirstOrDefault(r => (int)r["id"] == id); }
+
+	static int Int(NameValueCollection p, string key) { return int.Parse(p[key] ?? "0"); }
+	static List<long> Ids(string csv) { return (csv ?? "").Split(new[] { ',', '[', ']', ' ' }, StringSplitOptions.RemoveEmptyEntries).Select(long.Parse).ToList(); }
+
+	JObject OwnHero(Player me, long id)
+	{
+		var hero = me.heroes.FirstOrDefault(h => (long)h["id"] == id);
+		if (hero == null) throw new ApiError(2001, "no such hero");
+		return hero;
+	}
+
+	bool InDeck(Player me, long id)
+	{
+		return me.decks.Values.Concat(new[] { me.helperDeck }).Any(d => d["player_hero_ids"].Any(h => (long)h == id)) || (long?)me.pendingEquip?["target_player_hero_id"] == id;
+	}
+
+	/// <summary>Heroes spent as materials or sold: owned, not the target, in no deck and not protected.</summary>
+	List<JObject> Spend(Player me, IEnumerable<long> ids, long target = 0)
+	{
+		var spent = ids.Distinct().Select(id => OwnHero(me, id)).ToList();
+		if (spent.Any(h => (long)h["id"] == target || InDeck(me, (long)h["id"]) || (int)h["is_protected"] == 1))
+			throw new ApiError(2002, "a hero in a deck or protected may not be spent");
+		return spent;
+	}
+
+	JObject NewHero(Player me, int heroId)
+	{
+		if (me.heroes.Count >= me.heroCapacity) throw new ApiError(2003, "the hero box is full");
+		var hero = new JObject
+		{
+			["id"] = me.heroes.Select(h => (long)h["id"]).DefaultIfEmpty(0).Max() + 1, ["hero_id"] = heroId, ["level"] = 1, ["kizuna"] = 0,
+			["is_protected"] = 0, ["exp"] = 0, ["hp_bonus"] = 0, ["attack_bonus"] = 0, ["speed_bonus"] = 0,
+			["created_at"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds(), ["equipment_item_id_slot1"] = 0, ["equipment_item_id_slot2"] = 0,
+		};
+		me.heroes.Add(hero);
+		return hero;
+	}
+
+	void Pay(Player me, string what, long amount)
+	{
+		long have = what == "money" ? me.money : what == "crystal" ? me.crystal : me.friendPoint;
+		if (have < amount) throw new ApiError(2004, "not enough " + what);
+		if (what == "money") me.money -= amount; else if (what == "crystal") me.crystal -= amount; else me.friendPoint -= amount;
+	}
+
+	void TakeMaterial(Player me, int materialId, int amount)
+	{
+		int have;
+		me.materials.TryGetValue(materialId, out have);
+		if (have < amount) throw new ApiError(2005, "not enough materials");
+		me.materials[materialId] = have - amount;
+	}
+
+	JArray MaterialsJson(Player me) { return new JArray(me.materials.Select(m => new JObject { ["id"] = m.Key, ["material_id"] = m.Key, ["amount"] = m.Value })); }
+	JArray MedalsJson(Player me) { return new JArray(me.medals.Select(m => new JObject { ["id"] = m.Key, ["medal_id"] = m.Key, ["amount"] = m.Value })); }
+
+	/// <summary>Gives an exchange's item (ItemType: 1 money, 2 hero, 3 material, 4 crystal, 5 friend points, 6 medal).</summary>
+	void Give(Player me, int itemType, int itemId, int amount, JArray heroes)
+	{
+		switch (itemType)
+		{
+			case 1: me.money += amount; break;
+			case 2: for (int i = 0; i < amount; i++) heroes.Add(NewHero(me, itemId)); break;
+			case 3: me.materials[itemId] = (me.materials.TryGetValue(itemId, out var m) ? m : 0) + amount; break;
+			case 4: me.crystal += amount; break;
+			case 5: me.friendPoint += amount; break;
+			case 6: me.medals[itemId] = (me.medals.TryGetValue(itemId, out var d) ? d : 0) + amount; break;
+		}
+	}
+
+	/// <summary>The level that the exp reaches in the level map of the hero's type, within its max level.</summary>
+	int LevelFor(JObject hero, JObject master)
+	{
+		int type = (int?)master?["level_map_hero_type"] ?? 1, max = (int?)master?["max_level"] ?? 1;
+		return Math.Min(max, Rows("level_map_hero").Where(r => (int)r["type"] == type && (int)r["exp"] <= (int)hero["exp"]).Select(r => (int)r["level"]).DefaultIfEmpty(1).Max());
+	}
+
+	void FillUserinfoHero(Player me, JObject player)
+	{
+		player["materials"] = MaterialsJson(me);
+		player["medals"] = MedalsJson(me);
+		player["helper_deck"] = me.helperDeck;
+		player["shop_present_age"] = me.shopPresentAge;
+	}
+
+	JToken AnswerHero(string path, NameValueCollection p, Player me)
+	{
+		switch (path)
+		{
+			case "hero/deck/update":
+			case "hero/helper/update":
+			case "edit_deck_name":
+			{
+				// deck_data is the deck's JSON {id, player_hero_ids}; edit_deck_name names a deck by id.
+				var sent = p["deck_data"] != null ? JObject.Parse(p["deck_data"]) : new JObject { ["id"] = int.Parse(p["deck_id"] ?? "1") };
+				var heroIds = sent["player_hero_ids"] as JArray;
+				if (heroIds != null) foreach (var id in heroIds.Where(id => (long)id != 0)) OwnHero(me, (long)id);
+				if (path == "hero/helper/update")
+				{
+					me.helperDeck["player_hero_ids"] = heroIds ?? new JArray();
+					return new JObject { ["player_helper_deck"] = me.helperDeck };
+				}
+				int deckId = (int)sent["id"];
+				JObject deck;
+				if (!me.decks.TryGetValue(deckId, out deck)) me.decks[deckId] = deck = new JObject { ["id"] = deckId, ["name"] = "", ["player_hero_ids"] = new JArray() };
+				if (p["name"] != null) deck["name"] = p["name"];
+				if (heroIds != null) deck["player_hero_ids"] = heroIds;
+				return new JObject { ["player_deck"] = deck };
+			}
+			case "hero/deck/select":
+				if (!me.decks.ContainsKey(Int(p, "deck_id"))) throw new ApiError(2006, "no such deck");
+				me.currentDeckId = Int(p, "deck_id");
+				return new JObject { ["ok"] = 1 };
+			case "hero/deck/restore":
+			{
+				JObject deck;
+				me.decks.TryGetValue(me.currentDeckId, out deck);
+				return new JObject { ["quest_deck"] = new JObject { ["id"] = me.currentDeckId, ["stage_id"] = Int(p, "stage_id"), ["player_hero_ids"] = deck?["player_hero_ids"] ?? new JArray() } };
+			}
+			case "hero/make_favorite":
+			{
+				var hero = OwnHero(me, long.Parse(p["player_hero_id"] ?? "0"));
+				hero["is_protected"] = Int(p, "status");
+				return new JObject { ["hero"] = hero };
+			}
+			case "hero/train":
+			{
+				// Each material gives its base exp times its level (half again for the same attribute) and costs a tenth of that.
+				var hero = OwnHero(me, long.Parse(p["player_hero_id"] ?? "0"));
+				var master = Row("hero", (int)hero["hero_id"]);
+				var spent = Spend(me, Ids(p["resources"]), (long)hero["id"]);
+				if (spent.Count == 0) throw new ApiError(2007, "no materials");
+				long exp = 0, cost = 0;
+				foreach (var m in spent)
+				{
+					var mm = Row("hero", (int)m["hero_id"]);
+					long earn = ((int?)mm?["base_exp"] ?? 0) * (int)m["level"];
+					cost += earn / 10;
+					exp += (int?)mm?["attribute"] == (int?)master?["attribute"] ? earn * 3 / 2 : earn;
+				}
+				Pay(me, "money", cost);
+				foreach (var m in spent) me.heroes.Remove(m);
+				hero["exp"] = (long)hero["exp"] + exp;
+				hero["level"] = LevelFor(hero, master);
+				return new JObject { ["player"] = PlayerJson(me), ["status"] = 1, ["target_player_hero_id"] = hero["id"], ["hero"] = hero, ["spent_heros"] = new JArray(spent.Select(h => h["id"])) };
+			}
+			case "hero/awake":
+			{
+				// The evolution row of the hero names the hero it becomes and the material set it takes, with money by rarity.
+				var hero = OwnHero(me, long.Parse(p["player_hero_id"] ?? "0"));
+				var evolution = Rows("evolution").OfType<JObject>().FirstOrDefault(r => (int)r["hero_id"] == (int)hero["hero_id"]);
+				if (evolution == null) throw new ApiError(2008, "this hero does not awake");
+				var needs = Rows("evolution_material").Where(r => (int)r["type"] == (int)evolution["evolution_material_type"]).ToList();
+				foreach (var need in needs)
+				{
+					int have;
+					if (!me.materials.TryGetValue((int)need["material_id"], out have) || have < (int)need["amount"]) throw new ApiError(2005, "not enough materials");
+				}
+				var money = Rows("evolution_money").OfType<JObject>().FirstOrDefault(r => (int)r["type"] == (int)evolution["evolution_material_type"] && (int?)r["rarity"] == (int?)Row("hero", (int)hero["hero_id"])?["rarity"]);
+				Pay(me, "money", (int?)money?["money"] ?? 0);
+				foreach (var need in needs) TakeMaterial(me, (int)need["material_id"], (int)need["amount"]);
+				hero["hero_id"] = evolution["evolution_hero_id"];
+				return new JObject { ["player"] = PlayerJson(me), ["target_player_hero_id"] = hero["id"], ["hero"] = hero, ["materials"] = MaterialsJson(me) };
+			}
+			case "hero/kizuna_awake":
+			{
+				// The bond awakening row raises the hero's bond by one step; it takes its materials and the heroes sent.
+				var hero = OwnHero(me, long.Parse(p["player_hero_id"] ?? "0"));
+				var kizuna = Row("kizuna_evolution", Int(p, "kizuna_evolution_id"));
+				if (kizuna == null) throw new ApiError(2008, "no such bond awakening");
+				var spent = Spend(me, Ids(p["resources"]), (long)hero["id"]);
+				// The material rows of its number for the bond step reached; item type 3 is a material.
+				var needs = Rows("kizuna_evolution_material").Where(r => (int)r["kizuna_evolution_material_number"] == (int)kizuna["kizuna_evolution_material_number"]
+					&& (int)r["kizuna"] == (int)hero["kizuna"] + 1 && (int)r["item_type"] == 3).ToList();
+				foreach (var need in needs)
+				{
+					int have;
+					if (!me.materials.TryGetValue((int)need["item_id"], out have) || have < (int)need["amount"]) throw new ApiError(2005, "not enough materials");
+				}
+				foreach (var need in needs) TakeMaterial(me, (int)need["item_id"], (int)need["amount"]);
+				foreach (var m in spent) me.heroes.Remove(m);
+				hero["kizuna"] = (int)hero["kizuna"] + 1;
+				return new JObject { ["player"] = PlayerJson(me), ["target_player_hero_id"] = hero["id"], ["hero"] = hero, ["spent_heros"] = new JArray(spent.Select(h => h["id"])), ["materials"] = MaterialsJson(me) };
+			}
+			case "material/upgrade":
+			{
+				// upgrade_amount of a material make one of its upgrade material.
+				var material = Row("material", Int(p, "material_id"));
+				if (material == null || (int)material["upgrade_material_id"] == 0) throw new ApiError(2009, "this material does not upgrade");
+				int times = Math.Max(1, Int(p, "exchange_amount"));
+				TakeMaterial(me, (int)material["id"], (int)material["upgrade_amount"] * times);
+				Give(me, 3, (int)material["upgrade_material_id"], times, null);
+				return new JObject { ["player"] = PlayerJson(me), ["materials"] = MaterialsJson(me) };
+			}
+			case "hero/sell":
+			{
+				var spent = Spend(me, Ids(p["hero_ids"]));
+				foreach (var h in spent)
+				{
+					me.money += (int?)Row("hero", (int)h["hero_id"])?["price"] ?? 0;
+					me.heroes.Remove(h);
+				}
+				return new JObject { ["player"] = PlayerJson(me), ["spent_heros"] = new JArray(spent.Select(h => h["id"])) };
+			}
+			case "hero/equip/lottery":
+			{
+				// The equipment costs its money and the heroes sent; its first item is drawn.
+				var hero = OwnHero(me, long.Parse(p["target_player_hero_id"] ?? "0"));
+				var spent = Spend(me, Ids(p["resource_player_hero_ids"]), (long)hero["id"]);
+				var item = Rows("equipment_item").OfType<JObject>().FirstOrDefault(r => (int)r["equipment_id"] == Int(p, "equipment_id"));
+				if (item == null) throw new ApiError(2010, "no such equipment");
+				Pay(me, "money", (int?)Row("equipment", Int(p, "equipment_id"))?["money"] ?? 0);
+				foreach (var m in spent) me.heroes.Remove(m);
+				me.pendingEquipToken = p["lottery_token"];
+				me.pendingEquip = new JObject { ["target_player_hero_id"] = hero["id"], ["equipment_item_id"] = item["id"] };
+				return new JObject
+				{
+					["player"] = PlayerJson(me), ["is_equipped"] = 0, ["spent_player_hero_ids"] = new JArray(spent.Select(h => h["id"])), ["equipment_item"] = item,
+					["player_hero"] = hero, ["player_heros"] = new JArray(), ["player_materials"] = MaterialsJson(me), ["player_medals"] = MedalsJson(me),
+					["tickets"] = new JArray(), ["battle_serifs"] = new JArray(), ["gacha_tickets"] = new JArray(),
+				};
+			}
+			case "hero/equip/update":
+			{
+				// Fits the drawn item in the slot named (1 or 2); slot 0 leaves it.
+				if (me.pendingEquip == null) throw new ApiError(2011, "nothing drawn");
+				var hero = OwnHero(me, (long)me.pendingEquip["target_player_hero_id"]);
+				int slot = Int(p, "target_slot");
+				if (slot == 1 || slot == 2) hero["equipment_item_id_slot" + slot] = me.pendingEquip["equipment_item_id"];
+				me.pendingEquip = null;
+				return new JObject
+				{
+					["player"] = PlayerJson(me), ["equipped_hero"] = hero, ["player_heros"] = new JArray(), ["player_materials"] = MaterialsJson(me),
+					["player_medals"] = MedalsJson(me), ["tickets"] = new JArray(), ["battle_serifs"] = new JArray(), ["gacha_tickets"] = new JArray(),
+				};
+			}
+			case "gacha/list":
+				return new JObject { ["gachas"] = new JObject { ["normal"] = Gachas(1), ["payment"] = Gachas(2) } };
+			case "gacha/multi_list":
+				return new JObject { ["gachas"] = new JObject
+				{
+					["normal"] = Gachas(1), ["payment"] = GachaGroups(2, 3, 5), ["bonus"] = GachaGroups(4), ["step"] = new JArray(),
+				} };
+			case "gacha/list_ticket":
+				return new JObject { ["gachas"] = new JArray() };
+			case "gacha/draw":
+			case "gacha/draw_step":
+			{
+				// The gacha takes its cost (friend points for the friend gacha, else crystal) and gives draw_count heroes,
+				// drawn from the hero rows of this part with the draw token as the seed.
+				var gacha = Row("gacha", path == "gacha/draw" ? Int(p, "gacha_id") : (int?)Row("gacha_step", Int(p, "gacha_step_id"))?["gacha_id"] ?? 0);
+				if (gacha == null) throw new ApiError(2012, "no such gacha");
+				int count = Math.Max(1, (int)gacha["draw_count"]);
+				if (me.heroes.Count + count > me.heroCapacity) throw new ApiError(2003, "the hero box is full");
+				Pay(me, (int)gacha["gacha_type"] == 1 ? "friend_point" : "crystal", (int)gacha["cost"]);
+				var pool = Rows("hero").Where(h => (int)h["id"] >= 2000 && (int)h["id"] < 3000).Select(h => (int)h["id"]).ToList();
+				var random = new Random((p["draw_token"] ?? "").GetHashCode());
+				var heroes = new JArray();
+				for (int i = 0; i < count; i++) heroes.Add(NewHero(me, pool[random.Next(pool.Count)]));
+				// Each hero drawn gives 5 points for the point exchange.
+				me.kajibaPoint += 5 * count;
+				return new JObject
+				{
+					["player"] = PlayerJson(me), ["heros"] = heroes, ["rate_up_hero_ids"] = new JArray(), ["is_draw_again"] = 0, ["gacha_bonuses"] = new JArray(),
+					["got_kajiba_point"] = new JObject { ["is_max"] = false, ["total_kajiba_point"] = me.kajibaPoint, ["detail"] = new JArray() },
+					["hero_collections"] = new JArray(heroes.Select(h => new JObject { ["id"] = h["hero_id"], ["hero_id"] = h["hero_id"], ["status"] = 2 })),
+					["next_gacha_step_number_map"] = new JObject(),
+				};
+			}
+			case "shop/list":
+				return new JObject { ["shops"] = Rows("shop") };
+			case "shop/check":
+			case "shop/start":
+				if (Row("shop", Int(p, "shop_id")) == null) throw new ApiError(2013, "no such shop item");
+				return new JObject { ["ok"] = 1 };
+			case "shop/age":
+				return new JObject { ["ok"] = (int)me.shopPresentAge["range"] != 0 ? 1 : 0 };
+			case "shop/update_age":
+				me.shopPresentAge["range"] = Int(p, "range");
+				me.shopPresentAge["last_updated_at"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+				return new JObject { ["shop_present_age"] = me.shopPresentAge, ["is_updated"] = 1 };
+			case "shop/purchase":
+				// A receipt is proof of payment only from the store; this stand-in has no store to ask, so none is valid.
+				throw new ApiError(2014, "the receipt could not be verified");
+			case "medal/exchange_list":
+				return new JObject
+				{
+					["medal_exchange_items"] = MedalExchangeItems,
+					["player_medal_exchange_histories"] = new JArray(me.medalExchanges.Select(h => new JObject { ["id"] = h.Key, ["player_id"] = me.id, ["medal_exchange_item_id"] = h.Key, ["amount"] = h.Value })),
+					["today_acquirable_medal_amount"] = 0,
+				};
+			case "medal/exchange":
+			{
+				var item = MedalExchangeItems.OfType<JObject>().FirstOrDefault(r => (int)r["id"] == Int(p, "medal_exchange_item_id"));
+				if (item == null) throw new ApiError(2015, "no such exchange");
+				int taken, have;
+				me.medalExchanges.TryGetValue((int)item["id"], out taken);
+				if ((int)item["exchange_limit"] > 0 && taken >= (int)item["exchange_limit"]) throw new ApiError(2016, "exchanged as often as allowed");
+				if (!me.medals.TryGetValue((int)item["medal_id"], out have) || have < (int)item["medal_amount"]) throw new ApiError(2017, "not enough medals");
+				var heroes = new JArray();
+				Give(me, (int)item["item_type"], (int)item["item_id"], (int)item["item_amount"], heroes);
+				me.medals[(int)item["medal_id"]] = have - (int)item["medal_amount"];
+				me.medalExchanges[(int)item["id"]] = taken + 1;
+				return new JObject
+				{
+					["player"] = PlayerJson(me), ["player_heros"] = heroes, ["player_materials"] = MaterialsJson(me), ["player_medals"] = MedalsJson(me),
+					["tickets"] = new JArray(), ["battle_serifs"] = new JArray(), ["gacha_tickets"] = new JArray(),
+				};
+			}
+			case "kajiba_point/exchange_list":
+				return new JObject
+				{
+					["kajiba_point_exchange_list"] = KajibaItems,
+					["player_kajiba_point_exchange_histories"] = new JArray(me.kajibaExchanges.Select(h => new JObject { ["id"] = h.Key, ["player_id"] = me.id, ["exchange_item_map_id"] = h.Key, ["amount"] = h.Value })),
+					["kajiba_point"] = me.kajibaPoint,
+				};
+			case "kajiba_point/exchange":
+			{
+				var entry = KajibaItems.OfType<JObject>().FirstOrDefault(e => (int)e["exchange_item_map_id"] == Int(p, "exchange_item_map_id"));
+				if (entry == null) throw new ApiError(2015, "no such exchange");
+				var item = (JObject)entry["kajiba_point_exchange_item"];
+				int taken;
+				me.kajibaExchanges.TryGetValue((int)entry["exchange_item_map_id"], out taken);
+				if ((int)entry["exchange_limit"] > 0 && taken >= (int)entry["exchange_limit"]) throw new ApiError(2016, "exchanged as often as allowed");
+				if (me.kajibaPoint < (int)item["kajiba_point"]) throw new ApiError(2017, "not enough points");
+				var heroes = new JArray();
+				Give(me, (int)item["item_type"], (int)item["item_id"], (int)item["item_amount"], heroes);
+				me.kajibaPoint -= (int)item["kajiba_point"];
+				me.kajibaExchanges[(int)entry["exchange_item_map_id"]] = taken + 1;
+				return new JObject
+				{
+					["kajiba_point"] = me.kajibaPoint, ["player"] = PlayerJson(me), ["player_heros"] = heroes, ["player_materials"] = MaterialsJson(me),
+					["tickets"] = new JArray(), ["battle_serifs"] = new JArray(), ["gacha_tickets"] = new JArray(),
+				};
+			}
+		}
+		return null;
+	}
+
+	JArray Gachas(params int[] types) { return new JArray(Rows("gacha").Where(g => types.Contains((int)g["gacha_type"]))); }
+
+	JArray GachaGroups(params int[] types)
+	{
+		return new JArray(Rows("gacha").Where(g => types.Contains((int)g["gacha_type"])).GroupBy(g => (int)g["gacha_group_number"])
+			.Select(group => new JObject { ["gacha_group_number"] = group.Key, ["gachas"] = new JArray(group) }));
+	}
+
+	// The exchanges' items, which the client has from the server's lists and not from master data.
+	static readonly JArray MedalExchangeItems = JArray.Parse(@"[
+		{""id"":2001,""priority"":1,""medal_exchange_id"":2001,""item_type"":3,""item_id"":2001,""item_amount"":3,""item_opt_json"":"""",""exchange_limit"":0,""medal_id"":2001,""medal_amount"":10,""is_new"":0},
+		{""id"":2002,""priority"":2,""medal_exchange_id"":2001,""item_type"":2,""item_id"":2003,""item_amount"":1,""item_opt_json"":"""",""exchange_limit"":1,""medal_id"":2001,""medal_amount"":20,""is_new"":1}]");
+
+	static readonly JArray KajibaItems = JArray.Parse(@"[
+		{""id"":2001,""exchange_item_map_id"":2001,""exchange_limit"":0,""is_new"":0,""kajiba_point_exchange_item"":{""id"":2001,""item_type"":1,""kajiba_point"":5,""item_id"":0,""item_amount"":500,""item_opt_json"":""""}},
+		{""id"":2002,""exchange_item_map_id"":2002,""exchange_limit"":1,""is_new"":1,""kajiba_point_exchange_item"":{""id"":2002,""item_type"":2,""kajiba_point"":20,""item_id"":2004,""item_amount"":1,""item_opt_json"":""""}}]");
+}
