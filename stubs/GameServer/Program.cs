@@ -270,21 +270,6 @@ partial class GameServer
 			case "photon_appkey":
 				// The realtime app id of the Photon stand-in and a token for its custom authentication.
 				return new JObject { ["appkey"] = PhotonAppId, ["token"] = HmacSha256Hex(me.id + "\n" + sessionId, ApiSecretKey) };
-			case "room/create":
-			{
-				// A co-op room: its id names the realtime room, its token keys the event encryption.
-				var room = new JObject
-				{
-					["id"] = me.id, ["name"] = me.name, ["rank"] = 1, ["player_code"] = me.playerCode,
-					["room_id"] = nextRoomId++, ["stage_id"] = int.Parse(p["stage_id"] ?? "0"), ["quest_id"] = int.Parse(p["stage_id"] ?? "0"),
-					["player_deck_heros"] = new JArray(), ["room_token"] = Guid.NewGuid().ToString("N"),
-					["is_kizuna_limit"] = p["is_kizuna_limit"] == "1" || p["is_kizuna_limit"] == "true", ["is_level_limit"] = p["is_level_limit"] == "1" || p["is_level_limit"] == "true",
-				};
-				rooms.Add(room);
-				return new JObject { ["room"] = room, ["player_room_session_ttl"] = 30000, ["player"] = PlayerJson(me) };
-			}
-			case "room/list":
-				return new JObject { ["rooms"] = new JArray(rooms), ["player"] = PlayerJson(me) };
 			default:
 				return new JObject { ["player"] = PlayerJson(me) };
 		}
@@ -330,8 +315,7 @@ partial class GameServer
 		}
 	}
 
-	// The realtime side: the Photon stand-in's app id and the co-op rooms made so far.
+	// The realtime side: the Photon stand-in's app id and the next co-op room's id.
 	const string PhotonAppId = "8d3a5f0e6c1b4e2a9f7d0c5b3a1e6f24";
-	readonly List<JObject> rooms = new List<JObject>();
 	int nextRoomId = 1;
 }
