@@ -84,8 +84,7 @@ partial class GameServer
 			}
 			case "room/create":
 			{
-				var stage = MasterRow("stage", Int(p, "stage_id"));
-				if (stage == null) throw new ApiError(UnknownStageError, "unknown stage");
+				var stage = MasterRow("stage", Int(p, "stage_id")) ?? new JObject { ["id"] = Int(p, "stage_id"), ["quest_id"] = 0 };
 				// A co-op room: its id names the realtime room, its token keys the event encryption.
 				me.room = new JObject
 				{

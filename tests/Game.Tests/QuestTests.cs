@@ -1,0 +1,198 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Newtonsoft.Json;
+using Niku.Models.Data;
+using Niku.Service;
+using UnityEngine;
+using Xunit;
+using static Game.Tests.DataJobTests;
+
+namespace Game.Tests
+{
+	/// <summary>The quests, story and co-op part's jobs and the rules under them, against the game's server stand-in.</summary>
+	public class QuestTests
+	{
+		/// <summary>The title page, then a new player signed up with the master data and userinfo loaded.</summary>
+		static SceneManager StartSignedUp()
+		{
+			var scenes = StartTests.StartToTitle();
+			GameServerProcess.Start();
+			GooglePlayGames.OurUtils.PlayGamesHelperObject.CreateObject();
+			madeRooms.Clear();
+			SignUp();
+			return scenes;
+		}
+
+		/// <summary>Signs a new player up; the session and userinfo are the new player's from then on.</summary>
+		static void SignUp()
+		{
+			bool done = false;
+			ErrorData error = null;
+			var service = new SystemService();
+			// Until the start serves the assets, the master data and userinfo are loaded without the materials list.
+			service.RequestChallenge(challenge => service.Signup(challenge.challenge, Config.platformCode, Config.version, signup =>
+				service.Version(version => service.Master(master => service.Userinfo(info => done = true, e => error = e), e => error = e), e => error = e),
+				e => error = e), e => error = e);
+			RunUntil(() => done || error != null);
+			Assert.Null(error);
+		}
+
+		[Fact]
+		public void StaminaCheckLetsAStageWithinTheStaminaThroughAndRefusesOneAboveTheMaximum()
+		{
+			StartSignedUp();
+			bool ok = false, refused = false;
+			BattleStaminaCheckHelper.CheckStamina(StageData.GetDataById(3001).stamina, () => ok = true, () => refused = true);
+			Assert.True(ok);
+			Assert.False(refused);
+
+			ok = false;
+			BattleStaminaCheckHelper.CheckStamina(StageData.GetDataById(3002).stamina, () => ok = true, () => refused = true);
+			Assert.True(refused);
+			Assert.False(ok);
+		}
+
+		[Fact]
+		public void QuestInitRefusesADeckWithNoHeroAndAnUnknownStage()
+		{
+			StartSignedUp();
+			ErrorData error = null;
+			Valtetec.Service.QuestServiceGenerated.New().QuestInit(1, 3001, 0, false, response => { }, e => error = e);
+			RunUntil(() => error != null);
+			Assert.Equal(3002, error.errorCode);
+			error = null;
+			Valtetec.Service.QuestServiceGenerated.New().QuestInit(1, 9999, 0, false, response => { }, e => error = e);
+			RunUntil(() => error != null);
+			Assert.Equal(3003, error.errorCode);
+		}
+
+		[Fact]
+		public void DeckCheckRefusesAHeroAboveTheQuestsRarityCap()
+		{
+			StartSignedUp();
+			MasterDataManager.instance.SetMasterData(JsonConvert.DeserializeObject<MasterData>(
+				"{\"hero\":[{\"id\":3001,\"rarity\":2},{\"id\":3002,\"rarity\":4}],\"quest\":[{\"id\":3002,\"max_rarity\":3}],\"stage\":[{\"id\":3004,\"quest_id\":3002}]}"));
+			var stage = StageData.GetDataById(3004);
+			bool ok = false;
+			BattleLimitCheckHelper.CheckLimit(new PlayerHeroData { heroId = 3001 }, stage, () => ok = true);
+			Assert.True(ok);
+			ok = false;
+			BattleLimitCheckHelper.CheckLimit(new PlayerHeroData { heroId = 3002 }, stage, () => ok = true);
+			Assert.False(ok);
+		}
+
+		/// <summary>A deck of three heroes, as the battle section holds the deck chosen for a co-op search.</summary>
+		class ThreeHeroDeck : IDeckData
+		{
+			public int deckId { get { return 1; } }
+			public List<PlayerHeroData> playerHeroList { get { return new List<PlayerHeroData> { new PlayerHeroData(), new PlayerHeroData(), new PlayerHeroData() }; } }
+			public string deckName { get { return ""; } }
+			public int deckIndex { get { return 0; } }
+		}
+
+		/// <summary>Searches as CoopRoomListPageScene does, for the room type and limits the battle section holds.</summary>
+		static List<RoomData> Search(BattleSectionData.RoomType type, int questId = 0, bool kizunaLimit = false)
+		{
+			// The server is shared by the tests of a run: only this test's rooms count.
+			var battle = SectionDataManager.instance.battleSectionData;
+			battle.roomType = type;
+			battle.isKizunaLimit = kizunaLimit;
+			battle.playerQuestData = PlayerQuestData.GetDataByQuestId(questId);
+			List<RoomData> rooms = null;
+			CoopSessionService.New().SearchCoopSessions((metadata, list) => rooms = list);
+			RunUntil(() => rooms != null);
+			return rooms.Where(r => madeRooms.Contains(r.roomId)).ToList();
+		}
+
+		static List<string> madeRooms = new List<string>();
+
+		/// <summary>Makes a room of the stage for the signed-in player, published or not.</summary>
+		static RoomData MakeRoom(int stageId, bool publish)
+		{
+			RoomData room = null;
+			bool published = !publish;
+			CoopQuestServiceGenerated.New().RoomCreate(1, stageId, "", false, false, false, response =>
+			{
+				room = response.room;
+				madeRooms.Add(room.roomId);
+				if (publish) CoopQuestServiceGenerated.New().RoomPublish(r => published = true);
+			});
+			RunUntil(() => room != null && published);
+			return room;
+		}
+
+		[Fact]
+		public void RoomListsShowThePublishedRoomsOfOthersThatMatchQuestEpisodeAndLimits()
+		{
+			StartSignedUp();
+			TutorialManager.instance.isTutorialCompleted = true;
+			SectionDataManager.instance.battleSectionData.battleDeckData = new ThreeHeroDeck();
+			var storyRoom = MakeRoom(3001, true);
+			Assert.Equal(3001, storyRoom.questId);
+
+			// A second player makes an event room and keeps it unpublished.
+			SignUp();
+			MakeRoom(3005, false);
+			Assert.Equal(storyRoom.roomId, Assert.Single(Search(BattleSectionData.RoomType.Quest, 3001)).roomId);
+			Assert.Empty(Search(BattleSectionData.RoomType.Quest, 3001, kizunaLimit: true));
+			Assert.Empty(Search(BattleSectionData.RoomType.Quest, 3003));
+			Assert.Equal(storyRoom.roomId, Assert.Single(Search(BattleSectionData.RoomType.AllStory)).roomId);
+			Assert.Empty(Search(BattleSectionData.RoomType.AllEvent));
+
+			// Published, the event room is listed to a third player, not to its maker.
+			bool done = false;
+			CoopQuestServiceGenerated.New().RoomPublish(r => done = true);
+			RunUntil(() => done);
+			Assert.Empty(Search(BattleSectionData.RoomType.AllEvent));
+			SignUp();
+			Assert.Single(Search(BattleSectionData.RoomType.AllEvent));
+			// The tag list holds both rooms of the normal tag.
+			Assert.Equal(2, Search(BattleSectionData.RoomType.None).Count);
+			Assert.Empty(EngineLoop.Exceptions);
+		}
+
+		[Fact]
+		public void ACoopRoomIsFoundInItsQuestsListAndJoinedUntilItIsFull()
+		{
+			Environment.SetEnvironmentVariable("PHOTON_SERVER", "localhost:47150");
+			StartSignedUp();
+			new GameObject("Sessions").AddComponent<BattleSessionManager>();
+			TutorialManager.instance.isTutorialCompleted = true;
+			var battle = SectionDataManager.instance.battleSectionData;
+			battle.battleDeckData = new ThreeHeroDeck();
+			battle.SetPlayerStageData(PlayerStageData.GetDataByStageId(3001));
+			var sessions = new List<CoopSession>();
+			Func<Func<bool>, bool> run = done =>
+			{
+				for (int i = 0; i < 3000 && !done(); i++)
+				{
+					EngineLoop.RunFrame();
+					foreach (var s in sessions) if (s != BattleSessionManager.instance.currentSession) s.Service();
+					System.Threading.Thread.Sleep(2);
+				}
+				return done();
+			};
+			// The host's room is made on the game's server and the room server, then published.
+			CoopSession host = null;
+			CoopSessionService.New().MakeCoopSession(PlayerDataManager.instance.CreateCoopPlayer(isHost: true), (metadata, session) => host = session);
+			Assert.True(run(() => host != null));
+			sessions.Add(host);
+			madeRooms.Add(host.roomData.roomId);
+
+			// Three players find it through the quest's list and join; a fourth finds the room full.
+			for (int guest = 2; guest <= 5; guest++)
+			{
+				SignUp();
+				var room = Assert.Single(Search(BattleSectionData.RoomType.Quest, 3001));
+				Metadata joined = null;
+				CoopSession session = null;
+				CoopSessionService.New().JoinCoopSession(PlayerDataManager.instance.CreateCoopPlayer(isHost: false), room, (metadata, s) => { joined = metadata; session = s; });
+				Assert.True(run(() => joined != null));
+				Assert.Equal(guest < 5, joined.isSuccess);
+				if (joined.isSuccess) sessions.Add(session);
+			}
+			Assert.True(run(() => host.playerDeck.battlePlayers.Count == 4));
+		}
+	}
+}
