@@ -87,6 +87,7 @@ partial class GameServer
 		var listener = new HttpListener();
 		listener.Prefixes.Add(baseUrl);
 		listener.Start();
+		ExitGames.Client.Photon.LoadBalancing.RoomServer.Listen(int.Parse(port));
 		Console.WriteLine("game server listening on " + baseUrl);
 		while (true)
 		{
@@ -289,6 +290,8 @@ partial class GameServer
 			["hero_capacity"] = player.heroCapacity, ["crystal"] = player.crystal, ["free_crystal"] = player.crystal, ["friend_point"] = player.friendPoint,
 			["friend_capacity"] = 20,
 			["current_deck_id"] = player.currentDeckId,
+			["current_coliseum_deck_id"] = player.currentColiseumDeckId,
+			["current_solo_coliseum_deck_id"] = player.currentSoloColiseumDeckId,
 		};
 	}
 
