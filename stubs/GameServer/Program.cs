@@ -104,7 +104,7 @@ partial class GameServer
 		if (path.StartsWith("api/")) path = path.Substring(4);
 
 		JToken result;
-		int errorCode = 0;
+		int errorCode = 0, errorAction = 0;
 		string errorMessage = string.Empty;
 		try
 		{
@@ -118,6 +118,7 @@ partial class GameServer
 			result = null;
 			errorCode = e.code;
 			errorMessage = e.Message;
+			errorAction = e.action;
 		}
 
 		long epoch = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
@@ -125,7 +126,7 @@ partial class GameServer
 		{
 			["error_code"] = errorCode,
 			["error_message"] = errorMessage,
-			["error_action"] = 0,
+			["error_action"] = errorAction,
 			["status"] = errorCode == 0 ? 0 : 1,
 			["timestamp"] = epoch,
 			["master_data_version"] = MasterDataVersion,
@@ -144,8 +145,9 @@ partial class GameServer
 
 	class ApiError : Exception
 	{
-		public readonly int code;
-		public ApiError(int code, string message) : base(message) { this.code = code; }
+		public readonly int code, action;
+		/// <summary>action is the client's ErrorData.ActionType (3: DialogAlert shows the message).</summary>
+		public ApiError(int code, string message, int action = 0) : base(message) { this.code = code; this.action = action; }
 	}
 
 	JToken Answer(string path, System.Collections.Specialized.NameValueCollection p, string sessionId)
@@ -202,6 +204,10 @@ partial class GameServer
 					["transfer"] = new JObject { ["player_code"] = player.playerCode, ["transfer_code"] = "", ["expire_time"] = 0 },
 				};
 			}
+			case "transfer":
+			case "sns_transfer":
+				// A new device moves a player here before it has a session.
+				return AnswerFriend(path, p, null);
 			case "check_name":
 				return new JObject { ["ok"] = string.IsNullOrEmpty(p["name"]) ? 0 : 1 };
 		}
