@@ -1,7 +1,9 @@
 // Stand-in for UnityEngine.AndroidJavaObject: a Java object reached by name. A Java class is a .NET class of
 // the same full name in the stand-in assembly named after its Java package (e.g. jp.egg.lineplugin.LineLoginPlugin
-// in assembly jp.egg.lineplugin); methods and fields are reached by name. A class that no stand-in provides
-// throws AndroidJavaException, as on a device that lacks it.
+// in assembly jp.egg.lineplugin), or in this assembly for Android's own classes (android.content.Intent,
+// com.unity3d.player.UnityPlayer); methods and fields are reached by name, and an AndroidJavaObject handed to
+// a method stands for its Java object. A class that no stand-in provides throws AndroidJavaException, as on a
+// device that lacks it.
 using System;
 using System.Reflection;
 
@@ -24,6 +26,7 @@ namespace UnityEngine
 
 		protected static Type FindClass(string className)
 		{
+			if (typeof(AndroidJavaObject).Assembly.GetType(className) != null) return typeof(AndroidJavaObject).Assembly.GetType(className);
 			var package = className;
 			while (package.LastIndexOf('.') > 0)
 			{
@@ -37,10 +40,11 @@ namespace UnityEngine
 
 		object Invoke(string methodName, object[] args, BindingFlags flags)
 		{
-			args = args ?? new object[0];
+			args = Array.ConvertAll(args ?? new object[0], a => a is AndroidJavaObject j ? j.instance : a);
 			var method = Array.Find(javaClass.GetMethods(BindingFlags.Public | flags), m => m.Name == methodName && m.GetParameters().Length == args.Length);
 			if (method == null) throw new AndroidJavaException("java.lang.NoSuchMethodError: " + methodName);
-			return method.Invoke(flags == BindingFlags.Static ? null : instance, args);
+			try { return method.Invoke(flags == BindingFlags.Static ? null : instance, args); }
+			catch (TargetInvocationException e) when (e.InnerException is AndroidJavaException) { throw e.InnerException; }
 		}
 
 		static T Wrap<T>(object value)
