@@ -51,7 +51,7 @@ namespace UnityEngine
 		/// (BackendWWWAsynchronousSender's) are not reached before a slow reply has had its real time.</summary>
 		public static void RunFrame()
 		{
-			if (WWW.inFlight > 0)
+			if (WWW.pending > 0)
 			{
 				int wait = (int)(1000f / (Application.targetFrameRate > 0 ? Application.targetFrameRate : 60) - clock.ElapsedMilliseconds);
 				if (wait > 0) System.Threading.Thread.Sleep(wait);

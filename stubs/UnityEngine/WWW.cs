@@ -12,9 +12,6 @@ namespace UnityEngine
 	{
 		static readonly HttpClient client = new HttpClient();
 
-		/// <summary>Requests sent and not yet answered; while there are any, EngineLoop keeps game time to the clock.</summary>
-		internal static int inFlight;
-
 		readonly Task task;
 		byte[] _bytes = new byte[0];
 		string _error;
@@ -51,9 +48,12 @@ namespace UnityEngine
 			task = Send(message);
 		}
 
+		/// <summary>Not an engine member: the requests sent and not answered yet, which the start waits for; while there are any, EngineLoop keeps game time to the clock.</summary>
+		public static int pending;
+
 		async Task Send(HttpRequestMessage message)
 		{
-			System.Threading.Interlocked.Increment(ref inFlight);
+			System.Threading.Interlocked.Increment(ref pending);
 			try
 			{
 				using (var response = await client.SendAsync(message).ConfigureAwait(false))
@@ -73,7 +73,7 @@ namespace UnityEngine
 			}
 			finally
 			{
-				System.Threading.Interlocked.Decrement(ref inFlight);
+				System.Threading.Interlocked.Decrement(ref pending);
 			}
 		}
 
