@@ -35,7 +35,6 @@ partial class GameServer
 	}
 	JObject Row(string table, int id) { return Rows(table).OfType<JObject>().FirstOrDefault(r => (int)r["id"] == id); }
 
-	static int Int(NameValueCollection p, string key) { return int.Parse(p[key] ?? "0"); }
 	static List<long> Ids(string csv) { return (csv ?? "").Split(new[] { ',', '[', ']', ' ' }, StringSplitOptions.RemoveEmptyEntries).Select(long.Parse).ToList(); }
 
 	JObject OwnHero(Player me, long id)

@@ -18,7 +18,6 @@ partial class GameServer
 {
 	partial class Player
 	{
-		public int crystal;
 		public int loginDays;
 		public long lastLoginBonusAt;
 		public readonly Dictionary<int, JObject> loginCampaigns = new Dictionary<int, JObject>();
@@ -221,11 +220,6 @@ partial class GameServer
 		var player = PlayerJson(me);
 		player["crystal"] = player["free_crystal"] = me.crystal;
 		return player;
-	}
-
-	static List<int> Ids(string csv)
-	{
-		return (csv ?? "").Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).Select(int.Parse).ToList();
 	}
 
 	void AddPresent(Player me, string title, string description, bool important, JToken reward)
