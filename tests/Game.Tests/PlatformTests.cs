@@ -28,7 +28,7 @@ namespace Game.Tests
 			// As the shop screens call it, for an item that the server lists.
 			bool granted = false;
 			bool? apiError = null;
-			var item = new Niku.Models.Data.ShopData { id = 1, productIdentifier = "hero_ball_10" };
+			var item = new Niku.Models.Data.ShopData { id = 2001, productIdentifier = "crystal_10" };
 			ShopHelper.Instance.Purchase(item, response => granted = true, isApiError => apiError = isApiError);
 			// The store answers unpaid: the shop opens its purchase error window and waits for the player's OK.
 			DataJobTests.RunUntil(() => MessageWindowScene.isActivating);
