@@ -102,6 +102,7 @@ partial class GameServer
 		var parameters = HttpUtility.ParseQueryString(request.HttpMethod == "POST" ? body : request.Url.Query.TrimStart('?'));
 		string path = request.Url.AbsolutePath.TrimStart('/');
 		if (path.StartsWith("api/")) path = path.Substring(4);
+		if (ServeAsset(path, context.Response)) return;
 
 		JToken result;
 		int errorCode = 0;
@@ -187,6 +188,7 @@ partial class GameServer
 					throw new ApiError(1001, "signup challenge failed");
 				var player = new Player { id = nextPlayerId++, gameToken = Guid.NewGuid().ToString("N") };
 				player.playerCode = 100000000L + player.id;
+				StartPlayer(player);
 				playersByToken[player.gameToken] = player;
 				return new JObject { ["session_id"] = NewSession(player), ["game_token"] = player.gameToken };
 			}
@@ -203,7 +205,8 @@ partial class GameServer
 				};
 			}
 			case "check_name":
-				return new JObject { ["ok"] = string.IsNullOrEmpty(p["name"]) ? 0 : 1 };
+				if (string.IsNullOrWhiteSpace(p["name"])) throw new ApiError(1004, "name is blank");
+				return new JObject { ["ok"] = 1 };
 		}
 
 		Player me;

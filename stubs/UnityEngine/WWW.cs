@@ -112,13 +112,13 @@ namespace UnityEngine
 
 		AssetBundle _assetBundle;
 
-		/// <summary>The bundle format isn't read: a finished download without error gives an empty bundle named after the url.</summary>
+		/// <summary>A finished download without error in the stand-in's plain bundle form (see AssetBundle), else null.</summary>
 		public AssetBundle assetBundle
 		{
 			get
 			{
 				if (!isDone || _error != null) return null;
-				return _assetBundle ?? (_assetBundle = new AssetBundle { name = url });
+				return _assetBundle ?? (_assetBundle = AssetBundle.Read(_bytes));
 			}
 		}
 

@@ -82,7 +82,61 @@ namespace UnityEngine.SceneManagement
 			return types.FirstOrDefault(t => t.Namespace == null) ?? types.FirstOrDefault();
 		}
 
-		/// <summary>As reading a scene file does: serialized strings, lists and arrays are never null; a reference to an
+		/// <summary>A scene file puts on an object the components that its script's own code gets from it, or from the
+		/// object of one of its slots, with GetComponent&lt;T&gt;() (read from the script's IL: this.GetComponent,
+		/// slot.GetComponent, slot.gameObject.GetComponent); the blank objects get them too.</summary>
+		static void AddGottenComponents(Component owner)
+		{
+			const BindingFlags all = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+			for (var t = owner.GetType(); t != null && t.Assembly == owner.GetType().Assembly; t = t.BaseType)
+				foreach (var m in t.GetMethods(all).Cast<MethodBase>().Concat(t.GetConstructors(all)))
+				{
+					var il = m.GetMethodBody()?.GetILAsByteArray();
+					for (int i = 0; il != null && i + 5 < il.Length; i++)
+					{
+						if (il[i] != 0x02) continue; // ldarg.0
+						int at = i + 1;
+						FieldInfo slot = il[at] == 0x7B ? Resolve(() => t.Module.ResolveField(BitConverter.ToInt32(il, at + 1))) : null; // ldfld
+						if (slot != null) at += 5;
+						var call = Called(t, il, at);
+						if (slot != null && call != null && call.Name == "get_gameObject") call = Called(t, il, at += 5);
+						if (call == null || call.Name != "GetComponent" || !call.IsGenericMethod) continue;
+						var type = call.GetGenericArguments()[0];
+						var go = slot == null ? owner.gameObject : slot.GetValue(owner) as GameObject ?? (slot.GetValue(owner) as Component)?.gameObject;
+						if (go != null && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !type.ContainsGenericParameters && go.GetComponent(type) == null) go.AddComponent(type);
+					}
+				}
+		}
+
+		static MethodBase Called(Type t, byte[] il, int at)
+		{
+			return at + 4 < il.Length && (il[at] == 0x28 || il[at] == 0x6F) ? Resolve(() => t.Module.ResolveMethod(BitConverter.ToInt32(il, at + 1))) : null;
+		}
+
+		static T Resolve<T>(Func<T> resolve) where T : class
+		{
+			try { return resolve(); } catch (ArgumentException) { return null; }
+		}
+
+		/// <summary>A list or array of objects or components in a scene holds some: three blank children named after
+		/// the field with their index, filled as a single reference is.</summary>
+		static List<object> Blanks(Component owner, bool fill, Type element, string name, int depth)
+		{
+			var items = new List<object>();
+			for (int i = 0; owner != null && fill && i < 3 && (element == typeof(GameObject) || typeof(Component).IsAssignableFrom(element) && !element.IsAbstract); i++)
+			{
+				var child = new GameObject(name + i);
+				child.transform.SetParent(owner.transform, false);
+				if (element == typeof(GameObject)) { items.Add(child); continue; }
+				var component = child.AddComponent(element);
+				if (element.Assembly == owner.GetType().Assembly) SetSerializedDefaults(component, depth + 1);
+				items.Add(component);
+			}
+			return items;
+		}
+
+		/// <summary>As reading a scene file does: serialized strings are never null, lists and arrays hold three blank
+		/// objects where they hold objects (see Blanks), else none; a reference to an
 		/// object or component gets a blank child object holding it (filled the same way, within the scene's own
 		/// code), since the scene's objects are not in the build. The public slots of abstract bases (a page's
 		/// optional scroll view) stay empty.</summary>
@@ -96,8 +150,19 @@ namespace UnityEngine.SceneManagement
 					if (f.GetValue(target) != null) continue;
 					var ft = f.FieldType;
 					if (ft == typeof(string)) f.SetValue(target, "");
-					else if (ft.IsArray && ft.GetArrayRank() == 1) f.SetValue(target, Array.CreateInstance(ft.GetElementType(), 0));
-					else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(target, Activator.CreateInstance(ft));
+					else if (ft.IsArray && ft.GetArrayRank() == 1)
+					{
+						var items = Blanks(owner, depth < 3 && !(t.IsAbstract && f.IsPublic), ft.GetElementType(), f.Name, depth);
+						var array = Array.CreateInstance(ft.GetElementType(), items.Count);
+						for (int i = 0; i < items.Count; i++) array.SetValue(items[i], i);
+						f.SetValue(target, array);
+					}
+					else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>))
+					{
+						var list = (System.Collections.IList)Activator.CreateInstance(ft);
+						foreach (var item in Blanks(owner, depth < 3 && !(t.IsAbstract && f.IsPublic), ft.GetGenericArguments()[0], f.Name, depth)) list.Add(item);
+						f.SetValue(target, list);
+					}
 					else if (owner != null && depth < 3 && !(t.IsAbstract && f.IsPublic) && (ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract))
 					{
 						var component = ft == typeof(GameObject) ? null : owner.GetComponent(ft);
@@ -111,6 +176,7 @@ namespace UnityEngine.SceneManagement
 						if (ft.Assembly == owner.GetType().Assembly) SetSerializedDefaults(component, depth + 1);
 					}
 				}
+			if (owner != null) AddGottenComponents(owner);
 		}
 	}
 
