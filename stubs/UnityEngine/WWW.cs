@@ -48,7 +48,7 @@ namespace UnityEngine
 			task = Send(message);
 		}
 
-		/// <summary>Not an engine member: the requests sent and not answered yet, which the start waits for.</summary>
+		/// <summary>Not an engine member: the requests sent and not answered yet, which the start waits for; while there are any, EngineLoop keeps game time to the clock.</summary>
 		public static int pending;
 
 		async Task Send(HttpRequestMessage message)
