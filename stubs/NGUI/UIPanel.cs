@@ -125,12 +125,7 @@ public class UIPanel : UIRect
 	/// <summary>The panel that the transform belongs to: the nearest one up its parents.</summary>
 	public static UIPanel Find(Transform trans)
 	{
-		for (var t = trans; t != null; t = t.parent)
-		{
-			var p = t.GetComponent<UIPanel>();
-			if (p != null) return p;
-		}
-		return null;
+		return trans != null ? trans.GetComponentInParent<UIPanel>() : null;
 	}
 
 	public static int CompareFunc(UIPanel a, UIPanel b)

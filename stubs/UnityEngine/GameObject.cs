@@ -1,5 +1,7 @@
 // Stand-in for UnityEngine.GameObject: a named node that holds components, with an active flag that
-// its children inherit. It draws nothing.
+// its children inherit. It draws nothing. An object that the stand-in made in place of a scene's or a
+// prefab's object (a placeholder) holds what the asset file would have held: GetComponent of a concrete
+// component it lacks adds it, filled as a scene's reading fills serialized fields.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -13,6 +15,12 @@ namespace UnityEngine
 		bool _activeSelf = true;
 		internal bool dontDestroyOnLoad;
 		internal int sceneHandle;
+		/// <summary>Made by the stand-in for an object of a scene or a prefab that the build does not ship.</summary>
+		internal bool placeholder;
+		/// <summary>A placeholder prefab: an asset outside the scene, whose scripts do not run until it is copied.</summary>
+		internal bool asset;
+		/// <summary>How many serialized references deep the stand-in made this placeholder; it fills references only a few deep.</summary>
+		internal int placeholderDepth;
 
 		public GameObject() : this("New Game Object") { }
 
@@ -42,7 +50,7 @@ namespace UnityEngine
 			{
 				if (destroyed) return false;
 				for (var t = transform; t != null; t = t.parent)
-					if (!t.gameObject._activeSelf) return false;
+					if (!t.gameObject._activeSelf || t.gameObject.asset) return false;
 				return true;
 			}
 		}
@@ -97,8 +105,32 @@ namespace UnityEngine
 		{
 			foreach (RequireComponent req in componentType.GetCustomAttributes(typeof(RequireComponent), true))
 				foreach (var t in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
-					if (t != null && GetComponent(t) == null) AddComponent(t);
+					if (t != null && FindComponent(t) == null) AddComponent(t);
 			var c = AddComponentInternal(componentType);
+			if (c is MonoBehaviour mb && activeInHierarchy) mb.OnActivated();
+			return c;
+		}
+
+		/// <summary>A placeholder object of that name under the parent (a prefab when the parent is null).</summary>
+		internal static GameObject Placeholder(string name, Transform parent)
+		{
+			var go = new GameObject(name) { placeholder = true, asset = parent == null, placeholderDepth = parent == null ? 0 : parent.gameObject.placeholderDepth };
+			if (parent != null) go.transform.SetParent(parent, false);
+			if (go.transform.root.gameObject.asset) EngineLoop.Unregister(go);
+			return go;
+		}
+
+		/// <summary>On a placeholder, a component it lacks is added as the asset file would have held it, its
+		/// serialized fields filled before Awake; the engine's base classes, abstract types and interfaces are not.</summary>
+		Component AddPlaceholderComponent(Type type)
+		{
+			if (!placeholder || destroyed || type.IsAbstract || type.IsInterface || type.ContainsGenericParameters
+				|| type == typeof(Component) || type == typeof(Behaviour) || type == typeof(MonoBehaviour) || !typeof(Component).IsAssignableFrom(type)) return null;
+			foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
+				foreach (var t in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
+					if (t != null && FindComponent(t) == null) AddPlaceholderComponent(t);
+			var c = AddComponentInternal(type);
+			SceneManagement.SceneManager.SetSerializedDefaults(c, placeholderDepth);
 			if (c is MonoBehaviour mb && activeInHierarchy) mb.OnActivated();
 			return c;
 		}
@@ -111,7 +143,9 @@ namespace UnityEngine
 			return c;
 		}
 
-		public Component GetComponent(Type type)
+		public Component GetComponent(Type type) { return FindComponent(type) ?? AddPlaceholderComponent(type); }
+
+		internal Component FindComponent(Type type)
 		{
 			foreach (var c in components) if (!c.destroyed && type.IsInstanceOfType(c)) return c;
 			return null;
@@ -161,7 +195,7 @@ namespace UnityEngine
 		{
 			for (var t = transform; t != null; t = t.parent)
 			{
-				var c = t.gameObject.GetComponent(type);
+				var c = t.gameObject.FindComponent(type);
 				if (c != null) return c;
 			}
 			return null;
@@ -256,7 +290,7 @@ namespace UnityEngine
 		{
 			var copy = new GameObject(parent == null ? name + "(Clone)" : name);
 			copy._activeSelf = parent == null ? false : _activeSelf;
-			copy.tag = tag; copy.layer = layer;
+			copy.tag = tag; copy.layer = layer; copy.placeholder = placeholder; copy.placeholderDepth = placeholderDepth;
 			copy.transform.CopyLocal(transform);
 			if (parent != null) copy.transform.SetParent(parent, false);
 			map[transform] = copy.transform;

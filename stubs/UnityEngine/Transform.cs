@@ -69,15 +69,17 @@ namespace UnityEngine
 			return false;
 		}
 
-		/// <summary>The child at that path of names, searched among inactive children too.</summary>
+		/// <summary>The child at that path of names, searched among inactive children too. Under a placeholder
+		/// (an object of a scene or a prefab that the stand-in made) the missing objects of the path are made.</summary>
 		public Transform Find(string n)
 		{
 			Transform t = this;
 			foreach (var part in n.Split('/'))
 			{
 				if (part.Length == 0) continue;
-				t = part == ".." ? t._parent : t.children.FirstOrDefault(c => !c.destroyed && c.name == part);
-				if (t == null) return null;
+				var next = part == ".." ? t._parent : t.children.FirstOrDefault(c => !c.destroyed && c.name == part);
+				if (next == null && part != ".." && t.gameObject.placeholder && !t.destroyed) next = GameObject.Placeholder(part, t).transform;
+				if ((t = next) == null) return null;
 			}
 			return t;
 		}

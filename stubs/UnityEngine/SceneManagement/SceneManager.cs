@@ -41,12 +41,24 @@ namespace UnityEngine.SceneManagement
 			int handle = ++lastHandle;
 			loaded[sceneName] = handle;
 			if (mode == LoadSceneMode.Single) activeHandle = handle;
-			var root = new GameObject(sceneName) { sceneHandle = handle };
+			var root = new GameObject(sceneName) { sceneHandle = handle, placeholder = true };
 			root.SetActive(false);
 			var component = root.AddComponent(type);
 			SetSerializedDefaults(component);
+			string[] held;
+			if (sceneObjects.TryGetValue(sceneName, out held))
+				foreach (var path in held) root.transform.Find(path).gameObject.GetComponent(RootType(path.Substring(path.LastIndexOf('/') + 1)));
 			root.SetActive(true);
 		}
+
+		/// <summary>The objects a scene holds beside its root that the code finds by type (FindObjectOfType, an
+		/// Instance set in Awake) rather than through the root's fields: each path names its object, whose
+		/// component is of the path's last name. The battle pages hold the battle and its stage data.</summary>
+		static readonly Dictionary<string, string[]> sceneObjects = new Dictionary<string, string[]>
+		{
+			{ "GamePageScene", new[] { "SeqBattle", "SeqBattle/StageDataManager", "SeqBattle/RingCashManager" } },
+			{ "PvpPageScene", new[] { "SeqBattle", "SeqBattle/StageDataManager", "SeqBattle/RingCashManager" } },
+		};
 
 		[Obsolete("Use UnloadSceneAsync")]
 		public static bool UnloadScene(string sceneName) { return Unload(sceneName); }
@@ -83,10 +95,10 @@ namespace UnityEngine.SceneManagement
 		}
 
 		/// <summary>As reading a scene file does: serialized strings, lists and arrays are never null; a reference to an
-		/// object or component gets a blank child object holding it (filled the same way, within the scene's own
-		/// code), since the scene's objects are not in the build. The public slots of abstract bases (a page's
-		/// optional scroll view) stay empty.</summary>
-		static void SetSerializedDefaults(object target, int depth = 0)
+		/// object or component gets a blank placeholder child holding it (filled the same way, within the scene's own
+		/// code), since the scene's objects are not in the build; a texture, material, clip or curve is a blank one.
+		/// The public slots of abstract bases (a page's optional scroll view) stay empty.</summary>
+		internal static void SetSerializedDefaults(object target, int depth = 0)
 		{
 			var owner = target as Component;
 			for (var t = target.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
@@ -98,17 +110,22 @@ namespace UnityEngine.SceneManagement
 					if (ft == typeof(string)) f.SetValue(target, "");
 					else if (ft.IsArray && ft.GetArrayRank() == 1) f.SetValue(target, Array.CreateInstance(ft.GetElementType(), 0));
 					else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(target, Activator.CreateInstance(ft));
+					else if (ft == typeof(Texture) || ft == typeof(Texture2D)) f.SetValue(target, new Texture2D(4, 4) { name = f.Name });
+					else if (ft == typeof(Material)) f.SetValue(target, new Material(Shader.Find("Blank")) { name = f.Name });
+					else if (ft == typeof(AnimationClip) || ft == typeof(AudioClip) || ft == typeof(AnimationCurve)) f.SetValue(target, Activator.CreateInstance(ft, true));
 					else if (owner != null && depth < 3 && !(t.IsAbstract && f.IsPublic) && (ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract))
 					{
-						var component = ft == typeof(GameObject) ? null : owner.GetComponent(ft);
+						var component = ft == typeof(GameObject) ? null : owner.gameObject.FindComponent(ft);
 						if (component != null) { f.SetValue(target, component); continue; }
 						// A touch collider sits on the object that takes the touch, as NGUI's buttons have it.
 						if (typeof(Collider).IsAssignableFrom(ft)) { f.SetValue(target, owner.gameObject.AddComponent(ft)); continue; }
-						var child = new GameObject(f.Name);
-						child.transform.SetParent(owner.transform, false);
+						var child = GameObject.Placeholder(f.Name, owner.transform);
+						child.placeholderDepth = depth + 1;
 						if (ft == typeof(GameObject)) { f.SetValue(target, child); continue; }
+						child.SetActive(false);
 						f.SetValue(target, component = child.AddComponent(ft));
 						if (ft.Assembly == owner.GetType().Assembly) SetSerializedDefaults(component, depth + 1);
+						child.SetActive(true);
 					}
 				}
 		}
