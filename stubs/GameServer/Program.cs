@@ -40,6 +40,7 @@ partial class GameServer
 		// The player's heroes as userinfo's "heros" lists them (one row a player hero), and money.
 		public List<JObject> heroes = new List<JObject>();
 		public long money;
+		public int stamina = 10, exp;
 		public Dictionary<int, int> questStates = new Dictionary<int, int>();
 	}
 
@@ -312,8 +313,8 @@ partial class GameServer
 			["name"] = player.name,
 			["rank"] = 1,
 			["player_code"] = player.playerCode,
-			["exp"] = 0,
-			["stamina"] = 10,
+			["exp"] = player.exp,
+			["stamina"] = player.stamina,
 			["max_stamina"] = 10,
 			["money"] = player.money,
 			["hero_capacity"] = 100,
