@@ -98,7 +98,7 @@ namespace UnityEngine.SceneManagement
 					if (ft == typeof(string)) f.SetValue(target, "");
 					else if (ft.IsArray && ft.GetArrayRank() == 1) f.SetValue(target, Array.CreateInstance(ft.GetElementType(), 0));
 					else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(target, Activator.CreateInstance(ft));
-					else if (owner != null && depth < 3 && !(t.IsAbstract && f.IsPublic) && (ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract))
+					else if (owner != null && depth < 4 && !(t.IsAbstract && f.IsPublic) && (ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract))
 					{
 						var component = ft == typeof(GameObject) ? null : owner.GetComponent(ft);
 						if (component != null) { f.SetValue(target, component); continue; }

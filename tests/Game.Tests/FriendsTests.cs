@@ -1,0 +1,213 @@
+using System.Linq;
+using Niku.Models.Data;
+using Niku.Models.Data.Response;
+using UnityEngine;
+using Xunit;
+using static Game.Tests.DataJobTests;
+
+namespace Game.Tests
+{
+	/// <summary>The friends part's jobs (friends, invitations, serial codes, account transfer, debug tools) on
+	/// their screens, against the game's server stand-in.</summary>
+	public class FriendsTests
+	{
+		static void RunUntil(System.Func<bool> done)
+		{
+			for (int i = 0; i < 3000 && !done(); i++) { EngineLoop.RunFrame(); System.Threading.Thread.Sleep(2); }
+			Assert.True(done(), string.Join("\n", EngineLoop.Exceptions));
+		}
+
+		static readonly System.Reflection.FieldInfo dialogOpened = typeof(SystemMessageManager).GetField("isDialogOpened", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic);
+
+		/// <summary>Loads the first scene to the title and signs a new player up, as the register page does.</summary>
+		static SceneManager StartPlayer(string name)
+		{
+			var scenes = StartTests.StartToTitle();
+			// A system dialog that an earlier test left open would drop the next one.
+			dialogOpened.SetValue(null, false);
+			GameServerProcess.Start();
+			return SignUp(scenes, name);
+		}
+
+		static SceneManager SignUp(SceneManager scenes, string name)
+		{
+			SectionDataManager.instance.signupSectionData.username = name;
+			bool signedUp = false;
+			LoginManager.instance.StartSignupSequence(() => signedUp = true, e => Assert.Fail(e.message));
+			RunUntil(() => signedUp);
+			return scenes;
+		}
+
+		static T Open<T>(SceneManager scenes) where T : PageSceneRoot
+		{
+			scenes.JumpPageSceneWithBlackOut<T>();
+			RunUntil(() => scenes.currentPageScene is T && !scenes.isLoading);
+			return (T)scenes.currentPageScene;
+		}
+
+		/// <summary>Waits for the message window and returns its title and body.</summary>
+		static MessageWindowScene.SceneParams Window(SceneManager scenes)
+		{
+			RunUntil(() => scenes.currentWindowScene is MessageWindowScene && !scenes.isLoading);
+			return (MessageWindowScene.SceneParams)Get(scenes.currentWindowScene, "_sceneParamsBase");
+		}
+
+		/// <summary>Clicks the window's button with that text, as its button would, and lets the window close.</summary>
+		static void Click(SceneManager scenes, string text)
+		{
+			var p = Window(scenes);
+			new[] { p.buttonParams1, p.buttonParams2, p.buttonParams3 }.First(b => b != null && b.labelText == text).onClicked();
+			RunUntil(() => !scenes.IsActive<MessageWindowScene>() && !scenes.isLoading);
+		}
+
+		static object Get(object target, string field)
+		{
+			var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+			var type = target.GetType();
+			while (type.GetField(field, flags) == null) type = type.BaseType;
+			return type.GetField(field, flags).GetValue(target);
+		}
+
+		/// <summary>Waits for the system dialog, where the server's refusals show, closes it with its button
+		/// and returns its text.</summary>
+		static string CloseSystemDialog()
+		{
+			var dialog = (Dialog)Get(Beltelio.Singleton<SystemMessageManager>.Instance, "dialog");
+			var buttons = (UITable)Get(dialog, "buttonContainerTable");
+			RunUntil(() => buttons.GetComponentsInChildren<Button>(true).Length > 0);
+			string body = ((UILabel)Get(dialog, "bodyLabel")).text;
+			buttons.GetComponentsInChildren<Button>(true).Last().OnClick();
+			RunUntil(() => !(bool)dialogOpened.GetValue(null));
+			return body;
+		}
+
+		static void Type(Component page, string field, string text)
+		{
+			((UIInput)Get(page, field)).value = text;
+		}
+
+		[Fact]
+		public void PlayerFoundByCodeGetsTheRequestAcceptsItAndTheFriendshipEndsOnBothSides()
+		{
+			var scenes = StartPlayer("Receiver");
+			var receiver = PlayerDataManager.instance.playerData;
+			string receiverSession = ApplicationLogic.instance.sessionId;
+			SignUp(scenes, "Sender");
+			var sender = PlayerDataManager.instance.playerData;
+
+			// The harmless mistake: a code nobody has. The server's message opens and the page stays.
+			var search = Open<FriendSearchPageScene>(scenes);
+			Type(search, "userCodeInput", "999999999");
+			search.OnClickSearchButton();
+			Assert.Equal("プレイヤーが見つかりません。", CloseSystemDialog());
+			Assert.Same(search, scenes.currentPageScene);
+
+			Type(search, "userCodeInput", receiver.playerCode.ToString());
+			search.OnClickSearchButton();
+			RunUntil(() => scenes.currentPageScene is FriendSearchResultPageScene && !scenes.isLoading);
+			Assert.Equal("Receiver", FriendSearchResultPageScene.targetPlayerHelperData.name);
+			((FriendSearchResultPageScene)scenes.currentPageScene).OnClickFriendRequestButton();
+			Assert.Equal("フレンド申請送信", Window(scenes).title);
+			Click(scenes, "OK");
+
+			// The receiver sees the request and accepts it.
+			string senderSession = ApplicationLogic.instance.sessionId;
+			ApplicationLogic.instance.sessionId = receiverSession;
+			FriendRecievedRequestsResponse requests = null;
+			Valtetec.Service.SocialServiceGenerated.New().FriendRecievedRequests(r => requests = r);
+			RunUntil(() => requests != null);
+			Assert.Equal(sender.id, Assert.Single(requests.senders).id);
+			bool accepted = false;
+			Valtetec.Service.SocialServiceGenerated.New().FriendRequestAccept(sender.id, r => accepted = true);
+			RunUntil(() => accepted);
+
+			// The sender's list holds the receiver; removing it ends the friendship for both.
+			ApplicationLogic.instance.sessionId = senderSession;
+			FriendListResponse list = null;
+			Valtetec.Service.SocialServiceGenerated.New().FriendList(r => list = r);
+			RunUntil(() => list != null);
+			var friend = Assert.Single(list.friends);
+			Assert.Equal("Receiver", friend.name);
+			Assert.True(friend.isNew);
+			bool removed = false;
+			Valtetec.Service.SocialServiceGenerated.New().FriendRemove(friend.id, r => removed = true);
+			RunUntil(() => removed);
+
+			ApplicationLogic.instance.sessionId = receiverSession;
+			list = null;
+			Valtetec.Service.SocialServiceGenerated.New().FriendList(r => list = r);
+			RunUntil(() => list != null);
+			Assert.Empty(list.friends);
+			Assert.Empty(EngineLoop.Exceptions);
+		}
+
+		[Fact]
+		public void TransferCodeMovesThePlayerToANewDeviceOnceAndAWrongOneIsRefused()
+		{
+			var scenes = StartPlayer("Mover");
+			int playerCode = PlayerDataManager.instance.playerData.playerCode;
+			string oldToken = ApplicationLogic.instance.gameToken;
+			Open<MakeTransferCodePageScene>(scenes).OnClickMakeTransferCodeButton();
+			RunUntil(() => scenes.currentPageScene is MakeTransferCodeResultPageScene && !scenes.isLoading);
+			string code = MakeTransferCodeResultPageScene.response.transferCode;
+			Assert.Equal(playerCode, MakeTransferCodeResultPageScene.response.playerCode);
+			((MakeTransferCodeResultPageScene)scenes.currentPageScene).OnClickCopyButton();
+			Assert.Equal("ID:" + playerCode + " ; PASSWORD:" + code, UniPasteBoard.clipBoardString);
+
+			// The new device: no session and no game token yet.
+			ApplicationLogic.instance.sessionId = null;
+			ApplicationLogic.instance.gameToken = string.Empty;
+			var transfer = Open<DataTransferPageScene>(scenes);
+			Type(transfer, "playerCodeInput", playerCode.ToString());
+			Type(transfer, "transferCodeInput", "wrong");
+			transfer.OnClickSendButton();
+			Assert.Equal("パスワードが正しくないか、有効期限が切れています。", CloseSystemDialog());
+			Assert.False(ApplicationLogic.instance.hasGameToken);
+
+			Type(transfer, "transferCodeInput", code);
+			transfer.OnClickSendButton();
+			RunUntil(() => ApplicationLogic.instance.hasGameToken);
+			Assert.NotEqual(oldToken, ApplicationLogic.instance.gameToken);
+
+			// The old device's token no longer signs in, and the code is spent.
+			ErrorData error = null;
+			new Niku.Service.SystemService().Login("", oldToken, Config.platformCode, Config.version, r => { }, e => error = e);
+			RunUntil(() => error != null);
+			Assert.Equal(1002, error.errorCode);
+			Assert.Empty(EngineLoop.Exceptions);
+		}
+
+		[Fact]
+		public void InvitationIsLoggedThenHandedToTheAppOrItsStorePage()
+		{
+			StartPlayer("Inviter");
+			Application.openedURLs.Clear();
+			android.app.Activity.startedIntents.Clear();
+			// Twitter is not installed: the share intent finds no activity, so its store page opens.
+			FriendInvitationUtil.InviteByTwitter();
+			RunUntil(() => Application.openedURLs.Count == 1);
+			Assert.Equal("market://details?id=com.twitter.android", Application.openedURLs[0]);
+			FriendInvitationUtil.InviteBySMS();
+			RunUntil(() => Application.openedURLs.Count == 2);
+			Assert.StartsWith("sms:?body=", Application.openedURLs[1]);
+			Assert.Empty(android.app.Activity.startedIntents);
+			Assert.Empty(EngineLoop.Exceptions);
+		}
+
+		[Fact]
+		public void SerialCodeIsTakenOnceAndTheUsedCodeIsRefused()
+		{
+			var scenes = StartPlayer("Serial");
+			var page = Open<SerialCodeInputPageScene>(scenes);
+			Type(page, "codeInput", "MUSCLE");
+			page.OnChangeCodeInputValue();
+			page.OnClickSendSerialCodeButton();
+			Assert.Equal("シリアルコード入力成功!", Window(scenes).title);
+			Click(scenes, "OK");
+
+			page.OnClickSendSerialCodeButton();
+			Assert.Equal("このシリアルコードは使用済みです。", CloseSystemDialog());
+			Assert.Empty(EngineLoop.Exceptions);
+		}
+	}
+}
