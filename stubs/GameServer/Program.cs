@@ -87,6 +87,7 @@ partial class GameServer
 		var listener = new HttpListener();
 		listener.Prefixes.Add(baseUrl);
 		listener.Start();
+		ExitGames.Client.Photon.LoadBalancing.RoomServer.Listen(int.Parse(port));
 		Console.WriteLine("game server listening on " + baseUrl);
 		while (true)
 		{
@@ -243,21 +244,6 @@ partial class GameServer
 				foreach (var part in userinfoParts) Invoke(part, me, large);
 				return new JObject { ["player"] = large };
 			}
-			case "hero/deck/update":
-			case "edit_deck_name":
-			{
-				// deck_data is the deck's JSON {id, player_hero_ids}; edit_deck_name names a deck by id.
-				var sent = p["deck_data"] != null ? JObject.Parse(p["deck_data"]) : new JObject { ["id"] = int.Parse(p["deck_id"] ?? "1") };
-				int deckId = (int)sent["id"];
-				JObject deck;
-				if (!me.decks.TryGetValue(deckId, out deck)) me.decks[deckId] = deck = new JObject { ["id"] = deckId, ["name"] = "", ["player_hero_ids"] = new JArray() };
-				if (p["name"] != null) deck["name"] = p["name"];
-				if (sent["player_hero_ids"] != null) deck["player_hero_ids"] = sent["player_hero_ids"];
-				return new JObject { ["player_deck"] = deck };
-			}
-			case "hero/deck/select":
-				me.currentDeckId = int.Parse(p["deck_id"] ?? "1");
-				return new JObject { ["ok"] = 1 };
 			case "tutorial/init":
 			case "tutorial/start":
 			case "tutorial/clear":
@@ -276,21 +262,6 @@ partial class GameServer
 			case "photon_appkey":
 				// The realtime app id of the Photon stand-in and a token for its custom authentication.
 				return new JObject { ["appkey"] = PhotonAppId, ["token"] = HmacSha256Hex(me.id + "\n" + sessionId, ApiSecretKey) };
-			case "room/create":
-			{
-				// A co-op room: its id names the realtime room, its token keys the event encryption.
-				var room = new JObject
-				{
-					["id"] = me.id, ["name"] = me.name, ["rank"] = 1, ["player_code"] = me.playerCode,
-					["room_id"] = nextRoomId++, ["stage_id"] = int.Parse(p["stage_id"] ?? "0"), ["quest_id"] = int.Parse(p["stage_id"] ?? "0"),
-					["player_deck_heros"] = new JArray(), ["room_token"] = Guid.NewGuid().ToString("N"),
-					["is_kizuna_limit"] = p["is_kizuna_limit"] == "1" || p["is_kizuna_limit"] == "true", ["is_level_limit"] = p["is_level_limit"] == "1" || p["is_level_limit"] == "true",
-				};
-				rooms.Add(room);
-				return new JObject { ["room"] = room, ["player_room_session_ttl"] = 30000, ["player"] = PlayerJson(me) };
-			}
-			case "room/list":
-				return new JObject { ["rooms"] = new JArray(rooms), ["player"] = PlayerJson(me) };
 			default:
 				return new JObject { ["player"] = PlayerJson(me) };
 		}
@@ -322,9 +293,11 @@ partial class GameServer
 			["stamina"] = 10,
 			["max_stamina"] = 10,
 			["money"] = player.money,
-			["hero_capacity"] = 100,
+			["hero_capacity"] = player.heroCapacity, ["crystal"] = player.crystal, ["free_crystal"] = player.crystal, ["friend_point"] = player.friendPoint,
 			["friend_capacity"] = 20,
 			["current_deck_id"] = player.currentDeckId,
+			["current_coliseum_deck_id"] = player.currentColiseumDeckId,
+			["current_solo_coliseum_deck_id"] = player.currentSoloColiseumDeckId,
 		};
 	}
 
@@ -336,8 +309,7 @@ partial class GameServer
 		}
 	}
 
-	// The realtime side: the Photon stand-in's app id and the co-op rooms made so far.
+	// The realtime side: the Photon stand-in's app id and the next co-op room's id.
 	const string PhotonAppId = "8d3a5f0e6c1b4e2a9f7d0c5b3a1e6f24";
-	readonly List<JObject> rooms = new List<JObject>();
 	int nextRoomId = 1;
 }
