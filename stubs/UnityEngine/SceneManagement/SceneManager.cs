@@ -177,7 +177,7 @@ namespace UnityEngine.SceneManagement
 					else if (ft == typeof(Texture) || ft == typeof(Texture2D)) f.SetValue(target, new Texture2D(4, 4) { name = f.Name });
 					else if (ft == typeof(Material)) f.SetValue(target, new Material(Shader.Find("Blank")) { name = f.Name });
 					else if (ft == typeof(AnimationClip) || ft == typeof(AudioClip) || ft == typeof(AnimationCurve)) f.SetValue(target, Activator.CreateInstance(ft, true));
-					else if (owner != null && depth < 3 && !(t.IsAbstract && f.IsPublic) && (ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract))
+					else if (owner != null && depth < 4 && !(t.IsAbstract && f.IsPublic) && (ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract))
 					{
 						var component = ft == typeof(GameObject) ? null : owner.gameObject.FindComponent(ft);
 						if (component != null) { f.SetValue(target, component); continue; }
