@@ -1,6 +1,6 @@
 // The game's server stand-in, PvP part: the coliseum (tag decks, tag rooms, the enemy matching that pairs two
 // teams into one realtime room, start, finish and give-up with the grade's points), the solo coliseum, season
-// settlement with its grade reward, the matching-cancel penalty, and the battle record. Plain rules: a win, a
+// settlement with its grade's medals, the matching-cancel penalty, and the battle record. Plain rules: a win, a
 // draw and a loss move the grade's point by the coliseum_value rows win_grade_point, draw_grade_point and
 // lose_grade_minus_point (never below 0), and a matching left under way costs as much as a loss; a season that
 // ended since the player's last settlement is settled at the next grade_reward, and the point starts again at half.
@@ -51,12 +51,12 @@ partial class GameServer
 				return new JObject { [solo ? "player_solo_coliseum_deck" : "player_coliseum_deck"] = deck };
 			}
 			case "coliseum/deck/select":
-				PvpDeck(me, false, PvpInt(p["coliseum_deck_id"]));
-				me.currentColiseumDeckId = PvpInt(p["coliseum_deck_id"]);
+				PvpDeck(me, false, Int(p, "coliseum_deck_id"));
+				me.currentColiseumDeckId = Int(p, "coliseum_deck_id");
 				return new JObject { ["ok"] = 1 };
 			case "solo_coliseum/deck/select":
-				PvpDeck(me, true, PvpInt(p["solo_coliseum_deck_id"]));
-				me.currentSoloColiseumDeckId = PvpInt(p["solo_coliseum_deck_id"]);
+				PvpDeck(me, true, Int(p, "solo_coliseum_deck_id"));
+				me.currentSoloColiseumDeckId = Int(p, "solo_coliseum_deck_id");
 				return new JObject { ["ok"] = 1 };
 			case "coliseum/check":
 			case "solo_coliseum/check":
@@ -137,7 +137,7 @@ partial class GameServer
 					throw new ApiError(4002, "no such coliseum battle");
 				me.coliseumHash = null;
 				// battle_result: 1 win, 2 lose, 3 draw (PvpSectionData.PvpResult); a give-up loses.
-				int result = path.EndsWith("giveup") ? 2 : PvpInt(p["battle_result"]);
+				int result = path.EndsWith("giveup") ? 2 : Int(p, "battle_result");
 				me.pvpPlays++;
 				if (result == 1) { me.pvpWins++; me.winningStreak++; me.coliseumPoint += PvpValue("win_grade_point"); }
 				else if (result == 2) { me.winningStreak = 0; me.coliseumPoint = Math.Max(0, me.coliseumPoint - PvpValue("lose_grade_minus_point")); }
@@ -147,27 +147,31 @@ partial class GameServer
 				return new JObject
 				{
 					["player"] = PlayerJson(me), ["earned_money"] = 0, ["earned_exp"] = 0, ["earned_friend_point"] = 0,
-					["battle_rewards"] = new JArray(), ["special_finish_rewards"] = new JArray(), ["medals"] = new JArray(), ["player_friend_ids"] = new JArray(),
+					["battle_rewards"] = new JArray(), ["special_finish_rewards"] = new JArray(), ["medals"] = MedalsJson(me), ["player_friend_ids"] = new JArray(),
 					["coliseum_grade"] = ColiseumGradeJson(me), ["is_winning_streak"] = me.winningStreak > 1,
 				};
 			}
 			case "coliseum/grade_reward":
 			{
 				// The last season that has ended, when the player has not been settled for it.
-				var ended = PvpMasterRows("coliseum_term").Where(t => (long)t["end_at"] <= DateTimeOffset.UtcNow.ToUnixTimeSeconds()).OrderBy(t => (long)t["end_at"]).LastOrDefault();
+				var ended = PvpRows("coliseum_term").Where(t => (long)t["end_at"] <= DateTimeOffset.UtcNow.ToUnixTimeSeconds()).OrderBy(t => (long)t["end_at"]).LastOrDefault();
 				if (ended != null && (int)ended["id"] != me.lastColiseumTermId)
 				{
 					me.lastColiseumTermId = (int)ended["id"];
 					me.lastColiseumPoint = me.coliseumPoint;
 					me.coliseumPoint /= 2;
+					// The medals of the grade the season ended at.
+					var grade = PvpRows("coliseum_grade_map").Where(g => (int)g["point"] <= me.lastColiseumPoint).OrderBy(g => (int)g["point"]).LastOrDefault();
+					foreach (var reward in PvpRows("coliseum_grade_reward").Where(r => grade != null && (int)r["grade_id"] == (int)grade["id"]))
+						me.medals[(int)reward["medal_id"]] = (me.medals.TryGetValue((int)reward["medal_id"], out var had) ? had : 0) + (int)reward["medal_amount"];
 				}
-				return new JObject { ["medals"] = new JArray(), ["coliseum_grade"] = ColiseumGradeJson(me) };
+				return new JObject { ["medals"] = MedalsJson(me), ["coliseum_grade"] = ColiseumGradeJson(me) };
 			}
 			case "battle_record":
 				return new JObject
 				{
 					["player_rank"] = 1, ["login_count"] = 1, ["play_count"] = me.pvpPlays + me.questStates.Count, ["clear_count"] = me.pvpWins + me.questStates.Count(q => q.Value == 2),
-					["hero_count"] = me.heroes.Count, ["total_hero_count"] = PvpMasterRows("hero").Count(),
+					["hero_count"] = me.heroes.Count, ["total_hero_count"] = PvpRows("hero").Count(),
 				};
 		}
 		return null;
@@ -205,22 +209,15 @@ partial class GameServer
 	void OpenColiseumSchedule(bool solo)
 	{
 		long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
-		if (!PvpMasterRows("coliseum_schedule").Any(s => (long)s["start_at"] <= now && now < (long)s["end_at"] && (s["is_solo_match"].Type == JTokenType.Boolean ? (bool)s["is_solo_match"] : (int)s["is_solo_match"] != 0) == solo))
+		if (!PvpRows("coliseum_schedule").Any(s => (long)s["start_at"] <= now && now < (long)s["end_at"] && (s["is_solo_match"].Type == JTokenType.Boolean ? (bool)s["is_solo_match"] : (int)s["is_solo_match"] != 0) == solo))
 			throw new ApiError(4004, "the coliseum is closed");
 	}
 
-	IEnumerable<JObject> PvpMasterRows(string table)
-	{
-		return (pvpMasterRows ?? (pvpMasterRows = JObject.Parse(masterData)))[table]?.OfType<JObject>() ?? Enumerable.Empty<JObject>();
-	}
-
-	JObject pvpMasterRows;
+	IEnumerable<JObject> PvpRows(string table) { return Rows(table).OfType<JObject>(); }
 
 	int PvpValue(string name)
 	{
-		var row = PvpMasterRows("coliseum_value").FirstOrDefault(r => (string)r["parameter_name"] == name);
+		var row = PvpRows("coliseum_value").FirstOrDefault(r => (string)r["parameter_name"] == name);
 		return row != null ? (int)row["value"] : 0;
 	}
-
-	static int PvpInt(string value) { int n; return int.TryParse(value, out n) ? n : 0; }
 }
