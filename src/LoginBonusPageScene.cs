@@ -53,7 +53,8 @@ public class LoginBonusPageScene : PageSceneRoot
 		loginBonusResponse = LoginBonusResponse.Null;
 		hasLoginCampaign = false;
 
-		OpenNextWindow();
+		// A window added while this page's load is still running would be dropped with it, so the first opens after.
+		sceneManager.WaitUntilLoadingProcessFinished(OpenNextWindow);
 	}
 
 	private void OpenNextWindow()

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using Niku.Models.Data;
 using UnityEngine;
 using Xunit;
 
@@ -27,6 +28,30 @@ namespace Game.Tests
 			return scenes;
 		}
 
+		/// <summary>The taps of a new player with the tutorial skip, from the title to MyPage (as the README's first run).</summary>
+		internal static readonly string[] NewPlayerTaps = { "TitleDebugPanel.OnClickTutorialSkipButton", "バトル&ガチャ", "はい",
+			"TitlePageScene.OnClickTapToStart", "AgreementWindowScene.OnClickYes", "RegisterPageScene.OnClickNicknameLabel:nicknameLabels1",
+			"RegisterPageScene.OnClickOkButton", "O K" };
+
+		/// <summary>A new player (no game token) from BaseScene, with the title's tutorial skip, through sign-up to MyPage,
+		/// by the start's own taps; the game's server stand-in runs.</summary>
+		internal static SceneManager NewPlayerToMyPage()
+		{
+			PlayerPrefs.DeleteAll();
+			GameServerProcess.Start();
+			var scenes = StartToTitle();
+			foreach (var tap in NewPlayerTaps) Tap(tap);
+			Assert.IsType<MyPagePageScene>(scenes.currentPageScene);
+			return scenes;
+		}
+
+		/// <summary>Sends one of the start's taps (see Taps) and runs frames until the screen settles.</summary>
+		internal static void Tap(string tap)
+		{
+			Assert.True(Taps.Tap(tap), tap);
+			Taps.Settle();
+		}
+
 		internal static void RunUntil(Func<bool> done)
 		{
 			for (int i = 0; i < 1000 && !done(); i++) EngineLoop.RunFrame();
@@ -42,6 +67,21 @@ namespace Game.Tests
 			Assert.IsType<LaunchGroupScene>(scenes.currentGroupScene);
 			Assert.Equal(new[] { "SplashPageScene", "TitlePageScene" }, pages.Distinct());
 			Assert.True(scenes.IsActive<BaseScene>());
+			Assert.Empty(EngineLoop.Exceptions);
+		}
+
+		[Fact]
+		public void NewPlayerWithTheTutorialSkipSignsUpAndReachesMyPageWithTheirNameRankAndStamina()
+		{
+			var scenes = NewPlayerToMyPage();
+
+			// The name chosen from the nickname list is the one userinfo gives back; the header shows rank and stamina.
+			Assert.IsType<MyPageGroupScene>(scenes.currentGroupScene);
+			Assert.Contains(PlayerDataManager.instance.playerData.name, Enumerable.Range(1, 6).Select(id => NicknameListData.GetDataById(id).nickname));
+			var header = UnityEngine.Object.FindObjectOfType<HeaderStatusPanel>().GetComponentsInChildren<UILabel>().ToDictionary(l => l.name, l => l.text);
+			Assert.Equal("1", header["rankLabel"]);
+			Assert.Equal("10", header["currentStaminaLabel"]);
+			Assert.Equal("/10", header["maxStaminaLabel"]);
 			Assert.Empty(EngineLoop.Exceptions);
 		}
 	}

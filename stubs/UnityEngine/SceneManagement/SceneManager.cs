@@ -115,7 +115,7 @@ namespace UnityEngine.SceneManagement
 
 		static T Resolve<T>(Func<T> resolve) where T : class
 		{
-			try { return resolve(); } catch (ArgumentException) { return null; }
+			try { return resolve(); } catch (Exception) { return null; } // bytes that only look like a call
 		}
 
 		/// <summary>A list or array of objects or components in a scene holds some: three blank children named after
