@@ -41,12 +41,24 @@ namespace UnityEngine.SceneManagement
 			int handle = ++lastHandle;
 			loaded[sceneName] = handle;
 			if (mode == LoadSceneMode.Single) activeHandle = handle;
-			var root = new GameObject(sceneName) { sceneHandle = handle };
+			var root = new GameObject(sceneName) { sceneHandle = handle, placeholder = true };
 			root.SetActive(false);
 			var component = root.AddComponent(type);
 			SetSerializedDefaults(component);
+			string[] held;
+			if (sceneObjects.TryGetValue(sceneName, out held))
+				foreach (var path in held) root.transform.Find(path).gameObject.GetComponent(RootType(path.Substring(path.LastIndexOf('/') + 1)));
 			root.SetActive(true);
 		}
+
+		/// <summary>The objects a scene holds beside its root that the code finds by type (FindObjectOfType, an
+		/// Instance set in Awake) rather than through the root's fields: each path names its object, whose
+		/// component is of the path's last name. The battle pages hold the battle and its stage data.</summary>
+		static readonly Dictionary<string, string[]> sceneObjects = new Dictionary<string, string[]>
+		{
+			{ "GamePageScene", new[] { "SeqBattle", "SeqBattle/StageDataManager", "SeqBattle/RingCashManager" } },
+			{ "PvpPageScene", new[] { "SeqBattle", "SeqBattle/StageDataManager", "SeqBattle/RingCashManager" } },
+		};
 
 		[Obsolete("Use UnloadSceneAsync")]
 		public static bool UnloadScene(string sceneName) { return Unload(sceneName); }
@@ -125,8 +137,7 @@ namespace UnityEngine.SceneManagement
 			var items = new List<object>();
 			for (int i = 0; owner != null && fill && i < 3 && (element == typeof(GameObject) || typeof(Component).IsAssignableFrom(element) && !element.IsAbstract); i++)
 			{
-				var child = new GameObject(name + i);
-				child.transform.SetParent(owner.transform, false);
+				var child = GameObject.Placeholder(name + i, owner.transform);
 				if (element == typeof(GameObject)) { items.Add(child); continue; }
 				var component = child.AddComponent(element);
 				if (element.Assembly == owner.GetType().Assembly) SetSerializedDefaults(component, depth + 1);
@@ -138,9 +149,9 @@ namespace UnityEngine.SceneManagement
 		/// <summary>As reading a scene file does: serialized strings are never null, lists and arrays hold three blank
 		/// objects where they hold objects (see Blanks), else none; a reference to an
 		/// object or component gets a blank child object holding it (filled the same way, within the scene's own
-		/// code), since the scene's objects are not in the build. The public slots of abstract bases (a page's
+		/// code), since the scene's objects are not in the build; a texture, material, clip or curve is a blank one. The public slots of abstract bases (a page's
 		/// optional scroll view) stay empty.</summary>
-		static void SetSerializedDefaults(object target, int depth = 0)
+		internal static void SetSerializedDefaults(object target, int depth = 0)
 		{
 			var owner = target as Component;
 			for (var t = target.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
@@ -163,23 +174,27 @@ namespace UnityEngine.SceneManagement
 						foreach (var item in Blanks(owner, depth < 3 && !(t.IsAbstract && f.IsPublic), ft.GetGenericArguments()[0], f.Name, depth)) list.Add(item);
 						f.SetValue(target, list);
 					}
-					else if (owner != null && depth < 3 && !(t.IsAbstract && f.IsPublic) && (ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract))
+					else if (ft == typeof(Texture) || ft == typeof(Texture2D)) f.SetValue(target, new Texture2D(4, 4) { name = f.Name });
+					else if (ft == typeof(Material)) f.SetValue(target, new Material(Shader.Find("Blank")) { name = f.Name });
+					else if (ft == typeof(AnimationClip) || ft == typeof(AudioClip) || ft == typeof(AnimationCurve)) f.SetValue(target, Activator.CreateInstance(ft, true));
+					else if (owner != null && depth < 4 && !(t.IsAbstract && f.IsPublic) && (ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract))
 					{
-						var component = ft == typeof(GameObject) ? null : owner.GetComponent(ft);
+						var component = ft == typeof(GameObject) ? null : owner.gameObject.FindComponent(ft);
 						if (component != null) { f.SetValue(target, component); continue; }
 						// A touch collider sits on the object that takes the touch, as NGUI's buttons have it.
 						if (typeof(Collider).IsAssignableFrom(ft)) { f.SetValue(target, owner.gameObject.AddComponent(ft)); continue; }
-						var child = new GameObject(f.Name);
-						child.transform.SetParent(owner.transform, false);
+						var child = GameObject.Placeholder(f.Name, owner.transform);
+						child.placeholderDepth = depth + 1;
 						if (ft == typeof(GameObject)) { f.SetValue(target, child); continue; }
+						child.SetActive(false);
 						f.SetValue(target, component = child.AddComponent(ft));
 						if (ft.Assembly == owner.GetType().Assembly) SetSerializedDefaults(component, depth + 1);
+						child.SetActive(true);
 					}
 					else if (owner != null && depth < 3 && !(t.IsAbstract && f.IsPublic) && ft.IsAbstract && typeof(MonoBehaviour).IsAssignableFrom(ft) && Concrete(ft, owner.GetType()) != null)
 					{
 						// A slot typed by an abstract script holds one of its scripts: the one named most like its owner's.
-						var child = new GameObject(f.Name);
-						child.transform.SetParent(owner.transform, false);
+						var child = GameObject.Placeholder(f.Name, owner.transform);
 						var component = child.AddComponent(Concrete(ft, owner.GetType()));
 						f.SetValue(target, component);
 						SetSerializedDefaults(component, depth + 1);
