@@ -16,14 +16,19 @@ namespace Game.Tests
 		/// <summary>A new player signed up, with master data and userinfo loaded, and the group open that the footer button opens.</summary>
 		static void OpenGroup<T>() where T : GroupSceneRoot
 		{
+			SignUp();
+			scenes.ChangeGroupSceneIfNeeded<T>();
+			PageIs<PageSceneRoot>();
+		}
+
+		static void SignUp()
+		{
 			scenes = StartTests.StartToTitle();
 			GameServerProcess.Start();
 			bool done = false;
 			var service = Niku.Service.SystemServiceGenerated.New();
 			LoginManager.instance.StartSignupSequence(() => ((Niku.Service.SystemService)service).Version(v => service.Master(m => service.Userinfo(u => done = true))), e => Assert.Fail(e.ToString()));
 			DataJobTests.RunUntil(() => done);
-			scenes.ChangeGroupSceneIfNeeded<T>();
-			PageIs<PageSceneRoot>();
 		}
 
 		static T PageIs<T>() where T : PageSceneRoot
@@ -37,6 +42,84 @@ namespace Game.Tests
 		static T Page<T>() where T : PageSceneRoot { return (T)scenes.currentPageScene; }
 
 		static int Heroes { get { return PlayerHeroData.GetDataList().Count; } }
+
+		/// <summary>Sends one request through the client's service and waits for its answer or its error.</summary>
+		static object Send(Action<Action<object>> send)
+		{
+			object answer = null;
+			send(a => answer = a);
+			DataJobTests.RunUntil(() => answer != null);
+			return answer;
+		}
+
+		static void Refused(int code, Action<Action<object>> send) { Assert.Equal(code, Assert.IsType<ErrorData>(Send(send)).errorCode); }
+
+		static PlayerNormalData player { get { return PlayerDataManager.instance.playerData; } }
+
+		/// <summary>Draws the friend gacha (2001) and returns the player hero drawn.</summary>
+		static PlayerHeroData Draw()
+		{
+			var drawn = Assert.IsType<Niku.Models.Data.Response.GachaDrawResponse>(Send(done => Niku.Service.GachaServiceGenerated.New().GachaDraw(2001, r => done(r), e => done(e))));
+			return PlayerHeroData.GetDataByLongId(Assert.Single(drawn.heros).id);
+		}
+
+		static Niku.Service.DeckServiceGenerated decks { get { return Niku.Service.DeckServiceGenerated.New(); } }
+
+		[Fact]
+		public void GachaOpensFromTheFooterAndDrawsHeroesForItsCostUntilThePointsRunOut()
+		{
+			OpenGroup<GachaGroupScene>();
+			PageIs<GachaMenuPageScene>().OnClickFriendGachaBanner();
+			Assert.Equal(2001, PageIs<FriendGachaPageScene>().gachaData.id);
+			int heroes = Heroes;
+			Draw();
+			Draw();
+			Assert.Equal(heroes + 2, Heroes);
+			Assert.Equal(0, player.friendPoint);
+			// No points left for the friend gacha, too few crystals for eleven draws.
+			Refused(2004, done => Niku.Service.GachaServiceGenerated.New().GachaDraw(2001, r => done(r), e => done(e)));
+			Refused(2004, done => Niku.Service.GachaServiceGenerated.New().GachaDraw(2003, r => done(r), e => done(e)));
+			Assert.Equal(heroes + 2, Heroes);
+			Assert.Equal(30, player.crystal);
+		}
+
+		[Fact]
+		public void DecksTakeTheirHeroesNameAndSelectionAndTheHelperDeckItsOwn()
+		{
+			SignUp();
+			var a = Draw();
+			var b = Draw();
+			var deck = Assert.IsType<Niku.Models.Data.Response.DeckUpdateResponse>(Send(done => decks.DeckUpdate("{\"id\":2,\"player_hero_ids\":[" + a.id + "," + b.id + "]}", r => done(r), e => done(e))));
+			Assert.Equal(new[] { a.id, b.id }, deck.playerDeck.playerHeroIds);
+			Send(done => Niku.Service.SystemServiceGenerated.New().EditDeckName(1, 2, "Second", r => done(r), e => done(e)));
+			Assert.IsType<Niku.Models.Data.Response.DeckSelectResponse>(Send(done => decks.DeckSelect(2, r => done(r), e => done(e))));
+			Assert.Equal(2, player.currentDeckID);
+			var helper = Assert.IsType<Niku.Models.Data.Response.DeckHelperUpdateResponse>(Send(done => decks.DeckHelperUpdate("{\"id\":1,\"player_hero_ids\":[" + b.id + "]}", r => done(r), e => done(e))));
+			Assert.Equal(new[] { b.id }, helper.playerHelperDeck.playerHeroIds);
+			// A deck of heroes the player does not own, and a deck that does not exist, are refused.
+			Refused(2001, done => decks.DeckUpdate("{\"id\":2,\"player_hero_ids\":[999]}", r => done(r), e => done(e)));
+			Refused(2006, done => decks.DeckSelect(9, r => done(r), e => done(e)));
+		}
+
+		[Fact]
+		public void SellingPaysThePricesAndRefusesAHeroInADeckOrAFavourite()
+		{
+			SignUp();
+			var a = Draw();
+			var b = Draw();
+			Send(done => decks.DeckUpdate("{\"id\":1,\"player_hero_ids\":[" + a.id + "]}", r => done(r), e => done(e)));
+			Refused(2002, done => decks.Sell(a.id + "," + b.id, r => done(r), e => done(e)));
+			Send(done => decks.Favorite(b.id, 1, r => done(r), e => done(e)));
+			Assert.True(PlayerHeroData.GetDataByLongId(b.id).isProtected);
+			Refused(2002, done => decks.Sell(b.id.ToString(), r => done(r), e => done(e)));
+
+			Send(done => decks.Favorite(b.id, 0, r => done(r), e => done(e)));
+			Send(done => decks.DeckUpdate("{\"id\":1,\"player_hero_ids\":[]}", r => done(r), e => done(e)));
+			int price = a.heroData.price + b.heroData.price;
+			Assert.IsType<Niku.Models.Data.Response.SellResponse>(Send(done => decks.Sell(a.id + "," + b.id, r => done(r), e => done(e))));
+			Assert.Equal(price, player.money);
+			Assert.Null(PlayerHeroData.GetDataList().FirstOrDefault(h => h.id == a.id || h.id == b.id));
+		}
 
 		/// <summary>Three heroes of two kinds: fire (attribute 1, rarity 3) and water (2, rarity 4).</summary>
 		static List<PlayerHeroData> Box()
