@@ -121,6 +121,75 @@ namespace Game.Tests
 			Assert.Null(PlayerHeroData.GetDataList().FirstOrDefault(h => h.id == a.id || h.id == b.id));
 		}
 
+		static object Kajiba(int item) { return Send(done => new Niku.Service.KajibaPointService().KajibaPointExchange(item, r => done(r), e => done(e))); }
+
+		static object Medal(int item) { return Send(done => new Niku.Service.MedalExchangeService().MedalExchange(item, r => done(r), e => done(e))); }
+
+		[Fact]
+		public void ExchangesTakeTheirMedalsOrPointsAndRefuseWhenTheyRunShortOrTheLimitIsReached()
+		{
+			SignUp();
+			var list = Assert.IsType<Niku.Models.Data.Response.MedalExchangeListResponse>(Send(done => new Niku.Service.MedalExchangeService().MedalExchangeList(1, r => done(r), e => done(e))));
+			Assert.Equal(2, list.medalExchangeItems.Count);
+			// 30 medals: 10 for three stones, 20 for a hero that may be had once.
+			Assert.IsType<Niku.Models.Data.Response.MedalExchangeResponse>(Medal(2001));
+			var hero = Assert.Single(Assert.IsType<Niku.Models.Data.Response.MedalExchangeResponse>(Medal(2002)).playerHeros);
+			Assert.Equal(2001, PlayerHeroData.GetDataByLongId(hero.id).heroId);
+			Assert.Equal(2016, Assert.IsType<ErrorData>(Medal(2002)).errorCode);
+			Assert.Equal(2017, Assert.IsType<ErrorData>(Medal(2001)).errorCode);
+
+			// Each hero drawn gives 5 points: 10 buy 500 money, not the hero that costs 20.
+			Draw();
+			Draw();
+			var points = Assert.IsType<Niku.Models.Data.Response.KajibaPointExchangeListResponse>(Send(done => new Niku.Service.KajibaPointService().KajibaPointExchangeList(r => done(r), e => done(e))));
+			Assert.Equal(10, points.kajibaPoint);
+			Assert.Equal(2017, Assert.IsType<ErrorData>(Kajiba(2002)).errorCode);
+			Assert.Equal(5, Assert.IsType<Niku.Models.Data.Response.KajibaPointExchangeResponse>(Kajiba(2001)).kajibaPoint);
+			Assert.Equal(500, player.money);
+		}
+
+		[Fact]
+		public void TrainingAndAwakeningTakeTheirMoneyAndMaterialsAndChangeTheHero()
+		{
+			SignUp();
+			var a = Draw();
+			var b = Draw();
+			// No money yet: training refuses; the point exchange pays 500.
+			Refused(2004, done => decks.Train(a.id, b.id.ToString(), r => done(r), e => done(e)));
+			Kajiba(2001);
+			var trained = Assert.IsType<Niku.Models.Data.Response.TrainResponse>(Send(done => decks.Train(a.id, b.id.ToString(), r => done(r), e => done(e))));
+			Assert.True(PlayerHeroData.GetDataByLongId(a.id).exp >= b.heroData.baseExp);
+			Assert.Null(PlayerHeroData.GetDataList().FirstOrDefault(h => h.id == b.id));
+			Assert.Equal(500 - b.heroData.baseExp / 10, player.money);
+
+			// The medal exchange's hero 2001 awakes to 2005 for two stones and 100 money.
+			Medal(2001);
+			var hero = Assert.IsType<Niku.Models.Data.Response.MedalExchangeResponse>(Medal(2002)).playerHeros[0];
+			Assert.IsType<Niku.Models.Data.Response.AwakeResponse>(Send(done => decks.Awake(hero.id, r => done(r), e => done(e))));
+			Assert.Equal(2005, PlayerHeroData.GetDataByLongId(hero.id).heroId);
+			Assert.Equal(400 - b.heroData.baseExp / 10, player.money);
+			// 2005 does not awake again. Of the seven stones left, six make two gems, and one is too few for another.
+			Refused(2008, done => decks.Awake(hero.id, r => done(r), e => done(e)));
+			Assert.IsType<Niku.Models.Data.Response.MaterialUpgradeResponse>(Send(done => decks.MaterialUpgrade(2001, 2, r => done(r), e => done(e))));
+			Refused(2005, done => decks.MaterialUpgrade(2001, 1, r => done(r), e => done(e)));
+		}
+
+		[Fact]
+		public void OperationDrawsAnItemForItsMoneyAndHeroesAndFitsItInTheSlotChosen()
+		{
+			SignUp();
+			var a = Draw();
+			var b = Draw();
+			Refused(2004, done => OperationHelper.EquipLottery(a.id, 2001, 1, new List<long> { b.id }, r => done(r), e => done(e)));
+			Kajiba(2001);
+			var drawn = Assert.IsType<Niku.Models.Data.Response.EquipLotteryResponse>(Send(done => OperationHelper.EquipLottery(a.id, 2001, 1, new List<long> { b.id }, r => done(r), e => done(e))));
+			Assert.Equal(2001, drawn.equipmentItem.id);
+			Assert.Equal(450, player.money);
+			var fitted = Assert.IsType<Niku.Models.Data.Response.EquipUpdateResponse>(Send(done => OperationHelper.EquipUpdate(1, r => done(r), e => done(e))));
+			Assert.Equal(2001, fitted.equippedHero.equipmentItemIdSlot1);
+			Assert.Null(PlayerHeroData.GetDataList().FirstOrDefault(h => h.id == b.id));
+		}
+
 		/// <summary>Three heroes of two kinds: fire (attribute 1, rarity 3) and water (2, rarity 4).</summary>
 		static List<PlayerHeroData> Box()
 		{
