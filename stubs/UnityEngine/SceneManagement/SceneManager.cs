@@ -41,12 +41,24 @@ namespace UnityEngine.SceneManagement
 			int handle = ++lastHandle;
 			loaded[sceneName] = handle;
 			if (mode == LoadSceneMode.Single) activeHandle = handle;
-			var root = new GameObject(sceneName) { sceneHandle = handle };
+			var root = new GameObject(sceneName) { sceneHandle = handle, placeholder = true };
 			root.SetActive(false);
 			var component = root.AddComponent(type);
 			SetSerializedDefaults(component);
+			string[] held;
+			if (sceneObjects.TryGetValue(sceneName, out held))
+				foreach (var path in held) root.transform.Find(path).gameObject.GetComponent(RootType(path.Substring(path.LastIndexOf('/') + 1)));
 			root.SetActive(true);
 		}
+
+		/// <summary>The objects a scene holds beside its root that the code finds by type (FindObjectOfType, an
+		/// Instance set in Awake) rather than through the root's fields: each path names its object, whose
+		/// component is of the path's last name. The battle pages hold the battle and its stage data.</summary>
+		static readonly Dictionary<string, string[]> sceneObjects = new Dictionary<string, string[]>
+		{
+			{ "GamePageScene", new[] { "SeqBattle", "SeqBattle/StageDataManager", "SeqBattle/RingCashManager" } },
+			{ "PvpPageScene", new[] { "SeqBattle", "SeqBattle/StageDataManager", "SeqBattle/RingCashManager" } },
+		};
 
 		[Obsolete("Use UnloadSceneAsync")]
 		public static bool UnloadScene(string sceneName) { return Unload(sceneName); }
@@ -82,11 +94,64 @@ namespace UnityEngine.SceneManagement
 			return types.FirstOrDefault(t => t.Namespace == null) ?? types.FirstOrDefault();
 		}
 
-		/// <summary>As reading a scene file does: serialized strings, lists and arrays are never null; a reference to an
+		/// <summary>A scene file puts on an object the components that its script's own code gets from it, or from the
+		/// object of one of its slots, with GetComponent&lt;T&gt;() (read from the script's IL: this.GetComponent,
+		/// slot.GetComponent, slot.gameObject.GetComponent); the blank objects get them too.</summary>
+		static void AddGottenComponents(Component owner)
+		{
+			const BindingFlags all = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+			for (var t = owner.GetType(); t != null && t.Assembly == owner.GetType().Assembly; t = t.BaseType)
+				foreach (var m in t.GetMethods(all).Cast<MethodBase>().Concat(t.GetConstructors(all)))
+				{
+					var il = m.GetMethodBody()?.GetILAsByteArray();
+					for (int i = 0; il != null && i + 5 < il.Length; i++)
+					{
+						if (il[i] != 0x02) continue; // ldarg.0
+						int at = i + 1;
+						FieldInfo slot = il[at] == 0x7B ? Resolve(() => t.Module.ResolveField(BitConverter.ToInt32(il, at + 1))) : null; // ldfld
+						if (slot != null) at += 5;
+						var call = Called(t, il, at);
+						if (slot != null && call != null && call.Name == "get_gameObject") call = Called(t, il, at += 5);
+						if (call == null || call.Name != "GetComponent" || !call.IsGenericMethod) continue;
+						var type = call.GetGenericArguments()[0];
+						var go = slot == null ? owner.gameObject : slot.GetValue(owner) as GameObject ?? (slot.GetValue(owner) as Component)?.gameObject;
+						if (go != null && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !type.ContainsGenericParameters && go.GetComponent(type) == null) go.AddComponent(type);
+					}
+				}
+		}
+
+		static MethodBase Called(Type t, byte[] il, int at)
+		{
+			return at + 4 < il.Length && (il[at] == 0x28 || il[at] == 0x6F) ? Resolve(() => t.Module.ResolveMethod(BitConverter.ToInt32(il, at + 1))) : null;
+		}
+
+		static T Resolve<T>(Func<T> resolve) where T : class
+		{
+			try { return resolve(); } catch (ArgumentException) { return null; }
+		}
+
+		/// <summary>A list or array of objects or components in a scene holds some: three blank children named after
+		/// the field with their index, filled as a single reference is.</summary>
+		static List<object> Blanks(Component owner, bool fill, Type element, string name, int depth)
+		{
+			var items = new List<object>();
+			for (int i = 0; owner != null && fill && i < 3 && (element == typeof(GameObject) || typeof(Component).IsAssignableFrom(element) && !element.IsAbstract); i++)
+			{
+				var child = GameObject.Placeholder(name + i, owner.transform);
+				if (element == typeof(GameObject)) { items.Add(child); continue; }
+				var component = child.AddComponent(element);
+				if (element.Assembly == owner.GetType().Assembly) SetSerializedDefaults(component, depth + 1);
+				items.Add(component);
+			}
+			return items;
+		}
+
+		/// <summary>As reading a scene file does: serialized strings are never null, lists and arrays hold three blank
+		/// objects where they hold objects (see Blanks), else none; a reference to an
 		/// object or component gets a blank child object holding it (filled the same way, within the scene's own
-		/// code), since the scene's objects are not in the build. The public slots of abstract bases (a page's
+		/// code), since the scene's objects are not in the build; a texture, material, clip or curve is a blank one. The public slots of abstract bases (a page's
 		/// optional scroll view) stay empty.</summary>
-		static void SetSerializedDefaults(object target, int depth = 0)
+		internal static void SetSerializedDefaults(object target, int depth = 0)
 		{
 			var owner = target as Component;
 			for (var t = target.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
@@ -96,21 +161,53 @@ namespace UnityEngine.SceneManagement
 					if (f.GetValue(target) != null) continue;
 					var ft = f.FieldType;
 					if (ft == typeof(string)) f.SetValue(target, "");
-					else if (ft.IsArray && ft.GetArrayRank() == 1) f.SetValue(target, Array.CreateInstance(ft.GetElementType(), 0));
-					else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(target, Activator.CreateInstance(ft));
-					else if (owner != null && depth < 3 && !(t.IsAbstract && f.IsPublic) && (ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract))
+					else if (ft.IsArray && ft.GetArrayRank() == 1)
 					{
-						var component = ft == typeof(GameObject) ? null : owner.GetComponent(ft);
+						var items = Blanks(owner, depth < 3 && !(t.IsAbstract && f.IsPublic), ft.GetElementType(), f.Name, depth);
+						var array = Array.CreateInstance(ft.GetElementType(), items.Count);
+						for (int i = 0; i < items.Count; i++) array.SetValue(items[i], i);
+						f.SetValue(target, array);
+					}
+					else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>))
+					{
+						var list = (System.Collections.IList)Activator.CreateInstance(ft);
+						foreach (var item in Blanks(owner, depth < 3 && !(t.IsAbstract && f.IsPublic), ft.GetGenericArguments()[0], f.Name, depth)) list.Add(item);
+						f.SetValue(target, list);
+					}
+					else if (ft == typeof(Texture) || ft == typeof(Texture2D)) f.SetValue(target, new Texture2D(4, 4) { name = f.Name });
+					else if (ft == typeof(Material)) f.SetValue(target, new Material(Shader.Find("Blank")) { name = f.Name });
+					else if (ft == typeof(AnimationClip) || ft == typeof(AudioClip) || ft == typeof(AnimationCurve)) f.SetValue(target, Activator.CreateInstance(ft, true));
+					else if (owner != null && depth < 4 && !(t.IsAbstract && f.IsPublic) && (ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract))
+					{
+						var component = ft == typeof(GameObject) ? null : owner.gameObject.FindComponent(ft);
 						if (component != null) { f.SetValue(target, component); continue; }
 						// A touch collider sits on the object that takes the touch, as NGUI's buttons have it.
 						if (typeof(Collider).IsAssignableFrom(ft)) { f.SetValue(target, owner.gameObject.AddComponent(ft)); continue; }
-						var child = new GameObject(f.Name);
-						child.transform.SetParent(owner.transform, false);
+						var child = GameObject.Placeholder(f.Name, owner.transform);
+						child.placeholderDepth = depth + 1;
 						if (ft == typeof(GameObject)) { f.SetValue(target, child); continue; }
+						child.SetActive(false);
 						f.SetValue(target, component = child.AddComponent(ft));
 						if (ft.Assembly == owner.GetType().Assembly) SetSerializedDefaults(component, depth + 1);
+						child.SetActive(true);
+					}
+					else if (owner != null && depth < 3 && !(t.IsAbstract && f.IsPublic) && ft.IsAbstract && typeof(MonoBehaviour).IsAssignableFrom(ft) && Concrete(ft, owner.GetType()) != null)
+					{
+						// A slot typed by an abstract script holds one of its scripts: the one named most like its owner's.
+						var child = GameObject.Placeholder(f.Name, owner.transform);
+						var component = child.AddComponent(Concrete(ft, owner.GetType()));
+						f.SetValue(target, component);
+						SetSerializedDefaults(component, depth + 1);
 					}
 				}
+			if (owner != null) AddGottenComponents(owner);
+		}
+
+		static Type Concrete(Type abstractType, Type owner)
+		{
+			Func<Type, int> shared = t => Enumerable.Range(0, Math.Min(t.Name.Length, owner.Name.Length)).TakeWhile(i => t.Name[i] == owner.Name[i]).Count();
+			return abstractType.Assembly.GetTypes().Where(t => abstractType.IsAssignableFrom(t) && !t.IsAbstract && !t.IsGenericType)
+				.OrderByDescending(shared).ThenBy(t => t.Name, StringComparer.Ordinal).FirstOrDefault();
 		}
 	}
 
