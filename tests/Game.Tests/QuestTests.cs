@@ -58,7 +58,7 @@ namespace Game.Tests
 		{
 			StartSignedUp();
 			ErrorData error = null;
-			Valtetec.Service.QuestServiceGenerated.New().QuestInit(1, 3001, 0, false, response => { }, e => error = e);
+			Valtetec.Service.QuestServiceGenerated.New().QuestInit(2, 3001, 0, false, response => { }, e => error = e);
 			RunUntil(() => error != null);
 			Assert.Equal(3002, error.errorCode);
 			error = null;
@@ -92,12 +92,14 @@ namespace Game.Tests
 		}
 
 		/// <summary>Searches as CoopRoomListPageScene does, for the room type and limits the battle section holds.</summary>
-		static List<RoomData> Search(BattleSectionData.RoomType type, int questId = 0, bool kizunaLimit = false)
+		static List<RoomData> Search(BattleSectionData.RoomType type, int questId = 0, bool kizunaLimit = false, string tag = null)
 		{
 			// The server is shared by the tests of a run: only this test's rooms count.
 			var battle = SectionDataManager.instance.battleSectionData;
 			battle.roomType = type;
 			battle.isKizunaLimit = kizunaLimit;
+			battle.useRoomTagID = tag != null;
+			battle.roomTagID = tag;
 			battle.playerQuestData = PlayerQuestData.GetDataByQuestId(questId);
 			List<RoomData> rooms = null;
 			CoopSessionService.New().SearchCoopSessions((metadata, list) => rooms = list);
@@ -108,11 +110,11 @@ namespace Game.Tests
 		static List<string> madeRooms = new List<string>();
 
 		/// <summary>Makes a room of the stage for the signed-in player, published or not.</summary>
-		static RoomData MakeRoom(int stageId, bool publish)
+		static RoomData MakeRoom(int stageId, bool publish, string tag = "")
 		{
 			RoomData room = null;
 			bool published = !publish;
-			CoopQuestServiceGenerated.New().RoomCreate(1, stageId, "", false, false, false, response =>
+			CoopQuestServiceGenerated.New().RoomCreate(1, stageId, tag, false, false, false, response =>
 			{
 				room = response.room;
 				madeRooms.Add(room.roomId);
@@ -123,7 +125,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void RoomListsShowThePublishedRoomsOfOthersThatMatchQuestEpisodeAndLimits()
+		public void RoomListsShowThePublishedRoomsOfOthersThatMatchQuestEpisodeLimitsAndTag()
 		{
 			StartSignedUp();
 			TutorialManager.instance.isTutorialCompleted = true;
@@ -147,15 +149,17 @@ namespace Game.Tests
 			Assert.Empty(Search(BattleSectionData.RoomType.AllEvent));
 			SignUp();
 			Assert.Single(Search(BattleSectionData.RoomType.AllEvent));
-			// The tag list holds both rooms of the normal tag.
+			// The tag list holds both rooms of the normal tag; a room made under an invitation's tag is listed under that tag only.
+			var invited = MakeRoom(3001, true, "4321");
+			SignUp();
 			Assert.Equal(2, Search(BattleSectionData.RoomType.None).Count);
+			Assert.Equal(invited.roomId, Assert.Single(Search(BattleSectionData.RoomType.None, tag: "4321")).roomId);
 			Assert.Empty(EngineLoop.Exceptions);
 		}
 
 		[Fact]
 		public void ACoopRoomIsFoundInItsQuestsListAndJoinedUntilItIsFull()
 		{
-			Environment.SetEnvironmentVariable("PHOTON_SERVER", "localhost:47150");
 			StartSignedUp();
 			new GameObject("Sessions").AddComponent<BattleSessionManager>();
 			TutorialManager.instance.isTutorialCompleted = true;
