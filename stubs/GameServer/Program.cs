@@ -40,6 +40,7 @@ partial class GameServer
 		// The player's heroes as userinfo's "heros" lists them (one row a player hero), and money.
 		public List<JObject> heroes = new List<JObject>();
 		public long money;
+		public int stamina = 10, exp;
 		public Dictionary<int, int> questStates = new Dictionary<int, int>();
 	}
 
@@ -87,6 +88,7 @@ partial class GameServer
 		var listener = new HttpListener();
 		listener.Prefixes.Add(baseUrl);
 		listener.Start();
+		ExitGames.Client.Photon.LoadBalancing.RoomServer.Listen(int.Parse(port));
 		Console.WriteLine("game server listening on " + baseUrl);
 		while (true)
 		{
@@ -102,9 +104,10 @@ partial class GameServer
 		var parameters = HttpUtility.ParseQueryString(request.HttpMethod == "POST" ? body : request.Url.Query.TrimStart('?'));
 		string path = request.Url.AbsolutePath.TrimStart('/');
 		if (path.StartsWith("api/")) path = path.Substring(4);
+		if (ServeAsset(path, context.Response)) return;
 
 		JToken result;
-		int errorCode = 0;
+		int errorCode = 0, errorAction = 0;
 		string errorMessage = string.Empty;
 		try
 		{
@@ -118,6 +121,7 @@ partial class GameServer
 			result = null;
 			errorCode = e.code;
 			errorMessage = e.Message;
+			errorAction = e.action;
 		}
 
 		long epoch = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
@@ -125,7 +129,7 @@ partial class GameServer
 		{
 			["error_code"] = errorCode,
 			["error_message"] = errorMessage,
-			["error_action"] = 0,
+			["error_action"] = errorAction,
 			["status"] = errorCode == 0 ? 0 : 1,
 			["timestamp"] = epoch,
 			["master_data_version"] = MasterDataVersion,
@@ -144,8 +148,9 @@ partial class GameServer
 
 	class ApiError : Exception
 	{
-		public readonly int code;
-		public ApiError(int code, string message) : base(message) { this.code = code; }
+		public readonly int code, action;
+		/// <summary>action is the client's ErrorData.ActionType (3: DialogAlert shows the message).</summary>
+		public ApiError(int code, string message, int action = 0) : base(message) { this.code = code; this.action = action; }
 	}
 
 	JToken Answer(string path, System.Collections.Specialized.NameValueCollection p, string sessionId)
@@ -187,6 +192,7 @@ partial class GameServer
 					throw new ApiError(1001, "signup challenge failed");
 				var player = new Player { id = nextPlayerId++, gameToken = Guid.NewGuid().ToString("N") };
 				player.playerCode = 100000000L + player.id;
+				StartPlayer(player);
 				playersByToken[player.gameToken] = player;
 				return new JObject { ["session_id"] = NewSession(player), ["game_token"] = player.gameToken };
 			}
@@ -202,8 +208,13 @@ partial class GameServer
 					["transfer"] = new JObject { ["player_code"] = player.playerCode, ["transfer_code"] = "", ["expire_time"] = 0 },
 				};
 			}
+			case "transfer":
+			case "sns_transfer":
+				// A new device moves a player here before it has a session.
+				return AnswerFriend(path, p, null);
 			case "check_name":
-				return new JObject { ["ok"] = string.IsNullOrEmpty(p["name"]) ? 0 : 1 };
+				if (string.IsNullOrWhiteSpace(p["name"])) throw new ApiError(1004, "name is blank");
+				return new JObject { ["ok"] = 1 };
 		}
 
 		Player me;
@@ -237,21 +248,6 @@ partial class GameServer
 				foreach (var part in userinfoParts) Invoke(part, me, large);
 				return new JObject { ["player"] = large };
 			}
-			case "hero/deck/update":
-			case "edit_deck_name":
-			{
-				// deck_data is the deck's JSON {id, player_hero_ids}; edit_deck_name names a deck by id.
-				var sent = p["deck_data"] != null ? JObject.Parse(p["deck_data"]) : new JObject { ["id"] = int.Parse(p["deck_id"] ?? "1") };
-				int deckId = (int)sent["id"];
-				JObject deck;
-				if (!me.decks.TryGetValue(deckId, out deck)) me.decks[deckId] = deck = new JObject { ["id"] = deckId, ["name"] = "", ["player_hero_ids"] = new JArray() };
-				if (p["name"] != null) deck["name"] = p["name"];
-				if (sent["player_hero_ids"] != null) deck["player_hero_ids"] = sent["player_hero_ids"];
-				return new JObject { ["player_deck"] = deck };
-			}
-			case "hero/deck/select":
-				me.currentDeckId = int.Parse(p["deck_id"] ?? "1");
-				return new JObject { ["ok"] = 1 };
 			case "tutorial/init":
 			case "tutorial/start":
 			case "tutorial/clear":
@@ -270,21 +266,6 @@ partial class GameServer
 			case "photon_appkey":
 				// The realtime app id of the Photon stand-in and a token for its custom authentication.
 				return new JObject { ["appkey"] = PhotonAppId, ["token"] = HmacSha256Hex(me.id + "\n" + sessionId, ApiSecretKey) };
-			case "room/create":
-			{
-				// A co-op room: its id names the realtime room, its token keys the event encryption.
-				var room = new JObject
-				{
-					["id"] = me.id, ["name"] = me.name, ["rank"] = 1, ["player_code"] = me.playerCode,
-					["room_id"] = nextRoomId++, ["stage_id"] = int.Parse(p["stage_id"] ?? "0"), ["quest_id"] = int.Parse(p["stage_id"] ?? "0"),
-					["player_deck_heros"] = new JArray(), ["room_token"] = Guid.NewGuid().ToString("N"),
-					["is_kizuna_limit"] = p["is_kizuna_limit"] == "1" || p["is_kizuna_limit"] == "true", ["is_level_limit"] = p["is_level_limit"] == "1" || p["is_level_limit"] == "true",
-				};
-				rooms.Add(room);
-				return new JObject { ["room"] = room, ["player_room_session_ttl"] = 30000, ["player"] = PlayerJson(me) };
-			}
-			case "room/list":
-				return new JObject { ["rooms"] = new JArray(rooms), ["player"] = PlayerJson(me) };
 			default:
 				return new JObject { ["player"] = PlayerJson(me) };
 		}
@@ -312,13 +293,15 @@ partial class GameServer
 			["name"] = player.name,
 			["rank"] = 1,
 			["player_code"] = player.playerCode,
-			["exp"] = 0,
-			["stamina"] = 10,
+			["exp"] = player.exp,
+			["stamina"] = player.stamina,
 			["max_stamina"] = 10,
 			["money"] = player.money,
-			["hero_capacity"] = 100,
+			["hero_capacity"] = player.heroCapacity, ["crystal"] = player.crystal, ["free_crystal"] = player.crystal, ["friend_point"] = player.friendPoint,
 			["friend_capacity"] = 20,
 			["current_deck_id"] = player.currentDeckId,
+			["current_coliseum_deck_id"] = player.currentColiseumDeckId,
+			["current_solo_coliseum_deck_id"] = player.currentSoloColiseumDeckId,
 		};
 	}
 
@@ -330,8 +313,7 @@ partial class GameServer
 		}
 	}
 
-	// The realtime side: the Photon stand-in's app id and the co-op rooms made so far.
+	// The realtime side: the Photon stand-in's app id and the next co-op room's id.
 	const string PhotonAppId = "8d3a5f0e6c1b4e2a9f7d0c5b3a1e6f24";
-	readonly List<JObject> rooms = new List<JObject>();
 	int nextRoomId = 1;
 }

@@ -48,8 +48,12 @@ namespace UnityEngine
 			task = Send(message);
 		}
 
+		/// <summary>Not an engine member: the requests sent and not answered yet, which the start waits for; while there are any, EngineLoop keeps game time to the clock.</summary>
+		public static int pending;
+
 		async Task Send(HttpRequestMessage message)
 		{
+			System.Threading.Interlocked.Increment(ref pending);
 			try
 			{
 				using (var response = await client.SendAsync(message).ConfigureAwait(false))
@@ -66,6 +70,10 @@ namespace UnityEngine
 			catch (Exception e)
 			{
 				_error = e.GetBaseException().Message;
+			}
+			finally
+			{
+				System.Threading.Interlocked.Decrement(ref pending);
 			}
 		}
 
@@ -104,13 +112,13 @@ namespace UnityEngine
 
 		AssetBundle _assetBundle;
 
-		/// <summary>The bundle format isn't read: a finished download without error gives an empty bundle named after the url.</summary>
+		/// <summary>A finished download without error in the stand-in's plain bundle form (see AssetBundle), else null.</summary>
 		public AssetBundle assetBundle
 		{
 			get
 			{
 				if (!isDone || _error != null) return null;
-				return _assetBundle ?? (_assetBundle = new AssetBundle { name = url });
+				return _assetBundle ?? (_assetBundle = AssetBundle.Read(_bytes));
 			}
 		}
 
