@@ -39,13 +39,6 @@ partial class GameServer
 		new JObject { ["id"] = 5002, ["title"] = "Login campaign", ["description1"] = "Log in each day for a present.", ["popup"] = 1, ["is_open"] = 1 },
 	};
 
-	JObject parsedMasterData;
-	JArray masterTable(string name)
-	{
-		if (parsedMasterData == null) parsedMasterData = JObject.Parse(masterData);
-		return (JArray)parsedMasterData[name] ?? new JArray();
-	}
-
 	static long Now() { return DateTimeOffset.UtcNow.ToUnixTimeSeconds(); }
 
 	/// <summary>The start of the game's day that holds the time: 04:00 Japan time (19:00 UTC the day before).</summary>
@@ -77,7 +70,8 @@ partial class GameServer
 			{
 				if (me.crystal < 1) throw new ApiError(5001, "not enough crystal");
 				me.crystal--;
-				return new JObject { ["player"] = HomePlayerJson(me) };
+				me.stamina = 10;
+				return new JObject { ["player"] = PlayerJson(me) };
 			}
 			case "review_message":
 			case "review_rate":
@@ -85,7 +79,7 @@ partial class GameServer
 				return new JObject { ["ok"] = 1 };
 			case "login_bonus":
 			{
-				var bonuses = masterTable("login_bonus");
+				var bonuses = Rows("login_bonus");
 				long now = Now();
 				int bonusId = 0;
 				if (bonuses.Count > 0 && DayStart(me.lastLoginBonusAt) < DayStart(now))
@@ -111,7 +105,7 @@ partial class GameServer
 				var counted = new JArray();
 				foreach (string id in (p["login_campaign_ids"] ?? "").Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries))
 				{
-					var campaign = masterTable("login_campaign").FirstOrDefault(c => (string)c["id"] == id.Trim());
+					var campaign = Rows("login_campaign").FirstOrDefault(c => (string)c["id"] == id.Trim());
 					if (campaign == null || (long)campaign["start_at"] > now || (long)campaign["end_at"] < now) continue;
 					int campaignId = (int)campaign["id"];
 					JObject mine;
@@ -120,7 +114,7 @@ partial class GameServer
 					if ((int)mine["count"] >= (int)campaign["max_count"] || DayStart((long)mine["updated_at"]) >= DayStart(now)) continue;
 					mine["count"] = (int)mine["count"] + 1;
 					mine["updated_at"] = now;
-					var reward = masterTable("login_campaign_reward").FirstOrDefault(r => (int)r["login_campaign_id"] == campaignId && (int)r["count"] == (int)mine["count"]);
+					var reward = Rows("login_campaign_reward").FirstOrDefault(r => (int)r["login_campaign_id"] == campaignId && (int)r["count"] == (int)mine["count"]);
 					if (reward != null) AddPresent(me, (string)reward["title"], (string)reward["description"], false, reward);
 					counted.Add(mine);
 				}
@@ -135,7 +129,7 @@ partial class GameServer
 			{
 				var ids = Ids(p[path == "message_box/read" ? "id" : "ids"]);
 				var read = new JArray();
-				foreach (int id in ids)
+				foreach (int id in ids.Select(i => (int)i))
 				{
 					var message = me.messages.FirstOrDefault(m => (int)m["id"] == id);
 					if (message == null) throw new ApiError(5002, "no such message");
@@ -144,7 +138,7 @@ partial class GameServer
 					foreach (JObject reward in message["rewards"]) Give(me, reward);
 					read.Add(id);
 				}
-				var answer = new JObject { ["player"] = HomePlayerJson(me), ["crystal"] = me.crystal, ["money"] = me.money };
+				var answer = new JObject { ["player"] = PlayerJson(me), ["crystal"] = me.crystal, ["money"] = me.money };
 				if (path == "message_box/multi_read") answer["mark_as_read_ids"] = read;
 				return answer;
 			}
@@ -152,7 +146,7 @@ partial class GameServer
 			{
 				var ids = Ids(p["ids"]);
 				// Only a read message is removed: an unread one still holds its present.
-				me.messages.RemoveAll(m => ids.Contains((int)m["id"]) && (int)m["status"] == 1);
+				me.messages.RemoveAll(m => ids.Contains((long)m["id"]) && (int)m["status"] == 1);
 				return new JObject { ["ok"] = 1 };
 			}
 			case "mission":
@@ -164,7 +158,7 @@ partial class GameServer
 			case "mission/achieve":
 			{
 				int missionId = int.Parse(p["mission_id"] ?? "0");
-				if (!masterTable("mission").Any(m => (int)m["id"] == missionId)) throw new ApiError(5004, "no such mission");
+				if (!Rows("mission").Any(m => (int)m["id"] == missionId)) throw new ApiError(5004, "no such mission");
 				if (!me.missions.ContainsKey(missionId)) me.missions[missionId] = MissionAchieved;
 				return new JObject { ["missions"] = MissionsJson(me, int.Parse(p["mission_type"] ?? "1")) };
 			}
@@ -172,23 +166,23 @@ partial class GameServer
 			{
 				// The player's mission id is the mission's id.
 				int missionId = int.Parse(p["id"] ?? "0");
-				var mission = masterTable("mission").FirstOrDefault(m => (int)m["id"] == missionId);
+				var mission = Rows("mission").FirstOrDefault(m => (int)m["id"] == missionId);
 				int status;
 				if (mission == null || !me.missions.TryGetValue(missionId, out status)) throw new ApiError(5005, "mission not achieved");
 				if (status == MissionReceived) throw new ApiError(5006, "reward already taken");
 				me.missions[missionId] = MissionReceived;
-				foreach (JObject reward in masterTable("mission_reward").Where(r => (int)r["mission_reward_number"] == (int)mission["mission_reward_number"])) Give(me, reward);
-				return new JObject { ["player"] = HomePlayerJson(me), ["crystal"] = me.crystal, ["money"] = me.money };
+				foreach (JObject reward in Rows("mission_reward").Where(r => (int)r["mission_reward_number"] == (int)mission["mission_reward_number"])) Give(me, reward);
+				return new JObject { ["player"] = PlayerJson(me), ["crystal"] = me.crystal, ["money"] = me.money };
 			}
 			case "panel_mission/achieve":
 			{
 				int panelMissionId = int.Parse(p["panel_mission_id"] ?? "0");
-				var panelMission = masterTable("panel_mission").FirstOrDefault(m => (int)m["id"] == panelMissionId);
+				var panelMission = Rows("panel_mission").FirstOrDefault(m => (int)m["id"] == panelMissionId);
 				if (panelMission == null) throw new ApiError(5007, "no such panel mission");
 				if (!me.panelMissions.Contains(panelMissionId))
 				{
 					me.panelMissions.Add(panelMissionId);
-					foreach (JObject reward in masterTable("panel_mission_reward").Where(r => (int)r["panel_mission_reward_number"] == (int)panelMission["panel_mission_reward_number"]))
+					foreach (JObject reward in Rows("panel_mission_reward").Where(r => (int)r["panel_mission_reward_number"] == (int)panelMission["panel_mission_reward_number"]))
 						AddPresent(me, "Challenge reward", (string)panelMission["title"], false, reward);
 				}
 				return new JObject { ["ok"] = 1 };
@@ -209,17 +203,9 @@ partial class GameServer
 	void FillUserinfoHome(Player me, JObject player)
 	{
 		UpdateMissions(me);
-		player["crystal"] = player["free_crystal"] = me.crystal;
 		player["last_login_bonus_at"] = me.lastLoginBonusAt;
 		player["panel_missions"] = PanelMissionsJson(me);
 		player["login_campaigns"] = new JArray(me.loginCampaigns.Values);
-	}
-
-	JObject HomePlayerJson(Player me)
-	{
-		var player = PlayerJson(me);
-		player["crystal"] = player["free_crystal"] = me.crystal;
-		return player;
 	}
 
 	void AddPresent(Player me, string title, string description, bool important, JToken reward)
@@ -253,7 +239,7 @@ partial class GameServer
 	/// <summary>Missions whose condition the server sees are achieved: login days and rank.</summary>
 	void UpdateMissions(Player me)
 	{
-		foreach (var mission in masterTable("mission"))
+		foreach (var mission in Rows("mission"))
 		{
 			int type = (int)mission["type"], value = (int)mission["value"];
 			bool done = type == 1 ? me.loginDays >= value : type == 4 && value <= 1;
@@ -265,7 +251,7 @@ partial class GameServer
 	JArray MissionsJson(Player me, int missionType)
 	{
 		if (missionType != 1) return new JArray();
-		return new JArray(masterTable("mission").Select(m =>
+		return new JArray(Rows("mission").Select(m =>
 		{
 			int id = (int)m["id"], status;
 			me.missions.TryGetValue(id, out status);
