@@ -81,6 +81,19 @@ partial class GameServer
 		return new JObject { ["session_id"] = NewSession(player), ["game_token"] = player.gameToken };
 	}
 
+	/// <summary>The player's transfer code, a new one when it has none that is still valid (login hands it
+	/// on as the backup code).</summary>
+	JObject BackupTransferCode(Player me)
+	{
+		long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+		if (me.transferCode == null || me.transferExpireTime <= now)
+		{
+			me.transferCode = Guid.NewGuid().ToString("N").Substring(0, 8);
+			me.transferExpireTime = now + 7 * 24 * 60 * 60;
+		}
+		return new JObject { ["player_code"] = me.playerCode, ["transfer_code"] = me.transferCode, ["expire_time"] = me.transferExpireTime };
+	}
+
 	JToken AnswerFriend(string path, NameValueCollection p, Player me)
 	{
 		long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
@@ -144,12 +157,9 @@ partial class GameServer
 				return ok;
 			}
 			case "request_transfer":
-			{
 				// A new code replaces the player's earlier one.
-				me.transferCode = Guid.NewGuid().ToString("N").Substring(0, 8);
-				me.transferExpireTime = now + 7 * 24 * 60 * 60;
-				return new JObject { ["player_code"] = me.playerCode, ["transfer_code"] = me.transferCode, ["expire_time"] = me.transferExpireTime };
-			}
+				me.transferCode = null;
+				return BackupTransferCode(me);
 			case "transfer":
 			{
 				string code = p["transfer_session_id"] ?? "";

@@ -4,7 +4,7 @@
 // {error_code, error_message, error_action, status, timestamp, master_data_version, result},
 // signed in the X-SIGNATURE header the way BackendResult checks it: "1" followed by the
 // HMAC-SHA256 of "<request X-Signature>\n<X-EPOCH>\n<body>". Players, sessions, decks and quests
-// made by earlier calls live in memory; master data comes from master_data.json beside it, with the
+// made by earlier calls live in memory (and in the file that GAME_SERVER_DATA names, when set); master data comes from master_data.json beside it, with the
 // rows of each part's master_data.<part>.json added to its tables. Each part answers its own
 // endpoints in a file of its own beside this one: a method named Answer<Part>(path, parameters, me)
 // that returns null for a path it does not know, and FillUserinfo<Part>(me, player) for the tables
@@ -60,6 +60,26 @@ partial class GameServer
 			if (method.Name.StartsWith("FillUserinfo")) userinfoParts.Add(method);
 			else if (method.Name.StartsWith("Answer") && method.Name != "Answer") answerParts.Add(method);
 		}
+		LoadPlayers();
+	}
+
+	// The setting GAME_SERVER_DATA names a file that keeps the players between runs: read at the start,
+	// written after each request.
+	static readonly string dataFile = Environment.GetEnvironmentVariable("GAME_SERVER_DATA");
+
+	void LoadPlayers()
+	{
+		if (dataFile == null || !File.Exists(dataFile)) return;
+		foreach (var player in JsonConvert.DeserializeObject<List<Player>>(File.ReadAllText(dataFile)))
+		{
+			playersByToken[player.gameToken] = player;
+			nextPlayerId = Math.Max(nextPlayerId, player.id + 1);
+		}
+	}
+
+	void SavePlayers()
+	{
+		if (dataFile != null) File.WriteAllText(dataFile, JsonConvert.SerializeObject(playersByToken.Values));
 	}
 
 	readonly List<MethodInfo> answerParts = new List<MethodInfo>();
@@ -111,7 +131,8 @@ partial class GameServer
 		{
 			lock (gate)
 			{
-				result = Answer(path, parameters, request.Headers["X-Api-Session"]);
+				try { result = Answer(path, parameters, request.Headers["X-Api-Session"]); }
+				finally { SavePlayers(); }
 			}
 		}
 		catch (ApiError e)
@@ -202,7 +223,7 @@ partial class GameServer
 				{
 					["session_id"] = NewSession(player), ["rewards"] = new JArray(), ["loading_messages"] = new JArray(),
 					["daily_campaign_push_notifications"] = new JArray(),
-					["transfer"] = new JObject { ["player_code"] = player.playerCode, ["transfer_code"] = "", ["expire_time"] = 0 },
+					["transfer"] = BackupTransferCode(player),
 				};
 			}
 			case "transfer":
