@@ -22,10 +22,13 @@ public static class FirstScene
 		Add(root, typeof(BaseScene), 0);
 		foreach (var type in new[] { typeof(SceneManager), typeof(ShieldManager), typeof(LoadingManager),
 			typeof(BackendWWWAsynchronousSender), typeof(AssetBundleManager), typeof(AssetBundleLoader), typeof(AssetBundleListLoader),
-			typeof(UnityAtlasAssetBundleLoader), typeof(SoundManagerUI), typeof(BaseDisplayAdjuster), typeof(SystemMessageManager) })
+			typeof(UnityAtlasAssetBundleLoader), typeof(SoundManagerUI), typeof(BaseDisplayAdjuster) })
 			Add(Create(type.Name, root.transform), type, 0);
 		// The scene's components wake once the whole tree stands, as when a scene file is read.
 		root.SetActive(true);
+		// The system dialog (the server's refusals), read as the engine reads a scene: its parts stand shown,
+		// and its pop object shows and hides it.
+		UnityEngine.SceneManagement.SceneManager.LoadScene(typeof(SystemMessageManager).Name, UnityEngine.SceneManagement.LoadSceneMode.Additive);
 		return root;
 	}
 

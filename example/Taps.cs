@@ -98,6 +98,12 @@ public static class Taps
 			foreach (var label in Window().GetComponentsInChildren<UILabel>())
 				if ((label.name.StartsWith("title") || label.name.StartsWith("body") || label.name.StartsWith("message")) && !string.IsNullOrEmpty(label.text))
 					text += " | " + label.text.Replace("\n", " ");
+		// The system dialog, while it is open.
+		var system = UnityEngine.Object.FindObjectOfType<SystemMessageManager>();
+		if (system != null && (bool)typeof(SystemMessageManager).GetField("isDialogOpened", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null))
+			foreach (var label in system.GetComponentsInChildren<UILabel>())
+				if ((label.name.StartsWith("title") || label.name.StartsWith("body")) && !string.IsNullOrEmpty(label.text))
+					text += " | dialog: " + label.text.Replace("\n", " ");
 		return text;
 	}
 
