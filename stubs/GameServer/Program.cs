@@ -40,6 +40,7 @@ partial class GameServer
 		// The player's heroes as userinfo's "heros" lists them (one row a player hero), and money.
 		public List<JObject> heroes = new List<JObject>();
 		public long money;
+		public int stamina = 10, exp;
 		public Dictionary<int, int> questStates = new Dictionary<int, int>();
 	}
 
@@ -123,6 +124,7 @@ partial class GameServer
 		var parameters = HttpUtility.ParseQueryString(request.HttpMethod == "POST" ? body : request.Url.Query.TrimStart('?'));
 		string path = request.Url.AbsolutePath.TrimStart('/');
 		if (path.StartsWith("api/")) path = path.Substring(4);
+		if (ServeAsset(path, context.Response)) return;
 
 		JToken result;
 		int errorCode = 0, errorAction = 0;
@@ -211,6 +213,7 @@ partial class GameServer
 					throw new ApiError(1001, "signup challenge failed");
 				var player = new Player { id = nextPlayerId++, gameToken = Guid.NewGuid().ToString("N") };
 				player.playerCode = 100000000L + player.id;
+				StartPlayer(player);
 				playersByToken[player.gameToken] = player;
 				return new JObject { ["session_id"] = NewSession(player), ["game_token"] = player.gameToken };
 			}
@@ -231,7 +234,8 @@ partial class GameServer
 				// A new device moves a player here before it has a session.
 				return AnswerFriend(path, p, null);
 			case "check_name":
-				return new JObject { ["ok"] = string.IsNullOrEmpty(p["name"]) ? 0 : 1 };
+				if (string.IsNullOrWhiteSpace(p["name"])) throw new ApiError(1004, "name is blank");
+				return new JObject { ["ok"] = 1 };
 		}
 
 		Player me;
@@ -310,8 +314,8 @@ partial class GameServer
 			["name"] = player.name,
 			["rank"] = 1,
 			["player_code"] = player.playerCode,
-			["exp"] = 0,
-			["stamina"] = 10,
+			["exp"] = player.exp,
+			["stamina"] = player.stamina,
 			["max_stamina"] = 10,
 			["money"] = player.money,
 			["hero_capacity"] = player.heroCapacity, ["crystal"] = player.crystal, ["free_crystal"] = player.crystal, ["friend_point"] = player.friendPoint,
