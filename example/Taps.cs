@@ -1,8 +1,9 @@
 // The start's taps: each is sent as the engine hands a touch to a button, and then the frames run
 // until the screen settles. Type.Method calls an active component's public handler, Type.Method:Name
 // hands it the object named Name, flick:dx,dy pulls on the touch screen, wait:Screen runs frames until
-// that page or window opens (the other player's turn), and any other word clicks the code-made Button
-// with that text.
+// that page or window opens (the other player's turn), input:Name=text types the text into the input
+// field named Name, and any other word clicks the code-made Button with that text, else the list item
+// that shows it.
 using System;
 using System.Globalization;
 using System.Linq;
@@ -15,6 +16,13 @@ public static class Taps
 	public static bool Tap(string tap)
 	{
 		if (tap.StartsWith("flick:")) return Flick(tap.Substring(6));
+		if (tap.StartsWith("input:") && tap.Contains('='))
+		{
+			string[] typed = tap.Substring(6).Split(new[] { '=' }, 2);
+			var field = Top<UIInput>(i => i.name == typed[0]);
+			if (field != null) field.value = typed[1];
+			return field != null;
+		}
 		if (tap.StartsWith("wait:")) return Wait(tap.Substring(5));
 		int dot = tap.IndexOf('.');
 		var type = dot > 0 ? typeof(BaseScene).Assembly.GetType(tap.Substring(0, dot)) : null;
@@ -22,7 +30,10 @@ public static class Taps
 		{
 			var button = Top<Button>(b => b.labelText == tap);
 			if (button != null) button.OnClick();
-			return button != null;
+			// Else a list item that the code filled, by the text it shows (a menu's entries).
+			var item = button != null ? null : Top<ListItemBase>(i => i.GetComponentsInChildren<UILabel>().Any(l => l.text == tap));
+			if (item != null) item.OnClick();
+			return button != null || item != null;
 		}
 		string[] method = tap.Substring(dot + 1).Split(new[] { ':' }, 2);
 		var handler = type.GetMethods().FirstOrDefault(m => m.Name == method[0] && !m.IsStatic && m.GetParameters().Length == method.Length - 1);
