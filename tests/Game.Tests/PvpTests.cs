@@ -17,7 +17,7 @@ namespace Game.Tests
 				EngineLoop.RunFrame();
 				System.Threading.Thread.Sleep(2);
 			}
-			Assert.True(done(), Taps.Describe() + "\n" + string.Join("\n", EngineLoop.Exceptions.Select(e => e.Message)));
+			Assert.True(done(), string.Join("\n", EngineLoop.Exceptions.Select(e => e.Message)));
 		}
 
 		/// <summary>The first scene with master data and a signed-up player whose userinfo is loaded.</summary>
@@ -103,6 +103,63 @@ namespace Game.Tests
 			Assert.Equal(new[] { 1, 2 }, new[] { first.actorGroup, second.actorGroup });
 			Assert.Equal(first.roomId, second.roomId);
 			Assert.Equal(first.roomToken, second.roomToken);
+		}
+
+		/// <summary>Signs up another player in this process; the requests that follow go as that player.</summary>
+		static void SignUp()
+		{
+			bool done = false;
+			ErrorData error = null;
+			SystemServiceGenerated.New().RequestChallenge(challenge => SystemServiceGenerated.New()
+				.Signup(challenge.challenge, Config.platformCode, Config.version, response => done = true, e => error = e), e => error = e);
+			RunUntil(() => done || error != null);
+			Assert.Null(error);
+		}
+
+		[Fact]
+		public void APasswordedTagRoomIsListedUnderItsPasswordToOthersAndJoinedThroughTheRelay()
+		{
+			EngineLoop.Reset();
+			GameServerProcess.Start();
+			var root = new GameObject("BaseScene");
+			root.AddComponent<BackendWWWAsynchronousSender>();
+			root.AddComponent<BattleSessionManager>();
+			GooglePlayGames.OurUtils.PlayGamesHelperObject.CreateObject();
+			string password = Guid.NewGuid().ToString("N").Substring(0, 6);
+
+			// The host makes the room on the game's server and the relay; making it publishes it.
+			SignUp();
+			Niku.Models.Data.Response.ColiseumTagRoomCreateResponse made = null;
+			ColiseumServiceGenerated.New().ColiseumTagRoomCreate(password, r => made = r);
+			RunUntil(() => made != null);
+			PvpSession host = null;
+			PvpSessionService.New().CreatePasswordedTagMatchingRoom(new PvpPlayer(true, 1, 0, new System.Collections.Generic.List<PlayerHeroData>(), new PlayerHelperData { id = 1 }),
+				made.room.roomId, made.room.roomToken, (metadata, session) => host = session);
+			RunUntil(() => host != null);
+			Func<string, System.Collections.Generic.List<ColiseumTagRoomData>> list = tag =>
+			{
+				System.Collections.Generic.List<ColiseumTagRoomData> rooms = null;
+				ColiseumServiceGenerated.New().ColiseumTagRoomList(tag, r => rooms = r.rooms);
+				RunUntil(() => rooms != null);
+				return rooms;
+			};
+			Assert.Empty(list(password));
+
+			// Another player finds it under its password only, and joins it.
+			SignUp();
+			Assert.Empty(list(password + "x"));
+			var room = Assert.Single(list(password));
+			PvpSession guest = null;
+			PvpSessionService.New().JoinPasswordedTagMatchingRoom(new PvpPlayer(false, 2, 0, new System.Collections.Generic.List<PlayerHeroData>(), new PlayerHelperData { id = 2 }),
+				room, (metadata, session) => guest = session);
+			for (int i = 0; i < 3000 && (guest == null || host.playerDeck.battlePlayers.Count < 2); i++)
+			{
+				EngineLoop.RunFrame();
+				if (host != BattleSessionManager.instance.currentSession) host.Service();
+				System.Threading.Thread.Sleep(2);
+			}
+			Assert.True(guest.IsInRoom);
+			Assert.Equal(2, host.playerDeck.battlePlayers.Count);
 		}
 	}
 }
