@@ -37,7 +37,7 @@ public static class Taps
 		}
 		string[] method = tap.Substring(dot + 1).Split(new[] { ':' }, 2);
 		var handler = type.GetMethods().FirstOrDefault(m => m.Name == method[0] && !m.IsStatic && m.GetParameters().Length == method.Length - 1);
-		var target = handler == null ? null : Top<Component>(c => type.IsInstanceOfType(c));
+		var target = handler == null ? null : Top<Component>(c => type.IsInstanceOfType(c)) ?? SceneScript(type);
 		if (target == null) return false;
 		object[] args = new object[0];
 		if (method.Length == 2)
@@ -59,6 +59,18 @@ public static class Taps
 		return UnityEngine.Object.FindObjectsOfType<T>().Where(match)
 			.OrderBy(c => order.Select((s, i) => s != null && c.transform.IsChildOf(s.transform) ? i : order.Length).Min())
 			.FirstOrDefault();
+	}
+
+	/// <summary>A button's script that only the top screen's scene file holds, which no code refers to (the battle
+	/// menu's coliseum button): the stand-in's scene gives it as it gives the file's other objects, and it starts
+	/// before the touch.</summary>
+	static Component SceneScript(Type type)
+	{
+		var screen = (Component)Window() ?? SceneManager.Instance.currentPageScene;
+		if (screen == null || type.IsAbstract || !typeof(MonoBehaviour).IsAssignableFrom(type)) return null;
+		var script = screen.transform.Find(type.Name)?.GetComponent(type);
+		Frame();
+		return script;
 	}
 
 	/// <summary>Presses the middle of the screen, pulls by dx,dy pixels over some frames and lets go.</summary>
