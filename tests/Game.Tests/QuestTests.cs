@@ -39,6 +39,34 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void TheEventListShowsTheOpenEventsQuestsAndLeavesTheClosedOnesOut()
+		{
+			StartSignedUp();
+			var eventEpisode = PlayerEpisodeData.GetEventEpisodeData();
+			Assert.Equal(3003, eventEpisode.episodeId);
+			// The closed event's quest (3004) has a schedule that has ended.
+			Assert.Equal(new[] { 3003 }, eventEpisode.GetPlayerQuestDataList().Select(q => q.questId));
+			Assert.False(EventScheduleData.IsEventQuestOpen(3004));
+		}
+
+		[Fact]
+		public void AnotherPlayersLeaderIsOfferedAsHelperAndJoinsTheBattleDeckLast()
+		{
+			StartSignedUp();
+			long firstPlayer = PlayerDataManager.instance.playerData.playerCode;
+			SignUp();
+			Niku.Models.Data.Response.HelpersResponse helpers = null;
+			Valtetec.Service.QuestServiceGenerated.New().Helpers(3001, response => helpers = response);
+			RunUntil(() => helpers != null);
+			var helper = helpers.helpers.First(h => h.playerCode == firstPlayer);
+			Assert.Equal(1, helper.leaderPlayerHero.heroId);
+
+			var deck = new BattleDeckData(PlayerRegularDeckData.GetCurrentDeckData(), helper);
+			Assert.Equal(4, deck.playerHeroList.Count);
+			Assert.Same(helper.leaderPlayerHero, deck.playerHeroList.Last());
+		}
+
+		[Fact]
 		public void StaminaCheckLetsAStageWithinTheStaminaThroughAndRefusesOneAboveTheMaximum()
 		{
 			StartSignedUp();

@@ -179,8 +179,9 @@ namespace UnityEngine.SceneManagement
 					else if (ft == typeof(AnimationClip) || ft == typeof(AudioClip) || ft == typeof(AnimationCurve)) f.SetValue(target, Activator.CreateInstance(ft, true));
 					else if (owner != null && depth < 4 && !(t.IsAbstract && f.IsPublic) && (ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract))
 					{
+						// A slot of the script's own type (an atlas's replacement) names another object, never itself.
 						var component = ft == typeof(GameObject) ? null : owner.gameObject.FindComponent(ft);
-						if (component != null) { f.SetValue(target, component); continue; }
+						if (component != null && component != owner) { f.SetValue(target, component); continue; }
 						// A touch collider sits on the object that takes the touch, as NGUI's buttons have it.
 						if (typeof(Collider).IsAssignableFrom(ft)) { f.SetValue(target, owner.gameObject.AddComponent(ft)); continue; }
 						var child = GameObject.Placeholder(f.Name, owner.transform);
