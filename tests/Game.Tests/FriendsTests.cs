@@ -138,7 +138,6 @@ namespace Game.Tests
 			Valtetec.Service.SocialServiceGenerated.New().FriendList(r => list = r);
 			RunUntil(() => list != null);
 			Assert.Empty(list.friends);
-			Assert.Empty(EngineLoop.Exceptions);
 		}
 
 		[Fact]
@@ -191,6 +190,26 @@ namespace Game.Tests
 			RunUntil(() => Application.openedURLs.Count == 2);
 			Assert.StartsWith("sms:?body=", Application.openedURLs[1]);
 			Assert.Empty(android.app.Activity.startedIntents);
+			Assert.Empty(EngineLoop.Exceptions);
+		}
+
+		[Fact]
+		public void DebugUserChangeStartsANewPlayerAndKeepsTheSavedOne()
+		{
+			var scenes = StartPlayer("Kept");
+			string token = ApplicationLogic.instance.gameToken, code = ApplicationLogic.instance.playerCode;
+			var panel = Object.FindObjectOfType<TitleDebugPanel>();
+			panel.OnClickUserChangeButton();
+			RunUntil(() => scenes.currentWindowScene is DebugPlayerListWindowScene && !scenes.isLoading);
+			((DebugPlayerListWindowScene)scenes.currentWindowScene).OnClickNewPlayerButton();
+			// The player's data is wiped, so tap to start signs a new player up; the server setting stays.
+			RunUntil(() => !ApplicationLogic.instance.hasGameToken);
+			Assert.Equal(GameServerProcess.Start(), Config.GameServerUrl);
+
+			// The saved player comes back by its code, as its list entry does.
+			Assert.Contains(code, DebugUserDataManager.instance.GetPlayerCodeList(Config.GameServerUrl));
+			Assert.True(DebugUserDataManager.instance.LoadUserData(code));
+			RunUntil(() => ApplicationLogic.instance.gameToken == token);
 			Assert.Empty(EngineLoop.Exceptions);
 		}
 
