@@ -2,6 +2,7 @@
 // bundle, the manifest bundle among them, in the engine stand-in's plain bundle form) and the starting
 // deck that sign-up gives a new player.
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Net;
 using System.Text;
@@ -9,8 +10,18 @@ using Newtonsoft.Json.Linq;
 
 partial class GameServer
 {
-	/// <summary>The bundles that materials.json and the manifest bundle list, each at version 1.</summary>
-	static readonly string[] AssetBundles = { };
+	/// <summary>The bundles that materials.json and the manifest bundle list, each at version 1: the sounds the
+	/// start plays, each hero's icon and full picture, and each banner's picture.</summary>
+	IEnumerable<string> AssetBundles
+	{
+		get
+		{
+			var master = JObject.Parse(masterData);
+			return new[] { "bgm_13", "bgm_18_intro", "se_83" }
+				.Concat(master["hero"].SelectMany(h => new[] { "hero_icon_" + h["id"], "hero_full_" + h["id"] }))
+				.Concat(master["banner"].Select(b => ((string)b["icon"] ?? "").Split('.')[0]));
+		}
+	}
 
 	/// <summary>The heroes (master ids) of the starting deck.</summary>
 	static readonly int[] StartingHeroes = { 1, 2, 3 };
@@ -22,8 +33,9 @@ partial class GameServer
 		if (at < 0) return false;
 		string name = path.Substring(at + "asset_bundle/".Length).Split('?')[0];
 		string text;
+		var bundles = AssetBundles.ToList();
 		if (name == "materials.json")
-			text = new JObject(AssetBundles.Select(b => new JProperty(b, 1))).ToString();
+			text = new JObject(bundles.Distinct().Select(b => new JProperty(b, 1))).ToString();
 		else
 		{
 			// <platform>/<bundle>[.unity3d]; the bundle named after the platform is the manifest bundle.
@@ -31,7 +43,7 @@ partial class GameServer
 			string bundle = (parts.Length == 2 ? parts[1] : name).Replace(".unity3d", "");
 			text = "AssetBundle " + bundle + "\nasset " + bundle.Split('/').Last() + "\n";
 			if (parts.Length == 2 && parts[0] == parts[1])
-				text += string.Concat(AssetBundles.Select(b => "bundle " + b + " " + HmacSha256Hex(b, "1").Substring(0, 32) + "\n"));
+				text += string.Concat(bundles.Distinct().Select(b => "bundle " + b + " " + HmacSha256Hex(b, "1").Substring(0, 32) + "\n"));
 			text += "text\n";
 		}
 		byte[] bytes = Encoding.UTF8.GetBytes(text);

@@ -3,8 +3,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-// Each widget holds an anchor (which moves nothing here), as the windows' labels and icons hold one in their scene files.
-[RequireComponent(typeof(UIAnchor))]
 public class UIWidget : UIRect
 {
 	public enum Pivot { TopLeft, Top, TopRight, Left, Center, Right, BottomLeft, Bottom, BottomRight }

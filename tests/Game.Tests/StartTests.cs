@@ -84,5 +84,23 @@ namespace Game.Tests
 			Assert.Equal("/10", header["maxStaminaLabel"]);
 			Assert.Empty(EngineLoop.Exceptions);
 		}
+
+		[Fact]
+		public void ABlankNameIsRefusedByCheckNameAndNoConfirmationOpens()
+		{
+			PlayerPrefs.DeleteAll();
+			GameServerProcess.Start();
+			var scenes = StartToTitle();
+			foreach (var tap in NewPlayerTaps.Take(5)) Tap(tap);
+			Assert.IsType<RegisterPageScene>(scenes.currentPageScene);
+
+			// The player empties the name field down to a space and taps OK.
+			scenes.currentPageScene.GetComponentInChildren<UIInput>().value = " ";
+			Tap("RegisterPageScene.OnClickOkButton");
+
+			Assert.IsType<RegisterPageScene>(scenes.currentPageScene);
+			Assert.False(scenes.IsActive<MessageWindowScene>());
+			Assert.False(ApplicationLogic.instance.hasGameToken);
+		}
 	}
 }

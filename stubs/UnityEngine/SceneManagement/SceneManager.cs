@@ -94,42 +94,6 @@ namespace UnityEngine.SceneManagement
 			return types.FirstOrDefault(t => t.Namespace == null) ?? types.FirstOrDefault();
 		}
 
-		/// <summary>A scene file puts on an object the components that its script's own code gets from it, or from the
-		/// object of one of its slots, with GetComponent&lt;T&gt;() (read from the script's IL: this.GetComponent,
-		/// slot.GetComponent, slot.gameObject.GetComponent); the blank objects get them too.</summary>
-		static void AddGottenComponents(Component owner)
-		{
-			const BindingFlags all = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
-			for (var t = owner.GetType(); t != null && t.Assembly == owner.GetType().Assembly; t = t.BaseType)
-				foreach (var m in t.GetMethods(all).Cast<MethodBase>().Concat(t.GetConstructors(all)))
-				{
-					var il = m.GetMethodBody()?.GetILAsByteArray();
-					for (int i = 0; il != null && i + 5 < il.Length; i++)
-					{
-						if (il[i] != 0x02) continue; // ldarg.0
-						int at = i + 1;
-						FieldInfo slot = il[at] == 0x7B ? Resolve(() => t.Module.ResolveField(BitConverter.ToInt32(il, at + 1))) : null; // ldfld
-						if (slot != null) at += 5;
-						var call = Called(t, il, at);
-						if (slot != null && call != null && call.Name == "get_gameObject") call = Called(t, il, at += 5);
-						if (call == null || call.Name != "GetComponent" || !call.IsGenericMethod) continue;
-						var type = call.GetGenericArguments()[0];
-						var go = slot == null ? owner.gameObject : slot.GetValue(owner) as GameObject ?? (slot.GetValue(owner) as Component)?.gameObject;
-						if (go != null && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !type.ContainsGenericParameters && go.GetComponent(type) == null) go.AddComponent(type);
-					}
-				}
-		}
-
-		static MethodBase Called(Type t, byte[] il, int at)
-		{
-			return at + 4 < il.Length && (il[at] == 0x28 || il[at] == 0x6F) ? Resolve(() => t.Module.ResolveMethod(BitConverter.ToInt32(il, at + 1))) : null;
-		}
-
-		static T Resolve<T>(Func<T> resolve) where T : class
-		{
-			try { return resolve(); } catch (Exception) { return null; } // bytes that only look like a call
-		}
-
 		/// <summary>A list or array of objects or components in a scene holds some: three blank children named after
 		/// the field with their index, filled as a single reference is.</summary>
 		static List<object> Blanks(Component owner, bool fill, Type element, string name, int depth)
@@ -180,7 +144,8 @@ namespace UnityEngine.SceneManagement
 					else if (owner != null && depth < 4 && !(t.IsAbstract && f.IsPublic) && (ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract))
 					{
 						var component = ft == typeof(GameObject) ? null : owner.gameObject.FindComponent(ft);
-						if (component != null) { f.SetValue(target, component); continue; }
+						// A slot of the object's own type (an atlas's replacement) is another object's, not itself.
+						if (component != null && component != owner) { f.SetValue(target, component); continue; }
 						// A touch collider sits on the object that takes the touch, as NGUI's buttons have it.
 						if (typeof(Collider).IsAssignableFrom(ft)) { f.SetValue(target, owner.gameObject.AddComponent(ft)); continue; }
 						var child = GameObject.Placeholder(f.Name, owner.transform);
@@ -200,7 +165,6 @@ namespace UnityEngine.SceneManagement
 						SetSerializedDefaults(component, depth + 1);
 					}
 				}
-			if (owner != null) AddGottenComponents(owner);
 		}
 
 		static Type Concrete(Type abstractType, Type owner)
