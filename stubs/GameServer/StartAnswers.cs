@@ -11,14 +11,14 @@ using Newtonsoft.Json.Linq;
 partial class GameServer
 {
 	/// <summary>The bundles that materials.json and the manifest bundle list, each at version 1: the sounds the
-	/// start plays, each hero's icon and full picture, and each banner's picture.</summary>
+	/// start plays, each hero's icon, full picture and character atlas, and each banner's picture.</summary>
 	IEnumerable<string> AssetBundles
 	{
 		get
 		{
 			var master = JObject.Parse(masterData);
 			return new[] { "bgm_13", "bgm_18_intro", "se_83" }
-				.Concat(master["hero"].SelectMany(h => new[] { "hero_icon_" + h["id"], "hero_full_" + h["id"] }))
+				.Concat(master["hero"].SelectMany(h => new[] { "hero_icon_" + h["id"], "hero_full_" + h["id"], "sd_character_atlas_" + h["sd_character_id"] }))
 				.Concat(master["banner"].Select(b => ((string)b["icon"] ?? "").Split('.')[0]));
 		}
 	}

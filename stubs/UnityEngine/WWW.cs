@@ -104,10 +104,17 @@ namespace UnityEngine
 			return Uri.UnescapeDataString(s.Replace('+', ' '));
 		}
 
-		/// <summary>Nothing is cached (see Caching), so this downloads every time.</summary>
+		/// <summary>Downloads every time; the bundle then counts as cached (see Caching).</summary>
 		public static WWW LoadFromCacheOrDownload(string url, int version, uint crc = 0)
 		{
-			return new WWW(url);
+			return new WWW(url).Caches(version.ToString());
+		}
+
+		/// <summary>Once downloaded without error, the bundle counts as cached at that version (see Caching).</summary>
+		WWW Caches(string version)
+		{
+			task.ContinueWith(_ => { if (_error == null) Caching.Add(url, version); });
+			return this;
 		}
 
 		AssetBundle _assetBundle;
@@ -122,10 +129,10 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>Nothing is cached (see Caching), so this downloads every time.</summary>
+		/// <summary>Downloads every time; the bundle then counts as cached (see Caching).</summary>
 		public static WWW LoadFromCacheOrDownload(string url, Hash128 hash, uint crc = 0)
 		{
-			return new WWW(url);
+			return new WWW(url).Caches(hash.ToString());
 		}
 
 		Texture2D _texture;
