@@ -1,5 +1,5 @@
 // The game's server stand-in, battle part: the tutorial battle (tutorial/init, start, clear), a solo
-// quest's battle once quest/init has given its hash (quest/start, continue, giveup, clear) and the
+// quest's battle once quest/init (the quest part) has given its hash (quest/start, continue, giveup, clear) and the
 // battle log upload (game_log). Plain rules, not the real game's: a battle starts from a hash that
 // init gave for a stage, one battle at a time; quest/start takes the stage's stamina; a clear of the
 // running battle gives the stage's money and exp, counts the stage cleared and keeps its quest
@@ -22,7 +22,6 @@ partial class GameServer
 		public int battleStageId;
 		public int battleContinues;
 		public List<string> gameLogs = new List<string>();
-		public Dictionary<int, int> stageClears = new Dictionary<int, int>();
 	}
 
 	const int UnknownQuestHashError = 1101;
@@ -54,8 +53,7 @@ partial class GameServer
 	{
 		int stageId;
 		if (hash != null && me.tutorialHashes.TryGetValue(hash, out stageId)) return stageId;
-		var questHashes = typeof(Player).GetField("questHashes")?.GetValue(me) as Dictionary<string, int>;
-		if (hash != null && questHashes != null && questHashes.TryGetValue(hash, out stageId)) return stageId;
+		if (hash != null && me.questHashes.TryGetValue(hash, out stageId)) return stageId;
 		throw new ApiError(UnknownQuestHashError, "unknown quest hash");
 	}
 
@@ -126,14 +124,14 @@ partial class GameServer
 		me.exp += exp;
 		me.battleHash = null;
 		me.questStates[questId] = 2;
-		me.stageClears[stageId] = (me.stageClears.TryGetValue(stageId, out int count) ? count : 0) + 1;
+		me.stageClearCounts[stageId] = (me.stageClearCounts.TryGetValue(stageId, out int count) ? count : 0) + 1;
 		return new JObject
 		{
 			["player"] = PlayerJson(me), ["earned_money"] = money, ["earned_exp"] = exp, ["earned_friend_point"] = 0,
 			["special_rewards"] = new JObject(), ["heros"] = new JArray(), ["materials"] = new JArray(), ["tickets"] = new JArray(),
 			["battle_serifs"] = new JArray(), ["gacha_tickets"] = new JArray(), ["player_deck_heros"] = new JArray(), ["trials"] = new JArray(),
 			["quest"] = new JObject { ["id"] = questId, ["quest_id"] = questId, ["is_received"] = 0 },
-			["stage"] = new JObject { ["id"] = stageId, ["term_id"] = 0, ["stage_id"] = stageId, ["fail_count"] = 0, ["clear_count"] = me.stageClears[stageId], ["is_received"] = 0 },
+			["stage"] = new JObject { ["id"] = stageId, ["term_id"] = 0, ["stage_id"] = stageId, ["fail_count"] = 0, ["clear_count"] = me.stageClearCounts[stageId], ["is_received"] = 0 },
 			["player_friend_ids"] = new JArray(), ["first_meeting_player_ids"] = new JArray(), ["store_review_term_id"] = 0, ["return_match"] = 0,
 		};
 	}

@@ -126,8 +126,8 @@ partial class GameServer
 		if ((int)stage["stamina"] > (int)player["stamina"]) throw new ApiError(StaminaShortError, "not enough stamina");
 		string hash = Guid.NewGuid().ToString("N");
 		me.questHashes[hash] = stageId;
-		var rounds = new JArray();
-		for (int round = 1; round <= Math.Max(1, (int?)stage["round_num"] ?? 1); round++)
+		var rounds = StageRounds(stageId);
+		for (int round = rounds.Count + 1; round <= Math.Max(1, (int?)stage["round_num"] ?? 1); round++)
 			rounds.Add(new JObject
 			{
 				["id"] = stageId * 10 + round, ["stage_id"] = stageId, ["round_no"] = round,

@@ -1,7 +1,8 @@
 // Stand-in for UnityEngine.Resources: the build ships no assets but text files; Load finds a text
 // asset in the Resources folder beside the program (Resources/<path>.txt, .json or .bytes). A prefab
 // (a GameObject) that is not there is a placeholder prefab named after the path's last part, the same one
-// for the same path, holding what the code asks of it (see GameObject); other assets are not there.
+// for the same path, holding the script of its name and what the code asks of it (see GameObject); other
+// assets are not there.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -11,8 +12,21 @@ namespace UnityEngine
 	public static class Resources
 	{
 		static readonly Dictionary<string, GameObject> prefabs = new Dictionary<string, GameObject>();
+		static readonly Dictionary<string, string> scripts = new Dictionary<string, string>
+		{
+			{ "SBM_RingObj", "RingExObj" }, { "SBM_RingPlayerObj", "RingPlayerExObj" }, { "SBM_RingKizuna", "RingKizunaObj" }, { "SBM_RingKizunaPVP", "RingKizunaObjPvP" },
+			{ "SBM_HitCount", "HitCnt" }, { "SBM_TurnDisp", "Turn" },
+		};
 
-		public static Object Load(string path) { return Load(path, typeof(Object)); }
+		/// <summary>With no type asked, a missing asset is a placeholder prefab only in the folders that hold the
+		/// battle's prefabs and effects (GAME/, a Module, Prefabs or Effect folder): the code casts what other folders
+		/// give to the texture or clip they hold.</summary>
+		public static Object Load(string path)
+		{
+			string folder = path.Contains("/") ? path.Substring(0, path.LastIndexOf('/')) : "";
+			bool prefabs = path.StartsWith("GAME/") || folder.Contains("Module") || folder.Contains("Prefabs") || folder.Contains("Effect");
+			return Load(path, prefabs ? typeof(Object) : typeof(TextAsset));
+		}
 
 		public static Object Load(string path, Type systemTypeInstance)
 		{
@@ -25,7 +39,16 @@ namespace UnityEngine
 			if (!systemTypeInstance.IsAssignableFrom(typeof(GameObject))) return null;
 			GameObject prefab;
 			if (!prefabs.TryGetValue(path, out prefab) || prefab == null)
-				prefabs[path] = prefab = GameObject.Placeholder(path.Substring(path.LastIndexOf('/') + 1), null);
+			{
+				string name = path.Substring(path.LastIndexOf('/') + 1);
+				prefabs[path] = prefab = GameObject.Placeholder(name, null);
+				// The prefab holds the script it is named after (past a prefix such as "SBM_"), or the one its name
+				// shortens, which its manager counts.
+				string script;
+				if (!scripts.TryGetValue(name, out script)) script = name.Substring(name.IndexOf('_') + 1);
+				var type = SceneManagement.SceneManager.RootType(script);
+				if (type != null && typeof(MonoBehaviour).IsAssignableFrom(type)) prefab.GetComponent(type);
+			}
 			return prefab;
 		}
 

@@ -47,17 +47,31 @@ namespace UnityEngine.SceneManagement
 			SetSerializedDefaults(component);
 			string[] held;
 			if (sceneObjects.TryGetValue(sceneName, out held))
-				foreach (var path in held) root.transform.Find(path).gameObject.GetComponent(RootType(path.Substring(path.LastIndexOf('/') + 1)));
+				foreach (var held1 in held)
+				{
+					string path = held1.Split(':')[0], script = held1.Contains(":") ? held1.Split(':')[1] : path.Substring(path.LastIndexOf('/') + 1);
+					root.transform.Find(path).gameObject.GetComponent(RootType(script));
+				}
 			root.SetActive(true);
 		}
 
 		/// <summary>The objects a scene holds beside its root that the code finds by type (FindObjectOfType, an
 		/// Instance set in Awake) rather than through the root's fields: each path names its object, whose
-		/// component is of the path's last name. The battle pages hold the battle and its stage data.</summary>
+		/// component is of the path's last name or of the type after a colon. The battle pages hold the battle, its
+		/// stage data and the managers that find the battle's modules under it.</summary>
+		static readonly string[] BattleObjects =
+		{
+			"SeqBattle", "SeqBattle:HitEffectManager", "SeqBattle:RingItemManager", "SeqBattle:RingExObjManager", "SeqBattle:RingPlayerExObjManager",
+			"SeqBattle:RingKizunaObjManager", "SeqBattle:RingBombManager", "SeqBattle:RingMeat", "SeqBattle:RingArrowManager", "SeqBattle/StageDataManager",
+			"SeqBattle/RingCashManager", "InputManager", "ModelManager", "SeqBattle/HitStop", "SeqBattle/ParticleEffect", "SeqBattle/BulletManager",
+			"SeqBattle/RingCamera", "SeqBattle/StageObject", "SeqBattle/RingSysFade", "SeqBattle/GimicManager", "SeqBattle/MapGimic",
+			"SeqBattle/OverParticleEffect", "SeqBattle/StatusChangeEffect", "SeqBattle/MountainAreaEffect",
+		};
+
 		static readonly Dictionary<string, string[]> sceneObjects = new Dictionary<string, string[]>
 		{
-			{ "GamePageScene", new[] { "SeqBattle", "SeqBattle/StageDataManager", "SeqBattle/RingCashManager" } },
-			{ "PvpPageScene", new[] { "SeqBattle", "SeqBattle/StageDataManager", "SeqBattle/RingCashManager" } },
+			{ "GamePageScene", BattleObjects },
+			{ "PvpPageScene", BattleObjects },
 		};
 
 		[Obsolete("Use UnloadSceneAsync")]
@@ -85,13 +99,17 @@ namespace UnityEngine.SceneManagement
 			return EngineLoop.LiveObjects().Where(g => g.transform.parent == null && !g.dontDestroyOnLoad && inScene(g.sceneHandle)).ToList();
 		}
 
-		static Type RootType(string name)
+		static readonly Dictionary<string, Type> rootTypes = new Dictionary<string, Type>();
+
+		internal static Type RootType(string name)
 		{
+			Type found;
+			if (rootTypes.TryGetValue(name, out found)) return found;
 			var types = AppDomain.CurrentDomain.GetAssemblies().SelectMany(a =>
 			{
 				try { return a.GetTypes(); } catch (ReflectionTypeLoadException e) { return e.Types.Where(t => t != null).ToArray(); }
 			}).Where(t => t.Name == name && typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && !t.IsGenericType).ToList();
-			return types.FirstOrDefault(t => t.Namespace == null) ?? types.FirstOrDefault();
+			return rootTypes[name] = types.FirstOrDefault(t => t.Namespace == null) ?? types.FirstOrDefault();
 		}
 
 		/// <summary>A scene file puts on an object the components that its script's own code gets from it, or from the
@@ -180,7 +198,7 @@ namespace UnityEngine.SceneManagement
 					else if (owner != null && depth < 4 && !(t.IsAbstract && f.IsPublic) && (ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract))
 					{
 						var component = ft == typeof(GameObject) ? null : owner.gameObject.FindComponent(ft);
-						if (component != null) { f.SetValue(target, component); continue; }
+						if (component != null && component != owner) { f.SetValue(target, component); continue; }
 						// A touch collider sits on the object that takes the touch, as NGUI's buttons have it.
 						if (typeof(Collider).IsAssignableFrom(ft)) { f.SetValue(target, owner.gameObject.AddComponent(ft)); continue; }
 						var child = GameObject.Placeholder(f.Name, owner.transform);
