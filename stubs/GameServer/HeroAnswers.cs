@@ -22,7 +22,7 @@ partial class GameServer
 		public Dictionary<int, int> medalExchanges = new Dictionary<int, int>();
 		public Dictionary<int, int> kajibaExchanges = new Dictionary<int, int>();
 		public JObject helperDeck = new JObject { ["id"] = 1, ["player_hero_ids"] = new JArray() };
-		public JObject shopPresentAge = new JObject { ["id"] = 1, ["range"] = 0 };
+		public JObject shopPresentAge = new JObject { ["id"] = 1 };
 		public string pendingEquipToken;
 		public JObject pendingEquip;
 	}
@@ -309,11 +309,18 @@ partial class GameServer
 				if (Row("shop", Int(p, "shop_id")) == null) throw new ApiError(2013, "no such shop item");
 				return new JObject { ["ok"] = 1 };
 			case "shop/age":
-				return new JObject { ["ok"] = (int)me.shopPresentAge["range"] != 0 ? 1 : 0 };
+				return new JObject { ["ok"] = 1 };
 			case "shop/update_age":
-				me.shopPresentAge["range"] = Int(p, "range");
-				me.shopPresentAge["last_updated_at"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
-				return new JObject { ["shop_present_age"] = me.shopPresentAge, ["is_updated"] = 1 };
+			{
+				// The age range is set once a month: another range in the month of the last change is not taken.
+				long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+				var last = DateTimeOffset.FromUnixTimeSeconds((long?)me.shopPresentAge["last_updated_at"] ?? 0);
+				bool updated = (string)me.shopPresentAge["range"] == null || (string)me.shopPresentAge["range"] == p["range"]
+					|| last.Year != DateTimeOffset.UtcNow.Year || last.Month != DateTimeOffset.UtcNow.Month;
+				if (updated) { me.shopPresentAge["range"] = p["range"]; me.shopPresentAge["last_updated_at"] = now; }
+				me.shopPresentAge["last_popup_at"] = now;
+				return new JObject { ["shop_present_age"] = me.shopPresentAge, ["is_updated"] = updated ? 1 : 0 };
+			}
 			case "shop/purchase":
 				// A receipt is proof of payment only from the store; this stand-in has no store to ask, so none is valid.
 				throw new ApiError(2014, "the receipt could not be verified");

@@ -190,6 +190,25 @@ namespace Game.Tests
 			Assert.Null(PlayerHeroData.GetDataList().FirstOrDefault(h => h.id == b.id));
 		}
 
+		[Fact]
+		public void ShopTakesTheAgeOnceAMonthAndListsItsItems()
+		{
+			SignUp();
+			bool done = false;
+			ShopHelper.Instance.UpdateAge("20+", 1, () => done = true, e => Assert.Fail(e.ToString()));
+			DataJobTests.RunUntil(() => done);
+			Assert.Equal("20+", PlayerShopPresentAgeData.ageRange);
+			// Another range in the same month is not taken: the shop says so and keeps the first.
+			done = false;
+			ShopHelper.Instance.UpdateAge("-15", 1, () => done = true, e => Assert.Fail(e.ToString()));
+			DataJobTests.RunUntil(() => MessageWindowScene.isActivating);
+			Assert.Equal("20+", PlayerShopPresentAgeData.ageRange);
+
+			var shops = Assert.IsType<Niku.Models.Data.Response.ShopListResponse>(Send(done2 => Valtetec.Service.ShopServiceGenerated.New().ShopList(r => done2(r), e => done2(e))));
+			Assert.Equal(new[] { "crystal_10", "crystal_60" }, shops.shops.Select(shop => shop.productIdentifier));
+			Refused(2013, done2 => Valtetec.Service.ShopServiceGenerated.New().ShopCheck(99, r => done2(r), e => done2(e)));
+		}
+
 		/// <summary>Three heroes of two kinds: fire (attribute 1, rarity 3) and water (2, rarity 4).</summary>
 		static List<PlayerHeroData> Box()
 		{
