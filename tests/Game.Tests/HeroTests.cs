@@ -149,7 +149,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void TrainingAndAwakeningTakeTheirMoneyAndMaterialsAndChangeTheHero()
+		public void TrainingAndAwakeningTakeTheirMoneyMaterialsAndHeroesAndChangeTheHero()
 		{
 			SignUp();
 			var a = Draw();
@@ -162,9 +162,14 @@ namespace Game.Tests
 			Assert.Null(PlayerHeroData.GetDataList().FirstOrDefault(h => h.id == b.id));
 			Assert.Equal(500 - b.heroData.baseExp / 10, player.money);
 
-			// The medal exchange's hero 2001 awakes to 2005 for two stones and 100 money.
+			// The medal exchange's hero 2001 takes its first bond step for a gem and a hero; the second needs three gems.
 			Medal(2001);
 			var hero = Assert.IsType<Niku.Models.Data.Response.MedalExchangeResponse>(Medal(2002)).playerHeros[0];
+			Assert.IsType<Niku.Models.Data.Response.KizunaAwakeResponse>(Send(done => decks.KizunaAwake(hero.id, 2001, a.id.ToString(), r => done(r), e => done(e))));
+			Assert.Equal(1, PlayerHeroData.GetDataByLongId(hero.id).kizuna);
+			Assert.Null(PlayerHeroData.GetDataList().FirstOrDefault(h => h.id == a.id));
+			Refused(2005, done => decks.KizunaAwake(hero.id, 2001, "", r => done(r), e => done(e)));
+			// Then it awakes to 2005 for two stones and 100 money.
 			Assert.IsType<Niku.Models.Data.Response.AwakeResponse>(Send(done => decks.Awake(hero.id, r => done(r), e => done(e))));
 			Assert.Equal(2005, PlayerHeroData.GetDataByLongId(hero.id).heroId);
 			Assert.Equal(400 - b.heroData.baseExp / 10, player.money);
