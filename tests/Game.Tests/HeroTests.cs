@@ -215,9 +215,9 @@ namespace Game.Tests
 		}
 
 		/// <summary>Three heroes of two kinds: fire (attribute 1, rarity 3) and water (2, rarity 4).</summary>
-		static List<PlayerHeroData> Box()
+		static List<PlayerHeroData> Box(bool reset = true)
 		{
-			EngineLoop.Reset();
+			if (reset) EngineLoop.Reset();
 			HeroData.SetDataList(JsonConvert.DeserializeObject<List<HeroData>>(
 				"[{\"id\":1,\"attribute\":1,\"rarity\":3,\"base_exp\":30,\"price\":300},{\"id\":2,\"attribute\":2,\"rarity\":4,\"base_exp\":50,\"price\":800}]"));
 			return JsonConvert.DeserializeObject<List<PlayerHeroData>>("[{\"id\":1,\"hero_id\":1,\"level\":5},{\"id\":2,\"hero_id\":2,\"level\":3},{\"id\":3,\"hero_id\":1,\"level\":7}]");
@@ -262,6 +262,27 @@ namespace Game.Tests
 			var sale = new SaleHeroPageData();
 			sale.selectedHeroDataList.AddRange(box);
 			Assert.Equal(1400, sale.totalSale);
+		}
+
+		[Fact]
+		public void HeroBoxOverItsCapacityStopsTheGachaAndOffersTrainingOrSelling()
+		{
+			var scenes = StartTests.StartToTitle();
+			var box = Box(false);
+			HeroData.SetDataList(JsonConvert.DeserializeObject<List<HeroData>>("[{\"id\":1,\"type\":1},{\"id\":2,\"type\":1}]"));
+			BattleValueData.SetDataList(JsonConvert.DeserializeObject<List<BattleValueData>>("[{\"id\":1,\"parameter_name\":\"max_gacha_hero_box_capacity\",\"value\":3}]"));
+			PlayerHeroData.PutDataList(box);
+			BoxHelper.ClearCache();
+			// Three heroes in a box of three: the gacha may still draw.
+			Assert.False(HeroBoxMaxAlertHelper.ShowGachaHeroBoxMaxAlert());
+			PlayerHeroData.PutData(JsonConvert.DeserializeObject<PlayerHeroData>("{\"id\":4,\"hero_id\":2,\"level\":1}"));
+			BoxHelper.ClearCache();
+			Assert.True(HeroBoxMaxAlertHelper.ShowGachaHeroBoxMaxAlert());
+			StartTests.RunUntil(() => scenes.currentWindowScene is MessageWindowScene && !scenes.isLoading);
+			var buttons = scenes.currentWindowScene.GetComponentsInChildren<Button>().Select(b => b.labelText).ToList();
+			Assert.Contains("特訓", buttons);
+			Assert.Contains("売却", buttons);
+			Assert.Empty(EngineLoop.Exceptions);
 		}
 	}
 }
