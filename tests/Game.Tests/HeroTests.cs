@@ -149,7 +149,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void TrainingAndAwakeningTakeTheirMoneyAndMaterialsAndChangeTheHero()
+		public void TrainingAndAwakeningTakeTheirMoneyMaterialsAndHeroesAndChangeTheHero()
 		{
 			SignUp();
 			var a = Draw();
@@ -162,9 +162,14 @@ namespace Game.Tests
 			Assert.Null(PlayerHeroData.GetDataList().FirstOrDefault(h => h.id == b.id));
 			Assert.Equal(500 - b.heroData.baseExp / 10, player.money);
 
-			// The medal exchange's hero 2001 awakes to 2005 for two stones and 100 money.
+			// The medal exchange's hero 2001 takes its first bond step for a gem and a hero; the second needs three gems.
 			Medal(2001);
 			var hero = Assert.IsType<Niku.Models.Data.Response.MedalExchangeResponse>(Medal(2002)).playerHeros[0];
+			Assert.IsType<Niku.Models.Data.Response.KizunaAwakeResponse>(Send(done => decks.KizunaAwake(hero.id, 2001, a.id.ToString(), r => done(r), e => done(e))));
+			Assert.Equal(1, PlayerHeroData.GetDataByLongId(hero.id).kizuna);
+			Assert.Null(PlayerHeroData.GetDataList().FirstOrDefault(h => h.id == a.id));
+			Refused(2005, done => decks.KizunaAwake(hero.id, 2001, "", r => done(r), e => done(e)));
+			// Then it awakes to 2005 for two stones and 100 money.
 			Assert.IsType<Niku.Models.Data.Response.AwakeResponse>(Send(done => decks.Awake(hero.id, r => done(r), e => done(e))));
 			Assert.Equal(2005, PlayerHeroData.GetDataByLongId(hero.id).heroId);
 			Assert.Equal(400 - b.heroData.baseExp / 10, player.money);
@@ -190,10 +195,29 @@ namespace Game.Tests
 			Assert.Null(PlayerHeroData.GetDataList().FirstOrDefault(h => h.id == b.id));
 		}
 
-		/// <summary>Three heroes of two kinds: fire (attribute 1, rarity 3) and water (2, rarity 4).</summary>
-		static List<PlayerHeroData> Box()
+		[Fact]
+		public void ShopTakesTheAgeOnceAMonthAndListsItsItems()
 		{
-			EngineLoop.Reset();
+			SignUp();
+			bool done = false;
+			ShopHelper.Instance.UpdateAge("20+", 1, () => done = true, e => Assert.Fail(e.ToString()));
+			DataJobTests.RunUntil(() => done);
+			Assert.Equal("20+", PlayerShopPresentAgeData.ageRange);
+			// Another range in the same month is not taken: the shop says so and keeps the first.
+			done = false;
+			ShopHelper.Instance.UpdateAge("-15", 1, () => done = true, e => Assert.Fail(e.ToString()));
+			DataJobTests.RunUntil(() => MessageWindowScene.isActivating);
+			Assert.Equal("20+", PlayerShopPresentAgeData.ageRange);
+
+			var shops = Assert.IsType<Niku.Models.Data.Response.ShopListResponse>(Send(done2 => Valtetec.Service.ShopServiceGenerated.New().ShopList(r => done2(r), e => done2(e))));
+			Assert.Equal(new[] { "crystal_10", "crystal_60" }, shops.shops.Select(shop => shop.productIdentifier));
+			Refused(2013, done2 => Valtetec.Service.ShopServiceGenerated.New().ShopCheck(99, r => done2(r), e => done2(e)));
+		}
+
+		/// <summary>Three heroes of two kinds: fire (attribute 1, rarity 3) and water (2, rarity 4).</summary>
+		static List<PlayerHeroData> Box(bool reset = true)
+		{
+			if (reset) EngineLoop.Reset();
 			HeroData.SetDataList(JsonConvert.DeserializeObject<List<HeroData>>(
 				"[{\"id\":1,\"attribute\":1,\"rarity\":3,\"base_exp\":30,\"price\":300},{\"id\":2,\"attribute\":2,\"rarity\":4,\"base_exp\":50,\"price\":800}]"));
 			return JsonConvert.DeserializeObject<List<PlayerHeroData>>("[{\"id\":1,\"hero_id\":1,\"level\":5},{\"id\":2,\"hero_id\":2,\"level\":3},{\"id\":3,\"hero_id\":1,\"level\":7}]");
@@ -238,6 +262,27 @@ namespace Game.Tests
 			var sale = new SaleHeroPageData();
 			sale.selectedHeroDataList.AddRange(box);
 			Assert.Equal(1400, sale.totalSale);
+		}
+
+		[Fact]
+		public void HeroBoxOverItsCapacityStopsTheGachaAndOffersTrainingOrSelling()
+		{
+			var scenes = StartTests.StartToTitle();
+			var box = Box(false);
+			HeroData.SetDataList(JsonConvert.DeserializeObject<List<HeroData>>("[{\"id\":1,\"type\":1},{\"id\":2,\"type\":1}]"));
+			BattleValueData.SetDataList(JsonConvert.DeserializeObject<List<BattleValueData>>("[{\"id\":1,\"parameter_name\":\"max_gacha_hero_box_capacity\",\"value\":3}]"));
+			PlayerHeroData.PutDataList(box);
+			BoxHelper.ClearCache();
+			// Three heroes in a box of three: the gacha may still draw.
+			Assert.False(HeroBoxMaxAlertHelper.ShowGachaHeroBoxMaxAlert());
+			PlayerHeroData.PutData(JsonConvert.DeserializeObject<PlayerHeroData>("{\"id\":4,\"hero_id\":2,\"level\":1}"));
+			BoxHelper.ClearCache();
+			Assert.True(HeroBoxMaxAlertHelper.ShowGachaHeroBoxMaxAlert());
+			StartTests.RunUntil(() => scenes.currentWindowScene is MessageWindowScene && !scenes.isLoading);
+			var buttons = scenes.currentWindowScene.GetComponentsInChildren<Button>().Select(b => b.labelText).ToList();
+			Assert.Contains("特訓", buttons);
+			Assert.Contains("売却", buttons);
+			Assert.Empty(EngineLoop.Exceptions);
 		}
 	}
 }
