@@ -22,7 +22,7 @@ public static class FirstScene
 		Add(root, typeof(BaseScene), 0);
 		foreach (var type in new[] { typeof(SceneManager), typeof(ShieldManager), typeof(LoadingManager),
 			typeof(BackendWWWAsynchronousSender), typeof(AssetBundleManager), typeof(AssetBundleLoader), typeof(AssetBundleListLoader),
-			typeof(UnityAtlasAssetBundleLoader), typeof(SoundManagerUI), typeof(BaseDisplayAdjuster) })
+			typeof(UnityAtlasAssetBundleLoader), typeof(WebViewManager), typeof(SoundManagerUI), typeof(BaseDisplayAdjuster) })
 			Add(Create(type.Name, root.transform), type, 0);
 		// The scene's components wake once the whole tree stands, as when a scene file is read.
 		root.SetActive(true);

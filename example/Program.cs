@@ -25,8 +25,10 @@ public static class Program
 				Console.WriteLine("tap " + args[i] + ": no such handler or button");
 				return 1;
 			}
+			int opened = Application.openedURLs.Count;
 			Taps.Settle();
 			Console.WriteLine("tap " + args[i] + " -> frame " + Time.frameCount + ": " + Taps.Describe());
+			foreach (string url in Application.openedURLs.GetRange(opened, Application.openedURLs.Count - opened)) Console.WriteLine("opened URL " + url);
 		}
 		return EngineLoop.Exceptions.Count == 0 ? 0 : 1;
 	}

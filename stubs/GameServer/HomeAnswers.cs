@@ -138,7 +138,7 @@ partial class GameServer
 					foreach (JObject reward in message["rewards"]) Give(me, reward);
 					read.Add(id);
 				}
-				var answer = new JObject { ["player"] = PlayerJson(me), ["crystal"] = me.crystal, ["money"] = me.money };
+				var answer = RewardAnswer(me);
 				if (path == "message_box/multi_read") answer["mark_as_read_ids"] = read;
 				return answer;
 			}
@@ -172,7 +172,7 @@ partial class GameServer
 				if (status == MissionReceived) throw new ApiError(5006, "reward already taken");
 				me.missions[missionId] = MissionReceived;
 				foreach (JObject reward in Rows("mission_reward").Where(r => (int)r["mission_reward_number"] == (int)mission["mission_reward_number"])) Give(me, reward);
-				return new JObject { ["player"] = PlayerJson(me), ["crystal"] = me.crystal, ["money"] = me.money };
+				return RewardAnswer(me);
 			}
 			case "panel_mission/achieve":
 			{
@@ -206,6 +206,14 @@ partial class GameServer
 		player["last_login_bonus_at"] = me.lastLoginBonusAt;
 		player["panel_missions"] = PanelMissionsJson(me);
 		player["login_campaigns"] = new JArray(me.loginCampaigns.Values);
+	}
+
+	/// <summary>What a taken present or reward answers: the player, and the kinds of holdings that rewards of money and crystal leave as they were.</summary>
+	static JObject RewardAnswer(Player me)
+	{
+		var answer = new JObject { ["player"] = PlayerJson(me), ["crystal"] = me.crystal, ["money"] = me.money, ["friend_point"] = me.friendPoint, ["return_match_point"] = new JObject() };
+		foreach (var list in new[] { "materials", "heros", "tickets", "battle_serifs", "gacha_tickets" }) answer[list] = new JArray();
+		return answer;
 	}
 
 	void AddPresent(Player me, string title, string description, bool important, JToken reward)

@@ -10,7 +10,7 @@ using Newtonsoft.Json.Linq;
 partial class GameServer
 {
 	/// <summary>The bundles that materials.json and the manifest bundle list, each at version 1.</summary>
-	static readonly string[] AssetBundles = { };
+	static readonly string[] AssetBundles = { "banner_5001", "banner_5002" };
 
 	/// <summary>The heroes (master ids) of the starting deck.</summary>
 	static readonly int[] StartingHeroes = { 1, 2, 3 };

@@ -1,0 +1,182 @@
+using System;
+using System.Linq;
+using Niku.Models.Data;
+using Niku.Models.Data.Response;
+using Niku.Service;
+using UnityEngine;
+using Valtetec.Service;
+using Xunit;
+using static Game.Tests.StartTests;
+
+namespace Game.Tests
+{
+	/// <summary>The home part's jobs against the game's server stand-in: the login bonus and campaigns, the
+	/// message box, missions, links, the player's name, the terms' web page, the push token and the reports.</summary>
+	public class HomeTests
+	{
+		/// <summary>A new player signed up, with the version, master data and userinfo loaded as the title and login pages leave them.</summary>
+		static SceneManager SignUp()
+		{
+			var scenes = StartToTitle();
+			GameServerProcess.Start();
+			bool done = false;
+			var service = new SystemService();
+			service.Version(version => service.Master(response => done = true, Fail), Fail);
+			DataJobTests.RunUntil(() => done);
+			SectionDataManager.instance.signupSectionData.username = "Tester";
+			done = false;
+			LoginManager.instance.StartSignupSequence(() => service.Userinfo(response => done = true, Fail), Fail);
+			DataJobTests.RunUntil(() => done);
+			return scenes;
+		}
+
+		static void Fail(ErrorData error) { Assert.Fail(error.ToString()); }
+
+		/// <summary>Sends a request through the game's service and waits for its answer or its error.</summary>
+		static ErrorData Call(Action<Action, Action<ErrorData>> send)
+		{
+			bool answered = false;
+			ErrorData error = null;
+			send(() => answered = true, e => error = e);
+			DataJobTests.RunUntil(() => answered || error != null);
+			return error;
+		}
+
+		static void Settle(SceneManager scenes, Func<bool> done)
+		{
+			DataJobTests.RunUntil(done);
+			Taps.Settle();
+		}
+
+		[Fact]
+		public void LoginBonusIsGivenOnceADayAsAPresentThatIsTakenOnce()
+		{
+			SignUp();
+			var mypage = MypageServiceGenerated.New();
+			LoginBonusResponse bonus = null;
+			Assert.Null(Call((ok, fail) => SystemServiceGenerated.New().LoginBonusIfNeeded(r => { bonus = r; ok(); }, fail)));
+			Assert.Equal(5001, bonus.loginBonusId);
+			Assert.Equal(1, bonus.totalLoginDays);
+			Assert.Equal(5002, bonus.nextLoginBonusId);
+			// The same day asks no more.
+			Assert.Null(Call((ok, fail) => SystemServiceGenerated.New().LoginBonusIfNeeded(r => { bonus = r; ok(); }, fail)));
+			Assert.Null(bonus);
+
+			MessageBoxResponse box = null;
+			Assert.Null(Call((ok, fail) => mypage.MessageBox(r => { box = r; ok(); }, e => fail(e))));
+			var present = Assert.Single(box.messages);
+			Assert.Equal(1000, present.rewards[0].itemAmount);
+			long money = PlayerDataManager.instance.playerData.money;
+			Assert.Null(Call((ok, fail) => mypage.MessageBoxRead(present.id, r => ok(), e => fail(e))));
+			Assert.Equal(money + 1000, PlayerDataManager.instance.playerData.money);
+			// Taken already: refused, and nothing more is given.
+			Assert.Equal(5003, Call((ok, fail) => mypage.MessageBoxRead(present.id, r => ok(), e => fail(e))).errorCode);
+			Assert.Equal(money + 1000, PlayerDataManager.instance.playerData.money);
+		}
+
+		[Fact]
+		public void EachOpenLoginCampaignCountsOnceADay()
+		{
+			SignUp();
+			bool done = false;
+			LoginCampaignData.GetLoginCampaignData(() => done = true);
+			DataJobTests.RunUntil(() => done && PlayerLoginCampaignData.GetDataById(5002).count == 1);
+			Assert.True(LoginBonusPageScene.hasLoginCampaign);
+			Assert.Equal(new[] { 5001, 5002 }, LoginBonusPageScene.loginCampaignResponse.playerLoginCampaigns.Select(c => c.loginCampaignId).OrderBy(id => id));
+
+			LoginCampaignResponse again = null;
+			Assert.Null(Call((ok, fail) => SystemServiceGenerated.New().LoginCampaign("5001,5002,", r => { again = r; ok(); }, e => fail(e))));
+			Assert.Empty(again.playerLoginCampaigns);
+		}
+
+		[Fact]
+		public void MissionRewardIsTakenOnceAndOnlyOnceAchieved()
+		{
+			SignUp();
+			var mypage = MypageServiceGenerated.New();
+			Assert.Null(Call((ok, fail) => SystemServiceGenerated.New().LoginBonusIfNeeded(r => ok(), fail)));
+			Assert.Null(Call((ok, fail) => mypage.Mission(1, r => ok(), e => fail(e))));
+			Assert.Equal(PlayerMissionData.Status.Achieved, PlayerMissionData.GetDataByMissionId(5001, 0).statusEnum);
+			Assert.Equal(PlayerMissionData.Status.Init, PlayerMissionData.GetDataByMissionId(5003, 0).statusEnum);
+
+			long crystal = PlayerDataManager.instance.playerData.crystal;
+			Assert.Null(Call((ok, fail) => mypage.MissionReward(1, 5001, r => ok(), e => fail(e))));
+			Assert.Equal(crystal + 1, PlayerDataManager.instance.playerData.crystal);
+			Assert.Equal(5006, Call((ok, fail) => mypage.MissionReward(1, 5001, r => ok(), e => fail(e))).errorCode);
+			Assert.Equal(5005, Call((ok, fail) => mypage.MissionReward(1, 5003, r => ok(), e => fail(e))).errorCode);
+			Assert.Equal(crystal + 1, PlayerDataManager.instance.playerData.crystal);
+		}
+
+		[Fact]
+		public void BannerLinksOpenAScreenInTheAppAndAnExternalUrlOnlyOnceConfirmed()
+		{
+			var scenes = SignUp();
+			Application.openedURLs.Clear();
+			InAppLinkManager.instance.OpenLink(BannerData.GetDataById(5002).link);
+			Settle(scenes, () => scenes.currentWindowScene is MessageWindowScene);
+			UnityEngine.Object.FindObjectsOfType<Button>().First(b => b.labelText == "キャンセル").OnClick();
+			Taps.Settle();
+			Assert.Empty(Application.openedURLs);
+			InAppLinkManager.instance.OpenLink(BannerData.GetDataById(5002).link);
+			Settle(scenes, () => scenes.currentWindowScene is MessageWindowScene);
+			UnityEngine.Object.FindObjectsOfType<Button>().First(b => b.labelText == "OK").OnClick();
+			Taps.Settle();
+			Assert.Equal("https://game-site.example/", Assert.Single(Application.openedURLs));
+
+			InAppLinkManager.instance.OpenLink("inapplink://mbx-a001");
+			Settle(scenes, () => scenes.currentPageScene is MessageBoxPageScene);
+			Assert.IsType<MyPageGroupScene>(scenes.currentGroupScene);
+			Assert.Empty(EngineLoop.Exceptions);
+		}
+
+		[Fact]
+		public void NameIsChangedOnItsPageAndABlankOneCannotBeSent()
+		{
+			var scenes = SignUp();
+			scenes.JumpPageSceneWithBlackOut<UserNameEditPageScene>();
+			Settle(scenes, () => scenes.currentPageScene is UserNameEditPageScene);
+			var edit = (UserNameEditPageScene)scenes.currentPageScene;
+			var input = Get<UIInput>(edit, "nameInput");
+			input.value = "   ";
+			edit.OnChangeValue();
+			Assert.False(Get<UIButton>(edit, "okButton").isEnabled);
+
+			input.value = " Renamed ";
+			edit.OnChangeValue();
+			edit.OnClickOkButton();
+			Settle(scenes, () => scenes.currentWindowScene is MessageWindowScene);
+			Assert.Equal("Renamed", PlayerDataManager.instance.playerData.name);
+			Assert.Empty(EngineLoop.Exceptions);
+		}
+
+		[Fact]
+		public void TermsOpenInTheWebViewOnTheServersPage()
+		{
+			var scenes = SignUp();
+			// As the policy menu's and the agreement window's terms links call it.
+			WebViewPageScene.ShowAgreement(false);
+			Settle(scenes, () => scenes.currentPageScene is WebViewPageScene && UnityEngine.Object.FindObjectOfType<WebViewObject>()?.GetCurrentUrl() != null);
+			Assert.Equal(Config.GameServerUrl + "web/agreement_message", UnityEngine.Object.FindObjectOfType<WebViewObject>().GetCurrentUrl());
+			Assert.Empty(EngineLoop.Exceptions);
+		}
+
+		[Fact]
+		public void PushTokenAndTheClientsErrorReportReachTheServer()
+		{
+			SignUp();
+			// The push stand-in hands out a token once BaseScene registers; sign-in's data load sends it.
+			Assert.False(string.IsNullOrEmpty(BaseScene.pushToken));
+			Assert.Null(Call((ok, fail) => new SystemService().SaveToken(BaseScene.pushToken, ok, fail)));
+			var service = SystemServiceGenerated.New();
+			Assert.Null(Call((ok, fail) => service.ClientError("NullReferenceException at MyPage", r => ok(), e => fail(e))));
+		}
+
+		static T Get<T>(object target, string field)
+		{
+			var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public;
+			var type = target.GetType();
+			while (type.GetField(field, flags) == null) type = type.BaseType;
+			return (T)type.GetField(field, flags).GetValue(target);
+		}
+	}
+}
