@@ -108,6 +108,19 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void StaminaIsRefilledForOneCrystal()
+		{
+			SignUp();
+			var player = PlayerDataManager.instance.playerData;
+			long crystal = player.crystal;
+			bool healed = false;
+			MypageServiceGenerated.New().StaminaHeal(response => healed = true);
+			DataJobTests.RunUntil(() => healed);
+			Assert.Equal(crystal - 1, PlayerDataManager.instance.playerData.crystal);
+			Assert.Equal(PlayerDataManager.instance.playerData.maxStamina, PlayerDataManager.instance.playerData.stamina);
+		}
+
+		[Fact]
 		public void BannerLinksOpenAScreenInTheAppAndAnExternalUrlOnlyOnceConfirmed()
 		{
 			var scenes = SignUp();
