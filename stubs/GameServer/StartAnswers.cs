@@ -11,7 +11,7 @@ using Newtonsoft.Json.Linq;
 partial class GameServer
 {
 	/// <summary>The bundles that materials.json and the manifest bundle list, each at version 1: the sounds the
-	/// start plays, each hero's icon, full picture and character atlas, and each banner's picture.</summary>
+	/// start plays, each hero's icon, full picture and character atlas, and each banner's and login bonus's picture.</summary>
 	IEnumerable<string> AssetBundles
 	{
 		get
@@ -19,7 +19,7 @@ partial class GameServer
 			var master = JObject.Parse(masterData);
 			return new[] { "bgm_13", "bgm_18_intro", "se_83" }
 				.Concat(master["hero"].SelectMany(h => new[] { "hero_icon_" + h["id"], "hero_full_" + h["id"], "sd_character_atlas_" + h["sd_character_id"] }))
-				.Concat(master["banner"].Select(b => ((string)b["icon"] ?? "").Split('.')[0]));
+				.Concat(master["banner"].Concat(master["login_bonus_image"]).Select(b => ((string)b["icon"] ?? "").Split('.')[0]));
 		}
 	}
 

@@ -20,6 +20,8 @@ namespace Game.Tests
 			foreach (var t in typeof(SceneManager).Assembly.GetTypes())
 				if (t.BaseType != null && t.BaseType.IsGenericType && t.BaseType.GetGenericTypeDefinition() == typeof(Beltelio.Singleton<>))
 					t.BaseType.GetField("isInitialized", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+			// So do the managers kept by SingletonComponentContainer, whose objects the reset has destroyed.
+			((System.Collections.IDictionary)typeof(SingletonComponentContainer).GetField("container", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
 			FirstScene.Print = _ => { };
 			FirstScene.Load();
 			var scenes = SceneManager.Instance;
@@ -41,7 +43,8 @@ namespace Game.Tests
 			GameServerProcess.Start();
 			var scenes = StartToTitle();
 			foreach (var tap in NewPlayerTaps) Tap(tap);
-			Assert.IsType<MyPagePageScene>(scenes.currentPageScene);
+			// MyPage hands on to the first day's login bonus.
+			Assert.IsType<MyPageGroupScene>(scenes.currentGroupScene);
 			return scenes;
 		}
 
@@ -92,7 +95,7 @@ namespace Game.Tests
 			GameServerProcess.Start();
 			var scenes = StartToTitle();
 			foreach (var tap in NewPlayerTaps.Take(5)) Tap(tap);
-			Assert.IsType<RegisterPageScene>(scenes.currentPageScene);
+			DataJobTests.RunUntil(() => scenes.currentPageScene is RegisterPageScene && !scenes.isLoading);
 
 			// The player empties the name field down to a space and taps OK.
 			scenes.currentPageScene.GetComponentInChildren<UIInput>().value = " ";

@@ -115,13 +115,13 @@ namespace UnityEngine.SceneManagement
 		/// object or component gets a blank child object holding it (filled the same way, within the scene's own
 		/// code), since the scene's objects are not in the build; a texture, material, clip or curve is a blank one. The public slots of abstract bases (a page's
 		/// optional scroll view) stay empty.</summary>
-		internal static void SetSerializedDefaults(object target, int depth = 0)
+		internal static void SetSerializedDefaults(object target, int depth = 0, bool hiddenOnly = false)
 		{
 			var owner = target as Component;
 			for (var t = target.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
 				foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (f.IsInitOnly || f.IsNotSerialized || (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null)) continue;
+					if (f.IsInitOnly || f.IsNotSerialized || (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) || hiddenOnly && f.IsPublic) continue;
 					if (f.GetValue(target) != null) continue;
 					var ft = f.FieldType;
 					if (ft == typeof(string)) f.SetValue(target, "");
@@ -143,9 +143,10 @@ namespace UnityEngine.SceneManagement
 					else if (ft == typeof(AnimationClip) || ft == typeof(AudioClip) || ft == typeof(AnimationCurve)) f.SetValue(target, Activator.CreateInstance(ft, true));
 					else if (owner != null && depth < 4 && !(t.IsAbstract && f.IsPublic) && (ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract))
 					{
+						// A slot of the object's own type (an atlas's replacement) stays empty.
+						if (ft.IsInstanceOfType(target)) continue;
 						var component = ft == typeof(GameObject) ? null : owner.gameObject.FindComponent(ft);
-						// A slot of the object's own type (an atlas's replacement) is another object's, not itself.
-						if (component != null && component != owner) { f.SetValue(target, component); continue; }
+						if (component != null) { f.SetValue(target, component); continue; }
 						// A touch collider sits on the object that takes the touch, as NGUI's buttons have it.
 						if (typeof(Collider).IsAssignableFrom(ft)) { f.SetValue(target, owner.gameObject.AddComponent(ft)); continue; }
 						var child = GameObject.Placeholder(f.Name, owner.transform);
@@ -153,7 +154,8 @@ namespace UnityEngine.SceneManagement
 						if (ft == typeof(GameObject)) { f.SetValue(target, child); continue; }
 						child.SetActive(false);
 						f.SetValue(target, component = child.AddComponent(ft));
-						if (ft.Assembly == owner.GetType().Assembly) SetSerializedDefaults(component, depth + 1);
+						// An outside script's object (a sprite) holds what its own hidden fields name (its atlas).
+						SetSerializedDefaults(component, depth + 1, ft.Assembly != owner.GetType().Assembly);
 						child.SetActive(true);
 					}
 					else if (owner != null && depth < 3 && !(t.IsAbstract && f.IsPublic) && ft.IsAbstract && typeof(MonoBehaviour).IsAssignableFrom(ft) && Concrete(ft, owner.GetType()) != null)
