@@ -18,12 +18,8 @@ namespace Game.Tests
 		[Fact]
 		public void PurchaseThatTheStoreLeavesUnpaidIsNotGrantedAndTheShopSaysSo()
 		{
-			EngineLoop.Reset();
-			GameServerProcess.Start();
-			LoadFirstScene("BackendWWWAsynchronousSender");
-			bool signedUp = false;
-			LoginManager.instance.StartSignupSequence(() => signedUp = true, e => Assert.Fail(e.ToString()));
-			DataJobTests.RunUntil(() => signedUp);
+			// A new player from the start, with its master data loaded, on MyPage.
+			StartTests.NewPlayerToMyPage();
 
 			// As the shop screens call it, for an item that the server lists.
 			bool granted = false;
