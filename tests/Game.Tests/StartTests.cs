@@ -20,8 +20,10 @@ namespace Game.Tests
 			foreach (var t in typeof(SceneManager).Assembly.GetTypes())
 				if (t.BaseType != null && t.BaseType.IsGenericType && t.BaseType.GetGenericTypeDefinition() == typeof(Beltelio.Singleton<>))
 					t.BaseType.GetField("isInitialized", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
-			// So do the managers kept by SingletonComponentContainer, whose objects the reset has destroyed.
+			// So do the managers kept by SingletonComponentContainer, whose objects the reset has destroyed, and the
+			// message window, whose opening an earlier test may have cut short.
 			((System.Collections.IDictionary)typeof(SingletonComponentContainer).GetField("container", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
+			typeof(MessageWindowScene).GetProperty("isActivating").SetValue(null, false);
 			FirstScene.Print = _ => { };
 			FirstScene.Load();
 			var scenes = SceneManager.Instance;
