@@ -11,7 +11,8 @@ public class UITable : UIWidgetContainer
 	public enum Direction { Down, Up }
 	public enum Sorting { None, Alphabetic, Horizontal, Vertical, Custom }
 
-	public int columns;
+	// The scene files set the columns of every table the code lays out by index; a list has one.
+	public int columns = 1;
 	public Direction direction = Direction.Down;
 	public Sorting sorting = Sorting.None;
 	public UIWidget.Pivot pivot = UIWidget.Pivot.TopLeft;

@@ -121,9 +121,11 @@ namespace UnityEngine
 		}
 
 		/// <summary>On a placeholder, a component it lacks is added as the asset file would have held it, its
-		/// serialized fields filled before Awake; the engine's base classes, abstract types and interfaces are not.</summary>
+		/// serialized fields filled before Awake; the engine's base classes, other abstract types and interfaces are not.</summary>
 		Component AddPlaceholderComponent(Type type)
 		{
+			// An abstract script asked of a placeholder (a tween) is one of its scripts.
+			if (type.IsAbstract && typeof(MonoBehaviour).IsAssignableFrom(type)) type = SceneManagement.SceneManager.Concrete(type, type) ?? type;
 			if (!placeholder || destroyed || type.IsAbstract || type.IsInterface || type.ContainsGenericParameters
 				|| type == typeof(Component) || type == typeof(Behaviour) || type == typeof(MonoBehaviour) || !typeof(Component).IsAssignableFrom(type)) return null;
 			foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))

@@ -132,7 +132,7 @@ namespace UnityEngine.SceneManagement
 		/// objects where they hold objects (see Blanks), else none; a reference to an
 		/// object or component gets a blank child object holding it (filled the same way, within the scene's own
 		/// code), since the scene's objects are not in the build; a texture, material, clip or curve is a blank one. The public slots of abstract bases (a page's
-		/// optional scroll view) stay empty.</summary>
+		/// optional scroll view) stay empty unless marked serialized.</summary>
 		internal static void SetSerializedDefaults(object target, int depth = 0, bool hiddenOnly = false)
 		{
 			var owner = target as Component;
@@ -141,11 +141,12 @@ namespace UnityEngine.SceneManagement
 				{
 					if (f.IsInitOnly || f.IsNotSerialized || (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) || hiddenOnly && f.IsPublic) continue;
 					if (f.GetValue(target) != null) continue;
+					bool optional = t.IsAbstract && f.IsPublic && f.GetCustomAttribute<SerializeField>() == null;
 					var ft = f.FieldType;
 					if (ft == typeof(string)) f.SetValue(target, "");
 					else if (ft.IsArray && ft.GetArrayRank() == 1)
 					{
-						var items = Blanks(owner, depth < 3 && !(t.IsAbstract && f.IsPublic), ft.GetElementType(), f.Name, depth);
+						var items = Blanks(owner, depth < 3 && !optional, ft.GetElementType(), f.Name, depth);
 						var array = Array.CreateInstance(ft.GetElementType(), items.Count);
 						for (int i = 0; i < items.Count; i++) array.SetValue(items[i], i);
 						f.SetValue(target, array);
@@ -153,13 +154,13 @@ namespace UnityEngine.SceneManagement
 					else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>))
 					{
 						var list = (System.Collections.IList)Activator.CreateInstance(ft);
-						foreach (var item in Blanks(owner, depth < 3 && !(t.IsAbstract && f.IsPublic), ft.GetGenericArguments()[0], f.Name, depth)) list.Add(item);
+						foreach (var item in Blanks(owner, depth < 3 && !optional, ft.GetGenericArguments()[0], f.Name, depth)) list.Add(item);
 						f.SetValue(target, list);
 					}
 					else if (ft == typeof(Texture) || ft == typeof(Texture2D)) f.SetValue(target, new Texture2D(4, 4) { name = f.Name });
 					else if (ft == typeof(Material)) f.SetValue(target, new Material(Shader.Find("Blank")) { name = f.Name });
 					else if (ft == typeof(AnimationClip) || ft == typeof(AudioClip) || ft == typeof(AnimationCurve)) f.SetValue(target, Activator.CreateInstance(ft, true));
-					else if (owner != null && depth < 4 && !(t.IsAbstract && f.IsPublic) && (ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract))
+					else if (owner != null && depth < 4 && !optional && (ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract))
 					{
 						// A slot of the object's own type (an atlas's replacement) stays empty.
 						if (ft.IsInstanceOfType(target)) continue;
@@ -176,10 +177,11 @@ namespace UnityEngine.SceneManagement
 						SetSerializedDefaults(component, depth + 1, ft.Assembly != owner.GetType().Assembly);
 						child.SetActive(true);
 					}
-					else if (owner != null && depth < 3 && !(t.IsAbstract && f.IsPublic) && ft.IsAbstract && typeof(MonoBehaviour).IsAssignableFrom(ft) && Concrete(ft, owner.GetType()) != null)
+					else if (owner != null && depth < 3 && !optional && ft.IsAbstract && typeof(MonoBehaviour).IsAssignableFrom(ft) && Concrete(ft, owner.GetType()) != null)
 					{
-						// A slot typed by an abstract script holds one of its scripts: the one named most like its owner's.
-						var child = GameObject.Placeholder(f.Name, owner.transform);
+						// A slot typed by an abstract script holds one of its scripts: the one named most like its owner's;
+						// a list's item prefab is a blank prefab.
+						var child = GameObject.Placeholder(f.Name, f.Name.EndsWith("Prefab") ? null : owner.transform);
 						var component = child.AddComponent(Concrete(ft, owner.GetType()));
 						f.SetValue(target, component);
 						SetSerializedDefaults(component, depth + 1);
@@ -187,7 +189,7 @@ namespace UnityEngine.SceneManagement
 				}
 		}
 
-		static Type Concrete(Type abstractType, Type owner)
+		internal static Type Concrete(Type abstractType, Type owner)
 		{
 			Func<Type, int> shared = t => Enumerable.Range(0, Math.Min(t.Name.Length, owner.Name.Length)).TakeWhile(i => t.Name[i] == owner.Name[i]).Count();
 			return abstractType.Assembly.GetTypes().Where(t => abstractType.IsAssignableFrom(t) && !t.IsAbstract && !t.IsGenericType)
