@@ -105,7 +105,8 @@ namespace UnityEngine
 		{
 			foreach (RequireComponent req in componentType.GetCustomAttributes(typeof(RequireComponent), true))
 				foreach (var t in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
-					if (t != null && FindComponent(t) == null) AddComponent(t);
+					// On a placeholder, a required component is held as the asset file holds it (a list's scroll view, its bars).
+					if (t != null && FindComponent(t) == null && (!placeholder || AddPlaceholderComponent(t) == null)) AddComponent(t);
 			var c = AddComponentInternal(componentType);
 			if (c is MonoBehaviour mb && activeInHierarchy) mb.OnActivated();
 			return c;
