@@ -172,7 +172,9 @@ namespace UnityEngine.SceneManagement
 						child.placeholderDepth = depth + 1;
 						if (ft == typeof(GameObject)) { f.SetValue(target, child); continue; }
 						child.SetActive(false);
-						f.SetValue(target, component = child.AddComponent(ft));
+						// A script slot that its owner reads as a kind of it (the shop page's ShopListContainer) holds that kind.
+						var own = owner.GetType().GetProperties(BindingFlags.Instance | BindingFlags.NonPublic).FirstOrDefault(p => p.PropertyType.IsSubclassOf(ft));
+						f.SetValue(target, component = child.AddComponent(own != null ? own.PropertyType : ft));
 						// An outside script's object (a sprite) holds what its own hidden fields name (its atlas).
 						SetSerializedDefaults(component, depth + 1, ft.Assembly != owner.GetType().Assembly);
 						child.SetActive(true);
@@ -180,9 +182,11 @@ namespace UnityEngine.SceneManagement
 					else if (owner != null && depth < 3 && !optional && ft.IsAbstract && typeof(MonoBehaviour).IsAssignableFrom(ft) && Concrete(ft, owner.GetType()) != null)
 					{
 						// A slot typed by an abstract script holds one of its scripts: the one named most like its owner's;
-						// a list's item prefab is a blank prefab.
-						var child = GameObject.Placeholder(f.Name, f.Name.EndsWith("Prefab") ? null : owner.transform);
-						var component = child.AddComponent(Concrete(ft, owner.GetType()));
+						// a list's item prefab is a blank prefab of the item named most like its screen's (the news window's).
+						bool prefab = f.Name.EndsWith("Prefab");
+						var child = GameObject.Placeholder(f.Name, prefab ? null : owner.transform);
+						var named = prefab ? owner.transform.root.GetComponents<MonoBehaviour>().Select(c => c.GetType()).LastOrDefault() : null;
+						var component = child.AddComponent(Concrete(ft, named ?? owner.GetType()));
 						f.SetValue(target, component);
 						SetSerializedDefaults(component, depth + 1);
 					}
