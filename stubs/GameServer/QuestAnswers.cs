@@ -51,9 +51,17 @@ partial class GameServer
 		{
 			case "quest/helpers":
 			{
-				// Every other player with a hero lends the first hero of its current deck.
+				// Every other player with a hero lends the first hero of its current deck; a player alone on
+				// this server (a new one's tutorial battle) is lent the server's own guest with the starting heroes.
 				var helpers = new JArray();
-				foreach (var other in playersByToken.Values.Where(o => o != me))
+				var lenders = playersByToken.Values.Where(o => o != me && o.heroes.Count > 0).ToList();
+				if (lenders.Count == 0)
+				{
+					var guest = new Player { name = "ゲスト", playerCode = 100000000L };
+					StartPlayer(guest);
+					lenders.Add(guest);
+				}
+				foreach (var other in lenders)
 				{
 					var leader = DeckHeroes(other, other.currentDeckId).FirstOrDefault() ?? other.heroes.FirstOrDefault();
 					if (leader == null) continue;
