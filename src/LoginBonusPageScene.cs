@@ -64,6 +64,7 @@ public class LoginBonusPageScene : PageSceneRoot
 			this.ChangePageSceneWithBlackOut<MyPagePageScene>();
 			return;
 		}
-		windows.Dequeue()(OpenNextWindow);
+		// A window calls onCloseComplete before it is removed, so the next one opens a frame later, once it is gone.
+		windows.Dequeue()(() => sceneManager.WaitUntilLoadingProcessFinished(OpenNextWindow));
 	}
 }
