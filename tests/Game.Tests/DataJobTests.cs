@@ -54,7 +54,7 @@ namespace Game.Tests
 				UnityEngine.EngineLoop.RunFrame();
 				System.Threading.Thread.Sleep(2);
 			}
-			Assert.True(done());
+			Assert.True(done(), string.Join("\n", UnityEngine.EngineLoop.Exceptions));
 		}
 
 		[Fact]

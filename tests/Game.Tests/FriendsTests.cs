@@ -11,12 +11,6 @@ namespace Game.Tests
 	/// their screens, against the game's server stand-in.</summary>
 	public class FriendsTests
 	{
-		static void RunUntil(System.Func<bool> done)
-		{
-			for (int i = 0; i < 3000 && !done(); i++) { EngineLoop.RunFrame(); System.Threading.Thread.Sleep(2); }
-			Assert.True(done(), string.Join("\n", EngineLoop.Exceptions));
-		}
-
 		static readonly System.Reflection.FieldInfo dialogOpened = typeof(SystemMessageManager).GetField("isDialogOpened", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic);
 
 		/// <summary>Loads the first scene to the title and signs a new player up, as the register page does.</summary>
@@ -34,21 +28,21 @@ namespace Game.Tests
 			SectionDataManager.instance.signupSectionData.username = name;
 			bool signedUp = false;
 			LoginManager.instance.StartSignupSequence(() => signedUp = true, e => Assert.Fail(e.message));
-			RunUntil(() => signedUp);
+			DataJobTests.RunUntil(() => signedUp);
 			return scenes;
 		}
 
 		static T Open<T>(SceneManager scenes) where T : PageSceneRoot
 		{
 			scenes.JumpPageSceneWithBlackOut<T>();
-			RunUntil(() => scenes.currentPageScene is T && !scenes.isLoading);
+			DataJobTests.RunUntil(() => scenes.currentPageScene is T && !scenes.isLoading);
 			return (T)scenes.currentPageScene;
 		}
 
 		/// <summary>Waits for the message window and returns its title and body.</summary>
 		static MessageWindowScene.SceneParams Window(SceneManager scenes)
 		{
-			RunUntil(() => scenes.currentWindowScene is MessageWindowScene && !scenes.isLoading);
+			DataJobTests.RunUntil(() => scenes.currentWindowScene is MessageWindowScene && !scenes.isLoading);
 			return (MessageWindowScene.SceneParams)Get(scenes.currentWindowScene, "_sceneParamsBase");
 		}
 
@@ -57,7 +51,7 @@ namespace Game.Tests
 		{
 			var p = Window(scenes);
 			new[] { p.buttonParams1, p.buttonParams2, p.buttonParams3 }.First(b => b != null && b.labelText == text).onClicked();
-			RunUntil(() => !scenes.IsActive<MessageWindowScene>() && !scenes.isLoading);
+			DataJobTests.RunUntil(() => !scenes.IsActive<MessageWindowScene>() && !scenes.isLoading);
 		}
 
 		static object Get(object target, string field)
@@ -74,10 +68,10 @@ namespace Game.Tests
 		{
 			var dialog = (Dialog)Get(Beltelio.Singleton<SystemMessageManager>.Instance, "dialog");
 			var buttons = (UITable)Get(dialog, "buttonContainerTable");
-			RunUntil(() => buttons.GetComponentsInChildren<Button>(true).Length > 0);
+			DataJobTests.RunUntil(() => buttons.GetComponentsInChildren<Button>(true).Length > 0);
 			string body = ((UILabel)Get(dialog, "bodyLabel")).text;
 			buttons.GetComponentsInChildren<Button>(true).Last().OnClick();
-			RunUntil(() => !(bool)dialogOpened.GetValue(null));
+			DataJobTests.RunUntil(() => !(bool)dialogOpened.GetValue(null));
 			return body;
 		}
 
@@ -104,7 +98,7 @@ namespace Game.Tests
 
 			Type(search, "userCodeInput", receiver.playerCode.ToString());
 			search.OnClickSearchButton();
-			RunUntil(() => scenes.currentPageScene is FriendSearchResultPageScene && !scenes.isLoading);
+			DataJobTests.RunUntil(() => scenes.currentPageScene is FriendSearchResultPageScene && !scenes.isLoading);
 			Assert.Equal("Receiver", FriendSearchResultPageScene.targetPlayerHelperData.name);
 			((FriendSearchResultPageScene)scenes.currentPageScene).OnClickFriendRequestButton();
 			Assert.Equal("フレンド申請送信", Window(scenes).title);
@@ -115,28 +109,28 @@ namespace Game.Tests
 			ApplicationLogic.instance.sessionId = receiverSession;
 			FriendRecievedRequestsResponse requests = null;
 			Valtetec.Service.SocialServiceGenerated.New().FriendRecievedRequests(r => requests = r);
-			RunUntil(() => requests != null);
+			DataJobTests.RunUntil(() => requests != null);
 			Assert.Equal(sender.id, Assert.Single(requests.senders).id);
 			bool accepted = false;
 			Valtetec.Service.SocialServiceGenerated.New().FriendRequestAccept(sender.id, r => accepted = true);
-			RunUntil(() => accepted);
+			DataJobTests.RunUntil(() => accepted);
 
 			// The sender's list holds the receiver; removing it ends the friendship for both.
 			ApplicationLogic.instance.sessionId = senderSession;
 			FriendListResponse list = null;
 			Valtetec.Service.SocialServiceGenerated.New().FriendList(r => list = r);
-			RunUntil(() => list != null);
+			DataJobTests.RunUntil(() => list != null);
 			var friend = Assert.Single(list.friends);
 			Assert.Equal("Receiver", friend.name);
 			Assert.True(friend.isNew);
 			bool removed = false;
 			Valtetec.Service.SocialServiceGenerated.New().FriendRemove(friend.id, r => removed = true);
-			RunUntil(() => removed);
+			DataJobTests.RunUntil(() => removed);
 
 			ApplicationLogic.instance.sessionId = receiverSession;
 			list = null;
 			Valtetec.Service.SocialServiceGenerated.New().FriendList(r => list = r);
-			RunUntil(() => list != null);
+			DataJobTests.RunUntil(() => list != null);
 			Assert.Empty(list.friends);
 		}
 
@@ -147,7 +141,7 @@ namespace Game.Tests
 			int playerCode = PlayerDataManager.instance.playerData.playerCode;
 			string oldToken = ApplicationLogic.instance.gameToken;
 			Open<MakeTransferCodePageScene>(scenes).OnClickMakeTransferCodeButton();
-			RunUntil(() => scenes.currentPageScene is MakeTransferCodeResultPageScene && !scenes.isLoading);
+			DataJobTests.RunUntil(() => scenes.currentPageScene is MakeTransferCodeResultPageScene && !scenes.isLoading);
 			string code = MakeTransferCodeResultPageScene.response.transferCode;
 			Assert.Equal(playerCode, MakeTransferCodeResultPageScene.response.playerCode);
 			((MakeTransferCodeResultPageScene)scenes.currentPageScene).OnClickCopyButton();
@@ -165,13 +159,13 @@ namespace Game.Tests
 
 			Type(transfer, "transferCodeInput", code);
 			transfer.OnClickSendButton();
-			RunUntil(() => ApplicationLogic.instance.hasGameToken);
+			DataJobTests.RunUntil(() => ApplicationLogic.instance.hasGameToken);
 			Assert.NotEqual(oldToken, ApplicationLogic.instance.gameToken);
 
 			// The old device's token no longer signs in, and the code is spent.
 			ErrorData error = null;
 			new Niku.Service.SystemService().Login("", oldToken, Config.platformCode, Config.version, r => { }, e => error = e);
-			RunUntil(() => error != null);
+			DataJobTests.RunUntil(() => error != null);
 			Assert.Equal(1002, error.errorCode);
 			Assert.Empty(EngineLoop.Exceptions);
 		}
@@ -184,10 +178,10 @@ namespace Game.Tests
 			android.app.Activity.startedIntents.Clear();
 			// Twitter is not installed: the share intent finds no activity, so its store page opens.
 			FriendInvitationUtil.InviteByTwitter();
-			RunUntil(() => Application.openedURLs.Count == 1);
+			DataJobTests.RunUntil(() => Application.openedURLs.Count == 1);
 			Assert.Equal("market://details?id=com.twitter.android", Application.openedURLs[0]);
 			FriendInvitationUtil.InviteBySMS();
-			RunUntil(() => Application.openedURLs.Count == 2);
+			DataJobTests.RunUntil(() => Application.openedURLs.Count == 2);
 			Assert.StartsWith("sms:?body=", Application.openedURLs[1]);
 			Assert.Empty(android.app.Activity.startedIntents);
 			Assert.Empty(EngineLoop.Exceptions);
@@ -200,16 +194,16 @@ namespace Game.Tests
 			string token = ApplicationLogic.instance.gameToken, code = ApplicationLogic.instance.playerCode;
 			var panel = Object.FindObjectOfType<TitleDebugPanel>();
 			panel.OnClickUserChangeButton();
-			RunUntil(() => scenes.currentWindowScene is DebugPlayerListWindowScene && !scenes.isLoading);
+			DataJobTests.RunUntil(() => scenes.currentWindowScene is DebugPlayerListWindowScene && !scenes.isLoading);
 			((DebugPlayerListWindowScene)scenes.currentWindowScene).OnClickNewPlayerButton();
 			// The player's data is wiped, so tap to start signs a new player up; the server setting stays.
-			RunUntil(() => !ApplicationLogic.instance.hasGameToken);
+			DataJobTests.RunUntil(() => !ApplicationLogic.instance.hasGameToken);
 			Assert.Equal(GameServerProcess.Start(), Config.GameServerUrl);
 
 			// The saved player comes back by its code, as its list entry does.
 			Assert.Contains(code, DebugUserDataManager.instance.GetPlayerCodeList(Config.GameServerUrl));
 			Assert.True(DebugUserDataManager.instance.LoadUserData(code));
-			RunUntil(() => ApplicationLogic.instance.gameToken == token);
+			DataJobTests.RunUntil(() => ApplicationLogic.instance.gameToken == token);
 			Assert.Empty(EngineLoop.Exceptions);
 		}
 

@@ -10,16 +10,6 @@ namespace Game.Tests
 	/// <summary>The coliseum part's jobs and rules, from the PvP menu and its services against the game's server stand-in.</summary>
 	public class PvpTests
 	{
-		static void RunUntil(Func<bool> done, int frames = 3000)
-		{
-			for (int i = 0; i < frames && !done(); i++)
-			{
-				EngineLoop.RunFrame();
-				System.Threading.Thread.Sleep(2);
-			}
-			Assert.True(done(), string.Join("\n", EngineLoop.Exceptions.Select(e => e.Message)));
-		}
-
 		/// <summary>The first scene with master data and a signed-up player whose userinfo is loaded.</summary>
 		static SceneManager StartSignedUp()
 		{
@@ -31,11 +21,11 @@ namespace Game.Tests
 			bool done = false;
 			ErrorData error = null;
 			service.Version(version => service.Master(response => done = true, e => error = e), e => error = e);
-			RunUntil(() => done || error != null);
+			DataJobTests.RunUntil(() => done || error != null);
 			SectionDataManager.instance.signupSectionData.username = "Tester";
 			done = false;
 			LoginManager.instance.StartSignupSequence(() => SystemServiceGenerated.New().Userinfo(r => done = true, e => error = e), e => error = e);
-			RunUntil(() => done || error != null);
+			DataJobTests.RunUntil(() => done || error != null);
 			Assert.Null(error);
 			return scenes;
 		}
@@ -44,7 +34,7 @@ namespace Game.Tests
 		{
 			bool done = false;
 			ColiseumServiceGenerated.New().ColiseumGradeReward(r => done = true);
-			RunUntil(() => done);
+			DataJobTests.RunUntil(() => done);
 			return PlayerColiseumGradeData.GetPlayerColiseumGradeData();
 		}
 
@@ -54,12 +44,12 @@ namespace Game.Tests
 			var scenes = StartSignedUp();
 			GradeReward();
 			scenes.JumpPageSceneWithBlackOut<PVPMenuPageScene>();
-			RunUntil(() => scenes.currentPageScene is PVPMenuPageScene);
+			DataJobTests.RunUntil(() => scenes.currentPageScene is PVPMenuPageScene);
 			int frame = Time.frameCount;
-			RunUntil(() => Time.frameCount > frame + 300);
+			DataJobTests.RunUntil(() => Time.frameCount > frame + 300);
 			scenes.GetActiveScene<PVPMenuPageScene>().OnClickTagMatchButton();
 			// The error window opens (over the PvP tutorial's first window, which the menu opens for a new player).
-			RunUntil(() => UnityEngine.Object.FindObjectsOfType<UILabel>().Any(l => l.text.StartsWith("未設定の超人が含まれています")));
+			DataJobTests.RunUntil(() => UnityEngine.Object.FindObjectsOfType<UILabel>().Any(l => l.text.StartsWith("未設定の超人が含まれています")));
 		}
 
 		[Fact]
@@ -70,21 +60,21 @@ namespace Game.Tests
 			Assert.Equal(4001, GradeReward().lastColiseumTermId);
 			string hash = null;
 			ColiseumServiceGenerated.New().ColiseumStart("1", "", r => hash = r.coliseumHash);
-			RunUntil(() => hash != null);
+			DataJobTests.RunUntil(() => hash != null);
 			bool finished = false;
 			ColiseumServiceGenerated.New().ColiseumFinish("1", (int)PVPSectionData.PVPResultEnum.Win, 0, hash, 0, "", r => finished = true);
-			RunUntil(() => finished);
+			DataJobTests.RunUntil(() => finished);
 			Assert.Equal(20, PlayerColiseumGradeData.GetPlayerColiseumGradeData().point);
 
 			// A battle's hash is good for one finish.
 			Niku.Models.Data.ErrorData error = null;
 			ColiseumServiceGenerated.New().ColiseumFinish("1", (int)PVPSectionData.PVPResultEnum.Win, 0, hash, 0, "", r => { }, e => error = e);
-			RunUntil(() => error != null);
+			DataJobTests.RunUntil(() => error != null);
 
 			// The app stopped during enemy matching: the pending cancel is sent and costs a loss's points.
 			PVPMatchingCancelHelper.SetEnemyMatchingCancelFlag(true);
 			PVPMatchingCancelHelper.CheckAndCallMatchingCancelPenalty();
-			RunUntil(() => !new PVPMatchingCancelHelper.CancelPenaltyFlag("niku_enemy_matching_cancel_penalty_flag").IsTrue);
+			DataJobTests.RunUntil(() => !new PVPMatchingCancelHelper.CancelPenaltyFlag("niku_enemy_matching_cancel_penalty_flag").IsTrue);
 			var grade = GradeReward();
 			Assert.Equal(10, grade.point);
 			Assert.Equal(4001, grade.lastColiseumTermId);
@@ -97,9 +87,9 @@ namespace Game.Tests
 			string tag = Guid.NewGuid().ToString("N");
 			Niku.Models.Data.Response.ColiseumMatchingResponse first = null, second = null;
 			ColiseumServiceGenerated.New().ColiseumMatching("101,102", 0, 0, tag, r => first = r);
-			RunUntil(() => first != null);
+			DataJobTests.RunUntil(() => first != null);
 			ColiseumServiceGenerated.New().ColiseumMatching("103,104", 0, 0, tag, r => second = r);
-			RunUntil(() => second != null);
+			DataJobTests.RunUntil(() => second != null);
 			Assert.Equal(new[] { 1, 2 }, new[] { first.actorGroup, second.actorGroup });
 			Assert.Equal(first.roomId, second.roomId);
 			Assert.Equal(first.roomToken, second.roomToken);
@@ -112,7 +102,7 @@ namespace Game.Tests
 			ErrorData error = null;
 			SystemServiceGenerated.New().RequestChallenge(challenge => SystemServiceGenerated.New()
 				.Signup(challenge.challenge, Config.platformCode, Config.version, response => done = true, e => error = e), e => error = e);
-			RunUntil(() => done || error != null);
+			DataJobTests.RunUntil(() => done || error != null);
 			Assert.Null(error);
 		}
 
@@ -131,16 +121,16 @@ namespace Game.Tests
 			SignUp();
 			Niku.Models.Data.Response.ColiseumTagRoomCreateResponse made = null;
 			ColiseumServiceGenerated.New().ColiseumTagRoomCreate(password, r => made = r);
-			RunUntil(() => made != null);
+			DataJobTests.RunUntil(() => made != null);
 			PvpSession host = null;
 			PvpSessionService.New().CreatePasswordedTagMatchingRoom(new PvpPlayer(true, 1, 0, new System.Collections.Generic.List<PlayerHeroData>(), new PlayerHelperData { id = 1 }),
 				made.room.roomId, made.room.roomToken, (metadata, session) => host = session);
-			RunUntil(() => host != null);
+			DataJobTests.RunUntil(() => host != null);
 			Func<string, System.Collections.Generic.List<ColiseumTagRoomData>> list = tag =>
 			{
 				System.Collections.Generic.List<ColiseumTagRoomData> rooms = null;
 				ColiseumServiceGenerated.New().ColiseumTagRoomList(tag, r => rooms = r.rooms);
-				RunUntil(() => rooms != null);
+				DataJobTests.RunUntil(() => rooms != null);
 				return rooms;
 			};
 			Assert.Empty(list(password));
