@@ -129,6 +129,10 @@ namespace UnityEngine
 			if (type.IsAbstract && typeof(MonoBehaviour).IsAssignableFrom(type)) type = SceneManagement.SceneManager.Concrete(type, type) ?? type;
 			if (!placeholder || destroyed || type.IsAbstract || type.IsInterface || type.ContainsGenericParameters
 				|| type == typeof(Component) || type == typeof(Behaviour) || type == typeof(MonoBehaviour) || !typeof(Component).IsAssignableFrom(type)) return null;
+			// A game script that an object above holds (the list that a list item looks for upwards) is that one's.
+			var rootScript = transform.root.gameObject.components.OfType<MonoBehaviour>().FirstOrDefault();
+			for (var p = transform.parent; rootScript != null && type.Assembly == rootScript.GetType().Assembly && p != null; p = p.parent)
+				if (p.gameObject.FindComponent(type) != null) return null;
 			foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
 				foreach (var t in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
 					if (t != null && FindComponent(t) == null) AddPlaceholderComponent(t);

@@ -35,7 +35,8 @@ namespace Game.Tests
 		/// <summary>The taps of a new player with the tutorial skip, from the title to MyPage (as the README's first run).</summary>
 		internal static readonly string[] NewPlayerTaps = { "TitleDebugPanel.OnClickTutorialSkipButton", "バトル&ガチャ", "はい",
 			"TitlePageScene.OnClickTapToStart", "AgreementWindowScene.OnClickYes", "RegisterPageScene.OnClickNicknameLabel:nicknameLabels1",
-			"RegisterPageScene.OnClickOkButton", "O K" };
+			"RegisterPageScene.OnClickOkButton", "O K", "LoginBonusWindowScene.Close", "LoginBonusWindowScene.Close", "LoginBonusWindowScene.Close",
+			"NewsWindowScene.OnClickCloseButton" };
 
 		/// <summary>A new player (no game token) from BaseScene, with the title's tutorial skip, through sign-up to MyPage,
 		/// by the start's own taps; the game's server stand-in runs.</summary>
@@ -45,8 +46,8 @@ namespace Game.Tests
 			GameServerProcess.Start();
 			var scenes = StartToTitle();
 			foreach (var tap in NewPlayerTaps) Tap(tap);
-			// MyPage hands on to the first day's login bonus.
-			Assert.IsType<MyPageGroupScene>(scenes.currentGroupScene);
+			// MyPage hands on to the login bonus windows, which come back to MyPage and its news window.
+			Assert.IsType<MyPagePageScene>(scenes.currentPageScene);
 			return scenes;
 		}
 
@@ -100,7 +101,7 @@ namespace Game.Tests
 			DataJobTests.RunUntil(() => scenes.currentPageScene is RegisterPageScene && !scenes.isLoading);
 
 			// The player empties the name field down to a space and taps OK.
-			scenes.currentPageScene.GetComponentInChildren<UIInput>().value = " ";
+			Tap("input:nameInput= ");
 			Tap("RegisterPageScene.OnClickOkButton");
 
 			Assert.IsType<RegisterPageScene>(scenes.currentPageScene);

@@ -113,11 +113,14 @@ namespace UnityEngine.SceneManagement
 		}
 
 		/// <summary>A list or array of objects or components in a scene holds some: three blank children named after
-		/// the field with their index, filled as a single reference is.</summary>
+		/// the field with their index, filled as a single reference is; more where its owner reads more (the news
+		/// item's four description labels, after its summary label).</summary>
 		static List<object> Blanks(Component owner, bool fill, Type element, string name, int depth)
 		{
 			var items = new List<object>();
-			for (int i = 0; owner != null && fill && i < 3 && (element == typeof(GameObject) || typeof(Component).IsAssignableFrom(element) && !element.IsAbstract); i++)
+			int count;
+			if (owner == null || !listCounts.TryGetValue(owner.GetType().Name + "." + name, out count)) count = 3;
+			for (int i = 0; owner != null && fill && i < count && (element == typeof(GameObject) || typeof(Component).IsAssignableFrom(element) && !element.IsAbstract); i++)
 			{
 				var child = GameObject.Placeholder(name + i, owner.transform);
 				if (element == typeof(GameObject)) { items.Add(child); continue; }
@@ -127,6 +130,10 @@ namespace UnityEngine.SceneManagement
 			}
 			return items;
 		}
+
+		/// <summary>What a scene file holds where the code reads more than a blank slot gives: a list's length, a slot's kind.</summary>
+		static readonly Dictionary<string, int> listCounts = new Dictionary<string, int> { { "NewsListItem.contentsFullLable", 4 } };
+		static readonly Dictionary<string, string> heldKinds = new Dictionary<string, string> { { "NewsWindowScene.listContainer", "NewsListContainer" } };
 
 		/// <summary>As reading a scene file does: serialized strings are never null, lists and arrays hold three blank
 		/// objects where they hold objects (see Blanks), else none; a reference to an
@@ -173,8 +180,11 @@ namespace UnityEngine.SceneManagement
 						if (ft == typeof(GameObject)) { f.SetValue(target, child); continue; }
 						child.SetActive(false);
 						// A script slot that its owner reads as a kind of it (the shop page's ShopListContainer) holds that kind.
+						// and one that the scene file holds as a kind of it (the news window's list) holds that kind.
 						var own = owner.GetType().GetProperties(BindingFlags.Instance | BindingFlags.NonPublic).FirstOrDefault(p => p.PropertyType.IsSubclassOf(ft));
-						f.SetValue(target, component = child.AddComponent(own != null ? own.PropertyType : ft));
+						string kind;
+						var held = own != null ? own.PropertyType : heldKinds.TryGetValue(owner.GetType().Name + "." + f.Name, out kind) ? RootType(kind) : ft;
+						f.SetValue(target, component = child.AddComponent(held));
 						// An outside script's object (a sprite) holds what its own hidden fields name (its atlas).
 						SetSerializedDefaults(component, depth + 1, ft.Assembly != owner.GetType().Assembly);
 						child.SetActive(true);
