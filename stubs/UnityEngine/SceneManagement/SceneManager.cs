@@ -132,8 +132,15 @@ namespace UnityEngine.SceneManagement
 		}
 
 		/// <summary>What a scene file holds where the code reads more than a blank slot gives: a list's length, a slot's kind.</summary>
-		static readonly Dictionary<string, int> listCounts = new Dictionary<string, int> { { "NewsListItem.contentsFullLable", 4 } };
-		static readonly Dictionary<string, string> heldKinds = new Dictionary<string, string> { { "NewsWindowScene.listContainer", "NewsListContainer" } };
+		static readonly Dictionary<string, int> listCounts = new Dictionary<string, int>
+		{
+			{ "NewsListItem.contentsFullLable", 4 },
+		};
+
+		static readonly Dictionary<string, string> heldKinds = new Dictionary<string, string>
+		{
+			{ "NewsWindowScene.listContainer", "NewsListContainer" },
+		};
 
 		/// <summary>As reading a scene file does: serialized strings are never null, lists and arrays hold three blank
 		/// objects where they hold objects (see Blanks), else none; a reference to an
