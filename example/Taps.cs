@@ -30,8 +30,9 @@ public static class Taps
 		{
 			var button = Top<Button>(b => b.labelText == tap);
 			if (button != null) button.OnClick();
-			// Else a list item that the code filled, by the text it shows (a menu's entries).
-			var item = button != null ? null : Top<ListItemBase>(i => i.GetComponentsInChildren<UILabel>().Any(l => l.text == tap));
+			// Else a list item that the code filled, by the text it shows (a menu's entries), dragged into view first
+			// when its list has scrolled it out.
+			var item = button != null ? null : Top<ListItemBase>(i => i.GetComponentsInChildren<UILabel>().Any(l => l.text == tap)) ?? ScrollTo(tap);
 			if (item != null) item.OnClick();
 			return button != null || item != null;
 		}
@@ -71,6 +72,21 @@ public static class Taps
 		var script = screen.transform.Find(type.Name)?.GetComponent(type);
 		Frame();
 		return script;
+	}
+
+	/// <summary>An item out of view in an open list, by the text it shows: its list's scroll view is dragged
+	/// until the item is in view (as the list shows items near its middle).</summary>
+	static ListItemBase ScrollTo(string text)
+	{
+		foreach (var list in UnityEngine.Object.FindObjectsOfType<ListContainer>())
+		{
+			var item = list.GetComponentsInChildren<ListItemBase>(true).FirstOrDefault(i => i.GetComponentsInChildren<UILabel>(true).Any(l => l.text == text));
+			if (item == null) continue;
+			list.GetComponent<UIScrollView>().MoveRelative(new Vector3(0f, -list.transform.worldToLocalMatrix.MultiplyVector(item.transform.position).y, 0f));
+			Frame();
+			if (item.gameObject.activeInHierarchy) return item;
+		}
+		return null;
 	}
 
 	/// <summary>Presses the middle of the screen, pulls by dx,dy pixels over some frames and lets go.</summary>

@@ -140,6 +140,7 @@ namespace UnityEngine.SceneManagement
 		static readonly Dictionary<string, string> heldKinds = new Dictionary<string, string>
 		{
 			{ "NewsWindowScene.listContainer", "NewsListContainer" },
+			{ "HeroMenuPageScene.listItemPrefab", "IconMenuListItem" },
 		};
 
 		/// <summary>As reading a scene file does: serialized strings are never null, lists and arrays hold three blank
@@ -199,11 +200,13 @@ namespace UnityEngine.SceneManagement
 					else if (owner != null && depth < 3 && !optional && ft.IsAbstract && typeof(MonoBehaviour).IsAssignableFrom(ft) && Concrete(ft, owner.GetType()) != null)
 					{
 						// A slot typed by an abstract script holds one of its scripts: the one named most like its owner's;
-						// a list's item prefab is a blank prefab of the item named most like its screen's (the news window's).
+						// a list's item prefab is a blank prefab of the item named most like its screen's (the news window's),
+						// or of the one the screen's scene file holds (heldKinds, by the screen's name).
 						bool prefab = f.Name.EndsWith("Prefab");
 						var child = GameObject.Placeholder(f.Name, prefab ? null : owner.transform);
 						var named = prefab ? owner.transform.root.GetComponents<MonoBehaviour>().Select(c => c.GetType()).LastOrDefault() : null;
-						var component = child.AddComponent(Concrete(ft, named ?? owner.GetType()));
+						string kind;
+						var component = child.AddComponent(named != null && heldKinds.TryGetValue(named.Name + "." + f.Name, out kind) ? RootType(kind) : Concrete(ft, named ?? owner.GetType()));
 						f.SetValue(target, component);
 						SetSerializedDefaults(component, depth + 1);
 					}
