@@ -97,6 +97,7 @@ partial class GameServer
 				if (rows == null) master[table.Name] = rows = new JArray();
 				foreach (var row in (JArray)table.Value) rows.Add(row);
 			}
+		OpenColiseumSchedules(master);
 		return master.ToString(Formatting.None);
 	}
 

@@ -213,6 +213,15 @@ partial class GameServer
 			throw new ApiError(4004, "the coliseum is closed");
 	}
 
+	/// <summary>The setting GAME_SERVER_COLISEUM names the coliseum schedule open now: "tag" (when unset), "solo" or
+	/// "closed"; the others of the master rows are closed, since the client takes the first open one.</summary>
+	static void OpenColiseumSchedules(JObject master)
+	{
+		string open = Environment.GetEnvironmentVariable("GAME_SERVER_COLISEUM") ?? "tag";
+		foreach (var schedule in master["coliseum_schedule"] ?? new JArray())
+			if (open != ((int)schedule["is_solo_match"] != 0 ? "solo" : "tag")) schedule["end_at"] = schedule["start_at"];
+	}
+
 	IEnumerable<JObject> PvpRows(string table) { return Rows(table).OfType<JObject>(); }
 
 	int PvpValue(string name)

@@ -131,10 +131,15 @@ namespace UnityEngine.SceneManagement
 			return items;
 		}
 
-		/// <summary>What a scene file holds where the code reads more than a blank slot gives: a list's length, a slot's kind.</summary>
+		/// <summary>What a scene file holds where the code reads more than a blank slot gives: a list's length, a slot's kind, where a slot's object sits.</summary>
 		static readonly Dictionary<string, int> listCounts = new Dictionary<string, int>
 		{
 			{ "NewsListItem.contentsFullLable", 4 },
+		};
+
+		static readonly Dictionary<string, string> placedUnder = new Dictionary<string, string>
+		{
+			{ "TutorialWindowScene.storyCharacterPanel", "storyCharacterTransform" },
 		};
 
 		static readonly Dictionary<string, string> heldKinds = new Dictionary<string, string>
@@ -182,7 +187,9 @@ namespace UnityEngine.SceneManagement
 						if (component != null) { f.SetValue(target, component); continue; }
 						// A touch collider sits on the object that takes the touch, as NGUI's buttons have it.
 						if (typeof(Collider).IsAssignableFrom(ft)) { f.SetValue(target, owner.gameObject.AddComponent(ft)); continue; }
-						var child = GameObject.Placeholder(f.Name, owner.transform);
+						// A slot named ...Prefab holds a prefab, not an object of the scene; one that the scene file holds deeper sits there.
+						string under;
+						var child = GameObject.Placeholder(f.Name, f.Name.EndsWith("Prefab") ? null : placedUnder.TryGetValue(owner.GetType().Name + "." + f.Name, out under) ? owner.transform.Find(under) : owner.transform);
 						child.placeholderDepth = depth + 1;
 						if (ft == typeof(GameObject)) { f.SetValue(target, child); continue; }
 						child.SetActive(false);
