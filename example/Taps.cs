@@ -3,7 +3,7 @@
 // hands it the object named Name, flick:dx,dy pulls on the touch screen, wait:Screen runs frames until
 // that page or window opens (the other player's turn), input:Name=text types the text into the input
 // field named Name, and any other word clicks the code-made Button with that text, else the list item
-// that shows it.
+// that shows it or has that name.
 using System;
 using System.Globalization;
 using System.Linq;
@@ -30,9 +30,10 @@ public static class Taps
 		{
 			var button = Top<Button>(b => b.labelText == tap);
 			if (button != null) button.OnClick();
-			// Else a list item that the code filled, by the text it shows (a menu's entries), dragged into view first
+			// Else a list item that the code filled, by the text it shows (a menu's entries) or its name (a hero icon's
+			// listItemPrefab0001, the second of its grid), dragged into view first
 			// when its list has scrolled it out.
-			var item = button != null ? null : Top<ListItemBase>(i => i.GetComponentsInChildren<UILabel>().Any(l => l.text == tap)) ?? ScrollTo(tap);
+			var item = button != null ? null : Top<ListItemBase>(i => i.name == tap || i.GetComponentsInChildren<UILabel>().Any(l => l.text == tap)) ?? ScrollTo(tap);
 			if (item != null) item.OnClick();
 			return button != null || item != null;
 		}

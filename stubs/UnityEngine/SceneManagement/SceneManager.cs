@@ -126,6 +126,11 @@ namespace UnityEngine.SceneManagement
 				if (element == typeof(GameObject)) { items.Add(child); continue; }
 				var component = child.AddComponent(element);
 				if (element.Assembly == owner.GetType().Assembly) SetSerializedDefaults(component, depth + 1);
+				// Each item of a scene's list is one of its kinds (a tab of each type): a kind left at no value of its
+				// enum is the enum's value of the item's index.
+				foreach (var f in element.GetFields(BindingFlags.Instance | BindingFlags.Public))
+					if (f.FieldType.IsEnum && !Enum.IsDefined(f.FieldType, f.GetValue(component)) && i < Enum.GetValues(f.FieldType).Length)
+						f.SetValue(component, Enum.GetValues(f.FieldType).GetValue(i));
 				items.Add(component);
 			}
 			return items;
@@ -135,12 +140,15 @@ namespace UnityEngine.SceneManagement
 		static readonly Dictionary<string, int> listCounts = new Dictionary<string, int>
 		{
 			{ "NewsListItem.contentsFullLable", 4 },
+			{ "HeroToggleManager.toggleList", 4 },
 		};
 
 		static readonly Dictionary<string, string> heldKinds = new Dictionary<string, string>
 		{
 			{ "NewsWindowScene.listContainer", "NewsListContainer" },
 			{ "HeroMenuPageScene.listItemPrefab", "IconMenuListItem" },
+			{ "HeroGridContainer.listItemPrefab", "PlayerHeroGridIcon" },
+			{ "HeroMaterialGridContainer.listItemPrefab", "HeroMaterialListItem" },
 		};
 
 		/// <summary>As reading a scene file does: serialized strings are never null, lists and arrays hold three blank
@@ -201,17 +209,23 @@ namespace UnityEngine.SceneManagement
 					{
 						// A slot typed by an abstract script holds one of its scripts: the one named most like its owner's;
 						// a list's item prefab is a blank prefab of the item named most like its screen's (the news window's),
-						// or of the one the screen's scene file holds (heldKinds, by the screen's name).
+						// or of the one the scene file holds (heldKinds, by the list's name or its screen's).
 						bool prefab = f.Name.EndsWith("Prefab");
 						var child = GameObject.Placeholder(f.Name, prefab ? null : owner.transform);
 						var named = prefab ? owner.transform.root.GetComponents<MonoBehaviour>().Select(c => c.GetType()).LastOrDefault() : null;
 						string kind;
-						var component = child.AddComponent(named != null && heldKinds.TryGetValue(named.Name + "." + f.Name, out kind) ? RootType(kind) : Concrete(ft, named ?? owner.GetType()));
+						var component = child.AddComponent(heldKinds.TryGetValue(owner.GetType().Name + "." + f.Name, out kind)
+							|| named != null && heldKinds.TryGetValue(named.Name + "." + f.Name, out kind) ? RootType(kind) : Concrete(ft, named ?? owner.GetType()));
 						f.SetValue(target, component);
-						SetSerializedDefaults(component, depth + 1);
+						// A prefab is an asset of its own, filled from its top, unless one of its kind is being made above it.
+						bool fresh = prefab && prefabsMaking.Add(component.GetType());
+						SetSerializedDefaults(component, fresh ? 0 : depth + 1);
+						if (fresh) prefabsMaking.Remove(component.GetType());
 					}
 				}
 		}
+
+		static readonly HashSet<Type> prefabsMaking = new HashSet<Type>();
 
 		internal static Type Concrete(Type abstractType, Type owner)
 		{
