@@ -1,6 +1,7 @@
 // The start's taps: each is sent as the engine hands a touch to a button, and then the frames run
 // until the screen settles. Type.Method calls an active component's public handler, Type.Method:Name
-// hands it the object named Name, flick:dx,dy pulls on the touch screen, wait:Screen runs frames until
+// hands it the object named Name, flick:dx,dy pulls on the touch screen (flick:dx,dy:Name on the object named
+// Name, which NGUI's event system tells of the press and the drag), wait:Screen runs frames until
 // that page or window opens (the other player's turn), input:Name=text types the text into the input
 // field named Name, and any other word clicks the code-made Button with that text, else the list item
 // that shows it.
@@ -73,20 +74,27 @@ public static class Taps
 		return script;
 	}
 
-	/// <summary>Presses the middle of the screen, pulls by dx,dy pixels over some frames and lets go.</summary>
+	/// <summary>Presses the middle of the screen (or the object named after the colon), pulls by dx,dy pixels
+	/// over some frames and lets go.</summary>
 	static bool Flick(string delta)
 	{
-		var d = delta.Split(',').Select(s => float.Parse(s, CultureInfo.InvariantCulture)).ToArray();
+		string[] parts = delta.Split(new[] { ':' }, 2);
+		var d = parts[0].Split(',').Select(s => float.Parse(s, CultureInfo.InvariantCulture)).ToArray();
+		var touched = parts.Length == 2 ? Top<Transform>(t => t.name == parts[1])?.gameObject : null;
+		if (parts.Length == 2 && touched == null) return false;
 		var middle = new Vector3(Screen.width / 2f, Screen.height / 2f, 0f);
 		Input.SimulateMouseMove(middle);
 		Input.SimulateMouseButton(0, true);
+		UICamera.Notify(touched, "OnPress", true);
 		for (int i = 1; i <= 10; i++)
 		{
 			Frame();
 			Input.SimulateMouseMove(middle + new Vector3(d[0], d[1], 0f) * (i / 10f));
+			UICamera.Notify(touched, "OnDrag", new Vector2(d[0], d[1]) / 10f);
 		}
 		Frame();
 		Input.SimulateMouseButton(0, false);
+		UICamera.Notify(touched, "OnPress", false);
 		return true;
 	}
 

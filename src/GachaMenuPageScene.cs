@@ -8,15 +8,19 @@ using Niku.Service;
 /// ガチャメニュー
 /// The top page of the gacha group: it fetches the gacha list, shows one banner for each gacha group and
 /// the friend gacha's banner. A tapped group becomes the selected gacha of the gacha section data and
-/// opens SpecialGachaPageScene; the friend gacha banner opens FriendGachaPageScene.
+/// opens SpecialGachaPageScene; the friend gacha banner opens FriendGachaPageScene, and the point exchange's
+/// banner, while its term is open, KajibaExchangePageScene.
 /// </summary>
 public class GachaMenuPageScene : PageSceneRoot
 {
 	[SerializeField]
-	private List<GachaBanner> gachaBannerList = new List<GachaBanner>();
+	private List<GachaBanner> gachaBannerList;
 
 	[SerializeField]
 	private FriendGachaBanner friendGachaBanner;
+
+	[SerializeField]
+	private KajibaBanner kajibaBanner;
 
 	#region プロパティ
 	public override Type defaultGroupScene { get { return typeof(GachaGroupScene); } }
@@ -52,6 +56,14 @@ public class GachaMenuPageScene : PageSceneRoot
 		if (friendGachaBanner != null)
 		{
 			friendGachaBanner.onClickBanner = bannerData => OnClickFriendGachaBanner();
+		}
+		// The point exchange's banner shows while its term is open and opens KajibaExchangePageScene.
+		var term = gachaSectionData.gachaMultiListData.kajibaPointExchangeTerm;
+		if (kajibaBanner != null)
+		{
+			kajibaBanner.SetActive(term != null && term.IsOpen());
+			if (term != null && term.IsOpen()) { kajibaBanner.ShowBanner(term); }
+			kajibaBanner.onClickBanner = bannerData => ChangePageSceneWithSlideFade<KajibaExchangePageScene>();
 		}
 	}
 

@@ -275,6 +275,7 @@ partial class GameServer
 				return new JObject { ["gachas"] = new JObject
 				{
 					["normal"] = Gachas(1), ["payment"] = GachaGroups(2, 3, 5), ["bonus"] = GachaGroups(4), ["step"] = new JArray(),
+					["kajiba_point_exchange_term"] = new JObject { ["id"] = 2001, ["start_at"] = 1700000000, ["end_at"] = 4102444800 },
 				} };
 			case "gacha/list_ticket":
 				return new JObject { ["gachas"] = new JArray() };

@@ -1,11 +1,11 @@
 // Stand-in for NGUI's UIAtlas: a named list of sprites over one material. The build ships no art, so an
-// atlas holds only the sprites the code adds to it. An atlas may name the asset bundle it is loaded from.
+// atlas holds one blank sprite (named "", a sprite animation's one frame) and the sprites the code adds to it. An atlas may name the asset bundle it is loaded from.
 using System.Collections.Generic;
 using UnityEngine;
 
 public class UIAtlas : MonoBehaviour
 {
-	[SerializeField] List<UISpriteData> mSprites = new List<UISpriteData>();
+	[SerializeField] List<UISpriteData> mSprites = new List<UISpriteData> { new UISpriteData { name = "" } };
 	[SerializeField] Material material;
 	[SerializeField] float mPixelSize = 1f;
 	[SerializeField] UIAtlas mReplacement;

@@ -9,7 +9,9 @@ namespace UnityEngine
 	{
 		readonly List<AnimationState> states = new List<AnimationState>();
 
-		public AnimationClip clip { get; set; }
+		// Serialized, so that the animation of a scene's or prefab's object holds its (blank) clip.
+		[SerializeField] AnimationClip m_Animation;
+		public AnimationClip clip { get { return m_Animation; } set { m_Animation = value; } }
 		public bool playAutomatically { get; set; } = true;
 		public WrapMode wrapMode { get; set; }
 

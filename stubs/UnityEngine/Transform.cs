@@ -47,7 +47,12 @@ namespace UnityEngine
 
 		public Transform root { get { var t = this; while (t._parent != null) t = t._parent; return t; } }
 		public int childCount { get { return children.Count; } }
-		public Transform GetChild(int index) { return children[index]; }
+		/// <summary>The child at that index; a placeholder (an object the stand-in made) holds as many as asked for, as Find makes a missing path.</summary>
+		public Transform GetChild(int index)
+		{
+			while (index >= children.Count && gameObject.placeholder && !destroyed) GameObject.Placeholder(name + children.Count, this);
+			return children[index];
+		}
 		public int GetSiblingIndex() { return _parent == null ? 0 : _parent.children.IndexOf(this); }
 
 		public void SetSiblingIndex(int index)

@@ -140,6 +140,7 @@ namespace UnityEngine.SceneManagement
 		static readonly Dictionary<string, string> heldKinds = new Dictionary<string, string>
 		{
 			{ "NewsWindowScene.listContainer", "NewsListContainer" },
+			{ "ShopMenuPageScene.listItemPrefab", "IconMenuListItem" },
 		};
 
 		/// <summary>As reading a scene file does: serialized strings are never null, lists and arrays hold three blank
@@ -171,10 +172,17 @@ namespace UnityEngine.SceneManagement
 						foreach (var item in Blanks(owner, depth < 3 && !optional, ft.GetGenericArguments()[0], f.Name, depth)) list.Add(item);
 						f.SetValue(target, list);
 					}
+					else if (ft.IsNested && ft.IsClass && ft.IsSerializable && ft.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
+					{
+						// A script's own serializable settings class (the gacha animation's timings and curves) is made, as reading the file makes it.
+						var settings = Activator.CreateInstance(ft, true);
+						f.SetValue(target, settings);
+						SetSerializedDefaults(settings, depth + 1);
+					}
 					else if (ft == typeof(Texture) || ft == typeof(Texture2D)) f.SetValue(target, new Texture2D(4, 4) { name = f.Name });
 					else if (ft == typeof(Material)) f.SetValue(target, new Material(Shader.Find("Blank")) { name = f.Name });
 					else if (ft == typeof(AnimationClip) || ft == typeof(AudioClip) || ft == typeof(AnimationCurve)) f.SetValue(target, Activator.CreateInstance(ft, true));
-					else if (owner != null && depth < 4 && !optional && (ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract))
+					else if (owner != null && (depth < 4 || hiddenOnly) && !optional && (ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract))
 					{
 						// A slot of the object's own type (an atlas's replacement) stays empty.
 						if (ft.IsInstanceOfType(target)) continue;
@@ -199,11 +207,12 @@ namespace UnityEngine.SceneManagement
 					else if (owner != null && depth < 3 && !optional && ft.IsAbstract && typeof(MonoBehaviour).IsAssignableFrom(ft) && Concrete(ft, owner.GetType()) != null)
 					{
 						// A slot typed by an abstract script holds one of its scripts: the one named most like its owner's;
-						// a list's item prefab is a blank prefab of the item named most like its screen's (the news window's).
+						// a list's item prefab is a blank prefab of the item named most like its screen's (the news window's), or of the one the table names.
 						bool prefab = f.Name.EndsWith("Prefab");
 						var child = GameObject.Placeholder(f.Name, prefab ? null : owner.transform);
 						var named = prefab ? owner.transform.root.GetComponents<MonoBehaviour>().Select(c => c.GetType()).LastOrDefault() : null;
-						var component = child.AddComponent(Concrete(ft, named ?? owner.GetType()));
+						string kind;
+						var component = child.AddComponent(heldKinds.TryGetValue((named ?? owner.GetType()).Name + "." + f.Name, out kind) ? RootType(kind) : Concrete(ft, named ?? owner.GetType()));
 						f.SetValue(target, component);
 						SetSerializedDefaults(component, depth + 1);
 					}
