@@ -131,15 +131,21 @@ namespace UnityEngine.SceneManagement
 			return items;
 		}
 
-		/// <summary>What a scene file holds where the code reads more than a blank slot gives: a list's length, a slot's kind.</summary>
+		/// <summary>What a scene file holds where the code reads more than a blank slot gives: a list's length, a slot's kind, where a slot's object sits.</summary>
 		static readonly Dictionary<string, int> listCounts = new Dictionary<string, int>
 		{
 			{ "NewsListItem.contentsFullLable", 4 },
 		};
 
+		static readonly Dictionary<string, string> placedUnder = new Dictionary<string, string>
+		{
+			{ "TutorialWindowScene.storyCharacterPanel", "storyCharacterTransform" },
+		};
+
 		static readonly Dictionary<string, string> heldKinds = new Dictionary<string, string>
 		{
 			{ "NewsWindowScene.listContainer", "NewsListContainer" },
+			{ "HeroMenuPageScene.listItemPrefab", "IconMenuListItem" },
 			{ "ShopMenuPageScene.listItemPrefab", "IconMenuListItem" },
 		};
 
@@ -190,7 +196,9 @@ namespace UnityEngine.SceneManagement
 						if (component != null) { f.SetValue(target, component); continue; }
 						// A touch collider sits on the object that takes the touch, as NGUI's buttons have it.
 						if (typeof(Collider).IsAssignableFrom(ft)) { f.SetValue(target, owner.gameObject.AddComponent(ft)); continue; }
-						var child = GameObject.Placeholder(f.Name, owner.transform);
+						// A slot named ...Prefab holds a prefab, not an object of the scene; one that the scene file holds deeper sits there.
+						string under;
+						var child = GameObject.Placeholder(f.Name, f.Name.EndsWith("Prefab") ? null : placedUnder.TryGetValue(owner.GetType().Name + "." + f.Name, out under) ? owner.transform.Find(under) : owner.transform);
 						child.placeholderDepth = depth + 1;
 						if (ft == typeof(GameObject)) { f.SetValue(target, child); continue; }
 						child.SetActive(false);
@@ -207,12 +215,13 @@ namespace UnityEngine.SceneManagement
 					else if (owner != null && depth < 3 && !optional && ft.IsAbstract && typeof(MonoBehaviour).IsAssignableFrom(ft) && Concrete(ft, owner.GetType()) != null)
 					{
 						// A slot typed by an abstract script holds one of its scripts: the one named most like its owner's;
-						// a list's item prefab is a blank prefab of the item named most like its screen's (the news window's), or of the one the table names.
+						// a list's item prefab is a blank prefab of the item named most like its screen's (the news window's),
+						// or of the one the screen's scene file holds (heldKinds, by the screen's name).
 						bool prefab = f.Name.EndsWith("Prefab");
 						var child = GameObject.Placeholder(f.Name, prefab ? null : owner.transform);
 						var named = prefab ? owner.transform.root.GetComponents<MonoBehaviour>().Select(c => c.GetType()).LastOrDefault() : null;
 						string kind;
-						var component = child.AddComponent(heldKinds.TryGetValue((named ?? owner.GetType()).Name + "." + f.Name, out kind) ? RootType(kind) : Concrete(ft, named ?? owner.GetType()));
+						var component = child.AddComponent(named != null && heldKinds.TryGetValue(named.Name + "." + f.Name, out kind) ? RootType(kind) : Concrete(ft, named ?? owner.GetType()));
 						f.SetValue(target, component);
 						SetSerializedDefaults(component, depth + 1);
 					}
