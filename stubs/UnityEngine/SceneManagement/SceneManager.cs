@@ -154,6 +154,7 @@ namespace UnityEngine.SceneManagement
 			{ "HeroMenuPageScene.listItemPrefab", "IconMenuListItem" },
 			{ "HeroGridContainer.listItemPrefab", "PlayerHeroGridIcon" },
 			{ "HeroMaterialGridContainer.listItemPrefab", "HeroMaterialListItem" },
+			{ "ShopMenuPageScene.listItemPrefab", "IconMenuListItem" },
 		};
 
 		/// <summary>As reading a scene file does: serialized strings are never null, lists and arrays hold three blank
@@ -185,10 +186,17 @@ namespace UnityEngine.SceneManagement
 						foreach (var item in Blanks(owner, depth < 3 && !optional, ft.GetGenericArguments()[0], f.Name, depth)) list.Add(item);
 						f.SetValue(target, list);
 					}
+					else if (ft.IsNested && ft.IsClass && ft.IsSerializable && ft.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
+					{
+						// A script's own serializable settings class (the gacha animation's timings and curves) is made, as reading the file makes it.
+						var settings = Activator.CreateInstance(ft, true);
+						f.SetValue(target, settings);
+						SetSerializedDefaults(settings, depth + 1);
+					}
 					else if (ft == typeof(Texture) || ft == typeof(Texture2D)) f.SetValue(target, new Texture2D(4, 4) { name = f.Name });
 					else if (ft == typeof(Material)) f.SetValue(target, new Material(Shader.Find("Blank")) { name = f.Name });
 					else if (ft == typeof(AnimationClip) || ft == typeof(AudioClip) || ft == typeof(AnimationCurve)) f.SetValue(target, Activator.CreateInstance(ft, true));
-					else if (owner != null && depth < 4 && !optional && (ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract))
+					else if (owner != null && (depth < 4 || hiddenOnly) && !optional && (ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract))
 					{
 						// A slot of the object's own type (an atlas's replacement) stays empty.
 						if (ft.IsInstanceOfType(target)) continue;
