@@ -24,6 +24,8 @@ public static class FirstScene
 			typeof(BackendWWWAsynchronousSender), typeof(AssetBundleManager), typeof(AssetBundleLoader), typeof(AssetBundleListLoader),
 			typeof(UnityAtlasAssetBundleLoader), typeof(WebViewManager), typeof(SoundManagerUI), typeof(BaseDisplayAdjuster) })
 			Add(Create(type.Name, root.transform), type, 0);
+		// Each shield panel holds its sprite (the spotlight shield reads them).
+		foreach (var panel in root.GetComponentsInChildren<ShieldPanel>(true)) Create("sprite", panel.transform).AddComponent<UISprite>().transform.SetAsFirstSibling();
 		// The scene's components wake once the whole tree stands, as when a scene file is read.
 		root.SetActive(true);
 		// The system dialog (the server's refusals), read as the engine reads a scene: its parts stand shown,
@@ -39,7 +41,7 @@ public static class FirstScene
 	{
 		var component = go.GetComponent(type) ?? go.AddComponent(type);
 		if (depth == 0) Print("object " + Path(go.transform) + " [" + type.Name + "]");
-		for (var t = type; depth < 2 && t.Assembly == typeof(BaseScene).Assembly; t = t.BaseType)
+		for (var t = type; depth < 3 && t.Assembly == typeof(BaseScene).Assembly; t = t.BaseType)
 			foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 			{
 				var ft = f.FieldType;

@@ -179,8 +179,7 @@ partial class GameServer
 
 	void FillUserinfoPvp(Player me, JObject player)
 	{
-		PvpDeck(me, false, me.currentColiseumDeckId);
-		PvpDeck(me, true, me.currentSoloColiseumDeckId);
+		for (int id = 1; id <= 3; id++) { PvpDeck(me, false, id); PvpDeck(me, true, id); }
 		player["coliseum_decks"] = new JArray(me.coliseumDecks.Values);
 		player["solo_coliseum_decks"] = new JArray(me.soloColiseumDecks.Values);
 		player["coliseum_grade"] = ColiseumGradeJson(me);

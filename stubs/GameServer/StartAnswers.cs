@@ -17,7 +17,7 @@ partial class GameServer
 		get
 		{
 			var master = JObject.Parse(masterData);
-			return new[] { "bgm_13", "bgm_18_intro", "se_83", "ui_shougosmallicons", "ui_shougomediumicons" }
+			return new[] { "bgm_13", "bgm_18_intro", "se_83", "ui_shougosmallicons", "ui_shougomediumicons", "ui_comboicons" }
 				.Concat(master["hero"].SelectMany(h => new[] { "hero_icon_" + h["id"], "hero_full_" + h["id"], "sd_character_atlas_" + h["sd_character_id"] }))
 				.Concat(master["banner"].Concat(master["login_bonus_image"]).Select(b => ((string)b["icon"] ?? "").Split('.')[0]));
 		}

@@ -131,10 +131,17 @@ namespace UnityEngine.SceneManagement
 			return items;
 		}
 
-		/// <summary>What a scene file holds where the code reads more than a blank slot gives: a list's length, a slot's kind, where a slot's object sits.</summary>
+		/// <summary>What a scene file holds where the code reads more than a blank slot gives: a list's length, a value (a deck page's three pages), a slot's kind, where a slot's object sits.</summary>
 		static readonly Dictionary<string, int> listCounts = new Dictionary<string, int>
 		{
 			{ "NewsListItem.contentsFullLable", 4 },
+		};
+
+		static readonly Dictionary<string, object> sceneValues = new Dictionary<string, object>
+		{
+			{ "PageContainer.pageCount", 3 },
+			{ "PageContainer.generatePageOnAwake", true },
+			{ "PVPDeckHeroPanel.comboSprite", null },
 		};
 
 		static readonly Dictionary<string, string> placedUnder = new Dictionary<string, string>
@@ -159,6 +166,8 @@ namespace UnityEngine.SceneManagement
 				foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
 					if (f.IsInitOnly || f.IsNotSerialized || (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) || hiddenOnly && f.IsPublic) continue;
+					object value;
+					if (sceneValues.TryGetValue(t.Name + "." + f.Name, out value)) { f.SetValue(target, value); continue; }
 					if (f.GetValue(target) != null) continue;
 					bool optional = t.IsAbstract && f.IsPublic && f.GetCustomAttribute<SerializeField>() == null;
 					var ft = f.FieldType;
@@ -187,10 +196,12 @@ namespace UnityEngine.SceneManagement
 						if (component != null) { f.SetValue(target, component); continue; }
 						// A touch collider sits on the object that takes the touch, as NGUI's buttons have it.
 						if (typeof(Collider).IsAssignableFrom(ft)) { f.SetValue(target, owner.gameObject.AddComponent(ft)); continue; }
-						// A slot named ...Prefab holds a prefab, not an object of the scene; one that the scene file holds deeper sits there.
+						// A slot named ...Prefab holds a prefab, not an object of the scene, filled from its own root; one that the
+						// scene file holds deeper sits there.
 						string under;
-						var child = GameObject.Placeholder(f.Name, f.Name.EndsWith("Prefab") ? null : placedUnder.TryGetValue(owner.GetType().Name + "." + f.Name, out under) ? owner.transform.Find(under) : owner.transform);
-						child.placeholderDepth = depth + 1;
+						bool prefab = f.Name.EndsWith("Prefab");
+						var child = GameObject.Placeholder(f.Name, prefab ? null : placedUnder.TryGetValue(owner.GetType().Name + "." + f.Name, out under) ? owner.transform.Find(under) : owner.transform);
+						child.placeholderDepth = prefab ? 0 : depth + 1;
 						if (ft == typeof(GameObject)) { f.SetValue(target, child); continue; }
 						child.SetActive(false);
 						// A script slot that its owner reads as a kind of it (the shop page's ShopListContainer) holds that kind.
@@ -200,7 +211,7 @@ namespace UnityEngine.SceneManagement
 						var held = own != null ? own.PropertyType : heldKinds.TryGetValue(owner.GetType().Name + "." + f.Name, out kind) ? RootType(kind) : ft;
 						f.SetValue(target, component = child.AddComponent(held));
 						// An outside script's object (a sprite) holds what its own hidden fields name (its atlas).
-						SetSerializedDefaults(component, depth + 1, ft.Assembly != owner.GetType().Assembly);
+						SetSerializedDefaults(component, child.placeholderDepth, ft.Assembly != owner.GetType().Assembly);
 						child.SetActive(true);
 					}
 					else if (owner != null && depth < 3 && !optional && ft.IsAbstract && typeof(MonoBehaviour).IsAssignableFrom(ft) && Concrete(ft, owner.GetType()) != null)
