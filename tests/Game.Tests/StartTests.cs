@@ -36,7 +36,7 @@ namespace Game.Tests
 		internal static readonly string[] NewPlayerTaps = { "TitleDebugPanel.OnClickTutorialSkipButton", "バトル&ガチャ", "はい",
 			"TitlePageScene.OnClickTapToStart", "AgreementWindowScene.OnClickYes", "RegisterPageScene.OnClickNicknameLabel:nicknameLabels1",
 			"RegisterPageScene.OnClickOkButton", "O K", "LoginBonusWindowScene.Close", "LoginBonusWindowScene.Close", "LoginBonusWindowScene.Close",
-			"NewsWindowScene.OnClickCloseButton" };
+			"PanelChallengePageScene.BackPageScene", "NewsWindowScene.OnClickCloseButton" };
 
 		/// <summary>A new player (no game token) from BaseScene, with the title's tutorial skip, through sign-up to MyPage,
 		/// by the start's own taps; the game's server stand-in runs.</summary>
@@ -46,7 +46,7 @@ namespace Game.Tests
 			GameServerProcess.Start();
 			var scenes = StartToTitle();
 			foreach (var tap in NewPlayerTaps) Tap(tap);
-			// MyPage hands on to the login bonus windows, which come back to MyPage and its news window.
+			// MyPage hands on to the login bonus windows and the meat challenge, whose back comes to MyPage and its news window.
 			Assert.IsType<MyPagePageScene>(scenes.currentPageScene);
 			return scenes;
 		}

@@ -142,6 +142,19 @@ namespace UnityEngine.SceneManagement
 			{ "NewsWindowScene.listContainer", "NewsListContainer" },
 		};
 
+		/// <summary>Slots whose object the scene file holds below that many objects of its owner (the owner shows and hides its grandparent).</summary>
+		static readonly Dictionary<string, int> slotDepths = new Dictionary<string, int>
+		{
+			{ "RewardWindowScene.messageBoxLabel", 2 },
+			{ "RewardWindowScene.messageBoxLabelNoIcon", 2 },
+		};
+
+		/// <summary>Public slots of outside scripts that the scene files fill (a scroll view's bar, which windows read).</summary>
+		static readonly HashSet<string> filledSlots = new HashSet<string>
+		{
+			"UIScrollView.verticalScrollBar",
+		};
+
 		/// <summary>As reading a scene file does: serialized strings are never null, lists and arrays hold three blank
 		/// objects where they hold objects (see Blanks), else none; a reference to an
 		/// object or component gets a blank child object holding it (filled the same way, within the scene's own
@@ -153,7 +166,7 @@ namespace UnityEngine.SceneManagement
 			for (var t = target.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
 				foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (f.IsInitOnly || f.IsNotSerialized || (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) || hiddenOnly && f.IsPublic) continue;
+					if (f.IsInitOnly || f.IsNotSerialized || (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) || hiddenOnly && f.IsPublic && !filledSlots.Contains(t.Name + "." + f.Name)) continue;
 					if (f.GetValue(target) != null) continue;
 					bool optional = t.IsAbstract && f.IsPublic && f.GetCustomAttribute<SerializeField>() == null;
 					var ft = f.FieldType;
@@ -182,7 +195,11 @@ namespace UnityEngine.SceneManagement
 						if (component != null) { f.SetValue(target, component); continue; }
 						// A touch collider sits on the object that takes the touch, as NGUI's buttons have it.
 						if (typeof(Collider).IsAssignableFrom(ft)) { f.SetValue(target, owner.gameObject.AddComponent(ft)); continue; }
-						var child = GameObject.Placeholder(f.Name, owner.transform);
+						var parent = owner.transform;
+						int nest;
+						if (slotDepths.TryGetValue(owner.GetType().Name + "." + f.Name, out nest))
+							for (int i = 1; i <= nest; i++) parent = GameObject.Placeholder(f.Name + "Area" + i, parent).transform;
+						var child = GameObject.Placeholder(f.Name, parent);
 						child.placeholderDepth = depth + 1;
 						if (ft == typeof(GameObject)) { f.SetValue(target, child); continue; }
 						child.SetActive(false);
