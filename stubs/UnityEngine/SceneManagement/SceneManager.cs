@@ -153,6 +153,8 @@ namespace UnityEngine.SceneManagement
 		static readonly Dictionary<string, string> placedUnder = new Dictionary<string, string>
 		{
 			{ "TutorialWindowScene.storyCharacterPanel", "storyCharacterTransform" },
+			{ "RewardWindowScene.messageBoxLabel", "messageBoxArea/messageBoxLabelArea" },
+			{ "RewardWindowScene.messageBoxLabelNoIcon", "messageBoxNoIconArea/messageBoxLabelArea" },
 		};
 
 		static readonly Dictionary<string, string> heldKinds = new Dictionary<string, string>
@@ -162,6 +164,12 @@ namespace UnityEngine.SceneManagement
 			{ "HeroGridContainer.listItemPrefab", "PlayerHeroGridIcon" },
 			{ "HeroMaterialGridContainer.listItemPrefab", "HeroMaterialListItem" },
 			{ "ShopMenuPageScene.listItemPrefab", "IconMenuListItem" },
+		};
+
+		/// <summary>Public slots of outside scripts that the scene files fill (a scroll view's bar, which windows read).</summary>
+		static readonly HashSet<string> filledSlots = new HashSet<string>
+		{
+			"UIScrollView.verticalScrollBar",
 		};
 
 		/// <summary>As reading a scene file does: serialized strings are never null, lists and arrays hold three blank
@@ -175,7 +183,7 @@ namespace UnityEngine.SceneManagement
 			for (var t = target.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
 				foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (f.IsInitOnly || f.IsNotSerialized || (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) || hiddenOnly && f.IsPublic) continue;
+					if (f.IsInitOnly || f.IsNotSerialized || (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) || hiddenOnly && f.IsPublic && !filledSlots.Contains(t.Name + "." + f.Name)) continue;
 					object value;
 					if (sceneValues.TryGetValue(t.Name + "." + f.Name, out value)) { f.SetValue(target, value); continue; }
 					if (f.GetValue(target) != null) continue;
