@@ -135,6 +135,7 @@ namespace UnityEngine.SceneManagement
 		static readonly Dictionary<string, int> listCounts = new Dictionary<string, int>
 		{
 			{ "NewsListItem.contentsFullLable", 4 },
+			{ "HeroDetailNamePanel.rareStarSpriteList", 6 },
 		};
 
 		static readonly Dictionary<string, string> placedUnder = new Dictionary<string, string>
@@ -188,7 +189,7 @@ namespace UnityEngine.SceneManagement
 					else if (ft == typeof(Texture) || ft == typeof(Texture2D)) f.SetValue(target, new Texture2D(4, 4) { name = f.Name });
 					else if (ft == typeof(Material)) f.SetValue(target, new Material(Shader.Find("Blank")) { name = f.Name });
 					else if (ft == typeof(AnimationClip) || ft == typeof(AudioClip) || ft == typeof(AnimationCurve)) f.SetValue(target, Activator.CreateInstance(ft, true));
-					else if (owner != null && (depth < 4 || hiddenOnly) && !optional && (ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract))
+					else if (owner != null && (depth < 6 || hiddenOnly) && !optional && (ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract))
 					{
 						// A slot of the object's own type (an atlas's replacement) stays empty.
 						if (ft.IsInstanceOfType(target)) continue;
