@@ -390,10 +390,10 @@ partial class GameServer
 
 	// The exchanges' items, which the client has from the server's lists and not from master data.
 	static readonly JArray MedalExchangeItems = JArray.Parse(@"[
-		{""id"":2001,""priority"":1,""medal_exchange_id"":2001,""item_type"":3,""item_id"":2001,""item_amount"":3,""item_opt_json"":"""",""exchange_limit"":0,""medal_id"":2001,""medal_amount"":10,""is_new"":0},
+		{""id"":2001,""priority"":1,""medal_exchange_id"":2001,""item_type"":3,""item_id"":2001,""item_amount"":3,""item_opt_json"":"""",""exchange_limit"":3,""medal_id"":2001,""medal_amount"":10,""is_new"":0},
 		{""id"":2002,""priority"":2,""medal_exchange_id"":2001,""item_type"":2,""item_id"":2001,""item_amount"":1,""item_opt_json"":"""",""exchange_limit"":1,""medal_id"":2001,""medal_amount"":20,""is_new"":1}]");
 
 	static readonly JArray KajibaItems = JArray.Parse(@"[
-		{""id"":2001,""exchange_item_map_id"":2001,""exchange_limit"":0,""is_new"":0,""kajiba_point_exchange_item"":{""id"":2001,""item_type"":1,""kajiba_point"":5,""item_id"":0,""item_amount"":500,""item_opt_json"":""""}},
+		{""id"":2001,""exchange_item_map_id"":2001,""exchange_limit"":3,""is_new"":0,""kajiba_point_exchange_item"":{""id"":2001,""item_type"":1,""kajiba_point"":5,""item_id"":0,""item_amount"":500,""item_opt_json"":""""}},
 		{""id"":2002,""exchange_item_map_id"":2002,""exchange_limit"":1,""is_new"":1,""kajiba_point_exchange_item"":{""id"":2002,""item_type"":2,""kajiba_point"":20,""item_id"":2004,""item_amount"":1,""item_opt_json"":""""}}]");
 }
