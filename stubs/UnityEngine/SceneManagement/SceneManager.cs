@@ -131,7 +131,8 @@ namespace UnityEngine.SceneManagement
 			return items;
 		}
 
-		/// <summary>What a scene file holds where the code reads more than a blank slot gives: a list's length, a slot's kind.</summary>
+		/// <summary>What a scene file holds where the code reads more than a blank slot gives: a list's length, a slot's kind
+		/// (a page's scroll view that its code reads), a slot's place (in a frame of its own, or a prefab).</summary>
 		static readonly Dictionary<string, int> listCounts = new Dictionary<string, int>
 		{
 			{ "NewsListItem.contentsFullLable", 4 },
@@ -140,6 +141,23 @@ namespace UnityEngine.SceneManagement
 		static readonly Dictionary<string, string> heldKinds = new Dictionary<string, string>
 		{
 			{ "NewsWindowScene.listContainer", "NewsListContainer" },
+			{ "StorySelectPageScene.SceneScrollView", "UIScrollView" },
+			{ "HelperSelectPageScene.SceneScrollView", "UIScrollView" },
+		};
+
+		static readonly Dictionary<string, string> slotPlaces = new Dictionary<string, string>
+		{
+			{ "StorySelectPageScene.campaignLabel", "frame" },
+			{ "StoryCharactersPanel.characterPanelPrefab", "prefab" },
+			{ "HelperSelectPageScene.updateButtonSprite", "frame" },
+			{ "PageContainer.pageObjectPrefab", "prefab" },
+		};
+
+		/// <summary>A value the scene file sets, by scene, script and field: the deck page makes a page a deck on its awaking.</summary>
+		static readonly Dictionary<string, object> sceneValues = new Dictionary<string, object>
+		{
+			{ "BattleDeckSelectPageScene/PageContainer.generatePageOnAwake", true },
+			{ "BattleDeckSelectPageScene/PageContainer.pageCount", 1 },
 		};
 
 		/// <summary>As reading a scene file does: serialized strings are never null, lists and arrays hold three blank
@@ -154,8 +172,11 @@ namespace UnityEngine.SceneManagement
 				foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
 					if (f.IsInitOnly || f.IsNotSerialized || (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) || hiddenOnly && f.IsPublic) continue;
+					object value;
+					if (owner != null && sceneValues.TryGetValue(owner.transform.root.name + "/" + owner.GetType().Name + "." + f.Name, out value)) f.SetValue(target, value);
 					if (f.GetValue(target) != null) continue;
-					bool optional = t.IsAbstract && f.IsPublic && f.GetCustomAttribute<SerializeField>() == null;
+					bool listed = owner != null && heldKinds.ContainsKey(owner.GetType().Name + "." + f.Name);
+					bool optional = t.IsAbstract && f.IsPublic && f.GetCustomAttribute<SerializeField>() == null && !listed;
 					var ft = f.FieldType;
 					if (ft == typeof(string)) f.SetValue(target, "");
 					else if (ft.IsArray && ft.GetArrayRank() == 1)
@@ -182,8 +203,11 @@ namespace UnityEngine.SceneManagement
 						if (component != null) { f.SetValue(target, component); continue; }
 						// A touch collider sits on the object that takes the touch, as NGUI's buttons have it.
 						if (typeof(Collider).IsAssignableFrom(ft)) { f.SetValue(target, owner.gameObject.AddComponent(ft)); continue; }
-						var child = GameObject.Placeholder(f.Name, owner.transform);
-						child.placeholderDepth = depth + 1;
+						// A slot whose frame the code shows and hides (its parent) sits in a blank frame of its own; a prefab is no scene object.
+						string place;
+						slotPlaces.TryGetValue(owner.GetType().Name + "." + f.Name, out place);
+						var child = GameObject.Placeholder(f.Name, place == "prefab" ? null : place == "frame" ? GameObject.Placeholder(f.Name + "Frame", owner.transform).transform : owner.transform);
+						child.placeholderDepth = place == "prefab" ? 0 : depth + 1;
 						if (ft == typeof(GameObject)) { f.SetValue(target, child); continue; }
 						child.SetActive(false);
 						// A script slot that its owner reads as a kind of it (the shop page's ShopListContainer) holds that kind.
@@ -193,19 +217,19 @@ namespace UnityEngine.SceneManagement
 						var held = own != null ? own.PropertyType : heldKinds.TryGetValue(owner.GetType().Name + "." + f.Name, out kind) ? RootType(kind) : ft;
 						f.SetValue(target, component = child.AddComponent(held));
 						// An outside script's object (a sprite) holds what its own hidden fields name (its atlas).
-						SetSerializedDefaults(component, depth + 1, ft.Assembly != owner.GetType().Assembly);
+						SetSerializedDefaults(component, depth + 1, ft.Assembly != owner.GetType().Assembly && !listed);
 						child.SetActive(true);
 					}
 					else if (owner != null && depth < 3 && !optional && ft.IsAbstract && typeof(MonoBehaviour).IsAssignableFrom(ft) && Concrete(ft, owner.GetType()) != null)
 					{
 						// A slot typed by an abstract script holds one of its scripts: the one named most like its owner's;
-						// a list's item prefab is a blank prefab of the item named most like its screen's (the news window's).
+						// a list's item prefab is a blank prefab of the item named most like its screen's (the news window's); a prefab, a file of its own, is filled as deep as a scene.
 						bool prefab = f.Name.EndsWith("Prefab");
 						var child = GameObject.Placeholder(f.Name, prefab ? null : owner.transform);
 						var named = prefab ? owner.transform.root.GetComponents<MonoBehaviour>().Select(c => c.GetType()).LastOrDefault() : null;
 						var component = child.AddComponent(Concrete(ft, named ?? owner.GetType()));
 						f.SetValue(target, component);
-						SetSerializedDefaults(component, depth + 1);
+						SetSerializedDefaults(component, prefab ? 0 : depth + 1);
 					}
 				}
 		}
