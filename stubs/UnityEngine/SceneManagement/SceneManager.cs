@@ -136,7 +136,8 @@ namespace UnityEngine.SceneManagement
 			return items;
 		}
 
-		/// <summary>What a scene file holds where the code reads more than a blank slot gives: a list's length, a value (a deck page's three pages), a slot's kind, where a slot's object sits.</summary>
+		/// <summary>What a scene file holds where the code reads more than a blank slot gives: a list's length, a value (a deck
+		/// page's pages; by script, or by scene and script), a slot's kind (a page's scroll view that its code reads), where a slot's object sits.</summary>
 		static readonly Dictionary<string, int> listCounts = new Dictionary<string, int>
 		{
 			{ "NewsListItem.contentsFullLable", 4 },
@@ -149,6 +150,7 @@ namespace UnityEngine.SceneManagement
 			{ "PageContainer.pageCount", 3 },
 			{ "PageContainer.generatePageOnAwake", true },
 			{ "PVPDeckHeroPanel.comboSprite", null },
+			{ "BattleDeckSelectPageScene/PageContainer.pageCount", 1 },
 		};
 
 		static readonly Dictionary<string, string> placedUnder = new Dictionary<string, string>
@@ -156,6 +158,8 @@ namespace UnityEngine.SceneManagement
 			{ "TutorialWindowScene.storyCharacterPanel", "storyCharacterTransform" },
 			{ "RewardWindowScene.messageBoxLabel", "messageBoxArea/messageBoxLabelArea" },
 			{ "RewardWindowScene.messageBoxLabelNoIcon", "messageBoxNoIconArea/messageBoxLabelArea" },
+			{ "StorySelectPageScene.campaignLabel", "campaignLabelFrame" },
+			{ "HelperSelectPageScene.updateButtonSprite", "updateButtonSpriteFrame" },
 		};
 
 		static readonly Dictionary<string, string> heldKinds = new Dictionary<string, string>
@@ -165,6 +169,8 @@ namespace UnityEngine.SceneManagement
 			{ "HeroGridContainer.listItemPrefab", "PlayerHeroGridIcon" },
 			{ "HeroMaterialGridContainer.listItemPrefab", "HeroMaterialListItem" },
 			{ "ShopMenuPageScene.listItemPrefab", "IconMenuListItem" },
+			{ "StorySelectPageScene.SceneScrollView", "UIScrollView" },
+			{ "HelperSelectPageScene.SceneScrollView", "UIScrollView" },
 		};
 
 		/// <summary>Public slots of outside scripts that the scene files fill (a scroll view's bar, which windows read).</summary>
@@ -186,9 +192,10 @@ namespace UnityEngine.SceneManagement
 				{
 					if (f.IsInitOnly || f.IsNotSerialized || (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) || hiddenOnly && f.IsPublic && !filledSlots.Contains(t.Name + "." + f.Name)) continue;
 					object value;
-					if (sceneValues.TryGetValue(t.Name + "." + f.Name, out value)) { f.SetValue(target, value); continue; }
+					if (owner != null && sceneValues.TryGetValue(owner.transform.root.name + "/" + t.Name + "." + f.Name, out value) || sceneValues.TryGetValue(t.Name + "." + f.Name, out value)) { f.SetValue(target, value); continue; }
 					if (f.GetValue(target) != null) continue;
-					bool optional = t.IsAbstract && f.IsPublic && f.GetCustomAttribute<SerializeField>() == null;
+					bool listed = owner != null && heldKinds.ContainsKey(owner.GetType().Name + "." + f.Name);
+					bool optional = t.IsAbstract && f.IsPublic && f.GetCustomAttribute<SerializeField>() == null && !listed;
 					var ft = f.FieldType;
 					if (ft == typeof(string)) f.SetValue(target, "");
 					else if (ft.IsArray && ft.GetArrayRank() == 1)
@@ -237,7 +244,7 @@ namespace UnityEngine.SceneManagement
 						var held = own != null ? own.PropertyType : heldKinds.TryGetValue(owner.GetType().Name + "." + f.Name, out kind) ? RootType(kind) : ft;
 						f.SetValue(target, component = child.AddComponent(held));
 						// An outside script's object (a sprite) holds what its own hidden fields name (its atlas).
-						SetSerializedDefaults(component, child.placeholderDepth, ft.Assembly != owner.GetType().Assembly);
+						SetSerializedDefaults(component, child.placeholderDepth, ft.Assembly != owner.GetType().Assembly && !listed);
 						child.SetActive(true);
 					}
 					else if (owner != null && depth < 3 && !optional && ft.IsAbstract && typeof(MonoBehaviour).IsAssignableFrom(ft) && Concrete(ft, owner.GetType()) != null)
