@@ -1,6 +1,6 @@
 // The start's taps: each is sent as the engine hands a touch to a button, and then the frames run
-// until the screen settles. Type.Method calls an active component's public handler, Type.Method:Name
-// hands it the object named Name, flick:dx,dy pulls on the touch screen, wait:Screen runs frames until
+// until the screen settles. Type.Method calls an active component's handler, Type.Method:Name
+// hands it the object named Name (or, for a handler of no parameter, calls the one on that object), flick:dx,dy pulls on the touch screen, wait:Screen runs frames until
 // that page or window opens (the other player's turn), input:Name=text types the text into the input
 // field named Name, and any other word clicks the code-made Button with that text, else the list item
 // that shows it.
@@ -36,11 +36,15 @@ public static class Taps
 			return button != null || item != null;
 		}
 		string[] method = tap.Substring(dot + 1).Split(new[] { ':' }, 2);
-		var handler = type.GetMethods().FirstOrDefault(m => m.Name == method[0] && !m.IsStatic && m.GetParameters().Length == method.Length - 1);
-		var target = handler == null ? null : Top<Component>(c => type.IsInstanceOfType(c)) ?? SceneScript(type);
+		// A handler that the scene file wires to a button may be protected (a banner's).
+		var methods = type.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Where(m => m.Name == method[0]).ToList();
+		var handler = methods.FirstOrDefault(m => m.GetParameters().Length == method.Length - 1);
+		// Type.Method:Name with a handler of no parameter: the script on the object named Name (one banner of three).
+		bool onNamed = handler == null && method.Length == 2 && (handler = methods.FirstOrDefault(m => m.GetParameters().Length == 0)) != null;
+		var target = handler == null ? null : onNamed ? Top<Component>(c => type.IsInstanceOfType(c) && c.name == method[1]) : Top<Component>(c => type.IsInstanceOfType(c)) ?? SceneScript(type);
 		if (target == null) return false;
 		object[] args = new object[0];
-		if (method.Length == 2)
+		if (method.Length == 2 && !onNamed)
 		{
 			var named = target.GetComponentsInChildren<Transform>().Select(t => t.gameObject).FirstOrDefault(g => g.name == method[1]) ?? GameObject.Find(method[1]);
 			var parameter = handler.GetParameters()[0].ParameterType;

@@ -149,10 +149,12 @@ namespace UnityEngine.SceneManagement
 			{ "RewardWindowScene.messageBoxLabelNoIcon", 2 },
 		};
 
-		/// <summary>Public slots of outside scripts that the scene files fill (a scroll view's bar, which windows read).</summary>
+		/// <summary>Public slots of outside scripts and optional slots of abstract bases that the scene files fill
+		/// (a scroll view's bar, which windows read; the mission list's page scroll view).</summary>
 		static readonly HashSet<string> filledSlots = new HashSet<string>
 		{
 			"UIScrollView.verticalScrollBar",
+			"MissionListPageScene.SceneScrollView",
 		};
 
 		/// <summary>As reading a scene file does: serialized strings are never null, lists and arrays hold three blank
@@ -166,9 +168,9 @@ namespace UnityEngine.SceneManagement
 			for (var t = target.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
 				foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (f.IsInitOnly || f.IsNotSerialized || (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) || hiddenOnly && f.IsPublic && !filledSlots.Contains(t.Name + "." + f.Name)) continue;
+					if (f.IsInitOnly || f.IsNotSerialized || (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) || hiddenOnly && f.IsPublic && !filledSlots.Contains(target.GetType().Name + "." + f.Name)) continue;
 					if (f.GetValue(target) != null) continue;
-					bool optional = t.IsAbstract && f.IsPublic && f.GetCustomAttribute<SerializeField>() == null;
+					bool optional = t.IsAbstract && f.IsPublic && f.GetCustomAttribute<SerializeField>() == null && (owner == null || !filledSlots.Contains(owner.GetType().Name + "." + f.Name));
 					var ft = f.FieldType;
 					if (ft == typeof(string)) f.SetValue(target, "");
 					else if (ft.IsArray && ft.GetArrayRank() == 1)
@@ -222,7 +224,8 @@ namespace UnityEngine.SceneManagement
 						var named = prefab ? owner.transform.root.GetComponents<MonoBehaviour>().Select(c => c.GetType()).LastOrDefault() : null;
 						var component = child.AddComponent(Concrete(ft, named ?? owner.GetType()));
 						f.SetValue(target, component);
-						SetSerializedDefaults(component, depth + 1);
+						// A prefab is an asset of its own: its references are filled from its root.
+						SetSerializedDefaults(component, prefab ? 0 : depth + 1);
 					}
 				}
 		}
