@@ -171,6 +171,7 @@ namespace UnityEngine.SceneManagement
 			{ "ShopMenuPageScene.listItemPrefab", "IconMenuListItem" },
 			{ "StorySelectPageScene.SceneScrollView", "UIScrollView" },
 			{ "HelperSelectPageScene.SceneScrollView", "UIScrollView" },
+			{ "MissionListPageScene.SceneScrollView", "UIScrollView" },
 		};
 
 		/// <summary>Public slots of outside scripts that the scene files fill (a scroll view's bar, which windows read).</summary>
@@ -190,7 +191,7 @@ namespace UnityEngine.SceneManagement
 			for (var t = target.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
 				foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (f.IsInitOnly || f.IsNotSerialized || (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) || hiddenOnly && f.IsPublic && !filledSlots.Contains(t.Name + "." + f.Name)) continue;
+					if (f.IsInitOnly || f.IsNotSerialized || (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) || hiddenOnly && f.IsPublic && !filledSlots.Contains(target.GetType().Name + "." + f.Name)) continue;
 					object value;
 					if (owner != null && sceneValues.TryGetValue(owner.transform.root.name + "/" + t.Name + "." + f.Name, out value) || sceneValues.TryGetValue(t.Name + "." + f.Name, out value)) { f.SetValue(target, value); continue; }
 					if (f.GetValue(target) != null) continue;
