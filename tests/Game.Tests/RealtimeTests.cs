@@ -9,13 +9,11 @@ namespace Game.Tests
 {
 	public class RealtimeTests
 	{
-		static int relayCount;
-
-		/// <summary>Points the clients made next at a room server of their own: a new game's server with its relay at this port.</summary>
+		/// <summary>Points the clients made next at a room server of their own: a new game's server on a free port, its relay one above.</summary>
 		static void UseNewRelay()
 		{
 			GameServerProcess.Stop();
-			Environment.SetEnvironmentVariable("PHOTON_SERVER", "localhost:" + (47000 + ++relayCount));
+			Environment.SetEnvironmentVariable("PHOTON_SERVER", null);
 		}
 
 		/// <summary>The first scene's singletons, the game's server and a room server of the test's own, then a signed-up player.</summary>
