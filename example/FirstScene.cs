@@ -44,6 +44,8 @@ public static class FirstScene
 			{
 				var ft = f.FieldType;
 				if ((f.IsPublic ? f.IsNotSerialized : f.GetCustomAttribute<SerializeField>() == null) || f.GetValue(component) != null) continue;
+				// A serialized list (the sound manager's low-pass filters) is read as an empty one.
+				if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(System.Collections.Generic.List<>)) { f.SetValue(component, Activator.CreateInstance(ft)); continue; }
 				if (ft != typeof(GameObject) && (!typeof(Component).IsAssignableFrom(ft) || ft.IsAbstract)) continue;
 				var child = go.GetComponent(ft) != null ? go : Create(f.Name, go.transform);
 				f.SetValue(component, ft == typeof(GameObject) ? child : Add(child, ft, depth + 1));

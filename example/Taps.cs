@@ -119,10 +119,19 @@ public static class Taps
 			Frame();
 			string now = Describe();
 			bool busy = scenes.isLoading || scenes.isBackendLoading || WWW.pending > 0
-				|| ShieldManager.Instance.isEnableAnyShieldExcludeWindowBack || LoadingManager.Instance.isEnableAnyShiled;
+				|| ShieldManager.Instance.isEnableAnyShieldExcludeWindowBack || LoadingManager.Instance.isEnableAnyShiled || Battling();
 			quiet = busy || now != last ? 0 : quiet + 1;
 			last = now;
 		}
+	}
+
+	/// <summary>A battle runs on its own, from its setup (BATTLE_STS up to STGEXEC), until it waits for the player's pull
+	/// or a window opens over it.</summary>
+	static bool Battling()
+	{
+		var battle = SeqBattle.Instance;
+		return battle != null && battle.gameObject.activeInHierarchy && Window() == null && battle.G_PhaseSts != SeqBattle.PHASE_STS.INPUTWAIT
+			&& (int)typeof(SeqBattle).GetField("G_BattleSts", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(battle) <= 5;
 	}
 
 	/// <summary>The group, page and window, and a window's title and message.</summary>
@@ -134,6 +143,9 @@ public static class Taps
 			foreach (var label in Window().GetComponentsInChildren<UILabel>())
 				if ((label.name.StartsWith("title") || label.name.StartsWith("body") || label.name.StartsWith("message")) && !string.IsNullOrEmpty(label.text))
 					text += " | " + label.text.Replace("\n", " ");
+		var battle = SeqBattle.Instance;
+		if (battle != null && battle.gameObject.activeInHierarchy)
+			text += " | battle " + typeof(SeqBattle).GetField("G_BattleSts", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(battle) + " " + battle.G_PhaseSts;
 		// The system dialog, while it is open.
 		var system = UnityEngine.Object.FindObjectOfType<SystemMessageManager>();
 		if (system != null && (bool)typeof(SystemMessageManager).GetField("isDialogOpened", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null))

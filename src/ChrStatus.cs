@@ -289,6 +289,22 @@ public class ChrStatus : ISerializableState, IHasAbility
         {
         NIKU_ENUMS.CHR_STS_ICON_EFECT_TYPE.SLASHFIXEDAREAPURSUIT,
         new BatStatsInfo(false, new shielded_int(0), new shielded_int(0), new shielded_int(-1))
+        },
+        {
+        NIKU_ENUMS.CHR_STS_ICON_EFECT_TYPE.DARKNESS,
+        new BatStatsInfo(false, new shielded_int(0), new shielded_int(0), new shielded_int(-1))
+        },
+        {
+        NIKU_ENUMS.CHR_STS_ICON_EFECT_TYPE.SPD_DOWN,
+        new BatStatsInfo(false, new shielded_int(0), new shielded_int(0), new shielded_int(-1))
+        },
+        {
+        NIKU_ENUMS.CHR_STS_ICON_EFECT_TYPE.DEFENCE_DOWN,
+        new BatStatsInfo(false, new shielded_int(0), new shielded_int(0), new shielded_int(-1))
+        },
+        {
+        NIKU_ENUMS.CHR_STS_ICON_EFECT_TYPE.SPECIAL,
+        new BatStatsInfo(false, new shielded_int(0), new shielded_int(0), new shielded_int(-1))
         }
         };
 

@@ -1140,7 +1140,7 @@ public partial class SeqBattle : UIBase
     /// <summary>
     /// These status objects are created with SeqBattle, so they are not null when it is built.
     /// </summary>
-    protected RingStatus G_Ring = new RingStatus();	// ハート・コインステータス
+    protected RingStatus G_Ring;	// ハート・コインステータス
     protected ItemStatus G_Item = new ItemStatus();	// アイテムステータス
 
     protected SkillItemStatus G_SkillItem = new SkillItemStatus();

@@ -1,5 +1,5 @@
 // Stand-in for NGUI's UIAtlas: a named list of sprites over one material. The build ships no art, so an
-// atlas holds only the sprites the code adds to it. An atlas may name the asset bundle it is loaded from.
+// atlas is blank: each sprite asked of it by name is a blank sprite of that name, kept. An atlas may name the asset bundle it is loaded from.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -25,7 +25,10 @@ public class UIAtlas : MonoBehaviour
 	{
 		if (string.IsNullOrEmpty(name)) return null;
 		foreach (var s in spriteList) if (s.name == name) return s;
-		return null;
+		// The atlas is a blank one: a sprite of any name is a blank sprite, kept once asked for.
+		var blank = new UISpriteData { name = name };
+		spriteList.Add(blank);
+		return blank;
 	}
 
 	public BetterList<string> GetListOfSprites()

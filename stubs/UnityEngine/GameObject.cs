@@ -174,9 +174,10 @@ namespace UnityEngine
 
 		public Component GetComponentInChildren(Type type) { return GetComponentInChildren(type, false); }
 
+		/// <summary>On a placeholder whose tree lacks one, the component is on the object itself, as GetComponent has it.</summary>
 		public Component GetComponentInChildren(Type type, bool includeInactive)
 		{
-			return GetComponentsInChildren(type, includeInactive).FirstOrDefault();
+			return GetComponentsInChildren(type, includeInactive).FirstOrDefault() ?? AddPlaceholderComponent(type);
 		}
 
 		public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
@@ -250,19 +251,18 @@ namespace UnityEngine
 				g.SendMessage(methodName, parameter, SendMessageOptions.DontRequireReceiver);
 		}
 
-		/// <summary>The active object of that name, or of that path from a root.</summary>
+		/// <summary>The active object of that name, or of that path: from a root when it starts with '/', else from any
+		/// object, as the engine finds it (objects that the path names are found, not made).</summary>
 		public static GameObject Find(string name)
 		{
 			if (name.Contains("/"))
 			{
-				var path = name.TrimStart('/');
-				int cut = path.IndexOf('/');
-				string rootName = cut < 0 ? path : path.Substring(0, cut);
+				var parts = name.TrimStart('/').Split('/');
 				foreach (var g in EngineLoop.LiveObjects())
-					if (g.transform.parent == null && g.name == rootName && g.activeInHierarchy)
+					if ((g.transform.parent == null || !name.StartsWith("/")) && g.name == parts[0] && g.activeInHierarchy)
 					{
-						if (cut < 0) return g;
-						var t = g.transform.Find(path.Substring(cut + 1));
+						var t = g.transform;
+						for (int i = 1; t != null && i < parts.Length; i++) t = t.children.FirstOrDefault(c => c.name == parts[i]);
 						if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
 					}
 				return null;

@@ -68,8 +68,9 @@ namespace UnityEngine
 
 		public static void DontDestroyOnLoad(Object target)
 		{
+			// As the engine has it, only a root object (or a component on one) is kept; below a root the call does nothing.
 			var go = target as GameObject ?? (target as Component)?.gameObject;
-			if (go != null) go.transform.root.gameObject.dontDestroyOnLoad = true;
+			if (go != null && go.transform.parent == null) go.dontDestroyOnLoad = true;
 		}
 
 		public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }

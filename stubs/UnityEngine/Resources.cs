@@ -15,7 +15,8 @@ namespace UnityEngine
 		static readonly Dictionary<string, string> scripts = new Dictionary<string, string>
 		{
 			{ "SBM_RingObj", "RingExObj" }, { "SBM_RingPlayerObj", "RingPlayerExObj" }, { "SBM_RingKizuna", "RingKizunaObj" }, { "SBM_RingKizunaPVP", "RingKizunaObjPvP" },
-			{ "SBM_HitCount", "HitCnt" }, { "SBM_TurnDisp", "Turn" },
+			{ "SBM_HitCount", "HitCnt" }, { "SBM_TurnDisp", "Turn" }, { "SBM_RingTarget", "TargetAim*20" },
+			{ "SBM_DropItems", "DropItemManager" }, { "SBM_OverBody", "OverBodyEffect" }, { "SBM_KinkotsuMan", "PvPGimicKinkotsuMan" }, { "SBM_TurnNextCntDisp", "TurnNextCnt" },
 		};
 
 		/// <summary>With no type asked, a missing asset is a placeholder prefab only in the folders that hold the
@@ -43,11 +44,14 @@ namespace UnityEngine
 				string name = path.Substring(path.LastIndexOf('/') + 1);
 				prefabs[path] = prefab = GameObject.Placeholder(name, null);
 				// The prefab holds the script it is named after (past a prefix such as "SBM_"), or the one its name
-				// shortens, which its manager counts.
+				// shortens, which its manager counts; "Script*N" is N children holding it (the ring's twenty aim cursors).
 				string script;
 				if (!scripts.TryGetValue(name, out script)) script = name.Substring(name.IndexOf('_') + 1);
+				int copies = script.Contains("*") ? int.Parse(script.Substring(script.IndexOf('*') + 1)) : 0;
+				script = script.Split('*')[0];
 				var type = SceneManagement.SceneManager.RootType(script);
-				if (type != null && typeof(MonoBehaviour).IsAssignableFrom(type)) prefab.GetComponent(type);
+				if (type != null && typeof(MonoBehaviour).IsAssignableFrom(type) && copies == 0) prefab.GetComponent(type);
+				for (int i = 0; type != null && i < copies; i++) GameObject.Placeholder(script + i, prefab.transform).GetComponent(type);
 			}
 			return prefab;
 		}

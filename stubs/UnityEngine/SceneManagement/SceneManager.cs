@@ -50,22 +50,29 @@ namespace UnityEngine.SceneManagement
 				foreach (var held1 in held)
 				{
 					string path = held1.Split(':')[0], script = held1.Contains(":") ? held1.Split(':')[1] : path.Substring(path.LastIndexOf('/') + 1);
-					root.transform.Find(path).gameObject.GetComponent(RootType(script));
+					var held2 = root.transform.Find(path).gameObject;
+					if (RootType(script) != null) held2.GetComponent(RootType(script));
 				}
 			root.SetActive(true);
 		}
 
 		/// <summary>The objects a scene holds beside its root that the code finds by type (FindObjectOfType, an
 		/// Instance set in Awake) rather than through the root's fields: each path names its object, whose
-		/// component is of the path's last name or of the type after a colon. The battle pages hold the battle, its
-		/// stage data and the managers that find the battle's modules under it.</summary>
+		/// component is of the path's last name (none when no script has it: a folder) or of the type after a colon.
+		/// The battle pages hold the battle, its stage data and the managers that find the battle's modules under it,
+		/// the battle as the menu screen of the UI manager (System/UIManager/Menu), beside its overlay folder.</summary>
 		static readonly string[] BattleObjects =
 		{
-			"SeqBattle", "SeqBattle:HitEffectManager", "SeqBattle:RingItemManager", "SeqBattle:RingExObjManager", "SeqBattle:RingPlayerExObjManager",
-			"SeqBattle:RingKizunaObjManager", "SeqBattle:RingBombManager", "SeqBattle:RingMeat", "SeqBattle:RingArrowManager", "SeqBattle/StageDataManager",
-			"SeqBattle/RingCashManager", "InputManager", "ModelManager", "SeqBattle/HitStop", "SeqBattle/ParticleEffect", "SeqBattle/BulletManager",
-			"SeqBattle/RingCamera", "SeqBattle/StageObject", "SeqBattle/RingSysFade", "SeqBattle/GimicManager", "SeqBattle/MapGimic",
-			"SeqBattle/OverParticleEffect", "SeqBattle/StatusChangeEffect", "SeqBattle/MountainAreaEffect",
+			"System:MainSystem", "System/UIManager", "System/UIManager:AssetBundleManagerValnovan", "System/UIManager/Overlay", "System/UIManager/GAME",
+			"System/UIManager/Menu/SeqBattle", "System/UIManager/Menu/SeqBattle:HitEffectManager", "System/UIManager/Menu/SeqBattle:RingItemManager",
+			"System/UIManager/Menu/SeqBattle:RingExObjManager", "System/UIManager/Menu/SeqBattle:RingPlayerExObjManager",
+			"System/UIManager/Menu/SeqBattle:RingKizunaObjManager", "System/UIManager/Menu/SeqBattle:RingBombManager", "System/UIManager/Menu/SeqBattle:RingMeat",
+			"System/UIManager/Menu/SeqBattle:RingArrowManager", "System/UIManager/Menu/SeqBattle/StageDataManager", "System/UIManager/Menu/SeqBattle/RingCashManager",
+			"InputManager", "ModelManager", "System/UIManager/Menu/SeqBattle/HitStop", "System/UIManager/Menu/SeqBattle/ParticleEffect",
+			"System/UIManager/Menu/SeqBattle/BulletManager", "System/UIManager/Menu/SeqBattle/RingCamera", "System/UIManager/Menu/SeqBattle/StageObject",
+			"System/UIManager/Menu/SeqBattle/RingSysFade", "System/UIManager/Menu/SeqBattle/GimicManager", "System/UIManager/Menu/SeqBattle/MapGimic",
+			"System/UIManager/Menu/SeqBattle/OverParticleEffect", "System/UIManager/Menu/SeqBattle/StatusChangeEffect",
+			"System/UIManager/Menu/SeqBattle/MountainAreaEffect", "RenderQueueAdjusterManager",
 		};
 
 		static readonly Dictionary<string, string[]> sceneObjects = new Dictionary<string, string[]>
@@ -135,6 +142,18 @@ namespace UnityEngine.SceneManagement
 		static readonly Dictionary<string, int> listCounts = new Dictionary<string, int>
 		{
 			{ "NewsListItem.contentsFullLable", 4 },
+			{ "Turn.TurnObjects", 4 },
+			{ "ChrBall.G_SprList", 5 },
+			{ "ChrBall.G_StatusEffects", 9 },
+			{ "ChrBall.G_StatusIconEffects", 6 },
+			{ "ChrBall.G_EffectObjects", 60 },
+			{ "ChrBall.G_BottomRarityCircleObj", 6 },
+			{ "ParticleEffect.G_EffectObjects", 9 },
+			{ "HitEffectManager.G_AnimeData", 28 },
+			{ "BattleArrow.G_ArrowParts", 20 },
+			{ "RingRope.RopeGrowEffectObj", 4 },
+			{ "RingRope.RopeGrowEffectTrans", 4 },
+			{ "RingRope.RopeGrowEffectSprite", 4 },
 		};
 
 		static readonly Dictionary<string, string> heldKinds = new Dictionary<string, string>
