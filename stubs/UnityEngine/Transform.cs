@@ -27,6 +27,8 @@ namespace UnityEngine
 		public void SetParent(Transform p, bool worldPositionStays)
 		{
 			if (p == _parent && !ReferenceEquals(p, null)) return;
+			// A parent below the transform itself would make a loop: the engine refuses it.
+			if (p != null && p.IsChildOf(this)) return;
 			Vector3 pos = position; Quaternion rot = rotation; Vector3 scale = lossyScale;
 			var active = GameObject.AllInTree(gameObject).Where(g => g.activeInHierarchy).ToList();
 			_parent?.children.Remove(this);

@@ -141,6 +141,7 @@ namespace UnityEngine.SceneManagement
 		{
 			{ "NewsListItem.contentsFullLable", 4 },
 			{ "HeroToggleManager.toggleList", 4 },
+			{ "SaleHeroConfirmWindowScene.playerHeroIconList", 10 },
 		};
 
 		static readonly Dictionary<string, string> heldKinds = new Dictionary<string, string>
@@ -183,7 +184,7 @@ namespace UnityEngine.SceneManagement
 					else if (ft == typeof(Texture) || ft == typeof(Texture2D)) f.SetValue(target, new Texture2D(4, 4) { name = f.Name });
 					else if (ft == typeof(Material)) f.SetValue(target, new Material(Shader.Find("Blank")) { name = f.Name });
 					else if (ft == typeof(AnimationClip) || ft == typeof(AudioClip) || ft == typeof(AnimationCurve)) f.SetValue(target, Activator.CreateInstance(ft, true));
-					else if (owner != null && depth < 4 && !optional && (ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract))
+					else if (owner != null && depth < 5 && !optional && (ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract))
 					{
 						// A slot of the object's own type (an atlas's replacement) stays empty.
 						if (ft.IsInstanceOfType(target)) continue;
@@ -201,8 +202,9 @@ namespace UnityEngine.SceneManagement
 						string kind;
 						var held = own != null ? own.PropertyType : heldKinds.TryGetValue(owner.GetType().Name + "." + f.Name, out kind) ? RootType(kind) : ft;
 						f.SetValue(target, component = child.AddComponent(held));
-						// An outside script's object (a sprite) holds what its own hidden fields name (its atlas).
-						SetSerializedDefaults(component, depth + 1, ft.Assembly != owner.GetType().Assembly);
+						// An outside script's object (a sprite) holds what its own hidden fields name (its atlas); a scroll
+						// view its bars, as a list's own scroll view has them.
+						SetSerializedDefaults(component, depth + 1, ft.Assembly != owner.GetType().Assembly && ft.Name != "UIScrollView");
 						child.SetActive(true);
 					}
 					else if (owner != null && depth < 3 && !optional && ft.IsAbstract && typeof(MonoBehaviour).IsAssignableFrom(ft) && Concrete(ft, owner.GetType()) != null)

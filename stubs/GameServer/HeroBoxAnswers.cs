@@ -1,0 +1,22 @@
+// The game's server stand-in, hero box part: a new player's box holds, beside the starting deck, a few heroes
+// to power up and sell (a normal hero to awaken, two to spend, exp materials and a sale material), so that
+// the hero menu's jobs have heroes outside the deck. Made-up rows of master_data.hero.json.
+using Newtonsoft.Json.Linq;
+
+partial class GameServer
+{
+	partial class Player
+	{
+		public bool boxGiven;
+	}
+
+	static readonly int[] StartingBox = { 2001, 2003, 2003, 2007, 2007, 2008 };
+
+	void FillUserinfoHeroBox(Player me, JObject player)
+	{
+		if (me.boxGiven) return;
+		me.boxGiven = true;
+		foreach (int heroId in StartingBox) NewHero(me, heroId);
+		player["heros"] = new JArray(me.heroes);
+	}
+}
