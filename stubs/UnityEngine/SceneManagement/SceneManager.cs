@@ -136,12 +136,27 @@ namespace UnityEngine.SceneManagement
 			return items;
 		}
 
-		/// <summary>What a scene file holds where the code reads more than a blank slot gives: a list's length, a slot's kind.</summary>
+		/// <summary>What a scene file holds where the code reads more than a blank slot gives: a list's length, a value (a deck page's three pages), a slot's kind, where a slot's object sits.</summary>
 		static readonly Dictionary<string, int> listCounts = new Dictionary<string, int>
 		{
 			{ "NewsListItem.contentsFullLable", 4 },
 			{ "HeroToggleManager.toggleList", 4 },
 			{ "SaleHeroConfirmWindowScene.playerHeroIconList", 10 },
+			{ "HeroDetailNamePanel.rareStarSpriteList", 6 },
+		};
+
+		static readonly Dictionary<string, object> sceneValues = new Dictionary<string, object>
+		{
+			{ "PageContainer.pageCount", 3 },
+			{ "PageContainer.generatePageOnAwake", true },
+			{ "PVPDeckHeroPanel.comboSprite", null },
+		};
+
+		static readonly Dictionary<string, string> placedUnder = new Dictionary<string, string>
+		{
+			{ "TutorialWindowScene.storyCharacterPanel", "storyCharacterTransform" },
+			{ "RewardWindowScene.messageBoxLabel", "messageBoxArea/messageBoxLabelArea" },
+			{ "RewardWindowScene.messageBoxLabelNoIcon", "messageBoxNoIconArea/messageBoxLabelArea" },
 		};
 
 		static readonly Dictionary<string, string> heldKinds = new Dictionary<string, string>
@@ -150,6 +165,13 @@ namespace UnityEngine.SceneManagement
 			{ "HeroMenuPageScene.listItemPrefab", "IconMenuListItem" },
 			{ "HeroGridContainer.listItemPrefab", "PlayerHeroGridIcon" },
 			{ "HeroMaterialGridContainer.listItemPrefab", "HeroMaterialListItem" },
+			{ "ShopMenuPageScene.listItemPrefab", "IconMenuListItem" },
+		};
+
+		/// <summary>Public slots of outside scripts that the scene files fill (a scroll view's bar, which windows read).</summary>
+		static readonly HashSet<string> filledSlots = new HashSet<string>
+		{
+			"UIScrollView.verticalScrollBar",
 		};
 
 		/// <summary>As reading a scene file does: serialized strings are never null, lists and arrays hold three blank
@@ -163,7 +185,9 @@ namespace UnityEngine.SceneManagement
 			for (var t = target.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
 				foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (f.IsInitOnly || f.IsNotSerialized || (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) || hiddenOnly && f.IsPublic) continue;
+					if (f.IsInitOnly || f.IsNotSerialized || (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) || hiddenOnly && f.IsPublic && !filledSlots.Contains(t.Name + "." + f.Name)) continue;
+					object value;
+					if (sceneValues.TryGetValue(t.Name + "." + f.Name, out value)) { f.SetValue(target, value); continue; }
 					if (f.GetValue(target) != null) continue;
 					bool optional = t.IsAbstract && f.IsPublic && f.GetCustomAttribute<SerializeField>() == null;
 					var ft = f.FieldType;
@@ -181,10 +205,17 @@ namespace UnityEngine.SceneManagement
 						foreach (var item in Blanks(owner, depth < 3 && !optional, ft.GetGenericArguments()[0], f.Name, depth)) list.Add(item);
 						f.SetValue(target, list);
 					}
+					else if (ft.IsNested && ft.IsClass && ft.IsSerializable && ft.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
+					{
+						// A script's own serializable settings class (the gacha animation's timings and curves) is made, as reading the file makes it.
+						var settings = Activator.CreateInstance(ft, true);
+						f.SetValue(target, settings);
+						SetSerializedDefaults(settings, depth + 1);
+					}
 					else if (ft == typeof(Texture) || ft == typeof(Texture2D)) f.SetValue(target, new Texture2D(4, 4) { name = f.Name });
 					else if (ft == typeof(Material)) f.SetValue(target, new Material(Shader.Find("Blank")) { name = f.Name });
 					else if (ft == typeof(AnimationClip) || ft == typeof(AudioClip) || ft == typeof(AnimationCurve)) f.SetValue(target, Activator.CreateInstance(ft, true));
-					else if (owner != null && depth < 5 && !optional && (ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract))
+					else if (owner != null && (depth < 6 || hiddenOnly) && !optional && (ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract))
 					{
 						// A slot of the object's own type (an atlas's replacement) stays empty.
 						if (ft.IsInstanceOfType(target)) continue;
@@ -192,8 +223,12 @@ namespace UnityEngine.SceneManagement
 						if (component != null) { f.SetValue(target, component); continue; }
 						// A touch collider sits on the object that takes the touch, as NGUI's buttons have it.
 						if (typeof(Collider).IsAssignableFrom(ft)) { f.SetValue(target, owner.gameObject.AddComponent(ft)); continue; }
-						var child = GameObject.Placeholder(f.Name, owner.transform);
-						child.placeholderDepth = depth + 1;
+						// A slot named ...Prefab holds a prefab, not an object of the scene, filled from its own root; one that the
+						// scene file holds deeper sits there.
+						string under;
+						bool prefab = f.Name.EndsWith("Prefab");
+						var child = GameObject.Placeholder(f.Name, prefab ? null : placedUnder.TryGetValue(owner.GetType().Name + "." + f.Name, out under) ? owner.transform.Find(under) : owner.transform);
+						child.placeholderDepth = prefab ? 0 : depth + 1;
 						if (ft == typeof(GameObject)) { f.SetValue(target, child); continue; }
 						child.SetActive(false);
 						// A script slot that its owner reads as a kind of it (the shop page's ShopListContainer) holds that kind.
@@ -202,9 +237,8 @@ namespace UnityEngine.SceneManagement
 						string kind;
 						var held = own != null ? own.PropertyType : heldKinds.TryGetValue(owner.GetType().Name + "." + f.Name, out kind) ? RootType(kind) : ft;
 						f.SetValue(target, component = child.AddComponent(held));
-						// An outside script's object (a sprite) holds what its own hidden fields name (its atlas); a scroll
-						// view its bars, as a list's own scroll view has them.
-						SetSerializedDefaults(component, depth + 1, ft.Assembly != owner.GetType().Assembly && ft.Name != "UIScrollView");
+						// An outside script's object (a sprite) holds what its own hidden fields name (its atlas).
+						SetSerializedDefaults(component, child.placeholderDepth, ft.Assembly != owner.GetType().Assembly);
 						child.SetActive(true);
 					}
 					else if (owner != null && depth < 3 && !optional && ft.IsAbstract && typeof(MonoBehaviour).IsAssignableFrom(ft) && Concrete(ft, owner.GetType()) != null)
