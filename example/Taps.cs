@@ -32,9 +32,9 @@ public static class Taps
 			var button = Top<Button>(b => b.labelText == tap);
 			if (button != null) button.OnClick();
 			// Else a list item that the code filled, by the text it shows (a menu's entries) or its name (a hero icon's
-			// listItemPrefab0001, the second of its grid), dragged into view first
+			// listItemPrefab0001, the second of its grid, not a section holding a grid), dragged into view first
 			// when its list has scrolled it out.
-			var item = button != null ? null : Top<ListItemBase>(i => i.name == tap || i.GetComponentsInChildren<UILabel>().Any(l => l.text == tap)) ?? ScrollTo(tap);
+			var item = button != null ? null : Top<ListItemBase>(i => i.name == tap && i.GetComponentsInChildren<ListItemBase>().All(c => c.gameObject == i.gameObject) || i.GetComponentsInChildren<UILabel>().Any(l => l.text == tap)) ?? ScrollTo(tap);
 			if (item != null) item.OnClick();
 			return button != null || item != null;
 		}

@@ -316,6 +316,9 @@ namespace UnityEngine
 				foreach (var f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
 					if (f.IsInitOnly || f.IsLiteral) continue;
+					// A game script's copy has only its serialized fields copied; the others keep what its constructor
+					// gave (a list of its own), as the engine's copy of a prefab has them.
+					if (type.Assembly.GetName().Name == "Game" && (f.IsNotSerialized || !f.IsPublic && f.GetCustomAttribute<SerializeField>() == null)) continue;
 					var value = f.GetValue(from);
 					if (value is Component rc && !rc.destroyed && rc.transform.IsChildOf(fromRoot))
 						value = Remap(rc, fromRoot, toRoot);

@@ -142,6 +142,7 @@ namespace UnityEngine.SceneManagement
 			{ "NewsListItem.contentsFullLable", 4 },
 			{ "HeroToggleManager.toggleList", 4 },
 			{ "SaleHeroConfirmWindowScene.playerHeroIconList", 10 },
+			{ "TrainingSilhouetteAnimation.silhouettes", 5 },
 			{ "HeroDetailNamePanel.rareStarSpriteList", 6 },
 		};
 
