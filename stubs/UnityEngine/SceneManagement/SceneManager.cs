@@ -149,6 +149,8 @@ namespace UnityEngine.SceneManagement
 		{
 			{ "NewsListItem.contentsFullLable", 4 },
 			{ "HeroToggleManager.toggleList", 4 },
+			{ "SaleHeroConfirmWindowScene.playerHeroIconList", 10 },
+			{ "TrainingSilhouetteAnimation.silhouettes", 5 },
 			{ "HeroDetailNamePanel.rareStarSpriteList", 6 },
 			{ "Turn.TurnObjects", 4 },
 			{ "ChrBall.G_SprList", 5 },
