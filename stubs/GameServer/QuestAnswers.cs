@@ -71,7 +71,9 @@ partial class GameServer
 						["is_friend"] = 0, ["leader_player_hero"] = leader, ["last_play_date"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds(), ["is_new"] = 0,
 					});
 				}
-				return new JObject { ["last_play_date"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds(), ["helpers"] = helpers, ["rarity5_helpers"] = new JArray() };
+				// A quest with a rarity cap is offered the helpers whose leader is of rarity 5 or below.
+				var rarity5Helpers = new JArray(helpers.Where(h => ((int?)MasterRow("hero", (int)h["leader_player_hero"]["hero_id"])?["rarity"] ?? 0) <= 5));
+				return new JObject { ["last_play_date"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds(), ["helpers"] = helpers, ["rarity5_helpers"] = rarity5Helpers };
 			}
 			case "quest/init":
 			case "coop_quest/init":
