@@ -39,6 +39,22 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void AStoryQuestIsChosenFromTheBattleMenuThroughItsBookStageStoryAndHelperToTheDeckPage()
+		{
+			var scenes = StartTests.NewPlayerToMyPage();
+			foreach (var tap in new[] { "FooterMenuPanel.OnClickButton:battleButton", "BattleMenuPageScene.OnClickKinnikuManButton",
+				"BookShelfListItem.OnClickBookItem:bookItems0", "First bout", "StoryPageScene.OnClickSkipButton", "RoomModeSelectWindow.OnClickProperties:soloButton", "助っ人" })
+				StartTests.Tap(tap);
+
+			Assert.IsType<BattleDeckSelectPageScene>(scenes.currentPageScene);
+			var battle = SectionDataManager.instance.battleSectionData;
+			Assert.Equal(3001, battle.stageData.id);
+			Assert.False(battle.isMultiMode);
+			Assert.NotNull(battle.playerHelperData.leaderPlayerHero);
+			Assert.Empty(EngineLoop.Exceptions);
+		}
+
+		[Fact]
 		public void TheEventListShowsTheOpenEventsQuestsAndLeavesTheClosedOnesOut()
 		{
 			StartSignedUp();

@@ -153,11 +153,13 @@ namespace UnityEngine.SceneManagement
 			{ "PageContainer.pageObjectPrefab", "prefab" },
 		};
 
-		/// <summary>A value the scene file sets, by scene, script and field: the deck page makes a page a deck on its awaking.</summary>
+		/// <summary>A value the scene file sets, by scene, script and field: the deck pages make a page a deck on their awaking.</summary>
 		static readonly Dictionary<string, object> sceneValues = new Dictionary<string, object>
 		{
 			{ "BattleDeckSelectPageScene/PageContainer.generatePageOnAwake", true },
 			{ "BattleDeckSelectPageScene/PageContainer.pageCount", 1 },
+			{ "CoopDeckSelectPageScene/PageContainer.generatePageOnAwake", true },
+			{ "CoopDeckSelectPageScene/PageContainer.pageCount", 1 },
 		};
 
 		/// <summary>As reading a scene file does: serialized strings are never null, lists and arrays hold three blank
