@@ -179,8 +179,7 @@ partial class GameServer
 
 	void FillUserinfoPvp(Player me, JObject player)
 	{
-		PvpDeck(me, false, me.currentColiseumDeckId);
-		PvpDeck(me, true, me.currentSoloColiseumDeckId);
+		for (int id = 1; id <= 3; id++) { PvpDeck(me, false, id); PvpDeck(me, true, id); }
 		player["coliseum_decks"] = new JArray(me.coliseumDecks.Values);
 		player["solo_coliseum_decks"] = new JArray(me.soloColiseumDecks.Values);
 		player["coliseum_grade"] = ColiseumGradeJson(me);
@@ -211,6 +210,15 @@ partial class GameServer
 		long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
 		if (!PvpRows("coliseum_schedule").Any(s => (long)s["start_at"] <= now && now < (long)s["end_at"] && (s["is_solo_match"].Type == JTokenType.Boolean ? (bool)s["is_solo_match"] : (int)s["is_solo_match"] != 0) == solo))
 			throw new ApiError(4004, "the coliseum is closed");
+	}
+
+	/// <summary>The setting GAME_SERVER_COLISEUM names the coliseum schedule open now: "tag" (when unset), "solo" or
+	/// "closed"; the others of the master rows are closed, since the client takes the first open one.</summary>
+	static void OpenColiseumSchedules(JObject master)
+	{
+		string open = Environment.GetEnvironmentVariable("GAME_SERVER_COLISEUM") ?? "tag";
+		foreach (var schedule in master["coliseum_schedule"] ?? new JArray())
+			if (open != ((int)schedule["is_solo_match"] != 0 ? "solo" : "tag")) schedule["end_at"] = schedule["start_at"];
 	}
 
 	IEnumerable<JObject> PvpRows(string table) { return Rows(table).OfType<JObject>(); }

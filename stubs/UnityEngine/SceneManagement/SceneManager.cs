@@ -126,40 +126,59 @@ namespace UnityEngine.SceneManagement
 				if (element == typeof(GameObject)) { items.Add(child); continue; }
 				var component = child.AddComponent(element);
 				if (element.Assembly == owner.GetType().Assembly) SetSerializedDefaults(component, depth + 1);
+				// Each item of a scene's list is one of its kinds (a tab of each type): a kind left at no value of its
+				// enum is the enum's value of the item's index.
+				foreach (var f in element.GetFields(BindingFlags.Instance | BindingFlags.Public))
+					if (f.FieldType.IsEnum && !Enum.IsDefined(f.FieldType, f.GetValue(component)) && i < Enum.GetValues(f.FieldType).Length)
+						f.SetValue(component, Enum.GetValues(f.FieldType).GetValue(i));
 				items.Add(component);
 			}
 			return items;
 		}
 
-		/// <summary>What a scene file holds where the code reads more than a blank slot gives: a list's length, a slot's kind
-		/// (a page's scroll view that its code reads), a slot's place (in a frame of its own, or a prefab).</summary>
+		/// <summary>What a scene file holds where the code reads more than a blank slot gives: a list's length, a value (a deck
+		/// page's pages; by script, or by scene and script), a slot's kind (a page's scroll view that its code reads), where a slot's object sits.</summary>
 		static readonly Dictionary<string, int> listCounts = new Dictionary<string, int>
 		{
 			{ "NewsListItem.contentsFullLable", 4 },
+			{ "HeroToggleManager.toggleList", 4 },
+			{ "HeroDetailNamePanel.rareStarSpriteList", 6 },
+		};
+
+		static readonly Dictionary<string, object> sceneValues = new Dictionary<string, object>
+		{
+			{ "PageContainer.pageCount", 3 },
+			{ "PageContainer.generatePageOnAwake", true },
+			{ "PVPDeckHeroPanel.comboSprite", null },
+			{ "BattleDeckSelectPageScene/PageContainer.pageCount", 1 },
+			{ "CoopDeckSelectPageScene/PageContainer.pageCount", 1 },
+		};
+
+		static readonly Dictionary<string, string> placedUnder = new Dictionary<string, string>
+		{
+			{ "TutorialWindowScene.storyCharacterPanel", "storyCharacterTransform" },
+			{ "RewardWindowScene.messageBoxLabel", "messageBoxArea/messageBoxLabelArea" },
+			{ "RewardWindowScene.messageBoxLabelNoIcon", "messageBoxNoIconArea/messageBoxLabelArea" },
+			{ "StorySelectPageScene.campaignLabel", "campaignLabelFrame" },
+			{ "HelperSelectPageScene.updateButtonSprite", "updateButtonSpriteFrame" },
 		};
 
 		static readonly Dictionary<string, string> heldKinds = new Dictionary<string, string>
 		{
 			{ "NewsWindowScene.listContainer", "NewsListContainer" },
+			{ "HeroMenuPageScene.listItemPrefab", "IconMenuListItem" },
+			{ "HeroGridContainer.listItemPrefab", "PlayerHeroGridIcon" },
+			{ "HeroMaterialGridContainer.listItemPrefab", "HeroMaterialListItem" },
+			{ "ShopMenuPageScene.listItemPrefab", "IconMenuListItem" },
 			{ "StorySelectPageScene.SceneScrollView", "UIScrollView" },
 			{ "HelperSelectPageScene.SceneScrollView", "UIScrollView" },
+			{ "MissionListPageScene.SceneScrollView", "UIScrollView" },
 		};
 
-		static readonly Dictionary<string, string> slotPlaces = new Dictionary<string, string>
+		/// <summary>Public slots of outside scripts that the scene files fill (a scroll view's bar, which windows read).</summary>
+		static readonly HashSet<string> filledSlots = new HashSet<string>
 		{
-			{ "StorySelectPageScene.campaignLabel", "frame" },
-			{ "StoryCharactersPanel.characterPanelPrefab", "prefab" },
-			{ "HelperSelectPageScene.updateButtonSprite", "frame" },
-			{ "PageContainer.pageObjectPrefab", "prefab" },
-		};
-
-		/// <summary>A value the scene file sets, by scene, script and field: the deck pages make a page a deck on their awaking.</summary>
-		static readonly Dictionary<string, object> sceneValues = new Dictionary<string, object>
-		{
-			{ "BattleDeckSelectPageScene/PageContainer.generatePageOnAwake", true },
-			{ "BattleDeckSelectPageScene/PageContainer.pageCount", 1 },
-			{ "CoopDeckSelectPageScene/PageContainer.generatePageOnAwake", true },
-			{ "CoopDeckSelectPageScene/PageContainer.pageCount", 1 },
+			"UIScrollView.verticalScrollBar",
 		};
 
 		/// <summary>As reading a scene file does: serialized strings are never null, lists and arrays hold three blank
@@ -173,9 +192,9 @@ namespace UnityEngine.SceneManagement
 			for (var t = target.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
 				foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (f.IsInitOnly || f.IsNotSerialized || (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) || hiddenOnly && f.IsPublic) continue;
+					if (f.IsInitOnly || f.IsNotSerialized || (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) || hiddenOnly && f.IsPublic && !filledSlots.Contains(target.GetType().Name + "." + f.Name)) continue;
 					object value;
-					if (owner != null && sceneValues.TryGetValue(owner.transform.root.name + "/" + owner.GetType().Name + "." + f.Name, out value)) f.SetValue(target, value);
+					if (owner != null && sceneValues.TryGetValue(owner.transform.root.name + "/" + t.Name + "." + f.Name, out value) || sceneValues.TryGetValue(t.Name + "." + f.Name, out value)) { f.SetValue(target, value); continue; }
 					if (f.GetValue(target) != null) continue;
 					bool listed = owner != null && heldKinds.ContainsKey(owner.GetType().Name + "." + f.Name);
 					bool optional = t.IsAbstract && f.IsPublic && f.GetCustomAttribute<SerializeField>() == null && !listed;
@@ -194,10 +213,17 @@ namespace UnityEngine.SceneManagement
 						foreach (var item in Blanks(owner, depth < 3 && !optional, ft.GetGenericArguments()[0], f.Name, depth)) list.Add(item);
 						f.SetValue(target, list);
 					}
+					else if (ft.IsNested && ft.IsClass && ft.IsSerializable && ft.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
+					{
+						// A script's own serializable settings class (the gacha animation's timings and curves) is made, as reading the file makes it.
+						var settings = Activator.CreateInstance(ft, true);
+						f.SetValue(target, settings);
+						SetSerializedDefaults(settings, depth + 1);
+					}
 					else if (ft == typeof(Texture) || ft == typeof(Texture2D)) f.SetValue(target, new Texture2D(4, 4) { name = f.Name });
 					else if (ft == typeof(Material)) f.SetValue(target, new Material(Shader.Find("Blank")) { name = f.Name });
 					else if (ft == typeof(AnimationClip) || ft == typeof(AudioClip) || ft == typeof(AnimationCurve)) f.SetValue(target, Activator.CreateInstance(ft, true));
-					else if (owner != null && depth < 4 && !optional && (ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract))
+					else if (owner != null && (depth < 6 || hiddenOnly) && !optional && (ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract))
 					{
 						// A slot of the object's own type (an atlas's replacement) stays empty.
 						if (ft.IsInstanceOfType(target)) continue;
@@ -205,11 +231,12 @@ namespace UnityEngine.SceneManagement
 						if (component != null) { f.SetValue(target, component); continue; }
 						// A touch collider sits on the object that takes the touch, as NGUI's buttons have it.
 						if (typeof(Collider).IsAssignableFrom(ft)) { f.SetValue(target, owner.gameObject.AddComponent(ft)); continue; }
-						// A slot whose frame the code shows and hides (its parent) sits in a blank frame of its own; a prefab is no scene object.
-						string place;
-						slotPlaces.TryGetValue(owner.GetType().Name + "." + f.Name, out place);
-						var child = GameObject.Placeholder(f.Name, place == "prefab" ? null : place == "frame" ? GameObject.Placeholder(f.Name + "Frame", owner.transform).transform : owner.transform);
-						child.placeholderDepth = place == "prefab" ? 0 : depth + 1;
+						// A slot named ...Prefab holds a prefab, not an object of the scene, filled from its own root; one that the
+						// scene file holds deeper sits there.
+						string under;
+						bool prefab = f.Name.EndsWith("Prefab");
+						var child = GameObject.Placeholder(f.Name, prefab ? null : placedUnder.TryGetValue(owner.GetType().Name + "." + f.Name, out under) ? owner.transform.Find(under) : owner.transform);
+						child.placeholderDepth = prefab ? 0 : depth + 1;
 						if (ft == typeof(GameObject)) { f.SetValue(target, child); continue; }
 						child.SetActive(false);
 						// A script slot that its owner reads as a kind of it (the shop page's ShopListContainer) holds that kind.
@@ -219,22 +246,30 @@ namespace UnityEngine.SceneManagement
 						var held = own != null ? own.PropertyType : heldKinds.TryGetValue(owner.GetType().Name + "." + f.Name, out kind) ? RootType(kind) : ft;
 						f.SetValue(target, component = child.AddComponent(held));
 						// An outside script's object (a sprite) holds what its own hidden fields name (its atlas).
-						SetSerializedDefaults(component, depth + 1, ft.Assembly != owner.GetType().Assembly && !listed);
+						SetSerializedDefaults(component, child.placeholderDepth, ft.Assembly != owner.GetType().Assembly && !listed);
 						child.SetActive(true);
 					}
 					else if (owner != null && depth < 3 && !optional && ft.IsAbstract && typeof(MonoBehaviour).IsAssignableFrom(ft) && Concrete(ft, owner.GetType()) != null)
 					{
 						// A slot typed by an abstract script holds one of its scripts: the one named most like its owner's;
-						// a list's item prefab is a blank prefab of the item named most like its screen's (the news window's); a prefab, a file of its own, is filled as deep as a scene.
+						// a list's item prefab is a blank prefab of the item named most like its screen's (the news window's),
+						// or of the one the scene file holds (heldKinds, by the list's name or its screen's).
 						bool prefab = f.Name.EndsWith("Prefab");
 						var child = GameObject.Placeholder(f.Name, prefab ? null : owner.transform);
 						var named = prefab ? owner.transform.root.GetComponents<MonoBehaviour>().Select(c => c.GetType()).LastOrDefault() : null;
-						var component = child.AddComponent(Concrete(ft, named ?? owner.GetType()));
+						string kind;
+						var component = child.AddComponent(heldKinds.TryGetValue(owner.GetType().Name + "." + f.Name, out kind)
+							|| named != null && heldKinds.TryGetValue(named.Name + "." + f.Name, out kind) ? RootType(kind) : Concrete(ft, named ?? owner.GetType()));
 						f.SetValue(target, component);
-						SetSerializedDefaults(component, prefab ? 0 : depth + 1);
+						// A prefab is an asset of its own, filled from its top, unless one of its kind is being made above it.
+						bool fresh = prefab && prefabsMaking.Add(component.GetType());
+						SetSerializedDefaults(component, fresh ? 0 : depth + 1);
+						if (fresh) prefabsMaking.Remove(component.GetType());
 					}
 				}
 		}
+
+		static readonly HashSet<Type> prefabsMaking = new HashSet<Type>();
 
 		internal static Type Concrete(Type abstractType, Type owner)
 		{
