@@ -143,6 +143,7 @@ namespace UnityEngine.SceneManagement
 			{ "NewsListItem.contentsFullLable", 4 },
 			{ "HeroToggleManager.toggleList", 4 },
 			{ "HeroDetailNamePanel.rareStarSpriteList", 6 },
+			{ "CoopPlayerSortController.listItems", 4 },
 		};
 
 		static readonly Dictionary<string, object> sceneValues = new Dictionary<string, object>
@@ -195,7 +196,8 @@ namespace UnityEngine.SceneManagement
 					if (f.IsInitOnly || f.IsNotSerialized || (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) || hiddenOnly && f.IsPublic && !filledSlots.Contains(target.GetType().Name + "." + f.Name)) continue;
 					object value;
 					if (owner != null && sceneValues.TryGetValue(owner.transform.root.name + "/" + t.Name + "." + f.Name, out value) || sceneValues.TryGetValue(t.Name + "." + f.Name, out value)) { f.SetValue(target, value); continue; }
-					if (f.GetValue(target) != null) continue;
+					// A list that the script makes empty holds the scene file's items where listCounts names it.
+					if (f.GetValue(target) != null && !(owner != null && listCounts.ContainsKey(owner.GetType().Name + "." + f.Name) && f.GetValue(target) is System.Collections.IList made && made.Count == 0)) continue;
 					bool listed = owner != null && heldKinds.ContainsKey(owner.GetType().Name + "." + f.Name);
 					bool optional = t.IsAbstract && f.IsPublic && f.GetCustomAttribute<SerializeField>() == null && !listed;
 					var ft = f.FieldType;
