@@ -147,52 +147,54 @@ namespace UnityEngine.SceneManagement
 		/// page's pages; by script, or by scene and script), a slot's kind (a page's scroll view that its code reads), where a slot's object sits.</summary>
 		static readonly Dictionary<string, int> listCounts = new Dictionary<string, int>
 		{
-			{ "NewsListItem.contentsFullLable", 4 },
-			{ "HeroToggleManager.toggleList", 4 },
-			{ "SaleHeroConfirmWindowScene.playerHeroIconList", 10 },
-			{ "TrainingSilhouetteAnimation.silhouettes", 5 },
-			{ "HeroDetailNamePanel.rareStarSpriteList", 6 },
-			{ "Turn.TurnObjects", 4 },
+			{ "BattleArrow.G_ArrowParts", 20 },
+			{ "ChrBall.G_BottomRarityCircleObj", 6 },
+			{ "ChrBall.G_EffectObjects", 60 },
 			{ "ChrBall.G_SprList", 5 },
 			{ "ChrBall.G_StatusEffects", 9 },
 			{ "ChrBall.G_StatusIconEffects", 6 },
-			{ "ChrBall.G_EffectObjects", 60 },
-			{ "ChrBall.G_BottomRarityCircleObj", 6 },
-			{ "ParticleEffect.G_EffectObjects", 9 },
+			{ "CoopPlayerSortController.listItems", 4 },
+			{ "HeroDetailNamePanel.rareStarSpriteList", 6 },
+			{ "HeroToggleManager.toggleList", 4 },
 			{ "HitEffectManager.G_AnimeData", 28 },
-			{ "BattleArrow.G_ArrowParts", 20 },
+			{ "NewsListItem.contentsFullLable", 4 },
+			{ "ParticleEffect.G_EffectObjects", 9 },
 			{ "RingRope.RopeGrowEffectObj", 4 },
-			{ "RingRope.RopeGrowEffectTrans", 4 },
 			{ "RingRope.RopeGrowEffectSprite", 4 },
+			{ "RingRope.RopeGrowEffectTrans", 4 },
+			{ "SaleHeroConfirmWindowScene.playerHeroIconList", 10 },
+			{ "TrainingSilhouetteAnimation.silhouettes", 5 },
+			{ "Turn.TurnObjects", 4 },
 		};
 
 		static readonly Dictionary<string, object> sceneValues = new Dictionary<string, object>
 		{
-			{ "PageContainer.pageCount", 3 },
-			{ "PageContainer.generatePageOnAwake", true },
-			{ "PVPDeckHeroPanel.comboSprite", null },
 			{ "BattleDeckSelectPageScene/PageContainer.pageCount", 1 },
+			{ "CoopDeckSelectPageScene/PageContainer.pageCount", 1 },
+			{ "PageContainer.generatePageOnAwake", true },
+			{ "PageContainer.pageCount", 3 },
+			{ "PVPDeckHeroPanel.comboSprite", null },
 		};
 
 		static readonly Dictionary<string, string> placedUnder = new Dictionary<string, string>
 		{
-			{ "TutorialWindowScene.storyCharacterPanel", "storyCharacterTransform" },
+			{ "HelperSelectPageScene.updateButtonSprite", "updateButtonSpriteFrame" },
 			{ "RewardWindowScene.messageBoxLabel", "messageBoxArea/messageBoxLabelArea" },
 			{ "RewardWindowScene.messageBoxLabelNoIcon", "messageBoxNoIconArea/messageBoxLabelArea" },
 			{ "StorySelectPageScene.campaignLabel", "campaignLabelFrame" },
-			{ "HelperSelectPageScene.updateButtonSprite", "updateButtonSpriteFrame" },
+			{ "TutorialWindowScene.storyCharacterPanel", "storyCharacterTransform" },
 		};
 
 		static readonly Dictionary<string, string> heldKinds = new Dictionary<string, string>
 		{
-			{ "NewsWindowScene.listContainer", "NewsListContainer" },
-			{ "HeroMenuPageScene.listItemPrefab", "IconMenuListItem" },
+			{ "HelperSelectPageScene.SceneScrollView", "UIScrollView" },
 			{ "HeroGridContainer.listItemPrefab", "PlayerHeroGridIcon" },
 			{ "HeroMaterialGridContainer.listItemPrefab", "HeroMaterialListItem" },
+			{ "HeroMenuPageScene.listItemPrefab", "IconMenuListItem" },
+			{ "MissionListPageScene.SceneScrollView", "UIScrollView" },
+			{ "NewsWindowScene.listContainer", "NewsListContainer" },
 			{ "ShopMenuPageScene.listItemPrefab", "IconMenuListItem" },
 			{ "StorySelectPageScene.SceneScrollView", "UIScrollView" },
-			{ "HelperSelectPageScene.SceneScrollView", "UIScrollView" },
-			{ "MissionListPageScene.SceneScrollView", "UIScrollView" },
 		};
 
 		/// <summary>Public slots of outside scripts that the scene files fill (a scroll view's bar, which windows read).</summary>
@@ -215,7 +217,8 @@ namespace UnityEngine.SceneManagement
 					if (f.IsInitOnly || f.IsNotSerialized || (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) || hiddenOnly && f.IsPublic && !filledSlots.Contains(target.GetType().Name + "." + f.Name)) continue;
 					object value;
 					if (owner != null && sceneValues.TryGetValue(owner.transform.root.name + "/" + t.Name + "." + f.Name, out value) || sceneValues.TryGetValue(t.Name + "." + f.Name, out value)) { f.SetValue(target, value); continue; }
-					if (f.GetValue(target) != null) continue;
+					// A list that the script makes empty holds the scene file's items where listCounts names it.
+					if (f.GetValue(target) != null && !(owner != null && listCounts.ContainsKey(owner.GetType().Name + "." + f.Name) && f.GetValue(target) is System.Collections.IList made && made.Count == 0)) continue;
 					bool listed = owner != null && heldKinds.ContainsKey(owner.GetType().Name + "." + f.Name);
 					bool optional = t.IsAbstract && f.IsPublic && f.GetCustomAttribute<SerializeField>() == null && !listed;
 					var ft = f.FieldType;
