@@ -142,6 +142,7 @@ namespace UnityEngine.SceneManagement
 			{ "PageContainer.pageCount", 3 },
 			{ "PageContainer.generatePageOnAwake", true },
 			{ "PVPDeckHeroPanel.comboSprite", null },
+			{ "HeroToggleItem.myType", 1 },
 		};
 
 		static readonly Dictionary<string, string> placedUnder = new Dictionary<string, string>
@@ -167,7 +168,7 @@ namespace UnityEngine.SceneManagement
 				{
 					if (f.IsInitOnly || f.IsNotSerialized || (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) || hiddenOnly && f.IsPublic) continue;
 					object value;
-					if (sceneValues.TryGetValue(t.Name + "." + f.Name, out value)) { f.SetValue(target, value); continue; }
+					if (sceneValues.TryGetValue(t.Name + "." + f.Name, out value)) { f.SetValue(target, f.FieldType.IsEnum ? Enum.ToObject(f.FieldType, value) : value); continue; }
 					if (f.GetValue(target) != null) continue;
 					bool optional = t.IsAbstract && f.IsPublic && f.GetCustomAttribute<SerializeField>() == null;
 					var ft = f.FieldType;
@@ -188,7 +189,7 @@ namespace UnityEngine.SceneManagement
 					else if (ft == typeof(Texture) || ft == typeof(Texture2D)) f.SetValue(target, new Texture2D(4, 4) { name = f.Name });
 					else if (ft == typeof(Material)) f.SetValue(target, new Material(Shader.Find("Blank")) { name = f.Name });
 					else if (ft == typeof(AnimationClip) || ft == typeof(AudioClip) || ft == typeof(AnimationCurve)) f.SetValue(target, Activator.CreateInstance(ft, true));
-					else if (owner != null && depth < 4 && !optional && (ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract))
+					else if (owner != null && depth < 5 && !optional && (ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract))
 					{
 						// A slot of the object's own type (an atlas's replacement) stays empty.
 						if (ft.IsInstanceOfType(target)) continue;
