@@ -1,9 +1,11 @@
 // The start's taps: each is sent as the engine hands a touch to a button, and then the frames run
-// until the screen settles. Type.Method calls an active component's public handler, Type.Method:Name
-// hands it the object named Name, flick:dx,dy pulls on the touch screen, wait:Screen runs frames until
+// until the screen settles. Type.Method calls an active component's handler, Type.Method:Name
+// hands it the object named Name (or, for a handler of no parameter, calls the one on that object), flick:dx,dy
+// pulls on the touch screen (flick:dx,dy:Name on the object named Name, which NGUI's event system tells of the press
+// and the drag), wait:Screen runs frames until
 // that page or window opens (the other player's turn), input:Name=text types the text into the input
 // field named Name, and any other word clicks the code-made Button with that text, else the list item
-// that shows it.
+// that shows it or has that name.
 using System;
 using System.Globalization;
 using System.Linq;
@@ -30,17 +32,23 @@ public static class Taps
 		{
 			var button = Top<Button>(b => b.labelText == tap);
 			if (button != null) button.OnClick();
-			// Else a list item that the code filled, by the text it shows (a menu's entries).
-			var item = button != null ? null : Top<ListItemBase>(i => i.GetComponentsInChildren<UILabel>().Any(l => l.text == tap));
+			// Else a list item that the code filled, by the text it shows (a menu's entries) or its name (a hero icon's
+			// listItemPrefab0001, the second of its grid), dragged into view first
+			// when its list has scrolled it out.
+			var item = button != null ? null : Top<ListItemBase>(i => i.name == tap || i.GetComponentsInChildren<UILabel>().Any(l => l.text == tap)) ?? ScrollTo(tap);
 			if (item != null) item.OnClick();
 			return button != null || item != null;
 		}
 		string[] method = tap.Substring(dot + 1).Split(new[] { ':' }, 2);
-		var handler = type.GetMethods().FirstOrDefault(m => m.Name == method[0] && !m.IsStatic && m.GetParameters().Length == method.Length - 1);
-		var target = handler == null ? null : Top<Component>(c => type.IsInstanceOfType(c)) ?? SceneScript(type);
+		// A handler that the scene file wires to a button may be protected (a banner's).
+		var methods = type.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Where(m => m.Name == method[0]).ToList();
+		var handler = methods.FirstOrDefault(m => m.GetParameters().Length == method.Length - 1);
+		// Type.Method:Name with a handler of no parameter: the script on the object named Name (one banner of three).
+		bool onNamed = handler == null && method.Length == 2 && (handler = methods.FirstOrDefault(m => m.GetParameters().Length == 0)) != null;
+		var target = handler == null ? null : onNamed ? Top<Component>(c => type.IsInstanceOfType(c) && c.name == method[1]) : Top<Component>(c => type.IsInstanceOfType(c)) ?? SceneScript(type);
 		if (target == null) return false;
 		object[] args = new object[0];
-		if (method.Length == 2)
+		if (method.Length == 2 && !onNamed)
 		{
 			var named = target.GetComponentsInChildren<Transform>().Select(t => t.gameObject).FirstOrDefault(g => g.name == method[1]) ?? GameObject.Find(method[1]);
 			var parameter = handler.GetParameters()[0].ParameterType;
@@ -73,20 +81,42 @@ public static class Taps
 		return script;
 	}
 
-	/// <summary>Presses the middle of the screen, pulls by dx,dy pixels over some frames and lets go.</summary>
+	/// <summary>An item out of view in an open list, by the text it shows: its list's scroll view is dragged
+	/// until the item is in view (as the list shows items near its middle).</summary>
+	static ListItemBase ScrollTo(string text)
+	{
+		foreach (var list in UnityEngine.Object.FindObjectsOfType<ListContainer>())
+		{
+			var item = list.GetComponentsInChildren<ListItemBase>(true).FirstOrDefault(i => i.GetComponentsInChildren<UILabel>(true).Any(l => l.text == text));
+			if (item == null) continue;
+			list.GetComponent<UIScrollView>().MoveRelative(new Vector3(0f, -list.transform.worldToLocalMatrix.MultiplyVector(item.transform.position).y, 0f));
+			Frame();
+			if (item.gameObject.activeInHierarchy) return item;
+		}
+		return null;
+	}
+
+	/// <summary>Presses the middle of the screen (or the object named after the colon), pulls by dx,dy pixels
+	/// over some frames and lets go.</summary>
 	static bool Flick(string delta)
 	{
-		var d = delta.Split(',').Select(s => float.Parse(s, CultureInfo.InvariantCulture)).ToArray();
+		string[] parts = delta.Split(new[] { ':' }, 2);
+		var d = parts[0].Split(',').Select(s => float.Parse(s, CultureInfo.InvariantCulture)).ToArray();
+		var touched = parts.Length == 2 ? Top<Transform>(t => t.name == parts[1])?.gameObject : null;
+		if (parts.Length == 2 && touched == null) return false;
 		var middle = new Vector3(Screen.width / 2f, Screen.height / 2f, 0f);
 		Input.SimulateMouseMove(middle);
 		Input.SimulateMouseButton(0, true);
+		UICamera.Notify(touched, "OnPress", true);
 		for (int i = 1; i <= 10; i++)
 		{
 			Frame();
 			Input.SimulateMouseMove(middle + new Vector3(d[0], d[1], 0f) * (i / 10f));
+			UICamera.Notify(touched, "OnDrag", new Vector2(d[0], d[1]) / 10f);
 		}
 		Frame();
 		Input.SimulateMouseButton(0, false);
+		UICamera.Notify(touched, "OnPress", false);
 		return true;
 	}
 

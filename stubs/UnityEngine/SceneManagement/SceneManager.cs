@@ -126,15 +126,23 @@ namespace UnityEngine.SceneManagement
 				if (element == typeof(GameObject)) { items.Add(child); continue; }
 				var component = child.AddComponent(element);
 				if (element.Assembly == owner.GetType().Assembly) SetSerializedDefaults(component, depth + 1);
+				// Each item of a scene's list is one of its kinds (a tab of each type): a kind left at no value of its
+				// enum is the enum's value of the item's index.
+				foreach (var f in element.GetFields(BindingFlags.Instance | BindingFlags.Public))
+					if (f.FieldType.IsEnum && !Enum.IsDefined(f.FieldType, f.GetValue(component)) && i < Enum.GetValues(f.FieldType).Length)
+						f.SetValue(component, Enum.GetValues(f.FieldType).GetValue(i));
 				items.Add(component);
 			}
 			return items;
 		}
 
-		/// <summary>What a scene file holds where the code reads more than a blank slot gives: a list's length, a value (a deck page's three pages), a slot's kind, where a slot's object sits.</summary>
+		/// <summary>What a scene file holds where the code reads more than a blank slot gives: a list's length, a value (a deck
+		/// page's pages; by script, or by scene and script), a slot's kind (a page's scroll view that its code reads), where a slot's object sits.</summary>
 		static readonly Dictionary<string, int> listCounts = new Dictionary<string, int>
 		{
 			{ "NewsListItem.contentsFullLable", 4 },
+			{ "HeroToggleManager.toggleList", 4 },
+			{ "HeroDetailNamePanel.rareStarSpriteList", 6 },
 		};
 
 		static readonly Dictionary<string, object> sceneValues = new Dictionary<string, object>
@@ -143,16 +151,34 @@ namespace UnityEngine.SceneManagement
 			{ "PageContainer.generatePageOnAwake", true },
 			{ "PVPDeckHeroPanel.comboSprite", null },
 			{ "HeroToggleItem.myType", 1 },
+			{ "BattleDeckSelectPageScene/PageContainer.pageCount", 1 },
 		};
 
 		static readonly Dictionary<string, string> placedUnder = new Dictionary<string, string>
 		{
 			{ "TutorialWindowScene.storyCharacterPanel", "storyCharacterTransform" },
+			{ "RewardWindowScene.messageBoxLabel", "messageBoxArea/messageBoxLabelArea" },
+			{ "RewardWindowScene.messageBoxLabelNoIcon", "messageBoxNoIconArea/messageBoxLabelArea" },
+			{ "StorySelectPageScene.campaignLabel", "campaignLabelFrame" },
+			{ "HelperSelectPageScene.updateButtonSprite", "updateButtonSpriteFrame" },
 		};
 
 		static readonly Dictionary<string, string> heldKinds = new Dictionary<string, string>
 		{
 			{ "NewsWindowScene.listContainer", "NewsListContainer" },
+			{ "HeroMenuPageScene.listItemPrefab", "IconMenuListItem" },
+			{ "HeroGridContainer.listItemPrefab", "PlayerHeroGridIcon" },
+			{ "HeroMaterialGridContainer.listItemPrefab", "HeroMaterialListItem" },
+			{ "ShopMenuPageScene.listItemPrefab", "IconMenuListItem" },
+			{ "StorySelectPageScene.SceneScrollView", "UIScrollView" },
+			{ "HelperSelectPageScene.SceneScrollView", "UIScrollView" },
+			{ "MissionListPageScene.SceneScrollView", "UIScrollView" },
+		};
+
+		/// <summary>Public slots of outside scripts that the scene files fill (a scroll view's bar, which windows read).</summary>
+		static readonly HashSet<string> filledSlots = new HashSet<string>
+		{
+			"UIScrollView.verticalScrollBar",
 		};
 
 		/// <summary>As reading a scene file does: serialized strings are never null, lists and arrays hold three blank
@@ -166,11 +192,12 @@ namespace UnityEngine.SceneManagement
 			for (var t = target.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
 				foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (f.IsInitOnly || f.IsNotSerialized || (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) || hiddenOnly && f.IsPublic) continue;
+					if (f.IsInitOnly || f.IsNotSerialized || (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) || hiddenOnly && f.IsPublic && !filledSlots.Contains(target.GetType().Name + "." + f.Name)) continue;
 					object value;
-					if (sceneValues.TryGetValue(t.Name + "." + f.Name, out value)) { f.SetValue(target, f.FieldType.IsEnum ? Enum.ToObject(f.FieldType, value) : value); continue; }
+					if (owner != null && sceneValues.TryGetValue(owner.transform.root.name + "/" + t.Name + "." + f.Name, out value) || sceneValues.TryGetValue(t.Name + "." + f.Name, out value)) { f.SetValue(target, f.FieldType.IsEnum ? Enum.ToObject(f.FieldType, value) : value); continue; }
 					if (f.GetValue(target) != null) continue;
-					bool optional = t.IsAbstract && f.IsPublic && f.GetCustomAttribute<SerializeField>() == null;
+					bool listed = owner != null && heldKinds.ContainsKey(owner.GetType().Name + "." + f.Name);
+					bool optional = t.IsAbstract && f.IsPublic && f.GetCustomAttribute<SerializeField>() == null && !listed;
 					var ft = f.FieldType;
 					if (ft == typeof(string)) f.SetValue(target, "");
 					else if (ft.IsArray && ft.GetArrayRank() == 1)
@@ -186,10 +213,17 @@ namespace UnityEngine.SceneManagement
 						foreach (var item in Blanks(owner, depth < 3 && !optional, ft.GetGenericArguments()[0], f.Name, depth)) list.Add(item);
 						f.SetValue(target, list);
 					}
+					else if (ft.IsNested && ft.IsClass && ft.IsSerializable && ft.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
+					{
+						// A script's own serializable settings class (the gacha animation's timings and curves) is made, as reading the file makes it.
+						var settings = Activator.CreateInstance(ft, true);
+						f.SetValue(target, settings);
+						SetSerializedDefaults(settings, depth + 1);
+					}
 					else if (ft == typeof(Texture) || ft == typeof(Texture2D)) f.SetValue(target, new Texture2D(4, 4) { name = f.Name });
 					else if (ft == typeof(Material)) f.SetValue(target, new Material(Shader.Find("Blank")) { name = f.Name });
 					else if (ft == typeof(AnimationClip) || ft == typeof(AudioClip) || ft == typeof(AnimationCurve)) f.SetValue(target, Activator.CreateInstance(ft, true));
-					else if (owner != null && depth < 5 && !optional && (ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract))
+					else if (owner != null && (depth < 6 || hiddenOnly) && !optional && (ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract))
 					{
 						// A slot of the object's own type (an atlas's replacement) stays empty.
 						if (ft.IsInstanceOfType(target)) continue;
@@ -212,22 +246,30 @@ namespace UnityEngine.SceneManagement
 						var held = own != null ? own.PropertyType : heldKinds.TryGetValue(owner.GetType().Name + "." + f.Name, out kind) ? RootType(kind) : ft;
 						f.SetValue(target, component = child.AddComponent(held));
 						// An outside script's object (a sprite) holds what its own hidden fields name (its atlas).
-						SetSerializedDefaults(component, child.placeholderDepth, ft.Assembly != owner.GetType().Assembly);
+						SetSerializedDefaults(component, child.placeholderDepth, ft.Assembly != owner.GetType().Assembly && !listed);
 						child.SetActive(true);
 					}
 					else if (owner != null && depth < 3 && !optional && ft.IsAbstract && typeof(MonoBehaviour).IsAssignableFrom(ft) && Concrete(ft, owner.GetType()) != null)
 					{
 						// A slot typed by an abstract script holds one of its scripts: the one named most like its owner's;
-						// a list's item prefab is a blank prefab of the item named most like its screen's (the news window's).
+						// a list's item prefab is a blank prefab of the item named most like its screen's (the news window's),
+						// or of the one the scene file holds (heldKinds, by the list's name or its screen's).
 						bool prefab = f.Name.EndsWith("Prefab");
 						var child = GameObject.Placeholder(f.Name, prefab ? null : owner.transform);
 						var named = prefab ? owner.transform.root.GetComponents<MonoBehaviour>().Select(c => c.GetType()).LastOrDefault() : null;
-						var component = child.AddComponent(Concrete(ft, named ?? owner.GetType()));
+						string kind;
+						var component = child.AddComponent(heldKinds.TryGetValue(owner.GetType().Name + "." + f.Name, out kind)
+							|| named != null && heldKinds.TryGetValue(named.Name + "." + f.Name, out kind) ? RootType(kind) : Concrete(ft, named ?? owner.GetType()));
 						f.SetValue(target, component);
-						SetSerializedDefaults(component, depth + 1);
+						// A prefab is an asset of its own, filled from its top, unless one of its kind is being made above it.
+						bool fresh = prefab && prefabsMaking.Add(component.GetType());
+						SetSerializedDefaults(component, fresh ? 0 : depth + 1);
+						if (fresh) prefabsMaking.Remove(component.GetType());
 					}
 				}
 		}
+
+		static readonly HashSet<Type> prefabsMaking = new HashSet<Type>();
 
 		internal static Type Concrete(Type abstractType, Type owner)
 		{
