@@ -216,7 +216,7 @@ namespace UnityEngine.SceneManagement
 				{
 					if (f.IsInitOnly || f.IsNotSerialized || (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) || hiddenOnly && f.IsPublic && !filledSlots.Contains(target.GetType().Name + "." + f.Name)) continue;
 					object value;
-					if (owner != null && sceneValues.TryGetValue(owner.transform.root.name + "/" + t.Name + "." + f.Name, out value) || sceneValues.TryGetValue(t.Name + "." + f.Name, out value)) { f.SetValue(target, value); continue; }
+					if (owner != null && sceneValues.TryGetValue(owner.transform.root.name + "/" + t.Name + "." + f.Name, out value) || sceneValues.TryGetValue(t.Name + "." + f.Name, out value)) { f.SetValue(target, f.FieldType.IsEnum ? Enum.ToObject(f.FieldType, value) : value); continue; }
 					// A list that the script makes empty holds the scene file's items where listCounts names it.
 					if (f.GetValue(target) != null && !(owner != null && listCounts.ContainsKey(owner.GetType().Name + "." + f.Name) && f.GetValue(target) is System.Collections.IList made && made.Count == 0)) continue;
 					bool listed = owner != null && heldKinds.ContainsKey(owner.GetType().Name + "." + f.Name);
