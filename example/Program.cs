@@ -20,12 +20,13 @@ public static class Program
 		Console.WriteLine("ran " + Time.frameCount + " frames, " + Time.time.ToString("F2") + " s; " + Taps.Describe());
 		for (int i = 1; i < args.Length; i++)
 		{
+			// A URL may open in the tap itself (a dialog's OK).
+			int opened = Application.openedURLs.Count;
 			if (!Taps.Tap(args[i]))
 			{
 				Console.WriteLine("tap " + args[i] + ": no such handler or button");
 				return 1;
 			}
-			int opened = Application.openedURLs.Count;
 			Taps.Settle();
 			Console.WriteLine("tap " + args[i] + " -> frame " + Time.frameCount + ": " + Taps.Describe());
 			foreach (string url in Application.openedURLs.GetRange(opened, Application.openedURLs.Count - opened)) Console.WriteLine("opened URL " + url);

@@ -3,7 +3,7 @@
 // hands it the object named Name (or, for a handler of no parameter, calls the one on that object), flick:dx,dy pulls on the touch screen, wait:Screen runs frames until
 // that page or window opens (the other player's turn), input:Name=text types the text into the input
 // field named Name, and any other word clicks the code-made Button with that text, else the list item
-// that shows it.
+// that shows it (dragged into view when its list has put it out).
 using System;
 using System.Globalization;
 using System.Linq;
@@ -32,6 +32,14 @@ public static class Taps
 			if (button != null) button.OnClick();
 			// Else a list item that the code filled, by the text it shows (a menu's entries).
 			var item = button != null ? null : Top<ListItemBase>(i => i.GetComponentsInChildren<UILabel>().Any(l => l.text == tap));
+			// One that its list keeps out of view (a long menu's lower entries) is dragged into view first.
+			var list = button != null || item != null ? null : Top<ListContainer>(c => Enumerable.Range(0, c.Count).Any(i => c.GetItemAt(i).GetComponentsInChildren<UILabel>(true).Any(l => l.text == tap)));
+			if (list != null)
+			{
+				item = Enumerable.Range(0, list.Count).Select(i => list.GetItemAt(i)).First(i => i.GetComponentsInChildren<UILabel>(true).Any(l => l.text == tap));
+				list.itemTable.transform.localPosition -= new Vector3(0f, list.transform.worldToLocalMatrix.MultiplyVector(item.transform.position).y, 0f);
+				Frame();
+			}
 			if (item != null) item.OnClick();
 			return button != null || item != null;
 		}

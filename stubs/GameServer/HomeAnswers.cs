@@ -1,6 +1,6 @@
 // The game's server stand-in, home part: MyPage, stamina recovery, the store review, the login
 // bonus and login campaigns, news, the message box, missions and panel missions, the player's name,
-// the push token and the client's reports (edit_name and agreement are answered in Program.cs). Plain rules, not the real game's: the game's day turns
+// the push token and the client's reports (edit_name, but for a blank name, and agreement are answered in Program.cs). Plain rules, not the real game's: the game's day turns
 // at 04:00 Japan time; the first login_bonus of a day counts a login day and puts that day's
 // login_bonus row (one row a day, in id order, round and round) in the player's box as a present;
 // login_campaign counts each open campaign named once a day up to its max_count and puts the count's
@@ -187,6 +187,10 @@ partial class GameServer
 				}
 				return new JObject { ["ok"] = 1 };
 			}
+			case "edit_name":
+				// A blank name is refused as check_name refuses it; Program.cs keeps any other.
+				if (string.IsNullOrWhiteSpace(p["name"])) throw new ApiError(1004, "name is blank");
+				return null;
 			case "save_gcm_token":
 				me.pushToken = p["token"];
 				return new JObject { ["ok"] = 1 };

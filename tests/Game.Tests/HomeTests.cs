@@ -121,54 +121,36 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void BannerLinksOpenAScreenInTheAppAndAnExternalUrlOnlyOnceConfirmed()
+		public void MyPagesBannerOpensAnExternalUrlOnlyOnceConfirmedAndTheWikiReportsItsPanelMission()
 		{
-			var scenes = SignUp();
+			var scenes = NewPlayerToMyPage();
 			Application.openedURLs.Clear();
-			InAppLinkManager.instance.OpenLink(BannerData.GetDataById(5002).link);
-			Settle(scenes, () => scenes.currentWindowScene is MessageWindowScene);
-			UnityEngine.Object.FindObjectsOfType<Button>().First(b => b.labelText == "キャンセル").OnClick();
-			Taps.Settle();
+			Tap("AbstractSwipeBannerButton.OnClickBanner:nextBanner");
+			Tap("キャンセル");
 			Assert.Empty(Application.openedURLs);
-			InAppLinkManager.instance.OpenLink(BannerData.GetDataById(5002).link);
-			Settle(scenes, () => scenes.currentWindowScene is MessageWindowScene);
-			UnityEngine.Object.FindObjectsOfType<Button>().First(b => b.labelText == "OK").OnClick();
-			Taps.Settle();
+			Tap("AbstractSwipeBannerButton.OnClickBanner:nextBanner");
+			Tap("OK");
 			Assert.Equal("https://game-site.example/", Assert.Single(Application.openedURLs));
 
-			InAppLinkManager.instance.OpenLink("inapplink://mbx-a001");
-			Settle(scenes, () => scenes.currentPageScene is MessageBoxPageScene);
-			Assert.IsType<MyPageGroupScene>(scenes.currentGroupScene);
+			// The other menu's wiki opens in the browser, once confirmed, and clears the first panel's wiki mission:
+			// back on MyPage, its reward page opens.
+			Tap("MyPagePageScene.OnClickMenuButton");
+			Tap("攻略Wiki");
+			Tap("OK");
+			Assert.Equal(2, Application.openedURLs.Count);
+			Tap("OtherMenuPageScene.BackPageScene");
+			Assert.IsType<PanelMissionRewardPageScene>(scenes.currentPageScene);
 			Assert.Empty(EngineLoop.Exceptions);
 		}
 
 		[Fact]
-		public void NameIsChangedOnItsPageAndABlankOneCannotBeSent()
+		public void TheOtherMenusTermsOpenInTheWebViewOnTheServersPage()
 		{
-			var scenes = SignUp();
-			scenes.JumpPageSceneWithBlackOut<UserNameEditPageScene>();
-			Settle(scenes, () => scenes.currentPageScene is UserNameEditPageScene);
-			var edit = (UserNameEditPageScene)scenes.currentPageScene;
-			var input = Get<UIInput>(edit, "nameInput");
-			input.value = "   ";
-			edit.OnChangeValue();
-			Assert.False(Get<UIButton>(edit, "okButton").isEnabled);
-
-			input.value = " Renamed ";
-			edit.OnChangeValue();
-			edit.OnClickOkButton();
-			Settle(scenes, () => scenes.currentWindowScene is MessageWindowScene);
-			Assert.Equal("Renamed", PlayerDataManager.instance.playerData.name);
-			Assert.Empty(EngineLoop.Exceptions);
-		}
-
-		[Fact]
-		public void TermsOpenInTheWebViewOnTheServersPage()
-		{
-			var scenes = SignUp();
-			// As the policy menu's and the agreement window's terms links call it.
-			WebViewPageScene.ShowAgreement(false);
-			Settle(scenes, () => scenes.currentPageScene is WebViewPageScene && UnityEngine.Object.FindObjectOfType<WebViewObject>()?.GetCurrentUrl() != null);
+			var scenes = NewPlayerToMyPage();
+			Tap("MyPagePageScene.OnClickMenuButton");
+			Tap("利用規約等");
+			Tap("利用規約");
+			Assert.IsType<WebViewPageScene>(scenes.currentPageScene);
 			Assert.Equal(Config.GameServerUrl + "web/agreement_message", UnityEngine.Object.FindObjectOfType<WebViewObject>().GetCurrentUrl());
 			Assert.Empty(EngineLoop.Exceptions);
 		}
@@ -182,6 +164,91 @@ namespace Game.Tests
 			Assert.Null(Call((ok, fail) => new SystemService().SaveToken(BaseScene.pushToken, ok, fail)));
 			var service = SystemServiceGenerated.New();
 			Assert.Null(Call((ok, fail) => service.ClientError("NullReferenceException at MyPage", r => ok(), e => fail(e))));
+		}
+
+		static bool Shows(string text) { return UnityEngine.Object.FindObjectsOfType<UILabel>().Any(l => l.text == text); }
+
+		static bool HasButton(string text) { return UnityEngine.Object.FindObjectsOfType<Button>().Any(b => b.labelText == text); }
+
+		[Fact]
+		public void FromMyPageTheMessageBoxTakesEachPresentOnceAndRemovesATakenOne()
+		{
+			var scenes = NewPlayerToMyPage();
+			var player = PlayerDataManager.instance.playerData;
+			long money = player.money, crystal = player.crystal;
+			Tap("MyPagePageScene.OnClickMessageBoxButton");
+			Tap("Login bonus");
+			Tap("受け取る");
+			Tap("Welcome day 1");
+			Tap("受け取る");
+			Assert.Equal(money + 1000, PlayerDataManager.instance.playerData.money);
+			Assert.Equal(crystal + 1, PlayerDataManager.instance.playerData.crystal);
+
+			// A taken present opens only its removal.
+			Tap("Login bonus");
+			Assert.False(HasButton("受け取る"));
+			Tap("削除");
+			Assert.IsType<MessageBoxPageScene>(scenes.currentPageScene);
+			Assert.False(Shows("Login bonus"));
+			Assert.True(Shows("Welcome day 1"));
+			Assert.Empty(EngineLoop.Exceptions);
+		}
+
+		[Fact]
+		public void MyPagesBannerOpensTheMissionListWhereEachRewardIsTakenOnce()
+		{
+			var scenes = NewPlayerToMyPage();
+			var player = PlayerDataManager.instance.playerData;
+			long money = player.money, crystal = player.crystal;
+			Tap("AbstractSwipeBannerButton.OnClickBanner:currentBanner");
+			Assert.IsType<MissionListPageScene>(scenes.currentPageScene);
+			Tap("Log in");
+			Tap("受け取る");
+			Tap("Reach rank 1");
+			Tap("受け取る");
+			Assert.Equal(crystal + 1, PlayerDataManager.instance.playerData.crystal);
+			Assert.Equal(money + 300, PlayerDataManager.instance.playerData.money);
+
+			// Among the received ones, a taken reward only closes.
+			Tap("MissionListPageScene.OnClickToggleButton");
+			Tap("Log in");
+			Assert.False(HasButton("受け取る"));
+			Tap("閉じる");
+			Assert.Equal(crystal + 1, PlayerDataManager.instance.playerData.crystal);
+			Assert.Empty(EngineLoop.Exceptions);
+		}
+
+		[Fact]
+		public void TheOtherMenusSettingsAreKeptAndABlankNameIsRefused()
+		{
+			var scenes = NewPlayerToMyPage();
+			Tap("MyPagePageScene.OnClickMenuButton");
+			Assert.IsType<OtherMenuPageScene>(scenes.currentPageScene);
+			Tap("各種設定");
+			Tap("Switch.OnClickButton:bgmSwitch");
+			Tap("SettingPageScene.OnClickOkButton");
+			Assert.False(SettingsManager.instance.bgmEnable);
+			Tap("通知設定");
+			Tap("Switch.OnClickButton:localNotificationSwitch");
+			Tap("NotificationSettingPageScene.OnClickOkButton");
+			Assert.True(SettingsManager.instance.localNotificationEnable);
+			Assert.IsType<OtherMenuPageScene>(scenes.currentPageScene);
+
+			string name = PlayerDataManager.instance.playerData.name;
+			Tap("プレイヤー名変更");
+			Tap("input:nameInput=   ");
+			// As the field's change event calls it: a blank name leaves OK disabled, and if sent anyway, the server refuses it.
+			var edit = (UserNameEditPageScene)scenes.currentPageScene;
+			edit.OnChangeValue();
+			Assert.False(Get<UIButton>(edit, "okButton").isEnabled);
+			Tap("UserNameEditPageScene.OnClickOkButton");
+			Assert.Equal(name, PlayerDataManager.instance.playerData.name);
+			Assert.IsType<UserNameEditPageScene>(scenes.currentPageScene);
+			Tap("input:nameInput=Renamed");
+			Tap("UserNameEditPageScene.OnClickOkButton");
+			Tap("OK");
+			Assert.Equal("Renamed", PlayerDataManager.instance.playerData.name);
+			Assert.IsType<OtherMenuPageScene>(scenes.currentPageScene);
 		}
 
 		static T Get<T>(object target, string field)

@@ -131,15 +131,20 @@ namespace UnityEngine.SceneManagement
 			return items;
 		}
 
-		/// <summary>What a scene file holds where the code reads more than a blank slot gives: a list's length, a slot's kind.</summary>
+		/// <summary>What a scene file holds where the code reads more than a blank slot gives: a list's length, a slot's kind
+		/// (for a list's item prefab, keyed by its screen).</summary>
 		static readonly Dictionary<string, int> listCounts = new Dictionary<string, int>
 		{
 			{ "NewsListItem.contentsFullLable", 4 },
+			{ "PanelMissionRewardPageScene.missionItem", 9 },
 		};
 
 		static readonly Dictionary<string, string> heldKinds = new Dictionary<string, string>
 		{
 			{ "NewsWindowScene.listContainer", "NewsListContainer" },
+			{ "OtherMenuPageScene.listItemPrefab", "IconMenuListItem" },
+			{ "PolicyCopyrightMenuPageScene.listItemPrefab", "IconMenuListItem" },
+			{ "UserAchievementMenuPageScene.listItemPrefab", "IconMenuListItem" },
 		};
 
 		/// <summary>Slots whose object the scene file holds below that many objects of its owner (the owner shows and hides its grandparent).</summary>
@@ -222,7 +227,8 @@ namespace UnityEngine.SceneManagement
 						bool prefab = f.Name.EndsWith("Prefab");
 						var child = GameObject.Placeholder(f.Name, prefab ? null : owner.transform);
 						var named = prefab ? owner.transform.root.GetComponents<MonoBehaviour>().Select(c => c.GetType()).LastOrDefault() : null;
-						var component = child.AddComponent(Concrete(ft, named ?? owner.GetType()));
+						string kind;
+						var component = child.AddComponent(named != null && heldKinds.TryGetValue(named.Name + "." + f.Name, out kind) ? RootType(kind) : Concrete(ft, named ?? owner.GetType()));
 						f.SetValue(target, component);
 						// A prefab is an asset of its own: its references are filled from its root.
 						SetSerializedDefaults(component, prefab ? 0 : depth + 1);
