@@ -171,6 +171,21 @@ namespace Game.Tests
 		static bool HasButton(string text) { return UnityEngine.Object.FindObjectsOfType<Button>().Any(b => b.labelText == text); }
 
 		[Fact]
+		public void TheLoginBonusPageOpensOnTheDaysFirstLoginOnly()
+		{
+			NewPlayerToMyPage();
+			Assert.Equal(1, PlayerLoginCampaignData.GetDataById(5002).count);
+
+			// The same player starting again the same day: MyPage opens no bonus page.
+			var pages = new System.Collections.Generic.List<string>();
+			var scenes = StartToTitle(pages);
+			Tap("TitlePageScene.OnClickTapToStart");
+			Assert.IsType<MyPagePageScene>(scenes.currentPageScene);
+			Assert.DoesNotContain("LoginBonusPageScene", pages);
+			Assert.Empty(EngineLoop.Exceptions);
+		}
+
+		[Fact]
 		public void FromMyPageTheMessageBoxTakesEachPresentOnceAndRemovesATakenOne()
 		{
 			var scenes = NewPlayerToMyPage();
