@@ -159,6 +159,7 @@ namespace UnityEngine.SceneManagement
 			{ "HitEffectManager.G_AnimeData", 28 },
 			{ "NewsListItem.contentsFullLable", 4 },
 			{ "ParticleEffect.G_EffectObjects", 9 },
+			{ "PanelMissionRewardPageScene.missionItem", 9 },
 			{ "RingRope.RopeGrowEffectObj", 4 },
 			{ "RingRope.RopeGrowEffectSprite", 4 },
 			{ "RingRope.RopeGrowEffectTrans", 4 },
@@ -193,8 +194,11 @@ namespace UnityEngine.SceneManagement
 			{ "HeroMenuPageScene.listItemPrefab", "IconMenuListItem" },
 			{ "MissionListPageScene.SceneScrollView", "UIScrollView" },
 			{ "NewsWindowScene.listContainer", "NewsListContainer" },
+			{ "OtherMenuPageScene.listItemPrefab", "IconMenuListItem" },
+			{ "PolicyCopyrightMenuPageScene.listItemPrefab", "IconMenuListItem" },
 			{ "ShopMenuPageScene.listItemPrefab", "IconMenuListItem" },
 			{ "StorySelectPageScene.SceneScrollView", "UIScrollView" },
+			{ "UserAchievementMenuPageScene.listItemPrefab", "IconMenuListItem" },
 		};
 
 		/// <summary>Public slots of outside scripts that the scene files fill (a scroll view's bar, which windows read).</summary>
