@@ -151,6 +151,7 @@ namespace UnityEngine.SceneManagement
 			{ "PageContainer.generatePageOnAwake", true },
 			{ "PVPDeckHeroPanel.comboSprite", null },
 			{ "BattleDeckSelectPageScene/PageContainer.pageCount", 1 },
+			{ "FriendRequestListPageScene/ListContainer.reposition", true },
 		};
 
 		static readonly Dictionary<string, string> placedUnder = new Dictionary<string, string>
@@ -171,6 +172,14 @@ namespace UnityEngine.SceneManagement
 			{ "ShopMenuPageScene.listItemPrefab", "IconMenuListItem" },
 			{ "StorySelectPageScene.SceneScrollView", "UIScrollView" },
 			{ "HelperSelectPageScene.SceneScrollView", "UIScrollView" },
+			{ "FriendMenuPageScene.listItemPrefab", "IconMenuListItem" },
+			{ "FriendInvitationMenuPageScene.listItemPrefab", "IconMenuListItem" },
+			{ "OtherMenuPageScene.listItemPrefab", "IconMenuListItem" },
+			{ "TransferMenuPageScene.listItemPrefab", "IconMenuListItem" },
+			{ "DataBackupPageScene.listItemPrefab", "IconMenuListItem" },
+			{ "TransferSecretPasswordPageScene.listItemPrefab", "PullDownListItem" },
+			{ "FriendListPageScene.SceneScrollView", "UIScrollView" },
+			{ "FriendRequestListPageScene.SceneScrollView", "UIScrollView" },
 		};
 
 		/// <summary>Public slots of outside scripts that the scene files fill (a scroll view's bar, which windows read).</summary>
