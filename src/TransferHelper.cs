@@ -26,6 +26,8 @@ public class TransferHelper
         ApplicationLogic.instance.sessionId = sessionId;
         ApplicationLogic.instance.gameToken = gameToken;
 
+        // A link opens the title, which has just reset the version answer that the master data load reads.
+        SystemServiceGenerated.New().Version(versionResponse =>
         SystemServiceGenerated.New().MasterAndMaterial(() =>
         {
             SystemServiceGenerated.New().Userinfo(userinfoResponse =>
@@ -38,6 +40,6 @@ public class TransferHelper
                                             Beltelio.Singleton<SceneManager>.Instance.ChangeGroupSceneWithBlackOut<LaunchGroupScene>();
                                         }));
             });
-        });
+        }));
     }
 }

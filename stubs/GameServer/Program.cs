@@ -198,6 +198,7 @@ partial class GameServer
 					["compressed_master_data_url"] = "",
 					["coop_quest_enable"] = 1,
 					["coliseum_enable"] = 1,
+					["serial_campaign_enable"] = 1,
 				};
 			case "master_data.json":
 				return JToken.Parse(masterData);
