@@ -22,7 +22,7 @@ public static class FirstScene
 		Add(root, typeof(BaseScene), 0);
 		foreach (var type in new[] { typeof(SceneManager), typeof(ShieldManager), typeof(LoadingManager),
 			typeof(BackendWWWAsynchronousSender), typeof(AssetBundleManager), typeof(AssetBundleLoader), typeof(AssetBundleListLoader),
-			typeof(UnityAtlasAssetBundleLoader), typeof(WebViewManager), typeof(SoundManagerUI), typeof(BaseDisplayAdjuster) })
+			typeof(UnityAtlasAssetBundleLoader), typeof(WebViewManager), typeof(SoundManagerUI), typeof(BaseDisplayAdjuster), typeof(LineLoginManager) })
 			Add(Create(type.Name, root.transform), type, 0);
 		// Each shield panel holds its sprite (the spotlight shield reads them).
 		foreach (var panel in root.GetComponentsInChildren<ShieldPanel>(true)) Create("sprite", panel.transform).AddComponent<UISprite>().transform.SetAsFirstSibling();
