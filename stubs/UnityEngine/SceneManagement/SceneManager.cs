@@ -158,8 +158,8 @@ namespace UnityEngine.SceneManagement
 			{ "HeroToggleManager.toggleList", 4 },
 			{ "HitEffectManager.G_AnimeData", 28 },
 			{ "NewsListItem.contentsFullLable", 4 },
-			{ "ParticleEffect.G_EffectObjects", 9 },
 			{ "PanelMissionRewardPageScene.missionItem", 9 },
+			{ "ParticleEffect.G_EffectObjects", 9 },
 			{ "RingRope.RopeGrowEffectObj", 4 },
 			{ "RingRope.RopeGrowEffectSprite", 4 },
 			{ "RingRope.RopeGrowEffectTrans", 4 },
@@ -172,6 +172,7 @@ namespace UnityEngine.SceneManagement
 		{
 			{ "BattleDeckSelectPageScene/PageContainer.pageCount", 1 },
 			{ "CoopDeckSelectPageScene/PageContainer.pageCount", 1 },
+			{ "FriendRequestListPageScene/ListContainer.reposition", true },
 			{ "PageContainer.generatePageOnAwake", true },
 			{ "PageContainer.pageCount", 3 },
 			{ "PVPDeckHeroPanel.comboSprite", null },
@@ -188,6 +189,11 @@ namespace UnityEngine.SceneManagement
 
 		static readonly Dictionary<string, string> heldKinds = new Dictionary<string, string>
 		{
+			{ "DataBackupPageScene.listItemPrefab", "IconMenuListItem" },
+			{ "FriendInvitationMenuPageScene.listItemPrefab", "IconMenuListItem" },
+			{ "FriendListPageScene.SceneScrollView", "UIScrollView" },
+			{ "FriendMenuPageScene.listItemPrefab", "IconMenuListItem" },
+			{ "FriendRequestListPageScene.SceneScrollView", "UIScrollView" },
 			{ "HelperSelectPageScene.SceneScrollView", "UIScrollView" },
 			{ "HeroGridContainer.listItemPrefab", "PlayerHeroGridIcon" },
 			{ "HeroMaterialGridContainer.listItemPrefab", "HeroMaterialListItem" },
@@ -198,6 +204,8 @@ namespace UnityEngine.SceneManagement
 			{ "PolicyCopyrightMenuPageScene.listItemPrefab", "IconMenuListItem" },
 			{ "ShopMenuPageScene.listItemPrefab", "IconMenuListItem" },
 			{ "StorySelectPageScene.SceneScrollView", "UIScrollView" },
+			{ "TransferMenuPageScene.listItemPrefab", "IconMenuListItem" },
+			{ "TransferSecretPasswordPageScene.listItemPrefab", "PullDownListItem" },
 			{ "UserAchievementMenuPageScene.listItemPrefab", "IconMenuListItem" },
 		};
 
