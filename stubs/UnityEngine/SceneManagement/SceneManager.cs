@@ -173,6 +173,7 @@ namespace UnityEngine.SceneManagement
 			{ "ShopMenuPageScene.listItemPrefab", "IconMenuListItem" },
 			{ "StorySelectPageScene.SceneScrollView", "UIScrollView" },
 			{ "HelperSelectPageScene.SceneScrollView", "UIScrollView" },
+			{ "CoopBattleSelectPageScene.listItemPrefab", "QuestListItem" },
 			{ "MissionListPageScene.SceneScrollView", "UIScrollView" },
 		};
 
