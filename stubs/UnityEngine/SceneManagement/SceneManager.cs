@@ -189,6 +189,7 @@ namespace UnityEngine.SceneManagement
 
 		static readonly Dictionary<string, string> heldKinds = new Dictionary<string, string>
 		{
+			{ "CoopBattleSelectPageScene.listItemPrefab", "QuestListItem" },
 			{ "DataBackupPageScene.listItemPrefab", "IconMenuListItem" },
 			{ "FriendInvitationMenuPageScene.listItemPrefab", "IconMenuListItem" },
 			{ "FriendListPageScene.SceneScrollView", "UIScrollView" },
