@@ -27,6 +27,7 @@ namespace Game.Tests
 			GameServerProcess.Start();
 			bool done = false;
 			var service = Niku.Service.SystemServiceGenerated.New();
+			SectionDataManager.instance.signupSectionData.username = "Tester";
 			LoginManager.instance.StartSignupSequence(() => ((Niku.Service.SystemService)service).Version(v => service.Master(m => service.Userinfo(u => done = true))), e => Assert.Fail(e.ToString()));
 			DataJobTests.RunUntil(() => done);
 		}
