@@ -6,7 +6,7 @@ using static Game.Tests.StartTests;
 namespace Game.Tests
 {
 	/// <summary>The hero menu's jobs from MyPage by the start's taps, as the README's hero runs: the hero list and a
-	/// hero's detail with its favourite, selling, and training with the money that selling brings.</summary>
+	/// hero's detail with its favourite, selling, training with the money that selling brings, and a deck's edit.</summary>
 	public class HeroBoxTests
 	{
 		static PlayerNormalData player { get { return PlayerDataManager.instance.playerData; } }
@@ -69,6 +69,25 @@ namespace Game.Tests
 			Assert.Equal(heroes - 4, PlayerHeroData.GetDataList().Count);
 			Assert.True(player.money < 200);
 			Assert.True(PlayerHeroData.GetDataByLongId(baseId).exp > 0);
+		}
+
+		[Fact]
+		public void TwoBoxHeroesPutInTheDeckAreSentWithItOnLeavingTheEditPage()
+		{
+			var scenes = HeroMenu();
+			var before = PlayerRegularDeckData.GetCurrentDeckData().playerHeroIds.ToList();
+			Tap("デッキ編成");
+			Tap("EditDeckSelectPageScene.OnClickEditButton");
+			Tap("listItemPrefab0003");
+			Tap("playerHeroGridIconList0");
+			Tap("listItemPrefab0002");
+			Tap("playerHeroGridIconList1");
+			Tap("DeckEditPageScene.BackPageScene");
+
+			Assert.IsType<EditDeckSelectPageScene>(scenes.currentPageScene);
+			var after = PlayerRegularDeckData.GetCurrentDeckData().playerHeroIds;
+			Assert.Equal(2, after.Except(before).Count());
+			Assert.Equal(before[2], after[2]);
 		}
 
 		[Fact]

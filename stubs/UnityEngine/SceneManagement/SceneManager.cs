@@ -151,6 +151,7 @@ namespace UnityEngine.SceneManagement
 			{ "PageContainer.pageCount", 3 },
 			{ "PageContainer.generatePageOnAwake", true },
 			{ "PVPDeckHeroPanel.comboSprite", null },
+			{ "EditDeckSelectDeckHeroPanel.comboIconSprite", null },
 		};
 
 		static readonly Dictionary<string, string> placedUnder = new Dictionary<string, string>
