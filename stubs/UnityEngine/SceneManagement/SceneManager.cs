@@ -176,6 +176,7 @@ namespace UnityEngine.SceneManagement
 			{ "PageContainer.generatePageOnAwake", true },
 			{ "PageContainer.pageCount", 3 },
 			{ "PVPDeckHeroPanel.comboSprite", null },
+			{ "EditDeckSelectDeckHeroPanel.comboIconSprite", null },
 		};
 
 		static readonly Dictionary<string, string> placedUnder = new Dictionary<string, string>
