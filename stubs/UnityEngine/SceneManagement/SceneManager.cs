@@ -180,6 +180,7 @@ namespace UnityEngine.SceneManagement
 			{ "TransferSecretPasswordPageScene.listItemPrefab", "PullDownListItem" },
 			{ "FriendListPageScene.SceneScrollView", "UIScrollView" },
 			{ "FriendRequestListPageScene.SceneScrollView", "UIScrollView" },
+			{ "FriendInvitationMenuPageScene.SceneScrollView", "UIScrollView" },
 		};
 
 		/// <summary>Public slots of outside scripts that the scene files fill (a scroll view's bar, which windows read).</summary>
