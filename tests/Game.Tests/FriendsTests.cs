@@ -135,6 +135,30 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void RequestsAreAcceptedFromTheRequestListAndAFriendIsRemovedFromItsDetailPage()
+		{
+			var scenes = StartTests.NewPlayerToMyPage();
+			int receiverId = PlayerDataManager.instance.playerData.id;
+			string receiverSession = ApplicationLogic.instance.sessionId;
+			foreach (var name in new[] { "Bob", "Carol" })
+			{
+				SignUp(scenes, name);
+				bool sent = false;
+				Valtetec.Service.SocialServiceGenerated.New().FriendRequest(receiverId, r => sent = true);
+				DataJobTests.RunUntil(() => sent);
+			}
+
+			// The receiver, on MyPage, accepts both from the footer's friend menu and removes Bob from his detail page.
+			ApplicationLogic.instance.sessionId = receiverSession;
+			foreach (var tap in new[] { "FooterMenuPanel.OnClickButton:friendButton", "承認待ち一覧", "Bob", "承認", "Carol", "承認",
+				"FooterMenuPanel.OnClickButton:friendButton", "フレンド一覧", "Bob", "FriendDetailPageScene.OnClickFriendRemoveButton", "OK" })
+				StartTests.Tap(tap);
+			Assert.IsType<FriendListPageScene>(scenes.currentPageScene);
+			Assert.Equal("Carol", Assert.Single(FriendListPageScene.friendListPageData.friendListResponse.friends).name);
+			Assert.Empty(EngineLoop.Exceptions);
+		}
+
+		[Fact]
 		public void TransferCodeMovesThePlayerToANewDeviceOnceAndAWrongOneIsRefused()
 		{
 			var scenes = StartPlayer("Mover");
