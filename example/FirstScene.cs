@@ -22,7 +22,8 @@ public static class FirstScene
 		Add(root, typeof(BaseScene), 0);
 		foreach (var type in new[] { typeof(SceneManager), typeof(ShieldManager), typeof(LoadingManager),
 			typeof(BackendWWWAsynchronousSender), typeof(AssetBundleManager), typeof(AssetBundleLoader), typeof(AssetBundleListLoader),
-			typeof(UnityAtlasAssetBundleLoader), typeof(WebViewManager), typeof(SoundManagerUI), typeof(BaseDisplayAdjuster), typeof(LineLoginManager) })
+			typeof(UnityAtlasAssetBundleLoader), typeof(WebViewManager), typeof(SoundManagerUI), typeof(BaseDisplayAdjuster), typeof(BattleSessionManager),
+			typeof(LineLoginManager) })
 			Add(Create(type.Name, root.transform), type, 0);
 		// Each shield panel holds its sprite (the spotlight shield reads them).
 		foreach (var panel in root.GetComponentsInChildren<ShieldPanel>(true)) Create("sprite", panel.transform).AddComponent<UISprite>().transform.SetAsFirstSibling();
@@ -46,6 +47,8 @@ public static class FirstScene
 			{
 				var ft = f.FieldType;
 				if ((f.IsPublic ? f.IsNotSerialized : f.GetCustomAttribute<SerializeField>() == null) || f.GetValue(component) != null) continue;
+				// A serialized list (the sound manager's low-pass filters) is read as an empty one.
+				if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(System.Collections.Generic.List<>)) { f.SetValue(component, Activator.CreateInstance(ft)); continue; }
 				if (ft != typeof(GameObject) && (!typeof(Component).IsAssignableFrom(ft) || ft.IsAbstract)) continue;
 				var child = go.GetComponent(ft) != null ? go : Create(f.Name, go.transform);
 				f.SetValue(component, ft == typeof(GameObject) ? child : Add(child, ft, depth + 1));

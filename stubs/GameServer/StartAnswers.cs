@@ -11,7 +11,7 @@ using Newtonsoft.Json.Linq;
 partial class GameServer
 {
 	/// <summary>The bundles that materials.json and the manifest bundle list, each at version 1: the sounds the
-	/// start plays, each hero's icon, full picture and character atlas, and each banner's and login bonus's picture.</summary>
+	/// start plays, each hero's icon, full picture and character atlas, and each banner's and login bonus's picture, and the combo icons' atlas.</summary>
 	IEnumerable<string> AssetBundles
 	{
 		get
