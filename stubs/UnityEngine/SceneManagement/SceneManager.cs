@@ -193,6 +193,7 @@ namespace UnityEngine.SceneManagement
 			{ "CoopBattleSelectPageScene.listItemPrefab", "QuestListItem" },
 			{ "DataBackupPageScene.listItemPrefab", "IconMenuListItem" },
 			{ "FriendInvitationMenuPageScene.listItemPrefab", "IconMenuListItem" },
+			{ "FriendInvitationMenuPageScene.SceneScrollView", "UIScrollView" },
 			{ "FriendListPageScene.SceneScrollView", "UIScrollView" },
 			{ "FriendMenuPageScene.listItemPrefab", "IconMenuListItem" },
 			{ "FriendRequestListPageScene.SceneScrollView", "UIScrollView" },
