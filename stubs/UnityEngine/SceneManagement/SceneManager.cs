@@ -171,6 +171,8 @@ namespace UnityEngine.SceneManagement
 			{ "HeroGridContainer.listItemPrefab", "PlayerHeroGridIcon" },
 			{ "HeroMaterialGridContainer.listItemPrefab", "HeroMaterialListItem" },
 			{ "ShopMenuPageScene.listItemPrefab", "IconMenuListItem" },
+			{ "StoryMenuPageScene.listItemPrefab", "IconMenuListItem" },
+			{ "StoryListPageScene.listItemPrefab", "IconMenuListItem" },
 			{ "StorySelectPageScene.SceneScrollView", "UIScrollView" },
 			{ "HelperSelectPageScene.SceneScrollView", "UIScrollView" },
 			{ "CoopBattleSelectPageScene.listItemPrefab", "QuestListItem" },
