@@ -206,6 +206,8 @@ namespace UnityEngine.SceneManagement
 			{ "OtherMenuPageScene.listItemPrefab", "IconMenuListItem" },
 			{ "PolicyCopyrightMenuPageScene.listItemPrefab", "IconMenuListItem" },
 			{ "ShopMenuPageScene.listItemPrefab", "IconMenuListItem" },
+			{ "StoryMenuPageScene.listItemPrefab", "IconMenuListItem" },
+			{ "StoryListPageScene.listItemPrefab", "IconMenuListItem" },
 			{ "StorySelectPageScene.SceneScrollView", "UIScrollView" },
 			{ "TransferMenuPageScene.listItemPrefab", "IconMenuListItem" },
 			{ "TransferSecretPasswordPageScene.listItemPrefab", "PullDownListItem" },
