@@ -3,7 +3,8 @@
 // hands it the object named Name, flick:dx,dy pulls on the touch screen, wait:Screen runs frames until
 // that page or window opens (the other player's turn), input:Name=text types the text into the input
 // field named Name, and any other word clicks the code-made Button with that text, else the list item
-// that shows it.
+// that shows it. While a battle runs, the start prints its state and phase, and a tap's frames run until
+// the battle waits for the player's pull.
 using System;
 using System.Globalization;
 using System.Linq;

@@ -156,6 +156,12 @@ namespace UnityEngine.SceneManagement
 			{ "RingRope.RopeGrowEffectSprite", 4 },
 		};
 
+		/// <summary>A serialized number that the scene file holds other than zero (a bar's speed), by its declaring type.</summary>
+		static readonly Dictionary<string, float> heldValues = new Dictionary<string, float>
+		{
+			{ "LayerHpBar.BarSpeed", 1f },
+		};
+
 		static readonly Dictionary<string, string> heldKinds = new Dictionary<string, string>
 		{
 			{ "NewsWindowScene.listContainer", "NewsListContainer" },
@@ -173,6 +179,8 @@ namespace UnityEngine.SceneManagement
 				foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
 					if (f.IsInitOnly || f.IsNotSerialized || (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) || hiddenOnly && f.IsPublic) continue;
+					float value;
+					if (heldValues.TryGetValue(t.Name + "." + f.Name, out value)) { f.SetValue(target, Convert.ChangeType(value, f.FieldType)); continue; }
 					if (f.GetValue(target) != null) continue;
 					bool optional = t.IsAbstract && f.IsPublic && f.GetCustomAttribute<SerializeField>() == null;
 					var ft = f.FieldType;
