@@ -172,11 +172,12 @@ namespace UnityEngine.SceneManagement
 		{
 			{ "BattleDeckSelectPageScene/PageContainer.pageCount", 1 },
 			{ "CoopDeckSelectPageScene/PageContainer.pageCount", 1 },
+			{ "EditDeckSelectDeckHeroPanel.comboIconSprite", null },
 			{ "FriendRequestListPageScene/ListContainer.reposition", true },
+			{ "LayerHpBar.BarSpeed", 1f },
 			{ "PageContainer.generatePageOnAwake", true },
 			{ "PageContainer.pageCount", 3 },
 			{ "PVPDeckHeroPanel.comboSprite", null },
-			{ "EditDeckSelectDeckHeroPanel.comboIconSprite", null },
 		};
 
 		static readonly Dictionary<string, string> placedUnder = new Dictionary<string, string>
@@ -206,8 +207,8 @@ namespace UnityEngine.SceneManagement
 			{ "OtherMenuPageScene.listItemPrefab", "IconMenuListItem" },
 			{ "PolicyCopyrightMenuPageScene.listItemPrefab", "IconMenuListItem" },
 			{ "ShopMenuPageScene.listItemPrefab", "IconMenuListItem" },
-			{ "StoryMenuPageScene.listItemPrefab", "IconMenuListItem" },
 			{ "StoryListPageScene.listItemPrefab", "IconMenuListItem" },
+			{ "StoryMenuPageScene.listItemPrefab", "IconMenuListItem" },
 			{ "StorySelectPageScene.SceneScrollView", "UIScrollView" },
 			{ "TransferMenuPageScene.listItemPrefab", "IconMenuListItem" },
 			{ "TransferSecretPasswordPageScene.listItemPrefab", "PullDownListItem" },
