@@ -1138,7 +1138,7 @@ public partial class SeqBattle : UIBase
 	InGameUIManager G_IngameUIManager = null;		// インスタンス UIMGR
 	RingBombManager G_RingBombManager = null;		// インスタンス RingBombManager
     /// <summary>
-    /// These status objects are created with SeqBattle, so they are not null when it is built.
+    /// The item statuses are created with SeqBattle; the ring's status is made by the round setup.
     /// </summary>
     protected RingStatus G_Ring;	// ハート・コインステータス
     protected ItemStatus G_Item = new ItemStatus();	// アイテムステータス
