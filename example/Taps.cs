@@ -162,8 +162,10 @@ public static class Taps
 	{
 		var battle = SeqBattle.Instance;
 		return battle != null && battle.gameObject.activeInHierarchy && Window() == null && battle.G_PhaseSts != SeqBattle.PHASE_STS.INPUTWAIT
-			&& (int)typeof(SeqBattle).GetField("G_BattleSts", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(battle) <= 5;
+			&& (int)battleSts.GetValue(battle) <= 5;
 	}
+
+	static readonly FieldInfo battleSts = typeof(SeqBattle).GetField("G_BattleSts", BindingFlags.NonPublic | BindingFlags.Instance);
 
 	/// <summary>The group, page and window, and a window's title and message.</summary>
 	public static string Describe()
@@ -176,7 +178,7 @@ public static class Taps
 					text += " | " + label.text.Replace("\n", " ");
 		var battle = SeqBattle.Instance;
 		if (battle != null && battle.gameObject.activeInHierarchy)
-			text += " | battle " + typeof(SeqBattle).GetField("G_BattleSts", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(battle) + " " + battle.G_PhaseSts;
+			text += " | battle " + battleSts.GetValue(battle) + " " + battle.G_PhaseSts;
 		// The system dialog, while it is open.
 		var system = UnityEngine.Object.FindObjectOfType<SystemMessageManager>();
 		if (system != null && (bool)typeof(SystemMessageManager).GetField("isDialogOpened", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null))

@@ -47,11 +47,11 @@ namespace UnityEngine.SceneManagement
 			SetSerializedDefaults(component);
 			string[] held;
 			if (sceneObjects.TryGetValue(sceneName, out held))
-				foreach (var held1 in held)
+				foreach (var parts in held.Select(h => h.Split(':')))
 				{
-					string path = held1.Split(':')[0], script = held1.Contains(":") ? held1.Split(':')[1] : path.Substring(path.LastIndexOf('/') + 1);
-					var held2 = root.transform.Find(path).gameObject;
-					if (RootType(script) != null) held2.GetComponent(RootType(script));
+					var script = RootType(parts.Length > 1 ? parts[1] : parts[0].Substring(parts[0].LastIndexOf('/') + 1));
+					var heldObject = root.transform.Find(parts[0]).gameObject;
+					if (script != null) heldObject.GetComponent(script);
 				}
 			root.SetActive(true);
 		}
@@ -191,28 +191,19 @@ namespace UnityEngine.SceneManagement
 
 		static readonly Dictionary<string, string> heldKinds = new Dictionary<string, string>
 		{
+			{ "AbstractMenuPageScene.listItemPrefab", "IconMenuListItem" },
 			{ "CoopBattleSelectPageScene.listItemPrefab", "QuestListItem" },
-			{ "DataBackupPageScene.listItemPrefab", "IconMenuListItem" },
-			{ "FriendInvitationMenuPageScene.listItemPrefab", "IconMenuListItem" },
 			{ "FriendInvitationMenuPageScene.SceneScrollView", "UIScrollView" },
 			{ "FriendListPageScene.SceneScrollView", "UIScrollView" },
-			{ "FriendMenuPageScene.listItemPrefab", "IconMenuListItem" },
 			{ "FriendRequestListPageScene.SceneScrollView", "UIScrollView" },
 			{ "HelperSelectPageScene.SceneScrollView", "UIScrollView" },
 			{ "HeroGridContainer.listItemPrefab", "PlayerHeroGridIcon" },
 			{ "HeroMaterialGridContainer.listItemPrefab", "HeroMaterialListItem" },
-			{ "HeroMenuPageScene.listItemPrefab", "IconMenuListItem" },
 			{ "MissionListPageScene.SceneScrollView", "UIScrollView" },
 			{ "NewsWindowScene.listContainer", "NewsListContainer" },
-			{ "OtherMenuPageScene.listItemPrefab", "IconMenuListItem" },
-			{ "PolicyCopyrightMenuPageScene.listItemPrefab", "IconMenuListItem" },
-			{ "ShopMenuPageScene.listItemPrefab", "IconMenuListItem" },
 			{ "StoryListPageScene.listItemPrefab", "IconMenuListItem" },
-			{ "StoryMenuPageScene.listItemPrefab", "IconMenuListItem" },
 			{ "StorySelectPageScene.SceneScrollView", "UIScrollView" },
-			{ "TransferMenuPageScene.listItemPrefab", "IconMenuListItem" },
 			{ "TransferSecretPasswordPageScene.listItemPrefab", "PullDownListItem" },
-			{ "UserAchievementMenuPageScene.listItemPrefab", "IconMenuListItem" },
 		};
 
 		/// <summary>Public slots of outside scripts that the scene files fill (a scroll view's bar, which windows read).</summary>
@@ -236,8 +227,9 @@ namespace UnityEngine.SceneManagement
 					object value;
 					if (owner != null && sceneValues.TryGetValue(owner.transform.root.name + "/" + t.Name + "." + f.Name, out value) || sceneValues.TryGetValue(t.Name + "." + f.Name, out value)) { f.SetValue(target, f.FieldType.IsEnum ? Enum.ToObject(f.FieldType, value) : value); continue; }
 					// A list that the script makes empty holds the scene file's items where listCounts names it.
-					if (f.GetValue(target) != null && !(owner != null && listCounts.ContainsKey(owner.GetType().Name + "." + f.Name) && f.GetValue(target) is System.Collections.IList made && made.Count == 0)) continue;
-					bool listed = owner != null && heldKinds.ContainsKey(owner.GetType().Name + "." + f.Name);
+					string slot = owner == null ? null : owner.GetType().Name + "." + f.Name;
+					if (f.GetValue(target) != null && !(slot != null && listCounts.ContainsKey(slot) && f.GetValue(target) is System.Collections.IList made && made.Count == 0)) continue;
+					bool listed = slot != null && heldKinds.ContainsKey(slot);
 					bool optional = t.IsAbstract && f.IsPublic && f.GetCustomAttribute<SerializeField>() == null && !listed;
 					var ft = f.FieldType;
 					if (ft == typeof(string)) f.SetValue(target, "");
@@ -276,15 +268,15 @@ namespace UnityEngine.SceneManagement
 						// scene file holds deeper sits there.
 						string under;
 						bool prefab = f.Name.EndsWith("Prefab");
-						var child = GameObject.Placeholder(f.Name, prefab ? null : placedUnder.TryGetValue(owner.GetType().Name + "." + f.Name, out under) ? owner.transform.Find(under) : owner.transform);
+						var child = GameObject.Placeholder(f.Name, prefab ? null : placedUnder.TryGetValue(slot, out under) ? owner.transform.Find(under) : owner.transform);
 						child.placeholderDepth = prefab ? 0 : depth + 1;
 						if (ft == typeof(GameObject)) { f.SetValue(target, child); continue; }
 						child.SetActive(false);
-						// A script slot that its owner reads as a kind of it (the shop page's ShopListContainer) holds that kind.
-						// and one that the scene file holds as a kind of it (the news window's list) holds that kind.
+						// A script slot that its owner reads as a kind of it (the shop page's ShopListContainer), or that the
+						// scene file holds as a kind of it (the news window's list), holds that kind.
 						var own = owner.GetType().GetProperties(BindingFlags.Instance | BindingFlags.NonPublic).FirstOrDefault(p => p.PropertyType.IsSubclassOf(ft));
 						string kind;
-						var held = own != null ? own.PropertyType : heldKinds.TryGetValue(owner.GetType().Name + "." + f.Name, out kind) ? RootType(kind) : ft;
+						var held = own != null ? own.PropertyType : heldKinds.TryGetValue(slot, out kind) ? RootType(kind) : ft;
 						f.SetValue(target, component = child.AddComponent(held));
 						// An outside script's object (a sprite) holds what its own hidden fields name (its atlas).
 						SetSerializedDefaults(component, child.placeholderDepth, ft.Assembly != owner.GetType().Assembly && !listed);
@@ -294,13 +286,13 @@ namespace UnityEngine.SceneManagement
 					{
 						// A slot typed by an abstract script holds one of its scripts: the one named most like its owner's;
 						// a list's item prefab is a blank prefab of the item named most like its screen's (the news window's),
-						// or of the one the scene file holds (heldKinds, by the list's name or its screen's).
+						// or of the one the scene file holds (heldKinds, by the list's name, or its screen's or a base of it: the menus').
 						bool prefab = f.Name.EndsWith("Prefab");
 						var child = GameObject.Placeholder(f.Name, prefab ? null : owner.transform);
 						var named = prefab ? owner.transform.root.GetComponents<MonoBehaviour>().Select(c => c.GetType()).LastOrDefault() : null;
 						string kind;
-						var component = child.AddComponent(heldKinds.TryGetValue(owner.GetType().Name + "." + f.Name, out kind)
-							|| named != null && heldKinds.TryGetValue(named.Name + "." + f.Name, out kind) ? RootType(kind) : Concrete(ft, named ?? owner.GetType()));
+						if (!heldKinds.TryGetValue(slot, out kind)) kind = ScreenKind(named, f.Name);
+						var component = child.AddComponent(kind != null ? RootType(kind) : Concrete(ft, named ?? owner.GetType()));
 						f.SetValue(target, component);
 						// A prefab is an asset of its own, filled from its top, unless one of its kind is being made above it.
 						bool fresh = prefab && prefabsMaking.Add(component.GetType());
@@ -311,6 +303,14 @@ namespace UnityEngine.SceneManagement
 		}
 
 		static readonly HashSet<Type> prefabsMaking = new HashSet<Type>();
+
+		/// <summary>The kind that heldKinds names for a slot of the screen's own, or of a base of it.</summary>
+		static string ScreenKind(Type screen, string field)
+		{
+			string kind = null;
+			for (var t = screen; t != null && !heldKinds.TryGetValue(t.Name + "." + field, out kind); t = t.BaseType) { }
+			return kind;
+		}
 
 		internal static Type Concrete(Type abstractType, Type owner)
 		{
