@@ -1,5 +1,6 @@
 // The game's server stand-in, friends part: friends and their requests between the players it keeps,
-// invite logs, serial codes, account transfer by code, the secret question, and LINE/Google backup ids.
+// invite logs, serial codes, account transfer by code, the secret question, LINE/Google backup ids, and the
+// debug host's server list.
 // Plain rules, not the real game's: a request waits in the receiver's list until accepted or rejected,
 // both sides count against their friend capacity, a transfer code is used once within seven days and
 // gives the player a new game token (the old device's is dropped), a common serial code is taken once
@@ -179,6 +180,10 @@ partial class GameServer
 				me.secretAnswer = answer;
 				return ok;
 			}
+			case "list":
+				// The debug host's list of debug servers (DebugServerListWindowScene): this machine's one server, under
+				// a subdomain that the client's setting HOSTS points here.
+				return new JArray(new JObject { ["subdomain"] = "local" });
 			case "register_sns_transfer":
 				me.snsIds[int.Parse(p["sns_type"] ?? "0")] = p["sns_id"] ?? "";
 				return ok;

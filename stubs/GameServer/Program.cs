@@ -233,7 +233,8 @@ partial class GameServer
 			}
 			case "transfer":
 			case "sns_transfer":
-				// A new device moves a player here before it has a session.
+			case "list":
+				// A new device moves a player here before it has a session; the debug server list asks with none.
 				return AnswerFriend(path, p, null);
 			case "check_name":
 				if (string.IsNullOrWhiteSpace(p["name"])) throw new ApiError(1004, "name is blank");

@@ -27,7 +27,7 @@ namespace UnityEngine
 		public WWW(string url, byte[] postData, Dictionary<string, string> headers)
 		{
 			this.url = url;
-			var message = new HttpRequestMessage(postData == null ? HttpMethod.Get : HttpMethod.Post, url);
+			var message = new HttpRequestMessage(postData == null ? HttpMethod.Get : HttpMethod.Post, Pointed(url));
 			if (postData != null)
 			{
 				message.Content = new ByteArrayContent(postData);
@@ -46,6 +46,23 @@ namespace UnityEngine
 				}
 			}
 			task = Send(message);
+		}
+
+		/// <summary>Not an engine member: the setting HOSTS (`name=host:port` entries split by commas; a name
+		/// `*.domain` stands for each of its subdomains) points a fixed host that the code names at this machine, as a
+		/// hosts file would; such a request goes over plain HTTP. A host it does not name is asked as it is.</summary>
+		static string Pointed(string url)
+		{
+			Uri uri;
+			if (!Uri.TryCreate(url, UriKind.Absolute, out uri)) return url;
+			foreach (string entry in (Environment.GetEnvironmentVariable("HOSTS") ?? "").Split(',', StringSplitOptions.RemoveEmptyEntries))
+			{
+				string[] pair = entry.Split('=');
+				string name = pair[0].Trim();
+				if (uri.Host == name || (name.StartsWith("*.") && uri.Host.EndsWith(name.Substring(1))))
+					return "http://" + pair[1].Trim() + uri.PathAndQuery;
+			}
+			return url;
 		}
 
 		/// <summary>Not an engine member: the requests sent and not answered yet, which the start waits for; while there are any, EngineLoop keeps game time to the clock.</summary>

@@ -232,6 +232,28 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void DebugServerToggleMovesTheClientToAListedServerAndRefusesOneThatDoesNotAnswer()
+		{
+			PlayerPrefs.DeleteAll();
+			string local = GameServerProcess.Start();
+			System.Environment.SetEnvironmentVariable("HOSTS", "*.debug-server.example=" + new System.Uri(local).Authority);
+			var scenes = StartTests.StartToTitle();
+			StartTests.Tap("TitleDebugPanel.OnClickToggleGameServer");
+			StartTests.Tap("input:serverInput=http://127.0.0.1:1/");
+			StartTests.Tap("DebugServerListWindowScene.OnClickOkButton");
+			Assert.Equal("エラー", Window(scenes).title);
+			foreach (var tap in new[] { "OK", "https://local.debug-server.example/", "DebugServerListWindowScene.OnClickOkButton", "DebugPlayerListWindowScene.OnClickNewPlayerButton" })
+				StartTests.Tap(tap);
+			Assert.Equal("https://local.debug-server.example/", Config.GameServerUrl);
+
+			// A new player signs up there and reaches MyPage.
+			foreach (var tap in StartTests.NewPlayerTaps) StartTests.Tap(tap);
+			Assert.IsType<MyPagePageScene>(scenes.currentPageScene);
+			Assert.Equal("https://local.debug-server.example/", Config.GameServerUrl);
+			Assert.Empty(EngineLoop.Exceptions);
+		}
+
+		[Fact]
 		public void SerialCodeIsTakenOnceAndTheUsedCodeIsRefused()
 		{
 			var scenes = StartPlayer("Serial");
