@@ -254,6 +254,19 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void DebugStoryListPlaysTheChosenStoryAndComesBack()
+		{
+			var scenes = StartTests.NewPlayerToMyPage();
+			foreach (var tap in new[] { "FooterMenuPanel.OnClickButton:heroButton", "OperationTutorialWindowScene.OnClickFukidashi", "ストーリーデバッグ",
+				"DebugStoryListPageScene.OnClickReloadButton", "リバース", "#302 Low rarity bout", "StoryPageScene.OnClickSkipButton" })
+				StartTests.Tap(tap);
+			Assert.IsType<DebugStoryListPageScene>(scenes.currentPageScene);
+			Assert.True(StoryManager.GetIsStoryShown(302));
+			Assert.False(StoryManager.GetIsStoryShown(301));
+			Assert.Empty(EngineLoop.Exceptions);
+		}
+
+		[Fact]
 		public void SerialCodeIsTakenOnceAndTheUsedCodeIsRefused()
 		{
 			var scenes = StartPlayer("Serial");

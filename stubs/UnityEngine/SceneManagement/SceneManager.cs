@@ -193,6 +193,7 @@ namespace UnityEngine.SceneManagement
 		{
 			{ "AbstractMenuPageScene.listItemPrefab", "IconMenuListItem" },
 			{ "CoopBattleSelectPageScene.listItemPrefab", "QuestListItem" },
+			{ "DebugStoryListPageScene.listItemPrefab", "IconMenuListItem" },
 			{ "FriendInvitationMenuPageScene.SceneScrollView", "UIScrollView" },
 			{ "FriendListPageScene.SceneScrollView", "UIScrollView" },
 			{ "FriendRequestListPageScene.SceneScrollView", "UIScrollView" },
