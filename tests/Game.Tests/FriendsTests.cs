@@ -232,6 +232,40 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void DebugPanelLiftsTheLoginLockoutEmptiesTheBundleCacheAndSkipsAndResetsThePvpTutorial()
+		{
+			PlayerPrefs.DeleteAll();
+			string local = GameServerProcess.Start();
+			var scenes = StartTests.StartToTitle();
+			dialogOpened.SetValue(null, false);
+			// After repeated login errors the start is locked for five minutes.
+			Metadata.canStartGame = false;
+			Metadata.lastLoginErrorTime = Beltelio.Util.DateTimeUtil.Now;
+			StartTests.Tap("TitlePageScene.OnClickTapToStart");
+			Assert.StartsWith("ただいま、ゲームにログイン", CloseSystemDialog());
+			var bundle = WWW.LoadFromCacheOrDownload(local + "asset_bundle/android/common", 1);
+			StartTests.RunUntil(() => bundle.isDone);
+			Assert.True(Caching.IsVersionCached(bundle.url, 1));
+
+			foreach (var tap in new[] { "TitleDebugPanel.OnClickLoginErrorClearButton", "はい", "TitleDebugPanel.OnClickAssetBundleClearButton", "はい",
+				"TitleDebugPanel.OnClickTutorialSkipButton", "PVP", "はい" })
+				StartTests.Tap(tap);
+			Assert.False(Caching.IsVersionCached(bundle.url, 1));
+			// The PvP tutorial's next step (the manager is internal to the game).
+			var manager = typeof(TitleDebugPanel).Assembly.GetType("PvPTutorialManager");
+			System.Func<bool, TutorialData.Code> next = solo => (TutorialData.Code)manager.GetMethod("GetNextTutorialCode", new[] { typeof(bool) })
+				.Invoke(manager.GetProperty("instance").GetValue(null), new object[] { solo });
+			Assert.Equal(TutorialData.Code.None, next(false));
+			foreach (var tap in new[] { "TitleDebugPanel.OnClickTutorialResetButton", "PVP", "はい" }) StartTests.Tap(tap);
+			Assert.NotEqual(TutorialData.Code.None, next(false));
+			Assert.NotEqual(TutorialData.Code.None, next(true));
+
+			StartTests.Tap("TitlePageScene.OnClickTapToStart");
+			Assert.IsType<AgreementWindowScene>(scenes.currentWindowScene);
+			Assert.Empty(EngineLoop.Exceptions);
+		}
+
+		[Fact]
 		public void DebugServerToggleMovesTheClientToAListedServerAndRefusesOneThatDoesNotAnswer()
 		{
 			PlayerPrefs.DeleteAll();
