@@ -193,6 +193,7 @@ partial class GameServer
 				return null;
 			case "save_gcm_token":
 				me.pushToken = p["token"];
+				Console.Error.WriteLine("game server: save_gcm_token from " + me.playerCode + ": " + me.pushToken);
 				return new JObject { ["ok"] = 1 };
 			case "app_log":
 			case "client_error":
@@ -210,6 +211,8 @@ partial class GameServer
 		player["last_login_bonus_at"] = me.lastLoginBonusAt;
 		player["panel_missions"] = PanelMissionsJson(me);
 		player["login_campaigns"] = new JArray(me.loginCampaigns.Values);
+		// Every player holds every battle line of the master data (the chat settings' lines).
+		player["battle_serifs"] = new JArray(Rows("battle_serif").Select((row, i) => new JObject { ["id"] = i + 1, ["battle_serif_id"] = row["id"], ["created_at"] = 1700000000 }));
 	}
 
 	/// <summary>What a taken present or reward answers: the player, and the kinds of holdings that rewards of money and crystal leave as they were.</summary>

@@ -318,6 +318,7 @@ partial class GameServer
 			["player_code"] = player.playerCode,
 			["exp"] = player.exp,
 			["stamina"] = player.stamina,
+			["stamina_updated_at"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds(),
 			["max_stamina"] = 10,
 			["money"] = player.money,
 			["hero_capacity"] = player.heroCapacity, ["crystal"] = player.crystal, ["free_crystal"] = player.crystal, ["friend_point"] = player.friendPoint,

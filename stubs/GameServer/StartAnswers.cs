@@ -11,13 +11,13 @@ using Newtonsoft.Json.Linq;
 partial class GameServer
 {
 	/// <summary>The bundles that materials.json and the manifest bundle list, each at version 1: the sounds the
-	/// start plays, each hero's icon, full picture and character atlas, and each banner's and login bonus's picture, and the combo icons' atlas.</summary>
+	/// start plays, each hero's icon, full picture and character atlas, and each banner's and login bonus's picture, the combo icons' atlas and the battle lines' icon atlas.</summary>
 	IEnumerable<string> AssetBundles
 	{
 		get
 		{
 			var master = JObject.Parse(masterData);
-			return new[] { "bgm_13", "bgm_18_intro", "se_83", "ui_shougosmallicons", "ui_shougomediumicons", "ui_comboicons" }
+			return new[] { "bgm_13", "bgm_18_intro", "se_83", "ui_shougosmallicons", "ui_shougomediumicons", "ui_comboicons", "ui_battleserificons" }
 				.Concat(master["hero"].SelectMany(h => new[] { "hero_icon_" + h["id"], "hero_full_" + h["id"], "sd_character_atlas_" + h["sd_character_id"] }))
 				.Concat(master["banner"].Concat(master["login_bonus_image"]).Select(b => ((string)b["icon"] ?? "").Split('.')[0]));
 		}

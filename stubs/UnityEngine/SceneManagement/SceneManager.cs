@@ -148,6 +148,7 @@ namespace UnityEngine.SceneManagement
 		static readonly Dictionary<string, int> listCounts = new Dictionary<string, int>
 		{
 			{ "BattleArrow.G_ArrowParts", 20 },
+			{ "ChatEditPanel.chatGridIconList", 4 },
 			{ "ChrBall.G_BottomRarityCircleObj", 6 },
 			{ "ChrBall.G_EffectObjects", 60 },
 			{ "ChrBall.G_SprList", 5 },
@@ -192,6 +193,7 @@ namespace UnityEngine.SceneManagement
 		static readonly Dictionary<string, string> heldKinds = new Dictionary<string, string>
 		{
 			{ "AbstractMenuPageScene.listItemPrefab", "IconMenuListItem" },
+			{ "ChatSettingPageScene.listItemPrefab", "ChatListItem" },
 			{ "CoopBattleSelectPageScene.listItemPrefab", "QuestListItem" },
 			{ "FriendInvitationMenuPageScene.SceneScrollView", "UIScrollView" },
 			{ "FriendListPageScene.SceneScrollView", "UIScrollView" },
