@@ -1,7 +1,7 @@
-// The game's server stand-in, heroes, gacha, shop and exchanges part: decks and the helper deck,
-// favourites, training, awakening, bond awakening, material upgrade, selling, equipment, gacha draws,
-// the shop (its purchases need a receipt that the billing stand-in never gives) and the medal and
-// point exchanges. Plain rules over the player kept in memory and the master rows, not the real game's.
+// The game's server stand-in, heroes part: decks and the helper deck, favourites, training, awakening,
+// bond awakening, material upgrade, selling and equipment, and the player's money, crystal, materials
+// and medals that the gacha part (GachaAnswers.cs) also spends and gives. Plain rules over the player
+// kept in memory and the master rows, not the real game's.
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
@@ -14,15 +14,11 @@ partial class GameServer
 	{
 		public long crystal = 30;
 		public long friendPoint = 200;
-		public int kajibaPoint;
 		public int heroCapacity = 100;
-		// material id -> amount, medal id -> amount; exchange item id -> times taken
+		// material id -> amount, medal id -> amount
 		public Dictionary<int, int> materials = new Dictionary<int, int> { [2001] = 6, [2002] = 1 };
 		public Dictionary<int, int> medals = new Dictionary<int, int> { [2001] = 30 };
-		public Dictionary<int, int> medalExchanges = new Dictionary<int, int>();
-		public Dictionary<int, int> kajibaExchanges = new Dictionary<int, int>();
 		public JObject helperDeck = new JObject { ["id"] = 1, ["player_hero_ids"] = new JArray() };
-		public JObject shopPresentAge = new JObject { ["id"] = 1 };
 		public string pendingEquipToken;
 		public JObject pendingEquip;
 	}
@@ -115,7 +111,6 @@ partial class GameServer
 		player["materials"] = MaterialsJson(me);
 		player["medals"] = MedalsJson(me);
 		player["helper_deck"] = me.helperDeck;
-		player["shop_present_age"] = me.shopPresentAge;
 	}
 
 	JToken AnswerHero(string path, NameValueCollection p, Player me)
@@ -269,131 +264,7 @@ partial class GameServer
 					["player_medals"] = MedalsJson(me), ["tickets"] = new JArray(), ["battle_serifs"] = new JArray(), ["gacha_tickets"] = new JArray(),
 				};
 			}
-			case "gacha/list":
-				return new JObject { ["gachas"] = new JObject { ["normal"] = Gachas(1), ["payment"] = Gachas(2) } };
-			case "gacha/multi_list":
-				return new JObject { ["gachas"] = new JObject
-				{
-					["normal"] = Gachas(1), ["payment"] = GachaGroups(2, 3, 5), ["bonus"] = GachaGroups(4), ["step"] = new JArray(),
-					["kajiba_point_exchange_term"] = new JObject { ["id"] = 2001, ["start_at"] = 1700000000, ["end_at"] = 4102444800 },
-				} };
-			case "gacha/list_ticket":
-				return new JObject { ["gachas"] = new JArray() };
-			case "gacha/draw":
-			case "gacha/draw_step":
-			{
-				// The gacha takes its cost (friend points for the friend gacha, else crystal) and gives draw_count heroes,
-				// drawn from the hero rows of this part with the draw token as the seed.
-				var gacha = Row("gacha", path == "gacha/draw" ? Int(p, "gacha_id") : (int?)Row("gacha_step", Int(p, "gacha_step_id"))?["gacha_id"] ?? 0);
-				if (gacha == null) throw new ApiError(2012, "no such gacha");
-				int count = Math.Max(1, (int)gacha["draw_count"]);
-				if (me.heroes.Count + count > me.heroCapacity) throw new ApiError(2003, "the hero box is full");
-				Pay(me, (int)gacha["gacha_type"] == 1 ? "friend_point" : "crystal", (int)gacha["cost"]);
-				var pool = Rows("hero").Where(h => (int)h["id"] >= 2000 && (int)h["id"] < 3000).Select(h => (int)h["id"]).ToList();
-				var random = new Random((p["draw_token"] ?? "").GetHashCode());
-				var heroes = new JArray();
-				for (int i = 0; i < count; i++) heroes.Add(NewHero(me, pool[random.Next(pool.Count)]));
-				// Each hero drawn gives 5 points for the point exchange.
-				me.kajibaPoint += 5 * count;
-				return new JObject
-				{
-					["player"] = PlayerJson(me), ["heros"] = heroes, ["rate_up_hero_ids"] = new JArray(), ["is_draw_again"] = 0, ["gacha_bonuses"] = new JArray(),
-					["got_kajiba_point"] = new JObject { ["is_max"] = false, ["total_kajiba_point"] = me.kajibaPoint, ["detail"] = new JArray() },
-					["hero_collections"] = new JArray(heroes.Select(h => new JObject { ["id"] = h["hero_id"], ["hero_id"] = h["hero_id"], ["status"] = 2 })),
-					["next_gacha_step_number_map"] = new JObject(),
-				};
-			}
-			case "shop/list":
-				return new JObject { ["shops"] = Rows("shop") };
-			case "shop/check":
-			case "shop/start":
-				if (Row("shop", Int(p, "shop_id")) == null) throw new ApiError(2013, "no such shop item");
-				return new JObject { ["ok"] = 1 };
-			case "shop/age":
-				return new JObject { ["ok"] = 1 };
-			case "shop/update_age":
-			{
-				// The age range is set once a month: another range in the month of the last change is not taken.
-				long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
-				var last = DateTimeOffset.FromUnixTimeSeconds((long?)me.shopPresentAge["last_updated_at"] ?? 0);
-				bool updated = (string)me.shopPresentAge["range"] == null || (string)me.shopPresentAge["range"] == p["range"]
-					|| last.Year != DateTimeOffset.UtcNow.Year || last.Month != DateTimeOffset.UtcNow.Month;
-				if (updated) { me.shopPresentAge["range"] = p["range"]; me.shopPresentAge["last_updated_at"] = now; }
-				me.shopPresentAge["last_popup_at"] = now;
-				return new JObject { ["shop_present_age"] = me.shopPresentAge, ["is_updated"] = updated ? 1 : 0 };
-			}
-			case "shop/purchase":
-				// A receipt is proof of payment only from the store; this stand-in has no store to ask, so none is valid.
-				throw new ApiError(2014, "the receipt could not be verified");
-			case "medal/exchange_list":
-				return new JObject
-				{
-					["medal_exchange_items"] = MedalExchangeItems,
-					["player_medal_exchange_histories"] = new JArray(me.medalExchanges.Select(h => new JObject { ["id"] = h.Key, ["player_id"] = me.id, ["medal_exchange_item_id"] = h.Key, ["amount"] = h.Value })),
-					["today_acquirable_medal_amount"] = 0,
-				};
-			case "medal/exchange":
-			{
-				var item = MedalExchangeItems.OfType<JObject>().FirstOrDefault(r => (int)r["id"] == Int(p, "medal_exchange_item_id"));
-				if (item == null) throw new ApiError(2015, "no such exchange");
-				int taken, have;
-				me.medalExchanges.TryGetValue((int)item["id"], out taken);
-				if ((int)item["exchange_limit"] > 0 && taken >= (int)item["exchange_limit"]) throw new ApiError(2016, "exchanged as often as allowed");
-				if (!me.medals.TryGetValue((int)item["medal_id"], out have) || have < (int)item["medal_amount"]) throw new ApiError(2017, "not enough medals");
-				var heroes = new JArray();
-				Give(me, (int)item["item_type"], (int)item["item_id"], (int)item["item_amount"], heroes);
-				me.medals[(int)item["medal_id"]] = have - (int)item["medal_amount"];
-				me.medalExchanges[(int)item["id"]] = taken + 1;
-				return new JObject
-				{
-					["player"] = PlayerJson(me), ["player_heros"] = heroes, ["player_materials"] = MaterialsJson(me), ["player_medals"] = MedalsJson(me),
-					["tickets"] = new JArray(), ["battle_serifs"] = new JArray(), ["gacha_tickets"] = new JArray(),
-				};
-			}
-			case "kajiba_point/exchange_list":
-				return new JObject
-				{
-					["kajiba_point_exchange_list"] = KajibaItems,
-					["player_kajiba_point_exchange_histories"] = new JArray(me.kajibaExchanges.Select(h => new JObject { ["id"] = h.Key, ["player_id"] = me.id, ["exchange_item_map_id"] = h.Key, ["amount"] = h.Value })),
-					["kajiba_point"] = me.kajibaPoint,
-				};
-			case "kajiba_point/exchange":
-			{
-				var entry = KajibaItems.OfType<JObject>().FirstOrDefault(e => (int)e["exchange_item_map_id"] == Int(p, "exchange_item_map_id"));
-				if (entry == null) throw new ApiError(2015, "no such exchange");
-				var item = (JObject)entry["kajiba_point_exchange_item"];
-				int taken;
-				me.kajibaExchanges.TryGetValue((int)entry["exchange_item_map_id"], out taken);
-				if ((int)entry["exchange_limit"] > 0 && taken >= (int)entry["exchange_limit"]) throw new ApiError(2016, "exchanged as often as allowed");
-				if (me.kajibaPoint < (int)item["kajiba_point"]) throw new ApiError(2017, "not enough points");
-				var heroes = new JArray();
-				Give(me, (int)item["item_type"], (int)item["item_id"], (int)item["item_amount"], heroes);
-				me.kajibaPoint -= (int)item["kajiba_point"];
-				me.kajibaExchanges[(int)entry["exchange_item_map_id"]] = taken + 1;
-				return new JObject
-				{
-					["kajiba_point"] = me.kajibaPoint, ["player"] = PlayerJson(me), ["player_heros"] = heroes, ["player_materials"] = MaterialsJson(me),
-					["tickets"] = new JArray(), ["battle_serifs"] = new JArray(), ["gacha_tickets"] = new JArray(),
-				};
-			}
 		}
 		return null;
 	}
-
-	JArray Gachas(params int[] types) { return new JArray(Rows("gacha").Where(g => types.Contains((int)g["gacha_type"]))); }
-
-	JArray GachaGroups(params int[] types)
-	{
-		return new JArray(Rows("gacha").Where(g => types.Contains((int)g["gacha_type"])).GroupBy(g => (int)g["gacha_group_number"])
-			.Select(group => new JObject { ["gacha_group_number"] = group.Key, ["gachas"] = new JArray(group) }));
-	}
-
-	// The exchanges' items, which the client has from the server's lists and not from master data.
-	static readonly JArray MedalExchangeItems = JArray.Parse(@"[
-		{""id"":2001,""priority"":1,""medal_exchange_id"":2001,""item_type"":3,""item_id"":2001,""item_amount"":3,""item_opt_json"":"""",""exchange_limit"":3,""medal_id"":2001,""medal_amount"":10,""is_new"":0},
-		{""id"":2002,""priority"":2,""medal_exchange_id"":2001,""item_type"":2,""item_id"":2001,""item_amount"":1,""item_opt_json"":"""",""exchange_limit"":1,""medal_id"":2001,""medal_amount"":20,""is_new"":1}]");
-
-	static readonly JArray KajibaItems = JArray.Parse(@"[
-		{""id"":2001,""exchange_item_map_id"":2001,""exchange_limit"":3,""is_new"":0,""kajiba_point_exchange_item"":{""id"":2001,""item_type"":1,""kajiba_point"":5,""item_id"":0,""item_amount"":500,""item_opt_json"":""""}},
-		{""id"":2002,""exchange_item_map_id"":2002,""exchange_limit"":1,""is_new"":1,""kajiba_point_exchange_item"":{""id"":2002,""item_type"":2,""kajiba_point"":20,""item_id"":2004,""item_amount"":1,""item_opt_json"":""""}}]");
 }
