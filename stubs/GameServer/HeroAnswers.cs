@@ -17,7 +17,7 @@ partial class GameServer
 		public int kajibaPoint;
 		public int heroCapacity = 100;
 		// material id -> amount, medal id -> amount; exchange item id -> times taken
-		public Dictionary<int, int> materials = new Dictionary<int, int> { [2001] = 6, [2002] = 1 };
+		public Dictionary<int, int> materials = new Dictionary<int, int> { [2001] = 12, [2002] = 1 };
 		public Dictionary<int, int> medals = new Dictionary<int, int> { [2001] = 30 };
 		public Dictionary<int, int> medalExchanges = new Dictionary<int, int>();
 		public Dictionary<int, int> kajibaExchanges = new Dictionary<int, int>();
@@ -180,41 +180,32 @@ partial class GameServer
 				return new JObject { ["player"] = PlayerJson(me), ["status"] = 1, ["target_player_hero_id"] = hero["id"], ["hero"] = hero, ["spent_heros"] = new JArray(spent.Select(h => h["id"])) };
 			}
 			case "hero/awake":
-			{
-				// The evolution row of the hero names the hero it becomes and the material set it takes, with money by rarity.
-				var hero = OwnHero(me, long.Parse(p["player_hero_id"] ?? "0"));
-				var evolution = Rows("evolution").OfType<JObject>().FirstOrDefault(r => (int)r["hero_id"] == (int)hero["hero_id"]);
-				if (evolution == null) throw new ApiError(2008, "this hero does not awake");
-				var needs = Rows("evolution_material").Where(r => (int)r["type"] == (int)evolution["evolution_material_type"]).ToList();
-				foreach (var need in needs)
-				{
-					int have;
-					if (!me.materials.TryGetValue((int)need["material_id"], out have) || have < (int)need["amount"]) throw new ApiError(2005, "not enough materials");
-				}
-				var money = Rows("evolution_money").OfType<JObject>().FirstOrDefault(r => (int)r["type"] == (int)evolution["evolution_material_type"] && (int?)r["rarity"] == (int?)Row("hero", (int)hero["hero_id"])?["rarity"]);
-				Pay(me, "money", (int?)money?["money"] ?? 0);
-				foreach (var need in needs) TakeMaterial(me, (int)need["material_id"], (int)need["amount"]);
-				hero["hero_id"] = evolution["evolution_hero_id"];
-				return new JObject { ["player"] = PlayerJson(me), ["target_player_hero_id"] = hero["id"], ["hero"] = hero, ["materials"] = MaterialsJson(me) };
-			}
 			case "hero/kizuna_awake":
 			{
-				// The bond awakening row raises the hero's bond by one step; it takes its materials and the heroes sent.
+				// The evolution row (or the bond evolution row named) gives the hero it becomes; it takes its materials,
+				// for bond awakening the heroes sent, and money by its kind (1 awakening, 2 bond) and the hero's rarity.
 				var hero = OwnHero(me, long.Parse(p["player_hero_id"] ?? "0"));
-				var kizuna = Row("kizuna_evolution", Int(p, "kizuna_evolution_id"));
-				if (kizuna == null) throw new ApiError(2008, "no such bond awakening");
-				var spent = Spend(me, Ids(p["resources"]), (long)hero["id"]);
-				// The material rows of its number for the bond step reached; item type 3 is a material.
-				var needs = Rows("kizuna_evolution_material").Where(r => (int)r["kizuna_evolution_material_number"] == (int)kizuna["kizuna_evolution_material_number"]
-					&& (int)r["kizuna"] == (int)hero["kizuna"] + 1 && (int)r["item_type"] == 3).ToList();
+				bool kizuna = path == "hero/kizuna_awake";
+				var evolution = kizuna ? Row("kizuna_evolution", Int(p, "kizuna_evolution_id"))
+					: Rows("evolution").OfType<JObject>().FirstOrDefault(r => (int)r["hero_id"] == (int)hero["hero_id"]);
+				if (evolution == null || (int)evolution["hero_id"] != (int)hero["hero_id"]) throw new ApiError(2008, "this hero does not awake so");
+				var needs = kizuna ? Rows("kizuna_evolution_material").Where(r => (int)r["kizuna_evolution_material_number"] == (int)evolution["kizuna_evolution_material_number"] && (int)r["item_type"] == 3)
+						.Select(r => new { id = (int)r["item_id"], amount = (int)r["amount"] }).ToList()
+					: Rows("evolution_material").Where(r => (int)r["type"] == (int)evolution["evolution_material_type"]).Select(r => new { id = (int)r["material_id"], amount = (int)r["amount"] }).ToList();
+				var spent = kizuna ? Spend(me, Ids(p["resources"]), (long)hero["id"]) : new List<JObject>();
+				if (kizuna && spent.Count < Rows("kizuna_evolution_material").Count(r => (int)r["kizuna_evolution_material_number"] == (int)evolution["kizuna_evolution_material_number"] && (int)r["item_type"] == 2))
+					throw new ApiError(2005, "not enough material heroes");
 				foreach (var need in needs)
 				{
 					int have;
-					if (!me.materials.TryGetValue((int)need["item_id"], out have) || have < (int)need["amount"]) throw new ApiError(2005, "not enough materials");
+					if (!me.materials.TryGetValue(need.id, out have) || have < need.amount) throw new ApiError(2005, "not enough materials");
 				}
-				foreach (var need in needs) TakeMaterial(me, (int)need["item_id"], (int)need["amount"]);
+				var money = Rows("evolution_money").OfType<JObject>().FirstOrDefault(r => (int)r["type"] == (kizuna ? 2 : 1) && (int?)r["rarity"] == (int?)Row("hero", (int)hero["hero_id"])?["rarity"]);
+				Pay(me, "money", (int?)money?["money"] ?? 0);
+				foreach (var need in needs) TakeMaterial(me, need.id, need.amount);
 				foreach (var m in spent) me.heroes.Remove(m);
-				hero["kizuna"] = (int)hero["kizuna"] + 1;
+				hero["hero_id"] = evolution["evolution_hero_id"];
+				if (!kizuna || (int)evolution["is_slide"] == 0) { hero["level"] = 1; hero["exp"] = 0; }
 				return new JObject { ["player"] = PlayerJson(me), ["target_player_hero_id"] = hero["id"], ["hero"] = hero, ["spent_heros"] = new JArray(spent.Select(h => h["id"])), ["materials"] = MaterialsJson(me) };
 			}
 			case "material/upgrade":

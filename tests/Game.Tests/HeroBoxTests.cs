@@ -60,8 +60,8 @@ namespace Game.Tests
 			Tap("listItemPrefab0001");
 			long baseId = SectionDataManager.instance.heroTrainSectionData.basePlayerHeroData.id;
 			Tap("TrainingHeroPageScene.OnClickMaterialHerosArea");
+			Tap("listItemPrefab0001");
 			Tap("listItemPrefab0002");
-			Tap("listItemPrefab0003");
 			Tap("TrainingMaterialHeroSelectPageScene.OnClickDecideButton");
 			Tap("TrainingHeroPageScene.OnClickStartTrainingButton");
 			Tap("wait:TrainingHeroResultPageScene");
@@ -106,6 +106,57 @@ namespace Game.Tests
 
 			Assert.IsType<TrainingHeroPageScene>(scenes.currentPageScene);
 			Assert.Equal(heroes, PlayerHeroData.GetDataList().Count);
+		}
+
+		/// <summary>Two Hero C sold for 200 money, then the awakening menu.</summary>
+		static SceneManager SellTwoAndOpenAwakening()
+		{
+			var scenes = HeroMenu();
+			foreach (var tap in new[] { "売 却", "listItemPrefab0002", "listItemPrefab0003", "SaleHeroPageScene.OnClickDecideButton",
+				"SaleHeroConfirmWindowScene.OnButtonYesClick", "SaleHeroPageScene.BackPageScene", "覚醒/絆覚醒/限界突破" }) Tap(tap);
+			Assert.IsType<AwakingBaseHeroSelectPageScene>(scenes.currentPageScene);
+			return scenes;
+		}
+
+		[Fact]
+		public void TwoHeroesAwakeEachForItsMoneyAndStones()
+		{
+			var scenes = SellTwoAndOpenAwakening();
+			for (int i = 0; i < 2; i++)
+			{
+				Tap("listItemPrefab0001");
+				Assert.Equal(2009, SectionDataManager.instance.heroAwakeSectionData.basePlayerHeroData.heroId);
+				Tap("AwakingHeroPageScene.OnClickAwakeButton");
+				Assert.IsType<AwakingHeroAnimationPageScene>(scenes.currentPageScene);
+				Tap("AwakingHeroAnimationPageScene.OnClickResult");
+				Tap("HeroDetailPageScene.BackPageScene");
+				Tap("閉じる");
+			}
+			Assert.Equal(2, PlayerHeroData.GetDataList().Count(h => h.heroId == 2010));
+			Assert.Equal(0, player.money);
+			Assert.Equal(8, PlayerMaterialData.GetDataByMaterialId(2001).amount);
+			// With no money left, Hero F's bond awakening is not offered.
+			Tap("listItemPrefab0001");
+			Assert.Equal("ファイトマネー\n不足", scenes.currentPageScene.GetComponentsInChildren<UILabel>().First(l => l.name == "awakeLabel").text);
+		}
+
+		[Fact]
+		public void BondAwakingAndLimitBreakEachSpendAHeroCAndTheirMaterials()
+		{
+			var scenes = SellTwoAndOpenAwakening();
+			Tap("listItemPrefab0003");
+			Tap("AwakingHeroPageScene.OnClickAwakeButton");
+			Assert.IsType<KizunaAwakingHeroAnimationPageScene>(scenes.currentPageScene);
+			foreach (var tap in new[] { "KizunaAwakingHeroAnimationPageScene.OnClickResult", "HeroDetailPageScene.BackPageScene", "閉じる", "listItemPrefab0000", "AwakingHeroPageScene.OnClickAwakeButton" }) Tap(tap);
+			Assert.IsType<LimitBreakHeroAnimationPageScene>(scenes.currentPageScene);
+			Tap("LimitBreakHeroAnimationPageScene.OnClickResult");
+			Tap("HeroDetailPageScene.BackPageScene");
+
+			Assert.Single(PlayerHeroData.GetDataList(), h => h.heroId == 2012);
+			Assert.Single(PlayerHeroData.GetDataList(), h => h.heroId == 2014);
+			Assert.Empty(PlayerHeroData.GetDataList().Where(h => h.heroId == 2003));
+			Assert.Equal(0, PlayerMaterialData.GetDataByMaterialId(2002).amount);
+			Assert.Equal(0, player.money);
 		}
 	}
 }

@@ -163,21 +163,22 @@ namespace Game.Tests
 			Assert.Null(PlayerHeroData.GetDataList().FirstOrDefault(h => h.id == b.id));
 			Assert.Equal(500 - b.heroData.baseExp / 10, player.money);
 
-			// The medal exchange's hero 2001 takes its first bond step for a gem and a hero; the second needs three gems.
-			Medal(2001);
-			var hero = Assert.IsType<Niku.Models.Data.Response.MedalExchangeResponse>(Medal(2002)).playerHeros[0];
-			Assert.IsType<Niku.Models.Data.Response.KizunaAwakeResponse>(Send(done => decks.KizunaAwake(hero.id, 2001, a.id.ToString(), r => done(r), e => done(e))));
-			Assert.Equal(1, PlayerHeroData.GetDataByLongId(hero.id).kizuna);
-			Assert.Null(PlayerHeroData.GetDataList().FirstOrDefault(h => h.id == a.id));
-			Refused(2005, done => decks.KizunaAwake(hero.id, 2001, "", r => done(r), e => done(e)));
-			// Then it awakes to 2005 for two stones and 100 money.
-			Assert.IsType<Niku.Models.Data.Response.AwakeResponse>(Send(done => decks.Awake(hero.id, r => done(r), e => done(e))));
-			Assert.Equal(2005, PlayerHeroData.GetDataByLongId(hero.id).heroId);
+			// The box's Hero E awakes to Hero E+ for two stones and 100 money, and only once.
+			var e = PlayerHeroData.GetDataList().First(h => h.heroId == 2009);
+			Assert.IsType<Niku.Models.Data.Response.AwakeResponse>(Send(done => decks.Awake(e.id, r => done(r), e2 => done(e2))));
+			Assert.Equal(2010, PlayerHeroData.GetDataByLongId(e.id).heroId);
 			Assert.Equal(400 - b.heroData.baseExp / 10, player.money);
-			// 2005 does not awake again. Of the seven stones left, six make two gems, and one is too few for another.
-			Refused(2008, done => decks.Awake(hero.id, r => done(r), e => done(e)));
-			Assert.IsType<Niku.Models.Data.Response.MaterialUpgradeResponse>(Send(done => decks.MaterialUpgrade(2001, 2, r => done(r), e => done(e))));
-			Refused(2005, done => decks.MaterialUpgrade(2001, 1, r => done(r), e => done(e)));
+			Refused(2008, done => decks.Awake(e.id, r => done(r), e2 => done(e2)));
+			// Hero F's bond awakening takes a gem and a Hero C: without the hero it is refused.
+			var f = PlayerHeroData.GetDataList().First(h => h.heroId == 2011);
+			var c = PlayerHeroData.GetDataList().First(h => h.heroId == 2003);
+			Refused(2005, done => decks.KizunaAwake(f.id, 2001, "", r => done(r), e2 => done(e2)));
+			Assert.IsType<Niku.Models.Data.Response.KizunaAwakeResponse>(Send(done => decks.KizunaAwake(f.id, 2001, c.id.ToString(), r => done(r), e2 => done(e2))));
+			Assert.Equal(2012, PlayerHeroData.GetDataByLongId(f.id).heroId);
+			Assert.Null(PlayerHeroData.GetDataList().FirstOrDefault(h => h.id == c.id));
+			// Of the ten stones left, six make two gems, and the four left are too few for two more.
+			Assert.IsType<Niku.Models.Data.Response.MaterialUpgradeResponse>(Send(done => decks.MaterialUpgrade(2001, 2, r => done(r), e2 => done(e2))));
+			Refused(2005, done => decks.MaterialUpgrade(2001, 2, r => done(r), e2 => done(e2)));
 		}
 
 		[Fact]

@@ -127,6 +127,13 @@ namespace UnityEngine.SceneManagement
 			var items = new List<object>();
 			int count;
 			if (owner == null || !listCounts.TryGetValue(owner.GetType().Name + "." + name, out count)) count = 3;
+			// A list of the script's own serializable class (the awakening page's grids, one a tab) holds as many as
+			// listCounts names, each filled within its owner.
+			if (owner != null && fill && element.IsNested && element.IsSerializable && listCounts.ContainsKey(owner.GetType().Name + "." + name))
+			{
+				for (int i = 0; i < count; i++) { var item = Activator.CreateInstance(element, true); SetSerializedDefaults(item, depth + 1, false, owner); items.Add(item); }
+				return items;
+			}
 			for (int i = 0; owner != null && fill && i < count && (element == typeof(GameObject) || typeof(Component).IsAssignableFrom(element) && !element.IsAbstract); i++)
 			{
 				var child = GameObject.Placeholder(name + i, owner.transform);
@@ -147,6 +154,7 @@ namespace UnityEngine.SceneManagement
 		/// page's pages; by script, or by scene and script), a slot's kind (a page's scroll view that its code reads), where a slot's object sits.</summary>
 		static readonly Dictionary<string, int> listCounts = new Dictionary<string, int>
 		{
+			{ "AwakingBaseHeroSelectPageScene.gridContainers", 4 },
 			{ "BattleArrow.G_ArrowParts", 20 },
 			{ "ChrBall.G_BottomRarityCircleObj", 6 },
 			{ "ChrBall.G_EffectObjects", 60 },
@@ -155,6 +163,7 @@ namespace UnityEngine.SceneManagement
 			{ "ChrBall.G_StatusIconEffects", 6 },
 			{ "CoopPlayerSortController.listItems", 4 },
 			{ "HeroDetailNamePanel.rareStarSpriteList", 6 },
+			{ "HeroDetailPageScene.effectList", 5 },
 			{ "HeroToggleManager.toggleList", 4 },
 			{ "HitEffectManager.G_AnimeData", 28 },
 			{ "NewsListItem.contentsFullLable", 4 },
@@ -217,9 +226,9 @@ namespace UnityEngine.SceneManagement
 		/// object or component gets a blank child object holding it (filled the same way, within the scene's own
 		/// code), since the scene's objects are not in the build; a texture, material, clip or curve is a blank one. The public slots of abstract bases (a page's
 		/// optional scroll view) stay empty unless marked serialized.</summary>
-		internal static void SetSerializedDefaults(object target, int depth = 0, bool hiddenOnly = false)
+		internal static void SetSerializedDefaults(object target, int depth = 0, bool hiddenOnly = false, Component within = null)
 		{
-			var owner = target as Component;
+			var owner = target as Component ?? within;
 			for (var t = target.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
 				foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
