@@ -1,6 +1,7 @@
 // Starts the game's server stand-in (stubs/GameServer) on this machine, or takes the one already serving the
 // port GAME_SERVER_PORT names (so two starts meet), and points the client's server setting (the player pref
-// that Config.GameServerUrl reads) at it, and the setting PHOTON_SERVER, when unset, at its room relay.
+// that Config.GameServerUrl reads) at it, the setting PHOTON_SERVER, when unset, at its room relay, and the
+// setting HOSTS, when unset, at it for the debug server list's host.
 using System;
 using System.Diagnostics;
 using System.IO;
@@ -35,6 +36,11 @@ public static class GameServerProcess
 		if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("PHOTON_SERVER")))
 		{
 			Environment.SetEnvironmentVariable("PHOTON_SERVER", "localhost:" + (port + 1));
+		}
+		// The debug panel's server list host and the debug servers it names, likewise.
+		if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("HOSTS")))
+		{
+			Environment.SetEnvironmentVariable("HOSTS", "*.debug-server.example=127.0.0.1:" + port);
 		}
 		try
 		{
