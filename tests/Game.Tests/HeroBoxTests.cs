@@ -158,5 +158,43 @@ namespace Game.Tests
 			Assert.Equal(0, PlayerMaterialData.GetDataByMaterialId(2002).amount);
 			Assert.Equal(0, player.money);
 		}
+
+		[Fact]
+		public void StonesUpgradeThreeToAGemUntilTooFewAreLeft()
+		{
+			var scenes = HeroMenu();
+			Tap("覚醒素材");
+			for (int i = 0; i < 2; i++)
+			{
+				Tap("PlayerMaterialIcon.OnClickIcon:materialIconList0");
+				Tap("MaterialEvolutionConfirmWindowScene.OnClickIncreaseButton");
+				Tap("MaterialEvolutionConfirmWindowScene.OnClickIncreaseButton");
+				Tap("MaterialEvolutionConfirmWindowScene.OnClickOkButton");
+				Assert.IsType<MaterialEvolutionResultWindowScene>(scenes.currentWindowScene);
+				Tap("MaterialEvolutionResultWindowScene.OnClickOkButton");
+			}
+			Assert.Equal(0, PlayerMaterialData.GetDataByMaterialId(2001).amount);
+			Assert.Equal(5, PlayerMaterialData.GetDataByMaterialId(2002).amount);
+			// No stones left: the stone opens no exchange.
+			Tap("PlayerMaterialIcon.OnClickIcon:materialIconList0");
+			Assert.False(scenes.IsActive<MaterialEvolutionConfirmWindowScene>());
+		}
+
+		[Fact]
+		public void TwoHelperHeroesAreSentOnLeavingTheirEditAndMayNotBeSold()
+		{
+			var scenes = HeroMenu();
+			foreach (var tap in new[] { "フレンド使用超人編成", "DeckHelperDataPageScene.OnClickFiveStarHero", "listItemPrefab0001", "DeckHelperDataEditPageScene.BackPageScene",
+				"DeckHelperDataPageScene.OnClickSixStarHero", "listItemPrefab0002", "DeckHelperDataEditPageScene.BackPageScene" }) Tap(tap);
+			Assert.IsType<DeckHelperDataPageScene>(scenes.currentPageScene);
+			var six = PlayerHeroData.GetDataByLongId(PlayerHelperDeckData.GetSixStarId());
+			Assert.Equal(2003, six.heroId);
+			Assert.Equal(2001, PlayerHeroData.GetDataByLongId(PlayerHelperDeckData.GetFiveStarId()).heroId);
+
+			Tap("DeckHelperDataPageScene.BackPageScene");
+			Tap("売 却");
+			Tap("listItemPrefab0002");
+			Assert.Equal(0, SaleHeroPageScene.saleHeroPageData.selectedCount);
+		}
 	}
 }

@@ -166,6 +166,7 @@ namespace UnityEngine.SceneManagement
 			{ "HeroDetailPageScene.effectList", 5 },
 			{ "HeroToggleManager.toggleList", 4 },
 			{ "HitEffectManager.G_AnimeData", 28 },
+			{ "MaterialListPageScene.materialIconList", 2 },
 			{ "NewsListItem.contentsFullLable", 4 },
 			{ "PanelMissionRewardPageScene.missionItem", 9 },
 			{ "ParticleEffect.G_EffectObjects", 9 },
