@@ -69,7 +69,8 @@ public class GachaMenuPageScene : PageSceneRoot
 
 	private void OnClickGachaGroup(GachaGroupData group)
 	{
-		gachaSectionData.gachaData = group.gachas[0];
+		// A step-up group draws the gacha of the step that is due, as the list tells it.
+		gachaSectionData.gachaData = group.isStepGachaGroup ? group.gachaStepDetailData.currentGachaData : group.gachas[0];
 		ChangePageSceneWithSlideFade<SpecialGachaPageScene>();
 	}
 

@@ -87,6 +87,123 @@ namespace Game.Tests
 			Assert.Empty(EngineLoop.Exceptions);
 		}
 
+		/// <summary>A new player from BaseScene with another of the title's tutorial skips, to the last login bonus window's close.</summary>
+		static SceneManager NewPlayerSkipping(string skip)
+		{
+			PlayerPrefs.DeleteAll();
+			GameServerProcess.Start();
+			var scenes = StartTests.StartToTitle();
+			Send(new[] { StartTests.NewPlayerTaps[0], skip }.Concat(StartTests.NewPlayerTaps.Skip(2).Take(9)).ToArray());
+			return scenes;
+		}
+
+		static readonly string[] Draw = { "SpecialGachaPageScene.OnClickGachaButton", "flick:0,-150:gachaFirstAnimation", "wait:NewHeroWindowScene",
+			"NewHeroWindowScene.TapScreen", "wait:HeroDetailPageScene", "HeroDetailPageScene.OnPressBackKey" };
+
+		[Fact]
+		public void FirstGachaDrawsTheTypeChosenAndEndsTheTutorial()
+		{
+			// With only the battle tutorial skipped, MyPage leads the new player to the first gacha.
+			var scenes = NewPlayerSkipping("バトルスキップ");
+			int heroes = PlayerHeroData.GetDataList().Count;
+			Send("TutorialWindowScene.OnClickFukidashi", "MyPagePageScene.OnClickFirstGachaMenu", "TutorialWindowScene.OnClickFukidashi", "TutorialWindowScene.OnClickFukidashi",
+				"FirstGachaSelectPageScene.OnClickSeigiChoujinButton", "いいえ", "FirstGachaSelectPageScene.OnClickAkumaChoujinButton", "はい", "TutorialWindowScene.OnClickFukidashi",
+				"FirstGachaPageScene.OnClickGachaButton", "flick:0,-150:gachaFirstAnimation", "wait:TutorialWindowScene", "TutorialWindowScene.OnClickFukidashi", "wait:HeroDetailPageScene");
+			// The type declined is not drawn: the akuma gacha (battle_value's tutorial_akumagacha_id) gives one hero, for no crystal.
+			Assert.Equal(2501, SectionDataManager.instance.gachaSectionData.gachaData.id);
+			Assert.Equal(heroes + 1, PlayerHeroData.GetDataList().Count);
+			Assert.Equal(30, player.crystal);
+			Send("HeroDetailPageScene.OnPressBackKey", "TutorialWindowScene.OnClickFukidashi");
+			Assert.True(TutorialManager.instance.isTutorialCompleted);
+			Assert.IsType<PanelChallengePageScene>(scenes.currentPageScene);
+			Assert.Empty(EngineLoop.Exceptions);
+		}
+
+		[Fact]
+		public void StepUpGachaDrawsItsStepsInTurnUntilTheCrystalRunsShort()
+		{
+			var scenes = StartTests.NewPlayerToMyPage();
+			Send("FooterMenuPanel.OnClickButton:gachaButton");
+			// Step 1 for 5 crystals, step 2 for 20, and step 1 again: the gacha menu opens the step that is due.
+			foreach (int left in new[] { 25, 5, 0 })
+			{
+				Send("GachaBanner.OnClickBanner:gachaBannerList1");
+				Send(Draw);
+				Send("KajibaPointWindowScene.OnOKButtonClick");
+				Assert.Equal(left, player.crystal);
+			}
+			Send("GachaBanner.OnClickBanner:gachaBannerList1");
+			var gacha = SectionDataManager.instance.gachaSectionData;
+			Assert.Equal(2511, gacha.gachaData.id);
+			Assert.False(gacha.canDrawSelectedGacha);
+			Assert.IsType<SpecialGachaPageScene>(scenes.currentPageScene);
+			Assert.Empty(EngineLoop.Exceptions);
+		}
+
+		[Fact]
+		public void TicketGachaTakesATicketADrawUntilNoneIsLeft()
+		{
+			var scenes = StartTests.NewPlayerToMyPage();
+			int heroes = PlayerHeroData.GetDataList().Count;
+			Send("FooterMenuPanel.OnClickButton:gachaButton");
+			for (int i = 0; i < 2; i++)
+			{
+				Send("GachaBanner.OnClickBanner:gachaBannerList2");
+				Send(Draw);
+			}
+			Send("GachaBanner.OnClickBanner:gachaBannerList2");
+			// Two draws for the new player's two tickets and no crystal; with none left the page offers no draw.
+			Assert.Equal(heroes + 2, PlayerHeroData.GetDataList().Count);
+			Assert.Equal(0, PlayerGachaTicketData.GetDataByGachaTicketId(2520).amount);
+			Assert.Equal(30, player.crystal);
+			Assert.False(SectionDataManager.instance.gachaSectionData.canDrawSelectedGacha);
+			Assert.IsType<SpecialGachaPageScene>(scenes.currentPageScene);
+			Assert.Empty(EngineLoop.Exceptions);
+		}
+
+		[Fact]
+		public void ShopSetsTheStoreLeavesUnpaidAreNotGranted()
+		{
+			var scenes = StartTests.NewPlayerToMyPage();
+			int heroes = PlayerHeroData.GetDataList().Count;
+			// The beginners set's banner, the age asked, and its purchase: the shop's error window, back to the shop.
+			Send("FooterMenuPanel.OnClickButton:shopButton", "CampaignBannerListItem.OnClickCampaignBanner:1.CampaignBanner0000", "AgeVerificationWindowScene.OnClickO20Button",
+				"ShopSetPageScene.OnClickBuyButton");
+			Assert.Contains("購入エラー", Describe());
+			Send("OK");
+			Assert.IsType<ShopMenuPageScene>(scenes.currentPageScene);
+			// The premium set names its hero: one declined, the other taken, and the purchase ends the same way.
+			Send("CampaignBannerListItem.OnClickCampaignBanner:1.CampaignBanner0001", "ShopSetPageScene.OnClickBuyButton", "Hero A", "PremiumSetWindowScene.OnClickCancelButton",
+				"Hero D", "PremiumSetWindowScene.OnClickOKButton");
+			Assert.Contains("購入エラー", Describe());
+			Send("OK");
+			Assert.IsType<ShopSetPageScene>(scenes.currentPageScene);
+			Assert.Equal(30, player.crystal);
+			Assert.Equal(heroes, PlayerHeroData.GetDataList().Count);
+			Assert.Empty(EngineLoop.Exceptions);
+		}
+
+		[Fact]
+		public void MedalExchangeOpensFromTheColiseumMenuAndTakesItsMedals()
+		{
+			// The PvP tutorial skipped as well, the coliseum menu's medal banner opens the exchange.
+			var scenes = NewPlayerSkipping("バトル&PVP");
+			Send("PanelChallengePageScene.BackPageScene", "NewsWindowScene.OnClickCloseButton", "FooterMenuPanel.OnClickButton:battleButton", "ColosseumButtonController.OnClickColoseumButton",
+				"PVPSeasonResultAnimation.OnClickContinueButton", "PVPSeasonResultAnimation.OnClickContinueButton", "PVPSeasonResultAnimation.OnClickContinueButton",
+				"wait:TutorialWindowScene", "TutorialWindowScene.OnClickFukidashi", "PVPMenuPageScene.OnClickMedalExchangeButton:currentBanner");
+			Assert.IsType<MedalExchangePageScene>(scenes.currentPageScene);
+			int heroes = PlayerHeroData.GetDataList().Count, medals = PlayerMedalData.GetDataByMedalId(2001).amount;
+			Send("Hero A", "MedalExchangeConfirmWindowScene.OnButtonYesClick", "MedalExchangeNotifWindowScene.OnButtonYesClick",
+				"Stone", "MedalExchangeConfirmWindowScene.OnButtonYesClick", "MedalExchangeNotifWindowScene.OnButtonYesClick");
+			Assert.Equal(heroes + 1, PlayerHeroData.GetDataList().Count);
+			Assert.Equal(medals - 30, PlayerMedalData.GetDataByMedalId(2001).amount);
+			// Too few medals left for the stones again: the page refuses before asking.
+			Send("Stone");
+			Assert.Contains("枚数が足りません", Describe());
+			Assert.Equal(medals - 30, PlayerMedalData.GetDataByMedalId(2001).amount);
+			Assert.Empty(EngineLoop.Exceptions);
+		}
+
 		static string Describe() { return Taps.Describe(); }
 	}
 }
