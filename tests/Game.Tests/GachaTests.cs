@@ -50,6 +50,23 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void GachaListOrdersItsGroupsByPriorityAndAStepGroupGivesTheStepDue()
+		{
+			var list = JsonConvert.DeserializeObject<GachaMultiListData>(@"{""normal"":[],""bonus"":[],
+				""payment"":[{""gacha_group_number"":2002,""gachas"":[{""id"":2002,""gacha_type"":2,""gacha_group_number"":2002,""priority"":2002,""cost"":12}]}],
+				""step"":[{""id"":2510,""type"":1,""next_step_number"":2,""step_number_map"":[
+					{""gacha_step_id"":2510,""step_number"":1,""gacha"":{""id"":2510,""gacha_type"":6,""gacha_group_number"":2510,""priority"":1990,""cost"":5}},
+					{""gacha_step_id"":2510,""step_number"":2,""gacha"":{""id"":2511,""gacha_type"":6,""gacha_group_number"":2510,""priority"":1989,""cost"":20}}]}]}");
+			Assert.Equal(new[] { 2002, 2510 }, list.gachaGroupDataList.Select(g => g.gachaGroupNumber));
+			// The step group holds every step; the gacha drawn is the step due, with the step-up gacha's id to send.
+			var step = list.gachaGroupDataList[1];
+			Assert.Equal(2, step.gachas.Count);
+			var due = step.gachaStepDetailData.currentGachaData;
+			Assert.Equal(2511, due.id);
+			Assert.Equal(2510, due.gachaStepId);
+		}
+
+		[Fact]
 		public void ShopAsksTheAgeOnceAndAPurchaseTheStoreLeavesUnpaidIsNotGranted()
 		{
 			var scenes = StartTests.NewPlayerToMyPage();
