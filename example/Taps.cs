@@ -3,7 +3,8 @@
 // hands it the object named Name (or, for a handler of no parameter, calls the one on that object), flick:dx,dy
 // pulls on the touch screen (flick:dx,dy:Name on the object named Name, which NGUI's event system tells of the press
 // and the drag), wait:Screen runs frames until
-// that page or window opens (the other player's turn), input:Name=text types the text into the input
+// that page or window opens (the other player's turn), or until the button of that name is enabled (the other
+// player's arrival), input:Name=text types the text into the input
 // field named Name, and any other word clicks the code-made Button with that text, else the list item
 // that shows it or has that name. While a battle runs, the start prints its state and phase, and a tap's frames run
 // until the battle waits for the player's pull.
@@ -121,12 +122,13 @@ public static class Taps
 		return true;
 	}
 
-	/// <summary>Runs frames until the page or window of that name is open; false when it has not opened in 60000 frames.</summary>
+	/// <summary>Runs frames until the page or window of that name is open, or the button of that name is enabled;
+	/// false when neither has come in 60000 frames.</summary>
 	static bool Wait(string screen)
 	{
 		for (int i = 0; i < 60000; i++)
 		{
-			if (Name(SceneManager.Instance.currentPageScene) == screen || Name(Window()) == screen) return true;
+			if (Name(SceneManager.Instance.currentPageScene) == screen || Name(Window()) == screen || Top<UIButton>(b => b.name == screen && b.isEnabled) != null) return true;
 			Frame();
 		}
 		return false;

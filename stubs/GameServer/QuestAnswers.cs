@@ -1,5 +1,5 @@
 // Stand-in for the game's API server, the quests, story and co-op part: the helpers offered for a
-// stage, a quest's start (quest/init, coop_quest/init), the story pages, and the co-op rooms
+// stage, a quest's start (quest/init, coop_quest/init and start), the story pages, and the co-op rooms
 // (room/*) made, published, listed and removed among the players this server keeps. Plain rules:
 // a quest needs a known stage, a deck with heroes and the stage's stamina; a room is listed once
 // published, to the others, when its quest, tag and limits match the search.
@@ -78,6 +78,16 @@ partial class GameServer
 			case "quest/init":
 			case "coop_quest/init":
 				return QuestInit(me, Int(p, "current_deck_id"), Int(p, "stage_id"));
+			case "coop_quest/start":
+			{
+				// The host starts the room's battle from the hash its init gave; the guests play it on the relay.
+				int stageId = StageOfHash(me, p["quest_hash"]);
+				me.stamina -= Math.Min(me.stamina, (int?)MasterRow("stage", stageId)["stamina"] ?? 0);
+				me.battleHash = p["quest_hash"];
+				me.battleStageId = stageId;
+				me.battleContinues = 0;
+				return new JObject { ["player"] = PlayerJson(me), ["collections"] = new JArray() };
+			}
 			case "story_data":
 			{
 				// Two pages of two lines for each story number.

@@ -60,7 +60,8 @@ namespace UnityEngine.SceneManagement
 		/// Instance set in Awake) rather than through the root's fields: each path names its object, whose
 		/// component is of the path's last name (none when no script has it: a folder) or of the type after a colon.
 		/// The battle pages hold the battle, its stage data and the managers that find the battle's modules under it,
-		/// the battle as the menu screen of the UI manager (System/UIManager/Menu), beside its overlay folder.</summary>
+		/// the battle as the menu screen of the UI manager (System/UIManager/Menu), beside its overlay folder, and the players'
+		/// chat bubbles (BattleSerifEffectManager) on its game screen.</summary>
 		static readonly string[] BattleObjects =
 		{
 			"System:MainSystem", "System/UIManager", "System/UIManager:AssetBundleManagerValnovan", "System/UIManager/Overlay", "System/UIManager/GAME",
@@ -73,6 +74,7 @@ namespace UnityEngine.SceneManagement
 			"System/UIManager/Menu/SeqBattle/RingSysFade", "System/UIManager/Menu/SeqBattle/GimicManager", "System/UIManager/Menu/SeqBattle/MapGimic",
 			"System/UIManager/Menu/SeqBattle/OverParticleEffect", "System/UIManager/Menu/SeqBattle/StatusChangeEffect",
 			"System/UIManager/Menu/SeqBattle/MountainAreaEffect", "RenderQueueAdjusterManager",
+			"System/UIManager/GAME/BattleSerifEffectManager",
 		};
 
 		static readonly Dictionary<string, string[]> sceneObjects = new Dictionary<string, string[]>
