@@ -185,13 +185,14 @@ partial class GameServer
 		player["coliseum_grade"] = ColiseumGradeJson(me);
 	}
 
-	/// <summary>The player's coliseum or solo coliseum deck of this id (1 to 3), made with three empty slots when first asked for.</summary>
+	/// <summary>The player's coliseum or solo coliseum deck of this id (1 to 3), made with empty slots when first asked for: three
+	/// in a tag deck, four in a solo deck (a solo match sets four heroes a side).</summary>
 	static JObject PvpDeck(Player me, bool solo, int id)
 	{
 		if (id < 1 || id > 3) throw new ApiError(4003, "no such coliseum deck");
 		var decks = solo ? me.soloColiseumDecks : me.coliseumDecks;
 		JObject deck;
-		if (!decks.TryGetValue(id, out deck)) decks[id] = deck = new JObject { ["id"] = id, ["name"] = "", ["player_hero_ids"] = new JArray(0, 0, 0) };
+		if (!decks.TryGetValue(id, out deck)) decks[id] = deck = new JObject { ["id"] = id, ["name"] = "", ["player_hero_ids"] = new JArray(Enumerable.Repeat(0, solo ? 4 : 3)) };
 		return deck;
 	}
 

@@ -126,7 +126,7 @@ namespace UnityEngine.SceneManagement
 		{
 			var items = new List<object>();
 			int count;
-			if (owner == null || !listCounts.TryGetValue(owner.GetType().Name + "." + name, out count)) count = 3;
+			if (owner == null || !listCounts.TryGetValue(owner.transform.root.name + "/" + owner.GetType().Name + "." + name, out count) && !listCounts.TryGetValue(owner.GetType().Name + "." + name, out count)) count = 3;
 			for (int i = 0; owner != null && fill && i < count && (element == typeof(GameObject) || typeof(Component).IsAssignableFrom(element) && !element.IsAbstract); i++)
 			{
 				var child = GameObject.Placeholder(name + i, owner.transform);
@@ -144,7 +144,7 @@ namespace UnityEngine.SceneManagement
 		}
 
 		/// <summary>What a scene file holds where the code reads more than a blank slot gives: a list's length, a value (a deck
-		/// page's pages; by script, or by scene and script), a slot's kind (a page's scroll view that its code reads), where a slot's object sits.</summary>
+		/// page's pages; each by script, or by scene and script), a slot's kind (a page's scroll view that its code reads), where a slot's object sits.</summary>
 		static readonly Dictionary<string, int> listCounts = new Dictionary<string, int>
 		{
 			{ "BattleArrow.G_ArrowParts", 20 },
@@ -154,12 +154,16 @@ namespace UnityEngine.SceneManagement
 			{ "ChrBall.G_StatusEffects", 9 },
 			{ "ChrBall.G_StatusIconEffects", 6 },
 			{ "CoopPlayerSortController.listItems", 4 },
+			{ "EnemyMatchPanel.bgSprite", 4 },
+			{ "EnemyMatchPanel.heroTexture", 4 },
 			{ "HeroDetailNamePanel.rareStarSpriteList", 6 },
 			{ "HeroToggleManager.toggleList", 4 },
 			{ "HitEffectManager.G_AnimeData", 28 },
 			{ "NewsListItem.contentsFullLable", 4 },
 			{ "PanelMissionRewardPageScene.missionItem", 9 },
 			{ "ParticleEffect.G_EffectObjects", 9 },
+			{ "PVPSoloDeckHeroSelectPageScene/DeckEditDeckPanel.playerHeroGridIconList", 4 },
+			{ "PVPSoloDeckPanel.pvpSoloDeckHeroPanelList", 4 },
 			{ "RingRope.RopeGrowEffectObj", 4 },
 			{ "RingRope.RopeGrowEffectSprite", 4 },
 			{ "RingRope.RopeGrowEffectTrans", 4 },
