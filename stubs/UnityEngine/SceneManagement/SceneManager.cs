@@ -60,7 +60,8 @@ namespace UnityEngine.SceneManagement
 		/// Instance set in Awake) rather than through the root's fields: each path names its object, whose
 		/// component is of the path's last name (none when no script has it: a folder) or of the type after a colon.
 		/// The battle pages hold the battle, its stage data and the managers that find the battle's modules under it,
-		/// the battle as the menu screen of the UI manager (System/UIManager/Menu), beside its overlay folder.</summary>
+		/// the battle as the menu screen of the UI manager (System/UIManager/Menu), beside its overlay folder; the PvP page
+		/// also the manager of the skill balls that only a PvP battle throws in.</summary>
 		static readonly string[] BattleObjects =
 		{
 			"System:MainSystem", "System/UIManager", "System/UIManager:AssetBundleManagerValnovan", "System/UIManager/Overlay", "System/UIManager/GAME",
@@ -78,7 +79,7 @@ namespace UnityEngine.SceneManagement
 		static readonly Dictionary<string, string[]> sceneObjects = new Dictionary<string, string[]>
 		{
 			{ "GamePageScene", BattleObjects },
-			{ "PvpPageScene", BattleObjects },
+			{ "PvpPageScene", BattleObjects.Append("System/UIManager/Menu/SeqBattle:RingSkillItemManager").ToArray() },
 		};
 
 		[Obsolete("Use UnloadSceneAsync")]
