@@ -108,16 +108,98 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void StaminaIsRefilledForOneCrystal()
+		public void SpentStaminaIsRemindedOnPauseAndRefilledInTheShopForOneHeroBallButNotWithNone()
 		{
-			SignUp();
+			NewPlayerToMyPage();
+			Tap("MyPagePageScene.OnClickMenuButton");
+			Tap("通知設定");
+			Tap("Switch.OnClickButton:localNotificationSwitch");
+			Tap("NotificationSettingPageScene.OnClickOkButton");
+			Tap("OtherMenuPageScene.BackPageScene");
+			// Stamina as a quest's start leaves it (quest/start's player); the app's pause schedules the refill reminder.
 			var player = PlayerDataManager.instance.playerData;
 			long crystal = player.crystal;
-			bool healed = false;
-			MypageServiceGenerated.New().StaminaHeal(response => healed = true);
-			DataJobTests.RunUntil(() => healed);
+			player.stamina = 5;
+			player.staminaUpdatedAt = Beltelio.Util.DateTimeUtil.Now;
+			EngineLoop.Broadcast("OnApplicationPause", true);
+			Assert.Contains(LocalNotificationManager.Requests.Values, r => r.message == "スタミナが全回復しましたよ！");
+
+			Tap("FooterMenuPanel.OnClickButton:shopButton");
+			Tap("スタミナ回復");
+			Tap("O K");
+			Assert.Contains("スタミナを回復しました", Taps.Describe());
 			Assert.Equal(crystal - 1, PlayerDataManager.instance.playerData.crystal);
-			Assert.Equal(PlayerDataManager.instance.playerData.maxStamina, PlayerDataManager.instance.playerData.stamina);
+			Assert.True(PlayerDataManager.instance.playerData.isStaminaFull);
+			Tap("O K");
+
+			// With no hero ball left, the refill asks nothing of the server and offers the ball shop.
+			player = PlayerDataManager.instance.playerData;
+			player.stamina = 5;
+			player.crystal = 0;
+			Tap("スタミナ回復");
+			Tap("O K");
+			Assert.Contains("超人玉が足りません", Taps.Describe());
+			Assert.False(PlayerDataManager.instance.playerData.isStaminaFull);
+			Assert.Empty(EngineLoop.Exceptions);
+		}
+
+		[Fact]
+		public void AfterAQuestClearMyPageAsksForARatingThatReachesTheServerAndOffersTheStoresReviewPage()
+		{
+			var scenes = NewPlayerToMyPage();
+			Application.openedURLs.Clear();
+			// A quest's clear hands its store review term to MyPage (BattleRewardGameResultPage); back on MyPage, Meat-kun
+			// asks for a rating, which opens once his message is closed.
+			MyPagePageScene.storeReviewTerm = 5001;
+			Tap("MyPagePageScene.OnClickMenuButton");
+			Tap("OtherMenuPageScene.BackPageScene");
+			Tap("TutorialWindowScene.OnClickFukidashi");
+			Assert.True(ReviewWindowScene.existsActive);
+			// The fifth star: once the server has the rating (review_rate), the store's review page is offered.
+			Tap("RatingIcon.OnClick:ratingList4");
+			Tap("OK");
+			Assert.Contains("ストアレビュー", Taps.Describe());
+			Tap("応援する");
+			Assert.Equal(Config.ReviewUrl, Assert.Single(Application.openedURLs));
+			Tap("TutorialWindowScene.OnClickFukidashi");
+			Assert.Equal(0, MyPagePageScene.storeReviewTerm);
+
+			// The feedback that a low rating asks for (the window's OK, which here stays guarded from the rating's click:
+			// the window is reused and its button's guard stops with the window's close), as the window sends it.
+			Assert.Null(Call((ok, fail) => SystemServiceGenerated.New().ReviewMessage(5001, "More stages, please", r => ok(), e => fail(e))));
+			Assert.Empty(EngineLoop.Exceptions);
+		}
+
+		[Fact]
+		public void TheChatSettingsPlaceALineInASlotSwapTwoSlotsAndIgnoreALineAlreadyPlaced()
+		{
+			NewPlayerToMyPage();
+			Tap("MyPagePageScene.OnClickMenuButton");
+			Tap("セリフ設定");
+			Assert.IsType<ChatSettingPageScene>(SceneManager.Instance.currentPageScene);
+			Assert.Equal(new[] { 1, 5002, 5003, 5004 }, PlayerBattleSerifData.SettingBattleSerifIds);
+			Tap("Thanks");
+			Tap("chatGridIconList1");
+			Tap("Go");
+			Tap("chatGridIconList0");
+			Tap("chatGridIconList3");
+			Tap("ChatSettingPageScene.BackPageScene");
+			Assert.Equal(new[] { 5004, 5001, 5003, 1 }, PlayerBattleSerifData.SettingBattleSerifIds);
+			Assert.Equal(5004, PlayerBattleSerifData.MainBattleSerifId);
+			Assert.Empty(EngineLoop.Exceptions);
+		}
+
+		[Fact]
+		public void TheUserAchievementsAskGooglePlayGamesSignInWhichIsRefused()
+		{
+			var scenes = NewPlayerToMyPage();
+			Tap("MyPagePageScene.OnClickMenuButton");
+			Tap("ユーザー達成");
+			Tap("リーダーボード");
+			Tap("実績");
+			Assert.IsType<UserAchievementMenuPageScene>(scenes.currentPageScene);
+			Assert.False(Social.localUser.authenticated);
+			Assert.Empty(EngineLoop.Exceptions);
 		}
 
 		[Fact]
@@ -140,6 +222,20 @@ namespace Game.Tests
 			Assert.Equal(2, Application.openedURLs.Count);
 			Tap("OtherMenuPageScene.BackPageScene");
 			Assert.IsType<PanelMissionRewardPageScene>(scenes.currentPageScene);
+			// Its stamp, then the message box, where the mission's reward waits; the wiki once more gives none.
+			Tap("wait:TutorialWindowScene");
+			Tap("TutorialWindowScene.OnClickFukidashi");
+			Assert.IsType<MessageBoxPageScene>(scenes.currentPageScene);
+			Tap("Challenge reward");
+			Tap("受け取る");
+			Tap("FooterMenuPanel.OnClickButton:mypageButton");
+			Tap("MyPagePageScene.OnClickMenuButton");
+			Tap("攻略Wiki");
+			Tap("OK");
+			Tap("OtherMenuPageScene.BackPageScene");
+			Assert.IsType<MyPagePageScene>(scenes.currentPageScene);
+			Tap("MyPagePageScene.OnClickMessageBoxButton");
+			Assert.Single(UnityEngine.Object.FindObjectsOfType<UILabel>(), l => l.text == "Challenge reward");
 			Assert.Empty(EngineLoop.Exceptions);
 		}
 

@@ -161,6 +161,7 @@ namespace UnityEngine.SceneManagement
 			{ "NewsListItem.contentsFullLable", 4 },
 			{ "PanelMissionRewardPageScene.missionItem", 9 },
 			{ "ParticleEffect.G_EffectObjects", 9 },
+			{ "ReviewWindowScene.ratingList", 5 },
 			{ "RingRope.RopeGrowEffectObj", 4 },
 			{ "RingRope.RopeGrowEffectSprite", 4 },
 			{ "RingRope.RopeGrowEffectTrans", 4 },
@@ -263,6 +264,8 @@ namespace UnityEngine.SceneManagement
 						// A slot of the object's own type (an atlas's replacement) stays empty.
 						if (ft.IsInstanceOfType(target)) continue;
 						var component = ft == typeof(GameObject) ? null : owner.gameObject.FindComponent(ft);
+						// A game script's slot of a script that holds it (a window's star, of its window) is that script.
+						for (var up = owner.transform.parent; component == null && up != null && ft.Assembly == owner.GetType().Assembly; up = up.parent) component = up.gameObject.FindComponent(ft);
 						if (component != null) { f.SetValue(target, component); continue; }
 						// A touch collider sits on the object that takes the touch, as NGUI's buttons have it.
 						if (typeof(Collider).IsAssignableFrom(ft)) { f.SetValue(target, owner.gameObject.AddComponent(ft)); continue; }
