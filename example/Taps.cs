@@ -3,7 +3,7 @@
 // hands it the object named Name (or, for a handler of no parameter, calls the one on that object), flick:dx,dy
 // pulls on the touch screen (flick:dx,dy:Name on the object named Name, which NGUI's event system tells of the press
 // and the drag), wait:Screen runs frames until
-// that page or window opens (the other player's turn), input:Name=text types the text into the input
+// that page or window opens (the other player's turn), wait:N runs N frames, input:Name=text types the text into the input
 // field named Name, and any other word clicks the code-made Button with that text, else the list item
 // that shows it or has that name. While a battle runs, the start prints its state and phase, and a tap's frames run
 // until the battle waits for the player's pull.
@@ -121,9 +121,16 @@ public static class Taps
 		return true;
 	}
 
-	/// <summary>Runs frames until the page or window of that name is open; false when it has not opened in 60000 frames.</summary>
+	/// <summary>Runs frames until the page or window of that name is open (false when it has not opened in 60000 frames),
+	/// or as many frames as a number names (an animation that a tap ends only once it has played).</summary>
 	static bool Wait(string screen)
 	{
+		int frames;
+		if (int.TryParse(screen, out frames))
+		{
+			for (int i = 0; i < frames; i++) Frame();
+			return true;
+		}
 		for (int i = 0; i < 60000; i++)
 		{
 			if (Name(SceneManager.Instance.currentPageScene) == screen || Name(Window()) == screen) return true;

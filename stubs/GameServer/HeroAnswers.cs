@@ -233,10 +233,14 @@ partial class GameServer
 				Pay(me, "money", (int?)Row("equipment", Int(p, "equipment_id"))?["money"] ?? 0);
 				foreach (var m in spent) me.heroes.Remove(m);
 				me.pendingEquipToken = p["lottery_token"];
-				me.pendingEquip = new JObject { ["target_player_hero_id"] = hero["id"], ["equipment_item_id"] = item["id"] };
+				// A free slot of the hero's (its master's slot count) takes the item at once; else the player picks the one it replaces.
+				int slots = Math.Min(2, Math.Max(1, (int?)Row("hero", (int)hero["hero_id"])?["init_equipment_slot_count"] ?? 1));
+				int free = Enumerable.Range(1, slots).FirstOrDefault(i => ((int?)hero["equipment_item_id_slot" + i] ?? 0) == 0);
+				if (free > 0) hero["equipment_item_id_slot" + free] = item["id"];
+				else me.pendingEquip = new JObject { ["target_player_hero_id"] = hero["id"], ["equipment_item_id"] = item["id"] };
 				return new JObject
 				{
-					["player"] = PlayerJson(me), ["is_equipped"] = 0, ["spent_player_hero_ids"] = new JArray(spent.Select(h => h["id"])), ["equipment_item"] = item,
+					["player"] = PlayerJson(me), ["is_equipped"] = free > 0 ? 1 : 0, ["spent_player_hero_ids"] = new JArray(spent.Select(h => h["id"])), ["equipment_item"] = item,
 					["player_hero"] = hero, ["player_heros"] = new JArray(), ["player_materials"] = MaterialsJson(me), ["player_medals"] = MedalsJson(me),
 					["tickets"] = new JArray(), ["battle_serifs"] = new JArray(), ["gacha_tickets"] = new JArray(),
 				};

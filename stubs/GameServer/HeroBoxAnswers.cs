@@ -10,7 +10,7 @@ partial class GameServer
 		public bool boxGiven;
 	}
 
-	static readonly int[] StartingBox = { 2001, 2003, 2003, 2003, 2003, 2007, 2007, 2008, 2009, 2009, 2011, 2013 };
+	static readonly int[] StartingBox = { 2001, 2003, 2003, 2003, 2003, 2007, 2007, 2008, 2009, 2009, 2011, 2013, 2015 };
 
 	void FillUserinfoHeroBox(Player me, JObject player)
 	{

@@ -196,5 +196,24 @@ namespace Game.Tests
 			Tap("listItemPrefab0002");
 			Assert.Equal(0, SaleHeroPageScene.saleHeroPageData.selectedCount);
 		}
+
+		[Fact]
+		public void OperationsFitABeltAndAGloveForTheirMoneyAndHeroC()
+		{
+			var scenes = HeroMenu();
+			foreach (var tap in new[] { "売 却", "listItemPrefab0002", "listItemPrefab0003", "SaleHeroPageScene.OnClickDecideButton", "SaleHeroConfirmWindowScene.OnButtonYesClick",
+				"SaleHeroPageScene.BackPageScene", "ボンベのオペ室" }) Tap(tap);
+			foreach (var item in new[] { "Belt", "Glove" })
+			{
+				foreach (var tap in new[] { "OperationTopPageScene.OnClickOperationButton", "listItemPrefab0000", item, "OperationConfirmPageScene.OnClickOperationButton", "wait:1800" }) Tap(tap);
+				Assert.IsType<OperationAnimationPageScene>(scenes.currentPageScene);
+				Tap("OperationAnimationPageScene.OnClickScreenCollider");
+				Assert.IsType<OperationTopPageScene>(scenes.currentPageScene);
+			}
+			var hero = PlayerHeroData.GetDataList().Single(h => h.heroId == 2015);
+			Assert.Equal(new[] { 2001, 2002 }, new[] { hero.equipmentItemIdSlot1, hero.equipmentItemIdSlot2 });
+			Assert.Equal(100, player.money);
+			Assert.Empty(PlayerHeroData.GetDataList().Where(h => h.heroId == 2003));
+		}
 	}
 }

@@ -185,16 +185,23 @@ namespace Game.Tests
 		public void OperationDrawsAnItemForItsMoneyAndHeroesAndFitsItInTheSlotChosen()
 		{
 			SignUp();
-			var a = Draw();
+			// Hero G of the box has one slot.
+			var a = PlayerHeroData.GetDataList().First(h => h.heroId == 2013);
 			var b = Draw();
 			Refused(2004, done => OperationHelper.EquipLottery(a.id, 2001, 1, new List<long> { b.id }, r => done(r), e => done(e)));
 			Kajiba(2001);
+			// The hero's free slot takes the item at once.
 			var drawn = Assert.IsType<Niku.Models.Data.Response.EquipLotteryResponse>(Send(done => OperationHelper.EquipLottery(a.id, 2001, 1, new List<long> { b.id }, r => done(r), e => done(e))));
 			Assert.Equal(2001, drawn.equipmentItem.id);
+			Assert.True(drawn.isEquipped);
 			Assert.Equal(450, player.money);
-			var fitted = Assert.IsType<Niku.Models.Data.Response.EquipUpdateResponse>(Send(done => OperationHelper.EquipUpdate(1, r => done(r), e => done(e))));
-			Assert.Equal(2001, fitted.equippedHero.equipmentItemIdSlot1);
 			Assert.Null(PlayerHeroData.GetDataList().FirstOrDefault(h => h.id == b.id));
+			// Its one slot full, the next item waits for the slot it replaces.
+			var c = PlayerHeroData.GetDataList().First(h => h.heroId == 2003);
+			Assert.False(Assert.IsType<Niku.Models.Data.Response.EquipLotteryResponse>(Send(done => OperationHelper.EquipLottery(a.id, 2002, 1, new List<long> { c.id }, r => done(r), e => done(e)))).isEquipped);
+			var fitted = Assert.IsType<Niku.Models.Data.Response.EquipUpdateResponse>(Send(done => OperationHelper.EquipUpdate(1, r => done(r), e => done(e))));
+			Assert.Equal(2002, fitted.equippedHero.equipmentItemIdSlot1);
+			Assert.Equal(400, player.money);
 		}
 
 		[Fact]

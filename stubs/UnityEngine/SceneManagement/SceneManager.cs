@@ -169,6 +169,8 @@ namespace UnityEngine.SceneManagement
 			{ "HitEffectManager.G_AnimeData", 28 },
 			{ "MaterialListPageScene.materialIconList", 2 },
 			{ "NewsListItem.contentsFullLable", 4 },
+			{ "OperationAnimationPageScene.effect_list", 4 },
+			{ "OperationTopPageScene.thunderAnimation", 4 },
 			{ "PanelMissionRewardPageScene.missionItem", 9 },
 			{ "ParticleEffect.G_EffectObjects", 9 },
 			{ "RingRope.RopeGrowEffectObj", 4 },
@@ -261,10 +263,10 @@ namespace UnityEngine.SceneManagement
 					}
 					else if (ft.IsNested && ft.IsClass && ft.IsSerializable && ft.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
 					{
-						// A script's own serializable settings class (the gacha animation's timings and curves) is made, as reading the file makes it.
+						// A script's own serializable settings class (the gacha animation's timings and curves, the operation animation's parts) is made, as reading the file makes it, its objects within its owner.
 						var settings = Activator.CreateInstance(ft, true);
 						f.SetValue(target, settings);
-						SetSerializedDefaults(settings, depth + 1);
+						SetSerializedDefaults(settings, depth + 1, false, owner);
 					}
 					else if (ft == typeof(Texture) || ft == typeof(Texture2D)) f.SetValue(target, new Texture2D(4, 4) { name = f.Name });
 					else if (ft == typeof(Material)) f.SetValue(target, new Material(Shader.Find("Blank")) { name = f.Name });
@@ -273,7 +275,8 @@ namespace UnityEngine.SceneManagement
 					{
 						// A slot of the object's own type (an atlas's replacement) stays empty.
 						if (ft.IsInstanceOfType(target)) continue;
-						var component = ft == typeof(GameObject) ? null : owner.gameObject.FindComponent(ft);
+						// A settings class's slot (one of the operation animation's parts) is an object of its own, not its owner's.
+						var component = ft == typeof(GameObject) || target != owner ? null : owner.gameObject.FindComponent(ft);
 						if (component != null) { f.SetValue(target, component); continue; }
 						// A touch collider sits on the object that takes the touch, as NGUI's buttons have it.
 						if (typeof(Collider).IsAssignableFrom(ft)) { f.SetValue(target, owner.gameObject.AddComponent(ft)); continue; }
