@@ -215,5 +215,33 @@ namespace Game.Tests
 			Assert.Equal(100, player.money);
 			Assert.Empty(PlayerHeroData.GetDataList().Where(h => h.heroId == 2003));
 		}
+
+		[Fact]
+		public void TheCollectionShowsACollectedAndAnUncollectedHeroesDetail()
+		{
+			var scenes = HeroMenu();
+			Tap("超人大全集");
+			Tap("listItemPrefab0001");
+			Assert.IsType<HeroDetailPageScene>(scenes.currentPageScene);
+			Assert.Equal(PlayerHeroCollectionData.Status.Collected, HeroDetailPageScene.heroDetailPageData.playerHeroData.collectionStatus);
+			Tap("HeroDetailPageScene.BackPageScene");
+			Tap("listItemPrefab0003");
+			Assert.Equal(1001, HeroDetailPageScene.heroDetailPageData.playerHeroData.heroId);
+			Assert.NotEqual(PlayerHeroCollectionData.Status.Collected, HeroDetailPageScene.heroDetailPageData.playerHeroData.collectionStatus);
+		}
+
+		[Fact]
+		public void TheCrystalPageShowsTheFreeCrystalsBeforeAndAfterADraw()
+		{
+			var scenes = NewPlayerToMyPage();
+			Tap("MyPagePageScene.OnClickMenuButton");
+			Tap("超人玉確認");
+			System.Func<string> free = () => scenes.currentPageScene.GetComponentsInChildren<UILabel>().First(l => l.name == "freeHeroBallLabel").text;
+			Assert.Equal("無料配布分：30個", free());
+			foreach (var tap in new[] { "FooterMenuPanel.OnClickButton:gachaButton", "GachaBanner.OnClickBanner", "SpecialGachaPageScene.OnClickGachaButton", "flick:0,-150:gachaFirstAnimation",
+				"wait:NewHeroWindowScene", "NewHeroWindowScene.TapScreen", "wait:HeroDetailPageScene", "HeroDetailPageScene.OnPressBackKey", "KajibaPointWindowScene.OnOKButtonClick",
+				"FooterMenuPanel.OnClickButton:mypageButton", "MyPagePageScene.OnClickMenuButton", "超人玉確認" }) Tap(tap);
+			Assert.Equal("無料配布分：18個", free());
+		}
 	}
 }
