@@ -46,7 +46,8 @@ partial class GameServer
 			case "gacha/draw_step":
 			{
 				// The gacha takes its cost (friend points for the friend gacha, a ticket of its group for a ticket gacha,
-				// else crystal) and gives draw_count heroes, drawn from the hero rows of this part with the draw token as the seed.
+				// else crystal) and gives draw_count heroes, drawn from the heroes of master_data.hero.json (2001-2006; not the
+				// hero box's material heroes, which no gacha gives) with the draw token as the seed.
 				// A step-up gacha draws the gacha of the player's next step and moves the player on a step.
 				int stepId = Int(p, "gacha_step_id"), step = 0;
 				var steps = StepGachas(stepId);
@@ -60,7 +61,7 @@ partial class GameServer
 				Pay(me, (int)gacha["gacha_type"] == 1 ? "friend_point" : "crystal", (int)gacha["cost"]);
 				if (ticket != 0) me.gachaTickets[ticket]--;
 				if (path == "gacha/draw_step") me.nextSteps[stepId] = (step + 1) % steps.Count;
-				var pool = Rows("hero").Where(h => (int)h["id"] >= 2000 && (int)h["id"] < 3000).Select(h => (int)h["id"]).ToList();
+				var pool = Rows("hero").Where(h => (int)h["id"] >= 2001 && (int)h["id"] <= 2006).Select(h => (int)h["id"]).ToList();
 				var random = new Random((p["draw_token"] ?? "").GetHashCode());
 				var heroes = new JArray();
 				for (int i = 0; i < count; i++) heroes.Add(NewHero(me, pool[random.Next(pool.Count)]));

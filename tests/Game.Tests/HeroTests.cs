@@ -212,7 +212,7 @@ namespace Game.Tests
 			Assert.Equal("20+", PlayerShopPresentAgeData.ageRange);
 
 			var shops = Assert.IsType<Niku.Models.Data.Response.ShopListResponse>(Send(done2 => Valtetec.Service.ShopServiceGenerated.New().ShopList(r => done2(r), e => done2(e))));
-			Assert.Equal(new[] { "crystal_10", "crystal_60" }, shops.shops.Select(shop => shop.productIdentifier));
+			Assert.Equal(new[] { "beginners_set", "premium_set", "crystal_10", "crystal_60" }, shops.shops.Select(shop => shop.productIdentifier));
 			Refused(2013, done2 => Valtetec.Service.ShopServiceGenerated.New().ShopCheck(99, r => done2(r), e => done2(e)));
 		}
 
