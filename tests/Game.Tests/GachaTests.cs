@@ -130,7 +130,8 @@ namespace Game.Tests
 			Assert.Equal(2501, SectionDataManager.instance.gachaSectionData.gachaData.id);
 			Assert.Equal(heroes + 1, PlayerHeroData.GetDataList().Count);
 			Assert.Equal(30, player.crystal);
-			Send("HeroDetailPageScene.OnPressBackKey", "TutorialWindowScene.OnClickFukidashi");
+			// The tutorial's last window hands on to the download page after the tutorial, and that to the day's meat challenge.
+			Send("HeroDetailPageScene.OnPressBackKey", "TutorialWindowScene.OnClickFukidashi", "wait:PanelChallengePageScene");
 			Assert.True(TutorialManager.instance.isTutorialCompleted);
 			Assert.IsType<PanelChallengePageScene>(scenes.currentPageScene);
 			Assert.Empty(EngineLoop.Exceptions);
