@@ -39,7 +39,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void AStoryQuestIsChosenFromTheBattleMenuThroughItsBookStageStoryAndHelperToTheDeckPage()
+		public void AStoryQuestIsChosenFromTheBattleMenuThroughItsBookStageStoryAndHelperToTheBattleWithTheHelperInItsDeck()
 		{
 			var scenes = StartTests.NewPlayerToMyPage();
 			foreach (var tap in new[] { "FooterMenuPanel.OnClickButton:battleButton", "BattleMenuPageScene.OnClickKinnikuManButton",
@@ -50,7 +50,15 @@ namespace Game.Tests
 			var battle = SectionDataManager.instance.battleSectionData;
 			Assert.Equal(3001, battle.stageData.id);
 			Assert.False(battle.isMultiMode);
-			Assert.NotNull(battle.playerHelperData.leaderPlayerHero);
+			var helper = battle.playerHelperData.leaderPlayerHero;
+			Assert.NotNull(helper);
+
+			// The start button sends quest/init and quest/start and hands the deck with the helper last to the battle.
+			StartTests.Tap("BattleDeckSelectPageScene.OnClickBattleStartButton");
+			Assert.IsType<GamePageScene>(scenes.currentPageScene);
+			var deck = StageDataManager.Instance.GetBattleDeckHerosListData;
+			Assert.Equal(4, deck.Count);
+			Assert.Same(helper, deck.Last());
 			Assert.Empty(EngineLoop.Exceptions);
 		}
 
