@@ -120,6 +120,28 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void CoopQuestStartStartsTheBattleOfItsInitsHashWithTheStagesStaminaAndRefusesAnUnknownHash()
+		{
+			StartSignedUp();
+			bool initialised = false;
+			Valtetec.Service.QuestServiceGenerated.New().QuestInit(1, 3001, 0, false, response => initialised = true);
+			RunUntil(() => initialised);
+			string hash = SectionDataManager.instance.battleSectionData.questHash;
+			int stamina = PlayerDataManager.instance.playerData.stamina;
+
+			bool started = false;
+			ErrorData error = null;
+			CoopQuestServiceGenerated.New().CoopQuestStart(hash, "token", "", response => started = true, e => error = e);
+			RunUntil(() => started || error != null);
+			Assert.Null(error);
+			Assert.Equal(stamina - StageData.GetDataById(3001).stamina, PlayerDataManager.instance.playerData.stamina);
+
+			CoopQuestServiceGenerated.New().CoopQuestStart("unknown", "token", "", response => { }, e => error = e);
+			RunUntil(() => error != null);
+			Assert.Equal(1101, error.errorCode);
+		}
+
+		[Fact]
 		public void DeckCheckRefusesAHeroAboveTheQuestsRarityCap()
 		{
 			StartSignedUp();
