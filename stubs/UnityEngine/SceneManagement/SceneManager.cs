@@ -61,7 +61,8 @@ namespace UnityEngine.SceneManagement
 		/// component is of the path's last name (none when no script has it: a folder) or of the type after a colon.
 		/// The battle pages hold the battle, its stage data and the managers that find the battle's modules under it,
 		/// the battle as the menu screen of the UI manager (System/UIManager/Menu), beside its overlay folder, and the players'
-		/// chat bubbles (BattleSerifEffectManager) on its game screen.</summary>
+		/// chat bubbles (BattleSerifEffectManager) on its game screen; the PvP page also the manager of the skill balls that
+		/// only a PvP battle throws in.</summary>
 		static readonly string[] BattleObjects =
 		{
 			"System:MainSystem", "System/UIManager", "System/UIManager:AssetBundleManagerValnovan", "System/UIManager/Overlay", "System/UIManager/GAME",
@@ -80,7 +81,7 @@ namespace UnityEngine.SceneManagement
 		static readonly Dictionary<string, string[]> sceneObjects = new Dictionary<string, string[]>
 		{
 			{ "GamePageScene", BattleObjects },
-			{ "PvpPageScene", BattleObjects },
+			{ "PvpPageScene", BattleObjects.Append("System/UIManager/Menu/SeqBattle:RingSkillItemManager").ToArray() },
 		};
 
 		[Obsolete("Use UnloadSceneAsync")]
@@ -128,7 +129,7 @@ namespace UnityEngine.SceneManagement
 		{
 			var items = new List<object>();
 			int count;
-			if (owner == null || !listCounts.TryGetValue(owner.GetType().Name + "." + name, out count)) count = 3;
+			if (owner == null || !listCounts.TryGetValue(owner.transform.root.name + "/" + owner.GetType().Name + "." + name, out count) && !listCounts.TryGetValue(owner.GetType().Name + "." + name, out count)) count = 3;
 			// A list of the script's own serializable class (the awakening page's grids, one a tab) holds as many as
 			// listCounts names, each filled within its owner.
 			if (owner != null && fill && element.IsNested && element.IsSerializable && listCounts.ContainsKey(owner.GetType().Name + "." + name))
@@ -153,7 +154,7 @@ namespace UnityEngine.SceneManagement
 		}
 
 		/// <summary>What a scene file holds where the code reads more than a blank slot gives: a list's length, a value (a deck
-		/// page's pages; by script, or by scene and script), a slot's kind (a page's scroll view that its code reads), where a slot's object sits.</summary>
+		/// page's pages; each by script, or by scene and script), a slot's kind (a page's scroll view that its code reads), where a slot's object sits.</summary>
 		static readonly Dictionary<string, int> listCounts = new Dictionary<string, int>
 		{
 			{ "AwakingBaseHeroSelectPageScene.gridContainers", 4 },
@@ -165,13 +166,18 @@ namespace UnityEngine.SceneManagement
 			{ "ChrBall.G_StatusEffects", 9 },
 			{ "ChrBall.G_StatusIconEffects", 6 },
 			{ "CoopPlayerSortController.listItems", 4 },
+			{ "EnemyMatchPanel.bgSprite", 4 },
+			{ "EnemyMatchPanel.heroTexture", 4 },
 			{ "HeroDetailNamePanel.rareStarSpriteList", 6 },
 			{ "HeroDetailPageScene.effectList", 5 },
 			{ "HeroToggleManager.toggleList", 4 },
 			{ "HitEffectManager.G_AnimeData", 28 },
+			{ "MaterialListPageScene.materialIconList", 2 },
 			{ "NewsListItem.contentsFullLable", 4 },
 			{ "PanelMissionRewardPageScene.missionItem", 9 },
 			{ "ParticleEffect.G_EffectObjects", 9 },
+			{ "PVPSoloDeckHeroSelectPageScene/DeckEditDeckPanel.playerHeroGridIconList", 4 },
+			{ "PVPSoloDeckPanel.pvpSoloDeckHeroPanelList", 4 },
 			{ "RingRope.RopeGrowEffectObj", 4 },
 			{ "RingRope.RopeGrowEffectSprite", 4 },
 			{ "RingRope.RopeGrowEffectTrans", 4 },
