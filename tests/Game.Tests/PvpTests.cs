@@ -80,6 +80,59 @@ namespace Game.Tests
 			Assert.Equal(4001, grade.lastColiseumTermId);
 		}
 
+		/// <summary>Runs frames until the page of this type is open and loaded.</summary>
+		static T OpenPage<T>(SceneManager scenes) where T : PageSceneRoot
+		{
+			DataJobTests.RunUntil(() => scenes.currentPageScene is T && !scenes.isLoading);
+			EngineLoop.RunFrames(30);
+			return (T)scenes.currentPageScene;
+		}
+
+		static void Click(string name) { UnityEngine.Object.FindObjectsOfType<PlayerHeroGridIcon>().First(i => i.name == name).OnClick(); }
+
+		[Fact]
+		public void TheSoloDeckTakesFourHeroesFromTheGridAndLeavingTheHeroSelectSavesIt()
+		{
+			var scenes = StartSignedUp();
+			// From the battle group, whose sort panel the hero grid uses, as the solo deck page opens it from its first
+			// slot: the slot is picked, and a grid hero replaces it.
+			scenes.JumpPageSceneWithBlackOut<BattleMenuPageScene>();
+			OpenPage<BattleMenuPageScene>(scenes);
+			PVPSoloDeckHeroSelectPageScene.initialSelectedIndex = 0;
+			scenes.JumpPageSceneWithBlackOut<PVPSoloDeckHeroSelectPageScene>();
+			OpenPage<PVPSoloDeckHeroSelectPageScene>(scenes);
+			Click("listItemPrefab0000");
+			for (int slot = 1; slot < 4; slot++)
+			{
+				Click("playerHeroGridIconList" + slot);
+				Click("listItemPrefab000" + slot);
+			}
+			scenes.JumpPageSceneWithBlackOut<PVPSoloDeckSelectPageScene>();
+			OpenPage<PVPSoloDeckSelectPageScene>(scenes);
+			// The server's answer: four different heroes of the player's.
+			var ids = PlayerColiseumSingleDeckData.GetCurrentDeckData().playerHeroIds;
+			Assert.Equal(4, ids.Count);
+			Assert.Equal(4, ids.Where(id => PlayerDataManager.instance.GetDataByLongId<PlayerHeroData>(id) != null).Distinct().Count());
+		}
+
+		[Fact]
+		public void TheBattleRecordCountsAColiseumBattlePlayed()
+		{
+			var scenes = StartSignedUp();
+			string hash = null;
+			ColiseumServiceGenerated.New().ColiseumStart("1", "", r => hash = r.coliseumHash);
+			DataJobTests.RunUntil(() => hash != null);
+			bool finished = false;
+			ColiseumServiceGenerated.New().ColiseumFinish("1", (int)PVPSectionData.PVPResultEnum.Lose, 0, hash, 0, "", r => finished = true);
+			DataJobTests.RunUntil(() => finished);
+			scenes.JumpPageSceneWithBlackOut<BattleRecordPageScene>();
+			var page = OpenPage<BattleRecordPageScene>(scenes);
+			Func<string, string> label = name => page.GetComponentsInChildren<UILabel>(true).First(l => l.name == name).text;
+			DataJobTests.RunUntil(() => label("totalPlaysLabel") != "");
+			Assert.Equal("1", label("totalPlaysLabel"));
+			Assert.Equal("0", label("totalClearLabel"));
+		}
+
 		[Fact]
 		public void TwoTeamsAskingForAMatchUnderOnePasswordMeetInOneRoomAsGroupsOneAndTwo()
 		{
