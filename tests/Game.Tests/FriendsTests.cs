@@ -232,6 +232,75 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void DebugPanelLiftsTheLoginLockoutEmptiesTheBundleCacheAndSkipsAndResetsThePvpTutorial()
+		{
+			PlayerPrefs.DeleteAll();
+			string local = GameServerProcess.Start();
+			var scenes = StartTests.StartToTitle();
+			dialogOpened.SetValue(null, false);
+			// After repeated login errors the start is locked for five minutes.
+			Metadata.canStartGame = false;
+			Metadata.lastLoginErrorTime = Beltelio.Util.DateTimeUtil.Now;
+			StartTests.Tap("TitlePageScene.OnClickTapToStart");
+			Assert.StartsWith("ただいま、ゲームにログイン", CloseSystemDialog());
+			var bundle = WWW.LoadFromCacheOrDownload(local + "asset_bundle/android/common", 1);
+			StartTests.RunUntil(() => bundle.isDone);
+			Assert.True(Caching.IsVersionCached(bundle.url, 1));
+
+			foreach (var tap in new[] { "TitleDebugPanel.OnClickLoginErrorClearButton", "はい", "TitleDebugPanel.OnClickAssetBundleClearButton", "はい",
+				"TitleDebugPanel.OnClickTutorialSkipButton", "PVP", "はい" })
+				StartTests.Tap(tap);
+			Assert.False(Caching.IsVersionCached(bundle.url, 1));
+			// The PvP tutorial's next step (the manager is internal to the game).
+			var manager = typeof(TitleDebugPanel).Assembly.GetType("PvPTutorialManager");
+			System.Func<bool, TutorialData.Code> next = solo => (TutorialData.Code)manager.GetMethod("GetNextTutorialCode", new[] { typeof(bool) })
+				.Invoke(manager.GetProperty("instance").GetValue(null), new object[] { solo });
+			Assert.Equal(TutorialData.Code.None, next(false));
+			foreach (var tap in new[] { "TitleDebugPanel.OnClickTutorialResetButton", "PVP", "はい" }) StartTests.Tap(tap);
+			Assert.NotEqual(TutorialData.Code.None, next(false));
+			Assert.NotEqual(TutorialData.Code.None, next(true));
+
+			StartTests.Tap("TitlePageScene.OnClickTapToStart");
+			Assert.IsType<AgreementWindowScene>(scenes.currentWindowScene);
+			Assert.Empty(EngineLoop.Exceptions);
+		}
+
+		[Fact]
+		public void DebugServerToggleMovesTheClientToAListedServerAndRefusesOneThatDoesNotAnswer()
+		{
+			PlayerPrefs.DeleteAll();
+			string local = GameServerProcess.Start();
+			System.Environment.SetEnvironmentVariable("HOSTS", "*.debug-server.example=" + new System.Uri(local).Authority);
+			var scenes = StartTests.StartToTitle();
+			StartTests.Tap("TitleDebugPanel.OnClickToggleGameServer");
+			StartTests.Tap("input:serverInput=http://127.0.0.1:1/");
+			StartTests.Tap("DebugServerListWindowScene.OnClickOkButton");
+			Assert.Equal("エラー", Window(scenes).title);
+			foreach (var tap in new[] { "OK", "https://local.debug-server.example/", "DebugServerListWindowScene.OnClickOkButton", "DebugPlayerListWindowScene.OnClickNewPlayerButton" })
+				StartTests.Tap(tap);
+			Assert.Equal("https://local.debug-server.example/", Config.GameServerUrl);
+
+			// A new player signs up there and reaches MyPage.
+			foreach (var tap in StartTests.NewPlayerTaps) StartTests.Tap(tap);
+			Assert.IsType<MyPagePageScene>(scenes.currentPageScene);
+			Assert.Equal("https://local.debug-server.example/", Config.GameServerUrl);
+			Assert.Empty(EngineLoop.Exceptions);
+		}
+
+		[Fact]
+		public void DebugStoryListPlaysTheChosenStoryAndComesBack()
+		{
+			var scenes = StartTests.NewPlayerToMyPage();
+			foreach (var tap in new[] { "FooterMenuPanel.OnClickButton:heroButton", "OperationTutorialWindowScene.OnClickFukidashi", "ストーリーデバッグ",
+				"DebugStoryListPageScene.OnClickReloadButton", "リバース", "#302 Low rarity bout", "StoryPageScene.OnClickSkipButton" })
+				StartTests.Tap(tap);
+			Assert.IsType<DebugStoryListPageScene>(scenes.currentPageScene);
+			Assert.True(StoryManager.GetIsStoryShown(302));
+			Assert.False(StoryManager.GetIsStoryShown(301));
+			Assert.Empty(EngineLoop.Exceptions);
+		}
+
+		[Fact]
 		public void SerialCodeIsTakenOnceAndTheUsedCodeIsRefused()
 		{
 			var scenes = StartPlayer("Serial");
