@@ -1030,7 +1030,7 @@ public partial class SeqBattle : UIBase
 			AuthModel.PlayData.over_transitionsts = 2;	//演出中輪っかタッチ禁止  
 			
         	// リングIn演出中キャラ減少　豆ピョンピョン
-			UnityEngine.Coroutine cr = StartCoroutine(_ChrRingIn());
+			UnityEngine.Coroutine cr = StartCoroutine(_ChrRingInPvE());
 			// The ring entrance has to finish before the move lock is released.
 			yield return cr;
 			

@@ -65,6 +65,8 @@ partial class GameServer
 
 	JToken AnswerBattle(string path, NameValueCollection p, Player me)
 	{
+		if (new[] { "tutorial/start", "tutorial/clear", "quest/start", "quest/continue", "quest/giveup", "quest/clear" }.Contains(path))
+			Console.Error.WriteLine("game server: " + path + " from " + me.playerCode);
 		switch (path)
 		{
 			case "tutorial/init":
