@@ -243,5 +243,15 @@ namespace Game.Tests
 				"FooterMenuPanel.OnClickButton:mypageButton", "MyPagePageScene.OnClickMenuButton", "超人玉確認" }) Tap(tap);
 			Assert.Equal("無料配布分：18個", free());
 		}
+
+		[Fact]
+		public void ADeckTakesTheNameTypedOnTheSelectPage()
+		{
+			var scenes = HeroMenu();
+			Tap("デッキ編成");
+			Tap("input:uiInput=Strong");
+			Tap("EditDeckSelectPageScene.OnSubmit");
+			Assert.Equal("Strong", PlayerRegularDeckData.GetCurrentDeckData().name);
+		}
 	}
 }
