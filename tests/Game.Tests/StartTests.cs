@@ -21,9 +21,10 @@ namespace Game.Tests
 				if (t.BaseType != null && t.BaseType.IsGenericType && t.BaseType.GetGenericTypeDefinition() == typeof(Beltelio.Singleton<>))
 					t.BaseType.GetField("isInitialized", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
 			// So do the managers kept by SingletonComponentContainer, whose objects the reset has destroyed, and the
-			// message window, whose opening an earlier test may have cut short.
+			// message window and the system dialog, whose opening or close an earlier test may have cut short.
 			((System.Collections.IDictionary)typeof(SingletonComponentContainer).GetField("container", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
 			typeof(MessageWindowScene).GetProperty("isActivating").SetValue(null, false);
+			typeof(SystemMessageManager).GetField("isDialogOpened", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
 			FirstScene.Print = _ => { };
 			FirstScene.Load();
 			var scenes = SceneManager.Instance;
