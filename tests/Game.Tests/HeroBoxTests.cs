@@ -196,5 +196,52 @@ namespace Game.Tests
 			Tap("listItemPrefab0002");
 			Assert.Equal(0, SaleHeroPageScene.saleHeroPageData.selectedCount);
 		}
+
+		[Fact]
+		public void OperationsFitABeltAndAGloveForTheirMoneyAndHeroC()
+		{
+			var scenes = HeroMenu();
+			foreach (var tap in new[] { "売 却", "listItemPrefab0002", "listItemPrefab0003", "SaleHeroPageScene.OnClickDecideButton", "SaleHeroConfirmWindowScene.OnButtonYesClick",
+				"SaleHeroPageScene.BackPageScene", "ボンベのオペ室" }) Tap(tap);
+			foreach (var item in new[] { "Belt", "Glove" })
+			{
+				foreach (var tap in new[] { "OperationTopPageScene.OnClickOperationButton", "listItemPrefab0000", item, "OperationConfirmPageScene.OnClickOperationButton", "wait:1800" }) Tap(tap);
+				Assert.IsType<OperationAnimationPageScene>(scenes.currentPageScene);
+				Tap("OperationAnimationPageScene.OnClickScreenCollider");
+				Assert.IsType<OperationTopPageScene>(scenes.currentPageScene);
+			}
+			var hero = PlayerHeroData.GetDataList().Single(h => h.heroId == 2015);
+			Assert.Equal(new[] { 2001, 2002 }, new[] { hero.equipmentItemIdSlot1, hero.equipmentItemIdSlot2 });
+			Assert.Equal(100, player.money);
+			Assert.Empty(PlayerHeroData.GetDataList().Where(h => h.heroId == 2003));
+		}
+
+		[Fact]
+		public void TheCollectionShowsACollectedAndAnUncollectedHeroesDetail()
+		{
+			var scenes = HeroMenu();
+			Tap("超人大全集");
+			Tap("listItemPrefab0001");
+			Assert.IsType<HeroDetailPageScene>(scenes.currentPageScene);
+			Assert.Equal(PlayerHeroCollectionData.Status.Collected, HeroDetailPageScene.heroDetailPageData.playerHeroData.collectionStatus);
+			Tap("HeroDetailPageScene.BackPageScene");
+			Tap("listItemPrefab0003");
+			Assert.Equal(1001, HeroDetailPageScene.heroDetailPageData.playerHeroData.heroId);
+			Assert.NotEqual(PlayerHeroCollectionData.Status.Collected, HeroDetailPageScene.heroDetailPageData.playerHeroData.collectionStatus);
+		}
+
+		[Fact]
+		public void TheCrystalPageShowsTheFreeCrystalsBeforeAndAfterADraw()
+		{
+			var scenes = NewPlayerToMyPage();
+			Tap("MyPagePageScene.OnClickMenuButton");
+			Tap("超人玉確認");
+			System.Func<string> free = () => scenes.currentPageScene.GetComponentsInChildren<UILabel>().First(l => l.name == "freeHeroBallLabel").text;
+			Assert.Equal("無料配布分：30個", free());
+			foreach (var tap in new[] { "FooterMenuPanel.OnClickButton:gachaButton", "GachaBanner.OnClickBanner", "SpecialGachaPageScene.OnClickGachaButton", "flick:0,-150:gachaFirstAnimation",
+				"wait:NewHeroWindowScene", "NewHeroWindowScene.TapScreen", "wait:HeroDetailPageScene", "HeroDetailPageScene.OnPressBackKey", "KajibaPointWindowScene.OnOKButtonClick",
+				"FooterMenuPanel.OnClickButton:mypageButton", "MyPagePageScene.OnClickMenuButton", "超人玉確認" }) Tap(tap);
+			Assert.Equal("無料配布分：18個", free());
+		}
 	}
 }
