@@ -142,6 +142,31 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void ATutorialWindowIsShownOnceAndItsActionCodeRunsOnlyAfterItOnce()
+		{
+			PlayerPrefs.DeleteAll();
+			var scenes = StartTests.StartToTitle();
+			var tutorials = TutorialManager.instance;
+			int specials = 0;
+			tutorials.DoTutorialIfNeeded(TutorialManager.ActionCode.EnableSpecial, () => specials++);
+			Assert.Equal(0, specials);
+
+			// The window shows once; its close marks it shown, and the action code it opens runs once.
+			bool hidden = false;
+			tutorials.ShowTutorialIfNeeded(TutorialData.Code.OnEnableSpecial, null, () => hidden = true);
+			Taps.Settle();
+			Assert.IsType<TutorialWindowScene>(scenes.currentWindowScene);
+			StartTests.Tap("TutorialWindowScene.OnClickFukidashi");
+			Assert.True(hidden);
+			tutorials.ShowTutorialIfNeeded(TutorialData.Code.OnEnableSpecial);
+			Taps.Settle();
+			Assert.False(scenes.currentWindowScene != null && scenes.currentWindowScene.gameObject.activeInHierarchy);
+			tutorials.DoTutorialIfNeeded(TutorialManager.ActionCode.EnableSpecial, () => specials++);
+			tutorials.DoTutorialIfNeeded(TutorialManager.ActionCode.EnableSpecial, () => specials++);
+			Assert.Equal(1, specials);
+		}
+
+		[Fact]
 		public void DeckCheckRefusesAHeroAboveTheQuestsRarityCap()
 		{
 			StartSignedUp();
