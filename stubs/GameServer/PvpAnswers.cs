@@ -2,7 +2,8 @@
 // teams into one realtime room, start, finish and give-up with the grade's points), the solo coliseum, season
 // settlement with its grade's medals, the matching-cancel penalty, and the battle record. Plain rules: a win, a
 // draw and a loss move the grade's point by the coliseum_value rows win_grade_point, draw_grade_point and
-// lose_grade_minus_point (never below 0), and a matching left under way costs as much as a loss; a season that
+// lose_grade_minus_point (never below 0), an enemy matching left under way costs as much as a loss and a tag room
+// left after a partner came its cancel_stamina; a season that
 // ended since the player's last settlement is settled at the next grade_reward, and the point starts again at half.
 using System;
 using System.Collections.Generic;
@@ -113,8 +114,10 @@ partial class GameServer
 				return new JObject { ["player"] = PlayerJson(me) };
 			case "coliseum/tag_matching_cancel":
 			case "coliseum/enemy_matching_cancel":
-				// Leaving a matching under way costs points.
-				me.coliseumPoint = Math.Max(0, me.coliseumPoint - PvpValue("lose_grade_minus_point"));
+				// Leaving a tag room after a partner came costs the stamina that the room's page names (cancel_stamina);
+				// leaving an enemy matching under way costs a loss's points.
+				if (path == "coliseum/tag_matching_cancel") me.stamina = Math.Max(0, me.stamina - PvpValue("cancel_stamina"));
+				else me.coliseumPoint = Math.Max(0, me.coliseumPoint - PvpValue("lose_grade_minus_point"));
 				if (me.matchingRoom != null) matchingRooms.Remove(me.matchingRoom);
 				me.matchingRoom = null;
 				return new JObject { ["player"] = PlayerJson(me) };

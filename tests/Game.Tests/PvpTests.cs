@@ -53,7 +53,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void TheEndedSeasonIsSettledOnceAWinRaisesTheGradeAndAMatchingLeftUnderWayCostsALoss()
+		public void TheEndedSeasonIsSettledOnceAWinRaisesTheGradeAMatchingLeftUnderWayCostsALossAndATagRoomLeftStamina()
 		{
 			StartSignedUp();
 			// The season that ended before the player's first visit is settled once (the menu then opens its result page).
@@ -78,6 +78,14 @@ namespace Game.Tests
 			var grade = GradeReward();
 			Assert.Equal(10, grade.point);
 			Assert.Equal(4001, grade.lastColiseumTermId);
+
+			// A tag room left after the partner came costs the stamina that the room's page names, not points.
+			int stamina = PlayerDataManager.instance.playerData.stamina;
+			PVPMatchingCancelHelper.SetTagMatchingCancelFlag(true);
+			PVPMatchingCancelHelper.CheckAndCallMatchingCancelPenalty();
+			DataJobTests.RunUntil(() => !new PVPMatchingCancelHelper.CancelPenaltyFlag("niku_tag_matching_cancel_penalty_flag").IsTrue);
+			Assert.Equal(stamina - ColiseumValueData.cancelStamina, PlayerDataManager.instance.playerData.stamina);
+			Assert.Equal(10, GradeReward().point);
 		}
 
 		/// <summary>Runs frames until the page of this type is open and loaded.</summary>
