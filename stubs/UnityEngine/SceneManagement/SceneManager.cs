@@ -81,7 +81,7 @@ namespace UnityEngine.SceneManagement
 		static readonly Dictionary<string, string[]> sceneObjects = new Dictionary<string, string[]>
 		{
 			{ "GamePageScene", BattleObjects },
-			{ "PvpPageScene", BattleObjects.Append("System/UIManager/Menu/SeqBattle:RingSkillItemManager").ToArray() },
+			{ "PvpPageScene", BattleObjects.Concat(new[] { "System/UIManager/Menu/SeqBattle:RingSkillItemManager", "System/UIManager/Menu/SeqBattle/RingGimicPvP" }).ToArray() },
 		};
 
 		[Obsolete("Use UnloadSceneAsync")]
