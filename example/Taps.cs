@@ -4,7 +4,7 @@
 // pulls on the touch screen (flick:dx,dy:Name on the object named Name, which NGUI's event system tells of the press
 // and the drag), wait:Screen runs frames until
 // that page or window opens (the other player's turn), or until the button of that name is enabled (the other
-// player's arrival), input:Name=text types the text into the input
+// player's arrival), wait:N runs N frames, input:Name=text types the text into the input
 // field named Name, and any other word clicks the code-made Button with that text, else the list item
 // that shows it or has that name. While a battle runs, the start prints its state and phase, and a tap's frames run
 // until the battle waits for the player's pull.
@@ -122,10 +122,17 @@ public static class Taps
 		return true;
 	}
 
-	/// <summary>Runs frames until the page or window of that name is open, or the button of that name is enabled;
-	/// false when neither has come in 60000 frames.</summary>
+	/// <summary>Runs frames until the page or window of that name is open, or the button of that name is enabled
+	/// (false when neither has come in 60000 frames), or as many frames as a number names (an animation that a tap
+	/// ends only once it has played).</summary>
 	static bool Wait(string screen)
 	{
+		int frames;
+		if (int.TryParse(screen, out frames))
+		{
+			for (int i = 0; i < frames; i++) Frame();
+			return true;
+		}
 		for (int i = 0; i < 60000; i++)
 		{
 			if (Name(SceneManager.Instance.currentPageScene) == screen || Name(Window()) == screen || Top<UIButton>(b => b.name == screen && b.isEnabled) != null) return true;
@@ -137,8 +144,9 @@ public static class Taps
 	static void Frame()
 	{
 		EngineLoop.RunFrame();
-		// Replies come over real HTTP, so each frame waits a little; request timeouts run on game time.
-		System.Threading.Thread.Sleep(2);
+		// Replies come over real HTTP, so each frame waits a little; request timeouts run on game time, so while
+		// a reply is pending a frame takes its own length, and a busy machine does not outrun the timeout.
+		System.Threading.Thread.Sleep(WWW.pending > 0 ? 16 : 2);
 	}
 
 	/// <summary>Runs frames until the screen settles: no page change, shield, loading or request

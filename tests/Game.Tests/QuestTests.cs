@@ -39,7 +39,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void AStoryQuestIsChosenFromTheBattleMenuThroughItsBookStageStoryAndHelperToTheDeckPage()
+		public void AStoryQuestIsChosenFromTheBattleMenuThroughItsBookStageStoryAndHelperToTheBattleWithTheHelperInItsDeck()
 		{
 			var scenes = StartTests.NewPlayerToMyPage();
 			foreach (var tap in new[] { "FooterMenuPanel.OnClickButton:battleButton", "BattleMenuPageScene.OnClickKinnikuManButton",
@@ -50,7 +50,15 @@ namespace Game.Tests
 			var battle = SectionDataManager.instance.battleSectionData;
 			Assert.Equal(3001, battle.stageData.id);
 			Assert.False(battle.isMultiMode);
-			Assert.NotNull(battle.playerHelperData.leaderPlayerHero);
+			var helper = battle.playerHelperData.leaderPlayerHero;
+			Assert.NotNull(helper);
+
+			// The start button sends quest/init and quest/start and hands the deck with the helper last to the battle.
+			StartTests.Tap("BattleDeckSelectPageScene.OnClickBattleStartButton");
+			Assert.IsType<GamePageScene>(scenes.currentPageScene);
+			var deck = StageDataManager.Instance.GetBattleDeckHerosListData;
+			Assert.Equal(4, deck.Count);
+			Assert.Same(helper, deck.Last());
 			Assert.Empty(EngineLoop.Exceptions);
 		}
 
@@ -109,6 +117,53 @@ namespace Game.Tests
 			Valtetec.Service.QuestServiceGenerated.New().QuestInit(1, 9999, 0, false, response => { }, e => error = e);
 			RunUntil(() => error != null);
 			Assert.Equal(3003, error.errorCode);
+		}
+
+		[Fact]
+		public void CoopQuestStartStartsTheBattleOfItsInitsHashWithTheStagesStaminaAndRefusesAnUnknownHash()
+		{
+			StartSignedUp();
+			bool initialised = false;
+			Valtetec.Service.QuestServiceGenerated.New().QuestInit(1, 3001, 0, false, response => initialised = true);
+			RunUntil(() => initialised);
+			string hash = SectionDataManager.instance.battleSectionData.questHash;
+			int stamina = PlayerDataManager.instance.playerData.stamina;
+
+			bool started = false;
+			ErrorData error = null;
+			CoopQuestServiceGenerated.New().CoopQuestStart(hash, "token", "", response => started = true, e => error = e);
+			RunUntil(() => started || error != null);
+			Assert.Null(error);
+			Assert.Equal(stamina - StageData.GetDataById(3001).stamina, PlayerDataManager.instance.playerData.stamina);
+
+			CoopQuestServiceGenerated.New().CoopQuestStart("unknown", "token", "", response => { }, e => error = e);
+			RunUntil(() => error != null);
+			Assert.Equal(1101, error.errorCode);
+		}
+
+		[Fact]
+		public void ATutorialWindowIsShownOnceAndItsActionCodeRunsOnlyAfterItOnce()
+		{
+			PlayerPrefs.DeleteAll();
+			var scenes = StartTests.StartToTitle();
+			var tutorials = TutorialManager.instance;
+			int specials = 0;
+			tutorials.DoTutorialIfNeeded(TutorialManager.ActionCode.EnableSpecial, () => specials++);
+			Assert.Equal(0, specials);
+
+			// The window shows once; its close marks it shown, and the action code it opens runs once.
+			bool hidden = false;
+			tutorials.ShowTutorialIfNeeded(TutorialData.Code.OnEnableSpecial, null, () => hidden = true);
+			Taps.Settle();
+			Assert.IsType<TutorialWindowScene>(scenes.currentWindowScene);
+			StartTests.Tap("TutorialWindowScene.OnClickFukidashi");
+			Assert.True(hidden);
+			tutorials.ShowTutorialIfNeeded(TutorialData.Code.OnEnableSpecial);
+			Taps.Settle();
+			Assert.False(scenes.currentWindowScene != null && scenes.currentWindowScene.gameObject.activeInHierarchy);
+			tutorials.DoTutorialIfNeeded(TutorialManager.ActionCode.EnableSpecial, () => specials++);
+			tutorials.DoTutorialIfNeeded(TutorialManager.ActionCode.EnableSpecial, () => specials++);
+			Assert.Equal(1, specials);
 		}
 
 		[Fact]
@@ -217,7 +272,7 @@ namespace Game.Tests
 				{
 					EngineLoop.RunFrame();
 					foreach (var s in sessions) if (s != BattleSessionManager.instance.currentSession) s.Service();
-					System.Threading.Thread.Sleep(2);
+					System.Threading.Thread.Sleep(UnityEngine.WWW.pending > 0 ? 16 : 2);
 				}
 				return done();
 			};
