@@ -12,7 +12,7 @@ namespace UnityEngine
 	{
 		static readonly HttpClient client = new HttpClient();
 
-		readonly Task task;
+		Task task;
 		byte[] _bytes = new byte[0];
 		string _error;
 		Dictionary<string, string> _responseHeaders = new Dictionary<string, string>();
@@ -127,10 +127,11 @@ namespace UnityEngine
 			return new WWW(url).Caches(version.ToString());
 		}
 
-		/// <summary>Once downloaded without error, the bundle counts as cached at that version (see Caching).</summary>
+		/// <summary>Once downloaded without error, the bundle counts as cached at that version (see Caching), before the
+		/// download is done, so the loader that asks the cache when it is done finds the bundle there.</summary>
 		WWW Caches(string version)
 		{
-			task.ContinueWith(_ => { if (_error == null) Caching.Add(url, version); });
+			task = task.ContinueWith(_ => { if (_error == null) Caching.Add(url, version); });
 			return this;
 		}
 
