@@ -127,7 +127,8 @@ namespace UnityEngine
 			return new WWW(url).Caches(version.ToString());
 		}
 
-		/// <summary>Once downloaded without error, the bundle counts as cached at that version (see Caching), before isDone turns true.</summary>
+		/// <summary>Once downloaded without error, the bundle counts as cached at that version (see Caching), before the
+		/// download is done, so the loader that asks the cache when it is done finds the bundle there.</summary>
 		WWW Caches(string version)
 		{
 			task = task.ContinueWith(_ => { if (_error == null) Caching.Add(url, version); });
