@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Niku.Models.Data;
 using Niku.Service;
 using Valtetec.Service;
@@ -31,36 +32,6 @@ namespace Game.Tests
 			DataJobTests.RunUntil(() => done || error != null);
 			Assert.Null(error);
 			return scenes;
-		}
-
-		static PlayerHeroData Hero(long id, int heroId)
-		{
-			return new PlayerHeroData { id = id, heroId = heroId, level = 10, kizuna = 1 };
-		}
-
-		/// <summary>Stage 1002 of the quest "Ring trial" with two heroes in the deck, started on the server
-		/// and handed to GameGroupScene.</summary>
-		static void StartQuestBattle(SceneManager scenes)
-		{
-			battle.SetPlayerStageData(PlayerStageData.GetDataByStageId(1002));
-			battle.episodeType = battle.stageData.episodeType;
-			battle.playerHelperData = new PlayerHelperData { leaderPlayerHero = Hero(9, 1001) };
-			battle.beforePlayerData = PlayerDataManager.instance.playerData;
-			battle.battleDeckData = new BattleDeckData { heros = new List<PlayerHeroData> { Hero(1, 1002), Hero(2, 1003), PlayerHeroData.Null, PlayerHeroData.Null, battle.playerHelperData.leaderPlayerHero } };
-			bool started = false;
-			TutorialServiceGenerated.New().TutorialInit(1002, init =>
-			{
-				MasterDataManager.LoadEnemyAttackData();
-				QuestServiceGenerated.New().QuestStart(battle.questHash, start =>
-				{
-					battle.ClearBattleData();
-					battle.SaveBattleData();
-					TutorialManager.instance.isTutorialCompleted = true;
-					scenes.ChangeGroupSceneWithWhiteOutWithLoading<GameGroupScene>(null);
-					started = true;
-				});
-			});
-			DataJobTests.RunUntil(() => started);
 		}
 
 		// The server's quest rules through the client's services: quest/start takes the stage's stamina, a clear
@@ -100,45 +71,63 @@ namespace Game.Tests
 			Assert.Equal(1102, error.errorCode);
 		}
 
-		// Blocked: the battle's Initialize stops at modules that are not yet placed (see the README); until then it is skipped.
-		[Fact(Skip = "the battle does not reach its first turn yet")]
+		/// <summary>A new player's way from MyPage to an open event stage's battle, solo with a helper, as the
+		/// README's quest runs tap it; the battle waits for the first pull.</summary>
+		static SceneManager StartEventBattle(string stage)
+		{
+			var scenes = StartTests.NewPlayerToMyPage();
+			foreach (var tap in new[] { "FooterMenuPanel.OnClickButton:battleButton", "BattleMenuBanner.OnClickBanner", "Open event", stage,
+				"RoomModeSelectWindow.OnClickProperties:soloButton", "助っ人", "BattleDeckSelectPageScene.OnClickBattleStartButton" })
+				StartTests.Tap(tap);
+			return scenes;
+		}
+
+		// A won quest battle (stage 3006, two rounds): each pull aims the acting hero at the nearest enemy standing,
+		// until the enemies fall; the tip window's O K opens the result page, which goes back to the battle menu, and
+		// quest/clear gave the stage's money.
+		[Fact]
 		public void SoloQuestBattleIsWonAndCleared()
 		{
-			var scenes = SignedUp();
-			StartQuestBattle(scenes);
-			for (int i = 0; i < 6000 && !(scenes.currentPageScene is GameResultPageScene); i++)
-			{
-				EngineLoop.RunFrame();
-				var b = SeqBattle.Instance;
-				if (b != null && Field(b, "G_PhaseSts").ToString() == "INPUTWAIT") Flick(0, -200);
-			}
-			Assert.IsType<GameResultPageScene>(scenes.currentPageScene);
-			Assert.Equal(100, PlayerDataManager.instance.playerData.money);
+			var scenes = StartEventBattle("Event rematch");
+			int money = PlayerDataManager.instance.playerData.money;
+			for (int i = 0; i < 20 && Taps.Describe().Contains("window none"); i++) StartTests.Tap(AimAtNearestEnemy());
+			StartTests.Tap("O K");
+			Assert.IsType<BattleMenuPageScene>(scenes.currentPageScene);
+			Assert.Equal(money + 100, PlayerDataManager.instance.playerData.money);
 			Assert.Empty(EngineLoop.Exceptions);
 		}
 
-		/// <summary>A pull from the screen's middle by (dx, dy) and its release, as a finger does.</summary>
-		static void Flick(float dx, float dy)
+		// A lost quest battle: stage 3005's enemy outlasts the deck, its attack empties the deck's life and the continue
+		// window opens; its no, the give-up window's yes and the tip window's O K end the battle with quest/giveup and go back to
+		// the battle menu, and a continue of that battle is refused.
+		[Fact]
+		public void LostQuestBattleIsGivenUp()
 		{
-			var middle = new Vector3(Screen.width / 2f, Screen.height / 2f);
-			Input.SimulateMouseMove(middle);
-			Input.SimulateMouseButton(0, true);
-			EngineLoop.RunFrames(2);
-			for (int step = 1; step <= 5; step++)
-			{
-				Input.SimulateMouseMove(middle + new Vector3(dx * step / 5, dy * step / 5));
-				EngineLoop.RunFrame();
-			}
-			Input.SimulateMouseButton(0, false);
-			EngineLoop.RunFrames(2);
+			var scenes = StartEventBattle("Event bout");
+			string hash = battle.questHash;
+			for (int i = 0; i < 20 && Taps.Describe().Contains("window none"); i++) StartTests.Tap(AimAtNearestEnemy());
+			Assert.IsType<GameContinueWindowScene>(scenes.currentWindowScene);
+			StartTests.Tap("いいえ");
+			StartTests.Tap("はい");
+			StartTests.Tap("O K");
+			Assert.IsType<BattleMenuPageScene>(scenes.currentPageScene);
+			ErrorData error = null;
+			QuestServiceGenerated.New().QuestContinue(hash, "", 1, response => { }, e => error = e);
+			DataJobTests.RunUntil(() => error != null);
+			Assert.Equal(1102, error.errorCode);
+			Assert.Empty(EngineLoop.Exceptions);
 		}
 
-		static object Field(object target, string field)
+		/// <summary>The start's pull that shoots the acting hero at the nearest enemy standing (the ball flies
+		/// against the pull).</summary>
+		static string AimAtNearestEnemy()
 		{
-			var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
-			for (var t = target.GetType(); t != null; t = t.BaseType)
-				if (t.GetField(field, flags) != null) return t.GetField(field, flags).GetValue(target);
-			return null;
+			var ring = SeqBattle.Instance.RingStatus;
+			var me = ring.ChrList[ring.G_PhaseID].nowpos2;
+			var target = ring.ChrList.Where(c => !SeqBattle.ChkCharaPlayer(c.getChrid()) && c.chkUseChara() && !c.chkDeadChara() && !c.chkLeaveChara())
+				.OrderBy(c => (c.nowpos2 - me).magnitude).First().nowpos2;
+			var pull = (me - target).normalized * 200f;
+			return "flick:" + (int)pull.x + "," + (int)pull.y;
 		}
 	}
 }
