@@ -60,8 +60,8 @@ namespace Game.Tests
 			Tap("listItemPrefab0001");
 			long baseId = SectionDataManager.instance.heroTrainSectionData.basePlayerHeroData.id;
 			Tap("TrainingHeroPageScene.OnClickMaterialHerosArea");
+			Tap("listItemPrefab0001");
 			Tap("listItemPrefab0002");
-			Tap("listItemPrefab0003");
 			Tap("TrainingMaterialHeroSelectPageScene.OnClickDecideButton");
 			Tap("TrainingHeroPageScene.OnClickStartTrainingButton");
 			Tap("wait:TrainingHeroResultPageScene");
@@ -106,6 +106,152 @@ namespace Game.Tests
 
 			Assert.IsType<TrainingHeroPageScene>(scenes.currentPageScene);
 			Assert.Equal(heroes, PlayerHeroData.GetDataList().Count);
+		}
+
+		/// <summary>Two Hero C sold for 200 money, then the awakening menu.</summary>
+		static SceneManager SellTwoAndOpenAwakening()
+		{
+			var scenes = HeroMenu();
+			foreach (var tap in new[] { "売 却", "listItemPrefab0002", "listItemPrefab0003", "SaleHeroPageScene.OnClickDecideButton",
+				"SaleHeroConfirmWindowScene.OnButtonYesClick", "SaleHeroPageScene.BackPageScene", "覚醒/絆覚醒/限界突破" }) Tap(tap);
+			Assert.IsType<AwakingBaseHeroSelectPageScene>(scenes.currentPageScene);
+			return scenes;
+		}
+
+		[Fact]
+		public void TwoHeroesAwakeEachForItsMoneyAndStones()
+		{
+			var scenes = SellTwoAndOpenAwakening();
+			for (int i = 0; i < 2; i++)
+			{
+				Tap("listItemPrefab0001");
+				Assert.Equal(2009, SectionDataManager.instance.heroAwakeSectionData.basePlayerHeroData.heroId);
+				Tap("AwakingHeroPageScene.OnClickAwakeButton");
+				Assert.IsType<AwakingHeroAnimationPageScene>(scenes.currentPageScene);
+				Tap("AwakingHeroAnimationPageScene.OnClickResult");
+				Tap("HeroDetailPageScene.BackPageScene");
+				Tap("閉じる");
+			}
+			Assert.Equal(2, PlayerHeroData.GetDataList().Count(h => h.heroId == 2010));
+			Assert.Equal(0, player.money);
+			Assert.Equal(8, PlayerMaterialData.GetDataByMaterialId(2001).amount);
+			// With no money left, Hero F's bond awakening is not offered.
+			Tap("listItemPrefab0001");
+			Assert.Equal("ファイトマネー\n不足", scenes.currentPageScene.GetComponentsInChildren<UILabel>().First(l => l.name == "awakeLabel").text);
+		}
+
+		[Fact]
+		public void BondAwakingAndLimitBreakEachSpendAHeroCAndTheirMaterials()
+		{
+			var scenes = SellTwoAndOpenAwakening();
+			Tap("listItemPrefab0003");
+			Tap("AwakingHeroPageScene.OnClickAwakeButton");
+			Assert.IsType<KizunaAwakingHeroAnimationPageScene>(scenes.currentPageScene);
+			foreach (var tap in new[] { "KizunaAwakingHeroAnimationPageScene.OnClickResult", "HeroDetailPageScene.BackPageScene", "閉じる", "listItemPrefab0000", "AwakingHeroPageScene.OnClickAwakeButton" }) Tap(tap);
+			Assert.IsType<LimitBreakHeroAnimationPageScene>(scenes.currentPageScene);
+			Tap("LimitBreakHeroAnimationPageScene.OnClickResult");
+			Tap("HeroDetailPageScene.BackPageScene");
+
+			Assert.Single(PlayerHeroData.GetDataList(), h => h.heroId == 2012);
+			Assert.Single(PlayerHeroData.GetDataList(), h => h.heroId == 2014);
+			Assert.Empty(PlayerHeroData.GetDataList().Where(h => h.heroId == 2003));
+			Assert.Equal(0, PlayerMaterialData.GetDataByMaterialId(2002).amount);
+			Assert.Equal(0, player.money);
+		}
+
+		[Fact]
+		public void StonesUpgradeThreeToAGemUntilTooFewAreLeft()
+		{
+			var scenes = HeroMenu();
+			Tap("覚醒素材");
+			for (int i = 0; i < 2; i++)
+			{
+				Tap("PlayerMaterialIcon.OnClickIcon:materialIconList0");
+				Tap("MaterialEvolutionConfirmWindowScene.OnClickIncreaseButton");
+				Tap("MaterialEvolutionConfirmWindowScene.OnClickIncreaseButton");
+				Tap("MaterialEvolutionConfirmWindowScene.OnClickOkButton");
+				Assert.IsType<MaterialEvolutionResultWindowScene>(scenes.currentWindowScene);
+				Tap("MaterialEvolutionResultWindowScene.OnClickOkButton");
+			}
+			Assert.Equal(0, PlayerMaterialData.GetDataByMaterialId(2001).amount);
+			Assert.Equal(5, PlayerMaterialData.GetDataByMaterialId(2002).amount);
+			// No stones left: the stone opens no exchange.
+			Tap("PlayerMaterialIcon.OnClickIcon:materialIconList0");
+			Assert.False(scenes.IsActive<MaterialEvolutionConfirmWindowScene>());
+		}
+
+		[Fact]
+		public void TwoHelperHeroesAreSentOnLeavingTheirEditAndMayNotBeSold()
+		{
+			var scenes = HeroMenu();
+			foreach (var tap in new[] { "フレンド使用超人編成", "DeckHelperDataPageScene.OnClickFiveStarHero", "listItemPrefab0001", "DeckHelperDataEditPageScene.BackPageScene",
+				"DeckHelperDataPageScene.OnClickSixStarHero", "listItemPrefab0002", "DeckHelperDataEditPageScene.BackPageScene" }) Tap(tap);
+			Assert.IsType<DeckHelperDataPageScene>(scenes.currentPageScene);
+			var six = PlayerHeroData.GetDataByLongId(PlayerHelperDeckData.GetSixStarId());
+			Assert.Equal(2003, six.heroId);
+			Assert.Equal(2001, PlayerHeroData.GetDataByLongId(PlayerHelperDeckData.GetFiveStarId()).heroId);
+
+			Tap("DeckHelperDataPageScene.BackPageScene");
+			Tap("売 却");
+			Tap("listItemPrefab0002");
+			Assert.Equal(0, SaleHeroPageScene.saleHeroPageData.selectedCount);
+		}
+
+		[Fact]
+		public void OperationsFitABeltAndAGloveForTheirMoneyAndHeroC()
+		{
+			var scenes = HeroMenu();
+			foreach (var tap in new[] { "売 却", "listItemPrefab0002", "listItemPrefab0003", "SaleHeroPageScene.OnClickDecideButton", "SaleHeroConfirmWindowScene.OnButtonYesClick",
+				"SaleHeroPageScene.BackPageScene", "ボンベのオペ室" }) Tap(tap);
+			foreach (var item in new[] { "Belt", "Glove" })
+			{
+				foreach (var tap in new[] { "OperationTopPageScene.OnClickOperationButton", "listItemPrefab0000", item, "OperationConfirmPageScene.OnClickOperationButton", "wait:1800" }) Tap(tap);
+				Assert.IsType<OperationAnimationPageScene>(scenes.currentPageScene);
+				Tap("OperationAnimationPageScene.OnClickScreenCollider");
+				Assert.IsType<OperationTopPageScene>(scenes.currentPageScene);
+			}
+			var hero = PlayerHeroData.GetDataList().Single(h => h.heroId == 2015);
+			Assert.Equal(new[] { 2001, 2002 }, new[] { hero.equipmentItemIdSlot1, hero.equipmentItemIdSlot2 });
+			Assert.Equal(100, player.money);
+			Assert.Empty(PlayerHeroData.GetDataList().Where(h => h.heroId == 2003));
+		}
+
+		[Fact]
+		public void TheCollectionShowsACollectedAndAnUncollectedHeroesDetail()
+		{
+			var scenes = HeroMenu();
+			Tap("超人大全集");
+			Tap("listItemPrefab0001");
+			Assert.IsType<HeroDetailPageScene>(scenes.currentPageScene);
+			Assert.Equal(PlayerHeroCollectionData.Status.Collected, HeroDetailPageScene.heroDetailPageData.playerHeroData.collectionStatus);
+			Tap("HeroDetailPageScene.BackPageScene");
+			Tap("listItemPrefab0003");
+			Assert.Equal(1001, HeroDetailPageScene.heroDetailPageData.playerHeroData.heroId);
+			Assert.NotEqual(PlayerHeroCollectionData.Status.Collected, HeroDetailPageScene.heroDetailPageData.playerHeroData.collectionStatus);
+		}
+
+		[Fact]
+		public void TheCrystalPageShowsTheFreeCrystalsBeforeAndAfterADraw()
+		{
+			var scenes = NewPlayerToMyPage();
+			Tap("MyPagePageScene.OnClickMenuButton");
+			Tap("超人玉確認");
+			System.Func<string> free = () => scenes.currentPageScene.GetComponentsInChildren<UILabel>().First(l => l.name == "freeHeroBallLabel").text;
+			Assert.Equal("無料配布分：30個", free());
+			foreach (var tap in new[] { "FooterMenuPanel.OnClickButton:gachaButton", "GachaBanner.OnClickBanner", "SpecialGachaPageScene.OnClickGachaButton", "flick:0,-150:gachaFirstAnimation",
+				"wait:NewHeroWindowScene", "NewHeroWindowScene.TapScreen", "wait:HeroDetailPageScene", "HeroDetailPageScene.OnPressBackKey", "KajibaPointWindowScene.OnOKButtonClick",
+				"FooterMenuPanel.OnClickButton:mypageButton", "MyPagePageScene.OnClickMenuButton", "超人玉確認" }) Tap(tap);
+			Assert.Equal("無料配布分：18個", free());
+		}
+
+		[Fact]
+		public void ADeckTakesTheNameTypedOnTheSelectPage()
+		{
+			var scenes = HeroMenu();
+			Tap("デッキ編成");
+			Tap("input:uiInput=Strong");
+			Tap("EditDeckSelectPageScene.OnSubmit");
+			Assert.Equal("Strong", PlayerRegularDeckData.GetCurrentDeckData().name);
 		}
 	}
 }

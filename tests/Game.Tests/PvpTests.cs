@@ -53,7 +53,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void TheEndedSeasonIsSettledOnceAWinRaisesTheGradeAndAMatchingLeftUnderWayCostsALoss()
+		public void TheEndedSeasonIsSettledOnceAWinRaisesTheGradeAMatchingLeftUnderWayCostsALossAndATagRoomLeftStamina()
 		{
 			StartSignedUp();
 			// The season that ended before the player's first visit is settled once (the menu then opens its result page).
@@ -78,6 +78,67 @@ namespace Game.Tests
 			var grade = GradeReward();
 			Assert.Equal(10, grade.point);
 			Assert.Equal(4001, grade.lastColiseumTermId);
+
+			// A tag room left after the partner came costs the stamina that the room's page names, not points.
+			int stamina = PlayerDataManager.instance.playerData.stamina;
+			PVPMatchingCancelHelper.SetTagMatchingCancelFlag(true);
+			PVPMatchingCancelHelper.CheckAndCallMatchingCancelPenalty();
+			DataJobTests.RunUntil(() => !new PVPMatchingCancelHelper.CancelPenaltyFlag("niku_tag_matching_cancel_penalty_flag").IsTrue);
+			Assert.Equal(stamina - ColiseumValueData.cancelStamina, PlayerDataManager.instance.playerData.stamina);
+			Assert.Equal(10, GradeReward().point);
+		}
+
+		/// <summary>Runs frames until the page of this type is open and loaded.</summary>
+		static T OpenPage<T>(SceneManager scenes) where T : PageSceneRoot
+		{
+			DataJobTests.RunUntil(() => scenes.currentPageScene is T && !scenes.isLoading);
+			EngineLoop.RunFrames(30);
+			return (T)scenes.currentPageScene;
+		}
+
+		static void Click(string name) { UnityEngine.Object.FindObjectsOfType<PlayerHeroGridIcon>().First(i => i.name == name).OnClick(); }
+
+		[Fact]
+		public void TheSoloDeckTakesFourHeroesFromTheGridAndLeavingTheHeroSelectSavesIt()
+		{
+			var scenes = StartSignedUp();
+			// From the battle group, whose sort panel the hero grid uses, as the solo deck page opens it from its first
+			// slot: the slot is picked, and a grid hero replaces it.
+			scenes.JumpPageSceneWithBlackOut<BattleMenuPageScene>();
+			OpenPage<BattleMenuPageScene>(scenes);
+			PVPSoloDeckHeroSelectPageScene.initialSelectedIndex = 0;
+			scenes.JumpPageSceneWithBlackOut<PVPSoloDeckHeroSelectPageScene>();
+			OpenPage<PVPSoloDeckHeroSelectPageScene>(scenes);
+			Click("listItemPrefab0000");
+			for (int slot = 1; slot < 4; slot++)
+			{
+				Click("playerHeroGridIconList" + slot);
+				Click("listItemPrefab000" + slot);
+			}
+			scenes.JumpPageSceneWithBlackOut<PVPSoloDeckSelectPageScene>();
+			OpenPage<PVPSoloDeckSelectPageScene>(scenes);
+			// The server's answer: four different heroes of the player's.
+			var ids = PlayerColiseumSingleDeckData.GetCurrentDeckData().playerHeroIds;
+			Assert.Equal(4, ids.Count);
+			Assert.Equal(4, ids.Where(id => PlayerDataManager.instance.GetDataByLongId<PlayerHeroData>(id) != null).Distinct().Count());
+		}
+
+		[Fact]
+		public void TheBattleRecordCountsAColiseumBattlePlayed()
+		{
+			var scenes = StartSignedUp();
+			string hash = null;
+			ColiseumServiceGenerated.New().ColiseumStart("1", "", r => hash = r.coliseumHash);
+			DataJobTests.RunUntil(() => hash != null);
+			bool finished = false;
+			ColiseumServiceGenerated.New().ColiseumFinish("1", (int)PVPSectionData.PVPResultEnum.Lose, 0, hash, 0, "", r => finished = true);
+			DataJobTests.RunUntil(() => finished);
+			scenes.JumpPageSceneWithBlackOut<BattleRecordPageScene>();
+			var page = OpenPage<BattleRecordPageScene>(scenes);
+			Func<string, string> label = name => page.GetComponentsInChildren<UILabel>(true).First(l => l.name == name).text;
+			DataJobTests.RunUntil(() => label("totalPlaysLabel") != "");
+			Assert.Equal("1", label("totalPlaysLabel"));
+			Assert.Equal("0", label("totalClearLabel"));
 		}
 
 		[Fact]
@@ -146,7 +207,7 @@ namespace Game.Tests
 			{
 				EngineLoop.RunFrame();
 				if (host != BattleSessionManager.instance.currentSession) host.Service();
-				System.Threading.Thread.Sleep(2);
+				System.Threading.Thread.Sleep(UnityEngine.WWW.pending > 0 ? 16 : 2);
 			}
 			Assert.True(guest.IsInRoom);
 			Assert.Equal(2, host.playerDeck.battlePlayers.Count);
