@@ -188,7 +188,7 @@ public static class Taps
 					text += " | " + label.text.Replace("\n", " ");
 		var battle = SeqBattle.Instance;
 		if (battle != null && battle.gameObject.activeInHierarchy)
-			text += " | battle " + battleSts.GetValue(battle) + " " + battle.G_PhaseSts;
+			text += " | battle " + battleSts.GetValue(battle) + " " + battle.G_PhaseSts + (battle.K_IsMultiplayerMode ? battle.K_IsMyTurn ? " my turn" : " other's turn" : "");
 		// The system dialog, while it is open.
 		var system = UnityEngine.Object.FindObjectOfType<SystemMessageManager>();
 		if (system != null && (bool)typeof(SystemMessageManager).GetField("isDialogOpened", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null))

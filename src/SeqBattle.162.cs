@@ -992,6 +992,7 @@ AuthModel.PlayData.roundMoveFlag = true;
 		Time.fixedDeltaTime				= K_FIXED_DELTA_TIME;
 
 		SetPhaseSts(PHASE_STS.INPUTWAIT);
+		if (K_IsMultiplayerMode) StartMultiplayerTurnHandler();
 		StartCoroutine("_PhaseSmashInput");
 	}
 
