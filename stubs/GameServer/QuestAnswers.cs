@@ -52,12 +52,13 @@ partial class GameServer
 			case "quest/helpers":
 			{
 				// Every other player with a hero lends the first hero of its current deck; a player alone on
-				// this server (a new one's tutorial battle) is lent the server's own guest with the starting heroes.
+				// this server (a new one's tutorial battle) is lent the server's own guest with the starting heroes,
+				// under an id no player takes (the client reads a helper id 0 as no helper when it resumes a battle).
 				var helpers = new JArray();
 				var lenders = playersByToken.Values.Where(o => o != me && o.heroes.Count > 0).ToList();
 				if (lenders.Count == 0)
 				{
-					var guest = new Player { name = "ゲスト", playerCode = 100000000L };
+					var guest = new Player { id = int.MaxValue, name = "ゲスト", playerCode = 100000000L };
 					StartPlayer(guest);
 					lenders.Add(guest);
 				}
