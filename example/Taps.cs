@@ -144,9 +144,8 @@ public static class Taps
 	static void Frame()
 	{
 		EngineLoop.RunFrame();
-		// Replies come over real HTTP, so each frame waits a little; request timeouts run on game time, so while
-		// a reply is pending a frame takes its own length, and a busy machine does not outrun the timeout.
-		System.Threading.Thread.Sleep(WWW.pending > 0 ? 16 : 2);
+		// Replies come over real HTTP, so each frame waits a little; request timeouts run on game time.
+		System.Threading.Thread.Sleep(2);
 	}
 
 	/// <summary>Runs frames until the screen settles: no page change, shield, loading or request

@@ -48,12 +48,11 @@ namespace Game.Tests
 
 		internal static void RunUntil(System.Func<bool> done)
 		{
-			// Replies come over real HTTP, so each frame waits a little (its own length while one is pending:
-			// request timeouts run on game time).
+			// Replies come over real HTTP, so each frame waits a little; request timeouts run on game time.
 			for (int i = 0; i < 3000 && !done(); i++)
 			{
 				UnityEngine.EngineLoop.RunFrame();
-				System.Threading.Thread.Sleep(UnityEngine.WWW.pending > 0 ? 16 : 2);
+				System.Threading.Thread.Sleep(2);
 			}
 			Assert.True(done(), string.Join("\n", UnityEngine.EngineLoop.Exceptions));
 		}

@@ -34,7 +34,7 @@ namespace Game.Tests
 
 		static T PageIs<T>() where T : PageSceneRoot
 		{
-			for (int i = 0; i < 3000 && !(scenes.currentPageScene is T && !scenes.isLoading); i++) { EngineLoop.RunFrame(); System.Threading.Thread.Sleep(UnityEngine.WWW.pending > 0 ? 16 : 2); }
+			for (int i = 0; i < 3000 && !(scenes.currentPageScene is T && !scenes.isLoading); i++) { EngineLoop.RunFrame(); System.Threading.Thread.Sleep(2); }
 			Assert.True(scenes.currentPageScene is T, scenes.currentPageScene + " " + scenes.currentWindowScene + " " + string.Join("\n", EngineLoop.Exceptions));
 			EngineLoop.RunFrames(30);
 			return (T)scenes.currentPageScene;

@@ -207,7 +207,7 @@ namespace Game.Tests
 			{
 				EngineLoop.RunFrame();
 				if (host != BattleSessionManager.instance.currentSession) host.Service();
-				System.Threading.Thread.Sleep(UnityEngine.WWW.pending > 0 ? 16 : 2);
+				System.Threading.Thread.Sleep(2);
 			}
 			Assert.True(guest.IsInRoom);
 			Assert.Equal(2, host.playerDeck.battlePlayers.Count);

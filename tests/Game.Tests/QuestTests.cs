@@ -272,7 +272,7 @@ namespace Game.Tests
 				{
 					EngineLoop.RunFrame();
 					foreach (var s in sessions) if (s != BattleSessionManager.instance.currentSession) s.Service();
-					System.Threading.Thread.Sleep(UnityEngine.WWW.pending > 0 ? 16 : 2);
+					System.Threading.Thread.Sleep(2);
 				}
 				return done();
 			};

@@ -43,7 +43,7 @@ namespace Game.Tests
 				{
 					if (session != BattleSessionManager.instance.currentSession) session.Service();
 				}
-				System.Threading.Thread.Sleep(UnityEngine.WWW.pending > 0 ? 16 : 2);
+				System.Threading.Thread.Sleep(2);
 			}
 			Assert.True(done(), string.Join("\n", EngineLoop.Exceptions));
 		}
