@@ -21,6 +21,8 @@ partial class GameServer
 		public JObject helperDeck = new JObject { ["id"] = 1, ["player_hero_ids"] = new JArray() };
 		public string pendingEquipToken;
 		public JObject pendingEquip;
+		// stage id -> the heroes of the deck that last started it (quest/init), which the deck restore offers
+		public Dictionary<int, JArray> stageDecks = new Dictionary<int, JArray>();
 	}
 
 	JObject heroMaster;
@@ -143,9 +145,11 @@ partial class GameServer
 				return new JObject { ["ok"] = 1 };
 			case "hero/deck/restore":
 			{
+				// A stage that no deck has started yet offers the current deck.
+				JArray heroIds;
 				JObject deck;
-				me.decks.TryGetValue(me.currentDeckId, out deck);
-				return new JObject { ["quest_deck"] = new JObject { ["id"] = me.currentDeckId, ["stage_id"] = Int(p, "stage_id"), ["player_hero_ids"] = deck?["player_hero_ids"] ?? new JArray() } };
+				if (!me.stageDecks.TryGetValue(Int(p, "stage_id"), out heroIds) && me.decks.TryGetValue(me.currentDeckId, out deck)) heroIds = (JArray)deck["player_hero_ids"];
+				return new JObject { ["quest_deck"] = new JObject { ["id"] = me.currentDeckId, ["stage_id"] = Int(p, "stage_id"), ["player_hero_ids"] = heroIds ?? new JArray() } };
 			}
 			case "hero/make_favorite":
 			{

@@ -147,6 +147,7 @@ partial class GameServer
 		if ((int)stage["stamina"] > (int)player["stamina"]) throw new ApiError(StaminaShortError, "not enough stamina");
 		string hash = Guid.NewGuid().ToString("N");
 		me.questHashes[hash] = stageId;
+		me.stageDecks[stageId] = new JArray(DeckHeroes(me, deckId).Select(h => h["id"]));
 		var rounds = StageRounds(stageId);
 		for (int round = rounds.Count + 1; round <= Math.Max(1, (int?)stage["round_num"] ?? 1); round++)
 			rounds.Add(new JObject

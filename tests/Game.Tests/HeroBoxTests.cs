@@ -91,6 +91,40 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void ThePagerChoosesTheNextDeckWhichLeavingSelectsUntilTheLastDeck()
+		{
+			var scenes = HeroMenu();
+			for (int deck = 2; deck <= 4; deck++)
+			{
+				Tap("デッキ編成");
+				Tap("PageContainer.OnClickRightButton");
+				Tap("EditDeckSelectPageScene.BackPageScene");
+				Assert.Equal(System.Math.Min(deck, 3), player.currentDeckID);
+			}
+		}
+
+		// Stage 3006 won with the starting deck (the README's flicks), two of its heroes then replaced: the quest's deck
+		// page offers the restore, which puts them back (hero/deck/restore, hero/deck/update).
+		[Fact]
+		public void TheDeckRestoreBringsBackTheHeroesThatClearedTheStage()
+		{
+			var scenes = NewPlayerToMyPage();
+			var quest = new[] { "FooterMenuPanel.OnClickButton:battleButton", "BattleMenuBanner.OnClickBanner", "Open event", "Event rematch", "RoomModeSelectWindow.OnClickProperties:soloButton", "助っ人" };
+			foreach (var tap in quest.Concat(new[] { "BattleDeckSelectPageScene.OnClickBattleStartButton", "flick:15,-199", "flick:2,-199", "flick:-101,-172", "flick:4,-199", "O K" })) Tap(tap);
+			var cleared = PlayerRegularDeckData.GetCurrentDeckData().playerHeroIds.ToList();
+			foreach (var tap in new[] { "FooterMenuPanel.OnClickButton:heroButton", "OperationTutorialWindowScene.OnClickFukidashi", "デッキ編成", "EditDeckSelectPageScene.OnClickEditButton",
+				"listItemPrefab0003", "playerHeroGridIconList0", "listItemPrefab0002", "playerHeroGridIconList1", "DeckEditPageScene.BackPageScene", "EditDeckSelectPageScene.BackPageScene" }) Tap(tap);
+			Assert.NotEqual(cleared, PlayerRegularDeckData.GetCurrentDeckData().playerHeroIds);
+
+			foreach (var tap in quest) Tap(tap);
+			Tap("BattleDeckSelectPageScene.OnClickRestoreDeck");
+			Assert.IsType<DeckRestorePageScene>(scenes.currentPageScene);
+			Tap("DeckRestorePageScene.OnClickOkButton");
+			Assert.IsType<BattleDeckSelectPageScene>(scenes.currentPageScene);
+			Assert.Equal(cleared, PlayerRegularDeckData.GetCurrentDeckData().playerHeroIds);
+		}
+
+		[Fact]
 		public void WithNoMoneyTrainingTakesNoMaterialAndDoesNotStart()
 		{
 			var scenes = HeroMenu();

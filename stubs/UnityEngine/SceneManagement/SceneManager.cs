@@ -194,7 +194,11 @@ namespace UnityEngine.SceneManagement
 		{
 			{ "BattleDeckSelectPageScene/PageContainer.pageCount", 1 },
 			{ "CoopDeckSelectPageScene/PageContainer.pageCount", 1 },
+			{ "DeckRestorePageScene/UIPanel.mClipping", 3 },
+			{ "DeckRestorePageScene/UITable.columns", 0 },
 			{ "EditDeckSelectDeckHeroPanel.comboIconSprite", null },
+			{ "EditDeckSelectPageScene/UIPanel.mClipping", 3 },
+			{ "EditDeckSelectPageScene/UITable.columns", 0 },
 			{ "FriendRequestListPageScene/ListContainer.reposition", true },
 			{ "HpBar.BarSpeed", 1f },
 			{ "LayerHpBar.BarSpeed", 1f },
@@ -218,6 +222,8 @@ namespace UnityEngine.SceneManagement
 			{ "ChatSettingPageScene.listItemPrefab", "ChatListItem" },
 			{ "CoopBattleSelectPageScene.listItemPrefab", "QuestListItem" },
 			{ "DebugStoryListPageScene.listItemPrefab", "IconMenuListItem" },
+			{ "DeckRestorePageScene/PageContainer.pageObjectPrefab", "EditDeckRestoreDeckPanel" },
+			{ "EditDeckSelectPageScene/PageContainer.pageObjectPrefab", "EditDeckSelectDeckPanel" },
 			{ "FriendInvitationMenuPageScene.SceneScrollView", "UIScrollView" },
 			{ "FriendListPageScene.SceneScrollView", "UIScrollView" },
 			{ "FriendRequestListPageScene.SceneScrollView", "UIScrollView" },
@@ -248,9 +254,10 @@ namespace UnityEngine.SceneManagement
 			for (var t = target.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
 				foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (f.IsInitOnly || f.IsNotSerialized || (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) || hiddenOnly && f.IsPublic && !filledSlots.Contains(target.GetType().Name + "." + f.Name)) continue;
+					if (f.IsInitOnly || f.IsNotSerialized || (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null)) continue;
 					object value;
 					if (owner != null && sceneValues.TryGetValue(owner.transform.root.name + "/" + t.Name + "." + f.Name, out value) || sceneValues.TryGetValue(t.Name + "." + f.Name, out value)) { f.SetValue(target, f.FieldType.IsEnum ? Enum.ToObject(f.FieldType, value) : value); continue; }
+					if (hiddenOnly && f.IsPublic && !filledSlots.Contains(target.GetType().Name + "." + f.Name)) continue;
 					// A list that the script makes empty holds the scene file's items where listCounts names it.
 					string slot = owner == null ? null : owner.GetType().Name + "." + f.Name;
 					if (f.GetValue(target) != null && !(slot != null && listCounts.ContainsKey(slot) && f.GetValue(target) is System.Collections.IList made && made.Count == 0)) continue;
@@ -298,12 +305,14 @@ namespace UnityEngine.SceneManagement
 						bool prefab = f.Name.EndsWith("Prefab");
 						var child = GameObject.Placeholder(f.Name, prefab ? null : placedUnder.TryGetValue(slot, out under) ? owner.transform.Find(under) : owner.transform);
 						child.placeholderDepth = prefab ? 0 : depth + 1;
+						string kind;
+						// A page prefab holds the script its scene file gives it (heldKinds, by scene and slot).
+						if (ft == typeof(GameObject) && prefab && heldKinds.TryGetValue(owner.transform.root.name + "/" + slot, out kind)) SetSerializedDefaults(child.AddComponent(RootType(kind)));
 						if (ft == typeof(GameObject)) { f.SetValue(target, child); continue; }
 						child.SetActive(false);
 						// A script slot that its owner reads as a kind of it (the shop page's ShopListContainer), or that the
 						// scene file holds as a kind of it (the news window's list), holds that kind.
 						var own = owner.GetType().GetProperties(BindingFlags.Instance | BindingFlags.NonPublic).FirstOrDefault(p => p.PropertyType.IsSubclassOf(ft));
-						string kind;
 						var held = own != null ? own.PropertyType : heldKinds.TryGetValue(slot, out kind) ? RootType(kind) : ft;
 						f.SetValue(target, component = child.AddComponent(held));
 						// An outside script's object (a sprite) holds what its own hidden fields name (its atlas).
