@@ -129,11 +129,13 @@ namespace UnityEngine.SceneManagement
 		static List<object> Blanks(Component owner, bool fill, Type element, string name, int depth)
 		{
 			var items = new List<object>();
-			int count;
-			if (owner == null || !listCounts.TryGetValue(owner.transform.root.name + "/" + owner.GetType().Name + "." + name, out count) && !listCounts.TryGetValue(owner.GetType().Name + "." + name, out count)) count = 3;
+			int count = 0;
+			string key = owner == null ? null : owner.GetType().Name + "." + name;
+			bool listed = key != null && (listCounts.TryGetValue(owner.transform.root.name + "/" + key, out count) || listCounts.TryGetValue(key, out count));
+			if (!listed) count = 3;
 			// A list of the script's own serializable class (the awakening page's grids, one a tab) holds as many as
 			// listCounts names, each filled within its owner.
-			if (owner != null && fill && element.IsNested && element.IsSerializable && listCounts.ContainsKey(owner.GetType().Name + "." + name))
+			if (listed && fill && element.IsNested && element.IsSerializable)
 			{
 				for (int i = 0; i < count; i++) { var item = Activator.CreateInstance(element, true); SetSerializedDefaults(item, depth + 1, false, owner); items.Add(item); }
 				return items;
