@@ -86,13 +86,16 @@ partial class GameServer
 				return new JObject { ["ok"] = 1 };
 			case "shop/update_age":
 			{
-				// The age range is set once a month: another range in the month of the last change is not taken.
+				// The shop's monthly question (type 0) takes the range answered; the menu (type 1) changes it once a month:
+				// another range in the month of the last change is not taken.
 				long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+				bool menu = Int(p, "type") == 1;
 				var last = DateTimeOffset.FromUnixTimeSeconds((long?)me.shopPresentAge["last_updated_at"] ?? 0);
-				bool updated = (string)me.shopPresentAge["range"] == null || (string)me.shopPresentAge["range"] == p["range"]
+				bool updated = !menu || (string)me.shopPresentAge["range"] == null || (string)me.shopPresentAge["range"] == p["range"]
 					|| last.Year != DateTimeOffset.UtcNow.Year || last.Month != DateTimeOffset.UtcNow.Month;
-				if (updated) { me.shopPresentAge["range"] = p["range"]; me.shopPresentAge["last_updated_at"] = now; }
-				me.shopPresentAge["last_popup_at"] = now;
+				if (updated) me.shopPresentAge["range"] = p["range"];
+				if (updated && menu) me.shopPresentAge["last_updated_at"] = now;
+				if (!menu) me.shopPresentAge["last_popup_at"] = now;
 				return new JObject { ["shop_present_age"] = me.shopPresentAge, ["is_updated"] = updated ? 1 : 0 };
 			}
 			case "shop/purchase":

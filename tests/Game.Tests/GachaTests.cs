@@ -84,6 +84,23 @@ namespace Game.Tests
 			Assert.Empty(EngineLoop.Exceptions);
 		}
 
+		// After the shop's question, the menu's age page refuses the range already set, takes another (shop/update_age)
+		// and is then closed until next month.
+		[Fact]
+		public void TheMenuChangesTheAgeOnceAMonth()
+		{
+			var scenes = StartTests.NewPlayerToMyPage();
+			Send("FooterMenuPanel.OnClickButton:shopButton", "超人玉購入", "AgeVerificationWindowScene.OnClickO20Button", "FooterMenuPanel.OnClickButton:mypageButton",
+				"MyPagePageScene.OnClickMenuButton", "年齢制限の変更", "AgeVerificationPageScene.OnClickO20Button");
+			Assert.Contains("現在の年齢設定と同じです", Describe());
+			Send("OK", "AgeVerificationPageScene.OnClick16until19Button", "OK");
+			Assert.IsType<OtherMenuPageScene>(scenes.currentPageScene);
+			Assert.Equal(AgeVerificationPageScene.AgeRangeText16until19, PlayerShopPresentAgeData.ageRange);
+			Send("年齢制限の変更");
+			Assert.Contains("翌月まで", Describe());
+			Assert.IsType<OtherMenuPageScene>(scenes.currentPageScene);
+		}
+
 		[Fact]
 		public void PointExchangeOpensFromTheGachaMenuAndTakesItsPoints()
 		{
