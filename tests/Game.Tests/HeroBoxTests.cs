@@ -286,6 +286,10 @@ namespace Game.Tests
 			Tap("input:uiInput=Strong");
 			Tap("EditDeckSelectPageScene.OnSubmit");
 			Assert.Equal("Strong", PlayerRegularDeckData.GetCurrentDeckData().name);
+			// A blank name gives the deck its default name.
+			Tap("input:uiInput=");
+			Tap("EditDeckSelectPageScene.OnSubmit");
+			Assert.Equal("team1", PlayerRegularDeckData.GetCurrentDeckData().name);
 		}
 	}
 }
