@@ -984,7 +984,7 @@ public partial class SeqBattle : UIBase
 
 	bool _AreaDisplayOnTarget = false;
 
-    bool waitForRoundGimmick = true;
+    bool waitForRoundGimmick = false;
     bool isWaitingForGigantificationAnimation;
 
     public Dictionary<int, PVP_KIZUNABOX_PARAM> G_PvpKizunaBoxParam;
