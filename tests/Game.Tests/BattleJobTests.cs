@@ -82,15 +82,24 @@ namespace Game.Tests
 			return scenes;
 		}
 
-		// A won quest battle (stage 3006, two rounds): each pull aims the acting hero at the nearest enemy standing,
-		// until the enemies fall; the tip window's O K opens the result page, which goes back to the battle menu, and
-		// quest/clear gave the stage's money.
+		// A won quest battle (stage 3006, two rounds), interrupted: after the first pull the program stops mid-battle, the
+		// next start's sign-in asks to resume, and its yes reopens the battle at the saved turn. Each pull aims the acting
+		// hero at the nearest enemy standing, until the enemies fall; the tip window's O K opens the result page, which
+		// goes back to the battle menu, and quest/clear gave the stage's money.
 		[Fact]
-		public void SoloQuestBattleIsWonAndCleared()
+		public void SoloQuestBattleIsInterruptedResumedAtItsSavedTurnAndWon()
 		{
-			var scenes = StartEventBattle("Event rematch");
+			StartEventBattle("Event rematch");
 			int money = PlayerDataManager.instance.playerData.money;
-			for (int i = 0; i < 20 && Taps.Describe().Contains("window none"); i++) StartTests.Tap(AimAtNearestEnemy());
+			StartTests.Tap(AimAtNearestEnemy());
+			int turn = SeqBattle.Instance.G_TurnNum;
+			var scenes = StartTests.StartToTitle();
+			StartTests.Tap("TitlePageScene.OnClickTapToStart");
+			Assert.Contains("前回中断されたゲームを", Taps.Describe());
+			StartTests.Tap("はい");
+			Assert.Equal(SeqBattle.PHASE_STS.INPUTWAIT, SeqBattle.Instance.G_PhaseSts);
+			Assert.Equal(turn, (int)SeqBattle.Instance.G_TurnNum);
+			for (int i = 0; i < 20 && Taps.Describe().Contains("window none | battle STGEXEC INPUTWAIT"); i++) StartTests.Tap(AimAtNearestEnemy());
 			StartTests.Tap("O K");
 			Assert.IsType<BattleMenuPageScene>(scenes.currentPageScene);
 			Assert.Equal(money + 100, PlayerDataManager.instance.playerData.money);
