@@ -107,7 +107,9 @@ partial class GameServer
 				var clear = JObject.Parse(p["clear_data"] ?? "{}");
 				RunningBattle(me, (string)clear["quest_hash"]);
 				if (path == "tutorial/clear") me.tutorialStep++;
-				return QuestClear(me, BattleStage(me.battleStageId));
+				var answer = QuestClear(me, BattleStage(me.battleStageId));
+				if (path == "quest/clear") answer["store_review_term_id"] = StoreReviewTerm(me, (int)answer["stage"]["clear_count"]);
+				return answer;
 			}
 			case "game_log":
 				me.gameLogs.Add(p["game_log"] ?? "");
@@ -115,6 +117,15 @@ partial class GameServer
 				return new JObject { ["ok"] = 1 };
 		}
 		return null;
+	}
+
+	/// <summary>No special reward: each kind a reward of no item, as the result page reads every kind.</summary>
+	static JObject NoSpecialRewards()
+	{
+		var rewards = new JObject { ["kizuna_rewards"] = new JArray() };
+		foreach (var kind in new[] { "host_clear_reward", "stage_clear_reward", "speed_clear_reward", "first_time_clear_reward", "clear_count_reward", "clear_count_crystal_reward", "no_continue_reward" })
+			rewards[kind] = new JObject { ["item_type"] = 0, ["item_id"] = 0, ["item_amount"] = 0 };
+		return rewards;
 	}
 
 	/// <summary>Ends the running battle with the stage's rewards given and its quest kept cleared.</summary>
@@ -130,7 +141,7 @@ partial class GameServer
 		return new JObject
 		{
 			["player"] = PlayerJson(me), ["earned_money"] = money, ["earned_exp"] = exp, ["earned_friend_point"] = 0,
-			["special_rewards"] = new JObject(), ["heros"] = new JArray(), ["materials"] = new JArray(), ["tickets"] = new JArray(),
+			["special_rewards"] = NoSpecialRewards(), ["heros"] = new JArray(), ["materials"] = new JArray(), ["tickets"] = new JArray(),
 			["battle_serifs"] = new JArray(), ["gacha_tickets"] = new JArray(), ["player_deck_heros"] = new JArray(), ["trials"] = new JArray(),
 			["quest"] = new JObject { ["id"] = questId, ["quest_id"] = questId, ["is_received"] = 0 },
 			["stage"] = new JObject { ["id"] = stageId, ["term_id"] = 0, ["stage_id"] = stageId, ["fail_count"] = 0, ["clear_count"] = me.stageClearCounts[stageId], ["is_received"] = 0 },

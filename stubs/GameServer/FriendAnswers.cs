@@ -4,7 +4,8 @@
 // Plain rules, not the real game's: a request waits in the receiver's list until accepted or rejected,
 // both sides count against their friend capacity, a transfer code is used once within seven days and
 // gives the player a new game token (the old device's is dropped), a common serial code is taken once
-// a player and an individual one once in all.
+// a player and an individual one once in all, and puts a hero ball in the box; an invite code is another
+// player's code, sent once a player, and puts a hero ball in both boxes.
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
@@ -24,6 +25,8 @@ partial class GameServer
 		public List<int> receivedRequests = new List<int>();
 		public List<string> invitedLogs = new List<string>();
 		public List<string> usedSerialCodes = new List<string>();
+		// The id of the player whose invite code this one sent (0: none yet).
+		public int invitedBy;
 		public string transferCode;
 		public long transferExpireTime;
 		public int secretQuestionId;
@@ -37,6 +40,9 @@ partial class GameServer
 	{
 		{ "MUSCLE", true }, { "NIKU01", true }, { "0000111122223333", false }, { "4444555566667777", false },
 	};
+
+	// What a serial code or an invitation puts in the box: one hero ball.
+	static readonly JObject SerialReward = new JObject { ["item_type"] = ItemCrystal, ["item_id"] = 0, ["item_amount"] = 1 };
 
 	Player FindPlayer(Func<Player, bool> match)
 	{
@@ -155,6 +161,19 @@ partial class GameServer
 				if (me.usedSerialCodes.Contains(code) || (!common && FindPlayer(o => o.usedSerialCodes.Contains(code)) != null))
 					throw new ApiError(6102, "このシリアルコードは使用済みです。", DialogAlert);
 				me.usedSerialCodes.Add(code);
+				AddPresent(me, "Serial code", "Serial code " + code + ".", false, SerialReward);
+				return ok;
+			}
+			case "invite_code":
+			{
+				// The invite code is the inviting player's code; each player sends one once.
+				long code = long.Parse(p["invite_code"] ?? "0");
+				var inviter = FindPlayer(o => o.playerCode == code && o != me);
+				if (inviter == null) throw new ApiError(6103, "招待コードが正しくありません。", DialogAlert);
+				if (me.invitedBy != 0) throw new ApiError(6104, "招待コードは入力済みです。", DialogAlert);
+				me.invitedBy = inviter.id;
+				AddPresent(me, "Invitation", "Invited by " + inviter.name + ".", false, SerialReward);
+				AddPresent(inviter, "Invitation", me.name + " came by your invitation.", false, SerialReward);
 				return ok;
 			}
 			case "request_transfer":

@@ -7,7 +7,8 @@
 // reward in the box; a present reaches the player when its message is read, once; a mission is
 // achieved by its condition (login days, rank) or, for the client-side kinds, by mission/achieve,
 // and its reward rows are given once by mission/reward; panel_mission/achieve keeps each panel
-// mission once and puts its reward in the box; stamina_heal fills the stamina for 1 crystal. The
+// mission once and puts its reward in the box; stamina_heal fills the stamina for 1 crystal; a stage's first
+// quest/clear hands on the store review term until the player rates or writes under it. The
 // client's reports (app_log, client_error, photon_error) are printed on standard error.
 using System;
 using System.Collections.Generic;
@@ -27,9 +28,12 @@ partial class GameServer
 		public readonly Dictionary<int, int> missions = new Dictionary<int, int>();
 		public readonly List<int> panelMissions = new List<int>();
 		public string pushToken;
+		public readonly HashSet<int> reviewedTerms = new HashSet<int>();
 	}
 
 	const int MissionAchieved = 1, MissionReceived = 2;
+	/// <summary>The store review term: the rating that a quest's clear asks for, until the player answers it.</summary>
+	const int StoreReviewTermId = 5001;
 	const int ItemMoney = 1, ItemCrystal = 4;
 
 	/// <summary>The server's news, newest last.</summary>
@@ -75,6 +79,7 @@ partial class GameServer
 			}
 			case "review_message":
 			case "review_rate":
+				me.reviewedTerms.Add(int.Parse(p["store_review_term_id"] ?? "0"));
 				Console.Error.WriteLine("game server: " + path + " from " + me.playerCode + ": " + (p["message"] ?? p["rate"]));
 				return new JObject { ["ok"] = 1 };
 			case "login_bonus":
@@ -204,6 +209,9 @@ partial class GameServer
 		}
 		return null;
 	}
+
+	/// <summary>The store review term that a quest's clear hands to MyPage: on a stage's first clear, while the player has not answered it.</summary>
+	static int StoreReviewTerm(Player me, int clearCount) { return clearCount == 1 && !me.reviewedTerms.Contains(StoreReviewTermId) ? StoreReviewTermId : 0; }
 
 	void FillUserinfoHome(Player me, JObject player)
 	{

@@ -83,7 +83,7 @@ namespace Game.Tests
 		}
 
 		// A won quest battle (stage 3006, two rounds): each pull aims the acting hero at the nearest enemy standing,
-		// until the enemies fall; the tip window's O K opens the result page, which goes back to the battle menu, and
+		// until the enemies fall; the tip window's O K opens the result page, whose taps go back to the battle menu, and
 		// quest/clear gave the stage's money.
 		[Fact]
 		public void SoloQuestBattleIsWonAndCleared()
@@ -92,6 +92,7 @@ namespace Game.Tests
 			int money = PlayerDataManager.instance.playerData.money;
 			for (int i = 0; i < 20 && Taps.Describe().Contains("window none"); i++) StartTests.Tap(AimAtNearestEnemy());
 			StartTests.Tap("O K");
+			for (int i = 0; i < 5 && scenes.currentPageScene is GameResultPageScene; i++) StartTests.Tap("BattleRewardGameResultPage.OnFinishPage");
 			Assert.IsType<BattleMenuPageScene>(scenes.currentPageScene);
 			Assert.Equal(money + 100, PlayerDataManager.instance.playerData.money);
 			Assert.Empty(EngineLoop.Exceptions);

@@ -138,6 +138,9 @@ namespace UnityEngine.SceneManagement
 				for (int i = 0; i < count; i++) { var item = Activator.CreateInstance(element, true); SetSerializedDefaults(item, depth + 1, false, owner); items.Add(item); }
 				return items;
 			}
+			// A list of an abstract script holds the kind the scene file holds (heldKinds: the result scene's pages).
+			string kind;
+			if (owner != null && element.IsAbstract && heldKinds.TryGetValue(owner.GetType().Name + "." + name, out kind)) element = RootType(kind);
 			for (int i = 0; owner != null && fill && i < count && (element == typeof(GameObject) || typeof(Component).IsAssignableFrom(element) && !element.IsAbstract); i++)
 			{
 				var child = GameObject.Placeholder(name + i, owner.transform);
@@ -169,6 +172,7 @@ namespace UnityEngine.SceneManagement
 			{ "CoopPlayerSortController.listItems", 4 },
 			{ "EnemyMatchPanel.bgSprite", 4 },
 			{ "EnemyMatchPanel.heroTexture", 4 },
+			{ "GameResultPageScene.gameResultPageList", 1 },
 			{ "HeroDetailNamePanel.rareStarSpriteList", 6 },
 			{ "HeroDetailPageScene.effectList", 5 },
 			{ "HeroToggleManager.toggleList", 4 },
@@ -221,6 +225,7 @@ namespace UnityEngine.SceneManagement
 			{ "FriendInvitationMenuPageScene.SceneScrollView", "UIScrollView" },
 			{ "FriendListPageScene.SceneScrollView", "UIScrollView" },
 			{ "FriendRequestListPageScene.SceneScrollView", "UIScrollView" },
+			{ "GameResultPageScene.gameResultPageList", "BattleRewardGameResultPage" },
 			{ "HelperSelectPageScene.SceneScrollView", "UIScrollView" },
 			{ "HeroGridContainer.listItemPrefab", "PlayerHeroGridIcon" },
 			{ "HeroMaterialGridContainer.listItemPrefab", "HeroMaterialListItem" },
