@@ -84,8 +84,8 @@ namespace Game.Tests
 
 		// A won quest battle (stage 3006, two rounds), interrupted: after the first pull the program stops mid-battle, the
 		// next start's sign-in asks to resume, and its yes reopens the battle at the saved turn. Each pull aims the acting
-		// hero at the nearest enemy standing, until the enemies fall; the tip window's O K opens the result page, which
-		// goes back to the battle menu, and quest/clear gave the stage's money.
+		// hero at the nearest enemy standing, until the enemies fall; the tip window's O K opens the result page, whose
+		// taps go back to the battle menu, and quest/clear gave the stage's money.
 		[Fact]
 		public void SoloQuestBattleIsInterruptedResumedAtItsSavedTurnAndWon()
 		{
@@ -101,6 +101,7 @@ namespace Game.Tests
 			Assert.Equal(turn, (int)SeqBattle.Instance.G_TurnNum);
 			for (int i = 0; i < 20 && Taps.Describe().Contains("window none | battle STGEXEC INPUTWAIT"); i++) StartTests.Tap(AimAtNearestEnemy());
 			StartTests.Tap("O K");
+			for (int i = 0; i < 5 && scenes.currentPageScene is GameResultPageScene; i++) StartTests.Tap("BattleRewardGameResultPage.OnFinishPage");
 			Assert.IsType<BattleMenuPageScene>(scenes.currentPageScene);
 			Assert.Equal(money + 100, PlayerDataManager.instance.playerData.money);
 			Assert.Empty(EngineLoop.Exceptions);
