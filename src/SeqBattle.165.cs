@@ -1104,7 +1104,7 @@ public partial class SeqBattle : UIBase
 					SetBossFireON(i);
 				}
 
-				G_Ring.ChrList[i].clrStatusFlag(4ul);
+				G_Ring.ChrList[i].clrStatusFlag(4ul | ChrStatus.CHR_USESTS_SKILLEN);
 				G_Ring.ChrList[i].clrStatusFlag(NIKU_ENUMS.STATUSFLAG.TARGET);
 
 			}

@@ -468,6 +468,7 @@ public partial class SeqBattle : UIBase
 			// The rotation is reset and the pose set to WAIT before SKLEXEC is entered.
 			G_ChrBall[G_Ring.G_PhaseID].SetOffsetRotZ( 0, false );
 			SetCharaPat( G_Ring.G_PhaseID, NIKU_ENUMS.DISPPAT.WAIT );
+			G_SklUseID = G_Ring.G_PhaseID;
 			//スキル状態に一度入るので、攻撃状態に戻す。
 			SetPhaseSts( PHASE_STS.SKLEXEC );
 		}
