@@ -17,6 +17,7 @@ namespace UnityEngine
 			{ "SBM_RingObj", "RingExObj" }, { "SBM_RingPlayerObj", "RingPlayerExObj" }, { "SBM_RingKizuna", "RingKizunaObj" }, { "SBM_RingKizunaPVP", "RingKizunaObjPvP" },
 			{ "SBM_HitCount", "HitCnt" }, { "SBM_TurnDisp", "Turn" }, { "SBM_RingTarget", "TargetAim*20" },
 			{ "SBM_DropItems", "DropItemManager" }, { "SBM_OverBody", "OverBodyEffect" }, { "SBM_KinkotsuMan", "PvPGimicKinkotsuMan" }, { "SBM_TurnNextCntDisp", "TurnNextCnt" },
+			{ "OverReadyFightAnimation", "OverReadyFight" },
 		};
 
 		/// <summary>With no type asked, a missing asset is a placeholder prefab only in the folders that hold the

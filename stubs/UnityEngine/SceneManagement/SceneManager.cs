@@ -81,7 +81,6 @@ namespace UnityEngine.SceneManagement
 		static readonly Dictionary<string, string[]> sceneObjects = new Dictionary<string, string[]>
 		{
 			{ "GamePageScene", BattleObjects },
-			{ "OverReadyFightAnimation", new[] { "OverReadyFight" } },
 			{ "PvpPageScene", BattleObjects.Concat(new[] { "System/UIManager/Menu/SeqBattle:RingSkillItemManager", "System/UIManager/Menu/SeqBattle/RingGimicPvP" }).ToArray() },
 		};
 
