@@ -29,7 +29,7 @@ public static class Taps
 		}
 		if (tap.StartsWith("wait:")) return Wait(tap.Substring(5));
 		int dot = tap.IndexOf('.');
-		var type = dot > 0 ? typeof(BaseScene).Assembly.GetType(tap.Substring(0, dot)) : null;
+		var type = dot > 0 ? typeof(BaseScene).Assembly.GetType(tap.Substring(0, dot)) ?? typeof(UIToggle).Assembly.GetType(tap.Substring(0, dot)) : null;
 		if (type == null)
 		{
 			var button = Top<Button>(b => b.labelText == tap);
@@ -44,10 +44,11 @@ public static class Taps
 		string[] method = tap.Substring(dot + 1).Split(new[] { ':' }, 2);
 		// A handler that the scene file wires to a button may be protected (a banner's).
 		var methods = type.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Where(m => m.Name == method[0]).ToList();
-		var handler = methods.FirstOrDefault(m => m.GetParameters().Length == method.Length - 1);
+		// One whose last parameters are optional takes their defaults, as the scene file's button sends none.
+		var handler = methods.FirstOrDefault(m => m.GetParameters().Length == method.Length - 1) ?? methods.FirstOrDefault(m => m.GetParameters().Count(p => !p.IsOptional) == method.Length - 1);
 		// Type.Method:Name with a handler of no parameter: the script on the object named Name (one banner of three).
 		bool onNamed = handler == null && method.Length == 2 && (handler = methods.FirstOrDefault(m => m.GetParameters().Length == 0)) != null;
-		var target = handler == null ? null : onNamed ? Top<Component>(c => type.IsInstanceOfType(c) && c.name == method[1]) : Top<Component>(c => type.IsInstanceOfType(c)) ?? SceneScript(type);
+		var target = handler == null ? null : onNamed ? Top<Component>(c => type.IsInstanceOfType(c) && (c.name == method[1] || c.transform.parent != null && c.transform.parent.name + "/" + c.name == method[1])) : Top<Component>(c => type.IsInstanceOfType(c)) ?? SceneScript(type);
 		if (target == null) return false;
 		object[] args = new object[0];
 		if (method.Length == 2 && !onNamed)
@@ -57,7 +58,7 @@ public static class Taps
 			if (named == null || (parameter != typeof(GameObject) && named.GetComponent(parameter) == null)) return false;
 			args = new object[] { parameter == typeof(GameObject) ? (object)named : named.GetComponent(parameter) };
 		}
-		handler.Invoke(target, args);
+		handler.Invoke(target, args.Concat(handler.GetParameters().Skip(args.Length).Select(p => p.DefaultValue)).ToArray());
 		return true;
 	}
 
