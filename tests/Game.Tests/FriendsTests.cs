@@ -300,6 +300,26 @@ namespace Game.Tests
 			Assert.Empty(EngineLoop.Exceptions);
 		}
 
+		// An invite code comes by a link (send_invite_code: the inviting player's code), which brings the player to
+		// MyPage; MyPage sends it and says the present is in the box; the same code again is refused.
+		[Fact]
+		public void InviteCodeFromALinkIsSentByMyPageOnlyOnce()
+		{
+			var scenes = StartTests.NewPlayerToMyPage();
+			int inviter = (int)PlayerDataManager.instance.playerData.playerCode;
+			SignUp(scenes, "Invited");
+			StartTests.Tap("FooterMenuPanel.OnClickButton:battleButton");
+			SerialCodeSequenceManager.instance.SendSerialAndInviteCode(inviter, "");
+			Assert.Equal("招待コード入力成功!", Window(scenes).title);
+			Click(scenes, "OK");
+
+			StartTests.Tap("FooterMenuPanel.OnClickButton:battleButton");
+			SerialCodeSequenceManager.instance.SendSerialAndInviteCode(inviter, "");
+			Assert.Equal("招待コードは入力済みです。", CloseSystemDialog());
+			Assert.IsType<MyPagePageScene>(scenes.currentPageScene);
+			Assert.Empty(EngineLoop.Exceptions);
+		}
+
 		[Fact]
 		public void SerialCodeIsTakenOnceAndTheUsedCodeIsRefused()
 		{

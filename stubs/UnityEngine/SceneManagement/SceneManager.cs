@@ -142,7 +142,7 @@ namespace UnityEngine.SceneManagement
 			}
 			// A list of an abstract script holds the kind the scene file holds (heldKinds: the result scene's pages).
 			string kind;
-			if (owner != null && element.IsAbstract && heldKinds.TryGetValue(owner.GetType().Name + "." + name, out kind)) element = RootType(kind);
+			if (key != null && element.IsAbstract && heldKinds.TryGetValue(key, out kind)) element = RootType(kind);
 			for (int i = 0; owner != null && fill && i < count && (element == typeof(GameObject) || typeof(Component).IsAssignableFrom(element) && !element.IsAbstract); i++)
 			{
 				var child = GameObject.Placeholder(name + i, owner.transform);
