@@ -159,6 +159,34 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void RequestsAreRefusedFromTheRequestListOneByOneAndAllAtOnce()
+		{
+			var scenes = StartTests.NewPlayerToMyPage();
+			int receiverId = PlayerDataManager.instance.playerData.id;
+			string receiverSession = ApplicationLogic.instance.sessionId;
+			foreach (var name in new[] { "Jack", "Kim", "Lee" })
+			{
+				SignUp(scenes, name);
+				bool sent = false;
+				Valtetec.Service.SocialServiceGenerated.New().FriendRequest(receiverId, r => sent = true);
+				DataJobTests.RunUntil(() => sent);
+			}
+
+			// Jack's is refused alone; the refuse-all, once cancelled, refuses the two left.
+			ApplicationLogic.instance.sessionId = receiverSession;
+			foreach (var tap in new[] { "FooterMenuPanel.OnClickButton:friendButton", "承認待ち一覧", "Jack", "拒否",
+				"FriendRequestListPageScene.OnClickRejectAllButton", "キャンセル", "FriendRequestListPageScene.OnClickRejectAllButton" })
+				StartTests.Tap(tap);
+			Assert.Contains("2件のフレンド申請を拒否します。", Taps.Describe());
+			StartTests.Tap("拒否する");
+			FriendRecievedRequestsResponse requests = null;
+			Valtetec.Service.SocialServiceGenerated.New().FriendRecievedRequests(r => requests = r);
+			DataJobTests.RunUntil(() => requests != null);
+			Assert.Empty(requests.senders);
+			Assert.Empty(EngineLoop.Exceptions);
+		}
+
+		[Fact]
 		public void TransferCodeMovesThePlayerToANewDeviceOnceAndAWrongOneIsRefused()
 		{
 			var scenes = StartPlayer("Mover");
