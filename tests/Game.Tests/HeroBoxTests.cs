@@ -110,7 +110,7 @@ namespace Game.Tests
 		{
 			var scenes = NewPlayerToMyPage();
 			var quest = new[] { "FooterMenuPanel.OnClickButton:battleButton", "BattleMenuBanner.OnClickBanner", "Open event", "Event rematch", "RoomModeSelectWindow.OnClickProperties:soloButton", "助っ人" };
-			foreach (var tap in quest.Concat(new[] { "BattleDeckSelectPageScene.OnClickBattleStartButton", "flick:15,-199", "flick:2,-199", "flick:-101,-172", "flick:4,-199", "O K" })) Tap(tap);
+			foreach (var tap in quest.Concat(new[] { "BattleDeckSelectPageScene.OnClickBattleStartButton", "flick:15,-199", "flick:2,-199", "flick:-101,-172", "flick:4,-199", "O K", "BattleRewardGameResultPage.OnFinishPage", "BattleRewardGameResultPage.OnFinishPage", "BattleRewardGameResultPage.OnFinishPage" })) Tap(tap);
 			var cleared = PlayerRegularDeckData.GetCurrentDeckData().playerHeroIds.ToList();
 			foreach (var tap in new[] { "FooterMenuPanel.OnClickButton:heroButton", "OperationTutorialWindowScene.OnClickFukidashi", "デッキ編成", "EditDeckSelectPageScene.OnClickEditButton",
 				"listItemPrefab0003", "playerHeroGridIconList0", "listItemPrefab0002", "playerHeroGridIconList1", "DeckEditPageScene.BackPageScene", "EditDeckSelectPageScene.BackPageScene" }) Tap(tap);
