@@ -85,7 +85,8 @@ namespace Game.Tests
 		// A won quest battle (stage 3006, two rounds), interrupted: after the first pull the program stops mid-battle, the
 		// next start's sign-in asks to resume, and its yes reopens the battle at the saved turn. Each pull aims the acting
 		// hero at the nearest enemy standing, until the enemies fall; the tip window's O K opens the result page, whose
-		// taps go back to the battle menu, and quest/clear gave the stage's money.
+		// taps go back to the battle menu, and quest/clear gave the stage's money. The next start's help page's inquiry
+		// uploads the battles' log files (game_log): the server's answer clears them and the mail carries the upload's code.
 		[Fact]
 		public void SoloQuestBattleIsInterruptedResumedAtItsSavedTurnAndWon()
 		{
@@ -104,6 +105,15 @@ namespace Game.Tests
 			for (int i = 0; i < 5 && scenes.currentPageScene is GameResultPageScene; i++) StartTests.Tap("BattleRewardGameResultPage.OnFinishPage");
 			Assert.IsType<BattleMenuPageScene>(scenes.currentPageScene);
 			Assert.Equal(money + 100, PlayerDataManager.instance.playerData.money);
+			var logs = new System.IO.DirectoryInfo(System.IO.Path.Combine(Application.persistentDataPath, "Log", "Battle"));
+			Assert.Contains(logs.GetFiles("*BATTLE_LOG.txt"), log => log.Name.Contains("-SoloResume-"));
+			StartTests.StartToTitle();
+			foreach (var tap in new[] { "TitlePageScene.OnClickTapToStart", "MyPagePageScene.OnClickMenuButton", "ヘルプ" }) StartTests.Tap(tap);
+			Application.openedURLs.Clear();
+			StartTests.Tap("WebViewPageScene.OnClickInquiry");
+			DataJobTests.RunUntil(() => Application.openedURLs.Count > 0);
+			Assert.Contains("Reference%20Code", Application.openedURLs[0]);
+			Assert.Empty(logs.GetFiles("*BATTLE_LOG.txt"));
 			Assert.Empty(EngineLoop.Exceptions);
 		}
 
