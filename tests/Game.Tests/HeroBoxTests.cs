@@ -41,6 +41,26 @@ namespace Game.Tests
 			Assert.Empty(UnityEngine.EngineLoop.Exceptions);
 		}
 
+		// The list's sort button opens the sort window; a key's toggle turned on (its onChange, as the scene file wires it) and
+		// OK sort the list by it: by level, then by rarity, whose first hero is the box's one of rarity 4, Hero H.
+		[Fact]
+		public void TheHeroListSortsByTheKeyChosenInItsWindow()
+		{
+			var scenes = HeroMenu();
+			Tap("所持超人");
+			foreach (var key in new[] { 1, 2 })
+			{
+				Tap("SortModePanel.OnClickSortModeButton");
+				Assert.IsType<SortFilteringWindowScene>(scenes.currentWindowScene);
+				Tap("UIToggle.OnClick:sortParameterToggleList" + key + "/uiToggle");
+				Tap("SortParameterToggle.OnValueChanged:sortParameterToggleList" + key);
+				Tap("SortFilteringWindowScene.OnClickOkButton");
+				Assert.Equal(new[] { SortParameter.Level, SortParameter.Rarity }[key - 1], HeroListSortFilteringManager.instance.sortParameter);
+			}
+			Tap("listItemPrefab0000");
+			Assert.Equal(2015, HeroDetailPageScene.heroDetailPageData.playerHeroData.heroId);
+		}
+
 		[Fact]
 		public void SellingTwoHeroesPaysTheirPriceAndTrainingSpendsTwoMaterialsForExp()
 		{
@@ -286,6 +306,10 @@ namespace Game.Tests
 			Tap("input:uiInput=Strong");
 			Tap("EditDeckSelectPageScene.OnSubmit");
 			Assert.Equal("Strong", PlayerRegularDeckData.GetCurrentDeckData().name);
+			// A blank name gives the deck its default name.
+			Tap("input:uiInput=");
+			Tap("EditDeckSelectPageScene.OnSubmit");
+			Assert.Equal("team1", PlayerRegularDeckData.GetCurrentDeckData().name);
 		}
 	}
 }
