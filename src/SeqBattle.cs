@@ -1074,7 +1074,7 @@ public partial class SeqBattle : UIBase
 	
 	ByteStream _nextGameStateStream;
 
-	bool __IsStateSyncrhonized = true;
+	bool __IsStateSyncrhonized = false;
 	int __nextRandomSeed = -1;
 	CoopConnectionStatus	K_CoopConnectionState;
 	bool __isProcessingPlayerLeft = false;

@@ -1,8 +1,9 @@
 // Stand-in for the game's API server, the quests, story and co-op part: the helpers offered for a
-// stage, a quest's start (quest/init, coop_quest/init and start), the story pages, and the co-op rooms
+// stage, a quest's start and clear (quest/init, coop_quest/init, start and clear), the story pages, and the co-op rooms
 // (room/*) made, published, listed and removed among the players this server keeps. Plain rules:
 // a quest needs a known stage, a deck with heroes and the stage's stamina; a room is listed once
-// published, to the others, when its quest, tag and limits match the search.
+// published, to the others, when its quest, tag and limits match the search, until its maker removes
+// it or leaves its realtime room on the relay.
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
@@ -89,6 +90,14 @@ partial class GameServer
 				me.battleContinues = 0;
 				return new JObject { ["player"] = PlayerJson(me), ["collections"] = new JArray() };
 			}
+			case "coop_quest/clear":
+			{
+				// Each player of the room's battle clears the stage of the hash that its host's init gave.
+				string hash = (string)JObject.Parse(p["clear_data"] ?? "{}")["quest_hash"] ?? "";
+				var host = playersByToken.Values.FirstOrDefault(o => o.questHashes.ContainsKey(hash));
+				if (host == null) throw new ApiError(NoBattleError, "no co-op battle of that hash");
+				return QuestClear(me, BattleStage(host.questHashes[hash]));
+			}
 			case "story_data":
 			{
 				// Two pages of two lines for each story number.
@@ -155,6 +164,19 @@ partial class GameServer
 				["round_enemies"] = new JArray(), ["round_gimmick_maps"] = new JArray(), ["trials"] = new JArray(),
 			});
 		return new JObject { ["player"] = player, ["rounds"] = rounds, ["kizuna"] = new JArray(), ["quest_hash"] = hash };
+	}
+
+	/// <summary>A room's maker who leaves its realtime room (named by the room's id) leaves the room: it is no longer listed.</summary>
+	void RoomLeft(string roomName, string userId)
+	{
+		lock (gate)
+		{
+			foreach (var maker in playersByToken.Values.Where(o => o.room != null && o.room["room_id"].ToString() == roomName && o.id.ToString() == userId))
+			{
+				maker.room = null;
+				maker.roomPublished = false;
+			}
+		}
 	}
 
 	/// <summary>The published rooms of the other players that match.</summary>

@@ -229,12 +229,21 @@ namespace UnityEngine.SceneManagement
 			{ "StoryListPageScene.listItemPrefab", "IconMenuListItem" },
 			{ "StorySelectPageScene.SceneScrollView", "UIScrollView" },
 			{ "TransferSecretPasswordPageScene.listItemPrefab", "PullDownListItem" },
+			{ "TurnNumberLeftAnimation.numberPart", "ShrinkInGrowOut" },
+			{ "TurnNumberLeftAnimation.textPart", "ShrinkInGrowOut" },
 		};
 
 		/// <summary>Public slots of outside scripts that the scene files fill (a scroll view's bar, which windows read).</summary>
 		static readonly HashSet<string> filledSlots = new HashSet<string>
 		{
 			"UIScrollView.verticalScrollBar",
+		};
+
+		/// <summary>A script's handler that the scene file wires to an event list of one of its slots (a tab's toggle, whose change
+		/// runs the tab's OnValueChanged): the slot (by script, or by scene and script), then the list and the handler.</summary>
+		static readonly Dictionary<string, string> wiredEvents = new Dictionary<string, string>
+		{
+			{ "EventSchedulePageScene/Toggle.uiToggle", "onChange.OnValueChanged" },
 		};
 
 		/// <summary>As reading a scene file does: serialized strings are never null, lists and arrays hold three blank
@@ -328,6 +337,15 @@ namespace UnityEngine.SceneManagement
 						if (fresh) prefabsMaking.Remove(component.GetType());
 					}
 				}
+			string wired;
+			for (var t = target.GetType(); target is MonoBehaviour && t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+				foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					if (wiredEvents.TryGetValue(owner.transform.root.name + "/" + t.Name + "." + f.Name, out wired) || wiredEvents.TryGetValue(t.Name + "." + f.Name, out wired))
+					{
+						var slotted = f.GetValue(target);
+						var events = slotted?.GetType().GetField(wired.Split('.')[0])?.GetValue(slotted) as System.Collections.IList;
+						events?.Add(Activator.CreateInstance(events.GetType().GetGenericArguments()[0], target, wired.Split('.')[1]));
+					}
 		}
 
 		static readonly HashSet<Type> prefabsMaking = new HashSet<Type>();
