@@ -73,6 +73,9 @@ namespace ExitGames.Client.Photon.LoadBalancing
 		readonly Random random = new Random();
 		readonly System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
 
+		/// <summary>Told of each player who leaves a room, by leaving or by its connection's end: the room's name and the player's user id.</summary>
+		internal static Action<string, string> PlayerLeft;
+
 		/// <summary>The relay's clock, which every client's server time follows.</summary>
 		internal int Milliseconds { get { return (int)clock.ElapsedMilliseconds; } }
 
@@ -460,6 +463,7 @@ namespace ExitGames.Client.Photon.LoadBalancing
 				RemoveActor(room, actor);
 			}
 			AfterLeave(room, actor.Nr, inactive);
+			PlayerLeft?.Invoke(room.Name, actor.UserId);
 		}
 
 		void RemoveActor(GameRoom room, Actor actor)

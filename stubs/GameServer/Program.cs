@@ -110,6 +110,7 @@ partial class GameServer
 		listener.Prefixes.Add(baseUrl);
 		listener.Start();
 		ExitGames.Client.Photon.LoadBalancing.RoomServer.Listen(int.Parse(port));
+		ExitGames.Client.Photon.LoadBalancing.RoomServer.PlayerLeft = server.RoomLeft;
 		Console.WriteLine("game server listening on " + baseUrl);
 		while (true)
 		{
