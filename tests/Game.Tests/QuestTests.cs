@@ -142,6 +142,49 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void CoopQuestClearGivesAPlayerOfTheRoomTheStagesMoneyAndRefusesAnUnknownHash()
+		{
+			// The host's init gives the room's hash; a guest, who has no init of its own, clears the room's stage with it.
+			StartSignedUp();
+			bool initialised = false;
+			Valtetec.Service.QuestServiceGenerated.New().QuestInit(1, 3001, 0, false, response => initialised = true);
+			RunUntil(() => initialised);
+			string hash = SectionDataManager.instance.battleSectionData.questHash;
+			SignUp();
+			int money = PlayerDataManager.instance.playerData.money;
+			bool cleared = false;
+			ErrorData error = null;
+			CoopQuestServiceGenerated.New().CoopQuestClear("{\"quest_hash\":\"" + hash + "\"}", response => cleared = true, e => error = e);
+			RunUntil(() => cleared || error != null);
+			Assert.Null(error);
+			Assert.Equal(money + StageData.GetDataById(3001).money, PlayerDataManager.instance.playerData.money);
+
+			CoopQuestServiceGenerated.New().CoopQuestClear("{\"quest_hash\":\"unknown\"}", response => { }, e => error = e);
+			RunUntil(() => error != null);
+			Assert.Equal(1102, error.errorCode);
+		}
+
+		[Fact]
+		public void TheEventSchedulesReturnMatchTutorialIsShownOnItsFirstOpeningOnly()
+		{
+			// The schedule's tab, switched on as the page starts, loads its list through the toggle's change, then the tutorial.
+			var scenes = StartTests.NewPlayerToMyPage();
+			StartTests.Tap("FooterMenuPanel.OnClickButton:battleButton");
+			StartTests.Tap("BattleMenuPageScene.OnClickEventScheduleButton");
+			Assert.IsType<EventSchedulePageScene>(scenes.currentPageScene);
+			Assert.IsType<TutorialWindowScene>(scenes.currentWindowScene);
+			StartTests.Tap("TutorialWindowScene.OnClickFukidashi");
+			StartTests.Tap("TutorialWindowScene.OnClickFukidashi");
+			Assert.True(EventSchedulePageScene.isShownReturnMatchTutorial);
+
+			StartTests.Tap("EventSchedulePageScene.BackPageScene");
+			StartTests.Tap("BattleMenuPageScene.OnClickEventScheduleButton");
+			Assert.IsType<EventSchedulePageScene>(scenes.currentPageScene);
+			Assert.False(scenes.currentWindowScene != null && scenes.currentWindowScene.gameObject.activeInHierarchy);
+			Assert.Empty(EngineLoop.Exceptions);
+		}
+
+		[Fact]
 		public void ATutorialWindowIsShownOnceAndItsActionCodeRunsOnlyAfterItOnce()
 		{
 			PlayerPrefs.DeleteAll();
@@ -296,6 +339,11 @@ namespace Game.Tests
 				if (joined.isSuccess) sessions.Add(session);
 			}
 			Assert.True(run(() => host.playerDeck.battlePlayers.Count == 4));
+
+			// Its maker gone from the realtime room, the room is no longer listed.
+			host.Disconnect();
+			SignUp();
+			Assert.True(run(() => Search(BattleSectionData.RoomType.Quest, 3001).Count == 0));
 		}
 	}
 }
