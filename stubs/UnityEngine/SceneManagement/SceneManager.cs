@@ -62,7 +62,7 @@ namespace UnityEngine.SceneManagement
 		/// The battle pages hold the battle, its stage data and the managers that find the battle's modules under it,
 		/// the battle as the menu screen of the UI manager (System/UIManager/Menu), beside its overlay folder, and the players'
 		/// chat bubbles (BattleSerifEffectManager) on its game screen; the PvP page also the manager of the skill balls that
-		/// only a PvP battle throws in.</summary>
+		/// only a PvP battle throws in and that of its bond boxes.</summary>
 		static readonly string[] BattleObjects =
 		{
 			"System:MainSystem", "System/UIManager", "System/UIManager:AssetBundleManagerValnovan", "System/UIManager/Overlay", "System/UIManager/GAME",
@@ -81,7 +81,7 @@ namespace UnityEngine.SceneManagement
 		static readonly Dictionary<string, string[]> sceneObjects = new Dictionary<string, string[]>
 		{
 			{ "GamePageScene", BattleObjects },
-			{ "PvpPageScene", BattleObjects.Concat(new[] { "System/UIManager/Menu/SeqBattle:RingSkillItemManager", "System/UIManager/Menu/SeqBattle/RingGimicPvP" }).ToArray() },
+			{ "PvpPageScene", BattleObjects.Concat(new[] { "System/UIManager/Menu/SeqBattle:RingSkillItemManager", "System/UIManager/Menu/SeqBattle:RingKizunaObjManagerPvP", "System/UIManager/Menu/SeqBattle/RingGimicPvP" }).ToArray() },
 		};
 
 		[Obsolete("Use UnloadSceneAsync")]
@@ -228,6 +228,8 @@ namespace UnityEngine.SceneManagement
 			{ "StoryListPageScene.listItemPrefab", "IconMenuListItem" },
 			{ "StorySelectPageScene.SceneScrollView", "UIScrollView" },
 			{ "TransferSecretPasswordPageScene.listItemPrefab", "PullDownListItem" },
+			{ "TurnNumberLeftAnimation.numberPart", "ShrinkInGrowOut" },
+			{ "TurnNumberLeftAnimation.textPart", "ShrinkInGrowOut" },
 		};
 
 		/// <summary>Public slots of outside scripts that the scene files fill (a scroll view's bar, which windows read).</summary>
