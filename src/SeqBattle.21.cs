@@ -1076,7 +1076,7 @@ public partial class SeqBattle : UIBase
                 double cmov    = (float)RingCashManager.GetRopeBounceValue( i );
                 if (cmov < 1.0d)
                 {
-                    if (_isInvalidatedRopeSlow(_chkball.getChrid(), _chkside) == false)
+                    if (_isInvalidatedRopeSlow(_chkball.getChrid(), (int)i) == false)
                     {
                         _chkball.setMoveSpd(_chkball.getMoveSpd() * cmov);
                     }

@@ -146,6 +146,7 @@ partial class GameServer
 				else if (result == 2) { me.winningStreak = 0; me.coliseumPoint = Math.Max(0, me.coliseumPoint - PvpValue("lose_grade_minus_point")); }
 				else me.coliseumPoint += PvpValue("draw_grade_point");
 				me.maxColiseumPoint = Math.Max(me.maxColiseumPoint, me.coliseumPoint);
+				Console.Error.WriteLine("game server: " + path + " from " + me.playerCode + ": " + (result == 1 ? "won" : result == 2 ? "lost" : "drew") + ", grade point " + me.coliseumPoint);
 				if (path.EndsWith("giveup")) return new JObject { ["player"] = PlayerJson(me) };
 				return new JObject
 				{
