@@ -1,6 +1,7 @@
 // The start's taps: each is sent as the engine hands a touch to a button, and then the frames run
 // until the screen settles. Type.Method calls an active component's handler, Type.Method:Name
-// hands it the object named Name (or, for a handler of no parameter, calls the one on that object), flick:dx,dy
+// hands it the object named Name (or, for a handler of no parameter, calls the one on that object; a handler of a
+// number is handed the number), flick:dx,dy
 // pulls on the touch screen (flick:dx,dy:Name on the object named Name, which NGUI's event system tells of the press
 // and the drag), wait:Screen runs frames until
 // that page or window opens (the other player's turn), or until the button of that name is enabled (the other
@@ -54,8 +55,9 @@ public static class Taps
 		{
 			var named = target.GetComponentsInChildren<Transform>().Select(t => t.gameObject).FirstOrDefault(g => g.name == method[1]) ?? GameObject.Find(method[1]);
 			var parameter = handler.GetParameters()[0].ParameterType;
-			if (named == null || (parameter != typeof(GameObject) && named.GetComponent(parameter) == null)) return false;
-			args = new object[] { parameter == typeof(GameObject) ? (object)named : named.GetComponent(parameter) };
+			// A handler of a number is handed the number (the battle's hero panel sends its own, 1 to 4).
+			if (parameter != typeof(int) && (named == null || (parameter != typeof(GameObject) && named.GetComponent(parameter) == null))) return false;
+			args = new object[] { parameter == typeof(int) ? int.Parse(method[1]) : parameter == typeof(GameObject) ? (object)named : named.GetComponent(parameter) };
 		}
 		handler.Invoke(target, args);
 		return true;

@@ -131,9 +131,9 @@ namespace UnityEngine.SceneManagement
 			var items = new List<object>();
 			int count;
 			if (owner == null || !listCounts.TryGetValue(owner.transform.root.name + "/" + owner.GetType().Name + "." + name, out count) && !listCounts.TryGetValue(owner.GetType().Name + "." + name, out count)) count = 3;
-			// A list of the script's own serializable class (the awakening page's grids, one a tab) holds as many as
-			// listCounts names, each filled within its owner.
-			if (owner != null && fill && element.IsNested && element.IsSerializable && listCounts.ContainsKey(owner.GetType().Name + "." + name))
+			// A list of the script's own serializable class (the awakening page's grids, one a tab) or of data assets (the
+			// ring's commentators) holds as many as listCounts names, each filled within its owner.
+			if (owner != null && fill && (element.IsNested && element.IsSerializable || typeof(ScriptableObject).IsAssignableFrom(element)) && listCounts.ContainsKey(owner.GetType().Name + "." + name))
 			{
 				for (int i = 0; i < count; i++) { var item = Activator.CreateInstance(element, true); SetSerializedDefaults(item, depth + 1, false, owner); items.Add(item); }
 				return items;
@@ -182,6 +182,11 @@ namespace UnityEngine.SceneManagement
 			{ "PVPSoloDeckHeroSelectPageScene/DeckEditDeckPanel.playerHeroGridIconList", 4 },
 			{ "PVPSoloDeckPanel.pvpSoloDeckHeroPanelList", 4 },
 			{ "ReviewWindowScene.ratingList", 5 },
+			{ "RingMob.G_MobData", 6 },
+			{ "RingMob.G_MobObject", 6 },
+			{ "RingMob.G_MobOffset", 6 },
+			{ "RingMob.G_MobSprite", 6 },
+			{ "RingMob.G_MobTrans", 6 },
 			{ "RingRope.RopeGrowEffectObj", 4 },
 			{ "RingRope.RopeGrowEffectSprite", 4 },
 			{ "RingRope.RopeGrowEffectTrans", 4 },
@@ -201,6 +206,8 @@ namespace UnityEngine.SceneManagement
 			{ "PageContainer.generatePageOnAwake", true },
 			{ "PageContainer.pageCount", 3 },
 			{ "PVPDeckHeroPanel.comboSprite", null },
+			{ "RingMobData._OffsetPos", new Vector2[2] },
+			{ "RingMobData._OffsetRot", new Vector2[2] },
 		};
 
 		static readonly Dictionary<string, string> placedUnder = new Dictionary<string, string>
