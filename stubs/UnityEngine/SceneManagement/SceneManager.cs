@@ -81,7 +81,6 @@ namespace UnityEngine.SceneManagement
 		static readonly Dictionary<string, string[]> sceneObjects = new Dictionary<string, string[]>
 		{
 			{ "GamePageScene", BattleObjects },
-			{ "OverReadyFightAnimation", new[] { "OverReadyFight" } },
 			{ "PvpPageScene", BattleObjects.Concat(new[] { "System/UIManager/Menu/SeqBattle:RingSkillItemManager", "System/UIManager/Menu/SeqBattle/RingGimicPvP" }).ToArray() },
 		};
 
@@ -129,15 +128,20 @@ namespace UnityEngine.SceneManagement
 		static List<object> Blanks(Component owner, bool fill, Type element, string name, int depth)
 		{
 			var items = new List<object>();
-			int count;
-			if (owner == null || !listCounts.TryGetValue(owner.transform.root.name + "/" + owner.GetType().Name + "." + name, out count) && !listCounts.TryGetValue(owner.GetType().Name + "." + name, out count)) count = 3;
+			int count = 0;
+			string key = owner == null ? null : owner.GetType().Name + "." + name;
+			bool listed = key != null && (listCounts.TryGetValue(owner.transform.root.name + "/" + key, out count) || listCounts.TryGetValue(key, out count));
+			if (!listed) count = 3;
 			// A list of the script's own serializable class (the awakening page's grids, one a tab) or of data assets (the
 			// ring's commentators) holds as many as listCounts names, each filled within its owner.
-			if (owner != null && fill && (element.IsNested && element.IsSerializable || typeof(ScriptableObject).IsAssignableFrom(element)) && listCounts.ContainsKey(owner.GetType().Name + "." + name))
+			if (listed && fill && (element.IsNested && element.IsSerializable || typeof(ScriptableObject).IsAssignableFrom(element)))
 			{
 				for (int i = 0; i < count; i++) { var item = Activator.CreateInstance(element, true); SetSerializedDefaults(item, depth + 1, false, owner); items.Add(item); }
 				return items;
 			}
+			// A list of an abstract script holds the kind the scene file holds (heldKinds: the result scene's pages).
+			string kind;
+			if (owner != null && element.IsAbstract && heldKinds.TryGetValue(owner.GetType().Name + "." + name, out kind)) element = RootType(kind);
 			for (int i = 0; owner != null && fill && i < count && (element == typeof(GameObject) || typeof(Component).IsAssignableFrom(element) && !element.IsAbstract); i++)
 			{
 				var child = GameObject.Placeholder(name + i, owner.transform);
@@ -169,6 +173,7 @@ namespace UnityEngine.SceneManagement
 			{ "CoopPlayerSortController.listItems", 4 },
 			{ "EnemyMatchPanel.bgSprite", 4 },
 			{ "EnemyMatchPanel.heroTexture", 4 },
+			{ "GameResultPageScene.gameResultPageList", 1 },
 			{ "HeroDetailNamePanel.rareStarSpriteList", 6 },
 			{ "HeroDetailPageScene.effectList", 5 },
 			{ "HeroToggleManager.toggleList", 4 },
@@ -199,7 +204,11 @@ namespace UnityEngine.SceneManagement
 		{
 			{ "BattleDeckSelectPageScene/PageContainer.pageCount", 1 },
 			{ "CoopDeckSelectPageScene/PageContainer.pageCount", 1 },
+			{ "DeckRestorePageScene/UIPanel.mClipping", 3 },
+			{ "DeckRestorePageScene/UITable.columns", 0 },
 			{ "EditDeckSelectDeckHeroPanel.comboIconSprite", null },
+			{ "EditDeckSelectPageScene/UIPanel.mClipping", 3 },
+			{ "EditDeckSelectPageScene/UITable.columns", 0 },
 			{ "FriendRequestListPageScene/ListContainer.reposition", true },
 			{ "HpBar.BarSpeed", 1f },
 			{ "LayerHpBar.BarSpeed", 1f },
@@ -225,9 +234,12 @@ namespace UnityEngine.SceneManagement
 			{ "ChatSettingPageScene.listItemPrefab", "ChatListItem" },
 			{ "CoopBattleSelectPageScene.listItemPrefab", "QuestListItem" },
 			{ "DebugStoryListPageScene.listItemPrefab", "IconMenuListItem" },
+			{ "DeckRestorePageScene/PageContainer.pageObjectPrefab", "EditDeckRestoreDeckPanel" },
+			{ "EditDeckSelectPageScene/PageContainer.pageObjectPrefab", "EditDeckSelectDeckPanel" },
 			{ "FriendInvitationMenuPageScene.SceneScrollView", "UIScrollView" },
 			{ "FriendListPageScene.SceneScrollView", "UIScrollView" },
 			{ "FriendRequestListPageScene.SceneScrollView", "UIScrollView" },
+			{ "GameResultPageScene.gameResultPageList", "BattleRewardGameResultPage" },
 			{ "HelperSelectPageScene.SceneScrollView", "UIScrollView" },
 			{ "HeroGridContainer.listItemPrefab", "PlayerHeroGridIcon" },
 			{ "HeroMaterialGridContainer.listItemPrefab", "HeroMaterialListItem" },
@@ -255,9 +267,10 @@ namespace UnityEngine.SceneManagement
 			for (var t = target.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
 				foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (f.IsInitOnly || f.IsNotSerialized || (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) || hiddenOnly && f.IsPublic && !filledSlots.Contains(target.GetType().Name + "." + f.Name)) continue;
+					if (f.IsInitOnly || f.IsNotSerialized || (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null)) continue;
 					object value;
 					if (owner != null && sceneValues.TryGetValue(owner.transform.root.name + "/" + t.Name + "." + f.Name, out value) || sceneValues.TryGetValue(t.Name + "." + f.Name, out value)) { f.SetValue(target, f.FieldType.IsEnum ? Enum.ToObject(f.FieldType, value) : value); continue; }
+					if (hiddenOnly && f.IsPublic && !filledSlots.Contains(target.GetType().Name + "." + f.Name)) continue;
 					// A list that the script makes empty holds the scene file's items where listCounts names it.
 					string slot = owner == null ? null : owner.GetType().Name + "." + f.Name;
 					if (f.GetValue(target) != null && !(slot != null && listCounts.ContainsKey(slot) && f.GetValue(target) is System.Collections.IList made && made.Count == 0)) continue;
@@ -305,12 +318,14 @@ namespace UnityEngine.SceneManagement
 						bool prefab = f.Name.EndsWith("Prefab");
 						var child = GameObject.Placeholder(f.Name, prefab ? null : placedUnder.TryGetValue(slot, out under) ? owner.transform.Find(under) : owner.transform);
 						child.placeholderDepth = prefab ? 0 : depth + 1;
+						string kind;
+						// A page prefab holds the script its scene file gives it (heldKinds, by scene and slot).
+						if (ft == typeof(GameObject) && prefab && heldKinds.TryGetValue(owner.transform.root.name + "/" + slot, out kind)) SetSerializedDefaults(child.AddComponent(RootType(kind)));
 						if (ft == typeof(GameObject)) { f.SetValue(target, child); continue; }
 						child.SetActive(false);
 						// A script slot that its owner reads as a kind of it (the shop page's ShopListContainer), or that the
 						// scene file holds as a kind of it (the news window's list), holds that kind.
 						var own = owner.GetType().GetProperties(BindingFlags.Instance | BindingFlags.NonPublic).FirstOrDefault(p => p.PropertyType.IsSubclassOf(ft));
-						string kind;
 						var held = own != null ? own.PropertyType : heldKinds.TryGetValue(slot, out kind) ? RootType(kind) : ft;
 						f.SetValue(target, component = child.AddComponent(held));
 						// An outside script's object (a sprite) holds what its own hidden fields name (its atlas).
