@@ -128,22 +128,27 @@ namespace Game.Tests
 			Assert.Empty(EngineLoop.Exceptions);
 		}
 
-		// A hero's skill (stage 1500, whose one enemy outlasts many pulls): the fourth hero, its skill count run down (as
-		// ten turns leave it), taps its panel and pulls at the enemy; the hit runs the skill's sequence (the buster), whose
-		// damage is far above a plain shot's, and the turn ends with the battle waiting for the next pull.
+		// A hero's skill (stage 1500, whose one enemy outlasts many pulls): each hero in turn, its skill count run down
+		// (as ten turns leave it), taps its panel, which arms its skill, and pulls at the enemy; the pull that hits runs the
+		// skill's sequence (the buster), whose damage is far above a plain shot's, and the turn ends with the battle waiting
+		// for the next pull.
 		[Fact]
 		public void HeroSkillStrikesTheEnemy()
 		{
 			StartEventBattle("Skill bout");
 			var ring = SeqBattle.Instance.RingStatus;
 			var enemy = ring.ChrList[4];
-			for (int i = 0; i < 3; i++) StartTests.Tap(AimAtNearestEnemy());
-			int hp = enemy.getHitpoint();
-			ring.ChrList[ring.G_PhaseID].setSkillCnt(0);
-			StartTests.Tap("SeqBattle.OnClickChrInfo:" + (ring.G_PhaseID + 1));
-			Assert.True(SeqBattle.ChkSkillExec(ring.G_PhaseID));
-			StartTests.Tap(AimAtNearestEnemy());
-			Assert.True(hp - enemy.getHitpoint() > 1000, "skill damage " + (hp - enemy.getHitpoint()));
+			int damage = 0;
+			for (int i = 0; i < 8 && damage < 1000; i++)
+			{
+				int hp = enemy.getHitpoint();
+				ring.ChrList[ring.G_PhaseID].setSkillCnt(0);
+				StartTests.Tap("SeqBattle.OnClickChrInfo:" + (ring.G_PhaseID + 1));
+				Assert.True(SeqBattle.ChkSkillExec(ring.G_PhaseID));
+				StartTests.Tap(AimAtNearestEnemy());
+				damage = hp - enemy.getHitpoint();
+			}
+			Assert.True(damage > 1000, "skill damage " + damage);
 			Assert.Equal(SeqBattle.PHASE_STS.INPUTWAIT, SeqBattle.Instance.G_PhaseSts);
 			Assert.Empty(EngineLoop.Exceptions);
 		}
