@@ -159,6 +159,34 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void RequestsAreRefusedFromTheRequestListOneByOneAndAllAtOnce()
+		{
+			var scenes = StartTests.NewPlayerToMyPage();
+			int receiverId = PlayerDataManager.instance.playerData.id;
+			string receiverSession = ApplicationLogic.instance.sessionId;
+			foreach (var name in new[] { "Jack", "Kim", "Lee" })
+			{
+				SignUp(scenes, name);
+				bool sent = false;
+				Valtetec.Service.SocialServiceGenerated.New().FriendRequest(receiverId, r => sent = true);
+				DataJobTests.RunUntil(() => sent);
+			}
+
+			// Jack's is refused alone; the refuse-all, once cancelled, refuses the two left.
+			ApplicationLogic.instance.sessionId = receiverSession;
+			foreach (var tap in new[] { "FooterMenuPanel.OnClickButton:friendButton", "承認待ち一覧", "Jack", "拒否",
+				"FriendRequestListPageScene.OnClickRejectAllButton", "キャンセル", "FriendRequestListPageScene.OnClickRejectAllButton" })
+				StartTests.Tap(tap);
+			Assert.Contains("2件のフレンド申請を拒否します。", Taps.Describe());
+			StartTests.Tap("拒否する");
+			FriendRecievedRequestsResponse requests = null;
+			Valtetec.Service.SocialServiceGenerated.New().FriendRecievedRequests(r => requests = r);
+			DataJobTests.RunUntil(() => requests != null);
+			Assert.Empty(requests.senders);
+			Assert.Empty(EngineLoop.Exceptions);
+		}
+
+		[Fact]
 		public void TransferCodeMovesThePlayerToANewDeviceOnceAndAWrongOneIsRefused()
 		{
 			var scenes = StartPlayer("Mover");
@@ -297,6 +325,26 @@ namespace Game.Tests
 			Assert.IsType<DebugStoryListPageScene>(scenes.currentPageScene);
 			Assert.True(StoryManager.GetIsStoryShown(302));
 			Assert.False(StoryManager.GetIsStoryShown(301));
+			Assert.Empty(EngineLoop.Exceptions);
+		}
+
+		// An invite code comes by a link (send_invite_code: the inviting player's code), which brings the player to
+		// MyPage; MyPage sends it and says the present is in the box; the same code again is refused.
+		[Fact]
+		public void InviteCodeFromALinkIsSentByMyPageOnlyOnce()
+		{
+			var scenes = StartTests.NewPlayerToMyPage();
+			int inviter = (int)PlayerDataManager.instance.playerData.playerCode;
+			SignUp(scenes, "Invited");
+			StartTests.Tap("FooterMenuPanel.OnClickButton:battleButton");
+			SerialCodeSequenceManager.instance.SendSerialAndInviteCode(inviter, "");
+			Assert.Equal("招待コード入力成功!", Window(scenes).title);
+			Click(scenes, "OK");
+
+			StartTests.Tap("FooterMenuPanel.OnClickButton:battleButton");
+			SerialCodeSequenceManager.instance.SendSerialAndInviteCode(inviter, "");
+			Assert.Equal("招待コードは入力済みです。", CloseSystemDialog());
+			Assert.IsType<MyPagePageScene>(scenes.currentPageScene);
 			Assert.Empty(EngineLoop.Exceptions);
 		}
 
