@@ -1,6 +1,7 @@
 // The start command: loads the first scene, runs the number of frames named on the command line,
 // then sends each further argument as a tap (see Taps) and runs frames until the screen settles.
 using System;
+using System.Linq;
 using UnityEngine;
 
 public static class Program
@@ -22,6 +23,7 @@ public static class Program
 		{
 			// A URL may open in the tap itself (a dialog's OK).
 			int opened = Application.openedURLs.Count;
+			var scheduled = LocalNotificationManager.Requests.Values.ToList();
 			if (!Taps.Tap(args[i]))
 			{
 				Console.WriteLine("tap " + args[i] + ": no such handler or button");
@@ -30,6 +32,7 @@ public static class Program
 			Taps.Settle();
 			Console.WriteLine("tap " + args[i] + " -> frame " + Time.frameCount + ": " + Taps.Describe());
 			foreach (string url in Application.openedURLs.GetRange(opened, Application.openedURLs.Count - opened)) Console.WriteLine("opened URL " + url);
+			foreach (var n in LocalNotificationManager.Requests.Values.Except(scheduled)) Console.WriteLine("local notification " + n.notifyId + " in " + n.seconds + " s: " + n.title + ": " + n.message);
 		}
 		return EngineLoop.Exceptions.Count == 0 ? 0 : 1;
 	}

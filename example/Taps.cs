@@ -5,8 +5,9 @@
 // and the drag), wait:Screen runs frames until
 // that page or window opens (the other player's turn), or until the button of that name is enabled (the other
 // player's arrival), wait:N runs N frames, input:Name=text types the text into the input
-// field named Name, and any other word clicks the code-made Button with that text, else the list item
-// that shows it or has that name. While a battle runs, the start prints its state and phase, and a tap's frames run
+// field named Name, pause sends the app to the background and back (the scene's scripts get OnApplicationPause,
+// true and then false, as the engine sends it), and any other word clicks the code-made Button with that text, else
+// the list item that shows it or has that name. While a battle runs, the start prints its state and phase, and a tap's frames run
 // until the battle waits for the player's pull.
 using System;
 using System.Globalization;
@@ -28,6 +29,12 @@ public static class Taps
 			return field != null;
 		}
 		if (tap.StartsWith("wait:")) return Wait(tap.Substring(5));
+		if (tap == "pause")
+		{
+			EngineLoop.Broadcast("OnApplicationPause", true);
+			EngineLoop.Broadcast("OnApplicationPause", false);
+			return true;
+		}
 		int dot = tap.IndexOf('.');
 		var type = dot > 0 ? typeof(BaseScene).Assembly.GetType(tap.Substring(0, dot)) : null;
 		if (type == null)
