@@ -166,11 +166,11 @@ public static class Taps
 	}
 
 	/// <summary>A battle runs on its own, from its setup (BATTLE_STS up to STGEXEC), until it waits for the player's pull
-	/// or a window opens over it.</summary>
+	/// (in a two-player battle, this player's own: the other's turn runs on) or a window opens over it.</summary>
 	static bool Battling()
 	{
 		var battle = SeqBattle.Instance;
-		return battle != null && battle.gameObject.activeInHierarchy && Window() == null && battle.G_PhaseSts != SeqBattle.PHASE_STS.INPUTWAIT
+		return battle != null && battle.gameObject.activeInHierarchy && Window() == null && (battle.G_PhaseSts != SeqBattle.PHASE_STS.INPUTWAIT || battle.K_IsMultiplayerMode && !battle.K_IsMyTurn)
 			&& (int)battleSts.GetValue(battle) <= 5;
 	}
 
