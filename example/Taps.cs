@@ -7,7 +7,7 @@
 // player's arrival), wait:N runs N frames, input:Name=text types the text into the input
 // field named Name, and any other word clicks the code-made Button with that text, else the list item
 // that shows it or has that name. While a battle runs, the start prints its state and phase, and a tap's frames run
-// until the battle waits for the player's pull.
+// until the battle waits for the player's pull (in a two-player battle, this player's own).
 using System;
 using System.Globalization;
 using System.Linq;
