@@ -149,7 +149,7 @@ namespace Game.Tests
 			var ring = SeqBattle.Instance.RingStatus;
 			var enemy = ring.ChrList[4];
 			int damage = 0;
-			for (int i = 0; i < 8 && damage < 1000; i++)
+			for (int i = 0; i < 8 && damage < 1000 && SeqBattle.Instance.G_PhaseSts == SeqBattle.PHASE_STS.INPUTWAIT; i++)
 			{
 				int hp = enemy.getHitpoint();
 				ring.ChrList[ring.G_PhaseID].setSkillCnt(0);
