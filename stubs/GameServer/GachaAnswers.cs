@@ -55,7 +55,10 @@ partial class GameServer
 				var gacha = path == "gacha/draw" ? Row("gacha", Int(p, "gacha_id")) : steps.ElementAtOrDefault(step);
 				if (gacha == null) throw new ApiError(2012, "no such gacha");
 				int count = Math.Max(1, (int)gacha["draw_count"]);
-				if (me.heroes.Count + count > me.heroCapacity) throw new ApiError(2003, "the hero box is full");
+				// As the client checks: the box may go over the player's capacity (which stops battles), but no draw is made
+				// while it holds more heroes than battle_value's max_gacha_hero_box_capacity (3000 when unset).
+				int gachaMax = (int?)Rows("battle_value").FirstOrDefault(r => (string)r["parameter_name"] == "max_gacha_hero_box_capacity")?["value"] ?? 3000;
+				if (me.heroes.Count(h => (int?)Row("hero", (int)h["hero_id"])?["type"] == 1) > gachaMax) throw new ApiError(2003, "the hero box is full");
 				int ticket = (int)gacha["gacha_type"] == 5 ? TicketId((int)gacha["gacha_group_number"]) : 0;
 				if (ticket != 0 && TicketOf(me, (int)gacha["gacha_group_number"]) < 1) throw new ApiError(2018, "no gacha ticket");
 				Pay(me, (int)gacha["gacha_type"] == 1 ? "friend_point" : "crystal", (int)gacha["cost"]);

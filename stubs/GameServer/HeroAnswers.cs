@@ -14,7 +14,8 @@ partial class GameServer
 	{
 		public long crystal = 30;
 		public long friendPoint = 200;
-		public int heroCapacity = 100;
+		// A new player's hero box: the client refuses battles while the box holds more heroes than this.
+		public int heroCapacity = 15;
 		// material id -> amount, medal id -> amount
 		public Dictionary<int, int> materials = new Dictionary<int, int> { [2001] = 12, [2002] = 1 };
 		public Dictionary<int, int> medals = new Dictionary<int, int> { [2001] = 30 };
@@ -58,7 +59,6 @@ partial class GameServer
 
 	JObject NewHero(Player me, int heroId)
 	{
-		if (me.heroes.Count >= me.heroCapacity) throw new ApiError(2003, "the hero box is full");
 		var hero = new JObject
 		{
 			["id"] = me.heroes.Select(h => (long)h["id"]).DefaultIfEmpty(0).Max() + 1, ["hero_id"] = heroId, ["level"] = 1, ["kizuna"] = 0,
@@ -150,6 +150,15 @@ partial class GameServer
 				JObject deck;
 				if (!me.stageDecks.TryGetValue(Int(p, "stage_id"), out heroIds) && me.decks.TryGetValue(me.currentDeckId, out deck)) heroIds = (JArray)deck["player_hero_ids"];
 				return new JObject { ["quest_deck"] = new JObject { ["id"] = me.currentDeckId, ["stage_id"] = Int(p, "stage_id"), ["player_hero_ids"] = heroIds ?? new JArray() } };
+			}
+			case "hero_box_extend":
+			{
+				// Each crystal spent adds 5 to the box, up to battle_value's box_max_value.
+				int crystals = Int(p, "crystal_amount"), max = (int?)Rows("battle_value").FirstOrDefault(r => (string)r["parameter_name"] == "box_max_value")?["value"] ?? 0;
+				if (crystals < 1 || me.heroCapacity + 5 * crystals > max) throw new ApiError(2019, "the hero box may not grow so far");
+				Pay(me, "crystal", crystals);
+				me.heroCapacity += 5 * crystals;
+				return new JObject { ["player"] = PlayerJson(me) };
 			}
 			case "hero/make_favorite":
 			{
