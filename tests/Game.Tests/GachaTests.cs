@@ -197,6 +197,28 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void DrawsFillTheBoxPastItsCapacityAndTheBattleMenuOffersItsExtension()
+		{
+			var scenes = StartTests.NewPlayerToMyPage();
+			Send("FooterMenuPanel.OnClickButton:gachaButton");
+			// The box of 15 holds 13 heroes: two friend draws fill it, and a ticket draw still goes past it.
+			for (int i = 0; i < 2; i++) { Send("FriendGachaBanner.OnClickBanner"); Send(Draw.Select(t => t.Replace("SpecialGachaPageScene", "FriendGachaPageScene")).ToArray()); }
+			Send("GachaBanner.OnClickBanner:gachaBannerList2");
+			Send(Draw);
+			Assert.Equal(16, BoxHelper.heroBoxCount);
+			Send("FooterMenuPanel.OnClickButton:battleButton", "BattleMenuPageScene.OnClickKinnikuManButton");
+			Assert.IsType<BattleMenuPageScene>(scenes.currentPageScene);
+			Assert.Contains("拡張", scenes.currentWindowScene.GetComponentsInChildren<Button>().Select(b => b.labelText));
+			// Two crystals for 10 more: the series opens.
+			Send("拡張", "超人BOX拡張", "HeroBoxEnlargeConfirmWindowScene.OnClickIncreaseButton", "HeroBoxEnlargeConfirmWindowScene.OnClickOkButton", "OK", "OK");
+			Assert.Equal(25, player.heroCapacity);
+			Assert.Equal(28, player.crystal);
+			Send("FooterMenuPanel.OnClickButton:battleButton", "BattleMenuPageScene.OnClickKinnikuManButton");
+			Assert.IsType<StorySelectPageScene>(scenes.currentPageScene);
+			Assert.Empty(EngineLoop.Exceptions);
+		}
+
+		[Fact]
 		public void ShopSetsTheStoreLeavesUnpaidAreNotGranted()
 		{
 			var scenes = StartTests.NewPlayerToMyPage();

@@ -61,6 +61,29 @@ namespace Game.Tests
 			Assert.Equal(2015, HeroDetailPageScene.heroDetailPageData.playerHeroData.heroId);
 		}
 
+		// The window's fire and dark toggles turned off (each toggle of its attribute, as the scene file sets it): the list
+		// leaves out the fire and dark heroes, and shows the starting deck's water and tree heroes.
+		[Fact]
+		public void TheHeroListLeavesOutTheAttributesTurnedOffInItsWindow()
+		{
+			HeroMenu();
+			Tap("所持超人");
+			Tap("SortModePanel.OnClickSortModeButton");
+			foreach (var toggle in new[] { 0, 4 })
+			{
+				Tap("UIToggle.OnClick:attributeToggleList" + toggle + "/uiToggle");
+				Tap("AttributeToggle.OnValueChanged:attributeToggleList" + toggle);
+			}
+			Tap("SortFilteringWindowScene.OnClickOkButton");
+			try
+			{
+				Assert.Equal(new[] { 2, 3 }, HeroListSortFilteringManager.instance.SortFilteringPlayerHeroDataList(BoxHelper.heroBoxPlayerHeroDataList).Select(h => h.heroId).OrderBy(id => id));
+				Tap("listItemPrefab0001");
+				Assert.Equal(HeroAttribute.Tree, HeroDetailPageScene.heroDetailPageData.playerHeroData.heroAttribute);
+			}
+			finally { VolatileSettings.DeleteAll(); }
+		}
+
 		[Fact]
 		public void SellingTwoHeroesPaysTheirPriceAndTrainingSpendsTwoMaterialsForExp()
 		{

@@ -159,7 +159,7 @@ namespace UnityEngine.SceneManagement
 		}
 
 		/// <summary>What a scene file holds where the code reads more than a blank slot gives: a list's length, a value (a deck
-		/// page's pages; each by script, or by scene and script), a slot's kind (a page's scroll view that its code reads), where a slot's object sits.</summary>
+		/// page's pages; each by script, or by scene or object and script), a slot's kind (a page's scroll view that its code reads), where a slot's object sits.</summary>
 		static readonly Dictionary<string, int> listCounts = new Dictionary<string, int>
 		{
 			{ "AwakingBaseHeroSelectPageScene.gridContainers", 4 },
@@ -191,12 +191,18 @@ namespace UnityEngine.SceneManagement
 			{ "RingRope.RopeGrowEffectSprite", 4 },
 			{ "RingRope.RopeGrowEffectTrans", 4 },
 			{ "SaleHeroConfirmWindowScene.playerHeroIconList", 10 },
+			{ "SortFilteringWindowScene.attributeToggleList", 5 },
 			{ "TrainingSilhouetteAnimation.silhouettes", 5 },
 			{ "Turn.TurnObjects", 4 },
 		};
 
 		static readonly Dictionary<string, object> sceneValues = new Dictionary<string, object>
 		{
+			{ "attributeToggleList0/AttributeToggle.heroAttribute", 1 },
+			{ "attributeToggleList1/AttributeToggle.heroAttribute", 2 },
+			{ "attributeToggleList2/AttributeToggle.heroAttribute", 3 },
+			{ "attributeToggleList3/AttributeToggle.heroAttribute", 4 },
+			{ "attributeToggleList4/AttributeToggle.heroAttribute", 5 },
 			{ "BattleDeckSelectPageScene/PageContainer.pageCount", 1 },
 			{ "CoopDeckSelectPageScene/PageContainer.pageCount", 1 },
 			{ "DeckRestorePageScene/UIPanel.mClipping", 3 },
@@ -262,7 +268,7 @@ namespace UnityEngine.SceneManagement
 				{
 					if (f.IsInitOnly || f.IsNotSerialized || (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null)) continue;
 					object value;
-					if (owner != null && sceneValues.TryGetValue(owner.transform.root.name + "/" + t.Name + "." + f.Name, out value) || sceneValues.TryGetValue(t.Name + "." + f.Name, out value)) { f.SetValue(target, f.FieldType.IsEnum ? Enum.ToObject(f.FieldType, value) : value); continue; }
+					if (owner != null && (sceneValues.TryGetValue(owner.transform.root.name + "/" + t.Name + "." + f.Name, out value) || sceneValues.TryGetValue(owner.name + "/" + t.Name + "." + f.Name, out value)) || sceneValues.TryGetValue(t.Name + "." + f.Name, out value)) { f.SetValue(target, f.FieldType.IsEnum ? Enum.ToObject(f.FieldType, value) : value); continue; }
 					if (hiddenOnly && f.IsPublic && !filledSlots.Contains(target.GetType().Name + "." + f.Name)) continue;
 					// A list that the script makes empty holds the scene file's items where listCounts names it.
 					string slot = owner == null ? null : owner.GetType().Name + "." + f.Name;
