@@ -1,12 +1,14 @@
 // The start's taps: each is sent as the engine hands a touch to a button, and then the frames run
 // until the screen settles. Type.Method calls an active component's handler, Type.Method:Name
-// hands it the object named Name (or, for a handler of no parameter, calls the one on that object), flick:dx,dy
+// hands it the object named Name (or, for a handler of no parameter, calls the one on that object; a handler of a
+// number is handed the number), flick:dx,dy
 // pulls on the touch screen (flick:dx,dy:Name on the object named Name, which NGUI's event system tells of the press
 // and the drag), wait:Screen runs frames until
 // that page or window opens (the other player's turn), or until the button of that name is enabled (the other
 // player's arrival), wait:N runs N frames, input:Name=text types the text into the input
-// field named Name, and any other word clicks the code-made Button with that text, else the list item
-// that shows it or has that name. While a battle runs, the start prints its state and phase, and a tap's frames run
+// field named Name, pause sends the app to the background and back (the scene's scripts get OnApplicationPause,
+// true and then false, as the engine sends it), and any other word clicks the code-made Button with that text, else
+// the list item that shows it or has that name. While a battle runs, the start prints its state and phase, and a tap's frames run
 // until the battle waits for the player's pull.
 using System;
 using System.Globalization;
@@ -28,6 +30,12 @@ public static class Taps
 			return field != null;
 		}
 		if (tap.StartsWith("wait:")) return Wait(tap.Substring(5));
+		if (tap == "pause")
+		{
+			EngineLoop.Broadcast("OnApplicationPause", true);
+			EngineLoop.Broadcast("OnApplicationPause", false);
+			return true;
+		}
 		int dot = tap.IndexOf('.');
 		var type = dot > 0 ? typeof(BaseScene).Assembly.GetType(tap.Substring(0, dot)) ?? typeof(UIToggle).Assembly.GetType(tap.Substring(0, dot)) : null;
 		if (type == null)
@@ -55,8 +63,9 @@ public static class Taps
 		{
 			var named = target.GetComponentsInChildren<Transform>().Select(t => t.gameObject).FirstOrDefault(g => g.name == method[1]) ?? GameObject.Find(method[1]);
 			var parameter = handler.GetParameters()[0].ParameterType;
-			if (named == null || (parameter != typeof(GameObject) && named.GetComponent(parameter) == null)) return false;
-			args = new object[] { parameter == typeof(GameObject) ? (object)named : named.GetComponent(parameter) };
+			// A handler of a number is handed the number (the battle's hero panel sends its own, 1 to 4).
+			if (parameter != typeof(int) && (named == null || (parameter != typeof(GameObject) && named.GetComponent(parameter) == null))) return false;
+			args = new object[] { parameter == typeof(int) ? int.Parse(method[1]) : parameter == typeof(GameObject) ? (object)named : named.GetComponent(parameter) };
 		}
 		handler.Invoke(target, args.Concat(handler.GetParameters().Skip(args.Length).Select(p => p.DefaultValue)).ToArray());
 		return true;
@@ -167,11 +176,12 @@ public static class Taps
 	}
 
 	/// <summary>A battle runs on its own, from its setup (BATTLE_STS up to STGEXEC), until it waits for the player's pull
-	/// or a window opens over it.</summary>
+	/// (in multiplayer, this player's: the other's turn runs on) or a window opens over it.</summary>
 	static bool Battling()
 	{
 		var battle = SeqBattle.Instance;
-		return battle != null && battle.gameObject.activeInHierarchy && Window() == null && battle.G_PhaseSts != SeqBattle.PHASE_STS.INPUTWAIT
+		return battle != null && battle.gameObject.activeInHierarchy && Window() == null
+			&& (battle.G_PhaseSts != SeqBattle.PHASE_STS.INPUTWAIT || battle.K_IsMultiplayerMode && !battle.K_IsMyTurn)
 			&& (int)battleSts.GetValue(battle) <= 5;
 	}
 

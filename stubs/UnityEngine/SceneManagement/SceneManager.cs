@@ -62,7 +62,7 @@ namespace UnityEngine.SceneManagement
 		/// The battle pages hold the battle, its stage data and the managers that find the battle's modules under it,
 		/// the battle as the menu screen of the UI manager (System/UIManager/Menu), beside its overlay folder, and the players'
 		/// chat bubbles (BattleSerifEffectManager) on its game screen; the PvP page also the manager of the skill balls that
-		/// only a PvP battle throws in.</summary>
+		/// only a PvP battle throws in and that of its bond boxes.</summary>
 		static readonly string[] BattleObjects =
 		{
 			"System:MainSystem", "System/UIManager", "System/UIManager:AssetBundleManagerValnovan", "System/UIManager/Overlay", "System/UIManager/GAME",
@@ -81,7 +81,7 @@ namespace UnityEngine.SceneManagement
 		static readonly Dictionary<string, string[]> sceneObjects = new Dictionary<string, string[]>
 		{
 			{ "GamePageScene", BattleObjects },
-			{ "PvpPageScene", BattleObjects.Concat(new[] { "System/UIManager/Menu/SeqBattle:RingSkillItemManager", "System/UIManager/Menu/SeqBattle/RingGimicPvP" }).ToArray() },
+			{ "PvpPageScene", BattleObjects.Concat(new[] { "System/UIManager/Menu/SeqBattle:RingSkillItemManager", "System/UIManager/Menu/SeqBattle:RingKizunaObjManagerPvP", "System/UIManager/Menu/SeqBattle/RingGimicPvP" }).ToArray() },
 		};
 
 		[Obsolete("Use UnloadSceneAsync")]
@@ -132,9 +132,9 @@ namespace UnityEngine.SceneManagement
 			string key = owner == null ? null : owner.GetType().Name + "." + name;
 			bool listed = key != null && (listCounts.TryGetValue(owner.transform.root.name + "/" + key, out count) || listCounts.TryGetValue(key, out count));
 			if (!listed) count = 3;
-			// A list of the script's own serializable class (the awakening page's grids, one a tab) holds as many as
-			// listCounts names, each filled within its owner.
-			if (listed && fill && element.IsNested && element.IsSerializable)
+			// A list of the script's own serializable class (the awakening page's grids, one a tab) or of data assets (the
+			// ring's commentators) holds as many as listCounts names, each filled within its owner.
+			if (listed && fill && (element.IsNested && element.IsSerializable || typeof(ScriptableObject).IsAssignableFrom(element)))
 			{
 				for (int i = 0; i < count; i++) { var item = Activator.CreateInstance(element, true); SetSerializedDefaults(item, depth + 1, false, owner); items.Add(item); }
 				return items;
@@ -187,6 +187,11 @@ namespace UnityEngine.SceneManagement
 			{ "PVPSoloDeckHeroSelectPageScene/DeckEditDeckPanel.playerHeroGridIconList", 4 },
 			{ "PVPSoloDeckPanel.pvpSoloDeckHeroPanelList", 4 },
 			{ "ReviewWindowScene.ratingList", 5 },
+			{ "RingMob.G_MobData", 6 },
+			{ "RingMob.G_MobObject", 6 },
+			{ "RingMob.G_MobOffset", 6 },
+			{ "RingMob.G_MobSprite", 6 },
+			{ "RingMob.G_MobTrans", 6 },
 			{ "RingRope.RopeGrowEffectObj", 4 },
 			{ "RingRope.RopeGrowEffectSprite", 4 },
 			{ "RingRope.RopeGrowEffectTrans", 4 },
@@ -216,6 +221,8 @@ namespace UnityEngine.SceneManagement
 			{ "PageContainer.generatePageOnAwake", true },
 			{ "PageContainer.pageCount", 3 },
 			{ "PVPDeckHeroPanel.comboSprite", null },
+			{ "RingMobData._OffsetPos", new Vector2[2] },
+			{ "RingMobData._OffsetRot", new Vector2[2] },
 		};
 
 		static readonly Dictionary<string, string> placedUnder = new Dictionary<string, string>
@@ -247,12 +254,21 @@ namespace UnityEngine.SceneManagement
 			{ "StoryListPageScene.listItemPrefab", "IconMenuListItem" },
 			{ "StorySelectPageScene.SceneScrollView", "UIScrollView" },
 			{ "TransferSecretPasswordPageScene.listItemPrefab", "PullDownListItem" },
+			{ "TurnNumberLeftAnimation.numberPart", "ShrinkInGrowOut" },
+			{ "TurnNumberLeftAnimation.textPart", "ShrinkInGrowOut" },
 		};
 
 		/// <summary>Public slots of outside scripts that the scene files fill (a scroll view's bar, which windows read).</summary>
 		static readonly HashSet<string> filledSlots = new HashSet<string>
 		{
 			"UIScrollView.verticalScrollBar",
+		};
+
+		/// <summary>A script's handler that the scene file wires to an event list of one of its slots (a tab's toggle, whose change
+		/// runs the tab's OnValueChanged): the slot (by script, or by scene and script), then the list and the handler.</summary>
+		static readonly Dictionary<string, string> wiredEvents = new Dictionary<string, string>
+		{
+			{ "EventSchedulePageScene/Toggle.uiToggle", "onChange.OnValueChanged" },
 		};
 
 		/// <summary>As reading a scene file does: serialized strings are never null, lists and arrays hold three blank
@@ -349,6 +365,15 @@ namespace UnityEngine.SceneManagement
 						if (fresh) prefabsMaking.Remove(component.GetType());
 					}
 				}
+			string wired;
+			for (var t = target.GetType(); target is MonoBehaviour && t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+				foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					if (wiredEvents.TryGetValue(owner.transform.root.name + "/" + t.Name + "." + f.Name, out wired) || wiredEvents.TryGetValue(t.Name + "." + f.Name, out wired))
+					{
+						var slotted = f.GetValue(target);
+						var events = slotted?.GetType().GetField(wired.Split('.')[0])?.GetValue(slotted) as System.Collections.IList;
+						events?.Add(Activator.CreateInstance(events.GetType().GetGenericArguments()[0], target, wired.Split('.')[1]));
+					}
 		}
 
 		static readonly HashSet<Type> prefabsMaking = new HashSet<Type>();
