@@ -69,11 +69,7 @@ namespace Game.Tests
 			HeroMenu();
 			Tap("所持超人");
 			Tap("SortModePanel.OnClickSortModeButton");
-			foreach (var toggle in new[] { 0, 4 })
-			{
-				Tap("UIToggle.OnClick:attributeToggleList" + toggle + "/uiToggle");
-				Tap("AttributeToggle.OnValueChanged:attributeToggleList" + toggle);
-			}
+			foreach (var toggle in new[] { 0, 4 }) Tap("UIToggle.OnClick:attributeToggleList" + toggle + "/uiToggle");
 			Tap("SortFilteringWindowScene.OnClickOkButton");
 			try
 			{

@@ -268,6 +268,7 @@ namespace UnityEngine.SceneManagement
 		/// runs the tab's OnValueChanged): the slot (by script, or by scene and script), then the list and the handler.</summary>
 		static readonly Dictionary<string, string> wiredEvents = new Dictionary<string, string>
 		{
+			{ "AttributeToggle.uiToggle", "onChange.OnValueChanged" },
 			{ "EventSchedulePageScene/Toggle.uiToggle", "onChange.OnValueChanged" },
 		};
 
