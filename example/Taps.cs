@@ -5,7 +5,7 @@
 // pulls on the touch screen (flick:dx,dy:Name on the object named Name, which NGUI's event system tells of the press
 // and the drag), wait:Screen runs frames until
 // that page or window opens (the other player's turn), or until the button of that name is enabled (the other
-// player's arrival), wait:N runs N frames, input:Name=text types the text into the input
+// player's arrival) or a label shows that text, wait:N runs N frames, input:Name=text types the text into the input
 // field named Name, pause sends the app to the background and back (the scene's scripts get OnApplicationPause,
 // true and then false, as the engine sends it), and any other word clicks the code-made Button with that text, else
 // the list item that shows it or has that name. While a battle runs, the start prints its state and phase, and a tap's frames run
@@ -145,7 +145,7 @@ public static class Taps
 		}
 		for (int i = 0; i < 60000; i++)
 		{
-			if (Name(SceneManager.Instance.currentPageScene) == screen || Name(Window()) == screen || Top<UIButton>(b => b.name == screen && b.isEnabled) != null) return true;
+			if (Name(SceneManager.Instance.currentPageScene) == screen || Name(Window()) == screen || Top<UIButton>(b => b.name == screen && b.isEnabled) != null || Top<UILabel>(l => l.text == screen) != null) return true;
 			Frame();
 		}
 		return false;

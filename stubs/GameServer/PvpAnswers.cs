@@ -3,8 +3,8 @@
 // settlement with its grade's medals, the matching-cancel penalty, and the battle record. Plain rules: a win, a
 // draw and a loss move the grade's point by the coliseum_value rows win_grade_point, draw_grade_point and
 // lose_grade_minus_point (never below 0), an enemy matching left under way costs as much as a loss and a tag room
-// left after a partner came its cancel_stamina; a season that
-// ended since the player's last settlement is settled at the next grade_reward, and the point starts again at half.
+// left after a partner came its cancel_stamina; a new player starts with the coliseum_value start_grade_point; a season
+// that ended since the player's last settlement is settled at the next grade_reward, and the point starts again at half.
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
@@ -118,6 +118,7 @@ partial class GameServer
 				// leaving an enemy matching under way costs a loss's points.
 				if (path == "coliseum/tag_matching_cancel") me.stamina = Math.Max(0, me.stamina - PvpValue("cancel_stamina"));
 				else me.coliseumPoint = Math.Max(0, me.coliseumPoint - PvpValue("lose_grade_minus_point"));
+				Console.Error.WriteLine("game server: " + path + " from " + me.playerCode + ": stamina " + me.stamina + ", grade point " + me.coliseumPoint);
 				if (me.matchingRoom != null) matchingRooms.Remove(me.matchingRoom);
 				me.matchingRoom = null;
 				return new JObject { ["player"] = PlayerJson(me) };
@@ -179,6 +180,13 @@ partial class GameServer
 				};
 		}
 		return null;
+	}
+
+	/// <summary>A new player's coliseum grade: the start_grade_point row's points (kept across runs with the other
+	/// players' state when GAME_SERVER_DATA is set).</summary>
+	void StartPlayerPvp(Player player)
+	{
+		player.coliseumPoint = player.maxColiseumPoint = PvpValue("start_grade_point");
 	}
 
 	void FillUserinfoPvp(Player me, JObject player)

@@ -62,5 +62,6 @@ partial class GameServer
 				["hp_bonus"] = 0, ["attack_bonus"] = 0, ["speed_bonus"] = 0, ["created_at"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds(),
 			});
 		player.decks[1] = new JObject { ["id"] = 1, ["name"] = "デッキ1", ["player_hero_ids"] = new JArray(player.heroes.Select(h => h["id"])) };
+		StartPlayerPvp(player);
 	}
 }

@@ -56,15 +56,19 @@ namespace Game.Tests
 		public void TheEndedSeasonIsSettledOnceAWinRaisesTheGradeAMatchingLeftUnderWayCostsALossAndATagRoomLeftStamina()
 		{
 			StartSignedUp();
-			// The season that ended before the player's first visit is settled once (the menu then opens its result page).
-			Assert.Equal(4001, GradeReward().lastColiseumTermId);
+			// The season that ended before the player's first visit is settled once (the menu then opens its result page):
+			// the new player's starting points (start_grade_point, 30) are kept as the season's and start again at half.
+			var settled = GradeReward();
+			Assert.Equal(4001, settled.lastColiseumTermId);
+			Assert.Equal(30, settled.lastColiseumPoint);
+			Assert.Equal(15, settled.point);
 			string hash = null;
 			ColiseumServiceGenerated.New().ColiseumStart("1", "", r => hash = r.coliseumHash);
 			DataJobTests.RunUntil(() => hash != null);
 			bool finished = false;
 			ColiseumServiceGenerated.New().ColiseumFinish("1", (int)PVPSectionData.PVPResultEnum.Win, 0, hash, 0, "", r => finished = true);
 			DataJobTests.RunUntil(() => finished);
-			Assert.Equal(20, PlayerColiseumGradeData.GetPlayerColiseumGradeData().point);
+			Assert.Equal(35, PlayerColiseumGradeData.GetPlayerColiseumGradeData().point);
 
 			// A battle's hash is good for one finish.
 			Niku.Models.Data.ErrorData error = null;
@@ -76,7 +80,7 @@ namespace Game.Tests
 			PVPMatchingCancelHelper.CheckAndCallMatchingCancelPenalty();
 			DataJobTests.RunUntil(() => !new PVPMatchingCancelHelper.CancelPenaltyFlag("niku_enemy_matching_cancel_penalty_flag").IsTrue);
 			var grade = GradeReward();
-			Assert.Equal(10, grade.point);
+			Assert.Equal(25, grade.point);
 			Assert.Equal(4001, grade.lastColiseumTermId);
 
 			// A tag room left after the partner came costs the stamina that the room's page names, not points.
@@ -85,7 +89,7 @@ namespace Game.Tests
 			PVPMatchingCancelHelper.CheckAndCallMatchingCancelPenalty();
 			DataJobTests.RunUntil(() => !new PVPMatchingCancelHelper.CancelPenaltyFlag("niku_tag_matching_cancel_penalty_flag").IsTrue);
 			Assert.Equal(stamina - ColiseumValueData.cancelStamina, PlayerDataManager.instance.playerData.stamina);
-			Assert.Equal(10, GradeReward().point);
+			Assert.Equal(25, GradeReward().point);
 		}
 
 		/// <summary>Runs frames until the page of this type is open and loaded.</summary>
