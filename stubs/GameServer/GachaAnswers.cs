@@ -57,7 +57,7 @@ partial class GameServer
 				int count = Math.Max(1, (int)gacha["draw_count"]);
 				// As the client checks: the box may go over the player's capacity (which stops battles), but no draw is made
 				// while it holds more heroes than battle_value's max_gacha_hero_box_capacity (3000 when unset).
-				int gachaMax = (int?)Rows("battle_value").FirstOrDefault(r => (string)r["parameter_name"] == "max_gacha_hero_box_capacity")?["value"] ?? 3000;
+				int gachaMax = BattleValue("max_gacha_hero_box_capacity") ?? 3000;
 				if (me.heroes.Count(h => (int?)Row("hero", (int)h["hero_id"])?["type"] == 1) > gachaMax) throw new ApiError(2003, "the hero box is full");
 				int ticket = (int)gacha["gacha_type"] == 5 ? TicketId((int)gacha["gacha_group_number"]) : 0;
 				if (ticket != 0 && TicketOf(me, (int)gacha["gacha_group_number"]) < 1) throw new ApiError(2018, "no gacha ticket");

@@ -34,6 +34,9 @@ partial class GameServer
 	}
 	JObject Row(string table, int id) { return Rows(table).OfType<JObject>().FirstOrDefault(r => (int)r["id"] == id); }
 
+	/// <summary>A battle_value row's value, by its parameter name (null when there is no row).</summary>
+	int? BattleValue(string name) { return (int?)Rows("battle_value").FirstOrDefault(r => (string)r["parameter_name"] == name)?["value"]; }
+
 	static List<long> Ids(string csv) { return (csv ?? "").Split(new[] { ',', '[', ']', ' ' }, StringSplitOptions.RemoveEmptyEntries).Select(long.Parse).ToList(); }
 
 	JObject OwnHero(Player me, long id)
@@ -154,7 +157,7 @@ partial class GameServer
 			case "hero_box_extend":
 			{
 				// Each crystal spent adds 5 to the box, up to battle_value's box_max_value.
-				int crystals = Int(p, "crystal_amount"), max = (int?)Rows("battle_value").FirstOrDefault(r => (string)r["parameter_name"] == "box_max_value")?["value"] ?? 0;
+				int crystals = Int(p, "crystal_amount"), max = BattleValue("box_max_value") ?? 0;
 				if (crystals < 1 || me.heroCapacity + 5 * crystals > max) throw new ApiError(2019, "the hero box may not grow so far");
 				Pay(me, "crystal", crystals);
 				me.heroCapacity += 5 * crystals;
