@@ -80,6 +80,7 @@ partial class GameServer
 				return new JObject { ["ok"] = 1 };
 			case "coliseum/tag_room/remove":
 				tagRooms.Remove(me.id);
+				Console.Error.WriteLine("game server: " + path + " from " + me.playerCode + ": " + tagRooms.Count + " tag rooms open");
 				return new JObject { ["ok"] = 1 };
 			case "coliseum/tag_room/list":
 				// The published rooms of others under the same password.
