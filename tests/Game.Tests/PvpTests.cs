@@ -184,6 +184,7 @@ namespace Game.Tests
 
 			// The host makes the room on the game's server and the relay; making it publishes it.
 			SignUp();
+			string hostSession = ApplicationLogic.instance.sessionId, hostToken = ApplicationLogic.instance.gameToken;
 			Niku.Models.Data.Response.ColiseumTagRoomCreateResponse made = null;
 			ColiseumServiceGenerated.New().ColiseumTagRoomCreate(password, r => made = r);
 			DataJobTests.RunUntil(() => made != null);
@@ -215,6 +216,18 @@ namespace Game.Tests
 			}
 			Assert.True(guest.IsInRoom);
 			Assert.Equal(2, host.playerDeck.battlePlayers.Count);
+
+			// The maker leaving (its page's cancel, through the tag match backend) takes the room off the list.
+			string guestSession = ApplicationLogic.instance.sessionId, guestToken = ApplicationLogic.instance.gameToken;
+			ApplicationLogic.instance.sessionId = hostSession;
+			ApplicationLogic.instance.gameToken = hostToken;
+			SectionDataManager.instance.pvpSectionData.pvpSession = host;
+			RoomTagManager.instance.coliseumUseRoomTag = true;
+			new TagMatchPhotonBackend().ClearTagMatchingSession();
+			DataJobTests.RunUntil(() => !ApplicationLogic.instance.isDuringExecution);
+			ApplicationLogic.instance.sessionId = guestSession;
+			ApplicationLogic.instance.gameToken = guestToken;
+			Assert.Empty(list(password));
 		}
 	}
 }
