@@ -57,6 +57,7 @@ public class Button : BaseScript
     public override void Format() {
         base.Format();
         IsEnabled = true;
+        _isClick = false;
         SetView();
     }
 

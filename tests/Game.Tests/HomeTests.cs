@@ -144,7 +144,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void AfterAQuestClearMyPageAsksForARatingThatReachesTheServerAndOffersTheStoresReviewPage()
+		public void AfterAQuestClearMyPageAsksForARatingThatReachesTheServerAndOffersTheStoresReviewPageOrTheFeedbackForm()
 		{
 			var scenes = NewPlayerToMyPage();
 			Application.openedURLs.Clear();
@@ -164,9 +164,21 @@ namespace Game.Tests
 			Tap("TutorialWindowScene.OnClickFukidashi");
 			Assert.Equal(0, MyPagePageScene.storeReviewTerm);
 
-			// The feedback that a low rating asks for (the window's OK, which here stays guarded from the rating's click:
-			// the window is reused and its button's guard stops with the window's close), as the window sends it.
-			Assert.Null(Call((ok, fail) => SystemServiceGenerated.New().ReviewMessage(5001, "More stages, please", r => ok(), e => fail(e))));
+			// A low rating on the next term offers the feedback form, the same window again, whose OK (the button the
+			// rating's OK was) sends the typed message and closes it; Meat-kun thanks the player.
+			MyPagePageScene.storeReviewTerm = 5001;
+			Tap("MyPagePageScene.OnClickMenuButton");
+			Tap("OtherMenuPageScene.BackPageScene");
+			Tap("TutorialWindowScene.OnClickFukidashi");
+			Tap("RatingIcon.OnClick:ratingList1");
+			Tap("OK");
+			Tap("意見を送る");
+			Tap("input:feedBackInput=More stages, please");
+			Tap("OK");
+			Assert.False(ReviewWindowScene.existsActive);
+			Assert.Contains("意見感謝", Taps.Describe());
+			Tap("TutorialWindowScene.OnClickFukidashi");
+			Assert.Equal(0, MyPagePageScene.storeReviewTerm);
 			Assert.Empty(EngineLoop.Exceptions);
 		}
 

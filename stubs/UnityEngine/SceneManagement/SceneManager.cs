@@ -159,7 +159,7 @@ namespace UnityEngine.SceneManagement
 		}
 
 		/// <summary>What a scene file holds where the code reads more than a blank slot gives: a list's length, a value (a deck
-		/// page's pages; each by script, or by scene or object and script), a slot's kind (a page's scroll view that its code reads), where a slot's object sits.</summary>
+		/// page's pages; each by script, or by scene or object and script; the name of another slot, whose object it holds), a slot's kind (a page's scroll view that its code reads), where a slot's object sits.</summary>
 		static readonly Dictionary<string, int> listCounts = new Dictionary<string, int>
 		{
 			{ "AwakingBaseHeroSelectPageScene.gridContainers", 4 },
@@ -221,6 +221,7 @@ namespace UnityEngine.SceneManagement
 			{ "PageContainer.generatePageOnAwake", true },
 			{ "PageContainer.pageCount", 3 },
 			{ "PVPDeckHeroPanel.comboSprite", null },
+			{ "ReviewWindowScene.textInput", "feedBackInput" },
 			{ "RingMobData._OffsetPos", new Vector2[2] },
 			{ "RingMobData._OffsetRot", new Vector2[2] },
 		};
@@ -285,7 +286,7 @@ namespace UnityEngine.SceneManagement
 				{
 					if (f.IsInitOnly || f.IsNotSerialized || (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null)) continue;
 					object value;
-					if (owner != null && (sceneValues.TryGetValue(owner.transform.root.name + "/" + t.Name + "." + f.Name, out value) || sceneValues.TryGetValue(owner.name + "/" + t.Name + "." + f.Name, out value)) || sceneValues.TryGetValue(t.Name + "." + f.Name, out value)) { f.SetValue(target, f.FieldType.IsEnum ? Enum.ToObject(f.FieldType, value) : value); continue; }
+					if (owner != null && (sceneValues.TryGetValue(owner.transform.root.name + "/" + t.Name + "." + f.Name, out value) || sceneValues.TryGetValue(owner.name + "/" + t.Name + "." + f.Name, out value)) || sceneValues.TryGetValue(t.Name + "." + f.Name, out value)) { f.SetValue(target, f.FieldType.IsEnum ? Enum.ToObject(f.FieldType, value) : value is string slotName && f.FieldType != typeof(string) ? t.GetField(slotName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(target) : value); continue; }
 					if (hiddenOnly && f.IsPublic && !filledSlots.Contains(target.GetType().Name + "." + f.Name)) continue;
 					// A list that the script makes empty holds the scene file's items where listCounts names it.
 					string slot = owner == null ? null : owner.GetType().Name + "." + f.Name;
