@@ -184,6 +184,7 @@ namespace UnityEngine.SceneManagement
 			{ "OperationTopPageScene.thunderAnimation", 4 },
 			{ "PanelMissionRewardPageScene.missionItem", 9 },
 			{ "ParticleEffect.G_EffectObjects", 9 },
+			{ "PVPEnemyMatchPageScene.enemyMatchPanels", 4 },
 			{ "PVPSoloDeckHeroSelectPageScene/DeckEditDeckPanel.playerHeroGridIconList", 4 },
 			{ "PVPSoloDeckPanel.pvpSoloDeckHeroPanelList", 4 },
 			{ "ReviewWindowScene.ratingList", 5 },
