@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using ExitGames.Client.Photon;
 using ExitGames.Client.Photon.LoadBalancing;
 using UnityEngine;
@@ -52,14 +53,20 @@ namespace Game.Tests
 		static void MatchTwoPvpPlayers(out PvpSession host, out PvpSession guest)
 		{
 			StartSignedIn();
+			MatchPvpPair(1, out host, out guest);
+		}
+
+		/// <summary>Players id and id + 1 make and join a tag room, while the sessions made before go on.</summary>
+		static void MatchPvpPair(int id, out PvpSession host, out PvpSession guest, params MultiplayerSession[] others)
+		{
 			PvpSession made = null, joined = null;
-			var hostPlayer = new PvpPlayer(true, 1, 0, new List<Niku.Models.Data.PlayerHeroData>(), new Niku.Models.Data.PlayerHelperData { id = 1 });
+			var hostPlayer = new PvpPlayer(true, id, 0, new List<Niku.Models.Data.PlayerHeroData>(), new Niku.Models.Data.PlayerHelperData { id = id });
 			PvpSessionService.New().JoinOrCreateTagMatchingRoom(hostPlayer, 3, 1, 0, (metadata, session) => made = session);
-			RunUntil(() => made != null);
+			RunUntil(() => made != null, others);
 			Assert.True(made.IsInRoom);
-			var guestPlayer = new PvpPlayer(true, 2, 0, new List<Niku.Models.Data.PlayerHeroData>(), new Niku.Models.Data.PlayerHelperData { id = 2 });
+			var guestPlayer = new PvpPlayer(true, id + 1, 0, new List<Niku.Models.Data.PlayerHeroData>(), new Niku.Models.Data.PlayerHelperData { id = id + 1 });
 			PvpSessionService.New().JoinOrCreateTagMatchingRoom(guestPlayer, 3, 1, 0, (metadata, session) => joined = session);
-			RunUntil(() => joined != null, made);
+			RunUntil(() => joined != null, others.Append(made).ToArray());
 			Assert.True(joined.IsInRoom);
 			Assert.Equal(2, joined.playerDeck.battlePlayers.Count);
 			RunUntil(() => made.playerDeck.battlePlayers.Count == 2, made);
@@ -97,6 +104,37 @@ namespace Game.Tests
 			Assert.Equal(4242, guestState);
 			Assert.Equal(hostSeed, guestSeed);
 			Assert.Equal(1, guest.syncCount);
+		}
+
+		[Fact]
+		public void TwoTagTeamsMeetInOneEnemyMatchingRoomAndEachPlayerReadsBothTeamsFromIt()
+		{
+			EngineLoop.Reset();
+			PvpSession host1, guest1, host2, guest2;
+			MatchTwoPvpPlayers(out host1, out guest1);
+			MatchPvpPair(3, out host2, out guest2, host1, guest1);
+			var sessions = new[] { host1, guest1, host2, guest2 };
+			var teams = new[] { host1, host2 }.Select(s => s.playerDeck.battlePlayers.OrderBy(p => !p.isHost).ToArray()).ToArray();
+
+			// Each leaves its tag room for the enemy matching room that coliseum/matching named, as the tag match backend does.
+			foreach (var session in sessions)
+			{
+				Niku.Models.Data.Metadata joined = null;
+				PvpSessionService.New().JoinOrCreateEnemyMatchingRoom(session, "coliseum1", "0f1e2d3c4b5a69788796a5b4c3d2e1f0", metadata => joined = metadata);
+				RunUntil(() => joined != null, sessions);
+				Assert.True(joined.isSuccess);
+			}
+			RunUntil(() => sessions.All(s => s.playerDeck.battlePlayers.Count == 4), sessions);
+
+			// Each team's maker puts its team in the room; the deck sync reads both on every side.
+			host1.SetTagTeamInRoomProperties(1, teams[0]);
+			host2.SetTagTeamInRoomProperties(2, teams[1]);
+			RunUntil(() => sessions.All(s => s.GetPvpTagTeamFromRoomProperties(1) != null && s.GetPvpTagTeamFromRoomProperties(2) != null), sessions);
+			foreach (var session in sessions)
+			{
+				Assert.Equal(new[] { 1, 2 }, session.GetPvpTagTeamFromRoomProperties(1).Select(p => p.playerId));
+				Assert.Equal(new[] { 3, 4 }, session.GetPvpTagTeamFromRoomProperties(2).Select(p => p.playerId));
+			}
 		}
 
 		[Fact]
