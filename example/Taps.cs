@@ -3,12 +3,13 @@
 // hands it the object named Name (or, for a handler of no parameter, calls the one on that object; a handler of a
 // number is handed the number), flick:dx,dy
 // pulls on the touch screen (flick:dx,dy:Name on the object named Name, which NGUI's event system tells of the press
-// and the drag), wait:Screen runs frames until
+// and the drag), aim: or aim:N pulls the acting piece's shot at the nearest or the Nth enemy piece, wait:Screen runs frames until
 // that page or window opens (the other player's turn), or until the button of that name is enabled (the other
 // player's arrival) or a label shows that text, wait:N runs N frames, input:Name=text types the text into the input
 // field named Name, pause sends the app to the background and back (the scene's scripts get OnApplicationPause,
 // true and then false, as the engine sends it), and any other word clicks the code-made Button with that text, else
-// the list item that shows it or has that name. While a battle runs, the start prints its state and phase, and a tap's frames run
+// the list item that shows it or has that name. While a battle runs, the start prints its state and phase (in PvP, the life of this
+// player's team and of the other), and a tap's frames run
 // until the battle waits for the player's pull (in a two-player battle, this player's own).
 using System;
 using System.Globalization;
@@ -22,6 +23,7 @@ public static class Taps
 	public static bool Tap(string tap)
 	{
 		if (tap.StartsWith("flick:")) return Flick(tap.Substring(6));
+		if (tap.StartsWith("aim:")) return Aim(tap.Substring(4));
 		if (tap.StartsWith("input:") && tap.Contains('='))
 		{
 			string[] typed = tap.Substring(6).Split(new[] { '=' }, 2);
@@ -132,6 +134,20 @@ public static class Taps
 		return true;
 	}
 
+	/// <summary>Pulls the acting piece away from an enemy piece, so that its shot runs at it: the nearest (aim:), as the
+	/// battle's own enemies pick, or the Nth that can be hit (aim:N), by their places on the ring now.</summary>
+	static bool Aim(string which)
+	{
+		var ring = RingStatus.Instance;
+		if (SeqBattle.Instance == null || ring == null) return false;
+		Vector2 mine = ring.ChrList[ring.G_PhaseID].nowpos2;
+		int target = which == "" ? SeqBattle.GetNearestAttackTarget(mine) : Enumerable.Range(0, 20).Where(SeqBattle.isTargetChr).Select(i => (int?)i).ElementAtOrDefault(int.Parse(which) - 1) ?? -1;
+		if (target < 0) return false;
+		Vector2 pull = (mine - ring.ChrList[target].nowpos2).normalized * 200f;
+		Console.WriteLine("aim: piece " + ring.G_PhaseID + " at " + mine + " shoots at piece " + target + " at " + ring.ChrList[target].nowpos2);
+		return Flick(pull.x.ToString(CultureInfo.InvariantCulture) + "," + pull.y.ToString(CultureInfo.InvariantCulture));
+	}
+
 	/// <summary>Runs frames until the page or window of that name is open, or the button of that name is enabled
 	/// (false when neither has come in 60000 frames), or as many frames as a number names (an animation that a tap
 	/// ends only once it has played).</summary>
@@ -198,7 +214,8 @@ public static class Taps
 					text += " | " + label.text.Replace("\n", " ");
 		var battle = SeqBattle.Instance;
 		if (battle != null && battle.gameObject.activeInHierarchy)
-			text += " | battle " + battleSts.GetValue(battle) + " " + battle.G_PhaseSts + (battle.K_IsMultiplayerMode ? battle.K_IsMyTurn ? " my turn" : " other's turn" : "");
+			text += " | battle " + battleSts.GetValue(battle) + " " + battle.G_PhaseSts + (battle.K_IsMultiplayerMode ? battle.K_IsMyTurn ? " my turn" : " other's turn" : "")
+				+ (SeqBattle.isPvpMode && RingStatus.Instance != null ? ", life " + (int)RingStatus.GetLifeVal() + " to " + (int)RingStatus.GetLifeValPvPEN() : "");
 		// The system dialog, while it is open.
 		var system = UnityEngine.Object.FindObjectOfType<SystemMessageManager>();
 		if (system != null && (bool)typeof(SystemMessageManager).GetField("isDialogOpened", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null))
