@@ -137,6 +137,8 @@ namespace Game.Tests
 			bool finished = false;
 			ColiseumServiceGenerated.New().ColiseumFinish("1", (int)PVPSectionData.PVPResultEnum.Lose, 0, hash, 0, "", r => finished = true);
 			DataJobTests.RunUntil(() => finished);
+			// The loss costs lose_grade_minus_point (10) of the new player's 30.
+			Assert.Equal(20, PlayerColiseumGradeData.GetPlayerColiseumGradeData().point);
 			scenes.JumpPageSceneWithBlackOut<BattleRecordPageScene>();
 			var page = OpenPage<BattleRecordPageScene>(scenes);
 			Func<string, string> label = name => page.GetComponentsInChildren<UILabel>(true).First(l => l.name == name).text;
