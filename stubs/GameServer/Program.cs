@@ -127,6 +127,7 @@ partial class GameServer
 		string path = request.Url.AbsolutePath.TrimStart('/');
 		if (path.StartsWith("api/")) path = path.Substring(4);
 		if (ServeAsset(path, context.Response)) return;
+		if (ServeWebPage(path, request, context.Response)) return;
 
 		JToken result;
 		int errorCode = 0, errorAction = 0;
