@@ -345,5 +345,40 @@ namespace Game.Tests
 			SignUp();
 			Assert.True(run(() => Search(BattleSectionData.RoomType.Quest, 3001).Count == 0));
 		}
+
+		[Fact]
+		public void ALineInvitationsLinkOpensTheWebPageWhichSendsItsRoomCodeToTheAppsJoinLink()
+		{
+			StartTests.NewPlayerToMyPage();
+			var battle = SectionDataManager.instance.battleSectionData;
+			battle.SetPlayerStageData(PlayerStageData.GetDataByStageId(3001));
+			RoomTagManager.instance.useRoomTag = false;
+			// The LINE window's OK sets a random room tag and shares the message with the invitation URL.
+			int opened = Application.openedURLs.Count;
+			InviteLineHelper.ShowMultiPlayByLineMessage(battle);
+			for (int i = 0; i < 120; i++) EngineLoop.RunFrame();
+			StartTests.Tap("OK");
+			Assert.True(RoomTagManager.instance.useRoomTag);
+			string tag = RoomTagManager.instance.roomTagId;
+			Assert.InRange(int.Parse(tag), 10000, 99998);
+			string shared = Uri.UnescapeDataString(Assert.Single(Application.openedURLs.Skip(opened)).Replace('+', ' '));
+			var link = System.Text.RegularExpressions.Regex.Match(shared, @"http\S*/web/coop_line\?room_code=\S+");
+			Assert.True(link.Success, shared);
+
+			// The game's web page redirects to the app's join link with the same room code, which the app reads back.
+			using (var http = new System.Net.Http.HttpClient(new System.Net.Http.HttpClientHandler { AllowAutoRedirect = false }))
+			{
+				var response = http.GetAsync(link.Value).Result;
+				Assert.Equal(System.Net.HttpStatusCode.Found, response.StatusCode);
+				string app = response.Headers.Location.OriginalString;
+				Assert.Equal("musclegame://joincoop?room_code=" + link.Value.Split(new[] { "room_code=" }, StringSplitOptions.None)[1], app);
+				Assert.Equal(URLSchemeProcessor.CoopLineHostName, URLSchemeProcessor.GetHost(app));
+				Assert.Equal(tag, URLSchemeProcessor.GetPassword(app));
+				Assert.Equal(ApplicationLogic.instance.playerCode, URLSchemeProcessor.GetHostUserCode(app));
+				// A link without a room code is not found.
+				Assert.Equal(System.Net.HttpStatusCode.NotFound, http.GetAsync(link.Value.Split('?')[0]).Result.StatusCode);
+			}
+			Assert.Empty(EngineLoop.Exceptions);
+		}
 	}
 }
