@@ -3,7 +3,8 @@
 // hands it the object named Name (or, for a handler of no parameter, calls the one on that object; a handler of a
 // number is handed the number), flick:dx,dy
 // pulls on the touch screen (flick:dx,dy:Name on the object named Name, which NGUI's event system tells of the press
-// and the drag), aim: or aim:N pulls the acting piece's shot at the nearest or the Nth enemy piece, wait:Screen runs frames until
+// and the drag), aim: or aim:N pulls the acting piece's shot at the nearest or the Nth enemy piece (and does nothing when no
+// battle turn is left to take), wait:Screen runs frames until
 // that page or window opens (the other player's turn), or until the button of that name is enabled (the other
 // player's arrival) or a label shows that text, wait:N runs N frames, input:Name=text types the text into the input
 // field named Name, pause sends the app to the background and back (the scene's scripts get OnApplicationPause,
@@ -135,14 +136,16 @@ public static class Taps
 	}
 
 	/// <summary>Pulls the acting piece away from an enemy piece, so that its shot runs at it: the nearest (aim:), as the
-	/// battle's own enemies pick, or the Nth that can be hit (aim:N), by their places on the ring now.</summary>
+	/// battle's own enemies pick, or the Nth that can be hit (aim:N), by their places on the ring now; with no battle
+	/// turn to take (a battle won, its tip window open), nothing.</summary>
 	static bool Aim(string which)
 	{
 		var ring = RingStatus.Instance;
-		if (SeqBattle.Instance == null || ring == null) return false;
+		// No battle turn to take (the battle won and its tip window open, or no battle): the tap does nothing.
+		if (SeqBattle.Instance == null || !SeqBattle.Instance.gameObject.activeInHierarchy || ring == null || Window() != null) return true;
 		Vector2 mine = ring.ChrList[ring.G_PhaseID].nowpos2;
 		int target = which == "" ? SeqBattle.GetNearestAttackTarget(mine) : Enumerable.Range(0, 20).Where(SeqBattle.isTargetChr).Select(i => (int?)i).ElementAtOrDefault(int.Parse(which) - 1) ?? -1;
-		if (target < 0) return false;
+		if (target < 0) return true;
 		Vector2 pull = (mine - ring.ChrList[target].nowpos2).normalized * 200f;
 		Console.WriteLine("aim: piece " + ring.G_PhaseID + " at " + mine + " shoots at piece " + target + " at " + ring.ChrList[target].nowpos2);
 		return Flick(pull.x.ToString(CultureInfo.InvariantCulture) + "," + pull.y.ToString(CultureInfo.InvariantCulture));
