@@ -215,6 +215,7 @@ namespace ExitGames.Client.Photon.LoadBalancing
 
 		public void Service()
 		{
+			if (state == ClientState.Joined) UnityEngine.EngineLoop.KeepRealTime();
 			loadBalancingPeer.Service();
 		}
 

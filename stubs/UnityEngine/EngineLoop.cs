@@ -46,16 +46,24 @@ namespace UnityEngine
 
 		static readonly System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
 
-		/// <summary>Runs one frame of the engine's loop. While an HTTP request is in flight the frame lasts
-		/// at least its game time on the clock, as on a device, so that timeouts counted in game time
-		/// (BackendWWWAsynchronousSender's) are not reached before a slow reply has had its real time.</summary>
+		static bool realtimeRoom;
+
+		/// <summary>Called as a realtime client in a room is serviced (the Photon stand-in's): players on other
+		/// devices go on in real time, so the next frame keeps its real length too.</summary>
+		public static void KeepRealTime() { realtimeRoom = true; }
+
+		/// <summary>Runs one frame of the engine's loop. While an HTTP request is in flight, or a realtime client
+		/// is in a room, the frame lasts at least its game time on the clock, as on a device, so that timeouts
+		/// counted in game time (BackendWWWAsynchronousSender's, a matching's retry) are not reached before a slow
+		/// reply, or the other device, has had its real time.</summary>
 		public static void RunFrame()
 		{
-			if (WWW.pending > 0)
+			if (WWW.pending > 0 || realtimeRoom)
 			{
 				int wait = (int)(1000f / (Application.targetFrameRate > 0 ? Application.targetFrameRate : 60) - clock.ElapsedMilliseconds);
 				if (wait > 0) System.Threading.Thread.Sleep(wait);
 			}
+			realtimeRoom = false;
 			clock.Restart();
 			InFrame = true;
 			try
