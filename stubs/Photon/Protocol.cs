@@ -214,11 +214,16 @@ namespace ExitGames.Client.Photon
 		/// <summary>Reads the relay's frames until the socket closes.</summary>
 		void ReadFrom(TcpClient client)
 		{
+			bool held = false;
 			try
 			{
 				BinaryReader frame;
 				while ((frame = Wire.ReadFrame(client.GetStream())) != null)
 				{
+					// Frames that came together (a join's answer, then its Join event) reach the game in one Service(),
+					// as the commands of one datagram do: the queue stays held while more has arrived.
+					if (!held) Monitor.Enter(incoming);
+					held = true;
 					switch (frame.ReadByte())
 					{
 						case Wire.Response:
@@ -241,10 +246,15 @@ namespace ExitGames.Client.Photon
 							});
 							break;
 					}
+					if (!client.GetStream().DataAvailable) { held = false; Monitor.Exit(incoming); }
 				}
 			}
 			catch (Exception e) when (e is IOException || e is ObjectDisposedException || e is InvalidOperationException)
 			{
+			}
+			finally
+			{
+				if (held) Monitor.Exit(incoming);
 			}
 			Receive(() => Lost(client));
 		}
