@@ -211,34 +211,42 @@ namespace ExitGames.Client.Photon
 			}
 		}
 
+		/// <summary>Queues what arrived together at once, so that one Service() hands it all on; the list is emptied.</summary>
+		void Receive(List<Action> arrived)
+		{
+			lock (incoming)
+			{
+				arrived.ForEach(incoming.Enqueue);
+			}
+			arrived.Clear();
+		}
+
 		/// <summary>Reads the relay's frames until the socket closes.</summary>
 		void ReadFrom(TcpClient client)
 		{
-			bool held = false;
+			// Frames that came together (a join's answer, then its Join event) reach the game in one Service(), as the
+			// commands of one datagram do: they are queued together once no more has arrived.
+			var arrived = new List<Action>();
 			try
 			{
 				BinaryReader frame;
 				while ((frame = Wire.ReadFrame(client.GetStream())) != null)
 				{
-					// Frames that came together (a join's answer, then its Join event) reach the game in one Service(),
-					// as the commands of one datagram do: the queue stays held while more has arrived.
-					if (!held) Monitor.Enter(incoming);
-					held = true;
 					switch (frame.ReadByte())
 					{
 						case Wire.Response:
 							var response = new OperationResponse { OperationCode = frame.ReadByte(), ReturnCode = frame.ReadInt16(), DebugMessage = (string)Wire.Read(frame) };
 							response.Parameters = (Dictionary<byte, object>)Wire.Read(frame);
-							Receive(() => listener.OnOperationResponse(response));
+							arrived.Add(() => listener.OnOperationResponse(response));
 							break;
 						case Wire.Event:
 							var eventData = new EventData { Code = frame.ReadByte() };
 							eventData.Parameters = (Dictionary<byte, object>)Wire.Read(frame);
-							Receive(() => listener.OnEvent(eventData));
+							arrived.Add(() => listener.OnEvent(eventData));
 							break;
 						case Wire.Time:
 							int sent = frame.ReadInt32(), serverTime = frame.ReadInt32();
-							Receive(() =>
+							arrived.Add(() =>
 							{
 								// The server's clock when the answer left, less half the way there and back.
 								serverTimeOffset = serverTime - (sent + LocalMilliseconds) / 2;
@@ -246,17 +254,14 @@ namespace ExitGames.Client.Photon
 							});
 							break;
 					}
-					if (!client.GetStream().DataAvailable) { held = false; Monitor.Exit(incoming); }
+					if (!client.GetStream().DataAvailable) Receive(arrived);
 				}
 			}
 			catch (Exception e) when (e is IOException || e is ObjectDisposedException || e is InvalidOperationException)
 			{
 			}
-			finally
-			{
-				if (held) Monitor.Exit(incoming);
-			}
-			Receive(() => Lost(client));
+			arrived.Add(() => Lost(client));
+			Receive(arrived);
 		}
 
 		/// <summary>The relay closed the connection or it broke: the peer is disconnected.</summary>
