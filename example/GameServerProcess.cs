@@ -66,7 +66,11 @@ public static class GameServerProcess
 
 	public static void Stop()
 	{
-		if (process != null && !process.HasExited) process.Kill();
+		if (process != null && !process.HasExited)
+		{
+			process.Kill();
+			process.WaitForExit();
+		}
 		process = null;
 	}
 }

@@ -9,10 +9,9 @@ using Beltelio.Logic.Backend;
 public class BackendWWWAsynchronousSender : Singleton<BackendWWWAsynchronousSender>, IBackendSender {
 
     /// <summary>
-    /// Holds the text of the last failed request. Reading WwwError before any failure throws,
-    /// because the field is still null.
+    /// Holds the text of the last failed request.
     /// </summary>
-    string wwwError;
+    string wwwError = string.Empty;
 
 
 	// ---

@@ -225,7 +225,7 @@ partial class GameServer
 			{
 				Player player;
 				if (p["game_token"] == null || !playersByToken.TryGetValue(p["game_token"], out player))
-					throw new ApiError(1002, "unknown game token");
+					throw new ApiError(100017, "unknown game token");
 				return new JObject
 				{
 					["session_id"] = NewSession(player), ["rewards"] = new JArray(), ["loading_messages"] = new JArray(),

@@ -176,7 +176,7 @@ partial class GameServer
 			case "battle_record":
 				return new JObject
 				{
-					["player_rank"] = 1, ["login_count"] = 1, ["play_count"] = me.pvpPlays + me.questStates.Count, ["clear_count"] = me.pvpWins + me.questStates.Count(q => q.Value == 2),
+					["player_rank"] = 1, ["login_count"] = me.loginDays, ["play_count"] = me.pvpPlays + me.questStates.Count, ["clear_count"] = me.pvpWins + me.questStates.Count(q => q.Value == 2),
 					["hero_count"] = me.heroes.Count, ["total_hero_count"] = PvpRows("hero").Count(),
 				};
 		}

@@ -102,8 +102,8 @@ namespace Game.Tests
 			ErrorData error = null;
 			new SystemService().Login("", ApplicationLogic.instance.gameToken, Config.platformCode, Config.version, response => { }, e => error = e);
 			RunUntil(() => error != null);
-			// The server's code comes through; action None hands the error straight to the caller.
-			Assert.Equal(1002, error.errorCode);
+			// The server's code comes through; the login error is handed to the caller before its dialog opens.
+			Assert.Equal(100017, error.errorCode);
 			Assert.Equal(ErrorData.ActionType.None, error.actionType);
 		}
 
@@ -125,6 +125,18 @@ namespace Game.Tests
 			RunUntil(() => handed.Count == 3);
 			Assert.Equal(ErrorData.ActionType.None, handed[2]);
 			Assert.Empty(UnityEngine.EngineLoop.Exceptions);
+		}
+
+		[Fact]
+		public void ATimeoutBeforeAnyFailedRequestReachesTheConnectionErrorsHandling()
+		{
+			StartScene();
+			Metadata handed = null;
+			// A timeout of 0 runs out at once; a retry that may not be retried goes back to the caller.
+			ApplicationLogic.instance.Execute<RequestChallengeResponse>(new RequestChallengeRequest { timeout = 0 }, m => handed = m, false, false, () => false);
+			RunUntil(() => handed != null);
+			Assert.Equal(ErrorData.ActionType.DialogConfirm, handed.error.actionType);
+			Assert.Equal("connection_error_message", handed.error.message);
 		}
 
 		[Fact]

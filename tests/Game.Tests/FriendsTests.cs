@@ -218,7 +218,7 @@ namespace Game.Tests
 			ErrorData error = null;
 			new Niku.Service.SystemService().Login("", oldToken, Config.platformCode, Config.version, r => { }, e => error = e);
 			DataJobTests.RunUntil(() => error != null);
-			Assert.Equal(1002, error.errorCode);
+			Assert.Equal(100017, error.errorCode);
 			Assert.Empty(EngineLoop.Exceptions);
 		}
 
