@@ -274,7 +274,8 @@ public class AssetBundleLoader : Beltelio.Singleton<AssetBundleLoader>
 			} else {
 				// Resources are used only when no bundle came back. If a bundle loads but lacks
 				// the asset, the result is null.
-				loadObj = (T)LoadAlternateObjectFromResources(resourcePaths);
+				UnityEngine.Object resObj = LoadAlternateObjectFromResources(resourcePaths);
+				loadObj = (resObj is GameObject && typeof(Component).IsAssignableFrom(typeof(T))) ? ((GameObject)resObj).GetComponent<T>() : (T)resObj;
 			}
 			
 			onComplete.Call(loadObj);
