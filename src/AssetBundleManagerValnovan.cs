@@ -30,8 +30,8 @@ public class AssetBundleManagerValnovan : MonoBehaviour
 	/// </summary>
 	private AssetBundleManagerValnovan()
 	{
-		DictAssetBundleRefs = new Dictionary<string, AssetBundleRef>();
-		DictAssetObjectRefs = new Dictionary<string, AssetObjectRef>();
+		DictAssetBundleRefs = DictAssetBundleRefs ?? new Dictionary<string, AssetBundleRef>();
+		DictAssetObjectRefs = DictAssetObjectRefs ?? new Dictionary<string, AssetObjectRef>();
 	}
 
 	private class AssetBundleRef
