@@ -144,9 +144,8 @@ public class AssetNameHelper
 
 	public static string GetStoryBgName(int storyBgCode)
 	{
-		// The format string here is empty, so storyBgCode does not appear in the result and
-		// StoryBgFormat is not used.
-		return string.Format("", storyBgCode);
+		// The name is built from StoryBgFormat, so storyBgCode appears in the result.
+		return string.Format(StoryBgFormat, storyBgCode);
 	}
 
 	public static string GetBattleBgName(int battleBgCode)
