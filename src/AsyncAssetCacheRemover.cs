@@ -56,7 +56,10 @@ public class AsyncAssetCacheRemover : UnityEngine.MonoBehaviour
 				// ロードが終わったアセットバンドルを削除
 				progress += wwwList.RemoveAll((aWWW)=>
 				{
-					return aWWW.isDone;
+					if (!aWWW.isDone) return false;
+					if (string.IsNullOrEmpty(aWWW.error) && aWWW.assetBundle != null) aWWW.assetBundle.Unload(false);
+					aWWW.Dispose();
+					return true;
 				});
 
 				onProgress.Call(string.Empty, progress, dict.Count);
