@@ -137,6 +137,7 @@ public class AwakingReserveWindowScene : WindowSceneRoot
 			LocalNotificationHelper.kakuseiCachedHeroReserveNotification;
 
 		var reserveMatetialIndex = new List<int>();
+		var ownReserveCount = 0;
 		// Only the first notification matching this evolution and this hero counts; its material
 		// indexes say whether the window opened already booked.
 		for (var i = 0; i < notifications.Count; i++)
@@ -151,6 +152,7 @@ public class AwakingReserveWindowScene : WindowSceneRoot
 					for (var j = 0; j < notifications[i].questsList.Count; j++)
 					{
 						reserveMatetialIndex.Add(notifications[i].questsList[j].materialIndex);
+						ownReserveCount += notifications[i].questsList[j].questIds.Count;
 					}
 					break;
 				}
@@ -236,7 +238,7 @@ public class AwakingReserveWindowScene : WindowSceneRoot
 
 		// Removes this hero's own bookings from the global total so currentReserve does not count
 		// them twice.
-		otherReserveCount = LocalNotificationHelper.totalHeroBookingNotif - reserveMatetialIndex.Count;
+		otherReserveCount = LocalNotificationHelper.totalHeroBookingNotif - ownReserveCount;
 
 		UpdateReserveCount();
 	}

@@ -54,6 +54,7 @@ public class OpeReserveWindowScene : AwakingReserveWindowScene
         List<LocalNotificationHelper.HeroReserveNotifData> cachedReserveNotifs = LocalNotificationHelper.opeCachedHeroReserveNotification;
 
         List<int> cachedLists = new List<int>();
+        int ownReserveCount = 0;
         // Only the first entry matching this item and material number is read; the break skips any
         // later duplicates.
         for (int i = 0; i < cachedReserveNotifs.Count; i++)
@@ -63,6 +64,7 @@ public class OpeReserveWindowScene : AwakingReserveWindowScene
                 for(int j = 0; j < cachedReserveNotifs[i].questsList.Count; j++)
                 {
                     cachedLists.Add(cachedReserveNotifs[i].questsList[j].materialIndex);
+                    ownReserveCount += cachedReserveNotifs[i].questsList[j].questIds.Count;
                 }
                 break;
             }
@@ -139,7 +141,7 @@ public class OpeReserveWindowScene : AwakingReserveWindowScene
 
         // Reservations held by other entries, so this window's own rows are not counted twice in
         // the total.
-        otherReserveCount = LocalNotificationHelper.totalHeroBookingNotif - cachedLists.Count;
+        otherReserveCount = LocalNotificationHelper.totalHeroBookingNotif - ownReserveCount;
 
         UpdateReserveCount();
     }
