@@ -117,8 +117,8 @@ public class BaseShield : MonoBehaviour {
 			weight += info.weight;
 		}
 		// Weighted pick: Random.Range with ints excludes the upper bound. With weights 3 and 2
-		// (sum 5), choice is 1..4, so 1..3 picks the first and 4 picks the second.
-		int choice = UnityEngine.Random.Range(1, weight);
+		// (sum 5), choice is 1..5, so 1..3 picks the first and 4..5 picks the second.
+		int choice = UnityEngine.Random.Range(1, weight + 1);
 		foreach (var info in localizedLoadingMessages ) {
 			choice -= info.weight;
 			if (choice <= 0) {
