@@ -76,6 +76,11 @@ public class BattleSelectHelper
                 sceneParam = CreateByEpisodeId(System.Convert.ToInt32(queryParameters["episode"]));
             }
 
+            if (sceneParam == null)
+            {
+                return null;
+            }
+
             if (queryParameters.ContainsKey("warning_code"))
             {
                 sceneParam.warningCode = System.Convert.ToInt32(queryParameters["warning_code"]);
