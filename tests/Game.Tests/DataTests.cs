@@ -80,19 +80,23 @@ namespace Game.Tests
 		public void ABodyThatIsNoEnvelopeSendsThePlayerBackToTheTitle()
 		{
 			UnityEngine.EngineLoop.Reset();
-			new OneReply("<html>busy</html>");
-			try
+			// Markup, an empty body and a result of another shape alike.
+			foreach (string body in new[] { "<html>busy</html>", "", "{\"error_code\":0,\"result\":5}" })
 			{
-				Metadata got = null;
-				// The request takes its errors itself, so the action the handler would take shows.
-				ApplicationLogic.instance.Execute<RequestChallengeResponse>(new RequestChallengeRequest { ignoreErrorHandle = true }, m => got = m);
-				Assert.False(got.isSuccess);
-				Assert.Equal(BackendResult.Error.InvalidJson, got.backendResult.errorCode);
-				Assert.Equal(ErrorData.ActionType.ReturnTop, got.error.actionType);
-			}
-			finally
-			{
-				OneReply.Remove();
+				new OneReply(body);
+				try
+				{
+					Metadata got = null;
+					// The request takes its errors itself, so the action the handler would take shows.
+					ApplicationLogic.instance.Execute<RequestChallengeResponse>(new RequestChallengeRequest { ignoreErrorHandle = true }, m => got = m);
+					Assert.False(got.isSuccess);
+					Assert.Equal(BackendResult.Error.InvalidJson, got.backendResult.errorCode);
+					Assert.Equal(ErrorData.ActionType.ReturnTop, got.error.actionType);
+				}
+				finally
+				{
+					OneReply.Remove();
+				}
 			}
 		}
 	}

@@ -97,7 +97,7 @@ namespace Beltelio.Logic.Backend
                 try {
                     response = JsonConvert.DeserializeObject<JsonNetBackendResponse<T>> (result.responseText);
                     response.sourceJson = result.responseText;
-                } catch (JsonReaderException e) {
+                } catch (Exception e) {
                     UnityEngine.Debug.LogException(e);
 					res = BackendResult.CreateError (BackendResult.Error.InvalidJson, result.statusCode);
                     throw new BackendException ("INVALID_JSON");
