@@ -34,9 +34,10 @@ namespace Game.Tests
 			Assert.False(Reply(body + " ", "100", full).CheckSignature(requestSignature));
 			Assert.False(Reply(body, "101", full).CheckSignature(requestSignature));
 			Assert.False(Reply(body, "100", full).CheckSignature("abc124"));
-			// Scheme "0" signs the request signature alone; an unknown scheme never matches a HMAC.
+			// Scheme "0" signs the request signature alone; an unknown scheme never matches, even alone.
 			Assert.True(Reply(body, "100", "0" + DigestUtil.HmacSha256Hex(requestSignature, Key)).CheckSignature(requestSignature));
 			Assert.False(Reply(body, "100", "2" + DigestUtil.HmacSha256Hex(requestSignature, Key)).CheckSignature(requestSignature));
+			Assert.False(Reply(body, "100", "2").CheckSignature(requestSignature));
 		}
 
 		[Fact]

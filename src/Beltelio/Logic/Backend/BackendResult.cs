@@ -97,8 +97,7 @@ namespace Beltelio.Logic.Backend
             string hmac = string.Empty;
 
             // "0" signs only the request signature. "1" signs the request signature, X-EPOCH and
-            // the body. Any other character produces just that character, so "2abc" is compared
-            // against "2".
+            // the body. Any other character produces null, which matches no received header.
             if (this.xSignatureTop == "0") {
                 hmac = DigestUtil.HmacSha256Hex (requestSignature, "API_SECRET_KEY_PLACEHOLDER"); 
             } else if (this.xSignatureTop == "1") {
@@ -107,6 +106,9 @@ namespace Beltelio.Logic.Backend
                 hmac = DigestUtil.HmacSha256Hex (doc, "API_SECRET_KEY_PLACEHOLDER");
             } 
 
+            if (hmac.Length == 0) {
+                return null;
+            }
             string res = this.xSignatureTop + hmac;
             return res;
         }
