@@ -94,7 +94,8 @@ namespace Beltelio.Logic.Backend
                 // Re-parses sourceJson to get the raw "result" text and caches it. A result whose
                 // text is empty is parsed again on every access.
                 if(string.IsNullOrEmpty(_resultJson)){
-                    _resultJson = JsonConvert.DeserializeObject<JsonNetBackendResponse<object>>(sourceJson).result.ToString(); 
+                    object parsedResult = JsonConvert.DeserializeObject<JsonNetBackendResponse<object>>(sourceJson).result;
+                    _resultJson = parsedResult != null ? parsedResult.ToString() : string.Empty; 
                 }
                 return _resultJson;             
             }
