@@ -59,8 +59,8 @@ public class BigWaveAttackEffect : Beltelio.Scene.BaseScript
         {
             bool isPullRight = (i % 2) == 0;
             float posY = ((float)i) * 25f + 70f;
-            // i and Count - 1 are ints, so this is integer division.
-            float posZ = Mathf.Sin(i / (cardList.Count - 1) * 180f) * 100f ;
+            // i is cast to float, and the angle runs from 0 to 180 degrees across the cards.
+            float posZ = cardList.Count > 1 ? Mathf.Sin((float)i / (cardList.Count - 1) * 180f * Mathf.Deg2Rad) * 100f : 0f;
             Vector3 targetPos = new Vector3(0f, posY, posZ);
 
             // All cards are first placed in their pulled state so pushes can bring them in one by
