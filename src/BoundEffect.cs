@@ -234,11 +234,11 @@ public class BoundEffect : MonoBehaviour
 			_gul = (float)(G_Value * System.Math.Sin(_zang / 180 * System.Math.PI));
 			if (G_SideF)
 			{
-				_gul = _gul <= 0 ? MainSystem.G_RingCamera.transform.localPosition.x - _gul : MainSystem.G_RingCamera.transform.localPosition.x + _gul;
+				_gul = _gul <= 0 ? MainSystem.G_RingCamera.transform.localPosition.x + _gul : MainSystem.G_RingCamera.transform.localPosition.x + _gul;
 			}
 			else
 			{
-				_gul = _gul <= 0 ? MainSystem.G_RingCamera.transform.localPosition.y - _gul : MainSystem.G_RingCamera.transform.localPosition.y + _gul;
+				_gul = _gul <= 0 ? MainSystem.G_RingCamera.transform.localPosition.y + _gul : MainSystem.G_RingCamera.transform.localPosition.y + _gul;
 			}
 
 
