@@ -150,10 +150,13 @@ public static class BoxHelper
     // 覚醒素材キャラ用の判定値（id順、同じidならkizunaの大きい順）
     public static int CompareAwakePlayerHeroData(PlayerHeroData x, PlayerHeroData y)
     {
-        // A difference of ids is offset by a difference of kizuna, so the two can cancel each
-        // other. For example, ids 5 and 3 with kizuna 2 and 0 give (5-3)-(2-0) = 0, which ranks
-        // the two as equal.
-        return (x.heroData.id - y.heroData.id) - (x.kizuna - y.kizuna);
+        // Ids are compared first; kizuna, largest first, decides only between equal ids.
+        int idCompare = x.heroData.id.CompareTo(y.heroData.id);
+        if (idCompare != 0)
+        {
+            return idCompare;
+        }
+        return y.kizuna.CompareTo(x.kizuna);
     }
 
     // 強化BOXキャラソート用の判定値（属性の比較が入る）
