@@ -118,14 +118,14 @@ internal class BoxSpotlightShield : TargetedShieldBase {
 		showingCount++;
 		Debug.Log(this.name + "#Show showingCount=" + showingCount + " type=" + loadingType);
 
-		// Only the side panels run the fade, so onComplete is passed to all four and runs up to
-		// four times for a single Show.
+		// Only the side panels run the fade, so onComplete is passed to one of them and runs once
+		// for a single Show.
 		if (showingCount == 1) {
 			gameObject.SetActive(true);
 			leftShield.Show(onComplete, loadingType);
-			rightShield.Show(onComplete, loadingType);
-			topShield.Show(onComplete, loadingType);
-			bottomShield.Show(onComplete, loadingType);
+			rightShield.Show(null, loadingType);
+			topShield.Show(null, loadingType);
+			bottomShield.Show(null, loadingType);
 		} else {
 			if (currentLoadingType == ShieldLoadingType.Short && loadingType == ShieldLoadingType.Long) {
 				ShowLoading(loadingType, true);
@@ -142,12 +142,16 @@ internal class BoxSpotlightShield : TargetedShieldBase {
 			showingCount = 0;
 			onComplete.Call();
 		} else if (showingCount == 0) {
-			// Deactivating this object straight away skips the side panels' fade-out.
-			gameObject.SetActive(false);
-			leftShield.Hide(onComplete, loadingType);
-			rightShield.Hide(onComplete, loadingType);
-			topShield.Hide(onComplete, loadingType);
-			bottomShield.Hide(onComplete, loadingType);
+			// This object is deactivated once the side panels have faded out.
+			leftShield.Hide(() => {
+				if (showingCount == 0) {
+					gameObject.SetActive(false);
+				}
+				onComplete.Call();
+			}, loadingType);
+			rightShield.Hide(null, loadingType);
+			topShield.Hide(null, loadingType);
+			bottomShield.Hide(null, loadingType);
 		} else {
 			onComplete.Call();
 		}
