@@ -48,7 +48,7 @@ public class BtlFlashEffect : MonoBehaviour
 	public void SetBlackFlash(float _time)
 	{
 		G_AnimetionF = true;
-		G_FlashSpr.color = new Color(1f,1f,1f,0f);
+		G_FlashSpr.color = new Color(0f,0f,0f,0f);
 		StartCoroutine(_Flash(_time));
 	}
 
@@ -87,7 +87,7 @@ public class BtlFlashEffect : MonoBehaviour
 	public void SetBlackFadeOut(float _time)
 	{
 		G_AnimetionF = true;
-		G_FlashSpr.color = new Color(1f,1f,1f,0f);
+		G_FlashSpr.color = new Color(0f,0f,0f,0f);
 		StartCoroutine(_Fade(_time,true));
 	}
 
