@@ -610,6 +610,7 @@ public class Bullet : MonoBehaviour
 		
 		G_AnmFrame			= 0;
 		G_AnmLength			= 0;
+		TweenTime			= 0.8f;
 		G_BulletAnime		= BULLETANM.DS_MOVE;
 	}
 
