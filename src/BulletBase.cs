@@ -95,6 +95,7 @@ public class BulletBase : Beltelio.Scene.BaseScript {
             BulletManager.SetBulletPos(BulletId, BaseObject.transform.localPosition);
             yield return YieldInstructionCache.WaitForFixedUpdate;
         }
+        isSyncBulletPos = false;
     }
 
     #endregion // private methods
