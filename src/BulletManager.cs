@@ -103,6 +103,7 @@ public class BulletManager : MonoBehaviour
 	}
 	private void OnDestroy()
 	{
+		if(_instance != this) return;
 		Clear();
 		G_BulletObjList = null;
 		_instance = null;
@@ -642,7 +643,7 @@ public class BulletManager : MonoBehaviour
 	/// </summary>
     public static bool SetDsAnimeMovePos(int id, Vector2 _Src, Vector2 _Dst, double _speed, Bullet.DIRTYPE _dirtype = Bullet.DIRTYPE.NONE, float _rotY = 0.0f)
 	{
-		if(id >= _instance.G_BulletObjList.Count) return false;
+		if((id >= _instance.G_BulletObjList.Count) || (id < 0)) return false;
 		
         _instance.G_BulletObjList[id]._SetDsAnimeMovePos(_Src, _Dst, _speed, _dirtype, _rotY);
 		
@@ -653,9 +654,9 @@ public class BulletManager : MonoBehaviour
 	/// </summary>
     public static bool SetAnimeParabola(int id, Vector2 _Src, Vector2 _Dst, float _Height, float _speed, bool _autoF=false)
 	{
-		// Returns false when id is past the end of the list. Otherwise it starts the parabola on
+		// Returns false when id is outside the list. Otherwise it starts the parabola on
 		// that bullet.
-		if(id >= _instance.G_BulletObjList.Count) return false;
+		if((id >= _instance.G_BulletObjList.Count) || (id < 0)) return false;
 		
 		_instance.G_BulletObjList[id]._SetAnimeParabola(_Src, _Dst, _Height, _speed, _autoF);
 		
@@ -666,7 +667,7 @@ public class BulletManager : MonoBehaviour
 	/// </summary>
 	public static bool SetComboGameObject(int _id, GameObject _obj)
 	{
-		if(_id >= _instance.G_BulletObjList.Count) return false;
+		if((_id >= _instance.G_BulletObjList.Count) || (_id < 0)) return false;
 		if(_id < _instance.G_BulletObjList.Count)
 		{
 			_instance.G_BulletObjList[_id].SetComboGameObject(_obj);
@@ -680,7 +681,7 @@ public class BulletManager : MonoBehaviour
 	/// </summary>
 	public static bool SetAnimeHorming(int _bulletid, Vector2 _targetpos, float _shotang)
 	{
-		if(_bulletid >= _instance.G_BulletObjList.Count) return false;
+		if((_bulletid >= _instance.G_BulletObjList.Count) || (_bulletid < 0)) return false;
 		
 		_instance.G_BulletObjList[_bulletid]._SetAnimeHoming(_targetpos, _shotang);
 		
@@ -692,7 +693,7 @@ public class BulletManager : MonoBehaviour
 	/// </summary>
 	public static bool SetHormingPos(int _bulletid, Vector2 _targetpos)
 	{
-		if(_bulletid >= _instance.G_BulletObjList.Count) return false;
+		if((_bulletid >= _instance.G_BulletObjList.Count) || (_bulletid < 0)) return false;
 		_instance.G_BulletObjList[_bulletid]._ResetAnimeHoming(_targetpos);
 		return true;
 	}
@@ -702,7 +703,7 @@ public class BulletManager : MonoBehaviour
 	/// </summary>
 	public static bool SetHormingLost(int _bulletid)
 	{
-		if(_bulletid >= _instance.G_BulletObjList.Count) return false;
+		if((_bulletid >= _instance.G_BulletObjList.Count) || (_bulletid < 0)) return false;
 		_instance.G_BulletObjList[_bulletid]._ExitiAnimeHoming();
 		
 		return true;
@@ -713,7 +714,7 @@ public class BulletManager : MonoBehaviour
 	/// </summary>
 	public static bool SetAnimePierceHorming(int _bulletid, Vector2 _targetpos, float _shotang)
 	{
-		if(_bulletid >= _instance.G_BulletObjList.Count) return false;
+		if((_bulletid >= _instance.G_BulletObjList.Count) || (_bulletid < 0)) return false;
 		
 		_instance.G_BulletObjList[_bulletid]._SetAnimePireceHoming(_targetpos, _shotang);
 		
@@ -725,7 +726,7 @@ public class BulletManager : MonoBehaviour
 	/// </summary>
 	public static bool SetPierceHormingPos(int _bulletid, Vector2 _targetpos)
 	{
-		if(_bulletid >= _instance.G_BulletObjList.Count) return false;
+		if((_bulletid >= _instance.G_BulletObjList.Count) || (_bulletid < 0)) return false;
 		_instance.G_BulletObjList[_bulletid]._ResetAnimePireceHoming(_targetpos);
 		return true;
 	}
@@ -735,7 +736,7 @@ public class BulletManager : MonoBehaviour
 	/// </summary>
 	public static bool SetPierceHormingLost(int _bulletid)
 	{
-		if(_bulletid >= _instance.G_BulletObjList.Count) return false;
+		if((_bulletid >= _instance.G_BulletObjList.Count) || (_bulletid < 0)) return false;
 		_instance.G_BulletObjList[_bulletid]._ExitiAnimePireceHoming();
 		
 		return true;
