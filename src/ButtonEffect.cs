@@ -55,6 +55,12 @@ public class ButtonEffect : MonoBehaviour
     void OnDisable()
     {
         isPlayingEffect = false;
+        // A tap animation cut off by hiding would leave the scale where its phase ends.
+        if (_tweener != null && !_tweener.isComplete)
+        {
+            _tweener.Kill();
+            this.transform.localScale = originalScale;
+        }
     }
     #endregion Lifecycle
     
@@ -66,8 +72,10 @@ public class ButtonEffect : MonoBehaviour
             if (buttonFilter != null)
                 buttonFilter.SetActive(true);
             
-            // Each press starts a new coroutine without stopping the last, so fast taps overlap
-            // tweens on localScale.
+            // Each press stops the previous coroutine and tween before starting a new one.
+            StopAllCoroutines();
+            if (_tweener != null)
+                _tweener.Kill();
             StartCoroutine(CoTapAnimation());
         } else if (buttonFilter != null) {
             buttonFilter.SetActive(false);
@@ -81,7 +89,7 @@ public class ButtonEffect : MonoBehaviour
     IEnumerator CoTapAnimation()
     {
         //Scale up Phase
-        _tweener = HOTween.From (this.transform, 0.1f, new TweenParms().Prop ("localScale", 
+        _tweener = HOTween.To (this.transform, 0.1f, new TweenParms().Prop ("localScale", 
 				new Vector3(this.originalScale.x * this._maxScale, 
 					this.originalScale.y * this._maxScale, this.originalScale.z))
 			.Ease(EaseType.EaseInOutSine));
@@ -89,7 +97,7 @@ public class ButtonEffect : MonoBehaviour
             yield return null;
         
         //Scale Down Phase
-        _tweener = HOTween.From (this.transform, 0.2f, new TweenParms().Prop ("localScale", 
+        _tweener = HOTween.To (this.transform, 0.2f, new TweenParms().Prop ("localScale", 
 				new Vector3(this.originalScale.x * this._minimumScale, 
 					this.originalScale.y * this._minimumScale, this.originalScale.z))
 			.Ease(EaseType.EaseInOutSine));
@@ -97,7 +105,7 @@ public class ButtonEffect : MonoBehaviour
             yield return null;
         
         //Back to original scale
-        _tweener = HOTween.From (this.transform, 0.2f, new TweenParms().Prop ("localScale", 
+        _tweener = HOTween.To (this.transform, 0.2f, new TweenParms().Prop ("localScale", 
 				this.originalScale).Ease(EaseType.EaseInOutSine));
         while (!_tweener.isComplete)
             yield return null;
