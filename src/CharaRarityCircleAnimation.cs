@@ -24,6 +24,8 @@ public class CharaRarityCircleAnimation : BaseScript
     /// </summary>
     private int loop_cnt;   //ループカウンタ
 
+    private Coroutine play_coroutine;
+
     public override void Awake()
     {
         base.Awake();
@@ -58,7 +60,7 @@ public class CharaRarityCircleAnimation : BaseScript
         {
             _animation_flg = true;
 
-            StartCoroutine(PlayAnimation());
+            play_coroutine = StartCoroutine(PlayAnimation());
         }
     }
 
@@ -66,9 +68,12 @@ public class CharaRarityCircleAnimation : BaseScript
     {
         if (_animation_flg)
         {
-            // This passes a new enumerator, so the running coroutine is not the one stopped; the
-            // current pass runs on and the flag check at its end ends the loop.
-            StopCoroutine(PlayAnimation());
+            // Stops the running pass so it cannot restart itself.
+            if (play_coroutine != null)
+            {
+                StopCoroutine(play_coroutine);
+                play_coroutine = null;
+            }
 
             // Reset so the next AnimationStart passes the loop_cnt <= 1 guard.
             this.loop_cnt = 0;
@@ -192,7 +197,7 @@ public class CharaRarityCircleAnimation : BaseScript
                 // Cleared before the restart so the new run's increment gives 1 and it plays.
                 this.loop_cnt = 0;
 
-                StartCoroutine(PlayAnimation());
+                play_coroutine = StartCoroutine(PlayAnimation());
             }
             else
             {
