@@ -266,7 +266,8 @@ public partial class ChrBall : UIPartsBase
         yield return new WaitForFixedUpdate();
         // Preparation loads the effects before the target is chosen, so both failed effects and no
         // target take the forced end, which still releases the character after AURA_BASE_TIME.
-        if (!execInfo.comboEff.isPreparationOk || execInfo.TargetId == -1)
+        if (!execInfo.comboEff.isPreparationOk || execInfo.comboEff.script == null ||
+            execInfo.bulletEff.script == null || execInfo.TargetId == -1)
         {
             yield return StartCoroutine(ForceEndComboShuttlecockExplosion(execInfo));
             yield break;
@@ -286,9 +287,11 @@ public partial class ChrBall : UIPartsBase
         execInfo.comboEff = new ComboSkillEffect<ShuttlecockExplosion>(execInfo.myBall.G_TransChrBase.gameObject, execInfo.myBall);
         // One prefab is used twice: once as the mini character on the body base, once as the
         // shuttlecock under BulletManager.
-        execInfo.comboEff.script.UseAsMiniCharacter();
+        if (execInfo.comboEff.script != null)
+            execInfo.comboEff.script.UseAsMiniCharacter();
         execInfo.bulletEff = new ComboSkillEffect<ShuttlecockExplosion>(BulletManager.Instance.gameObject, execInfo.myBall);
-        execInfo.bulletEff.script.UseAsShuttlecock();
+        if (execInfo.bulletEff.script != null)
+            execInfo.bulletEff.script.UseAsShuttlecock();
         execInfo.TargetId = SeqBattle.GetHomingAttackTarget();
     }
 
