@@ -168,7 +168,7 @@ partial class ChrBall : UIPartsBase
             execInfo.myBall.SetPos(stickPos);
             // The effect is re-centred on the target every fixed update, so it follows a moving
             // target.
-            execInfo.comboEff.localPosition = execInfo.targetStatus.nowpos;
+            execInfo.comboEff.localPosition = execInfo.targetStatus.nowpos + Vector3.up * execInfo.targetStatus.sizeH * 0.5f;
             yield return YieldInstructionCache.WaitForFixedUpdate;
         }
     }
