@@ -565,11 +565,17 @@ public partial class ChrBall : UIPartsBase
 	{
 		// Waits one fixed step at a time until the 133x400 rectangle around the effect, rotated by
 		// its z angle, lies inside the ring polygon. The angle is negated and converted to radians
-		// (e.g. 90 degrees becomes -pi/2). Damage starts only after this, and the loop never ends
-		// if the rectangle never fits inside ringInPosList.
+		// (e.g. 90 degrees becomes -pi/2). Damage starts only after this, and the wait also ends
+		// once the effect stops moving, even if the rectangle never fits inside ringInPosList.
+		Vector3 lastEffectPos = _execInfo.SpitfireEffect.localPosition;
 		while (!NikuMath.Is4PointRectInPolygon(NikuMath.GetFourPointFromCenter(_execInfo.SpitfireEffect.localPosition, new Vector2(133f, 400f), (0f - _execInfo.SpitfireEffect.localEulerAngles.z) * ((float)Math.PI / 180f)), _execInfo.ringInPosList))
 		{
 			yield return YieldInstructionCache.WaitForFixedUpdate;
+			if (_execInfo.SpitfireEffect.localPosition == lastEffectPos)
+			{
+				break;
+			}
+			lastEffectPos = _execInfo.SpitfireEffect.localPosition;
 		}
 		Vector2 startPos = _execInfo.SpitfireEffect.localPosition;
 		Vector3 comboEffectRot = _execInfo.SpitfireEffect.localEulerAngles;
