@@ -364,10 +364,10 @@ public partial class ChrBall : UIPartsBase
 		case NIKU_ENUMS.FlyPatternType.WSW2NNE:
 			return new List<Vector2>() {
 				new Vector2(-400,      85 + -(int)NikuMath.GetRandLogic(600, 0, true)),
-				new Vector2(400,       85 + (int)NikuMath.GetRandLogic(600, 0, true)),
+				new Vector2((int)NikuMath.GetRandLogic(400, 0, true),  685),
 			};
 
-		// This returns the same kind of points as WSW2NNE.
+		// This starts like WSW2NNE but ends on the east side rope.
 		case NIKU_ENUMS.FlyPatternType.WSW2ENE:
 			return new List<Vector2>() {
 				new Vector2(-400,      85 + -(int)NikuMath.GetRandLogic(600, 0, true)),
