@@ -328,20 +328,21 @@ public partial class ChrBall : UIPartsBase
         int _wait_time = 300;
 
         Niku.Models.Data.ComboData.Type _combo_type = StageDataManager.Instance.GetCharaComboDataType(G_ObjIndex, SeqBattle.GetChrStatus(G_ObjIndex).isBreakOn);
-        int _hitlen = (int)SeqBattle.Instance.GetComboHitSize(_combo_type, G_AtcComLevel - 1);
+        int _basehitlen = (int)SeqBattle.Instance.GetComboHitSize(_combo_type, G_AtcComLevel - 1);
+        int _hitlen = _basehitlen;
 
-        while (_wait_time > 0 && SwingObjAnim.gameObject.activeSelf)
+        while (_wait_time > 0 && (SwingObjAnim == null || SwingObjAnim.gameObject.activeSelf))
         {
             if (_swingcnt > 0)
             {
                 if (_loop_time <= 0f)
                 {
-                    // For characters bigger than the base size the radius is scaled again on every
-                    // swing. With a factor of 1.5 a radius of 100 becomes 135, then 182, so the
-                    // reach grows with each swing.
+                    // For characters bigger than the base size the radius is scaled from the base
+                    // hit size on every swing. With a factor of 1.5 a radius of 100 becomes 135,
+                    // and stays 135 for each swing.
                     if (tmpsca > 1f)
                     {
-                        int _hitInt = (int)NikuMath.MulIntFloat(_hitlen, tmpsca);
+                        int _hitInt = (int)NikuMath.MulIntFloat(_basehitlen, tmpsca);
                         _hitlen = (int)NikuMath.MulIntFloat(_hitInt, 0.9f);
                     }
 
