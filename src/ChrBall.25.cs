@@ -589,7 +589,7 @@ public partial class ChrBall : UIPartsBase
 		int targetCount = targetList.Count;
 		//とりあえずの間見立てると範囲内
 		//カウント数が弾数以下でリストにターゲットがあるかぎりループ
-		for (int i = 0; i < 20; i++)
+		for (int i = 0; i < PolaSlashIdList.Count; i++)
 		{
 			// bulletIDが足りない
 			if (PolaSlashIdList[i] == -1)
@@ -602,6 +602,10 @@ public partial class ChrBall : UIPartsBase
 
 			// こっから先、ターゲットを探しているループ
 
+			if (targetList.Count <= 0)
+			{
+				yield break;
+			}
 			ChrStatus target = targetList[0];
 			targetList.RemoveAt(0);         // 取得したら消しておく
 			float angle = (target.nowpos2 - myStatus.nowpos2).GetAngle();
