@@ -527,6 +527,9 @@ public partial class ChrBall : UIPartsBase {
 	/// <param name="_handParams">Hand parameters.</param>
 	IEnumerator _AttackAnimation_GiantHand(GiantHandParams _handParams)
 	{
+		if (_handParams.handScript == null) {
+			yield break;
+		}
 		_handParams.handScript.AttackAnimation();
 		var timeoutCnt = 0;
 		while (_handParams.handScript.IsAnimationExec) {
