@@ -611,7 +611,7 @@ public partial class ChrBall : UIPartsBase
         // The landing point passes the target, sizeH times 2.25 further along the jump direction.
         // With sizeH 40 that is 90 units beyond the target.
         Vector3 targetPos = execInfo.TargetPos +
-            Vector3Extensions.GetZRotated(Vector3.right, NikuMath.ModRotValF(dirAngle + 180f, 0)) *
+            Vector3Extensions.GetZRotated(Vector3.right, NikuMath.ModRotValF(dirAngle, 0)) *
                              execInfo.myStatus.sizeH * 2.25f;
         // Scales with travel distance, at 0.1 seconds per 300 units. A 600 unit jump gives 0.2
         // seconds.
