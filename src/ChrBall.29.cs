@@ -463,10 +463,10 @@ public partial class ChrBall : UIPartsBase
 
 		yield return StartCoroutine (_LongHornBoomerang_SearchBullet (execInfo));
 		// The combo is abandoned when there is no effect object, when fewer free bullets than
-		// BulletNumber were found, or when there is no target. An empty bulletIds list does not
-		// trigger the count check, because IsNullOrEmpty short-circuits it.
+		// BulletNumber were found, or when there is no target. An empty bulletIds list also
+		// fails the count check.
 		if (execInfo.comboObject == null 
-			|| (!execInfo.bulletIds.IsNullOrEmpty() && execInfo.bulletIds.Count < execInfo.BulletNumber)
+			|| execInfo.bulletIds.Count < execInfo.BulletNumber
 			|| execInfo.targetId == -1) {
 			yield return StartCoroutine (ForceEndComboLongHornBoomerang (execInfo));
 			yield break;
