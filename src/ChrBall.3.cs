@@ -433,6 +433,7 @@ public partial class ChrBall : UIPartsBase
 				SpreadFinishFlg = false;
 				if( ( G_AtkComFrame += Time.deltaTime) >= 0.25f && !SpreadFireSetFlg )
 				{
+					SpreadFireSetFlg = true;
 					StartCoroutine( SpreadBulletFireCoroutine() );
 				}
 			}
