@@ -45,7 +45,7 @@ public partial class ChrBall : UIPartsBase {
 			execInfo.AngleEndHeadTurnOffset = execInfo.AngleStartHeadTurnOffset + SPREAD_BULLET_ANGLE * turnCountChr;
 			execInfo.myBall.SetBodyOnlyAngle(-AR_BULLET_ANGLE);
 		}
-		execInfo.skillObject.SetActive(false);
+		execInfo.skillObject.SetActive(true);
 		Beltelio.Singleton<SoundManagerUI>.Instance.PlaySE(SeId.SE_122, 1f);
 		int sePlayQuotient = 0;
 		yield return StartCoroutine(NORVIRIX.Fade.FloatFade((float t) => {
