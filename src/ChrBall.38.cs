@@ -175,7 +175,7 @@ public partial class ChrBall : UIPartsBase
 
         //	ステータスアイコンを消す
         ClrIcnFlagAll();
-        ClrStatusIconEffect();
+        StartCoroutine(ClrStatusIconEffect());
         ClrBatStatusEffectAll();
 
         ClearAllSpecialStatus();
@@ -363,8 +363,7 @@ public partial class ChrBall : UIPartsBase
 
 		//ステータスアイコンを消す
 		ClrIcnFlagAll();
-		// ClrStatusIconEffect is run here as a coroutine, while StartBossKoBlinkAnime calls it
-		// directly and so does not run its body.
+		// ClrStatusIconEffect is run here as a coroutine, as in StartBossKoBlinkAnime.
 		StartCoroutine(ClrStatusIconEffect());
 		ResetStatusEffectALL();
 
