@@ -70,9 +70,9 @@ public partial class ChrBall : UIPartsBase
 		scy = 1.0f;
 		pos = Vector2.zero;
 
-		// Subtracting 0.05 each frame slows the recovery, so landing takes longer than 1/G_MoveSPD
-		// seconds; at 60 fps with speed 7 it gains about 0.067 per frame.
-		G_MoveFRM = G_MoveFRM + Time.deltaTime * G_MoveSPD - 0.05f;	//徐々に戻す演出加減
+		// Reducing the speed by 3 per second (0.05 per frame at 60 fps) slows the recovery, so landing
+		// takes longer than 1/G_MoveSPD seconds; at 60 fps with speed 7 it gains about 0.067 per frame.
+		G_MoveFRM = G_MoveFRM + Time.deltaTime * (G_MoveSPD - 3.0f);	//徐々に戻す演出加減
 
 		// 経過フレーム確認処理
 		if (G_MoveFRM >= 1.0f)
