@@ -495,13 +495,12 @@ public partial class ChrBall : UIPartsBase
 		SoundManagerUI.Instance.PlaySE(SeId.SE_51);
 		SeqBattle.SetCharaPat(G_ObjIndex, NIKU_ENUMS.DISPPAT.ELECTORIC);
 		float _time = 3.5f;
-		// This counts down by Time.deltaTime but each step waits 0.1 seconds, so the loop runs far
-		// longer than 3.5 seconds. The variant below subtracts 0.1 instead.
+		// Each step waits 0.1 seconds and counts the time down by 0.1, as the variant below does.
 		while (_time >= 0f)
 		{
 			yield return this.WaitForFixedSeconds(0.1f);
 			_UpdateChrDisp();
-			_time -= Time.deltaTime;
+			_time -= 0.1f;
 		}
 		G_ElectricCnt = 0;
 		G_ElectricTime = 0.1f;
@@ -744,9 +743,8 @@ public partial class ChrBall : UIPartsBase
 
 	public void SetCommonJumpTurnTo(Vector2 _ed, float _height, float _speed, float _edang = 0f, int _loopCnt = 0)
 	{
-		// The start angle is read from the rotation quaternion's z component, not from an Euler
-		// angle.
-		SetCommonJumpTurn(GetPos(), _ed, _height, _speed, G_TransChara.localRotation.z, _edang, _loopCnt);
+		// The start angle is read from the local Euler angle around z, in degrees.
+		SetCommonJumpTurn(GetPos(), _ed, _height, _speed, G_TransChara.localEulerAngles.z, _edang, _loopCnt);
 	}
 
 	public void SetCommonRot(float _stang, float _edang, float _speed)
