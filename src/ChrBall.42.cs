@@ -229,7 +229,7 @@ public partial class ChrBall : UIPartsBase {
 	private IEnumerator ChrBallCounter_ATK(int _atkid, int _rcvid) {
 		UnityEngine.Vector3 atkpos = SeqBattle.GetChrBall(_atkid).G_Transform.localPosition;
 		UnityEngine.Vector3 rcvpos = SeqBattle.GetChrBall(_rcvid).G_Transform.localPosition;
-		double atkang = NikuMath.GetPoint2Ang(rcvpos, atkpos);
+		double atkang = NikuMath.GetPoint2Ang(atkpos, rcvpos);
 		Vector2 movvec = NikuMath.GetAng2Vect(COUNTER_ATK_MOVE, atkang);
 
 		yield return StartCoroutine(Fade.FloatFade(_t => {
