@@ -150,7 +150,7 @@ public partial class ChrBall : UIPartsBase
 
             // With two or more icons, the icons are cycled. The wait above ends only when a
             // running cycle clears G_BlinkFlag.
-            StartCoroutine(_BlinkIcon());
+            StartCoroutine("_BlinkIcon");
         }
 
     }
@@ -254,7 +254,7 @@ public partial class ChrBall : UIPartsBase
             {
                 yield return YieldInstructionCache.WaitForFixedUpdate;
             }
-            StartCoroutine(_BlinkIcon());
+            StartCoroutine("_BlinkIcon");
         }
     }
 
@@ -266,6 +266,7 @@ public partial class ChrBall : UIPartsBase
     {
         // Stop by name so a rebuild is not read by a cycle that is already running.
         StopCoroutine("_BlinkIcon");
+        G_BlinkFlag = false;
         _names = new List<IconEffectNames>();
         if (IcnStsFlag.HasFlag(IcnStsType.SP_ATK_DOWN))
         {
