@@ -515,7 +515,7 @@ public partial class ChrBall : UIPartsBase
 		if (!G_ElectricShakeF)
 		{
 			G_ElectricShakeF = true;
-			StartCoroutine(ElectricShake());
+			StartCoroutine("ElectricShake");
 		}
 	}
 
@@ -612,9 +612,10 @@ public partial class ChrBall : UIPartsBase
 	public void StopElectricShake()
 	{
 		// Stopping by name only stops a coroutine that was started by name, and G_ElectricShakeF
-		// is left set here.
+		// is released here so a later shock can start a new shake.
 		StopCoroutine("ElectricShake");
 		G_TransChrBase.localPosition = Vector3.zero;
+		G_ElectricShakeF = false;
 	}
 	
 	//電撃揺れ止まるかのフラグ止める
