@@ -183,6 +183,7 @@ public partial class ChrBall : UIPartsBase
         }
         SeqBattle.SetComboAtack(G_ObjIndex);
         PuppetObjBulletID = -1;
+        G_MoveWait = PolaNailAttackRadius;
         int _id;
         while (true)
         {
