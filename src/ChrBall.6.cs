@@ -67,9 +67,9 @@ public partial class ChrBall : UIPartsBase
 			yield return YieldInstructionCache.WaitForFixedUpdate;
 		}
 		// Only reached after the 1.2 s loop; waits until the Combo_10001 animation reports it has
-		// stopped before the bullet is released. This reads AntenaObjAnim even when the earlier
-		// lookup found none.
-		while(AntenaObjAnim.isPlaying)
+		// stopped before the bullet is released. When the earlier lookup found none, there is
+		// nothing to wait for.
+		while(AntenaObjAnim != null && AntenaObjAnim.isPlaying)
 		{
 			yield return YieldInstructionCache.WaitForFixedUpdate;
 		}
@@ -125,8 +125,13 @@ public partial class ChrBall : UIPartsBase
 		BoxCollider box = execInfo.myBall.GetComponent<BoxCollider>();
 		box.isTrigger = false;
 		// If the prefab or instance is missing, the init coroutine has already run
-		// _EndCombo_MagnetPower, but this routine still continues.
+		// _EndCombo_MagnetPower, so this routine stops here.
 		yield return StartCoroutine(MagnetPowerInitEffect(execInfo));
+		if (execInfo.effectObj == null)
+		{
+			box.isTrigger = true;
+			yield break;
+		}
 
         // ターゲットに向けて4本のポストから弾を撃つ
         Vector3 targetPos = SeqBattle.GetCharaPosi(SeqBattle.GetHomingAttackTarget());
