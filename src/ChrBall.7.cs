@@ -438,8 +438,8 @@ public partial class ChrBall : UIPartsBase
 
         yield return StartCoroutine(CommonGetComboBullet(execInfo, execInfo.NumberOfBullet));
 
-        // Forced end happens only when both preparation failed and too few bullets were obtained.
-        if (!execInfo.comboEff.isPreparationOk && execInfo.BulletIdSet.Count() < execInfo.NumberOfBullet)
+        // Forced end happens when preparation failed or too few bullets were obtained.
+        if (!execInfo.comboEff.isPreparationOk || execInfo.BulletIdSet.Count() < execInfo.NumberOfBullet)
         {
             yield return StartCoroutine(ForceEndComboSixDemonKnight(execInfo));
             yield break;
