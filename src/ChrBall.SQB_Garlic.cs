@@ -428,6 +428,9 @@ public partial class ChrBall : UIPartsBase
 		evilGod.script.FaceAlpha = 1.0f;
 		evilGod.script.ShowTrail(true);
 
+		// この土下座が当てて、まだ範囲内にいる相手
+		var hitTargets = new HashSet<int>();
+
 		yield return StartCoroutine(NORVIRIX.Fade.FloatFade(_t => {
 			// QuartOut remaps time so the god rushes in quickly and slows near the centre. The X
 			// and Y values below are both driven by this remapped time.
@@ -441,7 +444,7 @@ public partial class ChrBall : UIPartsBase
 
 			evilGod.localPosition = hitPos;
 
-			_MuscleInferno_HitCheck(execData, hitPos);
+			_MuscleInferno_HitCheck(execData, hitPos, hitTargets);
 		}, 0.7f));
 
 		yield return StartCoroutine(NORVIRIX.Fade.FloatFade(_t => {
@@ -455,6 +458,14 @@ public partial class ChrBall : UIPartsBase
 	/// 土下座のためのヒットチェック。
 	/// </summary>
 	private void _MuscleInferno_HitCheck(MuscleInfernoExecutionData execData, Vector2 hitPos)
+	{
+		_MuscleInferno_HitCheck(execData, hitPos, null);
+	}
+
+	/// <summary>
+	/// 土下座1体分のヒットチェック。hitTargets はその土下座が当てた相手。
+	/// </summary>
+	private void _MuscleInferno_HitCheck(MuscleInfernoExecutionData execData, Vector2 hitPos, HashSet<int> hitTargets)
 	{
 		var ringStatus = SeqBattle.Instance.RingStatus;
 
@@ -482,10 +493,13 @@ public partial class ChrBall : UIPartsBase
 			if ((dist - checkStatus.sizeH) <= execData.ProjectileSize) {
 				SeqBattle.Instance._MuscleInferno_ApplyHit(execData.myStatus, checkStatus, hitPos);
 				HitManager.setHit(execData.myChrId, checkID, hitPos);
+				if (hitTargets != null) {
+					hitTargets.Add(checkID);
+				}
 			}
-			else {
-				// Clearing the mark once the target is out of range lets the same god, or the next
-				// one, hit that target again later.
+			else if (hitTargets == null || hitTargets.Remove(checkID)) {
+				// Clearing the mark once the target is out of range of the god that hit it lets the
+				// same god, or the next one, hit that target again later.
 				HitManager.clrHit(execData.myChrId, checkID);
 			}
 		});
