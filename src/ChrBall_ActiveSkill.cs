@@ -620,6 +620,7 @@ public partial class ChrBall : UIPartsBase {
         BulletManager.SetBulletPos(_execInfo.BulletID, movePos);
         SeqBattle.Instance.PhoenixFlameAssaultWaveUpdateDamage(_execInfo.myChrId, _execInfo.BulletID, 85.0f);
       }, FRAME_MAX_DASH / 30.0f));
+    BulletManager.StopBullet(_execInfo.BulletID);
   }
 
   private IEnumerator PhoenixFlameAssaultWaveReturnMove(PhoenixFlameAssaultWaveInfo _execInfo) {
