@@ -503,6 +503,7 @@ public class ChrInfo
 		//リストに表示数を格納して、その数表示するまでアニメーションを終了しないようにする
 		SkillChargeCntList.Add(no);
 		if(!SkillChargeAnimFlg) {
+			SkillChargeAnimFlg = true;
 			StartCoroutine(ChrSkillChageDispNum());
 		}
 	}
