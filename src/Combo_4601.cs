@@ -124,7 +124,7 @@ public class Combo_4601 : AbstractAnimatedObject
 		);
 
 		// The positions are captured before the shake, so each horn moves 40 units right and back
-		// from where it stands; with Yoyo and 5 loops it ends on the outward side.
+		// from where it stands; with Yoyo and 5 loops it ends on the outward side, so both horns are put back afterwards.
 		var	leftCurPos	= this.leftHornBase.localPosition;
 		var	rightCurPos	= this.rightHornBase.localPosition;
 
@@ -155,6 +155,9 @@ public class Combo_4601 : AbstractAnimatedObject
 		);
 
 		yield return	this.WaitForCoroutineGroup( coroutineList );
+
+		this.leftHornBase.localPosition		= leftCurPos;
+		this.rightHornBase.localPosition	= rightCurPos;
 
 		// Snaps both horns to the hold angle in case the tweens stop slightly short.
 		this.SkipForward();
