@@ -33,11 +33,15 @@ public class Combo_6301_Dragon : AbstractAnimatedObject
 			if(rotation < -180f) rotation += 360f;
 			if(rotation >  180f) rotation -= 360f;
 		}
-		// A negative angle mirrors the dragon about Y. A positive angle never undoes an earlier
-		// flip.
+		// A negative angle mirrors the dragon about Y. A positive angle restores the unflipped
+		// orientation.
 		if(Mathf.Sign(rotation) < 0)
 		{
 			flipBase.localRotation = Quaternion.Euler(Vector3.up * 180f);
+		}
+		else
+		{
+			flipBase.localRotation = Quaternion.identity;
 		}
 		rotationBase.localRotation = Quaternion.Euler(0f, 0f, rotation);
 	}
