@@ -372,9 +372,8 @@ public class CommonMovingAfterImage : Beltelio.Scene.BaseScript
 		case CopyMode.SingleSprite:
 			{
 				isFollowing = false;
-				// The countdown list is dropped here, which also halts FixedUpdate sampling; Init
-				// or a refresh must recreate it before the next Follow.
-				afterImageShowDelayList = null;
+				// The countdown list is emptied here; the refresh in the next Follow refills it.
+				afterImageShowDelayList.Clear();
 				AttachedCO.ChangeAlpha( 0.0f, 0.1f );
 			}
 			break;
@@ -412,7 +411,7 @@ public class CommonMovingAfterImage : Beltelio.Scene.BaseScript
 			savedAfterImageShowDelayList.Clear();
 		}
 
-		// Throws if the list was never created; Init creates it, and StopFollow sets it to null.
+		// Throws if the list was never created; Init creates it.
 		afterImageShowDelayList.Clear();
 
 		float totalDelay = 0.0f;
@@ -466,10 +465,11 @@ public class CommonMovingAfterImage : Beltelio.Scene.BaseScript
 
 				spriteAfterImageList.Add( changeShader );
 			}
+		}
 
-			// Runs even when instantiation yields null, so followDict can hold more entries than
-			// the clone list. Only indices from the old count up to the new count get fresh
-			// dictionaries.
+		// Runs even when instantiation yields null, so followDict can hold more entries than
+		// the clone list. Every index up to the current count gets a fresh dictionary.
+		for( int i = 0; i < numberOfAfterImage; ++i ){
 			followDict[i] = new SortedDictionary<float, FollowInfo>();
 		}
 	}
@@ -480,7 +480,7 @@ public class CommonMovingAfterImage : Beltelio.Scene.BaseScript
 
 	private void CopySprite()
 	{
-		if( original == null ){ return; }
+		if( original == null || spriteAfterImageList == null ){ return; }
 
 		int depthOffset = -1;
 
