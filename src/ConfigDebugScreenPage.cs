@@ -87,7 +87,7 @@ public class ConfigDebugScreenPage : BaseScript {
 	}
 
 	public void OnGUI() {
-		if (!currentDataInspector.hasGUI)
+		if (!hasDataInspector || !currentDataInspector.hasGUI)
 			return;
 
 		// This works on a local copy and writes back at the end, so the shield is shown or hidden
@@ -153,7 +153,7 @@ public class ConfigDebugScreenPage : BaseScript {
 	private void OnChangeDataInspector() {
 		// The GUI and shield are closed for the page being left, so the shield is not left up for
 		// a page that no longer draws its GUI.
-		if (currentDataInspector.isShowingGUI) {
+		if (hasDataInspector && currentDataInspector.isShowingGUI) {
 			currentDataInspector.isShowingGUI = false;
 			ShieldManager.Instance.HideClearSuperShield();
 		}
