@@ -482,11 +482,12 @@ public class CoopDeck : BattleDeck<CoopPlayer>
     /// </summary>
     private void WriteInitialCoopPlayers(ByteStream byteStream)
     {
-        byte initialPlayersCount = (byte)initialCoopPlayers.Count;
+        List<CoopPlayer> playersToWrite = initialCoopPlayers ?? new List<CoopPlayer>();
+        byte initialPlayersCount = (byte)playersToWrite.Count;
         Debug.Log("#5 InitialPlayersCount " + initialPlayersCount);
         byteStream.Write(ref initialPlayersCount);
 
-        foreach(CoopPlayer coopPlayer in initialCoopPlayers)
+        foreach(CoopPlayer coopPlayer in playersToWrite)
         {
             ushort photonId = (ushort)coopPlayer.photonId;
             Debug.Log("#5.1 PhotonId " + photonId);
