@@ -206,8 +206,11 @@ public class CoopMockScene : PageSceneRoot
 	private void OnGUI()
 	{
 		GUILayout.BeginArea(_statusRect);
-		GUILayout.Label(string.Format("STATUS: {0}", client.State));
-		GUILayout.Label(string.Format("SERVER: {0}", client.Server));
+		if (client != null)
+		{
+			GUILayout.Label(string.Format("STATUS: {0}", client.State));
+			GUILayout.Label(string.Format("SERVER: {0}", client.Server));
+		}
 		GUILayout.EndArea();
 
 		GUILayout.BeginArea(_contextualRect);
