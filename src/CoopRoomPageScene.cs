@@ -473,9 +473,8 @@ public class CoopRoomPageScene : PageSceneRoot
         Debug.Log(name + "#CheckGameStart waitAssetBundlePreloadComplete=" + waitAssetBundlePreloadComplete);
         Debug.Log(name + "#CheckGameStart waitCoopPlayersReady=" + waitCoopPlayersReady);
 
-        // Uses the loading manager directly, not SafeShowLoading, so the tracking flag is not
-        // changed here.
-        Beltelio.Singleton<LoadingManager>.Instance.ShowLoading();
+        // Uses SafeShowLoading so the tracking flag stays paired with the hide calls.
+        SafeShowLoading();
 
         if (isRoomHost)
         {
