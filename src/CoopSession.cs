@@ -1069,7 +1069,7 @@ public class CoopSession : MultiplayerSession
         if (leavingPlayer.isHost && !leavingPlayer.isBattleClear)
         {
             //error端末が切断
-            if (OnForcedLeaveDelegate != null)
+            if (OnPlayerLeftDelegate != null)
             {
                 OnPlayerLeftDelegate(leavingPlayer, null);
             }
