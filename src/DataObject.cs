@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using MiniJSON;
 using System;
+using System.Globalization;
 
 /// <summary>
 /// Wraps a string-keyed dictionary as produced by MiniJSON; typed getters fall back to a default
@@ -90,8 +91,8 @@ public class DataObject
     public DateTime GetDateTime(string key, DateTime defaultValue){
         // The default is formatted with the same pattern so ParseExact can read it back; a stored
         // value in any other layout throws FormatException.
-        string val= GetString(key, defaultValue.ToString("yyyy/MM/dd HH:mm:ss"));
-        return DateTime.ParseExact(val, "yyyy/MM/dd HH:mm:ss", null);
+        string val= GetString(key, defaultValue.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture));
+        return DateTime.ParseExact(val, "yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture);
     }
 
     public void SetInt( string key, int val ){
@@ -112,7 +113,7 @@ public class DataObject
     }
 
     public void SetDateTime(string key, DateTime val){
-        SetString(key, val.ToString("yyyy/MM/dd HH:mm:ss"));
+        SetString(key, val.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture));
     }
 
     public Dictionary<string, object> GetDictionary( string key ){
