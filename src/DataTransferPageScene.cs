@@ -37,9 +37,10 @@ public class DataTransferPageScene : PageSceneRoot
     {
         get
         {
-            // Only the length is checked, so non-digit characters can still reach the integer
+            // Both the length and the characters are checked, so only ASCII digits reach the integer
             // conversion.
-            bool isValidPlayerCode = playerCodeInput.value.Length == PlayerCodeDigits;
+            bool isValidPlayerCode = playerCodeInput.value.Length == PlayerCodeDigits
+                && System.Linq.Enumerable.All(playerCodeInput.value, c => c >= '0' && c <= '9');
             bool isValidTransferCode = transferCodeInput.value.Length > 0;
             bool canSend = isValidPlayerCode && isValidTransferCode;
             return canSend;
