@@ -78,6 +78,7 @@ public class DeathWatchBlade : MonoBehaviour
         // and always finishes the current pass first.
         do
         {
+            var played = false;
             for (int i = startIndex; i <= endIndex; i++)
             {
                 // Indexes with no matching sprite are skipped without waiting.
@@ -88,8 +89,13 @@ public class DeathWatchBlade : MonoBehaviour
                     {
                         AnimatedSprite.MakePixelPerfect();
                     }
+                    played = true;
                     yield return this.WaitForFixedSeconds(duration);
                 }
+            }
+            if (!played)
+            {
+                yield return null;
             }
         }
         while (isPlaying);
