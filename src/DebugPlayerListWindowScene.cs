@@ -67,15 +67,15 @@ public class DebugPlayerListWindowScene : WindowSceneRoot {
   }
 
   /// <summary>
-  /// Both callbacks are called without null checks, so a caller that uses the default null for
-  /// either one will throw when that path is taken.
+  /// Each callback is called only when set, so a caller may use the default null for
+  /// either one.
   /// </summary>
   void OnCloseAction() {
     if (string.IsNullOrEmpty(selectedPlayerID)) {
-      sceneParams.onClickCancel();
+      if (sceneParams.onClickCancel != null) sceneParams.onClickCancel();
     }
     else {
-      sceneParams.onSelectPlayerID(this.selectedPlayerID);
+      if (sceneParams.onSelectPlayerID != null) sceneParams.onSelectPlayerID(this.selectedPlayerID);
     }
   }
 
