@@ -61,11 +61,13 @@ public class DebugServerListWindowScene : WindowSceneRoot {
     yield return www;
 
     // The response is expected to be an object whose "result" array holds items with a "subdomain"
-    // string. Any other shape throws here.
+    // string. A missing or unreadable response adds no entries; items of another shape throw here.
     var json = (MiniJSON.Json.Deserialize(www.text) as IDictionary);
-    var result = (json[DOCKER_RESULT_KEY] as IList);
-    foreach (Dictionary<string, object> item in result) {
-      this.urlList.Add(string.Format(DEBUG_URL_FORMAT, (string) item[DOCKER_SUBDOMAIN_KEY]));
+    var result = json == null ? null : (json[DOCKER_RESULT_KEY] as IList);
+    if (result != null) {
+      foreach (Dictionary<string, object> item in result) {
+        this.urlList.Add(string.Format(DEBUG_URL_FORMAT, (string) item[DOCKER_SUBDOMAIN_KEY]));
+      }
     }
     urlList.Sort();
     // This is inserted after sorting, so the dev server always stays at index 0.
@@ -94,14 +96,14 @@ public class DebugServerListWindowScene : WindowSceneRoot {
   }
 
   /// <summary>
-  /// Both callbacks are called without null checks, even though Open defaults them to null.
+  /// Either callback may be null, since Open defaults them to null; a null callback is skipped.
   /// </summary>
   void OnCloseAction() {
     if (this.selectedServerUrl == null || this.selectedServerUrl == string.Empty) {
-      sceneParams.onClickCancel();
+      if (sceneParams.onClickCancel != null) sceneParams.onClickCancel();
     }
     else {
-      sceneParams.onSelectServer(this.selectedServerUrl);
+      if (sceneParams.onSelectServer != null) sceneParams.onSelectServer(this.selectedServerUrl);
     }
   }
 
