@@ -115,7 +115,7 @@ public class DeckRestorePageScene : PageSceneRoot
 
 		// Reuses the cached response for this stage; only on a cache miss is the server asked and
 		// the result saved.
-		deckRestoreResponse = QuestClearDeckApiManager.instance.GetResponseData (playerStageData.id);
+		deckRestoreResponse = QuestClearDeckApiManager.instance.GetResponseData (playerStageData.stageId);
 
 		if (deckRestoreResponse == null) {
 			DeckServiceGenerated.New ().QuestClearDeck (playerStageData.stageId, delegate(DeckRestoreResponse response) {
