@@ -45,7 +45,7 @@ public class DeckSkillActEffect : MonoBehaviour
 	
 	public void AnimationStop() {
 		if (_animation_flg) {
-			StopCoroutine(PlayAnimation());
+			StopAllCoroutines();
 		    loop_cnt = 0;
 		    _animation_flg = false;
 		}
