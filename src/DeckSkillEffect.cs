@@ -7,6 +7,7 @@ public class DeckSkillEffect : MonoBehaviour
 {
     [SerializeField] private ColorObject[] effects;
     private int loop_cnt = 0;
+    private Coroutine anim_routine;
     public bool _animation_flg
     {
         get;
@@ -27,7 +28,7 @@ public class DeckSkillEffect : MonoBehaviour
         if (!_animation_flg)
         {
             _animation_flg = true;
-            StartCoroutine(PlayAnimation());
+            anim_routine = StartCoroutine(PlayAnimation());
         }
     }
 
@@ -35,7 +36,9 @@ public class DeckSkillEffect : MonoBehaviour
     {
         if (_animation_flg)
         {
-            StopCoroutine(PlayAnimation());
+            if (anim_routine != null)
+                StopCoroutine(anim_routine);
+            anim_routine = null;
             loop_cnt = 0;
             _animation_flg = false;
         }
@@ -69,7 +72,7 @@ public class DeckSkillEffect : MonoBehaviour
         if (_animation_flg)
         {
             loop_cnt = 0;
-            StartCoroutine(PlayAnimation());
+            anim_routine = StartCoroutine(PlayAnimation());
         }
         else
         {
