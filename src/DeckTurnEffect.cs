@@ -6,6 +6,7 @@ public class DeckTurnEffect : MonoBehaviour
     [SerializeField] private UISpriteAnimation reflect;
     [SerializeField] private ColorObject reflectContainer;
     private int loop_cnt = 0;
+    private Coroutine anim_co;
     public bool _animation_flg
     {
         get; 
@@ -28,7 +29,7 @@ public class DeckTurnEffect : MonoBehaviour
         if (!_animation_flg)
         {
             _animation_flg = true;
-            StartCoroutine(PlayAnimation());
+            anim_co = StartCoroutine(PlayAnimation());
         }
     }
 
@@ -36,7 +37,7 @@ public class DeckTurnEffect : MonoBehaviour
     {
         if (_animation_flg)
         {
-            StopCoroutine(PlayAnimation());
+            if (anim_co != null) StopCoroutine(anim_co);
             loop_cnt = 0;
             _animation_flg = false;
         }
@@ -67,7 +68,7 @@ public class DeckTurnEffect : MonoBehaviour
         if (_animation_flg)
         {
             loop_cnt = 0;
-            StartCoroutine(PlayAnimation());
+            anim_co = StartCoroutine(PlayAnimation());
         }
         else
         {
