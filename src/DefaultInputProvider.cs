@@ -206,7 +206,14 @@ public class DefaultInputProvider : IInputProvider
             {
                 // キャラアイコンエリアなら何もしない
                 if (isTouchCollectInChrIconArea())
+                {
+                    if (Input.GetMouseButtonUp(0))
+                    {
+                        isPressStart = false;
+                        longPressTime = 0;
+                    }
                     return;
+                }
                 
                 // If the finger is already up, the menu is not shown, but the press still counts
                 // as sent so the release below tidies up.
