@@ -186,10 +186,10 @@ public class DmgNum : MonoBehaviour
 	{
 		if (G_AccumulateDamage > 0)
 		{
-			// Uses the digit count of the current total; there must be at least that many sprites,
-			// or indexing throws.
+			// Uses the digit count of the current total; digits beyond the sprite count are
+			// skipped.
 			string cnt = G_Damage.ToString();
-			for (int i = 0; i < cnt.Length; i++)
+			for (int i = 0; i < cnt.Length && i < G_DmgSprList.Length; i++)
 			{
 				G_DmgSprList[i].enabled = true;
 			}
