@@ -57,8 +57,8 @@ public class DoubleBazookaBomb : MonoBehaviour
 		}
 		else if( _type == ANMTYPE.BOMB )
 		{
-			// The flag is set at the start, and set again to true at the end; the shown code never
-			// sets it back to false.
+			// The flag is set at the start, and set back to false when the bomb animation
+			// finishes.
 			this._execBombAnimeF = true;
 			
 			this.ShellObj.SetActive( false );
@@ -93,7 +93,7 @@ public class DoubleBazookaBomb : MonoBehaviour
 		// warit : シーケンスに変更できない為ここでしばらく時間を取る
 		yield return new WaitForSeconds( 0.2f );
 		
-		this._execBombAnimeF = true;
+		this._execBombAnimeF = false;
 
 		// Disabling the object ends the explosion; enabling it again resets via SetupObjects.
 		this.gameObject.SetActive( false );
