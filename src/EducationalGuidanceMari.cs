@@ -298,6 +298,7 @@ public class EducationalGuidanceMari : BaseScript{
 	/// </summary>
 	public IEnumerator PlaySigh(){
 		this.sighScale.localScale = Vector3.one * 0.5f;
+		this.sighColor.alpha = 1f;
 		yield return YieldInstructionCache.WaitForFixedUpdate;
 		var moveCo = StartCoroutine(NORVIRIX.Fade.FloatFade(_t => {
 			float easedT = NikuEase.Lerp(0f, 1f, _t, NikuEase.EASING.QuadOut);
