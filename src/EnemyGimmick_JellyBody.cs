@@ -20,6 +20,7 @@ public class EnemyGimmick_JellyBody : MonoBehaviour , IExobjEventMessage
 #endregion
 
 	const float JELLY_BASE_SCALE = 0.8f;
+	private Coroutine hitRoutine;
 	/// <summary>
 	/// Each hit resets the timer. After more than cycle seconds with no hit, the wobble loop ends
 	/// after its current pass and the scale snaps back to 1.
@@ -98,13 +99,13 @@ public class EnemyGimmick_JellyBody : MonoBehaviour , IExobjEventMessage
 		// If a hit arrives during a wobble, the scale is reset and the flag stays set, so the
 		// wobble keeps going without a visible jump.
 		if(isPlayAnimation) {
-			StopCoroutine(_AnimationPlayHIT());
+			if (hitRoutine != null) StopCoroutine(hitRoutine);
 			this.Jelly.transform.localScale = Vector3.one;
 		}
 
 		isPlayAnimation = true;
 
-		StartCoroutine(_AnimationPlayHIT());
+		hitRoutine = StartCoroutine(_AnimationPlayHIT());
 	}
 
 	/// <summary>
