@@ -420,6 +420,7 @@ public partial class EnemyMatchPhotonBackend {
 			MatchLogger(string.Format("[OnRestartEnemyMatching] error myPvpTagTeam null"));
 			PVPMatchingCancelHelper.ClearFlags();
 			HandleMatchingFailed(true, true);
+			return;
 		}
 		// Callbacks are dropped before the room switch; InitMatching registers them again once the
 		// new room is joined.
@@ -455,8 +456,8 @@ public partial class EnemyMatchPhotonBackend {
 
 	#region PRIVATE FOR TIMER
 	private void StartRetryTimer() {
-		// Each timer is created only while its field is null, and stopping a timer does not clear
-		// the field, so a given timer can start at most once per instance.
+		// Each timer is created only while its field is null, and stopping a timer clears the
+		// field, so a stopped timer can be started again.
 		if(matchingRetryTimer == null) {
 			MatchLogger(string.Format("RetryTimer : Start"));
 			matchingRetryTimer = ActionTimer.StartTimer(() => {
@@ -487,14 +488,17 @@ public partial class EnemyMatchPhotonBackend {
 	private void StopRetryTimer() {
 		if(matchingRetryTimer != null)
 			matchingRetryTimer.Terminate();
+		matchingRetryTimer = null;
 	}
 	private void StopWaitAllPlayerTimer() {
 		if(waitAllPlayerTimer != null)
 			waitAllPlayerTimer.Terminate();
+		waitAllPlayerTimer = null;
 	}
 	private void StopWaitRetryEventFromHostTimer() {
 		if(waitRetryEventFromHostTimer != null)
 			waitRetryEventFromHostTimer.Terminate();
+		waitRetryEventFromHostTimer = null;
 	}
 	private void StopAllTimers(string info = "") {
 		MatchLogger(string.Format("[StopAllTimers] Info: {0}", info));
