@@ -24,10 +24,10 @@ public class FixedClipOffset : MonoBehaviour
 	private void LateUpdate()
 	{
 		Vector2 offset = panel.clipOffset;
-		// Subtracting finalClipRegion puts the clip centre at xOffset. Example: xOffset 0 with the
+		// Subtracting baseClipRegion puts the clip centre at xOffset. Example: xOffset 0 with the
 		// region at x 40 gives an offset of -40. An axis that is not fixed keeps its offset.
-		offset.x = fixX ? xOffset - panel.finalClipRegion.x : offset.x;
-		offset.y = fixY ? yOffset - panel.finalClipRegion.y : offset.y;
+		offset.x = fixX ? xOffset - panel.baseClipRegion.x : offset.x;
+		offset.y = fixY ? yOffset - panel.baseClipRegion.y : offset.y;
 
 		panel.clipOffset = offset;
 	}
