@@ -30,12 +30,13 @@ public class FourArmDragonFistEffect : MonoBehaviour
 			//「回転」の値が「0未満」もしくは「180＜」度なら、左右反転
 			float rot = base.transform.localEulerAngles.z;
 			Vector3 scale = obj.localScale;
+			scale.x = Mathf.Abs(scale.x);
 			// localEulerAngles.z is always in 0..360, so only the "over 180" test ever fires; a
 			// rotation of 200 flips the sprite while 90 leaves it as is.
 			if(rot <0f || rot>180f)
 			{
-				// Flips the stored scale each time the object is enabled, so with a rotation over
-				// 180 the sign alternates between enables.
+				// Mirrors the sprite from its unmirrored scale, so with a rotation over 180 every
+				// enable gives the same orientation.
 				scale.x *= (-1f);
 			}
 			obj.localScale = scale;
