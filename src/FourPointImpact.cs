@@ -85,10 +85,13 @@ public class FourPointImpact : AbstractAnimatedObject
             var relativePos = this.GetRelativePosition(hitSpot);
             var rcvStatus = this.rcvStatusList[i];
 
-            // The hit effect is always given Vector2.zero; relativePos is computed but not passed.
-            this.hitEffectAction.Call(Vector2.zero);
+            // The hit effect is given the impact position; the impact and shock wave sit at it
+            // relative to the parent.
+            this.hitEffectAction.Call(hitSpot);
             rcvStatus.chrBall.SetKnockBack();
 
+            this.hitImpactList[i].transform.localPosition = relativePos;
+            this.shockWaveList[i].transform.localPosition = relativePos;
             this.hitImpactList[i].AnimateForward();
             this.shockWaveList[i].AnimateForward();
 
