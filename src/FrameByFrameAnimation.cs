@@ -44,7 +44,7 @@ internal class FrameByFrameAnimation : AbstractAnimatedObject
 			StringBuilder digitNumberFormat = new StringBuilder();
 
 			for (int i = 0; i < numberOfDigit; i++) {
-				digitNumberFormat.Append(isLeadingZeroesUsed ? "0" : "#");
+				digitNumberFormat.Append(isLeadingZeroesUsed || i == numberOfDigit - 1 ? "0" : "#");
 			}
 
 			return digitNumberFormat.ToString();
@@ -109,7 +109,7 @@ internal class FrameByFrameAnimation : AbstractAnimatedObject
 				canvas.MakePixelPerfect();
 				yield return new WaitForSeconds(delayBetweenFrame);
 			}
-		} while (isInternalLooping);
+		} while (isInternalLooping && startingIndex != endingIndex);
 
 		if (isDefaultStateEmpty) {
 			canvas.enabled = false;
