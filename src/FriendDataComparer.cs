@@ -12,8 +12,8 @@ using Beltelio;
 public class FriendDataComparer : IComparer<FriendData>
 {
 	/// <summary>
-	/// Built lazily on first use and shared by all instances. ReflectAndPierce maps to the
-	/// equipment comparison, not to CompareByReflectAndPierce.
+	/// Built lazily on first use and shared by all instances. ReflectAndPierce maps to
+	/// CompareByReflectAndPierce.
 	/// </summary>
 	private static Dictionary<SortParameter, Comparison<FriendData>> _sortParamComparerDict = null;
 	private static Dictionary<SortParameter, Comparison<FriendData>> sortParamComparerDict
@@ -37,7 +37,7 @@ public class FriendDataComparer : IComparer<FriendData>
 					{ SortParameter.UserRank,			CompareByUserRank			},
 					{ SortParameter.Rarity,				CompareByRarity				},
 					{ SortParameter.Equipment,			CompareByEquipment			},
-					{ SortParameter.ReflectAndPierce,	CompareByEquipment			},
+					{ SortParameter.ReflectAndPierce,	CompareByReflectAndPierce	},
 				};
 				_sortParamComparerDict = dict;
 			}
