@@ -74,8 +74,8 @@ public class FullThrottleSpiralMovement : MonoBehaviour
 			float iterationDistance = Mathf.PI * currentDiameter;
 			int spriteNeeded = Mathf.CeilToInt(iterationDistance / spriteWidth);
 			float iterationWidth = iterationDistance / spriteNeeded;
-			// Divides by spriteNeeded + 1.
-			float angle = -360f / (spriteNeeded + 1);
+			// Divides by spriteNeeded.
+			float angle = -360f / spriteNeeded;
 			
 			currentAngle += angle / 2;
 			for (int j = 0; j < spriteNeeded; ++j)
