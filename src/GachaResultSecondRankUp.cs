@@ -77,6 +77,7 @@ public class GachaResultSecondRankUp : GachaResultSecondNormal
         capsuleEdgeLight.GetComponent<Animation>().Stop();
 
         glowCapsuleBGLight.gameObject.SetActive(false);
+        glowCapsuleBGLight.alpha = 1;
         // The glow light grows from zero scale to 1.6 during the break-open.
         glowCapsuleBGLight.gameObject.transform.localScale = Vector3.zero;
 
