@@ -161,8 +161,9 @@ public class GachaSectionData : AbstractSectionData
 			else if( 0 < gachaData.drawCount ){
 				int drawableCount= playerDataManager.playerData.crystal / requierdCrystal;
 				// When the remaining crystals exceed the draw-count limit, the rest count is shown
-				// instead; e.g. drawCount 3, crystal 1000, cost 100 gives gachaRestCount.
-				result= gachaData.drawCount < drawableCount ? gachaData.gachaRestCount : drawableCount;
+				// instead; e.g. drawCount 3, crystal 1000, cost 100 gives gachaRestCount. Otherwise
+				// the affordable count is capped by the rest count.
+				result= gachaData.drawCount < drawableCount ? gachaData.gachaRestCount : Mathf.Min( gachaData.gachaRestCount, drawableCount );
 			}
 			else{
 				result= playerDataManager.playerData.crystal / requierdCrystal;

@@ -42,6 +42,12 @@ namespace Game.Tests
 			Assert.Equal(10, gacha.selectedGachaDrawableCount);
 			player.crystal = 18;
 			Assert.Equal(1, gacha.selectedGachaDrawableCount);
+			// Fewer draws paid for than its draw count: no more than its rest count, so a spent gacha is not drawable.
+			gacha.gachaData.drawCount = 3;
+			gacha.gachaData.gachaRestCount = 0;
+			player.crystal = 30;
+			Assert.Equal(0, gacha.selectedGachaDrawableCount);
+			Assert.False(gacha.canDrawSelectedGacha);
 			// Too little crystal for one draw: the page shows the shortage and the buy button.
 			player.crystal = 11;
 			Assert.False(gacha.canDrawSelectedGacha);
