@@ -185,8 +185,7 @@ public class GridContainer : ItemContainerBase
 			item.SetUp(GetListItemParamAt(index));
 			var iconScript = icon.GetComponent<ListItemBase>();
 			activeItemDict[index] = iconScript;
-			// Call is used here rather than a direct invoke, unlike UpdateIconAt, which invokes
-			// updateItem directly.
+			// Call skips the invoke while updateItem is null, as in UpdateIconAt.
 			updateItem.Call(iconScript);
 		}
 	}
@@ -236,7 +235,7 @@ public class GridContainer : ItemContainerBase
 	private void UpdateIconAt(int index)
 	{
 		var icon = GetIconAt(index);
-		updateItem(icon);
+		updateItem.Call(icon);
 	}
 
 	private ListItemParam GetListItemParamAt(int index)
