@@ -54,7 +54,7 @@ public class GroundImpactEffect : MonoBehaviour
 
 
 
-		HOTween.To( jiwareSprite , 0.1f , new TweenParms().Prop( "localScale" , new Vector3 ( 1 , 1 , 1 ) ).Ease( EaseType.EaseOutBack ) );
+		HOTween.To( jiwareSprite.transform , 0.1f , new TweenParms().Prop( "localScale" , new Vector3 ( 1 , 1 , 1 ) ).Ease( EaseType.EaseOutBack ) );
 		HOTween.To( jiwareSprite , 0.2f , new TweenParms().Prop( "alpha" , 1 ).Ease( EaseType.EaseOutBack ) );
 
 		HOTween.To( jiwareLightSprite , 0.2f , new TweenParms().Prop( "alpha" , 1 ).Ease( EaseType.EaseOutBack ) );
