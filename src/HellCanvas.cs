@@ -155,6 +155,7 @@ public class HellCanvas : MonoBehaviour
             // to 0.
             pos.y = -SPIRIT_DOWN_POS;
             spiritpos.localPosition = pos;
+            spiritpos.localScale = new Vector3(1f, 1f, spiritpos.localScale.z);
         }
     }
 
