@@ -140,9 +140,10 @@ public class HeroDetail : MonoBehaviour {
 	/// </summary>
 	void OnDestroy()
 	{
-		// This also runs for a destroyed duplicate, which clears the static even though the first
-		// instance is still alive.
-		_instance = null;
+		// This also runs for a destroyed duplicate, so only the instance held in the static clears it.
+		if( _instance == this ){
+			_instance = null;
+		}
 	}
 	
 	
@@ -317,9 +318,9 @@ public class HeroDetail : MonoBehaviour {
 					G_PartsSpecial.localPosition = NORVIRIX.Fade.Lerp( _SpecialPos, new Vector3 { y = _StSpecialPosY + 150, x = 0, z = 0, }, _t, NORVIRIX.Easing.Linear);
 					G_PartsTagSpecial.localPosition = NORVIRIX.Fade.Lerp( _TagSpecialPos, new Vector3 { y = _StTagSpecialPosY + 150, x = 0, z = 0, }, _t, NORVIRIX.Easing.Linear );
 					G_PartsCombo.localPosition = NORVIRIX.Fade.Lerp( _ComboPos, new Vector3 { y = _EdNoTagComboPosY, x = 0, z = 0, }, _t, NORVIRIX.Easing.Linear);
-					// Equipment starts from the Combo position captured above and ends at the
-					// Combo end Y, not at its own.
-					G_PartsEquipment.localPosition = NORVIRIX.Fade.Lerp( _ComboPos, new Vector3 { y = _EdNoTagComboPosY, x = 0, z = 0, }, _t, NORVIRIX.Easing.Linear);
+					// Equipment starts from its own position captured above and ends at its own
+					// end Y.
+					G_PartsEquipment.localPosition = NORVIRIX.Fade.Lerp( _EquipmentPos, new Vector3 { y = _EdNoTagEquipmentPosY, x = 0, z = 0, }, _t, NORVIRIX.Easing.Linear);
 				}
 			}
 		,0.05f));
@@ -378,8 +379,11 @@ public class HeroDetail : MonoBehaviour {
 			}
 		,0.15f));
 		
-		// These run even when a new open stopped the slide early, so an open that starts during a
-		// close is hidden when the close ends.
+		// These are skipped when a new open stopped the slide early, so an open that starts during a
+		// close stays visible.
+		if( _CloseFlag == false ){
+			yield break;
+		}
 		G_PartsNamePanel.alpha = 0;
 		G_PartsParameterPanel.alpha = 0;
 		G_PartsComboPanel.alpha = 0;
