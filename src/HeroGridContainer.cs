@@ -166,8 +166,7 @@ public class HeroGridContainer : ItemContainerBase
 			var item = icon.GetComponent<ListItemBase>();
 			item.SetUp(GetListItemParamAt(index));
 			var playerheroGridIcon = icon.GetComponent<PlayerHeroGridIcon>();
-			// This reference is not cleared when the icon is pooled, so GetAllHeroIcon can return
-			// icons that are now showing another index or sitting in the pool.
+			// This reference is cleared again when the icon is returned to the pool.
 			dataList[index].playerHeroGridIcon = playerheroGridIcon;
 			activeItemDict[index] = playerheroGridIcon;
 			updateItem.Call(playerheroGridIcon);
@@ -181,6 +180,7 @@ public class HeroGridContainer : ItemContainerBase
 			var playerHeroGridIcon = activeItemDict[index];
 			playerHeroGridIcon.OnHideoutFromGrid();
 			activeItemDict.Remove(index);
+			dataList[index].playerHeroGridIcon = null;
 			IconPoolContainer.instance.PutIconCache(playerHeroGridIcon);
 		}
 	}
