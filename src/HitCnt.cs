@@ -108,7 +108,7 @@ public class HitCnt : UIPartsBase
 
 		// The "Hit" label pops in only on the first hit after a clear. Later hits only update the
 		// digits.
-		if (g_HitCond == HIT_STS.HIT_WAIT)
+		if (g_HitCond == HIT_STS.HIT_WAIT || g_HitCond == HIT_STS.HIT_INIT)
 		{
 			// Hitカウント！
 			g_HitCond = HIT_STS.HIT_DISP;
