@@ -441,6 +441,7 @@ public class HitEffect : UIPartsBase
         // 位置情報初期化・スケール変更
         //---------------------------------
 		_Transform.localPosition = new Vector3(0.0f, 0.0f, _Transform.localPosition.z);
+        StopCoroutine("StartVibrate");
         _TweenSca.enabled = false;
         _TweenPos.enabled = false;
         _TweenRot.enabled = false;
@@ -808,11 +809,11 @@ public class HitEffect : UIPartsBase
 							// of its size. 0 steps one frame. AnimeCnt caps the steps in one
 							// period.
 							if(_EfcParam.AnimeCutCnt > 0) {
-								if((_AnimeIX % _EfcParam.AnimeCutCnt) != 0) {
+								if((_AnimeIX % _EfcParam.AnimeCutCnt) == 0) {
 									break;
 								}
 							} else if(_EfcParam.AnimeCutCnt < 0) {
-								if((_AnimeIX % (_EfcParam.AnimeCutCnt*(-1))) == 0) {
+								if((_AnimeIX % (_EfcParam.AnimeCutCnt*(-1))) != 0) {
 									break;
 								}
 							} else {
