@@ -138,15 +138,15 @@ public  class HitStop : MonoBehaviour {
 				return;
 			}
 
-			// Speed picks the column of HitStopParaTbl, 1 to 5; at or below the slot 4 speed takes
-			// column 5.
+			// Speed picks the column of HitStopParaTbl, 1 to 5; the table runs fastest first, so
+			// at or below the slot 4 speed takes column 5 and above the slot 1 speed column 1.
 			if( _spd <= NIKU_DATA.G_NomalSpeed2MovTbl[4].Speed ){
 				nSpd = 5;
-			}else if( _spd >= NIKU_DATA.G_NomalSpeed2MovTbl[3].Speed ){
+			}else if( _spd <= NIKU_DATA.G_NomalSpeed2MovTbl[3].Speed ){
 				nSpd = 4;
-			}else if( _spd >= NIKU_DATA.G_NomalSpeed2MovTbl[2].Speed ){
+			}else if( _spd <= NIKU_DATA.G_NomalSpeed2MovTbl[2].Speed ){
 				nSpd = 3;
-			}else if( _spd >= NIKU_DATA.G_NomalSpeed2MovTbl[1].Speed ){
+			}else if( _spd <= NIKU_DATA.G_NomalSpeed2MovTbl[1].Speed ){
 				nSpd = 2;
 			}else{
 				nSpd = 1;
