@@ -67,7 +67,7 @@ public class HotRockGyroFire : BaseScript
 	}
 
 	/// <summary>
-	/// onFinish is not invoked within this coroutine.
+	/// onFinish is invoked after the wait at the end of this coroutine.
 	/// </summary>
 	IEnumerator FireWrapCoroutine(Action onFinish)
 	{
@@ -81,5 +81,10 @@ public class HotRockGyroFire : BaseScript
 		frontRightFireWrap.Play();
 
 		yield return this.WaitForFixedSeconds(0.4f);
+
+		if (onFinish != null)
+		{
+			onFinish();
+		}
 	}
 }
