@@ -12,6 +12,8 @@ public class InfiniteAirBag : ArmorEffectBase
 
     Holoville.HOTween.Sequence sequence;
 
+    Coroutine playCoroutine;
+
     /// <summary>
     /// Start delay per air bag, keyed by its position in airBagList; only indices 0 to 4 exist, so
     /// a sixth entry throws KeyNotFoundException.
@@ -45,7 +47,11 @@ public class InfiniteAirBag : ArmorEffectBase
                 aAirBag.alpha = 0f;
             });
 
-        StartCoroutine(_AnimationPlay());
+        if (playCoroutine != null)
+        {
+            StopCoroutine(playCoroutine);
+        }
+        playCoroutine = StartCoroutine(_AnimationPlay());
     }
 
     IEnumerator _AnimationPlay()
@@ -102,6 +108,11 @@ public class InfiniteAirBag : ArmorEffectBase
     /// </summary>
     public override void AnimationPlayBack()
     {
+        if (playCoroutine != null)
+        {
+            StopCoroutine(playCoroutine);
+            playCoroutine = null;
+        }
         StartCoroutine(coRoutePlayBackAnimation());
     }
 
