@@ -292,10 +292,22 @@ public class InternalLoadBalancingClient : LoadBalancingClient
 		}
 	}
 
+	private static RaiseEventOptions CopyRaiseEventOptions(RaiseEventOptions source) {
+		return new RaiseEventOptions() {
+			CachingOption = source.CachingOption,
+			InterestGroup = source.InterestGroup,
+			TargetActors = source.TargetActors,
+			Receivers = source.Receivers,
+			SequenceChannel = source.SequenceChannel,
+			ForwardToWebhook = source.ForwardToWebhook
+		};
+	}
+
 	public RaiseEventData MakeRaiseEventData(byte eventCode, object customEventContent, bool sendReliable, RaiseEventOptions raiseEventOptions) {
 		if(raiseEventOptions == null) {
 			raiseEventOptions = RaiseEventOptions.Default;
 		}
+		raiseEventOptions = CopyRaiseEventOptions(raiseEventOptions);
 		// The count goes up before the serial is read, so the first event of actor 3 is 196609 and
 		// no serial ever has a low part of zero.
 		_totalEventCount++;
@@ -472,8 +484,9 @@ public class InternalLoadBalancingClient : LoadBalancingClient
 		// Let game do the reaction part
 		if(isNeedProcess) {
 			// An event sent to All reaches everyone. For other groups the sender skips its own
-			// echo, which was only routed back for confirmation.
-			if(receiverGroup == ReceiverGroup.All || (receiverGroup != ReceiverGroup.All && sourceActorId != LocalPlayer.ID)) {
+			// echo, unless the sender is the master client the event was meant for.
+			if(receiverGroup == ReceiverGroup.All || (receiverGroup != ReceiverGroup.All && sourceActorId != LocalPlayer.ID)
+			   || (receiverGroup == ReceiverGroup.MasterClient && CurrentRoom != null && CurrentRoom.MasterClientId == LocalPlayer.ID)) {
 				// Game code receives the unwrapped custom content in place of the envelope
 				// hashtable.
 				photonEvent.Parameters[ParameterCode.Data] = customEventContent;

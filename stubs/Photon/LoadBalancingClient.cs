@@ -111,8 +111,11 @@ namespace ExitGames.Client.Photon.LoadBalancing
 		public static RaiseEventOptions Default { get { return new RaiseEventOptions(); } }
 
 		public EventCaching CachingOption;
+		public byte InterestGroup;
 		public ReceiverGroup Receivers;
 		public int[] TargetActors;
+		public byte SequenceChannel;
+		public bool ForwardToWebhook;
 	}
 
 	public class LoadBalancingClient : IPhotonPeerListener
