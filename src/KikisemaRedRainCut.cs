@@ -63,6 +63,8 @@ public class KikisemaRedRainCut : MonoBehaviour {
 
         CutEffectPanel.cachedGameObject.SetActive(true);
 
+        CutEffectPanel.alpha = 1f;
+
         float angle = atkDir.GetAngle();
 
         CutTransform.localRotation = Quaternion.Euler(Vector3.forward * angle);
