@@ -27,6 +27,7 @@ public class KingGermanLightning : MonoBehaviour
 	public void Init()
 	{
 		LightningSprite.height = 0;
+		LightningSprite.alpha = 1;
 		WhiteOut.alpha = 0;
 	}
 
