@@ -25,6 +25,7 @@ public class KinnikuFlashBeam : BaseScript {
 	public override void Init() {
 		base.Init();
 		beamAnimBase.localScale = Vector3.zero;
+		beamBase.alpha = 1f;
 		beamParticle.StopAndClear();
 		prepParticle.StopAndClear();
 		chargeBase.localScale = Vector3.zero;
