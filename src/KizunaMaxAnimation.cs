@@ -55,7 +55,10 @@ internal class KizunaMaxAnimation : AbstractAnimatedObject
     protected override void SkipForward()
     {
         kizunaAnimation.Skip();
+        kizunaAnimation.gameObject.SetActive(false);
         maxAnimation.Skip();
+        maxAnimation.gameObject.SetActive(false);
+        kizunaMaxAnimation.gameObject.SetActive(true);
         kizunaMaxAnimation.Skip();
     }
 
