@@ -102,6 +102,8 @@ internal class KizunaMaxFinishAnimation : AbstractAnimatedObject
         lightSweepAnimation.Reset();
         firework.Reset();
         paperShower.Reset();
+        isScaleDownFinished = false;
+        isBounceFinished = false;
 
         kizunaMax.SetActive(false);
         kizunaMaxAdditive.SetActive(false);
