@@ -119,14 +119,15 @@ public class LogDebugScreenPage : Singleton<LogDebugScreenPage> {
 			
 			AddLogLine(string.Format(setMessage, message));
 			
-			UpdateDisplay();
+			// The label may only be set on the main thread; other threads' lines appear on the next refresh.
+			if (isMainThreadNow) UpdateDisplay();
 		}
 	}
 
 	public string GetScreenLog(){
 		StringBuilder sb = new StringBuilder();
 
-		for(var i = 0; i < logLineList.Count; i++){
+		lock (logLineList) for(var i = 0; i < logLineList.Count; i++){
 			sb.Append(logLineList[i]);
 			sb.Append("\n");
 		}
@@ -135,7 +136,7 @@ public class LogDebugScreenPage : Singleton<LogDebugScreenPage> {
 	}
 
 	private void AddLogLine(string message){
-		logLineList.Add(message);
+		lock (logLineList) logLineList.Add(message);
 	}
 
 	private void UpdateDisplay(){
@@ -143,7 +144,7 @@ public class LogDebugScreenPage : Singleton<LogDebugScreenPage> {
 		StringBuilder output = new StringBuilder();
 		int charCount = 0;
 
-		for(var i = startLine; i < Mathf.Min(logLineList.Count, (startLine + LogLineCountMax)); i++){
+		lock (logLineList) for(var i = startLine; i < Mathf.Min(logLineList.Count, (startLine + LogLineCountMax)); i++){
 			// This estimates 4 vertices × 2 per character. The total keeps growing, so once it
 			// reaches 32768, every remaining line shows "*TL*".
 			charCount += logLineList[i].Length * 4 * 2 ;
@@ -163,6 +164,6 @@ public class LogDebugScreenPage : Singleton<LogDebugScreenPage> {
 	 */
 	public void Clear(){
 		logLabel.text = string.Empty;
-		logLineList.Clear();
+		lock (logLineList) logLineList.Clear();
 	}
 }
