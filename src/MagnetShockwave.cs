@@ -40,7 +40,7 @@ public class MagnetShockwave : MonoBehaviour
         for (int i = 0; i < count; i++)
         {
             //発生タイミングが波紋の数によって人それぞれなのでその調整
-            float waveDuration = duration* (count - (float)i / (float)count);
+            float waveDuration = duration* ((count - (float)i) / (float)count);
             StartCoroutine(PlayWaveAnimation(i, waveDuration));
 
             //全員が終わるまで次の用の制御
