@@ -4,7 +4,7 @@ public class MapGimic : MonoBehaviour
 {
 	/// <summary>
 	/// Only one instance is kept. A later copy destroys its own GameObject in Awake, and OnDestroy
-	/// clears the reference.
+	/// of the kept instance clears the reference.
 	/// </summary>
 	private static MapGimic G_instance = null;
 	public static MapGimic Instance { get { return G_instance; } }
@@ -33,7 +33,10 @@ public class MapGimic : MonoBehaviour
 	//---------------------------------------------------------------------
 	private void OnDestroy()
 	{
-		G_instance = null;
+		if(G_instance == this)
+		{
+			G_instance = null;
+		}
 	}
 	#endregion
 
