@@ -129,6 +129,7 @@ public class MessageBoxPageScene : PageSceneRoot
             // Bulk delete is offered only when every message is read; otherwise bulk open is shown
             // instead.
             this.removeAllButton.gameObject.SetActive(readMessagesCount == messageCount);
+            this.removeAllButton.isEnabled = true;
             this.readAllButton.gameObject.SetActive(!(readMessagesCount == messageCount));
         }
         else
