@@ -251,6 +251,7 @@ public class MissionListPageScene : ToggleSceneRoot
 			},
 			_ =>
 			{
+				isLoadItem = false;
 				onFinish.Call();
 			});
 	}
@@ -799,6 +800,7 @@ public class MissionListPageScene : ToggleSceneRoot
 				// The meat tab turns itself off so the list keeps showing the previous tab.
 				toggle.toggle.value = false;
 				toggle.UpdateLabel();
+				selectedTabIndex = beforeSelectIndex;
 				LoadNewToggleScroll(selectedToggle);
 				return;
 			}
