@@ -39,6 +39,7 @@ public class MissionToggle : Toggle
 	{
 		if (data == null)
 		{
+			this.SetBadge(0);
 			return;
 		}
 		int num = 0;
