@@ -6,12 +6,12 @@ using Beltelio.Util;
 public class MobageAdEventSender
 {
     /// <summary>
-    /// The setter ignores value and always stores false. The assignment in SendAnalytics therefore
-    /// never sets the flag to true, and the send repeats on every call.
+    /// The setter stores the given value. The assignment in SendAnalytics therefore
+    /// sets the flag to true, and the send happens only once.
     /// </summary>
     public static bool isMobageSendAnalytics {
         get { return PlayerPrefsX.GetBool("mobage_send_analytics"); }
-        set { PlayerPrefsX.SetBool("mobage_send_analytics", false); }
+        set { PlayerPrefsX.SetBool("mobage_send_analytics", value); }
     }
 
     /// <summary>
