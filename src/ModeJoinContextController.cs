@@ -10,7 +10,8 @@ public class ModeJoinContextController : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Grows the list toward the room count, then rebinds every item to the current room info.
+	/// Grows the list toward the room count (clearing it first when rooms went away), then rebinds
+	/// every item to the current room info.
 	/// </summary>
 	void LateUpdate() {
 		bool rebuildFlag = false;
@@ -21,6 +22,7 @@ public class ModeJoinContextController : MonoBehaviour {
 				var param = new ListItemParam(itemValue: null, onSelect: OnSelectRoom);
 				roomList.Add<RoomItem>(param);
 			} else if(roomCount < roomList.Count) {
+				roomList.Clear();
 			}
 		}
 		if(rebuildFlag) {
