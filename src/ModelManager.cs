@@ -159,7 +159,8 @@ public class ModelManager : MonoBehaviour
 	void OnDestroy()
 	{
 		// Destroyed duplicates also run this, because their Awake returns before setting
-		// ModelAuth, so it releases and nulls the shared AuthModel of the live instance.
+		// ModelAuth, so only the live instance releases and nulls the shared AuthModel.
+		if( _instance != this ){return;}
 		ModelAuth.Release();
 		ModelAuth = null;
 	}
