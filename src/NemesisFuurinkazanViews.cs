@@ -140,7 +140,7 @@ public class MuscleStrongImpactEffect : MonoBehaviour
 
 	public void SetChrStatus(ChrStatus myStatus, ChrStatus enStatus)
 	{
-		var mul = Mathf.Max(myStatus.chrScale, myStatus.chrScale);
+		var mul = Mathf.Max(myStatus.chrScale, enStatus.chrScale);
 		transform.localScale = Vector3.one * (mul / myStatus.chrScale);
 		chr1ScaleBase.transform.localScale = Vector3.one * (myStatus.chrScale / mul);
 		
