@@ -100,8 +100,8 @@ public class NewMissionManager
 	}
 
 	/// <summary>
-	/// Both flags call the same check, but the || short-circuits, so once a flag is true that flag
-	/// stops calling it for the rest of the list.
+	/// Each mission is checked once, and the flag for its kind records whether its shown flag was
+	/// cleared.
 	/// </summary>
 	public void ClearReceivedMissionId(bool isReceived)
 	{
@@ -110,8 +110,9 @@ public class NewMissionManager
 		List<Niku.Models.Data.PlayerMissionData> dataList = Niku.Models.Data.PlayerMissionData.GetDataList(isReceived, Niku.Models.Data.PlayerMissionData.MissionType.Normal);
 		dataList.ForEach(delegate(Niku.Models.Data.PlayerMissionData aData)
 		{
-			hasChanged = (hasChanged || this.CheckAndClearNewFlag(aData));
-			hasTermMissionChanged = (hasTermMissionChanged || this.CheckAndClearNewFlag(aData));
+			bool cleared = this.CheckAndClearNewFlag(aData);
+			hasChanged = (hasChanged || (cleared && aData.isNormalMission));
+			hasTermMissionChanged = (hasTermMissionChanged || (cleared && !aData.isNormalMission));
 		});
 		if (hasChanged)
 		{
