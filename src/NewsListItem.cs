@@ -337,7 +337,7 @@ public class NewsListItem : ListItemBase
 	}
 
 	/// <summary>
-	/// Only the last full label's height is kept by the loop; the content height is subtracted when
+	/// The loop sums the full labels' heights; the content height is subtracted when
 	/// collapsed.
 	/// </summary>
 	private void SetListHeight()
@@ -345,7 +345,7 @@ public class NewsListItem : ListItemBase
 		float contentsFullHeight = 0f;
 		this.contentsFullLable.ForEach(delegate(UILabel aData)
 		{
-			contentsFullHeight = (float)aData.height;
+			contentsFullHeight += (float)aData.height;
 		});
 		this.listHeight = (float)this.headerWidget.height + (float)this.bannerTexture.height + contentsFullHeight;
 		if (!this.openCloseToggle.value)
