@@ -107,8 +107,8 @@ public class NewsWindowScene : WindowSceneRoot
 			NewsWindowScene.Open(response, onCloseComplete, false);
 		}, delegate(ErrorData error)
 		{
-			// The clear shield shown before the call is hidden on success but not by this error
-			// path.
+			// The clear shield shown before the call is hidden on success and on this error path.
+			SceneRoot.shieldManager.HideClearSuperShield();
 			SceneRoot.shieldManager.HideBlackSuperShield(null);
 		});
 	}
