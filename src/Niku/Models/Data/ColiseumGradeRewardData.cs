@@ -29,9 +29,9 @@ namespace Niku.Models.Data
 
         public static ColiseumGradeRewardData GetDataByShougoPoint(int shougoPoint)
         {
-            // Throws if the grade map is empty; this assumes reward ids match grade map ids.
+            // Throws if the grade map is empty; rewards are matched to grade map ids through their gradeId.
             var gradeId = ColiseumGradeMapData.GetColiseumGradeMapDataByPoint(shougoPoint).id;
-            return GetDataList().Find(aData => aData.id == gradeId);
+            return GetDataList().Find(aData => aData.gradeId == gradeId);
         }
     }
 }
