@@ -89,11 +89,14 @@ namespace Niku.Models.Data
             get
             {
                 var result = new List<ColiseumScheduleData>();
-                // Stored IDs can refer to schedules no longer in the master, which then add null
-                // entries.
+                // Stored IDs can refer to schedules no longer in the master; those are skipped.
                 foreach(var id in PlayerPrefsX.GetIntList("niku_coliseum_booking_notification_list"))
                 {
-                    result.Add(ColiseumScheduleData.GetDataById(id));
+                    var data = ColiseumScheduleData.GetDataById(id);
+                    if (data != null)
+                    {
+                        result.Add(data);
+                    }
                 }
                 return result;
             }
@@ -103,7 +106,7 @@ namespace Niku.Models.Data
         {
             get
             {
-                // A null entry from a stale ID would throw here.
+                // Stale IDs are skipped by reservedList, so no entry is null here.
                 return reservedList.Exists(aData => aData.id == id);
             }
         }
