@@ -113,7 +113,8 @@ public class OperationHelper {
 
 	public static int lastOpeRank {
 		get {
-			return EquipmentRateRankMapData.currentMapData.playerRank;
+			var data = EquipmentRateRankMapData.currentMapData;
+			return data == null ? 0 : data.playerRank;
 		}
 	}
 

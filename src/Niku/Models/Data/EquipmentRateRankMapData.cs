@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 
 namespace Niku.Models.Data
 {
@@ -39,9 +40,14 @@ namespace Niku.Models.Data
         /// </summary>
         public static int nextOpeRank {
             get {
-                // The next row is taken as id + 1, so ids must be consecutive. This throws when
-                // currentMapData is null.
-                var data = GetDataById(currentMapData.id + 1);
+                // The next row is taken as id + 1, so ids must be consecutive. When
+                // currentMapData is null, the lowest mapped player rank is the next one.
+                var current = currentMapData;
+                if (current == null) {
+                    var list = GetDataList();
+                    return list.Count == 0 ? 0 : list.Min(aData => aData.playerRank);
+                }
+                var data = GetDataById(current.id + 1);
                 return data == null || data.isNull ? 0 : data.playerRank;
             }
         }
