@@ -114,7 +114,7 @@ namespace Niku.Models.Data
                     } else {
                         // For a step group, the gacha returned is the one for the current step.
                         gachaData = stepGroup.Find (
-                            stepAData => stepAData.gachaGroupNumber == gachaGroupNumber).gachaStepDetailData.currentGachaData;
+                            stepAData => stepAData.gachas.Exists(aGacha => aGacha.gachaGroupNumber == gachaGroupNumber)).gachaStepDetailData.currentGachaData;
                     }
             }
 
