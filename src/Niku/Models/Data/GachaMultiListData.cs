@@ -41,8 +41,8 @@ namespace Niku.Models.Data
                 {
                     for (int i = 0; i < step.Count; i++)
                     {
-                        // Steps with no mapped gachas produce no group.
-                        if (step[i].totalSteps > 0)
+                        // Steps with no mapped gachas, or with no step due, produce no group.
+                        if (step[i].totalSteps > 0 && step[i].currentMapData != null)
                         {
                             // New GachaGroup Data
                             var groupData = new GachaGroupData();

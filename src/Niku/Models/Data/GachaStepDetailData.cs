@@ -77,6 +77,10 @@ namespace Niku.Models.Data
                 GachaData gachaData = null;
 
                 GachaStepNumberMapData stepMap = currentMapData;
+                if (stepMap == null)
+                {
+                    return null;
+                }
                 gachaData = stepMap.gacha;
                 // Stamps the step id onto the shared gacha object as well as returning it.
                 gachaData.gachaStepId = stepMap.gachaStepId;
