@@ -35,7 +35,10 @@ public class KajibaPointWindowScene : WindowSceneRoot
         GotKajibaPointData gotKajibaPointData = this.sceneParams.gotKajibaPointData;
 
         // Sorts detail rows by rarity, highest first; this reorders the caller's list in place.
-        gotKajibaPointData.detail.Sort((a, b) => a.rarity.CompareTo(b.rarity) * -1);
+        if (gotKajibaPointData.detail != null)
+        {
+            gotKajibaPointData.detail.Sort((a, b) => a.rarity.CompareTo(b.rarity) * -1);
+        }
 
         // Rarity 6 and 5 share row 0, 4 is row 1, 3 is row 2; any other rarity is not shown in a
         // row.

@@ -16,7 +16,7 @@ namespace Niku.Models.Data {
         /// </summary>
         public GotKajibaPointDetailData GetDetailData(int rarity)
         {
-            return this.detail.Find((data) => data.rarity == rarity);
+            return this.detail == null ? null : this.detail.Find((data) => data.rarity == rarity);
         }
     }
 }
