@@ -87,10 +87,10 @@ namespace Niku.Models.Data
                     allData.Sort((x,y) => x.battleSerifId.CompareTo(y.battleSerifId) * -1);
                     
                     for (int i = 1; i < dataList.Count; i++) {
-                        if (dataList [i] == 0) {
+                        if (dataList [i] == 0 && dataList.Count - 1 - i < allData.Count) {
                             // Slot i takes the owned line at index Count-1-i; with 4 slots slot 1
-                            // gets index 2, slot 2 index 1, slot 3 index 0, the highest id. Fewer
-                            // owned lines than slots throws.
+                            // gets index 2, slot 2 index 1, slot 3 index 0, the highest id. A slot
+                            // whose index has no owned line stays 0.
                             dataList [i] = allData[dataList.Count - 1 - i].battleSerifId;
                         }
                     }
