@@ -42,8 +42,11 @@ namespace Niku.Models.Data
         public static bool IsInAnyDeck(PlayerHeroData playerHeroData)
         {
             var deckData = PlayerHelperDeckData.GetPlayerHelperDeckData();
-            // Throws if no helper deck has been stored yet; the star id getters below return 0 in
-            // that case instead.
+            // Returns false if no helper deck has been stored yet; the star id getters below return 0 in
+            // that case.
+            if (deckData == null || deckData.playerHeroIds == null) {
+                return false;
+            }
             return deckData.playerHeroIds.Contains(playerHeroData.id);
         }
 

@@ -701,7 +701,7 @@ namespace Niku.Models.Data
             get
             {
                 var data = PlayerHelperDeckData.GetPlayerHelperDeckData();
-                return data == null ? false : data.playerHeroIds.Contains(id);
+                return data == null || data.playerHeroIds == null ? false : data.playerHeroIds.Contains(id);
             }
         }
 
