@@ -32,6 +32,7 @@ namespace Niku.Models.Data
         /// RemovePlantedData.
         /// </summary>
         static List<int> PlantedMissionDataResetList = new List<int>();
+        static int PlantedMissionTermInfoId = 0;
         public bool isNormalMission
         {
             get
@@ -211,6 +212,7 @@ namespace Niku.Models.Data
                 if (MissionData.GetDataById(missionId) != null)
                 {
                     data = new PlayerMissionData(missionId);
+                    data.termMissionInfoId = termMissionId;
                 }
             }
             return data;
@@ -221,6 +223,7 @@ namespace Niku.Models.Data
             // Only missions moved to Achieved in this call are recorded, so a later
             // RemovePlantedData undoes just these.
             PlantedMissionDataResetList.Clear();
+            PlantedMissionTermInfoId = GetTermInfoId(missionType);
             achievedIdList.ForEach(delegate(int missionId)
             {
                 var data = GetDataByMissionId(missionId, GetTermInfoId(missionType));
@@ -269,9 +272,9 @@ namespace Niku.Models.Data
         {
             var currentMasterPlayerMissionData = playerDataManager.GetStrKeyDataDictionary<PlayerMissionData>(MissionIdInTermIdKey);
             PlantedMissionDataResetList.ForEach(delegate(int missionId){
-                // Always resets under the Normal term id, whatever type SetDataList was called
-                // with, and writes the Null object rather than removing the key.
-                var key = GetTermKey(GetTermInfoId(MissionType.Normal), missionId);
+                // Resets under the term id of the type SetDataList was last called with, and
+                // writes the Null object rather than removing the key.
+                var key = GetTermKey(PlantedMissionTermInfoId, missionId);
                 currentMasterPlayerMissionData[key] = PlayerMissionData.Null;
             });
         }
