@@ -25,6 +25,8 @@ namespace Niku.Models.Data.Response
             specialRewards = new SpecialRewardsData ();
             heros = new List<PlayerHeroData> ();
             materials = new List<PlayerMaterialData> ();
+            tickets = new List<PlayerTicketData> ();
+            gachaTickets = new List<PlayerGachaTicketData> ();
             quest = new PlayerQuestData ();
             stage = new PlayerStageData ();
         }
