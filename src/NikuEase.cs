@@ -193,6 +193,14 @@ public static class NikuEase
                 _oddEase = EASING.CubicOut;
                 _evenEase = EASING.CubicIn;
                 break;
+            case EASINGWAVE.CircuInOutWave:
+                _oddEase = EASING.CircuIn;
+                _evenEase = EASING.CircuOut;
+                break;
+            case EASINGWAVE.CircuOutInWave:
+                _oddEase = EASING.CircuOut;
+                _evenEase = EASING.CircuIn;
+                break;
             case EASINGWAVE.QuartInOutWave:
                 _oddEase = EASING.QuartIn;
                 _evenEase = EASING.QuartOut;
