@@ -126,8 +126,8 @@ public class NotificationSettingPageScene : PageSceneRoot
 
     private void OnChangeNotificationSwitch(Switch sw)
     {
-        // Inverted: switching on sets PushNotification.notificationEnabled to false.
-        PushNotification.notificationEnabled = !sw.isOn;
+        // Switching on sets PushNotification.notificationEnabled to true.
+        PushNotification.notificationEnabled = sw.isOn;
     }
 
     private void OnLocalNotificationSwitch(Switch sw)
