@@ -228,7 +228,8 @@ public class OperationUpdateItemPanel : BaseScript {
 	}
 	
 	private void OnConfirmed(int targetSlotNumberToRemove){
-		// Buttons stay usable until the fade-out completes.
+		// Buttons are disabled before the fade-out starts.
+		isEnableButtons = false;
 		HideParentDisplay(()=>{
 			isEnableButtons = false;
 			onConfirmed.Call(targetSlotNumberToRemove);
