@@ -89,9 +89,8 @@ public class OtherMenuPageScene : AbstractMenuPageScene
         base.SlideIn(delegate()
         {
             this.listContainer.scrollView.verticalScrollBar.gameObject.SetActive(true);
-            // onComplete defaults to null but is invoked directly here, so callers are expected to
-            // pass one.
-            onComplete();
+            // onComplete defaults to null, so it is invoked only when a caller passes one.
+            if (onComplete != null) onComplete();
         });
     }
 
