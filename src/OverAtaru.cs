@@ -139,6 +139,14 @@ public class OverAtaru : MonoBehaviour
 
 	public void SetAtaruDisp(bool _flag)
 	{
+		if (!_flag && G_AtaruSts == ATARUSTS.WAIT)
+		{
+			StopAllCoroutines();
+			G_AtaruObject.SetActive(value: false);
+			G_NowFading = false;
+			G_AtaruSts = ATARUSTS.READY;
+			inAnimation = false;
+		}
 		base.gameObject.SetActive(_flag);
 	}
 
