@@ -40,7 +40,8 @@ namespace PVP
                 Crittercism.LeaveBreadcrumb(string.Format("EnemyMatchPanel#SetPlayerData : {0} bgSprite length : {1}", heroIds, bgSprite.Length));
             }
 
-            for (int i = 0; i < pvpPlayer.playerHeroDataList.Count; i++)
+            int slotCount = Mathf.Min(pvpPlayer.playerHeroDataList.Count, Mathf.Min(bgSprite.Length, heroTexture.Length));
+            for (int i = 0; i < slotCount; i++)
             {
                 PlayerHeroData playerHeroData = pvpPlayer.playerHeroDataList[i];
                 // Background sprite name comes from the hero attribute as an integer, e.g.
