@@ -455,14 +455,6 @@ public partial class ChrBall : UIPartsBase
 	}
 
 	/// <summary>
-	/// 土下座のためのヒットチェック。
-	/// </summary>
-	private void _MuscleInferno_HitCheck(MuscleInfernoExecutionData execData, Vector2 hitPos)
-	{
-		_MuscleInferno_HitCheck(execData, hitPos, null);
-	}
-
-	/// <summary>
 	/// 土下座1体分のヒットチェック。hitTargets はその土下座が当てた相手。
 	/// </summary>
 	private void _MuscleInferno_HitCheck(MuscleInfernoExecutionData execData, Vector2 hitPos, HashSet<int> hitTargets)
@@ -493,11 +485,9 @@ public partial class ChrBall : UIPartsBase
 			if ((dist - checkStatus.sizeH) <= execData.ProjectileSize) {
 				SeqBattle.Instance._MuscleInferno_ApplyHit(execData.myStatus, checkStatus, hitPos);
 				HitManager.setHit(execData.myChrId, checkID, hitPos);
-				if (hitTargets != null) {
-					hitTargets.Add(checkID);
-				}
+				hitTargets.Add(checkID);
 			}
-			else if (hitTargets == null || hitTargets.Remove(checkID)) {
+			else if (hitTargets.Remove(checkID)) {
 				// Clearing the mark once the target is out of range of the god that hit it lets the
 				// same god, or the next one, hit that target again later.
 				HitManager.clrHit(execData.myChrId, checkID);

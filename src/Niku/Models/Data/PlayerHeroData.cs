@@ -700,8 +700,7 @@ namespace Niku.Models.Data
         {
             get
             {
-                var data = PlayerHelperDeckData.GetPlayerHelperDeckData();
-                return data == null || data.playerHeroIds == null ? false : data.playerHeroIds.Contains(id);
+                return PlayerHelperDeckData.IsInAnyDeck(this);
             }
         }
 
