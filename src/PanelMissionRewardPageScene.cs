@@ -252,10 +252,12 @@ public class PanelMissionRewardPageScene : PageSceneRoot
     IEnumerator MeatKunAnimation(string message)
     {
         isWaitForInput = true;
+        isTutorialWindowOpen = true;
         TutorialData tutorialData = new TutorialData(TutorialData.Code.None, false, string.Empty, new[]{message});
         TutorialWindowScene.Open(tutorialData, () =>
              {
                  isWaitForInput = false;
+                 isTutorialWindowOpen = false;
              });
         while (isWaitForInput)
         {
