@@ -123,6 +123,7 @@ public class ParabolicMovement : MonoBehaviour {
         FromPos = _frompos;
         ToPos = _topos;
         FromScale = _fromscl;
+        FromAngle = _fromangle;
         Speed = _speed;
 		MoveVal = _val;
 		Scale = _scale;
