@@ -78,9 +78,9 @@ public class ParameterAnimationController : BaseScript
         }
 
         // Only one tween is enabled at a time so they never fight over the alpha.
-        playAlpha.enabled = reversePlay;
+        playAlpha.enabled = true;
 
-        disableAlpha.enabled = !reversePlay;
+        disableAlpha.enabled = false;
 
         // アニメーションリプレイ
         playAlpha.ResetToBeginning();
