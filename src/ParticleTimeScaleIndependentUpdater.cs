@@ -21,7 +21,7 @@ public class ParticleTimeScaleIndependentUpdater : MonoBehaviour
 		if (Time.timeScale > 0f) {
 			particle.playbackSpeed = 1f / Time.timeScale;
 		} else {
-			particle.Simulate(Time.unscaledDeltaTime);
+			particle.Simulate(Time.unscaledDeltaTime, true, false);
 		}
 	}
 }
