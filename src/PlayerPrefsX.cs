@@ -296,9 +296,9 @@ public static class PlayerPrefsX
     PlayerPrefs.SetString( key , value ) ;
   }
 
-  public static void GetFloat( string key , float defaultValue = 0.0f )
+  public static float GetFloat( string key , float defaultValue = 0.0f )
   {
-    PlayerPrefs.GetFloat( key , defaultValue ) ;
+    return PlayerPrefs.GetFloat( key , defaultValue ) ;
   }
 
   public static void SetFloat( string key , float value )
