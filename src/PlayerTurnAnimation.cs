@@ -20,6 +20,12 @@ public class PlayerTurnAnimation : MonoBehaviour
         Setup();
         StartCoroutine( CoPlayAnimation());
     }
+    public void OnDisable()
+    {
+        // Ends the running cycle so OnEnable starts a single fresh loop.
+        StopAllCoroutines();
+        HOTween.Kill(effectContainer.transform);
+    }
     public void Setup()
     {
         for(int i=0;i<effectParts.Length;i++){
