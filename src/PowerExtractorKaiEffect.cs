@@ -20,6 +20,7 @@ public class PowerExtractorKaiEffect : Beltelio.Scene.BaseScript
 	#endregion Serialize Variables
 
 	#region Properties
+	private Dictionary<UITweener, UITweener.Style> originalStyles = new Dictionary<UITweener, UITweener.Style>();
 	#endregion Properties
 
 	#region Unity Methods
@@ -50,9 +51,15 @@ public class PowerExtractorKaiEffect : Beltelio.Scene.BaseScript
 		shockWaveTweenList.ForEach(aTween =>
 			{
 				aTween.enabled = false;
+				UITweener.Style style;
+				if (originalStyles.TryGetValue(aTween, out style))
+				{
+					aTween.style = style;
+				}
+				aTween.ResetToBeginning();
 			});
-		// Disabling then re-enabling every tween restarts it from the beginning, so a wave shown
-		// again after HideShockWave plays anew.
+		// Restoring the style, resetting and re-enabling every tween restarts it from the beginning,
+		// so a wave shown again after HideShockWave plays anew.
 		shockWaveTweenList.ForEach(aTween =>
 			{
 				aTween.enabled = true;
@@ -67,6 +74,10 @@ public class PowerExtractorKaiEffect : Beltelio.Scene.BaseScript
 	{
 		shockWaveTweenList.ForEach(aTween =>
 			{
+				if (!originalStyles.ContainsKey(aTween))
+				{
+					originalStyles[aTween] = aTween.style;
+				}
 				aTween.style = UITweener.Style.Once;
 			});
 	}
