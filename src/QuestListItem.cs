@@ -161,6 +161,13 @@ public class QuestListItem : ListItemBase   {
         bool hasMaterialHero = EquipmentMaterialData.GetDataList().Exists(aData => aData.heroId == questData.droppableHeroId);
         bool hasQuestHero = questData.isChallengeQuest;
 
+        if (targetQuestSequence != null) {
+            HOTween.Kill(targetQuestSequence);
+            targetQuestSequence = null;
+        }
+        HOTween.Kill(missionQuestSprite);
+        HOTween.Kill(opeQuestSprite);
+
         missionQuestSprite.alpha = hasQuestHero ? 1 : 0;
         opeQuestSprite.alpha = hasMaterialHero ? 1 : 0;
 
