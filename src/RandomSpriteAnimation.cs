@@ -11,6 +11,7 @@ using UnityEngine;
 public class RandomSpriteAnimation : Beltelio.Scene.BaseScript
 {
 	private UISprite	_mSprite = null;
+	private Coroutine	_mPlayCo = null;
 	
 	[SerializeField] protected int fps = 30;
 	[SerializeField] protected string prefix = string.Empty;
@@ -86,7 +87,7 @@ public class RandomSpriteAnimation : Beltelio.Scene.BaseScript
 		base.Init();
 		RebuildSpriteList();
 		if (IsPlayOnEnable) {
-			StartCoroutine (PlayCo ());
+			_mPlayCo = StartCoroutine (PlayCo ());
 		}
 	}
 	//==================================================
@@ -163,9 +164,9 @@ public class RandomSpriteAnimation : Beltelio.Scene.BaseScript
 			mSprite.spriteName = mSpriteNames[mIndex];
 			if (snap) mSprite.MakePixelPerfect();
 		}
-		// Each Reset starts another PlayCo, so calling it while already playing runs several loops
-		// at once.
-		StartCoroutine (PlayCo ());
+		// Each Reset stops the running PlayCo before starting a new one, so only one loop runs.
+		if (_mPlayCo != null) StopCoroutine (_mPlayCo);
+		_mPlayCo = StartCoroutine (PlayCo ());
 	}
 
 	public void Stop() { mActive = false; }
