@@ -54,7 +54,7 @@ public class RelativeScaleToTable : MonoBehaviour {
 			if (xByColumns.enable || yByRows.enable) {
 				int children = targetTable.children.Count;
 				int columns = targetTable.columns == 0 ? children : targetTable.columns;
-				List<int> columnsAndRows = new List<int>{ columns, columns == 0 ? 0 : children / columns };
+				List<int> columnsAndRows = new List<int>{ columns, columns == 0 ? 0 : (children + columns - 1) / columns };
 				List<ScaleSetting> settings = new List<ScaleSetting>{ xByColumns, yByRows };
 				
 				List<float> length = new List<float>{ widget.width, widget.height };
