@@ -160,10 +160,10 @@ public class ReviewWindowScene : WindowSceneRoot
 
     void OnButton2Click()
     {
-        // Checks textInput but sends feedBackInput.value; an empty input closes without sending.
+        // Checks and sends textInput.value; an empty input closes without sending.
         if (!textInput.value.IsNullOrEmpty())
         {
-            SystemServiceGenerated.New().ReviewMessage(MyPagePageScene.storeReviewTerm, feedBackInput.value, delegate (ReviewMessageResponse response)
+            SystemServiceGenerated.New().ReviewMessage(MyPagePageScene.storeReviewTerm, textInput.value, delegate (ReviewMessageResponse response)
             {
                 Close();
             });
