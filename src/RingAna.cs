@@ -60,8 +60,7 @@ public class RingAna : MonoBehaviour
   private ANASIDE G_AnaSide;                // アナ位置種類設定用変数
 
   /// <summary>
-  /// Set by every call to StartAnaAnimation and cleared when a playback finishes. The left-side
-  /// playback never clears it.
+  /// Set by every accepted call to StartAnaAnimation and cleared when a playback finishes.
   /// </summary>
   private bool G_NowFading;                 // 台詞遷移中フラグ
 
@@ -208,13 +207,14 @@ public class RingAna : MonoBehaviour
   public void StartAnaAnimation(ANASIDE _ana_side)
   {
     // Requests are dropped when playback is not permitted or one is already running. NowFading is
-    // still set below even for a dropped request.
+    // set only for an accepted request.
     if (G_AnaPermitFlag)
     {
       if (G_AnaSts == ANASTS.READY)
       {
         G_AnaSide = _ana_side;
         G_AnaSts = ANASTS.EXEC;
+        G_NowFading = true;
 
         // The commentator flags must be set before the coroutine reads TotalDamage and MaxHit for
         // its line.
@@ -232,7 +232,6 @@ public class RingAna : MonoBehaviour
         }
       }
     }
-    G_NowFading = true;
   }
 
   /// <summary>
@@ -273,6 +272,7 @@ public class RingAna : MonoBehaviour
     // Clearing the side before the state ends the cycle; a later request can only set them again
     // once READY.
     G_AnaObject[(byte)G_AnaSide].SetActive(false);
+    G_NowFading = false;
     G_AnaSide = ANASIDE.NONE;
     G_AnaSts = ANASTS.READY;
   }
