@@ -115,8 +115,11 @@ public class RingCamera : MonoBehaviour {
 
 	void OnDestroy()
 	{
-		// Clears the static reference so Instance is null after this object is destroyed.
-		G_instance = null;
+		// Clears the static reference so Instance is null after the kept object is destroyed.
+		if (G_instance == this)
+		{
+			G_instance = null;
+		}
 	}
 	// Use this for initialization
 	void Start () 
@@ -478,7 +481,7 @@ public class RingCamera : MonoBehaviour {
             l_x = Instance.G_Scr_Val_X;
         }
 
-        if (l_y - 85f < (-Instance.G_Scr_Val_Y))
+        if (l_y < (-Instance.G_Scr_Val_Y))
         {
             l_y = -Instance.G_Scr_Val_Y;
         }
