@@ -457,9 +457,9 @@ public class RingExObj : MonoBehaviour, ISerializableState
 			// Scale is forced to one because an interrupted exit animation may have left it
 			// shrunk.
 			G_Scale = Vector3.one;
-			G_GimickValue = GetGimickValue(G_MyEntryID, _type);
 			G_OptionValue = optionValue;
 			G_PopNoEnemyGimmickTurn = _popNoEnemyGimmickTurn;
+			G_GimickValue = GetGimickValue(G_MyEntryID, _type);
 			// Re-applies the resting look for the base trap type, because restored objects skip
 			// their entry animations.
 			switch (G_ObjType.GetParam().baseTrapType)
@@ -1264,7 +1264,7 @@ public class RingExObj : MonoBehaviour, ISerializableState
 	public void SetAnimePopEnemyGimmickOUT()
 	{
 		G_ObjStatus = EXOBJ_STS.DELETE;
-		G_AnimationF = true;
+		G_AnimationF = false;
 		Clear();
 	}
 
