@@ -345,6 +345,7 @@ public class RingFollowManager : MonoBehaviour
 	{
 		followList.Clear();
 		positionList.Clear();
+		isFollowActive = false;
 	}
 
 	PositionInfo getNextFollowPosition(FolllowInfo _follower)
