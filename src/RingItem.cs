@@ -505,11 +505,14 @@ public class RingItem : MonoBehaviour, ISerializableState
 
         // Updating IsActive first to reflect the state for the methods below
         IsActive = isActive;
+        StopAllCoroutines();
+        IsPlaying = false;
+        CheckMovement = false;
 
         MyGameObject.transform.localPosition = pos;
-        // Resets the scale of the root object here; the fade-out shrinks ItemTrans, not this
-        // transform.
+        // Resets the scale of the root object and of ItemTrans, which the fade-out shrinks.
         MyGameObject.transform.localScale = new Vector3(1, 1, 1);
+        ItemTrans.localScale = Vector3.one;
         MyGameObject.SetActive(IsActive);
         // The saved int is cast back without a range check; a value with no entry in the lookup
         // tables throws KeyNotFoundException in SetItemType.
