@@ -79,8 +79,8 @@ public class RingItemManager : MonoBehaviour
 
 		RingItemList.Add(_obj);
 
-		// Unlike the duplicate case, this returns Count after adding, i.e. index + 1.
-		return (shielded_int)(RingItemList.Count);
+		// Like the duplicate case, this returns the item's index in the pool.
+		return (shielded_int)(RingItemList.Count - 1);
 	}
 
 	static bool IsWarmupTextureAssetDone = false;
