@@ -597,9 +597,8 @@ public class RingKizunaObj : MonoBehaviour , ISerializableState{
 		Vector3 _move_src = G_MyTransform.localPosition;
 		// Only the first drop type picks the flight target, so a MAX box with several rewards
 		// flies toward the counter of its first item. The cast is a no-op, and a type missing from
-		// DROPGET_POS throws here. This runs before DropItemTypeList is checked for null or empty
-		// further up the caller.
-		Vector3 _move_dst = DROPGET_POS[(NIKU_ENUMS.DROPTYPE)DropItemTypeList[0]];
+		// DROPGET_POS throws here. An empty or null list keeps the box at its current position.
+		Vector3 _move_dst = (DropItemTypeList != null && DropItemTypeList.Count > 0) ? DROPGET_POS[(NIKU_ENUMS.DROPTYPE)DropItemTypeList[0]] : _move_src;
 		retwk[1] = StartCoroutine(
 			NORVIRIX.Fade.FloatFade(
 				(_t)=>{
