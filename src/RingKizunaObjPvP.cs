@@ -186,6 +186,11 @@ public class RingKizunaObjPvP : MonoBehaviour, ISerializableState {
 	// 宝箱オブジェクトリセット処理
 	public void ResetKizunaObject( int _slotNum, KIZUNAOBJ_STS _status, Vector3 _posi, KIZUNABOX_TYPE _G_KizunaBoxType)
 	{
+		StopAllCoroutines();
+		if (_status == KIZUNAOBJ_STS.EXEC && g_gameobj != null && G_KizunaBoxType != _G_KizunaBoxType){
+			Object.DestroyObject(g_gameobj);
+			g_gameobj = null;
+		}
 		G_KizunaBoxType = _G_KizunaBoxType;
 
 		// Any status other than EXEC is treated as "no box": an existing box is cleared and the
@@ -209,8 +214,8 @@ public class RingKizunaObjPvP : MonoBehaviour, ISerializableState {
 				g_gameobj.transform.localRotation = Quaternion.Euler(0.0f, 0.0f, 0.0f);
 			}
 			// The animation component is fetched again even when the box already existed, so a
-			// change of box type on load picks up the matching component. The box object itself is
-			// not rebuilt for the new type.
+			// change of box type on load picks up the matching component. A box of another type is
+			// destroyed at the start of this method and rebuilt above.
 			if (_G_KizunaBoxType == KIZUNABOX_TYPE.NORMAL)
 			{
 				g_boxanim = g_gameobj.GetComponent<KizunaBoxOpenAnimationPvP>();
