@@ -1045,6 +1045,7 @@ public class RingMeat : MonoBehaviour {
 			// shown afterwards is a whole second; for example 3.5 waits 0.5 s and then shows 03,
 			// 02, 01.
 			yield return this.WaitForFixedSeconds(_wait_count%1);
+			_wait_count -= _wait_count%1;
 		}
 
 		//ウェイトが０になるまでループ
