@@ -242,8 +242,8 @@ public class RingPlayerExObj : RingExObj
 		{
 			return (int)StageDataManager.Instance.GetRingPniXGimmickValue();
 		}
-		// Versus play resolves the slot through the player manager; solo play through the shared
-		// manager and only for slots 0 to 19, otherwise the value stays 0.
+		// Both modes resolve the slot through the player manager; solo play uses it only for
+		// slots 0 to 19, otherwise the value stays 0.
 		if (SeqBattle.isPvpMode)
 		{
 			//プレイヤー駒取得
@@ -253,7 +253,7 @@ public class RingPlayerExObj : RingExObj
 		else
 		{
 			//プレイヤー駒取得
-			int _jewelSlotID = RingExObjManager.ChkLinkSlotID(_objId);
+			int _jewelSlotID = RingPlayerExObjManager.ChkLinkSlotID(_objId);
 			//特殊増減値取得処理
 			if ((_jewelSlotID < 20) && (_jewelSlotID >= 0))
 			{
