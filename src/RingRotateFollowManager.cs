@@ -37,9 +37,10 @@ public class RingRotateFollowManager : MonoBehaviour {
 	/// </summary>
 	/// <param name="_chara">トップへのポインタ.</param>
 	public void SetupRotateFollow( ChrStatus _chara ) {
-		// Clears followers from any earlier setup; isRotateFollowActive is left as it was, so it
-		// may stay true from a previous run.
+		// Clears followers and isRotateFollowActive from any earlier setup, so the next follower
+		// captures the new lead.
 		resetRotateFollowInfo();
+		isRotateFollowActive = false;
 		topConf = TopConf.Wait;
 		topFollowAngle = 0;
 		topCharaStatus = _chara;
