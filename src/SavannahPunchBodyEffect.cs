@@ -107,7 +107,7 @@ public class SavannahPunchBodyEffect : Beltelio.Scene.BaseScript
 	#region Unity Methods
 	void FixedUpdate()
 	{
-		int itemNum = Mathf.Min(waitFrame.Count, afterImage.Count);
+		int itemNum = Mathf.Min(waitFrame.Count, afterImage.Count, curWaitFrame.Count);
 		for (int i = 0; i < itemNum; i++)
 		{
 			// 一個の残像にはwaitFrameの二つの残像があるので
