@@ -271,7 +271,7 @@ public class SceneManager : Singleton<SceneManager>
 
     var pageScene = (T)type.GetConstructor(Type.EmptyTypes).Invoke(null);
 
-    ChangeGroupSceneWithSlideFade(pageScene.defaultGroupScene, sceneParam);
+    ChangeGroupSceneWithSlideFade(pageScene.defaultGroupScene);
   }
 
   public void ChangeGroupScene<T>(Action onComplete = null, object sceneParam = null) where T : GroupSceneRoot
