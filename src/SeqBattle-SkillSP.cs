@@ -412,7 +412,7 @@ public partial class SeqBattle : UIBase
 			tmpLIST.Sort( );
 			
 			// 一番近い物を格納.
-			getTargetID = tmpLIST[3].BallID;
+			getTargetID = tmpLIST[0].BallID;
 		}
 		
 		return (NIKU_ENUMS.ROPEINF)getTargetID;
