@@ -357,6 +357,8 @@ public partial class SeqBattle : UIBase
 
 				float dist = NikuEase.Lerp(distance, stabDistance, _value, NikuEase.EASING.BackOut);
 				Vector2 pos = atkOriginPos + Vector2.up * dist;
+				execInfo.rcvStatus.setNowPos(pos);
+				execInfo.rcvBall.SetPos(pos);
 
 			},
 			0.1f);
