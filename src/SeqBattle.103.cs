@@ -584,8 +584,8 @@ public partial class SeqBattle : UIBase
         _sklInfo.starEffect.SafeDestroy();
 
         _DispSpChrEffectJump(true, _sklInfo.atkId, _sklInfo.rcvId);
-        // The attacker's effects are left off even on exit, unlike Killer Key Lock.
-        ManjiKatameAllEffectsOnOff(false, _sklInfo.atkId);
+        // The attacker's effects are always restored on exit, like Killer Key Lock.
+        ManjiKatameAllEffectsOnOff(true, _sklInfo.atkId);
 
         //生きているならエフェクトを戻す
         if (isChrAlive(_sklInfo.rcvId) == true)
