@@ -27,11 +27,11 @@ public partial class SeqBattle : UIBase
         Vector2 rcvPivotPos = execInfo.atkBall.GetPos();
         float dist = Vector2.Distance(rcvPivotPos, rcvPos);
         int dirMod = 1;
-        float totalAngle = angleZ;
+        float totalAngle = angleZ - rcvStartOffsetRot;
         int totalCount = 0;
         // Counts whole SD_ROT_RETURNJUMP steps in the total spin; one flag per step, so each full
-        // step plays the swing sound once. An angleZ at or below one step gives a zero-length
-        // array and no sounds.
+        // step plays the swing sound once. A travelled angle at or below one step gives a
+        // zero-length array and no sounds.
         while (totalAngle > SD_ROT_RETURNJUMP)
         {
             totalAngle -= SD_ROT_RETURNJUMP;
@@ -40,9 +40,9 @@ public partial class SeqBattle : UIBase
         bool[] bIsActivated = new bool[totalCount];
         yield return StartCoroutine(NORVIRIX.Fade.FloatFade((float _t) =>
         {
-            // The target is angleZ * dirMod, yet the step count below measures from the start
-            // rotation. With a non-zero start rotation the largest count can reach totalCount, and
-            // count - 1 would then be past the end of bIsActivated.
+            // The target is angleZ * dirMod, and the step count below measures from the start
+            // rotation, the same span totalCount was counted over, so count - 1 stays within
+            // bIsActivated.
             float currZ = NikuEase.Lerp(rcvStartOffsetRot, angleZ * dirMod, _t, NikuEase.EASING.QuadIn);
             float diff = currZ - rcvStartOffsetRot;
             int count = 0;
