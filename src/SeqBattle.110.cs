@@ -329,9 +329,11 @@ public partial class SeqBattle : UIBase
 		SoundManagerUI.Instance.PlaySE (SeId.SE_25);
 	}
 	IEnumerator _Fuurinkazan_HideLetterAnimation(FuurinkazanInfo execInfo, int letterIndex, float hideDuration) {
+		var orthoSize      = MainSystem.G_RingCamera.orthographicSize;
+		var baseScale      = execInfo.DefaultLetterScale * orthoSize;
 		yield return NORVIRIX.Fade.FloatFade (
 			(_t) => {
-				var scale      = NikuEase.Lerp (execInfo.DefaultLetterScale, execInfo.DefaultLetterScale * 1.5f, _t, NikuEase.EASING.QuadOut);
+				var scale      = NikuEase.Lerp (baseScale, baseScale * 1.5f, _t, NikuEase.EASING.QuadOut);
 				execInfo.Letters[letterIndex].localScale = Vector3.one * scale;
 				execInfo.Letters[letterIndex].script.alpha = NikuEase.Lerp (1, 0, _t, NikuEase.EASING.QuadOut);
 			},
