@@ -145,9 +145,9 @@ public partial class SeqBattle : UIBase
             // attack.
             Beltelio.Singleton<SoundManagerUI>.Instance.StopLoopSE();
 
-            // Positions swap for the second drop: the receiver moves to the attacker's original
-            // spot and the attacker sits on top of it.
-            _sklInfo.rcvStatus.setNowPos(_sklInfo.atkPos);
+            // Positions swap for the second drop: the receiver goes back to its own spot and the
+            // attacker sits on top of it.
+            _sklInfo.rcvStatus.setNowPos(_sklInfo.rcvPos);
             _sklInfo.atkStatus.setNowPos(_sklInfo.rcvPos + Vector3.up * _sklInfo.rcvSize);
             _sklInfo.atkBall.SetOffsetRotZ(KMO_TURN_ROT);
             _sklInfo.rcvBall.SetOffsetRotZ(KMO_TURN_ROT);
