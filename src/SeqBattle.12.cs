@@ -52,10 +52,10 @@ public partial class SeqBattle : UIBase {
 		foreach (int i in _hitIDList) {
 			ChrStatus rcvStatus = this.G_Ring.ChrList[i];
 			if (!rcvStatus.isTargetChr()) {
-				return;
+				continue;
 			}
 			if (rcvStatus.isInCounterExe) {
-				return;
+				continue;
 			}
 			bool isWeakPointHit = false;
 			int dmg = (int)this.GetComboBulletSizeDmage(_atkid, i, _centerPos, _hitLength, ref isWeakPointHit, false);
