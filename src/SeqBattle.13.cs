@@ -112,7 +112,7 @@ public partial class SeqBattle : UIBase
 			var _damage = (int)GetComboBulletDamageForGlobalBrainSpin(_weekHitIdSet, _atkId, _rcvId, _targetId, _areaCenter, Mathf.RoundToInt( _areaRadius ), ref isKanzentaihi);
 			SetComboHitEffect(_atkId, _rcvId, tmprcvinf.nowpos, isKanzentaihi, tmprcvinf);
 
-			_damage = (int)COMBO_UpdateDmage( _rcvId, _atkId, _damage );
+			_damage = (int)COMBO_UpdateDamageWithAddStatus( _rcvId, _atkId, _damage );
 			SetHitDmagePos(_rcvId, _atkId, _damage);
 			tmprcvinf.chrBall.SetKnockBack();
 		}
