@@ -501,9 +501,9 @@ public partial class SeqBattle : UIBase
 
             G_ChrBall[id].ChgChrIdleOFF();
             SetCharaPat(id, NIKU_ENUMS.DISPPAT.DMAGE);
-            // Dictionary.Add throws when the key is already there, so any character hit a second
-            // time during one attack would throw here.
-            ns_hit_ids.Add(id, _weak);
+            // The indexer replaces any entry already there, so a character hit a second time
+            // during one attack keeps the weak flag of its latest hit.
+            ns_hit_ids[id] = _weak;
 
             // Damage is only stored (BKUP) here and is added to ns_dmage_sum for display later.
             int Damage = (int)BKUP_SP_UpdateDmage(id, G_SklUseID, skldmg, (int)_GetSkillHitNum());
