@@ -420,7 +420,7 @@ public partial class SeqBattle : UIBase
         Vector3 subAtkStartPos = _sklInfo.atkSubInitialPos;
         // The sub attacker runs 1500 units along the direction to its target, far enough to leave
         // the screen.
-        Vector2 subAtkEndPos   = (Vector2.right.GetRotated(rot) * 1500.0f);
+        Vector2 subAtkEndPos   = (Vector2)subAtkStartPos + (Vector2.right.GetRotated(rot) * 1500.0f);
 
         float offsetSub = SD_ROT_ATACKJUMP4 * _sklInfo.rcvSubStatus.chrScale;
         bool bCrash = false;
