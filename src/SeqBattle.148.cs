@@ -241,7 +241,7 @@ public partial class SeqBattle : UIBase
 		SubBall.SetOffsetRotZ( 0, false );
 		// Only the launched fighter jumps back here. In the other branch both jump back, and the
 		// loop waits until both are ready.
-		if( G_SkillType2 == TagSpecialData.Type.SpringBazookaMain )
+		if( G_SkillType2 == TagSpecialData.Type.TagFormationAMain )
 		{
 			stpos	= new Vector2( SubSts.nowpos.x, SubSts.nowpos.y );
 			SubBall.SetCommonJump( stpos, startposSub, 160f, 4f );
