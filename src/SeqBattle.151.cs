@@ -620,11 +620,12 @@ public partial class SeqBattle : UIBase
         Vector2 __edpos1;
 
      
-        Vector2 __stpos2 = new Vector2(tmppos.x, tmppos.y);
+        Vector3 tmpposDef = G_ChrBall[defid].GetPos();
+        Vector2 __stpos2 = new Vector2(tmpposDef.x, tmpposDef.y);
         // The centre gap is the target's width scaled by its z. It is used as the meeting offset
         // in the slam.
         sizeOfs = G_Ring.ChrList[defid].sizeW * G_Ring.ChrList[defid].nowpos.z;
-        Vector2 __edpos2 = new Vector2(tmppos.x, tmppos.y);
+        Vector2 __edpos2 = new Vector2(tmpposDef.x, tmpposDef.y);
 
         if (__stpos1.x <= __stpos2.x)
         {
