@@ -578,9 +578,8 @@ public partial class SeqBattle : UIBase
             foreach (int aIndex in hitIdList)
             {
                 var dmg2 = GetSkillAllEnmAddDmage(aIndex);
-                // dmg keeps growing through the loop, so each target is shown the running total,
-                // not its own damage.
-                dmg += GetSkillDamageWeakCheckVal(aIndex, dmg2);
+                // dmg is recalculated for each target, so each target is shown its own damage.
+                dmg = GetSkillDamageWeakCheckVal(aIndex, dmg2);
                 SetHitDmagePos(aIndex, G_SklUseID, dmg, true, true);
                 var aPos = G_Ring.ChrList[aIndex].nowpos2;
                 _SetSkillHitEffect(G_SklUseID, aIndex, aPos, 0, true, true, G_Ring.ChrList[G_SklUseID]);
