@@ -207,8 +207,8 @@ public partial class SeqBattle : UIBase
 		Vector2 edpos = G_Ring.ChrList[_mainID].nowpos2;
 		double tgtAng = 0.0;
 		// With no hit target, the charge direction comes from the aim vector and is stored as the
-		// skill direction. Otherwise the angle is taken between two positions of the same fighter,
-		// which gives the angle of a zero-length vector.
+		// skill direction. Otherwise the angle is taken from the main fighter toward the hit
+		// target.
 		if (G_SklHitID == -1)
 		{
 			tgtAng = NikuMath.GetPoint2Ang(G_VectED, G_VectST);
@@ -216,7 +216,7 @@ public partial class SeqBattle : UIBase
 		}
 		else
 		{
-			tgtAng = NikuMath.GetPoint2Ang(edpos, G_Ring.ChrList[_mainID].nowpos2);
+			tgtAng = NikuMath.GetPoint2Ang(edpos, G_Ring.ChrList[G_SklHitID].nowpos2);
 		}
 		G_ChrBall[_mainID].ChgChrIdleOFF();
 		G_ChrBall[_tagRunID].ChgChrIdleOFF();
