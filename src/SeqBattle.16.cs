@@ -556,7 +556,7 @@ public partial class SeqBattle : UIBase {
 			float toCenter = (enemyPoint - center).magnitude - rcvStatus.sizeH;
 
 			// 横に長い円柱で判定を行う
-			if (distance > radius || toCenter > length || Vector2.Angle(direction, enemyNormalize) < 90.0f) return;
+			if (distance > radius || toCenter > length || Vector2.Angle(direction, enemyNormalize) > 90.0f) return;
 			{
 				_HandSaw_ApplyHit(atkStatus, rcvStatus);
 			}
