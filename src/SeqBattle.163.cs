@@ -169,9 +169,10 @@ public partial class SeqBattle : UIBase
 				}
 
                 // Readiness is checked before the object is re-parented and placed, so a false
-                // return here leaves the entry cached but not yet placed.
+                // return here clears the entry and the lookup runs again on the next call.
                 if( false == G_ChrInfo[i].Initialized )
                 {
+                    G_ChrInfo[i] = null;
                     return false;
                 }
 
