@@ -674,7 +674,7 @@ public partial class SeqBattle : UIBase
                                              );
 
                 atkMainStartPos = new Vector2(rcvMainInitialPos.x + (atkMainStatus.sizeH / 1.5f) * HorizontalModifier
-                                             , rcvMainInitialPos.y - 20.0f - (rcvMainStatus.sizeH - atkMainStatus.sizeH)
+                                             , rcvMainStartPos.y - 20.0f - (rcvMainStatus.sizeH - atkMainStatus.sizeH)
                                              );
             }
 
