@@ -118,11 +118,11 @@ public partial class SeqBattle : UIBase
         var damageDone = (int)COMBO_UpdateDamageWithAddStatus(rcvStatus.chrid, atkStatus.chrid, tmpDmg);
 
         SetHitDmagePos(rcvStatus.chrid, atkStatus.chrid, damageDone);
-        // Knockback here needs the target alive and ChkCounterExec to return true. Branch Tusk
-        // uses the opposite counter condition.
+        // Knockback here needs the target alive and ChkCounterExec to return false. Branch Tusk
+        // uses the same counter condition.
         if (rcvStatus.isEnemyAlive)
         {
-            if (ChkCounterExec(rcvStatus.chrid))
+            if (!ChkCounterExec(rcvStatus.chrid))
             {
                 rcvStatus.chrBall.SetKnockBack();
             }
@@ -270,7 +270,7 @@ public partial class SeqBattle : UIBase
         //ダメージ表示
         //被弾キャラ、与ダメカウント、死亡時加点無し
         SetHitDmagePos(rcvStatus.chrid, atkStatus.chrid, damageDone);
-        // Knockback is skipped when ChkCounterExec returns true, the reverse of Full Throttle's
+        // Knockback is skipped when ChkCounterExec returns true, as in Full Throttle's
         // apply-hit.
         if (rcvStatus.isEnemyAlive && !ChkCounterExec(rcvStatus.chrid))
         {
