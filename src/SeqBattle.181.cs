@@ -38,8 +38,8 @@ public partial class SeqBattle : UIBase {
             }
 
             // sceneChanger is null when the effect could not be made or has no SceneChanger, and
-            // these calls then throw.
-            Coroutine flashCoroutine = StartCoroutine(sceneChanger.FlashAnimation());
+            // the flash and wave calls are then skipped.
+            Coroutine flashCoroutine = sceneChanger != null ? StartCoroutine(sceneChanger.FlashAnimation()) : null;
             bgObj.SetActive(true);
             yield return flashCoroutine;
 
@@ -49,7 +49,7 @@ public partial class SeqBattle : UIBase {
             List<int> hitIDList = SceneChangeGetHitCharaList();
             // The hit list is taken once here and reused for the shake, the idle reset, the damage
             // sum and the final pose, so all four steps act on the same characters.
-            sceneChanger.WaveAnimeStart();
+            if (sceneChanger != null) sceneChanger.WaveAnimeStart();
             foreach (var hitChrID in hitIDList) {
                 this.G_ChrBall[hitChrID].SetCharaVibe(2.0f);
                 SeqBattle.SetCharaPat(hitChrID, NIKU_ENUMS.DISPPAT.DMAGE);
@@ -58,8 +58,8 @@ public partial class SeqBattle : UIBase {
 
             // The second flash is started before the wave stops and the background hides, so the
             // change back happens under the flash.
-            flashCoroutine = StartCoroutine(sceneChanger.FlashAnimation());
-            sceneChanger.WaveAnimeFinish();
+            flashCoroutine = sceneChanger != null ? StartCoroutine(sceneChanger.FlashAnimation()) : null;
+            if (sceneChanger != null) sceneChanger.WaveAnimeFinish();
             bgObj.SetActive(false);
             this.SortFlag = true;
             sklinfo.atkStatus.clrStatusFlag(134217728ul);
