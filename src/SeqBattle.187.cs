@@ -69,6 +69,37 @@ public partial class SeqBattle : UIBase
     }
 
     /// <summary>
+    /// Puts back what JutyaSub changed before it ends the turn early.
+    /// </summary>
+    private void JutyaSubExitEarly(ChrBall usechr, ChrBall hitchr, ChrStatus usemy, ChrStatus hitmy, ChrLife uselife, ChrLife hitlife)
+    {
+        hitchr.SetCharaDispON();
+        hitchr.BackFireReStart();
+        if (RingCashManager.ChkBossUse(-1, false) && RingCashManager.GetBossSlot() == G_SklHitID)
+        {
+            SeqBattle.DispBossFire(G_SklHitID, true);
+        }
+        if (SeqBattle.ChkMyClientEnemy(G_SklUseID))
+        {
+            uselife.SetGuageDispON();
+        }
+        if (SeqBattle.ChkMyClientEnemy(G_SklHitID))
+        {
+            hitlife.SetGuageDispON();
+        }
+        usechr.ChgChrIdleON();
+        hitchr.ChgChrIdleON();
+        usemy.clrStatusFlag(0x08000000ul);
+        hitmy.clrStatusFlag(0x08000000ul);
+        AnotherEffectsDispOnOff(true, new List<int>
+        {
+            G_SklUseID,
+            G_SklHitID
+        }, true, true);
+        SetPhaseSts(PHASE_STS.TURNEND);
+    }
+
+    /// <summary>
     /// Stages the special skill of G_SklUseID against G_SklHitID: leap, joint jump, cut-in, three
     /// bouncing projectiles, a drop from above, damage, knockback and cleanup, ending the turn on
     /// every exit path.
@@ -107,8 +138,8 @@ public partial class SeqBattle : UIBase
             G_SklUseID,
             G_SklHitID
         }, true, true);
-        // Flag 0x08000000 is set on both characters here and cleared again at the end; an early
-        // yield break below leaves it set.
+        // Flag 0x08000000 is set on both characters here and cleared again at the end or on an
+        // early exit below.
         usemy.setStatusFlag(0x08000000ul);
         hitmy.setStatusFlag(0x08000000ul);
         // The attacker lands sizeH to the left of the target's centre.
@@ -155,7 +186,7 @@ public partial class SeqBattle : UIBase
         bulletObj = SeqBattle.GetSkillEffect();
         if (bulletObj == null)
         {
-            SetPhaseSts(PHASE_STS.TURNEND);
+            JutyaSubExitEarly(usechr, hitchr, usemy, hitmy, uselife, hitlife);
             yield break;
         }
         int idx = 0;
@@ -179,7 +210,7 @@ public partial class SeqBattle : UIBase
             if (idx >= KIZUNA_DROPITEM_ROTVAL)
             {
                 Debug.LogError("prefabみつからないんじゃぁ～～");
-                SetPhaseSts(PHASE_STS.TURNEND);
+                JutyaSubExitEarly(usechr, hitchr, usemy, hitmy, uselife, hitlife);
                 yield break;
             }
             yield return YieldInstructionCache.WaitForFixedUpdate;
@@ -195,7 +226,7 @@ public partial class SeqBattle : UIBase
             if (_sklNowObj == null)
             {
                 Debug.LogError("ちゃんとオブジェクト取得できなかったお");
-                SetPhaseSts(PHASE_STS.TURNEND);
+                JutyaSubExitEarly(usechr, hitchr, usemy, hitmy, uselife, hitlife);
                 yield break;
             }
             BulletManager.SetBulletPos(UseBulletIdx[bi], hitmy.nowpos2);
