@@ -238,11 +238,11 @@ public partial class SeqBattle : UIBase
 			G_Ring.ChrList[mainId].setNowPos(mainBasePos + mainMoveDir * canvasPlate.transform.localPosition.y, false);
 			G_Ring.ChrList[partnerId].setNowPos(partnerBasePos + partnerMoveDir * canvasPlate.transform.localPosition.y, false);
 			elapsed += Time.deltaTime;
-			// If the plate has not settled within about one second of frame time, the coroutine
-			// ends early, skipping damage and the turn end.
+			// If the plate has not settled within about one second of frame time, the wait
+			// ends early and the attack carries on to damage and the turn end.
 			if (elapsed > 1f)
 			{
-				yield break;
+				break;
 			}
 			G_ChrBall[mainId].SetPriority(8872);
 			G_ChrBall[partnerId].SetPriority(8852);
