@@ -433,7 +433,7 @@ public partial class SeqBattle : UIBase
 		// The first test uses a line perpendicular to the bullet path through the start point. It
 		// rejects points on the negative ChkSide side of that line.
 		double _setAngle = NikuMath.GetPoint2Ang(_st, _ed) - 90;
-		_vertE = NikuMath.GetAng2Vect(AS_SHOT_RANGE, _setAngle);
+		_vertE = NikuMath.GetAng2Vect(AS_SHOT_RANGE, _setAngle) + _st;
 
 		if (NikuMath.ChkSide (_checkPos, _vertS, _vertE) < 0) {
 			return false;
