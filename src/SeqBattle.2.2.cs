@@ -93,9 +93,11 @@ public partial class SeqBattle : UIBase
 
 		//Skill_Kawaraのレベルに該当するprefabを探す
 		execInfo.kawaraPrefab = GetSkillEffect();
-		// If no prefab is found, this exits without setting finishDrop or halfWayDrop, and the
-		// main sequence waits on those flags.
+		// If no prefab is found, this sets finishDrop and halfWayDrop and exits, so the main
+		// sequence can go on.
 		if (execInfo.kawaraPrefab == null) {
+			execInfo.halfWayDrop = true;
+			execInfo.finishDrop = true;
 			yield break;
 		}
 
