@@ -138,7 +138,7 @@ public partial class SeqBattle : UIBase
         Vector3 staPos = _sklInfo.atkStatus.nowpos;
         // First go 24 past the touching distance into the target, then back off to touching
         // distance: this gives the ram and recoil.
-        Vector3 endPos = _sklInfo.rcvStatus.nowpos + Vector3.right* (_sklInfo.leftSideF?-(standWidth+attackWidth) :  (standWidth+attackWidth));
+        Vector3 endPos = _sklInfo.rcvStatus.nowpos + Vector3.right* (_sklInfo.leftSideF?-(standWidth-attackWidth) :  (standWidth-attackWidth));
         yield return StartCoroutine(NORVIRIX.Fade.FloatFade(
                         (_t) =>
                         {
