@@ -858,7 +858,7 @@ public partial class SeqBattle : UIBase
 			if( ChkMyClientPlayer( _rcvid ) ){
                 // Damage is capped at the remaining life so the bar never goes below zero.
                 // Knock-out is flagged only when the receiver is on the defending team.
-                if ((int)global::RingStatus.GetLifeVal() < dealDamage)
+                if ((int)global::RingStatus.GetLifeVal() <= dealDamage)
                 {
                     dealDamage = (int) global::RingStatus.GetLifeVal();
                     if (ChkTeamDefence(_rcvid))
@@ -869,7 +869,7 @@ public partial class SeqBattle : UIBase
 				G_Ring.SubLifeVal( dealDamage );
 				_UpdateLifePvPPC ( true );
 			}else{
-                if ((int)global::RingStatus.GetLifeValPvPEN() < dealDamage)
+                if ((int)global::RingStatus.GetLifeValPvPEN() <= dealDamage)
                 {
                     dealDamage = (int) global::RingStatus.GetLifeValPvPEN();
                     if (ChkTeamDefence(_rcvid))
