@@ -405,9 +405,9 @@ public partial class SeqBattle : UIBase
 					{
 						if (efcanm.isPlaying) {
 							yield return YieldInstructionCache.WaitForFixedUpdate;
-							// While the saw animation plays, a DefendBuzzSaw component is added on
-							// every waited frame.
-							DefendBuzzSaw buzzsaw = _Pnetmpgo.AddComponent<DefendBuzzSaw>();
+							// While the saw animation plays, a DefendBuzzSaw component is added once,
+							// on the first waited frame.
+							DefendBuzzSaw buzzsaw = _Pnetmpgo.GetComponent<DefendBuzzSaw>() == null ? _Pnetmpgo.AddComponent<DefendBuzzSaw>() : null;
 							if(buzzsaw)
 							{
 								// 親オブジェクト受け渡し
