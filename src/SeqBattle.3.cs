@@ -283,11 +283,10 @@ public partial class SeqBattle : UIBase
 	public static void SetCharaVect( int id , double _spd , double _dir )
 	{
 		G_instance.G_Ring.ChrList[id].setMoveSpd(_spd);
-		// setMoveDir runs twice with the same direction. The second return value decides whether
-		// the display direction is refreshed, so a direction change reported only by the first
-		// call does not update the ball's facing.
-		G_instance.G_Ring.ChrList[id].setMoveDir(_dir);
-		if( G_instance.G_Ring.ChrList[id].setMoveDir(_dir) )
+		// The return value of setMoveDir decides whether the display direction of the ball is
+		// refreshed.
+		bool _dirChanged = G_instance.G_Ring.ChrList[id].setMoveDir(_dir);
+		if( _dirChanged )
 			G_instance.G_ChrBall[G_instance.G_Ring.ChrList[id].getChrid()].ChgChrDir(G_instance.G_Ring.ChrList[id].getDispDir());
 	}
 	public static void SetCharaSpeed( int id , double _spd )
