@@ -782,7 +782,7 @@ public partial class SeqBattle : UIBase
     }
 
     /// <summary>
-    /// Drops onto the target, then runs three short rotation-and-shift steps on top of one another
+    /// Drops onto the target, then runs three short rotation-and-shift steps one after another
     /// before the damage is applied.
     /// </summary>
     IEnumerator ChojinStrangulateStretchMotion(ChojinStrangulateInfo _execInfo)
@@ -794,19 +794,20 @@ public partial class SeqBattle : UIBase
 
         yield return this.WaitForFixedSeconds(0.8f);
 
-        // These three fades are not awaited. Each one reads nowpos2 as it is when it is created,
-        // and together they run about 0.1 s before the damage effect fires.
+        // These three fades run one after another, about 0.1 s each, and the damage effect fires
+        // after the last one. The target's steps are measured from its position before the first.
+        var eneBasePos = _execInfo.rcvStatus.nowpos2;
         for (var i = 0; i < 3; i++)
         {
             var eneStartAngle = (_execInfo.isRopeRight ? KUMO_ROT_MOVERT2Z : 30) - (_execInfo.ropeRight * PB_1ST_JUMP_HEIGHT * i);
             var eneEndAngle = eneStartAngle - (_execInfo.ropeRight * PB_1ST_JUMP_HEIGHT);
-            var eneStartPos = _execInfo.rcvStatus.nowpos2 - (_execInfo.ropeRightOrLeftVector.ToVector2() * 5f * i);
+            var eneStartPos = eneBasePos - (_execInfo.ropeRightOrLeftVector.ToVector2() * 5f * i);
             var eneEndPos = eneStartPos - (_execInfo.ropeRightOrLeftVector.ToVector2() * 5f);
 
             var myStartPos = _execInfo.atkStatus.nowpos2;
             var myEndPos = myStartPos - (Vector2.up * PB_1ST_JUMP_HEIGHT);
 
-            StartCoroutine(
+            yield return StartCoroutine(
                 Fade.FloatFade(
                     (t) =>
                     {
