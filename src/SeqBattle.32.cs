@@ -255,7 +255,7 @@ public partial class SeqBattle : UIBase
         {
             charSts.setNowPos(new Vector3(
                 mypos.x,
-                mypos.y - Fade.Lerp(17, 0, t, Easing.QuadOut),
+                mypos.y + Fade.Lerp(0, 17, t, Easing.QuadOut),
                 mypos.z));
         }, 0.1f)));
 
