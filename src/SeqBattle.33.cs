@@ -54,6 +54,7 @@ public partial class SeqBattle : UIBase
 
         // 03. ステータス補正後のダメージ値取得
         int allDamage = (int)ACTUAL_SP_UpdateDamageWithAddStatus(execInfo.rcvId, execInfo.atkId, skillDamage);
+        execInfo.totalDamage = allDamage;
 
         // 04. ダメージ表示
         int backupDamage = execInfo.rcvStatus.getSklDmage();
@@ -139,7 +140,10 @@ public partial class SeqBattle : UIBase
 
 		int alldmg; bool _BossLastF = _ElkHornCompressor_Damage(EnSts, skldmg, out alldmg);
 
-		elkHorn.IsTargetBossDead = _BossLastF;
+		if (elkHorn != null)
+		{
+			elkHorn.IsTargetBossDead = _BossLastF;
+		}
 
 		yield return StartCoroutine(_ElkHornCompressor_Crush_Rutrun(_BossLastF, EnSts));
 		yield return StartCoroutine(spMobAnaStart(alldmg));
@@ -235,7 +239,10 @@ public partial class SeqBattle : UIBase
 		charBall.SetCharaDispON();
 		charBall.BackFireReStart();
 		charBall.SetShadowON();
-		elkHornGameObject.SetActive(false);
+		if (elkHornGameObject != null)
+		{
+			elkHornGameObject.SetActive(false);
+		}
 	}
 
 	private IEnumerator _ElkHornCompressor_Approach(ChrStatus MySts, ChrStatus EnSts)
@@ -381,7 +388,7 @@ public partial class SeqBattle : UIBase
 		var enpos = EnSts.nowpos;
 		coroutineList.Add(StartCoroutine(NORVIRIX.Fade.FloatFade((_t) =>
 		{
-			elkHorn.SetBodyScale(new Vector2(1f, NORVIRIX.Fade.Lerp(1f, 0.75f, _t, NORVIRIX.Easing.QuadOut)));
+			if (elkHorn != null) elkHorn.SetBodyScale(new Vector2(1f, NORVIRIX.Fade.Lerp(1f, 0.75f, _t, NORVIRIX.Easing.QuadOut)));
 		}, 0.1f)));
 		coroutineList.Add(StartCoroutine(NORVIRIX.Fade.FloatFade((_t) =>
 		{			
@@ -400,7 +407,7 @@ public partial class SeqBattle : UIBase
 		coroutineList.Clear();
 		coroutineList.Add(StartCoroutine(NORVIRIX.Fade.FloatFade((_t) =>
 		{
-			elkHorn.SetBodyScale(new Vector2(1f, NORVIRIX.Fade.Lerp(0.75f, 1f, _t, NORVIRIX.Easing.QuadOut)));
+			if (elkHorn != null) elkHorn.SetBodyScale(new Vector2(1f, NORVIRIX.Fade.Lerp(0.75f, 1f, _t, NORVIRIX.Easing.QuadOut)));
 		}, 0.1f)));
 		coroutineList.Add(StartCoroutine(NORVIRIX.Fade.FloatFade((_t) =>
 		{			
