@@ -32,6 +32,12 @@ public partial class SeqBattle : UIBase	//BattleProc SeqBattle
         // With no free bullet, no shot is made and the turn ends straight away.
         if (_bulletId == -1)
         {
+            if (_bomb_effect != null)
+            {
+                GameObject.Destroy(_bomb_effect);
+            }
+            _disp_cffb_SpChrEffect(true);
+            _myBall.ChgChrIdleON();
             _CFFB_SpEnd();
             yield break;
         }
@@ -385,9 +391,16 @@ public partial class SeqBattle : UIBase	//BattleProc SeqBattle
         }
 
 
-        // If no bullet is found, the turn ends without _transFormObj being released.
+        // If no bullet is found, the caster is restored and the turn ends.
         if (_ShtBulletID == -1)
         {
+            if (tmpgo != null) {
+                GameObject.Destroy(tmpgo);
+                tmpgo = null;
+            }
+            _DeformationRelease(_transFormObj);
+            _MyBall.ChgChrIdleON(); //キャラが動ける。
+            _disp_bc_e_SpChrEffect(true);
             SetPhaseSts(PHASE_STS.TURNEND);
             yield break;
         }
