@@ -283,10 +283,8 @@ public partial class SeqBattle : UIBase
 			NGUITools.SetLayer (execData.bloodSplatter, execData.rcvStatus.chrBall.gameObject.layer);
 			execData.bloodSplatter.transform.parent = execData.rcvStatus.chrBall.G_TransChrBase;
 			execData.bloodSplatter.transform.Identify();
-			// Sets the scale of execData.skillObject, not of the blood splatter, so the splatter
-			// keeps the identity scale from Identify() while the spin object is scaled a second
-			// time.
-			execData.skillObject.transform.localScale = 2 * Vector3.one;
+			// Doubles the splatter's scale after Identify() reset it.
+			execData.bloodSplatter.transform.localScale = 2 * Vector3.one;
 			execData.bloodSplatterParticle = execData.bloodSplatter.GetComponentInChildren<ReturnOfTheBrockenBloodSplatter> ();
 			execData.bloodSplatterParticle.ClearSplatter ();
 			execData.bloodSplatter.SetActive (false);
