@@ -450,7 +450,7 @@ public partial class SeqBattle : UIBase
             // References are cleared as each object is destroyed, so a later cleanup call finds
             // nothing to destroy again.
             execData.skillAnimation = null;
-            UnityEngine.Object.Destroy (grandCrossAnimation);
+            UnityEngine.Object.Destroy (grandCrossAnimation.gameObject);
             execData.skillEffect = null;
         }
 
