@@ -57,7 +57,7 @@ public partial class SeqBattle : UIBase
 		_MountainDropKai_DropEffect(execData);
 		_MountainDropKai_ApplyDamage(execData);
 
-		yield return execData.atkSkillAnim.WaitForAnimation();
+		if( execData.atkSkillAnim != null ) { yield return execData.atkSkillAnim.WaitForAnimation(); }
 
 		yield return this.WaitForFixedSeconds(0.5f);
 
@@ -134,8 +134,8 @@ public partial class SeqBattle : UIBase
 	{
 		GameObject skillEffect = GetSkillEffect();
 
-		// With no effect prefab, atkSkillObj and atkSkillAnim stay unset, but
-		// _MountainDropKai_DropEffect and the wait on atkSkillAnim still use them.
+		// With no effect prefab, atkSkillObj and atkSkillAnim stay unset, and
+		// _MountainDropKai_DropEffect and the wait on atkSkillAnim skip them.
 		if( !skillEffect )
 		{
 			return;
@@ -189,8 +189,8 @@ public partial class SeqBattle : UIBase
 
 	private void _MountainDropKai_DropEffect( MountainDropKaiExecutionData execData )
 	{
-		execData.atkSkillObj.SetActive(true);
-		execData.atkSkillAnim.AnimateForward();
+		if( execData.atkSkillObj ) { execData.atkSkillObj.SetActive(true); }
+		if( execData.atkSkillAnim != null ) { execData.atkSkillAnim.AnimateForward(); }
 		G_BoundEffect.SetBoundEx(60, 0.5f, false, 15, false);
 		GimicManager.Instance.SetGimicPrefab(execData.rcvStatus.nowpos.x, execData.rcvStatus.nowpos.y, GimicManager.GIMIC_OBJ_ID.CRACK, 5f, 1f, 1f);
 
