@@ -162,6 +162,10 @@ public partial class SeqBattle : UIBase
 
     private void PhaseJikiarashiDriverUpdateConnect(JikiArashiDriverInfo _sklInfo)
     {
+        if (_sklInfo.ThunderObject == null)
+        {
+            return;
+        }
         UnityEngine.Vector2 vector = _sklInfo.atkStatus.nowpos2 + _sklInfo.atkBall.GetOffsetPos();
         UnityEngine.Vector2 vector2 = _sklInfo.rcvStatus.nowpos2 + _sklInfo.rcvBall.GetOffsetPos();
         // Called every frame while the characters move, so the beam stays anchored on the
@@ -250,7 +254,10 @@ public partial class SeqBattle : UIBase
         yield return YieldInstructionCache.WaitForFixedUpdate;
 
         TexasTwisterShowRopePost(_execInfo);
-        _execInfo.ropePostEffect.StartAnimation();
+        if (_execInfo.ropePostEffect != null)
+        {
+            _execInfo.ropePostEffect.StartAnimation();
+        }
         G_BoundEffect.SetBoundEx(40.0, 0.5f, true, 15, false);
         TexasTwisterRopePostHitCheck(_execInfo);
 
@@ -337,7 +344,10 @@ public partial class SeqBattle : UIBase
 
     private void TexasTwisterHideRopePost(TexasTwisterInfo _execInfo)
     {
-        Destroy(_execInfo.ropePostEffect.gameObject);
+        if (_execInfo.ropePostEffect != null)
+        {
+            Destroy(_execInfo.ropePostEffect.gameObject);
+        }
     }
 
     private void TexasTwisterHideTornade(TexasTwisterInfo _execInfo, double _angleZ)
@@ -494,6 +504,11 @@ public partial class SeqBattle : UIBase
         execInfo.Initialize(G_SklUseID, G_SklHitID);
         
         _ElkHornTempest_InitVariation(execInfo);
+        if (execInfo.elkHornTempest == null)
+        {
+            SetPhaseSts(PHASE_STS.TURNEND);
+            yield break;
+        }
         yield return StartCoroutine(_ElkHornTempest_Approach(execInfo));
         ElkHornTempestGetOtherTarget(execInfo);
         _DispSpChrEffectJump(false, G_SklHitID);
@@ -550,8 +565,8 @@ public partial class SeqBattle : UIBase
     {
         ChrBall atkBall = execInfo.atkStatus.chrBall;
         GameObject skillEffect = GetSkillEffect();
-        // On a missing effect or failed instantiation, elkHornTempest stays unset and the later
-        // phase steps that use it have nothing to act on.
+        // On a missing effect or failed instantiation, elkHornTempest stays unset and the phase
+        // ends the turn without playing the skill.
         if (skillEffect == null)
         {
             return;
