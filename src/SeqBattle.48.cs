@@ -85,7 +85,7 @@ public partial class SeqBattle : UIBase
         {
             float atkRotZ = NORVIRIX.Fade.Lerp(atkCurRotZ, atkCurRotZ + execData.AtkRotation, _t, NORVIRIX.Easing.QuadOut);
             float rcvRotZ = NORVIRIX.Fade.Lerp(rcvCurRotZ, rcvCurRotZ + execData.RcvRotation, _t, NORVIRIX.Easing.QuadOut);
-            float neckRotZ = NORVIRIX.Fade.Lerp(rcvCurRotZ, rcvCurRotZ + execData.RcvNeckRotation, _t, NORVIRIX.Easing.QuadOut);
+            float neckRotZ = NORVIRIX.Fade.Lerp(rcvCurNeckRotz, rcvCurNeckRotz + execData.RcvNeckRotation, _t, NORVIRIX.Easing.QuadOut);
 
             Vector3 rcvDir = Vector3Extensions.GetZRotated(Vector3.up, rcvRotZ);
             Vector3 atkDir = Vector3Extensions.GetZRotated(Vector3.up, atkRotZ);
