@@ -308,7 +308,7 @@ public partial class SeqBattle : UIBase
         StartCoroutine(MySts.chrBall.ShadowScaleIn(0.1f, 0));
         EnSts.chrBall.SetOffsetRotZ(180.0f, true);
         EnSts.chrBall.SetOffsetMove(Vector2.up * 1000f, Vector2.zero, 4f);
-        StartCoroutine(MySts.chrBall.ShadowScaleIn(0.1f, 0));
+        StartCoroutine(EnSts.chrBall.ShadowScaleIn(0.1f, 0));
 
         // Both confirmations are awaited, so the crush step only runs once both fighters have
         // landed.
