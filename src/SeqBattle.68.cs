@@ -334,6 +334,7 @@ public partial class SeqBattle : UIBase {
 		execInfo.atkBall.ChgChrIdleON();
 		RingCamera.ZoomOUT();
 		yield return StartCoroutine ( execInfo.atkBall.WaitForConfReady () );
+		SortFlag	= true;
 	}
 
 	private void _AustralianSuplex_Cleanup ( ChrStatus EnSts ) {
