@@ -657,7 +657,7 @@ public partial class SeqBattle : UIBase {
       180 * execInfo.HorizontalSideModifier,
       KMO_TURN_ROT * execInfo.HorizontalSideModifier);
 
-    yield return StartCoroutine(MyBall.WaitForConfReady());
+    yield return StartCoroutine(EnBall.WaitForConfReady());
   }
 
 
