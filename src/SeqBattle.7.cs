@@ -160,17 +160,17 @@ public partial class SeqBattle : UIBase {
 
         // 正義の務め
         int _justiceLimit = G_Ring.ChrList[_boss_slot].DutyOfJusticeLimitCount();
-        // The count is always reset to 0 first. On a restore it therefore ends at 0 rather than
-        // keeping the old remaining count, unlike the armor and evasion values.
-        G_Ring.ChrList[_boss_slot].SetNumberOfJusticeToServe(0);
+        // The count is reset to 0 first, except on a restore, where the old remaining count is
+        // kept, like the armor and evasion values.
+        if( !_isRestore ) G_Ring.ChrList[_boss_slot].SetNumberOfJusticeToServe(0);
         if( !_isRestore && _justiceLimit > 0 ){
             G_Ring.ChrList[_boss_slot].SetNumberOfJusticeToServe(_justiceLimit);
         }
 
         // 超人パワーコントロール(初速ブースト)
         int _speedBoostLimit = G_Ring.ChrList[_boss_slot].ChoujinPowerControlUsageLimit();
-        // This also always resets first, so on a restore it ends at 0.
-        G_Ring.ChrList[_boss_slot].InitialSpeedBoostUsageLimit = 0;
+        // This also resets first, except on a restore, where the remaining count is kept.
+        if( !_isRestore ) G_Ring.ChrList[_boss_slot].InitialSpeedBoostUsageLimit = 0;
         if( !_isRestore && _speedBoostLimit > 0 ){
             G_Ring.ChrList[_boss_slot].InitialSpeedBoostUsageLimit = _speedBoostLimit;
         }
