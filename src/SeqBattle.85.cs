@@ -287,7 +287,7 @@ public partial class SeqBattle : UIBase {
             SetHitDmagePos(_sklInfo.rcvId, _sklInfo.atkId, tmpDamage);
 
             // 被害者の落下動作
-            stOffsetPos = _sklInfo.atkBall.GetOffsetPos();
+            stOffsetPos = _sklInfo.rcvBall.GetOffsetPos();
             edOffsetPos = Vector2.up * 200f;
             float edRot = -1080f;
             
