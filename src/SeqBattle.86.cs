@@ -191,7 +191,7 @@ public partial class SeqBattle : UIBase {
         yield return StartCoroutine(NORVIRIX.Fade.FloatFade((_t) =>
             {
                 MyBall.SetBodyScale(new Vector2(1f, Fade.Lerp(0.75f, 1f, _t, Easing.QuadOut)));
-                MyBall.SetOffsetPos(new Vector2(0f, Fade.Lerp(-5f, 0f, _t, Easing.QuadOut)));
+                MyBall.SetBodyOffset(new Vector2(0f, Fade.Lerp(-5f, 0f, _t, Easing.QuadOut)));
             }, 0.125f));
 
         // The target's spin runs on its own coroutine, so it is awaited before waiting for the
@@ -270,12 +270,12 @@ public partial class SeqBattle : UIBase {
 
 
         int _SendDmage = 0;
+        _EnHp = EnSts.getHitpoint();
         // The damage is applied to the target here, after the landing effects, and the returned
         // value is what gets displayed and sent to the other players.
         _SendDmage = ( int )ACTUAL_SP_UpdateDmage( G_SklHitID , G_SklUseID , skldmg , -1 , NIKU_ENUMS.HIT_COUNT_TYPE.LAST  );
 
         _BossLastF = false;
-        _EnHp = EnSts.getHitpoint();
         // The final-blow flag is set only when the target is computer-controlled, is the last
         // boss, and this hit is at least its remaining hit points.
         if( ChkCharaCom( G_SklHitID ) && _SendDmage >= _EnHp && EnSts.isLBoss == true ){
