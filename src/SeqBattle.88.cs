@@ -723,7 +723,7 @@ public partial class SeqBattle : UIBase
 
         // 前方にジャンプして、待機時モーションにしないように設定だけをして、到着まで待機
         _spInfo.atkBall.SetCommonJumpTurn(
-            _spInfo.rcvPos,
+            _spInfo.atkPos,
             endPos,
             jumpHeight,
             3.5f);
