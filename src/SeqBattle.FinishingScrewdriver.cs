@@ -268,7 +268,7 @@ public partial class SeqBattle : UIBase
         // Parented beside the receiver's sprite so its depth stays unchanged. The blood destroys
         // itself after 2 seconds, and this coroutine waits the same time.
         bloodEffect.transform.parent = _sklInfo.rcvBall.transform.parent;  // 敵の画像の子にする(深度をいじらないため)
-        bloodEffect.transform.localScale = Vector3.zero;
+        bloodEffect.transform.localScale = Vector3.one;
         bloodEffect.transform.localPosition = _pos;
         bloodEffect.transform.localEulerAngles = Vector3.forward * _angle;
         bloodEffect.SetActive( true );
