@@ -277,7 +277,7 @@ public partial class SeqBattle{
 			_MuscleRollingBoundCheck(target2Status);//バウンドチェック
 
 			// アイテムのバウンド
-			_ChkBoundItem(rollingCharaStatus);
+			_ChkBoundItem(target2Status);
 			// 壁のバウンド
 			_ChkBoundWall(target2Status, false);
 
