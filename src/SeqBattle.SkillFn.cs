@@ -85,7 +85,7 @@ public partial class SeqBattle : UIBase
         yield return StartCoroutine(BoilingShotSpin_StopBeam(execInfo));
 
         // The closing animation receives the damage collected in execInfo.totalDamage. The hit
-        // loop in this file does not add to it.
+        // loop in this file adds to it.
         yield return StartCoroutine(spMobAnaStart(execInfo.totalDamage));
 
         // Cleanup must come after StopBeam has destroyed the hit particles, because it clears only
@@ -308,6 +308,7 @@ public partial class SeqBattle : UIBase
                 _attachItem.RcvId, execInfo.atkId, _battleDamage, 3, NIKU_ENUMS.HIT_COUNT_TYPE.LAST);
 
             SetHitDmagePos(_attachItem.RcvId, execInfo.atkId, _parDamage);
+            execInfo.totalDamage += _parDamage;
             GetChrLife(_attachItem.RcvId).ShowDamageAnime();
         }
     }
