@@ -308,6 +308,8 @@ partial class SeqBattle
         //暗転処理
         yield return StartCoroutine(spMobAnaStart(execInfo.totalDamage));
 
+        yield return StartCoroutine(_UdeHishigiJyuujiKatame_ResetPriority(execInfo));
+
         _UdeHishigiJyuujiKatame_CleanUp(execInfo);
 
         SetPhaseSts(PHASE_STS.TURNEND);
