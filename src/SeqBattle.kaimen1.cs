@@ -435,11 +435,11 @@ public partial class SeqBattle : UIBase
         // Zero damage and zero hits: this applies what was booked earlier, then reads each
         // receiver's resulting skill damage to display it.
         ACTUAL_SP_UpdateDmage(G_SklHitID, G_SklUseID, 0, 0, NIKU_ENUMS.HIT_COUNT_TYPE.LAST);
-        int mainDamage = param.rcvMainStatus.getSklDmage();
+        int mainDamage = G_Ring.ChrList[G_SklHitID].getSklDmage();
         SetHitDmagePos(G_SklHitID, G_SklUseID, mainDamage, false, false, true);
 
         ACTUAL_SP_UpdateDmage(G_SklHitIDSub, G_SklUseID, 0, 0, NIKU_ENUMS.HIT_COUNT_TYPE.LAST);
-        int subDamage = param.rcvSubStatus.getSklDmage();
+        int subDamage = G_Ring.ChrList[G_SklHitIDSub].getSklDmage();
         SetHitDmagePos(G_SklHitIDSub, G_SklUseID, subDamage, false, false, true);
 
         yield return StartCoroutine(JikiArashiCrashEnemyRingBound(param));
