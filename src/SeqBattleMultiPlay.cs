@@ -434,7 +434,7 @@ public partial class SeqBattle : UIBase
 
         // The deadline is fixed once here, so every connect, rejoin and host-wait step below
         // shares one budget; whichever runs out first turns the state to REJECTED.
-        float timeout = Time.realtimeSinceStartup + CoopSession.ExtendedTimeout + PB_1ST_JUMP_HEIGHT;
+        float timeout = Time.realtimeSinceStartup + CoopSession.ExtendedTimeout;
 
         // Reconnecting is held back while a smash is running, but the timeout deadline above keeps
         // counting down.
