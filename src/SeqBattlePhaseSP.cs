@@ -536,6 +536,7 @@ public partial class SeqBattle : UIBase
         //ダメージ
         var skillDamage     = GetSkillDamageWeakCheck(execInfo.rcvId, execInfo.isHitWeakPoint);
         var allDamage       = (int)ACTUAL_SP_UpdateDamageWithAddStatus(execInfo.rcvId, execInfo.atkId, skillDamage, -1, NIKU_ENUMS.HIT_COUNT_TYPE.LAST);
+        execInfo.totalDamage = allDamage;
         // Read after the final update, unlike the Kamehameha flow, so the shown number is the
         // total minus the stored skill damage as it stands after this call.
         var backupDamage    = execInfo.rcvStatus.getSklDmage();
