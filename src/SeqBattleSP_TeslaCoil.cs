@@ -169,7 +169,7 @@ public partial class SeqBattle : UIBase
         {
             MySts.setNowPos(new Vector3(mypos.x, mypos.y - NORVIRIX.Fade.Lerp(17.0f, 0.0f, _t, NORVIRIX.Easing.QuadIn), mypos.z));
 
-            float tmplerp = NORVIRIX.Fade.Lerp(enpos.y, enpos.y + 15, _t, NORVIRIX.Easing.QuadOut);
+            float tmplerp = NORVIRIX.Fade.Lerp(enpos.y - 15.0f, enpos.y, _t, NORVIRIX.Easing.QuadOut);
             _tmppos = new Vector3(enpos.x, tmplerp, 0);
             EnBall.SetPos(_tmppos);
             SetCharaPosi(G_SklHitID, _tmppos);
