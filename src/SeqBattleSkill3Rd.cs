@@ -599,7 +599,10 @@ public partial class SeqBattle : UIBase
 
         yield return MonoBehaviourExtensions.WaitForFixedSeconds(this, 0.2f);
 
-        yield return StartCoroutine(_sa_AcctowBullet.ReStartShootingArrowMove(_skl_rank));
+        if (_sa_AcctowBullet != null)
+        {
+            yield return StartCoroutine(_sa_AcctowBullet.ReStartShootingArrowMove(_skl_rank));
+        }
 
         yield return MonoBehaviourExtensions.WaitForFixedSeconds(this, 0.1f);
         _DeformationRelease(_sa_AttackPosePrefab);
