@@ -409,7 +409,7 @@ public partial class SeqBattle : UIBase { // スキル演出UI処理------------
                 // キャラ後ろに下がる
                 rcvStatus.chrBall.SetKnockBack();
                 // 総ダメージ計算
-                _sklInfo.totalDamage += dmg;
+                _sklInfo.totalDamage += (dmg - before);
 
                 Singleton<SoundManagerUI>.Instance.PlaySE(SeId.SE_29, 1.0f);
             } else {
