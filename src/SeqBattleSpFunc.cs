@@ -396,8 +396,8 @@ public partial class SeqBattle : UIBase
         // すこし進行を戻して身体を見せる。0.15秒で6/7くらい
         yield return StartCoroutine(NORVIRIX.Fade.FloatFade(_t =>
         {
-            // The body only reaches 0.15 fill. The head is revealed separately and reaches 0.9.
-            _spInfo.rcvBall.bodySprite.fillAmount = NikuEase.Lerp(0, 0.15f, _t, NikuEase.EASING.QuadOut);
+            // The body reaches about 6/7 fill. The head is revealed separately and reaches 0.9.
+            _spInfo.rcvBall.bodySprite.fillAmount = NikuEase.Lerp(0, 6f / 7f, _t, NikuEase.EASING.QuadOut);
         }, 0.15f));
 
         yield return offsetMove;
