@@ -361,9 +361,9 @@ public partial class SeqBattle : UIBase
 			_sklInfo.atkBall.SetOffsetPos(NikuEase.Lerp(stAtkOffsetPos, UnityEngine.Vector2.zero, _t, NikuEase.EASING.Linear));
 		}, 0.2f, false));
 		Vector3 RcvBoundStPos = _sklInfo.rcvPos;
-		// Both branches build the same vector, so the receiver is pushed to x = -300 + rcvSize
-		// whichever side of the ring it started on.
-		Vector2 baseingOfs = (!_sklInfo.ringLeftFlg) ? new Vector3(-300f + _sklInfo.rcvSize, _sklInfo.rcvPos.y) : new Vector3(-300f + _sklInfo.rcvSize, _sklInfo.rcvPos.y);
+		// The receiver is kicked away from the attacker to the far rope, x = -300 + rcvSize when
+		// it started on the right or x = 300 - rcvSize when it started on the left.
+		Vector2 baseingOfs = (!_sklInfo.ringLeftFlg) ? new Vector3(-300f + _sklInfo.rcvSize, _sklInfo.rcvPos.y) : new Vector3(300f - _sklInfo.rcvSize, _sklInfo.rcvPos.y);
 		Vector3 stRcvPos = _sklInfo.rcvPos;
 		Vector3 edRcvPos = new Vector3(baseingOfs.x, baseingOfs.y, _sklInfo.rcvPos.z);
 		yield return base.StartCoroutine(NORVIRIX.Fade.FloatFade(delegate(float _t)
@@ -371,8 +371,8 @@ public partial class SeqBattle : UIBase
 			_sklInfo.rcvStatus.setNowPos(NikuEase.Lerp(stRcvPos, edRcvPos, _t, NikuEase.EASING.SinOut), false);
 		}, 0.3f, false));
 		stRcvPos = _sklInfo.rcvPos;
-		// Bounce back by one body size away from the rope; the sign follows ringLeftFlg, so the
-		// rebound always points toward the ring centre side of the push.
+		// Sinks one body size into the rope it was pushed to; the sign follows ringLeftFlg, so the
+		// dip always points past that rope, away from the ring centre.
 		edRcvPos = stRcvPos + UnityEngine.Vector3.right * ((!_sklInfo.ringLeftFlg) ? (-_sklInfo.rcvSize) : _sklInfo.rcvSize);
 		yield return base.StartCoroutine(NORVIRIX.Fade.FloatFade(delegate(float _t)
 		{
