@@ -101,7 +101,7 @@ public partial class SeqBattle : UIBase
 		execInfo.PunchEffect.SetActive(true);
 		//プレイヤー位置で左右反転
 		execInfo.PunchEffect.localScale = new Vector3(
-			execInfo.PunchEffect.localScale.x * execInfo.rcvStatus.nowpos.x > NIKU.RingMiddleCenter.x ? 1 : -1,
+			execInfo.PunchEffect.localScale.x * (execInfo.rcvStatus.nowpos.x > NIKU.RingMiddleCenter.x ? 1 : -1),
 			execInfo.PunchEffect.localScale.y,
 			execInfo.PunchEffect.localScale.z
 		);
