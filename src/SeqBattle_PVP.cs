@@ -26,26 +26,26 @@ public partial class SeqBattle : UIBase
 
 		int skillChrCount = 0;
 		int skilltargetChrID = -1;
-		// Only info panels 0 to 3 are walked, so this assumes the caller's phase character is
-		// within the first four indices used by G_ChrInfo.
-		for (int chrid = 0; chrid < 4; chrid++)
+		// Info panels 0 to 3 are walked, each mapped to this client's team character id.
+		for (int infoid = 0; infoid < 4; infoid++)
 		{
+			int chrid = GetINFO2CHR(infoid, GetMyClientTeam());
 			if (chrid == G_instance.G_Ring.G_PhaseID)
 			{
-				G_instance.G_ChrInfo[chrid].SetPanelTurnEffectOn();
+				G_instance.G_ChrInfo[infoid].SetPanelTurnEffectOn();
 			}
 			else
 			{
-				G_instance.G_ChrInfo[chrid].SetPanelTurnEffectOFF();
+				G_instance.G_ChrInfo[infoid].SetPanelTurnEffectOFF();
 			}
 
 			if ((G_Ring.ChrList[chrid].chkSpecialBall()) || (G_Ring.ChrList[chrid].chkKKDBall()))
 			{
-				G_ChrInfo[chrid].SetSkillEffectON(ChkCharaStop(chrid));
+				G_ChrInfo[infoid].SetSkillEffectON(ChkCharaStop(chrid));
 			}
 			else
 			{
-				G_ChrInfo[chrid].SetSkillEffectOFF(ChkCharaStop(chrid));
+				G_ChrInfo[infoid].SetSkillEffectOFF(ChkCharaStop(chrid));
 			}
 
 			if (G_Ring.ChrList[chrid].isInSkill)
@@ -57,7 +57,7 @@ public partial class SeqBattle : UIBase
 					skilltargetChrID = chrid;
 				}
 
-				SetSkillDispON(chrid);
+				SetSkillDispON(infoid);
                 G_ChrBall[chrid].BackFireOFF();
 				SetSkillAttackON(chrid);
 				// During a resync the active effect is not replayed, so the start animation does
@@ -70,7 +70,7 @@ public partial class SeqBattle : UIBase
 			}
 			else
 			{
-				SetSkillDispOFF(chrid);
+				SetSkillDispOFF(infoid);
 				G_ChrBall[chrid].BackFireOFF();
 			}
 		}
