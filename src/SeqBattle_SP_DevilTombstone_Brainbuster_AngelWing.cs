@@ -710,9 +710,9 @@ public partial class SeqBattle : UIBase
 		double  _angle   = _mysts.getSklDir();
 		
     Vector3 _stpos1 = G_Ring.ChrList[ _id ].nowpos;
-    // The end point is an absolute vector of length AS_SHOT_RANGE along the skill angle. It is not
-    // offset from the start point.
-    Vector3 _edpos1 = NikuMath.GetAng2Vect( AS_SHOT_RANGE , _angle);
+    // The end point is offset from the start point by a vector of length AS_SHOT_RANGE along the
+    // skill angle.
+    Vector3 _edpos1 = _stpos1 + (Vector3)NikuMath.GetAng2Vect( AS_SHOT_RANGE , _angle);
     
     var cr = StartCoroutine(NORVIRIX.Fade.FloatFade(
       _t => {
