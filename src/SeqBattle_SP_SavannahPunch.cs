@@ -431,7 +431,7 @@ public partial class SeqBattle : UIBase
 
         // The receiver is pulled to AtkRcvDist from the attacker, on the side facing its starting
         // position.
-        Vector3 targetPos = execInfo.AtkPos + execInfo.RcvToAtkDirOnStart * execInfo.AtkRcvDist;
+        Vector3 targetPos = execInfo.AtkPos + execInfo.AtkToRcvDirOnStart * execInfo.AtkRcvDist;
         Vector3 startPos  = execInfo.RcvPos;
 
         yield return StartCoroutine(Fade.FloatFade(
