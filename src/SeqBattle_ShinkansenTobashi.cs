@@ -34,7 +34,7 @@ public partial class SeqBattle : UIBase
 			// 右回り
 			{4, new Vector2(300f, 323.33334f)},
 			{5, new Vector2(300f, 90.0f)},
-			{6, new Vector2(300f, 90.0f)}
+			{6, new Vector2(300f, -143.33331f)}
 		};
 
 		/**
