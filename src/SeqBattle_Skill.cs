@@ -645,7 +645,7 @@ public partial class SeqBattle : UIBase
 
 				case FLYPAT.WSW2NNE:
 					p1 = new Vector2 (-400, 85 - (int)NikuMath.GetRandLogic (600, 0, true));
-					p2 = new Vector2 (PHANTOM_JUMP_MOVE, 85 + (int)NikuMath.GetRandLogic (600, 0, true));
+					p2 = new Vector2 ((int)NikuMath.GetRandLogic (400, 0, true), 685f);
 					break;
 
 				case FLYPAT.WSW2ENE:
