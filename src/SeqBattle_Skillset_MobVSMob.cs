@@ -277,10 +277,9 @@ public partial class SeqBattle : UIBase
             for(int i = 0; i < _hit_id_list.Count; i++)
             {
                 if (isChrAlive(_hit_id_list[i]) == true) {
-                    // This acts on HitSts, the held foe, on every pass, not on the fighter from
-                    // the list; the list entry only decides whether the stun is applied.
-                    HitSts.chrBall.ChgChrIdleOFF();
-                    HitSts.chrBall.SetBatStatusEffect(CHR_STS_ICON_EFECT_TYPE.STUN, 2, 0, false);
+                    // This acts on the living fighter from the list on each pass.
+                    G_Ring.ChrList[_hit_id_list[i]].chrBall.ChgChrIdleOFF();
+                    G_Ring.ChrList[_hit_id_list[i]].chrBall.SetBatStatusEffect(CHR_STS_ICON_EFECT_TYPE.STUN, 2, 0, false);
                 }
                 // Fighters struck in passing stop running and are set to a dash pose facing the
                 // held foe's direction. The held foe keeps the pose it already has.
