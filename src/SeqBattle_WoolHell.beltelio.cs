@@ -154,7 +154,10 @@ public partial class SeqBattle
 			var WoolGO = BulletManager.GetBulletObj(bulletID);
 			WoolGO.SetActive(true);
 			var WoolObject = WoolGO.GetComponentInChildren<WoolHellObject>();
-			WoolObject.PlayAnimation(12);
+			if (WoolObject != null)
+			{
+				WoolObject.PlayAnimation(12);
+			}
 		});
 
 		this._StartSkillOnomatopoeia(this.G_SklUseID, 100f, 120f, false);
@@ -293,7 +296,10 @@ public partial class SeqBattle
 		if (hitID == -1)
 		{
 			float blinkTime = 0.5f;
-			WoolObject.StopAnimation();
+			if (WoolObject != null)
+			{
+				WoolObject.StopAnimation();
+			}
 			while(blinkTime > 0)
 			{
 				if (bulletObject != null)
