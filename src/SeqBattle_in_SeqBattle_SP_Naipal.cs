@@ -180,12 +180,12 @@ public partial class SeqBattle : UIBase
         enStartPos	= enpos;
         while(moveTimer < 1.0f)
         {
-            MySts.setNowPos( Vector3.Lerp(myStartPos, enThrowStartPos + grabOffset, moveTimer) );
-            EnSts.setNowPos( Vector3.Lerp(enStartPos, enThrowStartPos,              moveTimer) );
-            // moveTimer is applied at the top of the loop and only then advanced, so the fall
+            // moveTimer is advanced at the top of the loop and only then applied, so the fall
             // covers about a fifth of a second. The last pass draws the final position.
             moveTimer += Time.deltaTime * 5;
             if(moveTimer > 1.0f)		moveTimer = 1.0f;
+            MySts.setNowPos( Vector3.Lerp(myStartPos, enThrowStartPos + grabOffset, moveTimer) );
+            EnSts.setNowPos( Vector3.Lerp(enStartPos, enThrowStartPos,              moveTimer) );
             yield return YieldInstructionCache.WaitForFixedUpdate;
         }
         NapalmStretchKaiCrashEffectAndHitCheck(execInfo);
@@ -207,10 +207,10 @@ public partial class SeqBattle : UIBase
         yield return StartCoroutine(CoNapalmStretchKaiCreateFinishAEffect(execInfo));
         G_Ring.ChrList[G_SklUseID].ShowLifeGaugeIfMyClientEnemy();
         G_Ring.ChrList[G_SklHitID].ShowLifeGaugeIfMyClientEnemy();
-        // The main target takes damage here for a second time; the crash hit check already applied
-        // damage once. The damage number shown is this total minus the skill damage recorded on
+        // The crash hit check already applied the damage; this total includes the shockwave hits.
+        // The damage number shown is this total minus the skill damage recorded on
         // the target.
-        alldmg	= (int)ACTUAL_SP_UpdateDamageWithAddStatus( G_SklHitID, G_SklUseID, skldmg );
+        alldmg	= (int)execInfo.TotalDamage;
 
         execInfo.rcvStatus.chrLife.ShowDamageAnime();//	テキストアニメーション停止時ライフゲージ非表示対策予防処理呼び出し
         int	_bkupDamage									= G_Ring.ChrList[G_SklHitID].getSklDmage();
