@@ -30,10 +30,12 @@ public class ShieldedPrimitivesTester : MonoBehaviour
 		GUILayout.Label( "float x: " + _x );
 		float.TryParse( GUILayout.TextField( tfloat.ToString() ), out tfloat );
 
-		// float.Parse throws FormatException for an empty or invalid field, and that happens while
+		// TryParse leaves 0 when the field is empty or invalid, so nothing throws while
 		// the GUI is drawn.
-		xab = float.Parse( GUILayout.TextField( xab.ToString() ) );
-		xyz = float.Parse( GUILayout.TextField( xyz.ToString() ) );
+		float.TryParse( GUILayout.TextField( xab.ToString() ), out xab );
+		float parsedXyz;
+		float.TryParse( GUILayout.TextField( xyz.ToString() ), out parsedXyz );
+		xyz = parsedXyz;
 
 		if ( GUILayout.Button( "UPDATE" ) )
 		{
