@@ -76,7 +76,7 @@ public class ShikyouTaisatuFuuji : BaseScript
 
         //	演出終了
             // ミラーを消す
-        LightSpriteAnimation.enabled	= true;
+        LightSpriteAnimation.enabled	= false;
         LightSpriteAnimation.Reset();
 
         // The wait below matches this 0.1 second fade, so the coroutine ends as the mirror becomes
