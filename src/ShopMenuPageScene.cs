@@ -207,9 +207,9 @@ public class ShopMenuPageScene : AbstractMenuPageScene
         ShopServiceGenerated.New().ShopList((ShopListResponse response) =>
         {
             var shopDataList = response.shops;
-            // Logs the count before the null check below, so a null shops list throws here instead
-            // of reaching the empty branch.
-            DebugScreen.Log("#SetShopDataList shopDataList.Count=" + shopDataList.Count);
+            // Logs the count before the null check below; a null shops list is logged as 0 and
+            // reaches the empty branch.
+            DebugScreen.Log("#SetShopDataList shopDataList.Count=" + (shopDataList == null ? 0 : shopDataList.Count));
             if (shopDataList == null || shopDataList.Count == 0)
             {
                 onFinish.Call();
