@@ -87,9 +87,9 @@ public class SixDisasterVolcano : MonoBehaviour
 			float scaleLerp = NikuEase.LerpWave(1.0f, erruptScale, t, NikuEase.EASING.QuadOut, NikuEase.EASING.QuadOut, 1.0f, 0.0f);
 			Main.localScale = Vector3.one * scaleLerp;
 			
-			// The cover is hidden once, the first time t is below 0.5 while it is active;
+			// The cover is hidden once, the first time t reaches 0.5 while it is active;
 			// erruptCallback runs at that moment.
-			if (coverObject.activeSelf && t < 0.5f)
+			if (coverObject.activeSelf && t >= 0.5f)
 			{
 				coverObject.SetActive(false);
 				erruptCallback.Call();
