@@ -117,8 +117,8 @@ public class SkillAreaArrow : MonoBehaviour
 		this.AnimeWaitGroup			= 0.0f;
 		this.ArrowTeam				= ARROWTEAM.TEAM_PC;
 
-		// The four colour tables below are built from ArrowTeam as set on this line, so a team
-		// chosen later in DispON does not change them.
+		// The four colour tables are built from ArrowTeam in SetupArrowColor, which DispON calls
+		// again once the team is chosen.
 		this.G_ArrowPartsList1		= new Dictionary<ARROWPARTS_ALL, UISprite[]>()
 		{
 			{ ARROWPARTS_ALL.ID00,	this.G_ArrowParts0 },
@@ -130,6 +130,12 @@ public class SkillAreaArrow : MonoBehaviour
 			{ ARROWPARTS_ALL.ID06,	this.G_ArrowParts6 },
 			{ ARROWPARTS_ALL.ID07,	this.G_ArrowParts7 },
 		};
+		this.SetupArrowColor();
+		this.RestartArrowDisp();
+	}
+
+	private void SetupArrowColor()
+	{
 		// Each table is the same 2,1,0,1 colour cycle shifted by one step, so neighbouring parts
 		// are one phase apart and the bright colour travels along the arrow; parts 4 to 7 reuse
 		// tables 1 to 4.
@@ -161,7 +167,6 @@ public class SkillAreaArrow : MonoBehaviour
 			{ ARROWPARTS.ID02,		this.G_ArrowColor[this.ArrowTeam][1] },
 			{ ARROWPARTS.ID03,		this.G_ArrowColor[this.ArrowTeam][2] },
 		};
-		this.RestartArrowDisp();
 	}
 
 	private void Update()
@@ -179,15 +184,15 @@ public class SkillAreaArrow : MonoBehaviour
 	private IEnumerator UpdateArrowDisp()
 	{
 		float _time					= 0.08f;
-		int ii;
+		int _ix;
 
 		while(this.IsActive)
 		{
-			for(ii = 0; ii < (int)ARROWPARTS.CNT; ii++)
+			for(_ix = 0; _ix < (int)ARROWPARTS.CNT; _ix++)
 			{
-				// The fade is started, not awaited, and its lambda reads ii later; by then the
-				// loop may have advanced, so the step index it uses can differ from the one at
-				// start.
+				int ii = _ix;
+				// The fade is started, not awaited; its lambda reads this step's own copy of the
+				// index, so later loop steps do not change it.
 				StartCoroutine(NORVIRIX.Fade.FloatFade(
 					(_t) => {
 						foreach(UISprite AP in this.G_ArrowParts0)
@@ -256,6 +261,7 @@ public class SkillAreaArrow : MonoBehaviour
 			this.ArrowTeam			= ARROWTEAM.TEAM_EN;
 		}
 
+		this.SetupArrowColor();
 		this._AreaArrowSetup(_angle);
 		// DispON starts a new cycle coroutine on every call, even if one is already running.
 		StartCoroutine(this.UpdateArrowDisp());
