@@ -492,7 +492,7 @@ public class SoundManagerUI : Beltelio.Singleton<SoundManagerUI>
 					onComplete.Call();
 					return;
 				}
-				if (!currentBgmData.IsCurrentClip(clipName))
+				if (currentBgmData == null || !currentBgmData.IsCurrentClip(clipName))
 				{
 					return;
 				}
@@ -639,9 +639,11 @@ public class SoundManagerUI : Beltelio.Singleton<SoundManagerUI>
 			// The swap must come before PlayNextBGM, which always plays the primary source. The
 			// old track is then the secondary one, which StopPrevBGM stops.
 			SwapSource();
+			_primaryBGMSource.volume = volume;
 			PlayNextBGM(startTime);
 			// 即フェードアウトでも、次の音を再生後に実施する (PlayAfter, StopWhilePlay)
 			StopPrevBGM();
+			onComplete.Call();
 		}
 		else
 			// クロスフェードの中でも、通常のクロスフェード
