@@ -344,9 +344,9 @@ public partial class StageDataManager : MonoBehaviour
 		if(_data.ContainsKey(NowRoundInt)) {
 			for(int cnt=0; cnt<_data[NowRoundInt].Count; cnt++) {
 				if(_data[NowRoundInt][cnt].GetFirstAttackAction()!=AttackAction.None) {
-					// The offset here is HeroDataListCnt-1, not HeroDataListCnt. Returns -1 when
+					// The offset here is HeroDataListCnt, as for every enemy slot. Returns -1 when
 					// no enemy in the round has a first attack.
-					_id = cnt + (HeroDataListCnt-1);
+					_id = cnt + HeroDataListCnt;
 					break;
 				}	
 			}
