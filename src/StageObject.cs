@@ -832,6 +832,11 @@ public class StageObject : MonoBehaviour
 				{
 					Sprites[i].enabled = false;
 				}
+				else if(Sprites[(i-1)].enabled)
+				{
+					Sprites[i].spriteName = SprName + Values;
+					Sprites[i].MakePixelPerfect();
+				}
 			}
 			else if(Sprites[i].enabled)
 			{
