@@ -12,6 +12,8 @@ public class StopTheTime : MonoBehaviour
 	[SerializeField]
 	private GameObject minuteHand;
 
+	private bool isLoopSEPlaying;
+
 	#endregion
 
 	#region Unity Methods
@@ -22,6 +24,15 @@ public class StopTheTime : MonoBehaviour
 	private void OnEnable()
 	{
 		AnimationPlay();
+	}
+
+	private void OnDisable()
+	{
+		if (isLoopSEPlaying)
+		{
+			SoundManagerUI.Instance.StopLoopSE();
+			isLoopSEPlaying = false;
+		}
 	}
 
 	#endregion
@@ -51,9 +62,11 @@ public class StopTheTime : MonoBehaviour
 		clock.gameObject.SetActive(true);
 		clock.gameObject.GetComponent<Animation>().Play();
 		SoundManagerUI.Instance.PlayLoopSE(SeId.SE_120);
+		isLoopSEPlaying = true;
 		yield return new WaitForSeconds(0.6f);
 
 		SoundManagerUI.Instance.StopLoopSE();
+		isLoopSEPlaying = false;
 		yield return new WaitForSeconds(1f);
 
 		// Snaps the minute hand to -1710 degrees, which is four and three quarter turns.
