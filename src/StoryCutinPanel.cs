@@ -143,6 +143,7 @@ public class StoryCutinPanel : AbstractStoryPagePart {
         // over the new start values.
         Holoville.HOTween.HOTween.Kill(this.transform);
         Holoville.HOTween.HOTween.Kill(cutinTexture.transform);
+        Holoville.HOTween.HOTween.Kill(cutinTexture);
         cutinTexture.transform.localPosition = Vector3.zero;
         cutinTexture.transform.localScale = Vector3.one;
         cutinTexture.alpha = 1f;
@@ -152,6 +153,7 @@ public class StoryCutinPanel : AbstractStoryPagePart {
         StopAllCoroutines();
         Holoville.HOTween.HOTween.Kill(this.transform);
         Holoville.HOTween.HOTween.Kill(cutinTexture.transform);
+        Holoville.HOTween.HOTween.Kill(cutinTexture);
         // Hidden means 1200 to the right and fully transparent; shown means centred and opaque.
         cutinTexture.transform.localPosition = isStay ? Vector3.zero : Vector3.right * 1200f;
         cutinTexture.transform.localScale = Vector3.one;
@@ -204,8 +206,8 @@ public class StoryCutinPanel : AbstractStoryPagePart {
     void PlayFadein() {
         _isPlaying = true;
         cutinTexture.alpha = 0f;
-        // The tween targets the texture itself rather than its transform, which is what InitPlay
-        // and FinishPlayAction kill, so this alpha tween is not stopped there.
+        // The tween targets the texture itself rather than its transform; InitPlay and
+        // FinishPlayAction kill tweens on both.
         HOTween.To(cutinTexture, ActionDuration, new TweenParms().Prop("alpha", 1f));
         _isPlaying = false;
     }
