@@ -197,7 +197,7 @@ public class StoryFukidashiPanel : AbstractStoryPagePart {
         // Cancels the frame colour tween and sets its end colour directly: black for narration,
         // white for the others.
         Holoville.HOTween.HOTween.Kill(frameSprite);
-        if (storyData.fukidashiType == StoryData.FukidashiType.None) {
+        if (storyData.fukidashiType == StoryData.FukidashiType.None || !fukidashiDict.ContainsKey(storyData.fukidashiType)) {
             bgSprite.cachedGameObject.SetActive(false);
             frameSprite.color = Color.black;
         }
