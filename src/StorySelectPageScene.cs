@@ -470,6 +470,7 @@ public class StorySelectPageScene : PageSceneRoot {
 		// Choosing a different book on the already open shelf only swaps the stage list and
 		// highlight, without moving the shelf.
 		if ((selectedComicId != bookItem.comicData.id) && (selectedColumnIndex == itemParam.columnIndex)) {
+			battleSectionData.currentComicData = targetComicData;
 			selectedComicId = bookItem.comicData.id;
 			bookItem.ShowHighLight(true);
 
