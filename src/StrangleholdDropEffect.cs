@@ -60,9 +60,8 @@ public class StrangleholdDropEffect : MonoBehaviour {
                 hariterl.transform.localScale = new Vector3(1f, 0.5f, 1f);
                 hariterl.alpha = 0f;
             }
-            // The scale goes on the throat-strike root even in slap mode, so it is already set if
-            // the mode changes later.
-            NodoweaBase.transform.localScale = new Vector3( _scale, _scale, 1f );
+            // The scale goes on the slap root so every slap hand shows at the requested size.
+            HariteBase.transform.localScale = new Vector3( _scale, _scale, 1f );
 
         } else{
             HariteBase.SetActive(false);
@@ -110,9 +109,8 @@ public class StrangleholdDropEffect : MonoBehaviour {
             HandWork[anmix].gameObject.SetActive(true);
 			HandWork[anmix].alpha = 1f;
 			
-			// The left side passes a negative duration and a mirrored x scale of -1 to flip the
-			// swing.
-			HOTween.To( HandWork[anmix].transform, _side ? HariteAnimeTime : -HariteAnimeTime, new TweenParms()
+			// The left side passes a mirrored x scale of -1 to flip the swing.
+			HOTween.To( HandWork[anmix].transform, HariteAnimeTime, new TweenParms()
 	    		.Prop("localScale", new Vector3(_side ? 1f : -1f, 1.1f, 1f) )
 	    		.Ease(EaseType.EaseOutBack));
 
