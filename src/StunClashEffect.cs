@@ -30,6 +30,7 @@ public class StunClashEffect : MonoBehaviour
 	{
 		yield return null;
 
+		this.clashAnimationObj.transform.localScale = Vector3.one;
 		clashAnimationObj.SetActive( true );
 		
 		// Sprite animations are reset and paused while the Animation clip plays, so they do not
