@@ -41,8 +41,8 @@ public class SugataKagami : BaseScript
 
     // Starts at zero scale so MirrorAppear can grow it to one.
     this.transform.localScale = Vector3.zero;
-    // A copy target already set keeps the larger mirror base across re-initialisation.
-    this.mirrorBase.localScale = Vector3.one * (this.bodyDouble.OriginalBody == null ? 1f : 1.5f);
+    // A copy target already set keeps the mirror base size SetCopyTarget chose across re-initialisation.
+    this.mirrorBase.localScale = Vector3.one * (this.bodyDouble.OriginalBody != null && this.bodyDouble.OriginalBody.chrScale > 1f ? 1.5f : 1f);
   }
 
   public void SetCopyTarget(ChrStatus _copyTarget)
