@@ -43,12 +43,14 @@ namespace Game.Tests
 		{
 			var scenes = StartTests.NewPlayerToMyPage();
 			foreach (var tap in new[] { "FooterMenuPanel.OnClickButton:battleButton", "BattleMenuPageScene.OnClickKinnikuManButton",
-				"BookShelfListItem.OnClickBookItem:bookItems0", "First bout", "StoryPageScene.OnClickSkipButton", "RoomModeSelectWindow.OnClickProperties:soloButton", "助っ人" })
+				"BookShelfListItem.OnClickBookItem:bookItems1", "BookShelfListItem.OnClickBookItem:bookItems0", "First bout", "StoryPageScene.OnClickSkipButton", "RoomModeSelectWindow.OnClickProperties:soloButton", "助っ人" })
 				StartTests.Tap(tap);
 
 			Assert.IsType<BattleDeckSelectPageScene>(scenes.currentPageScene);
 			var battle = SectionDataManager.instance.battleSectionData;
 			Assert.Equal(3001, battle.stageData.id);
+			// The book switched to on the open shelf is the current one, which the menu reopens on the way back.
+			Assert.Equal(battle.stageData.comicId, battle.currentComicData.id);
 			Assert.False(battle.isMultiMode);
 			var helper = battle.playerHelperData.leaderPlayerHero;
 			Assert.NotNull(helper);
