@@ -102,8 +102,9 @@ public class SystemMessageManager : Beltelio.Singleton<SystemMessageManager>
 			// The flag resets only after pop-down ends, so a dialog can't reopen during the close
 			// animation.
 			isDialogOpened = false;
+			var completed = closeComplete;
 			onComplete.Call();
-			closeComplete.Call();
+			completed.Call();
 		});
 	}
 }
