@@ -10,6 +10,6 @@ public static class TagSpecialTypeExtensions
 
 	public static bool IsSub (this TagSpecialData.Type thisValue)
 	{
-		return !thisValue.IsMain ();
+		return !TagSpecialTypeExtensions.IsMain (thisValue);
 	}
 }
