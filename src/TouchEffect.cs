@@ -19,7 +19,7 @@ public class TouchEffect : MonoBehaviour
 	{
 		get
 		{
-			bool result = Singleton<ShieldManager>.Instance.isEnableAnyShield && Singleton<LoadingManager>.Instance.isEnableAnyShiled;
+			bool result = Singleton<ShieldManager>.Instance.isEnableAnyShield || Singleton<LoadingManager>.Instance.isEnableAnyShiled;
 			return result;
 		}
 	}
