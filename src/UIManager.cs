@@ -287,6 +287,11 @@ public class UIManager : MonoBehaviour
 
     void OnDestroy()
     {
+		if ( _instance != this )
+		{
+			return;
+		}
+
 		// Unity object truthiness: false once destroyed as well as when null.
 		if ( GameAssetBundle )
 		{
