@@ -210,6 +210,8 @@ public static class UITextureExtension {
 			// A white placeholder texture is tinted black so it does not show as a white screen.
 			if (texture.IsWhiteTexture()) {
 				uiTexture.color = Color.black;
+			} else {
+				uiTexture.color = Color.white;
 			}
 			DebugScreen.Log("texture.IsWhiteTexture() :" + texture.IsWhiteTexture());
 			DebugScreen.Log("texture :" + texture);
