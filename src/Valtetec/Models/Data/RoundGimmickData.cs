@@ -100,9 +100,9 @@ namespace Valtetec.Models.Data
 			var result = RoundGimmickActionData.Null;
 			if( actionList.Exists( aData => aData.actionTypeEnum != RoundGimmickActionData.ActionType.None ) )
 			{
-				for( var i = 0; i < actionList.Count; i++ )
+				var maxActionTurn 		= actionList.Max( aData => aData.turn );
+				for( var i = 0; i < maxActionTurn; i++ )
 				{
-					var maxActionTurn 		= actionList.Max( aData => aData.turn );
 					var action 				= this.GetActionByRoundTurn( roundTurn + maxActionTurn - i );
 					if( action.actionTypeEnum != RoundGimmickActionData.ActionType.None )
 					{
