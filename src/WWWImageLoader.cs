@@ -21,8 +21,9 @@ public class WWWImageLoader : Beltelio.Singleton<WWWImageLoader>
 		WWW www = new WWW(url);
 		yield return www;
 
-		if (www.error == null && www.texture != null) {
-			onComplete.Call (www.texture);
+		Texture texture = www.error == null ? www.texture : null;
+		if (texture != null) {
+			onComplete.Call (texture);
 		} else {	
 			onComplete.Call ((Texture)null);
 		}
