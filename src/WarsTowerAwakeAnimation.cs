@@ -47,6 +47,7 @@ public class WarsTowerAwakeAnimation : BaseScript
     /// Base duration for frame tweens; several waits are derived from it.
     /// </summary>
     float frameMovementTime = 0.25f;
+    Coroutine heartLineCoroutine;
 
     /// <summary>
     /// Resets every element to hidden or off-screen so the sequence starts from a known state.
@@ -114,7 +115,7 @@ public class WarsTowerAwakeAnimation : BaseScript
             warsManSprite.transform.localPosition = new Vector2(0, Mathf.Lerp(warsManStartPosition.y, 7, timer));
         }, 0.5f, false));
 
-        StartCoroutine(HeartLineAnimation());
+        heartLineCoroutine = StartCoroutine(HeartLineAnimation());
 
         // Waits for the figure to finish rising before the sound switches and the thunder starts.
         yield return warsManMove;
@@ -153,16 +154,16 @@ public class WarsTowerAwakeAnimation : BaseScript
             flashPanel.alpha = Mathf.Lerp(1, 0, timer);
         }, 0.3f, false));
 
-        StartCoroutine(ShakeBigEyes());
+        Coroutine shakeBigEyes = StartCoroutine(ShakeBigEyes());
 
         // 全開目終わり
         yield return new WaitForSeconds(3.15f);
         // Each element is hidden through its parent, which also hides the loops still animating
         // underneath.
-        StopCoroutine(ShakeBigEyes());
+        StopCoroutine(shakeBigEyes);
 
         SetAlphaListZero(heartLinePanels);
-        StopCoroutine(HeartLineAnimation());
+        StopCoroutine(heartLineCoroutine);
         heartLinePanels[0].parent.gameObject.SetActive(false);
         thunderPanelsLeft[0].parent.gameObject.SetActive(false);
         thunderPanelsRight[0].parent.gameObject.SetActive(false);
@@ -276,6 +277,6 @@ public class WarsTowerAwakeAnimation : BaseScript
         }
         SetAlphaListZero(heartLinePanels);
         yield return new WaitForSeconds(0.3f);
-        StartCoroutine(HeartLineAnimation());
+        heartLineCoroutine = StartCoroutine(HeartLineAnimation());
     }
 }
