@@ -108,6 +108,9 @@ public static class WeakPointIDExtension
 			--cwJump;
 			ccwWeak = ccwWeak.GetNextCCW ();
 			++ccwJump;
+			if (cwWeak == _weakId) {
+				return 0;
+			}
 		}
 
 		return (cwWeak == _chkWeakId) ? cwJump : ccwJump;
