@@ -162,7 +162,10 @@ public class WeaponAttackNoTarget : CrowBeakGetsNowhere
     knifeGOs.ForEach(go =>
       {
         go.SetActive(false);
+        go.transform.localPosition = Vector3.zero;
       });
+    KnifeCOs.ForEach(co => co.alpha = 1f);
+    KnifeSprites.ForEach(sprite => sprite.fillAmount = 1f);
   }
 
   protected override void SkipForward()
