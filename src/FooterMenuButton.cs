@@ -21,6 +21,8 @@ public class FooterMenuButton : BaseScript
 	[SerializeField]
 	UISprite labelOffSprite;
 
+	Coroutine tapAnimation;
+
 	public bool isSelectedItem
 	{
 		get ; private set ;
@@ -36,7 +38,9 @@ public class FooterMenuButton : BaseScript
 			isSelectedItem = false;
 			HOTween.Kill(iconSprite.transform);
 			iconSprite.transform.localScale = Vector3.one;
-			StopCoroutine(_TapAnimation());
+			if(tapAnimation != null){
+				StopCoroutine(tapAnimation);
+			}
 			onComplete.Call();
 		}else{
 			isSelectedItem = true;
@@ -53,7 +57,7 @@ public class FooterMenuButton : BaseScript
 
 	void TapAnimation(System.Action onComplete = null)
 	{
-		StartCoroutine(_TapAnimation(onComplete));
+		tapAnimation = StartCoroutine(_TapAnimation(onComplete));
 	}
 
 	IEnumerator _TapAnimation(System.Action onComplete = null)
