@@ -1,7 +1,10 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using Niku.Models.Data;
 using RoundEnemyData = Valtetec.Models.Data.RoundEnemyData;
+using RoundGimmickActionData = Valtetec.Models.Data.RoundGimmickActionData;
+using RoundGimmickData = Valtetec.Models.Data.RoundGimmickData;
 using UnityEngine;
 using Xunit;
 
@@ -192,6 +195,18 @@ namespace Game.Tests
 			Assert.Equal(800, ring.ChrList[4].getHitpoint());
 			Assert.Equal(1, (int)battle.UpdateDmage(4, 0, 100, false, 0));
 			Assert.Equal(799, ring.ChrList[4].getHitpoint());
+		}
+
+		// Round gimmicks: the state in effect at a turn is the latest action at or before it in the gimmick's
+		// cycle (as long as its largest action turn), across turns that have no action row.
+		[Fact]
+		public void ARoundGimmicksStateIsItsLatestActionInTheCycle()
+		{
+			var kenzan = (int)RoundGimmickActionData.ActionType.KenzanEnable;
+			RoundGimmickActionData.SetDataList(new List<RoundGimmickActionData> {
+				new RoundGimmickActionData(1, 1, 1, kenzan, 1, 0, 0), new RoundGimmickActionData(2, 1, 4, kenzan, 2, 0, 0) });
+			var gimmick = new RoundGimmickData(1, (int)RoundGimmickData.Type.Kenzan);
+			Assert.Equal(new[] { 1, 1, 1, 2, 1 }, new[] { 1, 2, 3, 4, 5 }.Select(turn => gimmick.GetStateByRoundTurn(turn).id));
 		}
 	}
 }
