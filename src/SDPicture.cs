@@ -46,7 +46,10 @@ public class SDPicture : MonoBehaviour
 
 	private void OnDestroy()
 	{
-		G_instance	= null;
+		if(G_instance == this)
+		{
+			G_instance	= null;
+		}
 	}
 
 	private void Start()
