@@ -152,18 +152,18 @@ public partial class SeqBattle : UIBase
         }
     }
 
-    private sealed class hfc
+    private sealed class CrackEffectHolder
     {
         internal SeqBattle.SpSkillEffect<CommonCrackInTheGround> crackEffect;
 
-        public hfc()
+        public CrackEffectHolder()
         {
         }
 
         /// <summary>
         /// Destroys the crack effect this holder keeps.
         /// </summary>
-        internal void bycf()
+        internal void DestroyCrackEffect()
         {
             this.crackEffect.SafeDestroy();
         }
