@@ -973,7 +973,7 @@ public partial class SeqBattle : UIBase
 			_life.SetGuageDispOFF();
 		}
 
-		// コルーチンスタート (トマホークの本体は _SSE_CruelsetSlash: SeqBattle_Skill.5.cs)
+		// コルーチンスタート (トマホークの本体は _SSE_CruelsetSlash: SeqBattle_Skill.UTurnSeeSawRealDoomBallCruelsetSlash.cs)
 		StartCoroutine( _SSE_CruelsetSlash() );
 	}
 }

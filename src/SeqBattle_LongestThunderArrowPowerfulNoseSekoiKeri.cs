@@ -134,7 +134,7 @@ public partial class SeqBattle : UIBase
         }
         yield return StartCoroutine(StartToEndCutinCo(null, null, null));
         yield return StartCoroutine(PowerfulNoseThrowAir(spInfo));
-        yield return StartCoroutine(__StartPowerfulNoseLogic(spInfo)); // 落下とダメージ (SeqBattle.185.cs)
+        yield return StartCoroutine(__StartPowerfulNoseLogic(spInfo)); // 落下とダメージ (SeqBattle.PowerfulNoseLogicAndRopeWorkTowerBridge.cs)
         yield return this.WaitForFixedSeconds(1f);
         yield return StartCoroutine(spMobAnaStart(spInfo.totalDamage));
         PowerfulNoseExit(spInfo);

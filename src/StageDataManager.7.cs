@@ -1,5 +1,0 @@
-using UnityEngine;
-
-public partial class StageDataManager : MonoBehaviour
-{
-}
