@@ -664,7 +664,7 @@ public partial class SeqBattle : UIBase
     G_Ring.ChrList[ G_Ring.G_PhaseID ].setSklPow(1);
 
     SetPhaseSts(PHASE_STS.SKLEXECWAIT);
-    // 本体は __FireFlower_AngelWing_Once (SeqBattle_G.cs)
+    // 本体は __FireFlower_AngelWing_Once (SeqBattle_FireRayBossAndFireFlowerAngelWing.cs)
     StartCoroutine(__FireFlower_AngelWing_Once());
   }
 
