@@ -306,7 +306,7 @@ public class RingFollowManager : MonoBehaviour
 				// The speed target pulls each follower toward ii * FollowLength behind the leader,
 				// scaled by 1.2 and capped at 66.
 				float speed = (float)topCharaStatus.getMoveSpd2Val(0, topDist - (ii * FollowLength));
-				speed = Mathf.Clamp(speed * (float)1.2f, 0, 66.0f);
+				speed = Mathf.Clamp(speed * 1.2f, 0, 66.0f);
 				if (speed < minSpeedVal)
 				{
 					speed = minSpeedVal;

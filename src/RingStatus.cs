@@ -156,7 +156,7 @@ public class RingStatus : ISerializableState
 			G_BossSlotL = -1;															// ボススロット大
 			G_BossSlotM = new List<int> ();												// ボススロット中
 			// ターンは先頭側から
-			SetAtkSide ((int)0);
+			SetAtkSide (0);
 
 			// Each client sees its own side as PC, so team A starts at PCSTART and team B at
 			// ENSTART.

@@ -56,9 +56,9 @@ public class SavannahRope : KumoRope
 			}
 		}
 
-		bool[] anmexec = new bool[(int)4];
-		int[] anmstep = new int[(int)4];
-		float[] anmwait = new float[(int)4];
+		bool[] anmexec = new bool[4];
+		int[] anmstep = new int[4];
+		float[] anmwait = new float[4];
 		for ( int ii=0; ii<4; ii++ )
 		{
 			if ( (ii & 0x1) == 0 )

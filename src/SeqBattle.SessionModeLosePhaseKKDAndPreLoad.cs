@@ -635,7 +635,7 @@ public partial class SeqBattle : UIBase
 		int _updateHp = (int)NikuMath.MulIntFloat(_maxHp, _kkd_Rebirth_life_value);
 
 		UpdatePlayerLife(_updateHp, 0, SeqBattle_LogConst.RecoverType.Kkd, true);
-		for(int ii = 0; ii < (int)4; ii++)
+		for(int ii = 0; ii < 4; ii++)
 		{
 			ChrStatus _chrStatus = G_Ring.ChrList[ii];
 			ChrBall	_chrBall = G_ChrBall[ii];

@@ -616,14 +616,14 @@ public partial class SeqBattle : UIBase
         {
             get
             {
-                return ( (float)70f * this.ScalingFactor );
+                return ( 70f * this.ScalingFactor );
             }
         }
         public virtual int InvolvedHitNumber
         {
             get
             {
-                return (int)3;
+                return 3;
             }
         }
         #endregion

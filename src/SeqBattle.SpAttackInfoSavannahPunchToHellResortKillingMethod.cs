@@ -716,12 +716,12 @@ public partial class SeqBattle : UIBase
         /// <summary>
         /// Damage固定値の下限
         /// </summary>
-        public const int MinValue = (int)20000;
+        public const int MinValue = 20000;
 
         /// <summary>
         /// Damage固定値の上限
         /// </summary>
-        public const int MaxValue = (int)40000;
+        public const int MaxValue = 40000;
 
         public const float DamageRateSmall = 1.5f;
         public const float DamageRateMedium = 2.3f;

@@ -76,7 +76,7 @@ public partial class SeqBattle : UIBase
         Vector3 offsetSizeOutRangeAtk = new Vector3(execInfo.atkStatus.sizeH * 2, 0f, 0f);
         Vector3 offsetSizeOutRangeRcv = new Vector3(execInfo.rcvStatus.sizeH * lateOutRangeSizeRcv, 0f, 0f);
         Vector3 enemyStartPos = new Vector3(startX, startY) + execInfo.enTargetOffset;
-        Vector3 enemyEndPos = new Vector3(targetXShadow + 0.0f, (float)120f) + offsetSizeOutRangeRcv;
+        Vector3 enemyEndPos = new Vector3(targetXShadow + 0.0f, 120f) + offsetSizeOutRangeRcv;
         execInfo.atkBall.ChgChrIdleOFF();
 
         float angleStartChar = 0.0f;

@@ -838,7 +838,7 @@ public partial class SeqBattle : UIBase
 			BulletManager.CreateBullet( BulletManager.BULLETTYPE.MONGOLBOMBER );
 			MB_bulletID[_ix]			=	-1;
 			
-			MBBulletChrDate	_chrdata	=	new MBBulletChrDate( (int)-1, (double)0.0, (double)0.0, false, Vector2.zero );
+			MBBulletChrDate	_chrdata	=	new MBBulletChrDate( -1, 0.0, 0.0, false, Vector2.zero );
 			
 			MB_ChrData[_ix]				=	_chrdata;
 			MB_BulletPanel[_ix]			=	null;

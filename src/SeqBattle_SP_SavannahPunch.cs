@@ -687,7 +687,7 @@ public partial class SeqBattle : UIBase
                {
                    // The height eases in up to 150 while the attacker moves 87 units toward the
                    // receiver.
-                   Vector3 offset      = Vector3.up * NikuEase.Lerp((float)0f, 150f, _t, NikuEase.EASING.ExpoIn);
+                   Vector3 offset      = Vector3.up * NikuEase.Lerp(0f, 150f, _t, NikuEase.EASING.ExpoIn);
                    Vector3 linear      = NikuEase.Lerp(startPos, (startPos + execInfo.AtkToRcvDirOnStart * 87f), _t, NikuEase.EASING.Linear);
                    execInfo.skillEfc.localPosition = linear + offset;
                    execInfo.atkStatus.nowpos = linear; // JumpOffsetはローカルの座標をずらしているだけなので、アクターとは別
@@ -745,7 +745,7 @@ public partial class SeqBattle : UIBase
             {
                 // This is the reverse of the rise in the final punch: the offset goes from 150
                 // back to 0.
-                Vector3 offset = Vector3.up * NikuEase.Lerp((float)150f, (float)0f, _t, NikuEase.EASING.Linear);
+                Vector3 offset = Vector3.up * NikuEase.Lerp(150f, 0f, _t, NikuEase.EASING.Linear);
 
                 execInfo.atkBall.SetOffsetPos(offset);
             },
