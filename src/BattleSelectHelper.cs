@@ -200,7 +200,6 @@ public class BattleSelectHelper
 
     /// <summary>
     /// ステージリストで、選択されたタイミングで呼ばれる
-    /// 詳しくは core#13188 参照
     /// </summary>
     public static void OnClickStageListItem(ListItemParam listItemParam,
     System.Action onSelectSoloMode,

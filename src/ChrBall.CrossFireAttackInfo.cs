@@ -14,11 +14,9 @@ public partial class ChrBall : UIPartsBase
 		public ComboSkillEffect<CrossFire_MiniChara> BuffaloMan; // 連続攻撃の攻撃者
 		public List<ComboSkillEffect<CrossFire_MiniChara>> BuffaloManZanzou;	// 連続攻撃の残像
 
-		// Begin #1402-MH
 		public int zanzouNumber = 2;
 		public float zanzouAlphaStart = 0.5f;
 		public int strikeAngle = 30; // CrossFire_strikeEffect用の回転角度
-		// End #1402-MH
 
 		public CrossFireAttackInfo(int _myChrId)
 		{

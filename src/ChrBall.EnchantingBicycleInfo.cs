@@ -3,7 +3,7 @@ using UnityEngine;
 public partial class ChrBall: UIPartsBase
 {
 	// バトルコンボクラス
-	// #2273[KY] 新スキル：前世紀の遺物・エンチャンティングバイシクル
+	// 新スキル：前世紀の遺物・エンチャンティングバイシクル
 	class EnchantingBicycleInfo : AcAttackVar
 	{
 		public bool bOnLeft;		// 画面左側ならtrueを立てる

@@ -114,5 +114,4 @@ public partial class ChrBall : UIPartsBase
 			waveEff.SafeDestroy();
 		}
 	}
-	// End #1807-GP
 }

@@ -15,13 +15,11 @@ public partial class ChrBall : UIPartsBase
 		public ComboSkillEffect<GameObject> Arm;
 		public Vector3 startPos;
 
-		// Begin #1229-STGY
 		public List<Coroutine> maskMovement = new List<Coroutine>();	// なんとかハンテッドJr.のmaskAnime_field()を格納しておくリスト
 		public List<ComboSkillEffect<CommonBodyDouble>> FaceHumanList = new List<ComboSkillEffect<CommonBodyDouble>>();	// を格納しておくリスト
 		public List<ComboSkillEffect<CommonBodyDouble>> FaceList = new List<ComboSkillEffect<CommonBodyDouble>>();	// を格納しておくリスト
 		public float yRange = 550;
 		public float xRange = 500;
-		// End #1229-STGY
 
 		public MaskHuntingInfo(int _myChrId)
 		{

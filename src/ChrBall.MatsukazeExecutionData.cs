@@ -1,7 +1,7 @@
 public partial class ChrBall : UIPartsBase
 {
 	// バトルコンボクラス
-	// Begin #2093[CRF] 新スキル：マツカゼの大雪決行
+	// Begin 新スキル：マツカゼの大雪決行
 	class MatsukazeExecutionData : AcAttackVar
 	{
 		// 使用するBULLETの数
@@ -38,5 +38,5 @@ public partial class ChrBall : UIPartsBase
 		}
 		
 	}
-	// End #2093[CRF] 新スキル：マツカゼの大雪決行
+	// End 新スキル：マツカゼの大雪決行
 }

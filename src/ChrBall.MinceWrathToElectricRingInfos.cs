@@ -8,7 +8,7 @@ public partial class ChrBall : UIPartsBase
 	//===========
 	#region 内部クラス
 
-	// Begin #2098[JO] 新スキル：秘密兵器・大雷神の怒りフィーバー
+	// Begin 新スキル：秘密兵器・大雷神の怒りフィーバー
 	
 	class MinceWrathExecutionData : AcAttackVar
 	{
@@ -48,7 +48,7 @@ public partial class ChrBall : UIPartsBase
 
 		}
 	}
-	// End #2098[JO] 新スキル：秘密兵器・大雷神の怒りフィーバー
+	// End 新スキル：秘密兵器・大雷神の怒りフィーバー
 	#endregion
 	//===========
 	
@@ -62,7 +62,7 @@ public partial class ChrBall : UIPartsBase
 		int _targetId = -1;
 		Vector3 _targetPos = NIKU.RING_CENTER_POS3;
 
-		// Begin #2391[HB] Heavy Blow の戦闘演出変更対応
+		// Begin Heavy Blow の戦闘演出変更対応
 		public int TargetId
 		{
 			get{ return _targetId; }
@@ -147,7 +147,7 @@ public partial class ChrBall : UIPartsBase
 		int _targetId = -1;
 		Vector3 _targetPos = NIKU.RING_CENTER_POS3;
 
-		// Begin #2391[HB] Heavy Blow の戦闘演出変更対応
+		// Begin Heavy Blow の戦闘演出変更対応
 		public int TargetId
 		{
 			get{ return _targetId; }

@@ -5,7 +5,7 @@ public partial class ChrBall : UIPartsBase
 	// バトルコンボクラス
 	//===========
 	#region 内部クラス 子鹿のめまい戦術フィーバー・敵絶対安静不慣れフィーバー
-	// Begin 20150623 #1489 新スキル：子鹿のめまい戦術分岐先作成
+	// Begin 20150623 新スキル：子鹿のめまい戦術分岐先作成
 	/// <summary>子鹿のめまい戦術フィーバー・敵絶対安静不慣れフィーバー
 	/// </summary>
 	private class ShikyouTaisatuFuujiInfo
@@ -21,7 +21,7 @@ public partial class ChrBall : UIPartsBase
 			{ 4, 0.2f }
 		};
 	}
-	// End 20150623 #1489 新スキル：子鹿のめまい戦術分岐先作成
+	// End 20150623 新スキル：子鹿のめまい戦術分岐先作成
 	#endregion
 	//===========
 }

@@ -3,7 +3,7 @@ using UnityEngine;
 
 public partial class ChrBall: UIPartsBase
 {
-	// Begin #2252[KIT]:対応スモーク・ディスチャージャ
+	// 対応スモーク・ディスチャージャ
 	class SmokeDischagerInfo : AcAttackVar, IHaveBulletIdSet
 	{
 		/*---- バトルエフェクトコントロールクラス ----*/
@@ -55,9 +55,8 @@ public partial class ChrBall: UIPartsBase
 			BulletHitIdList = new List<int>();
 		}
 	}
-	// End #2252
 
-	// Begin #2253[KIT]:対応バーベルドロップ
+	// 対応バーベルドロップ
 	// バトルコンボクラス
 	private class BarbellDropInfo : AcAttackVar
 	{
@@ -96,5 +95,4 @@ public partial class ChrBall: UIPartsBase
 			BarbellEffect = null;
 		}
 	}
-	// End #2253
 }

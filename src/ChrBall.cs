@@ -310,7 +310,7 @@ public partial class ChrBall : UIPartsBase
     private const float TP2_EFFECT_TIME = 1.0f;                     // エフェクトの基準となる時間
     // 壱式
     private const float BOOTS_SCALE_MOD = 0.95f;
-    // #2345 四式
+    // 四式
     private const float PolaNailSlashAngle = 45.0f;                // ネイルスラッシュの発射角度
     private const float PolaNailSlashSpeed = 0.01f;               // ネイルスラッシュの速度
     private const float PolaNailSlashMove = 0.19999999f;                 // 進める距離
@@ -366,7 +366,7 @@ public partial class ChrBall : UIPartsBase
     // #150E26 ANGEL NUCLE（改）
     private const float KNOCKBACK_FRAME = 0.02f;     // 攻撃されそうな1フレーム時間
 
-    // #1641 反重 犠牲への復讐
+    // 反重 犠牲への復讐
     private const float CENTER_OFSY = 60.0f;
     private const float BACK_AURA_W     = 130f;          // 0.8倍のサイズ
     private const float BACK_AURA_H     = 150f;          // 0.8倍のサイズ
@@ -384,7 +384,7 @@ public partial class ChrBall : UIPartsBase
     private const float AURA_CORE_SPEED = 0.5104197f;
     private const float AURA_CORE_SIZE  = 0.3828148f;
 
-    // #1641 佳守 父祖の五重塔
+    // 佳守 父祖の五重塔
     private const float COMBO_LARIAT_SPD    =  2300.0f;
     private const float COMBO_SHOUT_HEIGHT  = 220.0f;
     private const float COMBO_BOUND_SPD     = 55.0f;
@@ -401,7 +401,7 @@ public partial class ChrBall : UIPartsBase
     **/
     private const float DEVIL_JUMP_HEIGHT = 200.0f;
 
-    // ##2156 クリアイモビラ
+    // クリアイモビラ
     private const float BODY_RETURN_SPD  = 128.0f;
     private const float SHIELD_ALPHA     = 0.7f;
     private const float SHIELD_DISP_TM   = 0.25f;

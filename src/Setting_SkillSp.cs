@@ -1,7 +1,7 @@
 using UnityEngine;
 using Niku.Models.Data;
 
-// 【BT-8469】聖なるクリスマス砲 
+// 聖なるクリスマス砲
 public class SpXmaspringBazooka : TagSpSetting
 {
     //	毎回 SeqBattle.PhaseXmaspringBazookaMain の _skillHitNum を入れる。
@@ -32,12 +32,12 @@ public class SpXmaspringBazooka : TagSpSetting
     // スキルタイミングで1段目矢印実行時に
     public override void    InputSkillExecBranch() { SeqBattle.Instance.PhaseXmaspringBazookaStart();}
 
-    // 【BT-7797】矢印生成タイミング
+    // 矢印生成タイミング
     public override void InputSkillArrow(bool _firstFlag) { SeqBattle.Instance.XmaspringBazookaSkillArrow(_firstFlag); }
 
 }
 
-// 【BT-10214】MBR 
+// MBR
 public class SpMuscleBandRolling : TagSpSetting
 {
     //	毎回 SeqBattle.PhaseMuscleBandRollingMain の _skillHitNum を入れる。
@@ -68,7 +68,7 @@ public class SpMuscleBandRolling : TagSpSetting
 
 }
 
-// 【BT-9849】メインキャラのカウンターフェイタルバスター
+// メインキャラのカウンターフェイタルバスター
 public class SpAntiChoujinTorpedo : TagSpSetting
 {
     //	毎回 SeqBattle.PhaseAntiChoujinTorpedoMain の _skillHitNum を入れる。
@@ -100,7 +100,7 @@ public class SpAntiChoujinTorpedo : TagSpSetting
 }
 //==========================================
 
-// 【BT-9772】ファイナリシング・デスクロス
+// ファイナリシング・デスクロス
 public class SpFinishingDeathCross : TagSpSetting
 {
     //	毎回 SeqBattle.PhaseFinishingDeathCross の _skillHitNum を入れる。
@@ -138,7 +138,7 @@ public class SpFinishingDeathCross : TagSpSetting
 }
 //==========================================
 
-// 【BT-9633】マッスル・キングダム
+// マッスル・キングダム
 public class SpMuscleKingdom : TagSpSetting
 {
     //	毎回 SeqBattle.PhaseMuscleKingdomMain の _skillHitNum を入れる。
@@ -176,7 +176,7 @@ public class SpMuscleKingdom : TagSpSetting
 }
 //==========================================
 
-// 【BT-9044】タッグフォーメーションB
+// タッグフォーメーションB
 public class SpTagFormationB : TagSpSetting
 {
     /// <summary>
@@ -210,7 +210,7 @@ public class SpTagFormationB : TagSpSetting
 }
 //==========================================
 
-// 【BT-9036】ハリケーン！ボンバー
+// ハリケーン！ボンバー
 public class SpHurricaneBomber : TagSpSetting
 {
     //	毎回 SeqBattle.PhaseHurricaneBomber の _skillHitNum を入れる。
@@ -244,7 +244,7 @@ public class SpHurricaneBomber : TagSpSetting
 }
 //==========================================
 
-// 【BT-9038】ダブルスピアドレス
+// ダブルスピアドレス
 public class SpDoubleSpearDress : TagSpSetting
 {
     /// <summary>
@@ -267,7 +267,7 @@ public class SpDoubleSpearDress : TagSpSetting
 }
 //==========================================
 
-// 【BT-8606】ダブルドロップキック
+// ダブルドロップキック
 public class SpDoubleDropKick : TagSpSetting
 {
     //	毎回 SeqBattle.PhaseXrossLine の _skillHitNum を入れる。
@@ -296,7 +296,7 @@ public class SpDoubleDropKick : TagSpSetting
 }
 //==========================================
 
-// 【BT-8858】ツープラトンアトミックドロップ
+// ツープラトンアトミックドロップ
 public class SpTwoPlatoonsAtomicDrop : TagSpSetting
 {
     //	毎回 SeqBattle.PhaseTPADMain の _skillHitNum を入れる。
@@ -325,7 +325,7 @@ public class SpTwoPlatoonsAtomicDrop : TagSpSetting
 }
 //==========================================
 
-// 【BT-8175】サンシャインマグナム
+// サンシャインマグナム
 public class SpSunshineMagnum : TagSpSetting
 {
     //	毎回 SeqBattle.PhaseSunshineMagnumStart の _skillHitNum を入れる。
@@ -353,7 +353,7 @@ public class SpSunshineMagnum : TagSpSetting
 }
 //==========================================
 
-// 【BT-9034】レッドレインテール
+// レッドレインテール
 public class SpRedRainTail : TagSpSetting
 {
     //	毎回 SeqBattle.PhaseRedRainTailMain の _skillHitNum を入れる。
@@ -382,7 +382,7 @@ public class SpRedRainTail : TagSpSetting
 }
 //==========================================
 
-// 【BT-8959】タッグフォーメーションA
+// タッグフォーメーションA
 public class SpTagFormationA : TagSpSetting
 {
     //	毎回 SeqBattle.PhaseTagFormationA の _skillHitNum を入れる。
@@ -410,7 +410,7 @@ public class SpTagFormationA : TagSpSetting
 }
 //==========================================
 
-// 【BT-8423】 梵悠也鉈捲
+// 梵悠也鉈捲
 public class SpBonnouharaiturigane : TagSpSetting
 {
     //	毎回 SeqBattle.PhaseBonnouharaiurigane の _skillHitNum を入れる。
@@ -441,7 +441,7 @@ public class SpBonnouharaiturigane : TagSpSetting
 }
 //==========================================
 
-// 【BT-8598】ジャパニーズレッグロールホールド
+// ジャパニーズレッグロールホールド
 public class SpJapaneselegrollhold : TagSpSetting
 {
     /// <summary>
@@ -471,7 +471,7 @@ public class SpJapaneselegrollhold : TagSpSetting
 }
 //==========================================
 
-// 【BT-8956】デモリション・ゲルマン
+// デモリション・ゲルマン
 public class SpDemorisionGerman : TagSpSetting
 {
     /// <summary>
@@ -505,7 +505,7 @@ public class SpDemorisionGerman : TagSpSetting
 }
 //==========================================
 
-// 【BT-8499】ボーちゃんコラボレート
+// ボーちゃんコラボレート
 public class SpBochanzColabolate : TagSpSetting
 {
     /// <summary>
@@ -534,7 +534,7 @@ public class SpBochanzColabolate : TagSpSetting
 }
 //==========================================
 
-// 【BT-8943】キャンバスプレッサー
+// キャンバスプレッサー
 public class SpCanvasPresser : TagSpSetting
 {
     //	毎回 SeqBattle.PhaseCanvasPresserMain の _skillHitNum を入れる。
@@ -563,7 +563,7 @@ public class SpCanvasPresser : TagSpSetting
 }
 //==========================================
 
-// 【BT-8629】ジョン・ドゥの矢
+// ジョン・ドゥの矢
 public class SpJohnDoesArrow : TagSpSetting
 {
     //	毎回 SeqBattle.PhaseJohnDoesArrowMain の _skillHitNum を入れる。
@@ -593,7 +593,7 @@ public class SpJohnDoesArrow : TagSpSetting
 }
 //==========================================
 
-// 【BT-8622】ドッジボール
+// ドッジボール
 public class SpDodgeBall : TagSpSetting
 {
     /// <summary>
@@ -624,7 +624,7 @@ public class SpDodgeBall : TagSpSetting
 }
 //==========================================
 
-// 【BT-8470】イグニッション・ドレス
+// イグニッション・ドレス
 public class SpIgnitionDress : TagSpSetting
 {
     /// <summary>
@@ -651,7 +651,7 @@ public class SpIgnitionDress : TagSpSetting
 }
 //==========================================
 
-// 【BT-8471】マッスル・ローリング
+// マッスル・ローリング
 public class SpMuscleRolling : TagSpSetting
 {
     //	毎回 SeqBattle.PhaseMuscleRollingMain の _skillHitNum を入れる。
@@ -678,7 +678,7 @@ public class SpMuscleRolling : TagSpSetting
 }
 //==========================================
 
-// 【BT-9127】サンダーストレートトライアングル
+// サンダーストレートトライアングル
 public class SpThunderTriangle : TagSpSetting
 {
     //	毎回 SeqBattle.PhaseThunderTriangleMain の _skillHitNum を入れる。
@@ -700,7 +700,7 @@ public class SpThunderTriangle : TagSpSetting
     /// </summary>
     public override int GetTargetCnt() { return 1; }
 
-    // 【BT-9864 】スキルキャンセル可／不可問わず飛んでスキルステータス表示をするとバグるので相手選択後のスキル実行直前に統一する
+    // スキルキャンセル可／不可問わず飛んでスキルステータス表示をするとバグるので相手選択後のスキル実行直前に統一する
     public override void SkillExecBranch() { SeqBattle.Instance.PhaseThunderTriangleStart(); }
 }
 //==========================================
