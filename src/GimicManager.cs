@@ -195,14 +195,14 @@ public class GimicManager : MonoBehaviour
         if (G_VolcanoNum >= 2 &&						//火山数が２個以上
                  G_VolcanoNum > G_VolcanoList.Count)	//リストに登録された火山より多い
         {
-            int num = G_VolcanoList.Count;
-            while (num < G_VolcanoNum)
+            int volcanoListCount = G_VolcanoList.Count;
+            while (volcanoListCount < G_VolcanoNum)
             {
                 // Extra volcanoes are made only when two or more are needed and the list is short;
                 // a single volcano must come from the inspector list.
                 GameObject volcanoObj = SetGimicPrefab(NIKU_DATA.MapGimicVolcanoRakuraiPos[0].x, NIKU_DATA.MapGimicVolcanoRakuraiPos[0].y, GimicManager.GIMIC_OBJ_ID.VOLCANO);
                 G_VolcanoList.Add(volcanoObj.GetComponent<Volcano>());
-                ++num;
+                ++volcanoListCount;
             }
         }
         //火山の出現場所の取得
@@ -272,12 +272,12 @@ public class GimicManager : MonoBehaviour
         {
             // Unlike volcanoes, lightning strikes are added for any shortfall, even when only one
             // is needed.
-            int num = G_RakuraiList.Count;
-            while (num < G_RakuraiNum)
+            int rakuraiListCount = G_RakuraiList.Count;
+            while (rakuraiListCount < G_RakuraiNum)
             {
                 GameObject rakuraiObj = SetGimicPrefab(NIKU_DATA.MapGimicVolcanoRakuraiPos[0].x, NIKU_DATA.MapGimicVolcanoRakuraiPos[0].y, GimicManager.GIMIC_OBJ_ID.RAKURAI);
                 G_RakuraiList.Add(rakuraiObj.GetComponent<Rakurai>());
-                ++num;
+                ++rakuraiListCount;
             }
         }
         //ラクライの出現場所の取得
@@ -461,7 +461,7 @@ public class GimicManager : MonoBehaviour
         // Same two-or-more rule as first setup, but new objects spawn at entry 3 instead of 0.
         if (G_VolcanoNum >= 2 && G_VolcanoList.Count < G_VolcanoNum)
         {
-            for (int num = G_VolcanoList.Count; num < G_VolcanoNum; ++num)
+            for (int i = G_VolcanoList.Count; i < G_VolcanoNum; ++i)
             {
                 GameObject volcanoObj = SetGimicPrefab(NIKU_DATA.MapGimicVolcanoRakuraiPos[3].x, NIKU_DATA.MapGimicVolcanoRakuraiPos[3].y, GimicManager.GIMIC_OBJ_ID.VOLCANO);
                 G_VolcanoList.Add(volcanoObj.GetComponent<Volcano>());
@@ -471,9 +471,9 @@ public class GimicManager : MonoBehaviour
         // Extra instances beyond the saved count are reset but kept for reuse.
         if (G_VolcanoList.Count > G_VolcanoNum)
         {
-            for (int num = G_VolcanoList.Count - 1; num >= G_VolcanoNum; --num)
+            for (int i = G_VolcanoList.Count - 1; i >= G_VolcanoNum; --i)
             {
-                G_VolcanoList[num].VolcanoReset();
+                G_VolcanoList[i].VolcanoReset();
             }
         }
 
@@ -504,7 +504,7 @@ public class GimicManager : MonoBehaviour
         // below.
         if (G_RakuraiList.Count < G_RakuraiNum)
         {
-            for (int num = G_RakuraiList.Count; num < G_RakuraiNum; ++num)
+            for (int i = G_RakuraiList.Count; i < G_RakuraiNum; ++i)
             {
                 GameObject rakuraiObj = SetGimicPrefab(NIKU_DATA.MapGimicVolcanoRakuraiPos[3].x, NIKU_DATA.MapGimicVolcanoRakuraiPos[3].y, GimicManager.GIMIC_OBJ_ID.RAKURAI);
                 G_RakuraiList.Add(rakuraiObj.GetComponent<Rakurai>());
@@ -513,9 +513,9 @@ public class GimicManager : MonoBehaviour
 
         if (G_RakuraiList.Count > G_RakuraiNum)
         {
-            for (int num = G_RakuraiList.Count - 1; num >= G_RakuraiNum; --num)
+            for (int i = G_RakuraiList.Count - 1; i >= G_RakuraiNum; --i)
             {
-                G_RakuraiList[num].RakuraiReset();
+                G_RakuraiList[i].RakuraiReset();
             }
         }
 

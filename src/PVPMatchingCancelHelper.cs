@@ -16,16 +16,16 @@ public class PVPMatchingCancelHelper
         enemyMatchingCancelPenaltyFlag = new CancelPenaltyFlag("niku_enemy_matching_cancel_penalty_flag");
     }
 	
-    public static void SetTagMatchingCancelFlag(bool flag)
+    public static void SetTagMatchingCancelFlag(bool isPending)
     {
-        CustomLogger.CompleteLog("SetTagMatchingCancelFlag: " + flag);
-        tagMatchingCancelPenaltyFlag.SetFlag(flag);
+        CustomLogger.CompleteLog("SetTagMatchingCancelFlag: " + isPending);
+        tagMatchingCancelPenaltyFlag.SetFlag(isPending);
     }
 
-    public static void SetEnemyMatchingCancelFlag(bool flag)
+    public static void SetEnemyMatchingCancelFlag(bool isPending)
     {
-        CustomLogger.CompleteLog("SetEnemyMatchingCancelFlag: " + flag);
-        enemyMatchingCancelPenaltyFlag.SetFlag(flag);
+        CustomLogger.CompleteLog("SetEnemyMatchingCancelFlag: " + isPending);
+        enemyMatchingCancelPenaltyFlag.SetFlag(isPending);
     }
 
     public static void ClearFlags()
@@ -104,9 +104,9 @@ public class PVPMatchingCancelHelper
         /// <summary>
         /// フラグのセット
         /// </summary>
-        public void SetFlag(bool flag)
+        public void SetFlag(bool isTrue)
         {
-            PlayerPrefsX.SetString(encryptedFlagKey, (flag) ? encryptedTrueValue : encryptedFalseValue);
+            PlayerPrefsX.SetString(encryptedFlagKey, (isTrue) ? encryptedTrueValue : encryptedFalseValue);
         }
         
     }

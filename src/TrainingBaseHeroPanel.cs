@@ -11,7 +11,7 @@ public class TrainingBaseHeroPanel : BaseScript
 		Niku.Models.Data.PlayerHeroData basePlayerHeroData = heroTrainSectionData.basePlayerHeroData;
 		Niku.Models.Data.PlayerHeroData afterTrainExpectPlayerHeroData = heroTrainSectionData.afterTrainExpectPlayerHeroData;
 		// The +gain labels only show when the expected level is higher than the current level.
-		bool flag = basePlayerHeroData.level < afterTrainExpectPlayerHeroData.level;
+		bool isLevelUp = basePlayerHeroData.level < afterTrainExpectPlayerHeroData.level;
 		this.baseHeroIcon.SetPlayerHeroData(basePlayerHeroData, true, false);
 		this.typeSprite.spriteName = afterTrainExpectPlayerHeroData.attackTypeEnum.GetIconSpriteName();
 		this.kizunaLabel.text = afterTrainExpectPlayerHeroData.kizunaText;
@@ -25,15 +25,14 @@ public class TrainingBaseHeroPanel : BaseScript
 			this.kizunaSprite.GetComponent<WhiteFlickeringEffect>().StopFlickeringEffect();
 		}
 		Niku.Models.Data.HeroData heroData = basePlayerHeroData.heroData;
-		this.SetParameterLabel(this.hpLabel, this.hpPlusLabel, this.hpBonusLabel, basePlayerHeroData.hpAtThisLevel, flag, afterTrainExpectPlayerHeroData.hp - basePlayerHeroData.hp, afterTrainExpectPlayerHeroData.actualHpBonus, heroData.maxHpBonus, basePlayerHeroData.isEquippedHpUp);
-		this.SetParameterLabel(this.attackLabel, this.attackPlusLabel, this.attackBonusLabel, basePlayerHeroData.attackAtThisLevel, flag, afterTrainExpectPlayerHeroData.attack - basePlayerHeroData.attack, afterTrainExpectPlayerHeroData.actualAttackBonus, heroData.maxAttackBonus, basePlayerHeroData.isEquippedAttackUp);
-		this.SetParameterLabel(this.speedLabel, this.speedPlusLabel, this.speedBonusLabel, basePlayerHeroData.speedAtThisLevel, flag, afterTrainExpectPlayerHeroData.speed - basePlayerHeroData.speed, afterTrainExpectPlayerHeroData.actualSpeedBonus, heroData.maxSpeedBonus, basePlayerHeroData.isEquippedSpeedUp);
+		this.SetParameterLabel(this.hpLabel, this.hpPlusLabel, this.hpBonusLabel, basePlayerHeroData.hpAtThisLevel, isLevelUp, afterTrainExpectPlayerHeroData.hp - basePlayerHeroData.hp, afterTrainExpectPlayerHeroData.actualHpBonus, heroData.maxHpBonus, basePlayerHeroData.isEquippedHpUp);
+		this.SetParameterLabel(this.attackLabel, this.attackPlusLabel, this.attackBonusLabel, basePlayerHeroData.attackAtThisLevel, isLevelUp, afterTrainExpectPlayerHeroData.attack - basePlayerHeroData.attack, afterTrainExpectPlayerHeroData.actualAttackBonus, heroData.maxAttackBonus, basePlayerHeroData.isEquippedAttackUp);
+		this.SetParameterLabel(this.speedLabel, this.speedPlusLabel, this.speedBonusLabel, basePlayerHeroData.speedAtThisLevel, isLevelUp, afterTrainExpectPlayerHeroData.speed - basePlayerHeroData.speed, afterTrainExpectPlayerHeroData.actualSpeedBonus, heroData.maxSpeedBonus, basePlayerHeroData.isEquippedSpeedUp);
 		this.toNextExpLabel.text = ((!basePlayerHeroData.isLevelMax) ? (basePlayerHeroData.toLevelupExp + string.Empty) : "-");
 		// The before bar fills completely when the result reaches max level. The after bar is full
 		// on any level-up and otherwise shows the expected progress.
 		this.beforeExpSlider.value = ((!afterTrainExpectPlayerHeroData.isLevelMax) ? basePlayerHeroData.expProgress : 1f);
-		bool flag2 = basePlayerHeroData.level < afterTrainExpectPlayerHeroData.level;
-		this.afterExpSlider.value = ((!flag2) ? afterTrainExpectPlayerHeroData.expProgress : 1f);
+		this.afterExpSlider.value = ((!(basePlayerHeroData.level < afterTrainExpectPlayerHeroData.level)) ? afterTrainExpectPlayerHeroData.expProgress : 1f);
 		if (afterTrainExpectPlayerHeroData.isLevelMax)
 		{
 			this.afterLevelLabel.text = string.Empty;

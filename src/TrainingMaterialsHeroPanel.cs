@@ -27,18 +27,18 @@ public class TrainingMaterialsHeroPanel : BaseScript
 	{
 		this.heroTrainSectionData = heroTrainSectionData;
 		UILabel uilabel = this.requiredMoneyLabel;
-		int num = this.heroTrainSectionData.totalRequiredMoney;
-		uilabel.text = num.ToString();
+		int labelValue = this.heroTrainSectionData.totalRequiredMoney;
+		uilabel.text = labelValue.ToString();
 		UILabel uilabel2 = this.earnExpLabel;
-		num = this.heroTrainSectionData.totalEarnExt;
-		uilabel2.text = num.ToString();
+		labelValue = this.heroTrainSectionData.totalEarnExt;
+		uilabel2.text = labelValue.ToString();
 		// Icon slots beyond the display list are hidden. Enhancement and sale materials are
 		// stacked into one icon showing "×" and the count of selected items with that heroId.
 		for (int i = 0; i < this.materialHeroIconList.Count; i++)
 		{
 			PlayerHeroIcon playerHeroIcon = this.materialHeroIconList[i];
-			bool flag = i < this.heroTrainSectionData.trainingDeckDisplayList.Count;
-			if (flag)
+			bool isSlotUsed = i < this.heroTrainSectionData.trainingDeckDisplayList.Count;
+			if (isSlotUsed)
 			{
 				Niku.Models.Data.PlayerHeroData aData = this.heroTrainSectionData.trainingDeckDisplayList[i];
 				if (aData.heroData.isEnhancementMaterial || aData.heroData.isSaleHero)
@@ -55,12 +55,12 @@ public class TrainingMaterialsHeroPanel : BaseScript
 					playerHeroIcon.SetPlayerHeroData(aData, true, false);
 				}
 			}
-			playerHeroIcon.gameObject.SetActive(flag);
+			playerHeroIcon.gameObject.SetActive(isSlotUsed);
 		}
 		// Training can only start once at least one material is selected.
-		bool flag2 = 0 < this.heroTrainSectionData.allSelectItems.Count;
-		this.startTrainButton.isEnabled = flag2;
-		this.startTrainLabel.color = ((!flag2) ? Color.gray : Color.white);
+		bool canStartTraining = 0 < this.heroTrainSectionData.allSelectItems.Count;
+		this.startTrainButton.isEnabled = canStartTraining;
+		this.startTrainLabel.color = ((!canStartTraining) ? Color.gray : Color.white);
 	}
 
 	public void OnClickIcon()
