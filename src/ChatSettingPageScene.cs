@@ -109,11 +109,11 @@ public class ChatSettingPageScene : PageSceneRoot
             PlayerBattleSerifData data = list[i];
             ListItemParam itemParam = new ListItemParam(data, new System.Action<ListItemParam>(this.OnClickChatButton), i, null);
             ChatListItem chatListItem = this.chatListContainer.Add<ChatListItem>(itemParam);
-            bool flag = settingBattleSerifIds.Contains(data.battleSerifId);
+            bool isInSlot = settingBattleSerifIds.Contains(data.battleSerifId);
             // Slot numbers start at 1; 0 is passed when the phrase is not in a slot.
-            chatListItem.SetUsing(flag, flag ? this.chatEditPanel.GetIndex(data) : 0);
+            chatListItem.SetUsing(isInSlot, isInSlot ? this.chatEditPanel.GetIndex(data) : 0);
             // New only if never used and not already in a slot.
-            bool isNew = !battleSerifUsedFlags.Contains(data.battleSerifId) && !flag;
+            bool isNew = !battleSerifUsedFlags.Contains(data.battleSerifId) && !isInSlot;
             chatListItem.SetNew(isNew);
         }
     }
@@ -140,8 +140,8 @@ public class ChatSettingPageScene : PageSceneRoot
                 chatListItem.SetState(ChatListItem.State.Default);
             }
             PlayerBattleSerifData playerBattleSerifData = chatListItem.playerBattleSerifData;
-            bool flag = this.chatEditPanel.IsInList(playerBattleSerifData);
-            chatListItem.SetUsing(flag, flag ? this.chatEditPanel.GetIndex(playerBattleSerifData) : 0);
+            bool isInSlot = this.chatEditPanel.IsInList(playerBattleSerifData);
+            chatListItem.SetUsing(isInSlot, isInSlot ? this.chatEditPanel.GetIndex(playerBattleSerifData) : 0);
         }
     }
 

@@ -29,12 +29,12 @@ public class DanmatsuGuillotineBloodEffect : MonoBehaviour
 			t.localScale = Vector3.zero;
 		}
 		
-		var num = 0;
+		var spriteIndex = 0;
 		foreach (var bloodSprite in BloodSprite)
 		{
 			// The first sprite is the large central splash at 1.7. The others are randomised
 			// between 1.35 and 1.55.
-			if (num == 0)
+			if (spriteIndex == 0)
 			{
 				bloodSprite.transform.localScale = new Vector3(1.7f, 1.7f, 1f);
 			}
@@ -43,7 +43,7 @@ public class DanmatsuGuillotineBloodEffect : MonoBehaviour
 				var size = 1.35f + (float)NikuMath.GetRandF(0f, 0.2f);
 				bloodSprite.transform.localScale = new Vector3(size, size, 1f);
 			}
-			num++;
+			spriteIndex++;
 		}
 	}
 
@@ -56,10 +56,10 @@ public class DanmatsuGuillotineBloodEffect : MonoBehaviour
 		yield return this.WaitForFixedSeconds(0.25f);
 		SoundManagerUI.Instance.PlaySE(SeId.SE_33, 1.0f);
 		
-		var num = 0;
+		var splatterIndex = 0;
 		foreach (var t in BloodTrans)
 		{
-			if (num == 0)
+			if (splatterIndex == 0)
 			{
 				// The first splatter lands at the ring centre and holds 0.1 s. The others land on
 				// a 160 radius at random angles, 0.05 s apart.
@@ -83,7 +83,7 @@ public class DanmatsuGuillotineBloodEffect : MonoBehaviour
 				);
 				yield return this.WaitForFixedSeconds(0.05f);
 			}
-			num++;
+			splatterIndex++;
 		}
 	}
 }

@@ -28,12 +28,12 @@ public class PvPWeaknessNumber : MonoBehaviour
 	}
 
 	// 再生処理
-	public void AnimationPlayNo(int num,float _dx,float _dy)
+	public void AnimationPlayNo(int _number,float _dx,float _dy)
 	{
-		// num is 1-based; values outside 1..Numbers.Count are ignored without playing anything.
-		if(num<1 || num>Numbers.Count) return;
+		// _number is 1-based; values outside 1..Numbers.Count are ignored without playing anything.
+		if(_number<1 || _number>Numbers.Count) return;
 		SetupObjects(_dx,_dy);
-		StartCoroutine(coRouteAnimation(num-1));
+		StartCoroutine(coRouteAnimation(_number-1));
 	}
 
 	private IEnumerator coRouteAnimation(int _anmix)

@@ -1154,11 +1154,11 @@ public partial class SeqBattle : UIBase
 					continue;
 				else
 				{	
-					bool flag = ChkCharaStop(i);
-					G_ChrInfo[i].SetChrDisp(G_Ring.ChrList[i].getSkillCnt(), _comsync ? false : true, flag);
+					bool isStopped = ChkCharaStop(i);
+					G_ChrInfo[i].SetChrDisp(G_Ring.ChrList[i].getSkillCnt(), _comsync ? false : true, isStopped);
 
 					//表示初期化
-					G_ChrInfo[i].SetSkillEffectOFF(flag);
+					G_ChrInfo[i].SetSkillEffectOFF(isStopped);
 				}
 			}
 			// 仲間 

@@ -59,11 +59,11 @@ public partial class SeqBattle : UIBase
 		float maxHeight = _sklInfo.atkSize * 2f;
 		yield return StartCoroutine(NORVIRIX.Fade.FloatFade(delegate(float _t)
 		{
-			float num4 = NikuEase.Lerp(0f, maxHeight, _t, NikuEase.EASING.Linear);
-			_sklInfo.atkBall.SetOffsetPos(Vector2.down * num4);
+			float height = NikuEase.Lerp(0f, maxHeight, _t, NikuEase.EASING.Linear);
+			_sklInfo.atkBall.SetOffsetPos(Vector2.down * height);
 			// The fill is (max - height) / max, so it goes from 1 on the ground to 0 at the peak.
 			// A size of zero would divide by zero.
-			_sklInfo.atkBall.SetFill((maxHeight - num4) / maxHeight, true, UIBasicSprite.FillDirection.Vertical, true);
+			_sklInfo.atkBall.SetFill((maxHeight - height) / maxHeight, true, UIBasicSprite.FillDirection.Vertical, true);
 		}, 0.1f, false));
 
 		List<Coroutine> crList = new List<Coroutine>();
@@ -85,9 +85,9 @@ public partial class SeqBattle : UIBase
 
 		yield return StartCoroutine(NORVIRIX.Fade.FloatFade(delegate(float _t)
 		{
-			float num4 = NikuEase.Lerp(maxHeight, 0f, _t, NikuEase.EASING.Linear);
-			_sklInfo.atkBall.SetOffsetPos(Vector2.down * num4);
-			_sklInfo.atkBall.SetFill((maxHeight - num4) / maxHeight, true, UIBasicSprite.FillDirection.Vertical, true);
+			float height = NikuEase.Lerp(maxHeight, 0f, _t, NikuEase.EASING.Linear);
+			_sklInfo.atkBall.SetOffsetPos(Vector2.down * height);
+			_sklInfo.atkBall.SetFill((maxHeight - height) / maxHeight, true, UIBasicSprite.FillDirection.Vertical, true);
 		}, 0.1f, false));
 
 		// すべての演出が終わるまで待つ
