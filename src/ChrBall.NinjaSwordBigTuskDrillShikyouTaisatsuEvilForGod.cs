@@ -779,9 +779,9 @@ public partial class ChrBall : UIPartsBase
 						// target exists it is marked lost and skips the hit check for this frame.
 						if (!SeqBattle.isTargetChr(targetid))
 						{
-							int num = this._EFG_GetNewTarget();
-							this.G_EFGTargetIDList[i] = num;
-							if (num == -1)
+							int newtargetid = this._EFG_GetNewTarget();
+							this.G_EFGTargetIDList[i] = newtargetid;
+							if (newtargetid == -1)
 							{
 								BulletManager.SetHormingLost(bulletid);
 								_execF = true;

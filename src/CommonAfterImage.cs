@@ -79,8 +79,8 @@ public class CommonAfterImage : MonoBehaviour
         // Pool size covers every copy still fading: with 0.2 / 0.04 = 5 intervals, ceil gives 5
         // and one more makes 6, so a copy is reused only after its fade has ended. A zero interval
         // divides by zero here.
-        int num = Mathf.CeilToInt(fadeDuration / interval) + 1;
-        for (int i = 0; i < num; i++)
+        int poolSize = Mathf.CeilToInt(fadeDuration / interval) + 1;
+        for (int i = 0; i < poolSize; i++)
         {
             GameObject gameObject = null;
             gameObject = UnityEngine.Object.Instantiate(bodyDoublePrefab.gameObject, Vector3.zero, Quaternion.LookRotation(Vector3.forward)) as GameObject;

@@ -83,9 +83,9 @@ public class FriendSearchPageScene : PageSceneRoot
             userCodeInput.value = string.Empty;
         }
 
-        bool flag = isUserCode;
-        searchButton.isEnabled = flag;
-        searchLabel.color = flag ? Color.white : Color.gray;
+        bool canSearch = isUserCode;
+        searchButton.isEnabled = canSearch;
+        searchLabel.color = canSearch ? Color.white : Color.gray;
     }
 
     /// <summary>

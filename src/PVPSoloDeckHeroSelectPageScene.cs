@@ -158,13 +158,13 @@ public class PVPSoloDeckHeroSelectPageScene : AbstractHeroGridPageScene
 	{
 		base.UpdatePlayerHeroGridIcon(playerHeroGridIcon);
 		PlayerHeroData playerHeroData = playerHeroGridIcon.playerHeroData;
-		bool flag = deckEditDeckPanel.IsInDeck(playerHeroData);
-		playerHeroGridIcon.SetUsing(flag);
+		bool isInDeck = deckEditDeckPanel.IsInDeck(playerHeroData);
+		playerHeroGridIcon.SetUsing(isInDeck);
 		playerHeroGridIcon.SetFriend(false);
 		playerHeroGridIcon.SetFlashing(false);
 		// Heroes already in the deck or not allowed in a deck are masked; otherwise picked, then
 		// tag-partner flashing, in that order.
-		if (flag || !playerHeroData.canAddDeck || !playerHeroData.canAddPvpDeck)
+		if (isInDeck || !playerHeroData.canAddDeck || !playerHeroData.canAddPvpDeck)
 		{
 			playerHeroGridIcon.SetState(PlayerHeroGridIcon.State.MaskedHeavy);
 		}

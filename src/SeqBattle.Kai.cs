@@ -485,8 +485,8 @@ public partial class SeqBattle : UIBase
 
         execInfo.hitChrList.ForEach((aChrStatus) =>
         {
-            int num = execInfo.hitChrList.IndexOf(aChrStatus);
-            aChrStatus.chrBall.SetAbove(Vector2.up * 300, 1, 0.3f + 0.02f * num);
+            int hitIndex = execInfo.hitChrList.IndexOf(aChrStatus);
+            aChrStatus.chrBall.SetAbove(Vector2.up * 300, 1, 0.3f + 0.02f * hitIndex);
             aChrStatus.chrBall.StartVibe(0.1f, 2, 0.2f);
 
             StartCoroutine(NORVIRIX.Fade.FloatFade((t) =>
@@ -494,7 +494,7 @@ public partial class SeqBattle : UIBase
                 aChrStatus.chrBall.SetOffsetRotZ(360 * t);
 
                 Vector2 tmpPos = NikuEase.Lerp(new Vector2(0, execInfo.powStatus.nowpos.y + 90),
-                    oldEnemyPosList[num], t, NikuEase.EASING.ExpoOut);
+                    oldEnemyPosList[hitIndex], t, NikuEase.EASING.ExpoOut);
 
                 aChrStatus.chrBall.SetOffsetPos(tmpPos - (Vector2)aChrStatus.nowpos);
             }, 0.8f));

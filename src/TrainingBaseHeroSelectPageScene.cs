@@ -93,8 +93,7 @@ public class TrainingBaseHeroSelectPageScene : AbstractMaterialBoxGridPageScene
 			playerHeroGridIcon.SetSortParameter(SortParameter.None, LevelParameterPanel.MainLabelShowType.Kizuna);
 			return;
 		}
-		bool flag = this.isRefineOn && this.sortParameter == SortParameter.Ability;
-		playerHeroGridIcon.SetSortParameter((!flag) ? AbstractHeroGridPageScene.heroListSortFilteringManager.sortParameter : SortParameter.Level, LevelParameterPanel.MainLabelShowType.Level);
+		playerHeroGridIcon.SetSortParameter((!(this.isRefineOn && this.sortParameter == SortParameter.Ability)) ? AbstractHeroGridPageScene.heroListSortFilteringManager.sortParameter : SortParameter.Level, LevelParameterPanel.MainLabelShowType.Level);
 	}
 
 	public override void Start()
