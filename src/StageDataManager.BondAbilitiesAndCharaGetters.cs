@@ -12,8 +12,7 @@ public partial class StageDataManager : MonoBehaviour
 	public KizunaBoxMaxOpenAnimation.PlayerIconEnum GetDropMaxKizunaPlayerIndex(int _index)
 	{
 		KizunaBoxMaxOpenAnimation.PlayerIconEnum playerIconEnum = KizunaBoxMaxOpenAnimation.PlayerIconEnum.OneP;
-		bool flag = this.RoundKizunaBoxDataList.Count > _index;
-		if (flag)
+		if (this.RoundKizunaBoxDataList.Count > _index)
 		{
 			int dropKizunaPlayerIndex = SectionDataManager.instance.battleSectionData.GetDropKizunaPlayerIndex(this.RoundKizunaBoxDataList[_index]);
 			// The drop index is 1-based and the enum is 0-based, so a returned 1 maps to OneP and
@@ -31,8 +30,7 @@ public partial class StageDataManager : MonoBehaviour
 	public int GetRoundBgm()
 	{
 		int result = 4;
-		bool flag = this.RoundDataList.ContainsKey(this.NowRoundInt);
-		if (flag)
+		if (this.RoundDataList.ContainsKey(this.NowRoundInt))
 		{
 			result = this.RoundDataList[this.NowRoundInt].bgmId;
 		}
@@ -45,19 +43,18 @@ public partial class StageDataManager : MonoBehaviour
 	/// </summary>
 	public shielded_int GetChrArmor(int _chrid, ref AbilityData.Type _ability_type)
 	{
-		int num = 0;
+		int armor = 0;
 		ChrStatus chrStatus = RingStatus.Instance.ChrList[_chrid];
 		foreach (AbilityData abilityData in chrStatus.abilityDataList)
 		{
-			bool flag = this._checkAbilityArmor(abilityData);
-			if (flag)
+			if (this._checkAbilityArmor(abilityData))
 			{
-				num = abilityData.valueA;
+				armor = abilityData.valueA;
 				_ability_type = abilityData.abilityType;
 				break;
 			}
 		}
-		return num;
+		return armor;
 	}
 
 	/// <summary>
@@ -65,17 +62,16 @@ public partial class StageDataManager : MonoBehaviour
 	/// </summary>
 	private bool _checkAbilityArmor(AbilityData _Data)
 	{
-		bool flag = _Data.isNull;
+		bool isNullData = _Data.isNull;
 		bool result;
-		if (flag)
+		if (isNullData)
 		{
 			result = false;
 		}
 		else
 		{
 			// Any new armour ability type must be added here, or GetChrArmor will not see it.
-			bool flag2 = _Data.abilityType == AbilityData.Type.NikuNoCurtain || _Data.abilityType == AbilityData.Type.NoDamagePharaoh || _Data.abilityType == AbilityData.Type.DiamondPower || _Data.abilityType == AbilityData.Type.PerfectDefender || _Data.abilityType == AbilityData.Type.IronDefense || _Data.abilityType == AbilityData.Type.MerlinAirbag || _Data.abilityType == AbilityData.Type.CrowFeatherShield || _Data.abilityType == AbilityData.Type.ClawWall || _Data.abilityType == AbilityData.Type.MikiriHand || _Data.abilityType == AbilityData.Type.PerfectDefenderSilver || _Data.abilityType == AbilityData.Type.NikuNoCurtainGreen || _Data.abilityType == AbilityData.Type.SpringOmega || _Data.abilityType == AbilityData.Type.InfiniteAirBag || _Data.abilityType == AbilityData.Type.NikuNoCurtainKevin || _Data.abilityType == AbilityData.Type.NikuNoCurtainRed || _Data.abilityType == AbilityData.Type.NikuNoCurtainPurple || _Data.abilityType == AbilityData.Type.NikuNoCurtainYellow;
-			result = flag2;
+			result = _Data.abilityType == AbilityData.Type.NikuNoCurtain || _Data.abilityType == AbilityData.Type.NoDamagePharaoh || _Data.abilityType == AbilityData.Type.DiamondPower || _Data.abilityType == AbilityData.Type.PerfectDefender || _Data.abilityType == AbilityData.Type.IronDefense || _Data.abilityType == AbilityData.Type.MerlinAirbag || _Data.abilityType == AbilityData.Type.CrowFeatherShield || _Data.abilityType == AbilityData.Type.ClawWall || _Data.abilityType == AbilityData.Type.MikiriHand || _Data.abilityType == AbilityData.Type.PerfectDefenderSilver || _Data.abilityType == AbilityData.Type.NikuNoCurtainGreen || _Data.abilityType == AbilityData.Type.SpringOmega || _Data.abilityType == AbilityData.Type.InfiniteAirBag || _Data.abilityType == AbilityData.Type.NikuNoCurtainKevin || _Data.abilityType == AbilityData.Type.NikuNoCurtainRed || _Data.abilityType == AbilityData.Type.NikuNoCurtainPurple || _Data.abilityType == AbilityData.Type.NikuNoCurtainYellow;
 		}
 		return result;
 	}
@@ -86,25 +82,23 @@ public partial class StageDataManager : MonoBehaviour
 	/// </summary>
 	private bool CheckRopeGuardBond(int _chrid, NIKU_ENUMS.NIKUDIR _retsts)
 	{
-		bool flag = !SeqBattle.ChkCharaPlayer(_chrid);
+		bool isNotPlayer = !SeqBattle.ChkCharaPlayer(_chrid);
 		bool result;
-		if (flag)
+		if (isNotPlayer)
 		{
 			result = true;
 		}
 		else
 		{
 			RopeData.Type type = RingCashManager.ChkGimicRope(_retsts);
-			bool flag2 = type == RopeData.Type.None;
-			if (flag2)
+			if (type == RopeData.Type.None)
 			{
 				result = false;
 			}
 			else
 			{
 				ChrStatus chrStatus = RingStatus.Instance.ChrList[_chrid];
-				bool flag3 = chrStatus.IsNRopeGuard(type);
-				result = flag3;
+				result = chrStatus.IsNRopeGuard(type);
 			}
 		}
 		return result;
@@ -116,26 +110,24 @@ public partial class StageDataManager : MonoBehaviour
 	/// </summary>
 	private bool CheckPniXGuardBond(int _chrid)
 	{
-		bool flag = false;
-		bool flag2 = SeqBattle.ChkCharaPlayer(_chrid);
-		if (flag2)
+		bool isGuarded = false;
+		if (SeqBattle.ChkCharaPlayer(_chrid))
 		{
 			ChrStatus chrStatus = RingStatus.Instance.ChrList[_chrid];
 			foreach (AbilityData abilityData in chrStatus.abilityDataList)
 			{
-				bool flag3 = abilityData.isNull || abilityData.abilityType != AbilityData.Type.NRopeGuard || abilityData.valueA != 4;
-				if (!flag3)
+				if (!(abilityData.isNull || abilityData.abilityType != AbilityData.Type.NRopeGuard || abilityData.valueA != 4))
 				{
-					flag = true;
+					isGuarded = true;
 					break;
 				}
 			}
 		}
 		else
 		{
-			flag = true;
+			isGuarded = true;
 		}
-		return flag;
+		return isGuarded;
 	}
 
 	/// <summary>
@@ -144,37 +136,34 @@ public partial class StageDataManager : MonoBehaviour
 	/// </summary>
 	private bool CheckRopeRecoverBond(int _chrid, NIKU_ENUMS.NIKUDIR _retsts, ref int _recoverVal)
 	{
-		bool flag = !SeqBattle.ChkCharaPlayer(_chrid);
+		bool isNotPlayer = !SeqBattle.ChkCharaPlayer(_chrid);
 		bool result;
-		if (flag)
+		if (isNotPlayer)
 		{
 			result = false;
 		}
 		else
 		{
 			RopeData.Type type = RingCashManager.ChkGimicRope(_retsts);
-			bool flag2 = type == RopeData.Type.None;
-			if (flag2)
+			if (type == RopeData.Type.None)
 			{
 				result = false;
 			}
 			else
 			{
-				bool flag3 = false;
+				bool hasRecover = false;
 				_recoverVal = 0;
 				ChrStatus chrStatus = RingStatus.Instance.ChrList[_chrid];
 				foreach (AbilityData abilityData in chrStatus.abilityDataList)
 				{
 					// Abilities match by rope gimmick category, not exact rope type: valueA is
 					// read as a RopeData.Type and only its gimmick type is compared.
-					bool flag4 = abilityData.abilityType != AbilityData.Type.NRopeRecover;
-					if (!flag4)
+					if (!(abilityData.abilityType != AbilityData.Type.NRopeRecover))
 					{
 						RopeData.Type ropeGimickType = type.GetRopeGimickType();
-						bool flag5 = ropeGimickType != ((RopeData.Type)abilityData.valueA).GetRopeGimickType();
-						if (!flag5)
+						if (!(ropeGimickType != ((RopeData.Type)abilityData.valueA).GetRopeGimickType()))
 						{
-							flag3 = true;
+							hasRecover = true;
 							// The first matching NRopeRecover ability supplies the recovery amount
 							// from valueB.
 							_recoverVal = abilityData.valueB;
@@ -182,7 +171,7 @@ public partial class StageDataManager : MonoBehaviour
 						}
 					}
 				}
-				result = flag3;
+				result = hasRecover;
 			}
 		}
 		return result;
@@ -195,36 +184,34 @@ public partial class StageDataManager : MonoBehaviour
 	/// </summary>
 	private bool CheckRopeBoostBond(int _chrid, NIKU_ENUMS.NIKUDIR _retsts, ref int _boostVal)
 	{
-		bool flag = !SeqBattle.ChkCharaPlayer(_chrid);
+		bool isNotPlayer = !SeqBattle.ChkCharaPlayer(_chrid);
 		bool result;
-		if (flag)
+		if (isNotPlayer)
 		{
 			result = false;
 		}
 		else
 		{
 			RopeData.Type type = RingCashManager.ChkGimicRope(_retsts);
-			bool flag2 = type == RopeData.Type.None;
-			if (flag2)
+			if (type == RopeData.Type.None)
 			{
 				result = false;
 			}
 			else
 			{
-				bool flag3 = false;
+				bool hasBoost = false;
 				_boostVal = 0;
 				ChrStatus chrStatus = RingStatus.Instance.ChrList[_chrid];
 				foreach (AbilityData abilityData in chrStatus.abilityDataList)
 				{
-					bool flag4 = abilityData.IsRopeBoost(type.GetRopeGimickType());
-					if (flag4)
+					if (abilityData.IsRopeBoost(type.GetRopeGimickType()))
 					{
-						flag3 = true;
+						hasBoost = true;
 						_boostVal = abilityData.valueB;
 						break;
 					}
 				}
-				result = flag3;
+				result = hasBoost;
 			}
 		}
 		return result;
@@ -236,26 +223,24 @@ public partial class StageDataManager : MonoBehaviour
 	/// </summary>
 	private bool CheckVolcanoGuardBond(int _chrid)
 	{
-		bool flag = false;
-		bool flag2 = SeqBattle.ChkCharaPlayer(_chrid);
-		if (flag2)
+		bool isGuarded = false;
+		if (SeqBattle.ChkCharaPlayer(_chrid))
 		{
 			ChrStatus chrStatus = RingStatus.Instance.ChrList[_chrid];
 			foreach (AbilityData abilityData in chrStatus.abilityDataList)
 			{
-				bool flag3 = abilityData.isNull || abilityData.abilityType != AbilityData.Type.VolcanoGuard;
-				if (!flag3)
+				if (!(abilityData.isNull || abilityData.abilityType != AbilityData.Type.VolcanoGuard))
 				{
-					flag = true;
+					isGuarded = true;
 					break;
 				}
 			}
 		}
 		else
 		{
-			flag = true;
+			isGuarded = true;
 		}
-		return flag;
+		return isGuarded;
 	}
 
 	/// <summary>
@@ -264,26 +249,24 @@ public partial class StageDataManager : MonoBehaviour
 	/// </summary>
 	private int CheckVolcanoRecoverBond(int _chrid)
 	{
-		int num = 0;
-		bool flag = SeqBattle.ChkCharaPlayer(_chrid);
-		if (flag)
+		int recoverValue = 0;
+		if (SeqBattle.ChkCharaPlayer(_chrid))
 		{
 			ChrStatus chrStatus = RingStatus.Instance.ChrList[_chrid];
 			foreach (AbilityData abilityData in chrStatus.abilityDataList)
 			{
-				bool flag2 = abilityData.isNull || abilityData.abilityType != AbilityData.Type.VolcanoRecover;
-				if (!flag2)
+				if (!(abilityData.isNull || abilityData.abilityType != AbilityData.Type.VolcanoRecover))
 				{
-					num = abilityData.valueB;
+					recoverValue = abilityData.valueB;
 					break;
 				}
 			}
 		}
 		else
 		{
-			return num;
+			return recoverValue;
 		}
-		return num;
+		return recoverValue;
 	}
 
 	/// <summary>
@@ -306,16 +289,15 @@ public partial class StageDataManager : MonoBehaviour
 	/// </summary>
 	private float _GetNAttributeKillerDamageRate(ChrStatus atkStatus, ChrStatus rcvStatus)
 	{
-		float num = 1f;
+		float killerRate = 1f;
 		foreach (AbilityData abilityData in atkStatus.abilityDataList)
 		{
-			bool flag = abilityData.abilityType == AbilityData.Type.NAttributeKiller && abilityData.valueB == (int)rcvStatus.battleCharacterData.heroAttribute;
-			if (flag)
+			if (abilityData.abilityType == AbilityData.Type.NAttributeKiller && abilityData.valueB == (int)rcvStatus.battleCharacterData.heroAttribute)
 			{
-				num = Math.Max(num, abilityData.valueARate);
+				killerRate = Math.Max(killerRate, abilityData.valueARate);
 			}
 		}
-		return num;
+		return killerRate;
 	}
 
 	/// <summary>
@@ -324,16 +306,15 @@ public partial class StageDataManager : MonoBehaviour
 	/// </summary>
 	private float _GetNCategoryKillerDamageRate(ChrStatus atkStatus, ChrStatus rcvStatus)
 	{
-		float num = 1f;
+		float killerRate = 1f;
 		foreach (AbilityData abilityData in atkStatus.abilityDataList)
 		{
-			bool flag = abilityData.abilityType == AbilityData.Type.NCategoryKiller && abilityData.valueB == (int)rcvStatus.battleCharacterData.heroCategory;
-			if (flag)
+			if (abilityData.abilityType == AbilityData.Type.NCategoryKiller && abilityData.valueB == (int)rcvStatus.battleCharacterData.heroCategory)
 			{
-				num = Math.Max(num, abilityData.valueARate);
+				killerRate = Math.Max(killerRate, abilityData.valueARate);
 			}
 		}
-		return num;
+		return killerRate;
 	}
 
 	/// <summary>
@@ -341,22 +322,20 @@ public partial class StageDataManager : MonoBehaviour
 	/// </summary>
 	private bool CheckSpecialTurnFastBond(int _chrid)
 	{
-		bool flag = false;
-		bool flag2 = SeqBattle.ChkCharaPlayer(_chrid);
-		if (flag2)
+		bool hasSpecialTurnFast = false;
+		if (SeqBattle.ChkCharaPlayer(_chrid))
 		{
 			ChrStatus chrStatus = RingStatus.Instance.ChrList[_chrid];
 			foreach (AbilityData abilityData in chrStatus.abilityDataList)
 			{
-				bool flag3 = abilityData.abilityType != AbilityData.Type.SpecialTurnFast;
-				if (!flag3)
+				if (!(abilityData.abilityType != AbilityData.Type.SpecialTurnFast))
 				{
-					flag = true;
+					hasSpecialTurnFast = true;
 					break;
 				}
 			}
 		}
-		return flag;
+		return hasSpecialTurnFast;
 	}
 
 	/// <summary>
@@ -365,21 +344,19 @@ public partial class StageDataManager : MonoBehaviour
 	/// </summary>
 	private shielded_int GetTurnStartHealBond(int _chrid)
 	{
-		int num = 0;
-		bool flag = SeqBattle.ChkCharaPlayer(_chrid);
-		if (flag)
+		int healAmount = 0;
+		if (SeqBattle.ChkCharaPlayer(_chrid))
 		{
 			ChrStatus chrStatus = RingStatus.Instance.ChrList[_chrid];
 			foreach (AbilityData abilityData in chrStatus.abilityDataList)
 			{
-				bool flag2 = abilityData.abilityType.IsTurnStartRecover();
-				if (flag2)
+				if (abilityData.abilityType.IsTurnStartRecover())
 				{
-					num += abilityData.valueA;
+					healAmount += abilityData.valueA;
 				}
 			}
 		}
-		return num;
+		return healAmount;
 	}
 
 	/// <summary>
@@ -389,34 +366,32 @@ public partial class StageDataManager : MonoBehaviour
 	/// </summary>
 	public shielded_int GetDamageAttackUpData(int _chrid, ref AbilityData.Type _ability_type, ref shielded_float _attack_rate)
 	{
-		int num = 0;
+		int attackUpValue = 0;
 		ChrStatus chrStatus = RingStatus.Instance.ChrList[_chrid];
 		foreach (AbilityData abilityData in chrStatus.abilityDataList)
 		{
-			bool flag = this._checkAbilityDamageAttackUp(abilityData);
-			if (flag)
+			if (this._checkAbilityDamageAttackUp(abilityData))
 			{
 				_ability_type = abilityData.abilityType;
 				_attack_rate = abilityData.valueARate;
-				num = abilityData.valueB;
+				attackUpValue = abilityData.valueB;
 				break;
 			}
 		}
-		return num;
+		return attackUpValue;
 	}
 
 	private bool _checkAbilityDamageAttackUp(AbilityData _Data)
 	{
-		bool flag = _Data.isNull;
+		bool isNullData = _Data.isNull;
 		bool result;
-		if (flag)
+		if (isNullData)
 		{
 			result = false;
 		}
 		else
 		{
-			bool flag2 = _Data.abilityType == AbilityData.Type.GoukaNoKusoDikara || _Data.abilityType == AbilityData.Type.EarthClash || _Data.abilityType == AbilityData.Type.MaelstromPower;
-			result = flag2;
+			result = _Data.abilityType == AbilityData.Type.GoukaNoKusoDikara || _Data.abilityType == AbilityData.Type.EarthClash || _Data.abilityType == AbilityData.Type.MaelstromPower;
 		}
 		return result;
 	}
@@ -429,16 +404,15 @@ public partial class StageDataManager : MonoBehaviour
 	private float _GetNAttributeReductionDamageRate(ChrStatus atkStatus, ChrStatus rcvStatus)
 	{
 		List<AbilityData> list = rcvStatus.abilityDataList;
-		float num = 0f;
+		float reductionRate = 0f;
 		foreach (AbilityData abilityData in list)
 		{
-			bool flag = abilityData.abilityType == AbilityData.Type.NAttributeReduction && abilityData.valueB == (int)atkStatus.battleCharacterData.heroAttribute;
-			if (flag)
+			if (abilityData.abilityType == AbilityData.Type.NAttributeReduction && abilityData.valueB == (int)atkStatus.battleCharacterData.heroAttribute)
 			{
-				num = Math.Max(num, abilityData.valueARate);
+				reductionRate = Math.Max(reductionRate, abilityData.valueARate);
 			}
 		}
-		return 1f - num;
+		return 1f - reductionRate;
 	}
 
 	/// <summary>
@@ -446,8 +420,7 @@ public partial class StageDataManager : MonoBehaviour
 	/// </summary>
 	private bool _checkAbilityCounter(AbilityData _Data)
 	{
-		bool flag = _Data.abilityType == AbilityData.Type.AbyssGuardian || _Data.abilityType == AbilityData.Type.JunkSpike || _Data.abilityType == AbilityData.Type.HumanFacePlanet;
-		return flag;
+		return _Data.abilityType == AbilityData.Type.AbyssGuardian || _Data.abilityType == AbilityData.Type.JunkSpike || _Data.abilityType == AbilityData.Type.HumanFacePlanet;
 	}
 
 	public bool CheckAbilityCounterWithFixedDisplay(ChrStatus _chrStatus)
@@ -461,8 +434,7 @@ public partial class StageDataManager : MonoBehaviour
 	/// </summary>
 	public bool CheckAbilityCounterWithFixedDisplay(AbilityData _data)
 	{
-		bool flag = _data.abilityType == AbilityData.Type.HumanFacePlanet;
-		return flag && this._checkAbilityCounter(_data);
+		return _data.abilityType == AbilityData.Type.HumanFacePlanet && this._checkAbilityCounter(_data);
 	}
 
 	/// <summary>
@@ -472,16 +444,15 @@ public partial class StageDataManager : MonoBehaviour
 	private float _GetNGroupReductionDamageRate(ChrStatus atkStatus, ChrStatus rcvStatus)
 	{
 		List<AbilityData> list = rcvStatus.abilityDataList;
-		float num = 0f;
+		float reductionRate = 0f;
 		foreach (AbilityData abilityData in list)
 		{
-			bool flag = abilityData.abilityType == AbilityData.Type.NGroupReduction && abilityData.valueB == (int)atkStatus.battleCharacterData.heroCategory;
-			if (flag)
+			if (abilityData.abilityType == AbilityData.Type.NGroupReduction && abilityData.valueB == (int)atkStatus.battleCharacterData.heroCategory)
 			{
-				num = Math.Max(num, abilityData.valueARate);
+				reductionRate = Math.Max(reductionRate, abilityData.valueARate);
 			}
 		}
-		return 1f - num;
+		return 1f - reductionRate;
 	}
 
 	private bool IsAntiPoisonBond(int _chrid)
@@ -498,48 +469,44 @@ public partial class StageDataManager : MonoBehaviour
 	/// </summary>
 	private bool CanInvalidatedRopeSlowPve(int _chrid, NIKU_ENUMS.NIKUDIR _hitdir)
 	{
-		bool flag = !SeqBattle.ChkCharaPlayer(_chrid);
+		bool isNotPlayer = !SeqBattle.ChkCharaPlayer(_chrid);
 		bool result;
-		if (flag)
+		if (isNotPlayer)
 		{
 			result = true;
 		}
 		else
 		{
-			bool flag2 = _chrid < 0 || this.HeroDataListCnt <= _chrid;
-			if (flag2)
+			if (_chrid < 0 || this.HeroDataListCnt <= _chrid)
 			{
 				result = false;
 			}
 			else
 			{
 				RopeData.Type type = RingCashManager.ChkGimicRope(_hitdir);
-				bool flag3 = type == RopeData.Type.None;
-				if (flag3)
+				if (type == RopeData.Type.None)
 				{
 					result = false;
 				}
 				else
 				{
-					bool flag4 = false;
+					bool canInvalidate = false;
 					ChrStatus chrStatus = RingStatus.Instance.ChrList[_chrid];
 					foreach (AbilityData abilityData in chrStatus.abilityDataList)
 					{
-						bool flag5 = !abilityData.abilityType.ContainsRopeGuard();
-						if (!flag5)
+						if (!!abilityData.abilityType.ContainsRopeGuard())
 						{
 							// Matches by bound type: a rope-guard ability covers every rope whose
 							// bound type equals that of the rope type stored in its valueA.
 							RopeData.Type ropeBoundType = type.GetRopeBoundType();
-							bool flag6 = ropeBoundType != ((RopeData.Type)abilityData.valueA).GetRopeBoundType();
-							if (!flag6)
+							if (!(ropeBoundType != ((RopeData.Type)abilityData.valueA).GetRopeBoundType()))
 							{
-								flag4 = true;
+								canInvalidate = true;
 								break;
 							}
 						}
 					}
-					result = flag4;
+					result = canInvalidate;
 				}
 			}
 		}
@@ -552,36 +519,34 @@ public partial class StageDataManager : MonoBehaviour
 	/// </summary>
 	private shielded_float GetEvasionRateBond(int _chrid, ref AbilityData.Type _ability_type)
 	{
-		float num = 0f;
+		float evasionRate = 0f;
 		ChrStatus chrStatus = RingStatus.Instance.ChrList[_chrid];
 		foreach (AbilityData abilityData in chrStatus.abilityDataList)
 		{
-			bool flag = this._checkAbilityEvasion(abilityData);
-			if (flag)
+			if (this._checkAbilityEvasion(abilityData))
 			{
-				num = abilityData.valueARate;
+				evasionRate = abilityData.valueARate;
 				_ability_type = abilityData.abilityType;
 				break;
 			}
 		}
-		return num;
+		return evasionRate;
 	}
 
 	private shielded_int GetEvasionUsageLimitBond(int _chrid, ref AbilityData.Type _ability_type)
 	{
-		int num = 0;
+		int usageLimit = 0;
 		ChrStatus chrStatus = RingStatus.Instance.ChrList[_chrid];
 		foreach (AbilityData abilityData in chrStatus.abilityDataList)
 		{
-			bool flag = this._checkAbilityEvasion(abilityData);
-			if (flag)
+			if (this._checkAbilityEvasion(abilityData))
 			{
-				num = abilityData.valueB;
+				usageLimit = abilityData.valueB;
 				_ability_type = abilityData.abilityType;
 				break;
 			}
 		}
-		return num;
+		return usageLimit;
 	}
 
 	/// <summary>
@@ -589,8 +554,7 @@ public partial class StageDataManager : MonoBehaviour
 	/// </summary>
 	private bool _checkAbilityEvasion(AbilityData _Data)
 	{
-		bool flag = _Data.abilityType == AbilityData.Type.Acceleration || _Data.abilityType == AbilityData.Type.Shingan || _Data.abilityType == AbilityData.Type.AccelerationChaos || _Data.abilityType == AbilityData.Type.SandDodge || _Data.abilityType == AbilityData.Type.FourthDimensionEvasion || _Data.abilityType == AbilityData.Type.OpenTheRookGate || _Data.abilityType == AbilityData.Type.PerfectSkeletonBody;
-		return flag;
+		return _Data.abilityType == AbilityData.Type.Acceleration || _Data.abilityType == AbilityData.Type.Shingan || _Data.abilityType == AbilityData.Type.AccelerationChaos || _Data.abilityType == AbilityData.Type.SandDodge || _Data.abilityType == AbilityData.Type.FourthDimensionEvasion || _Data.abilityType == AbilityData.Type.OpenTheRookGate || _Data.abilityType == AbilityData.Type.PerfectSkeletonBody;
 	}
 
 	private bool IsStunEvasionBond(int _chrid)
@@ -607,34 +571,32 @@ public partial class StageDataManager : MonoBehaviour
 	/// </summary>
 	private shielded_float GetStunEvasionRateBond(int _chrid)
 	{
-		float num = 0f;
+		float evasionRate = 0f;
 		ChrStatus chrStatus = RingStatus.Instance.ChrList[_chrid];
 		foreach (AbilityData abilityData in chrStatus.abilityDataList)
 		{
-			bool flag = abilityData.abilityType == AbilityData.Type.AntiStun;
-			if (flag)
+			if (abilityData.abilityType == AbilityData.Type.AntiStun)
 			{
-				num = abilityData.valueARate;
+				evasionRate = abilityData.valueARate;
 				break;
 			}
 		}
-		return num;
+		return evasionRate;
 	}
 
 	private shielded_int GetStunEvasionUsageLimitBond(int _chrid)
 	{
-		int num = 0;
+		int usageLimit = 0;
 		ChrStatus chrStatus = RingStatus.Instance.ChrList[_chrid];
 		foreach (AbilityData abilityData in chrStatus.abilityDataList)
 		{
-			bool flag = abilityData.abilityType == AbilityData.Type.AntiStun;
-			if (flag)
+			if (abilityData.abilityType == AbilityData.Type.AntiStun)
 			{
-				num = abilityData.valueB;
+				usageLimit = abilityData.valueB;
 				break;
 			}
 		}
-		return num;
+		return usageLimit;
 	}
 
 	/// <summary>
@@ -647,8 +609,7 @@ public partial class StageDataManager : MonoBehaviour
 		ChrStatus chrStatus = RingStatus.Instance.ChrList[_chrID];
 		foreach (AbilityData abilityData in chrStatus.abilityDataList)
 		{
-			bool flag = abilityData.abilityType == AbilityData.Type.JellyBody || abilityData.abilityType == AbilityData.Type.SunaJigoku;
-			if (flag)
+			if (abilityData.abilityType == AbilityData.Type.JellyBody || abilityData.abilityType == AbilityData.Type.SunaJigoku)
 			{
 				result = abilityData.abilityType;
 				break;
@@ -659,18 +620,17 @@ public partial class StageDataManager : MonoBehaviour
 
 	public int GetStopAbilityParamPvE(int _chrID)
 	{
-		int num = 0;
+		int stopParam = 0;
 		ChrStatus chrStatus = RingStatus.Instance.ChrList[_chrID];
 		foreach (AbilityData abilityData in chrStatus.abilityDataList)
 		{
-			bool flag = abilityData.abilityType == AbilityData.Type.JellyBody || abilityData.abilityType == AbilityData.Type.SunaJigoku;
-			if (flag)
+			if (abilityData.abilityType == AbilityData.Type.JellyBody || abilityData.abilityType == AbilityData.Type.SunaJigoku)
 			{
-				num = abilityData.valueA;
+				stopParam = abilityData.valueA;
 				break;
 			}
 		}
-		return num;
+		return stopParam;
 	}
 
 	/// <summary>
@@ -683,8 +643,7 @@ public partial class StageDataManager : MonoBehaviour
 		ChrStatus chrStatus = RingStatus.Instance.ChrList[_chrID];
 		foreach (AbilityData abilityData in chrStatus.abilityDataList)
 		{
-			bool flag = this._checkAbilityinitialAttackBuff(abilityData);
-			if (flag)
+			if (this._checkAbilityinitialAttackBuff(abilityData))
 			{
 				result = abilityData.abilityType;
 				break;
@@ -695,40 +654,37 @@ public partial class StageDataManager : MonoBehaviour
 
 	private shielded_int GetInitialAttackBuffMaxBuffPvE(int _chrid)
 	{
-		int num = 0;
+		int maxBuff = 0;
 		ChrStatus chrStatus = RingStatus.Instance.ChrList[_chrid];
 		foreach (AbilityData abilityData in chrStatus.abilityDataList)
 		{
-			bool flag = this._checkAbilityinitialAttackBuff(abilityData);
-			if (flag)
+			if (this._checkAbilityinitialAttackBuff(abilityData))
 			{
-				num = abilityData.valueA;
+				maxBuff = abilityData.valueA;
 				break;
 			}
 		}
-		return num;
+		return maxBuff;
 	}
 
 	private shielded_int GetInitialAttackBuffUsageLimitPvE(int _chrid)
 	{
-		int num = 0;
+		int usageLimit = 0;
 		ChrStatus chrStatus = RingStatus.Instance.ChrList[_chrid];
 		foreach (AbilityData abilityData in chrStatus.abilityDataList)
 		{
-			bool flag = this._checkAbilityinitialAttackBuff(abilityData);
-			if (flag)
+			if (this._checkAbilityinitialAttackBuff(abilityData))
 			{
-				num = abilityData.valueB;
+				usageLimit = abilityData.valueB;
 				break;
 			}
 		}
-		return num;
+		return usageLimit;
 	}
 
 	private bool _checkAbilityinitialAttackBuff(AbilityData _Data)
 	{
-		bool flag = _Data.abilityType == AbilityData.Type.EvilGodPower;
-		return flag;
+		return _Data.abilityType == AbilityData.Type.EvilGodPower;
 	}
 
 	/// <summary>
@@ -752,23 +708,22 @@ public partial class StageDataManager : MonoBehaviour
 		bool isNotPvpMode = SeqBattle.isNotPvpMode;
 		if (isNotPvpMode)
 		{
-			int num;
-			int num2;
-			bool flag = _slotno < 4;
-			if (flag)
+			int blockX;
+			int blockY;
+			if (_slotno < 4)
 			{
 				// The first argument gets +1, so it is probably an exclusive upper bound that
 				// makes the stored bound reachable.
-				num = (int)NikuMath.GetRandLogic(NIKU_DATA.PlayerStartBlockTbl[_slotno][1] + 1, NIKU_DATA.PlayerStartBlockTbl[_slotno][0], true);
-				num2 = (int)NikuMath.GetRandLogic(NIKU_DATA.PlayerStartBlockTbl[_slotno][3] + 1, NIKU_DATA.PlayerStartBlockTbl[_slotno][2], true);
+				blockX = (int)NikuMath.GetRandLogic(NIKU_DATA.PlayerStartBlockTbl[_slotno][1] + 1, NIKU_DATA.PlayerStartBlockTbl[_slotno][0], true);
+				blockY = (int)NikuMath.GetRandLogic(NIKU_DATA.PlayerStartBlockTbl[_slotno][3] + 1, NIKU_DATA.PlayerStartBlockTbl[_slotno][2], true);
 			}
 			else
 			{
-				int num3 = _slotno - 4;
-				num = (int)NikuMath.GetRandLogic(NIKU_DATA.PlayerStartBlockPvPTeamBTbl[num3][1] + 1, NIKU_DATA.PlayerStartBlockPvPTeamBTbl[num3][0], true);
-				num2 = (int)NikuMath.GetRandLogic(NIKU_DATA.PlayerStartBlockPvPTeamBTbl[num3][3] + 1, NIKU_DATA.PlayerStartBlockPvPTeamBTbl[num3][2], true);
+				int teamBSlot = _slotno - 4;
+				blockX = (int)NikuMath.GetRandLogic(NIKU_DATA.PlayerStartBlockPvPTeamBTbl[teamBSlot][1] + 1, NIKU_DATA.PlayerStartBlockPvPTeamBTbl[teamBSlot][0], true);
+				blockY = (int)NikuMath.GetRandLogic(NIKU_DATA.PlayerStartBlockPvPTeamBTbl[teamBSlot][3] + 1, NIKU_DATA.PlayerStartBlockPvPTeamBTbl[teamBSlot][2], true);
 			}
-			vector = NikuMath.StageBlocktoPos(num, num2);
+			vector = NikuMath.StageBlocktoPos(blockX, blockY);
 		}
 		else
 		{
@@ -779,32 +734,32 @@ public partial class StageDataManager : MonoBehaviour
 
 	public int GetCharaHP(int _slotno, int _stgno = -1, bool _obBreakFlag = false)
 	{
-		int num = -1;
+		int hp = -1;
 		bool isNotPvpMode = SeqBattle.isNotPvpMode;
 		if (isNotPvpMode)
 		{
-			num = (int)this.GetCharaHPBond(_slotno, _obBreakFlag);
+			hp = (int)this.GetCharaHPBond(_slotno, _obBreakFlag);
 		}
 		else
 		{
-			num = (int)this.GetCharaHPPvP(_slotno);
+			hp = (int)this.GetCharaHPPvP(_slotno);
 		}
-		return num;
+		return hp;
 	}
 
 	public int GetCharaAtkPow(int _slotno, int _stgno = -1, bool _obBreakFlag = false)
 	{
-		int num = -1;
+		int atkPow = -1;
 		bool isNotPvpMode = SeqBattle.isNotPvpMode;
 		if (isNotPvpMode)
 		{
-			num = (int)this.GetCharaAtkPowBond(_slotno, _obBreakFlag);
+			atkPow = (int)this.GetCharaAtkPowBond(_slotno, _obBreakFlag);
 		}
 		else
 		{
-			num = (int)this.GetCharaAtkPowPvP(_slotno);
+			atkPow = (int)this.GetCharaAtkPowPvP(_slotno);
 		}
-		return num;
+		return atkPow;
 	}
 
 	public SpecialData.Type GetCharaSkillType1(int _slotno, int _stgno = -1)
@@ -885,17 +840,17 @@ public partial class StageDataManager : MonoBehaviour
 
 	public float GetCharaSize(int _slotno)
 	{
-		float num = 0.56f;
+		float size = 0.56f;
 		bool isNotPvpMode = SeqBattle.isNotPvpMode;
 		if (isNotPvpMode)
 		{
-			num = this.GetCharaSizeBond(_slotno);
+			size = this.GetCharaSizeBond(_slotno);
 		}
 		else
 		{
-			num = this.GetCharaSizePvP(_slotno);
+			size = this.GetCharaSizePvP(_slotno);
 		}
-		return num;
+		return size;
 	}
 
 	public ulong GetCharaProperty(int _slotno, int _stgno = -1)
@@ -906,14 +861,12 @@ public partial class StageDataManager : MonoBehaviour
 
 	public bool ChkBossUse(int _stgno = -1, bool _chkmedboss = false)
 	{
-		bool flag = this.ChkBossUseBond(_chkmedboss);
-		return flag;
+		return this.ChkBossUseBond(_chkmedboss);
 	}
 
 	public bool ChkMedBossUse(int _stgno = -1)
 	{
-		bool flag = this.ChkMedBossUseBond();
-		return flag;
+		return this.ChkMedBossUseBond();
 	}
 
 	public int GetBossSlot(int _stgno = -1)
@@ -928,9 +881,9 @@ public partial class StageDataManager : MonoBehaviour
 	public int GetBossHpBarNum(int _stgno = -1, bool _obBreakFlag = false)
 	{
 		int bossHpBarNumBond = this.GetBossHpBarNumBond(_obBreakFlag);
-		bool flag = bossHpBarNumBond > 0;
+		bool hasBars = bossHpBarNumBond > 0;
 		int result;
-		if (flag)
+		if (hasBars)
 		{
 			result = bossHpBarNumBond;
 		}
@@ -943,17 +896,17 @@ public partial class StageDataManager : MonoBehaviour
 
 	public float GetCharaBaseSpd(int _slotno, int _stgno = -1, bool _obBreakFlag = false)
 	{
-		float num = 1121.6f;
+		float speed = 1121.6f;
 		bool isNotPvpMode = SeqBattle.isNotPvpMode;
 		if (isNotPvpMode)
 		{
-			num = (float)this.getSpeed(_slotno, _obBreakFlag);
+			speed = (float)this.getSpeed(_slotno, _obBreakFlag);
 		}
 		else
 		{
-			num = (float)this.getSpeedPvP(_slotno);
+			speed = (float)this.getSpeedPvP(_slotno);
 		}
-		return num;
+		return speed;
 	}
 
 	public IBattleCharacterData GetBattleCharacterData(int _slotno)
@@ -1039,17 +992,17 @@ public partial class StageDataManager : MonoBehaviour
 
 	public float GetAttributeRate(int _chrid, int _targetChrid, bool _atkObBreakFlag, bool _revObBreakFlag, bool _tag_flg = false)
 	{
-		float num = 1f;
+		float attributeRate = 1f;
 		bool isNotPvpMode = SeqBattle.isNotPvpMode;
 		if (isNotPvpMode)
 		{
-			num = (float)this.GetAttributeRateBond(_chrid, _targetChrid, _atkObBreakFlag, _revObBreakFlag);
+			attributeRate = (float)this.GetAttributeRateBond(_chrid, _targetChrid, _atkObBreakFlag, _revObBreakFlag);
 		}
 		else
 		{
-			num = (float)this.GetAttributeRatePvP(_chrid, _targetChrid);
+			attributeRate = (float)this.GetAttributeRatePvP(_chrid, _targetChrid);
 		}
-		return num;
+		return attributeRate;
 	}
 
 	public AttackType GetAttackType(int _slotno, bool _obBreakFlag, int _stgno = -1)
@@ -1069,32 +1022,32 @@ public partial class StageDataManager : MonoBehaviour
 
 	public int GetChrDefence(int _slotno, bool _obBreakFlag)
 	{
-		int num = 0;
+		int defence = 0;
 		bool isNotPvpMode = SeqBattle.isNotPvpMode;
 		if (isNotPvpMode)
 		{
-			num = (int)this.GetChrDefenceBond(_slotno, _obBreakFlag);
+			defence = (int)this.GetChrDefenceBond(_slotno, _obBreakFlag);
 		}
 		else
 		{
-			num = (int)this.GetChrDefencePvP(_slotno);
+			defence = (int)this.GetChrDefencePvP(_slotno);
 		}
-		return num;
+		return defence;
 	}
 
 	public float getWeight(int _chrid, bool _obBreakFlag = false)
 	{
-		float num = 1f;
+		float weight = 1f;
 		bool isNotPvpMode = SeqBattle.isNotPvpMode;
 		if (isNotPvpMode)
 		{
-			num = (float)this.getWeightBond(_chrid, _obBreakFlag);
+			weight = (float)this.getWeightBond(_chrid, _obBreakFlag);
 		}
 		else
 		{
-			num = (float)this.getWeightPvP(_chrid);
+			weight = (float)this.getWeightPvP(_chrid);
 		}
-		return num;
+		return weight;
 	}
 
 	public CutinEffectType GetCutinParam(int cutinIndex, int _slotno, bool _obBreakFlag)
@@ -1103,8 +1056,7 @@ public partial class StageDataManager : MonoBehaviour
 		CutinEffectType result = CutinEffectType.None;
 		// The special data's cut-in is used unless over_cutintag is set in play data, which
 		// switches to the tag special.
-		bool flag = !AuthModel.PlayData.over_cutintag;
-		if (flag)
+		if (!AuthModel.PlayData.over_cutintag)
 		{
 			result = chrStatus.specialData.GetCutinEffectType(cutinIndex);
 		}
@@ -1132,9 +1084,9 @@ public partial class StageDataManager : MonoBehaviour
 	/// </summary>
 	public int GetSpecialAbilityValue(int _slotno, EnemyTrapData.Type _type, bool _obBreakFlag)
 	{
-		int num = 1;
-		num = (int)this.GetSpecialAbilityValueBond(_slotno, _type, _obBreakFlag);
-		return num;
+		int abilityValue = 1;
+		abilityValue = (int)this.GetSpecialAbilityValueBond(_slotno, _type, _obBreakFlag);
+		return abilityValue;
 	}
 
 	public float GetExobjRadious(EnemyTrapData.Type _type)
