@@ -26,11 +26,11 @@ public partial class SeqBattle : UIBase
 				this.G_ChrLife[i].FriendComboIconInitialize();
 				// Passes the max hit points into the gauge setup. Only enemy gauges use this
 				// value.
-				int num = (int)this.G_Ring.ChrList[i].hitmax;
+				int hitMax = (int)this.G_Ring.ChrList[i].hitmax;
 				// Summoned fighters are placed and set up but kept hidden.
 				if (!this.G_Ring.ChrList[i].chkSummonsChara())
 				{
-					this.SetCharaDispON(i, num);
+					this.SetCharaDispON(i, hitMax);
 				}
 				else
 				{
@@ -119,7 +119,7 @@ public partial class SeqBattle : UIBase
 
 	private void SetHitEffect(int defid, int atkid, HitEffectManager.HIT_TYPE_STS _hittype = HitEffectManager.HIT_TYPE_STS.HITEFFECT_01, float _wait = 0.15f, int _setdmage = 100, bool _hitweak = false, int _sklmode = 0, bool _CounterFlag = false, ComboData.Type _combotype = default(ComboData.Type), bool _IgnoreKnockBack = false)
 	{
-		int num = 0;
+		int damage = 0;
 		float d = 0f;
 		float d2 = 0f;
 		NIKU_ENUMS.BOSS_KO_TYPE boss_KO_TYPE = NIKU_ENUMS.BOSS_KO_TYPE.DOWN;
@@ -127,7 +127,7 @@ public partial class SeqBattle : UIBase
 		// falls back to Vector2.zero, so the midpoint is then pulled toward the origin.
 		bool isKiller = (atkid >= 0) ? this.G_Ring.ChrList[atkid].isBreakOn : false;
 		bool isKiller2 = (defid >= 0) ? this.G_Ring.ChrList[defid].isBreakOn : false;
-		bool flag = RingCashManager.IsActiveAnyKiller(atkid, defid, isKiller, isKiller2);
+		bool isKillerActive = RingCashManager.IsActiveAnyKiller(atkid, defid, isKiller, isKiller2);
 		Vector2 p_pos = (defid != -1) ? this.G_Ring.ChrList[defid].nowpos2 : Vector2.zero;
 		Vector2 p_pos2 = (atkid != -1) ? this.G_Ring.ChrList[atkid].nowpos2 : Vector2.zero;
 		Vector2 medPoint = NikuMath.GetMedPoint(p_pos, p_pos2);
@@ -138,11 +138,11 @@ public partial class SeqBattle : UIBase
 			// and may set _hitweak through the ref argument.
 			if (_CounterFlag)
 			{
-				num = _setdmage;
+				damage = _setdmage;
 			}
 			else
 			{
-				num = (int)this.GetAtackDmage(atkid, defid, ref _hitweak, false);
+				damage = (int)this.GetAtackDmage(atkid, defid, ref _hitweak, false);
 			}
 			// The sound-effect text is placed 60-80 right and 80-100 above the midpoint of the two
 			// fighters.
@@ -153,7 +153,7 @@ public partial class SeqBattle : UIBase
 			if (_hittype == HitEffectManager.HIT_TYPE_STS.HITEFFECT_02)
 			{
 				Singleton<SoundManagerUI>.Instance.PlaySE(SeId.SE_21, 1f);
-				if (flag)
+				if (isKillerActive)
 				{
 					HitEffectManager.Instance.SetHitEffectPos(HitEffectManager.HIT_TYPE_STS.ONOMATOPE_10, d, d2, 0.55f, 0f, 0f, 1f, 1f, HitEffect.HIT_REGIST_MODE.COMMON);
 				}
@@ -182,7 +182,7 @@ public partial class SeqBattle : UIBase
 				{
 					Singleton<SoundManagerUI>.Instance.PlaySE(SeId.SE_38, 1f);
 				}
-				if (flag)
+				if (isKillerActive)
 				{
 					HitEffectManager.Instance.SetHitEffectPos(HitEffectManager.HIT_TYPE_STS.ONOMATOPE_10, d, d2, 0.55f, 0f, 0f, 1f, 1f, HitEffect.HIT_REGIST_MODE.COMMON);
 				}
@@ -214,12 +214,12 @@ public partial class SeqBattle : UIBase
 				HitEffectManager.Instance.SetHitEffectPos(HitEffectManager.HIT_TYPE_STS.ONOMATOPE_05, d, d2, 0.55f, 0f, 0f, 1f, 1f, HitEffect.HIT_REGIST_MODE.COMMON);
 			}
 			boss_KO_TYPE = this._GetComboBossKoType(_combotype);
-			num = _setdmage;
+			damage = _setdmage;
 		}
 		// The shown damage is what UpdateDmage returns, after any changes it makes, not the value
 		// passed in.
-		num = (int)this.UpdateDmage(defid, atkid, num, false, 1, 0, _sklmode, boss_KO_TYPE, NIKU_ENUMS.HIT_COUNT_TYPE.SIMPLE);
-		this.SetHitDmagePos(defid, atkid, num, false, false, true);
+		damage = (int)this.UpdateDmage(defid, atkid, damage, false, 1, 0, _sklmode, boss_KO_TYPE, NIKU_ENUMS.HIT_COUNT_TYPE.SIMPLE);
+		this.SetHitDmagePos(defid, atkid, damage, false, false, true);
 		// Counters, hits with no defender and hits marked to ignore knockback do not push the
 		// defender back.
 		if (!_CounterFlag && defid != -1 && !_IgnoreKnockBack)
@@ -228,7 +228,7 @@ public partial class SeqBattle : UIBase
 		}
 		if (_hitweak)
 		{
-			if (flag)
+			if (isKillerActive)
 			{
 				HitEffectManager.Instance.SetHitEffectPos(HitEffectManager.HIT_TYPE_STS.HITEFFECT_KILLER, medPoint.x, medPoint.y, 0.5f, 0f, 0f, 1f, 1f, HitEffect.HIT_REGIST_MODE.COMMON);
 			}
@@ -236,7 +236,7 @@ public partial class SeqBattle : UIBase
 			float atkAngle = (atkid != -1) ? (float)(this.G_Ring.ChrList[atkid].getMoveDir() - 90.0) : 0f;
 			this.CallWeakPointHitEffect(atkid, defid, medPoint.x, medPoint.y, _wait, atkAngle, 0f, 1f, 1f);
 		}
-		else if (flag)
+		else if (isKillerActive)
 		{
 			HitEffectManager.Instance.SetHitEffectPos(HitEffectManager.HIT_TYPE_STS.HITEFFECT_KILLER, medPoint.x, medPoint.y, 0.5f, 0f, 0f, 1f, 1f, HitEffect.HIT_REGIST_MODE.COMMON);
 		}
@@ -256,7 +256,7 @@ public partial class SeqBattle : UIBase
 		NIKU_ENUMS.BOSS_KO_TYPE boss_KO_TYPE = NIKU_ENUMS.BOSS_KO_TYPE.DOWN;
 		bool isKiller = (atkid >= 0) ? this.G_Ring.ChrList[atkid].isBreakOn : false;
 		bool isKiller2 = (defid >= 0) ? this.G_Ring.ChrList[defid].isBreakOn : false;
-		bool flag = RingCashManager.IsActiveAnyKiller(atkid, defid, isKiller, isKiller2);
+		bool isKillerActive = RingCashManager.IsActiveAnyKiller(atkid, defid, isKiller, isKiller2);
 		Vector2 p_pos = (defid != -1) ? this.G_Ring.ChrList[defid].nowpos2 : Vector2.zero;
 		Vector2 p_pos2 = (atkid != -1) ? this.G_Ring.ChrList[atkid].nowpos2 : Vector2.zero;
 		Vector2 medPoint = NikuMath.GetMedPoint(p_pos, p_pos2);
@@ -265,8 +265,8 @@ public partial class SeqBattle : UIBase
 		{
 			// These positions are computed but not used. Only the sound choice depends on the hit
 			// type.
-			float num = medPoint.x + (float)NikuMath.GetRandFloat(60f, 80f);
-			float num2 = medPoint.y + (float)NikuMath.GetRandFloat(80f, 100f);
+			float posX = medPoint.x + (float)NikuMath.GetRandFloat(60f, 80f);
+			float posY = medPoint.y + (float)NikuMath.GetRandFloat(80f, 100f);
 			if (_hittype == HitEffectManager.HIT_TYPE_STS.HITEFFECT_02)
 			{
 				Singleton<SoundManagerUI>.Instance.PlaySE(SeId.SE_21, 1f);
@@ -277,8 +277,7 @@ public partial class SeqBattle : UIBase
 			}
 		}
 		// Applies zero damage so the normal damage path, gauge animation and hit stop still run.
-		int num3 = (int)this.UpdateDmage(defid, atkid, 0, false, 1, 0, 0, NIKU_ENUMS.BOSS_KO_TYPE.DOWN, NIKU_ENUMS.HIT_COUNT_TYPE.SIMPLE);
-		this.SetHitDmagePos(defid, atkid, num3, false, false, true);
+		this.SetHitDmagePos(defid, atkid, (int)this.UpdateDmage(defid, atkid, 0, false, 1, 0, 0, NIKU_ENUMS.BOSS_KO_TYPE.DOWN, NIKU_ENUMS.HIT_COUNT_TYPE.SIMPLE), false, false, true);
 		if (_hittype == HitEffectManager.HIT_TYPE_STS.HITEFFECT_02)
 		{
 			float rot = (atkid != -1) ? (float)(this.G_Ring.ChrList[atkid].getMoveDir() - 90.0) : 0f;
@@ -372,14 +371,14 @@ public partial class SeqBattle : UIBase
 	private void _RecoverLifeBoss(int _addlife)
 	{
 		int bossSlot = RingCashManager.GetBossSlot();
-		int num = this.G_Ring.ChrList[bossSlot].getHitpoint() + _addlife;
+		int newHitpoint = this.G_Ring.ChrList[bossSlot].getHitpoint() + _addlife;
 		// Healing is capped at the boss's max HP, so 900 + 200 with a max of 1000 gives 1000.
-		if (num >= this.G_Ring.ChrList[bossSlot].getHitmax())
+		if (newHitpoint >= this.G_Ring.ChrList[bossSlot].getHitmax())
 		{
-			num = this.G_Ring.ChrList[bossSlot].getHitmax();
+			newHitpoint = this.G_Ring.ChrList[bossSlot].getHitmax();
 		}
-		this.G_Ring.ChrList[bossSlot].setHitpoint((shielded_int)num);
-		this.G_IngameUIManager.SetBossHp(num);
+		this.G_Ring.ChrList[bossSlot].setHitpoint((shielded_int)newHitpoint);
+		this.G_IngameUIManager.SetBossHp(newHitpoint);
 	}
 
 	protected override void LateUpdate()
@@ -419,7 +418,7 @@ public partial class SeqBattle : UIBase
 
 	private void _DelayedSortChrBallPvE()
 	{
-		int num = 0;
+		int entryCount = 0;
 		// Clears all 88 id slots so an object that was active on the last sort is not given a
 		// priority again. The id ranges are 0-19 for fighters, 20-39 for items, 40-59 for stage
 		// objects, 60-63 for kizuna objects, 64-67 for bombs and 68-87 for player objects, which
@@ -437,171 +436,171 @@ public partial class SeqBattle : UIBase
 		{
 			if (this.G_Ring.ChrList[j].chkUseChara())
 			{
-				this.G_ChrIDTBL[num] = j;
-				this.G_ChrSortTBL[num] = this.G_Ring.ChrList[j].nowpos.y;
-				num++;
+				this.G_ChrIDTBL[entryCount] = j;
+				this.G_ChrSortTBL[entryCount] = this.G_Ring.ChrList[j].nowpos.y;
+				entryCount++;
 			}
 		}
 		for (int k = 0; k < activeItemList.Count; k++)
 		{
-			this.G_ChrIDTBL[num] = 20 + k;
-			this.G_ChrSortTBL[num] = activeItemList[k].Position.y;
-			num++;
+			this.G_ChrIDTBL[entryCount] = 20 + k;
+			this.G_ChrSortTBL[entryCount] = activeItemList[k].Position.y;
+			entryCount++;
 		}
 		for (int l = 0; l < activieExObjList.Count; l++)
 		{
-			this.G_ChrIDTBL[num] = 40 + l;
-			this.G_ChrSortTBL[num] = activieExObjList[l].G_Position.y;
-			num++;
+			this.G_ChrIDTBL[entryCount] = 40 + l;
+			this.G_ChrSortTBL[entryCount] = activieExObjList[l].G_Position.y;
+			entryCount++;
 		}
 		for (int m = 0; m < activeRingKizunaObjList.Count; m++)
 		{
-			this.G_ChrIDTBL[num] = 60 + m;
+			this.G_ChrIDTBL[entryCount] = 60 + m;
 			// Kizuna objects sort by their lower edge, y plus the hit radius, so a fighter in
 			// front of one is ordered against its footprint rather than its centre.
-			this.G_ChrSortTBL[num] = activeRingKizunaObjList[m].G_Position.y + activeRingKizunaObjList[m].G_HitRadius;
-			num++;
+			this.G_ChrSortTBL[entryCount] = activeRingKizunaObjList[m].G_Position.y + activeRingKizunaObjList[m].G_HitRadius;
+			entryCount++;
 		}
 		for (int n = 0; n < activeBombList.Count; n++)
 		{
-			this.G_ChrIDTBL[num] = 64 + n;
-			this.G_ChrSortTBL[num] = activeBombList[n].Position.y;
-			num++;
+			this.G_ChrIDTBL[entryCount] = 64 + n;
+			this.G_ChrSortTBL[entryCount] = activeBombList[n].Position.y;
+			entryCount++;
 		}
-		for (int num2 = 0; num2 < activeExObjList.Count; num2++)
+		for (int exObjIndex = 0; exObjIndex < activeExObjList.Count; exObjIndex++)
 		{
-			this.G_ChrIDTBL[num] = 68 + num2;
-			this.G_ChrSortTBL[num] = activeExObjList[num2].G_Position.y;
-			num++;
+			this.G_ChrIDTBL[entryCount] = 68 + exObjIndex;
+			this.G_ChrSortTBL[entryCount] = activeExObjList[exObjIndex].G_Position.y;
+			entryCount++;
 		}
 		// Sorts the y keys ascending and permutes the id table the same way, so entries that were
 		// never filled stay -1 and are skipped below. Every slot of G_ChrSortTBL is sorted,
 		// including stale keys past the filled count, so unused ids can land anywhere in the
 		// order.
 		Array.Sort<float, int>(this.G_ChrSortTBL, this.G_ChrIDTBL);
-		for (int num3 = 0; num3 < 88; num3++)
+		for (int sortIndex = 0; sortIndex < 88; sortIndex++)
 		{
-			int num4;
-			if ((num4 = this.G_ChrIDTBL[num3]) != -1)
+			int objId;
+			if ((objId = this.G_ChrIDTBL[sortIndex]) != -1)
 			{
-				if (num4 < 20)
+				if (objId < 20)
 				{
 					// The fighter whose phase it is draws above every depth-sorted object while
 					// the phase is not in input setup, unless that status bit is set.
-					if (num4 == this.G_Ring.G_PhaseID && this.G_PhaseSts != SeqBattle.PHASE_STS.INPUTINIT && !this.G_Ring.ChrList[num4].chkStatusFlag(268435456uL))
+					if (objId == this.G_Ring.G_PhaseID && this.G_PhaseSts != SeqBattle.PHASE_STS.INPUTINIT && !this.G_Ring.ChrList[objId].chkStatusFlag(268435456uL))
 					{
-						this.G_ChrBall[num4].SetPriority(852);
-						this.G_ChrLife[num4].SetPriority(40);
+						this.G_ChrBall[objId].SetPriority(852);
+						this.G_ChrLife[objId].SetPriority(40);
 					}
-					else if (this.G_Ring.ChrList[num4].chkStatusFlag(134217728uL))
+					else if (this.G_Ring.ChrList[objId].chkStatusFlag(134217728uL))
 					{
-						this.G_ChrBall[num4].SetPriority(856);
-						this.G_ChrLife[num4].SetPriority(42);
+						this.G_ChrBall[objId].SetPriority(856);
+						this.G_ChrLife[objId].SetPriority(42);
 					}
-					else if (this.G_Ring.ChrList[num4].chkStatusFlag(131072uL) || this.G_Ring.ChrList[num4].chkStatusFlag(33554432uL))
+					else if (this.G_Ring.ChrList[objId].chkStatusFlag(131072uL) || this.G_Ring.ChrList[objId].chkStatusFlag(33554432uL))
 					{
 						// Raises these fighters by 500 while keeping their depth order among
 						// themselves, so index 10 gives 500 + 4 * 78 = 812, below the fixed 852
 						// and 856 used above.
-						this.G_ChrBall[num4].SetPriority(500 + 4 * (88 - num3));
+						this.G_ChrBall[objId].SetPriority(500 + 4 * (88 - sortIndex));
 						// The sorted index counts every object type, so once it passes 20 this
 						// gauge priority goes negative. For example, index 25 gives 2 * (20 - 25)
 						// = -10.
-						this.G_ChrLife[num4].SetPriority(2 * (20 - num3));
+						this.G_ChrLife[objId].SetPriority(2 * (20 - sortIndex));
 					}
 					else
 					{
 						// A smaller y sorts earlier and gets a larger priority. For example,
 						// sorted index 0 gives 4 * 88 = 352 and index 87 gives 4. The factor 4
 						// leaves room between neighbours.
-						this.G_ChrBall[num4].SetPriority(4 * (88 - num3));
+						this.G_ChrBall[objId].SetPriority(4 * (88 - sortIndex));
 						if (ChkSpFilter())
 						{
 							// Moves the gauge 700 below its depth value while the special filter
 							// is on, so index 3 gives 34 - 700 = -666.
-							this.G_ChrLife[num4].SetPriority(2 * (20 - num3) - 700);
+							this.G_ChrLife[objId].SetPriority(2 * (20 - sortIndex) - 700);
 						}
 						else
 						{
-							this.G_ChrLife[num4].SetPriority(2 * (20 - num3));
+							this.G_ChrLife[objId].SetPriority(2 * (20 - sortIndex));
 						}
 					}
 				}
-				else if (num4 < 40)
+				else if (objId < 40)
 				{
-					num4 -= 20;
-					activeItemList[num4].SetPriority(4 * (88 - num3));
+					objId -= 20;
+					activeItemList[objId].SetPriority(4 * (88 - sortIndex));
 				}
-				else if (num4 < 60)
+				else if (objId < 60)
 				{
-					num4 -= 40;
-					if (activieExObjList[num4].HighPriorityFlag)
+					objId -= 40;
+					if (activieExObjList[objId].HighPriorityFlag)
 					{
 						// When the fixed-priority flag is set and HighPriorityFlag is off, no
 						// priority is set here, so the object keeps whatever priority it already
 						// had.
-						activieExObjList[num4].SetPriority(856);
+						activieExObjList[objId].SetPriority(856);
 					}
-					else if (!StageDataManager.Instance.GetExobjFixPriorityFlag(activieExObjList[num4].G_ObjType))
+					else if (!StageDataManager.Instance.GetExobjFixPriorityFlag(activieExObjList[objId].G_ObjType))
 					{
-						if (StageDataManager.Instance.GetExobjSortF(activieExObjList[num4].G_ObjType))
+						if (StageDataManager.Instance.GetExobjSortF(activieExObjList[objId].G_ObjType))
 						{
-							if (activieExObjList[num4].G_ObjType.GetParam().enableSortDepth)
+							if (activieExObjList[objId].G_ObjType.GetParam().enableSortDepth)
 							{
-								activieExObjList[num4].SetPriority(4 * (88 - num3));
+								activieExObjList[objId].SetPriority(4 * (88 - sortIndex));
 							}
 							else
 							{
-								activieExObjList[num4].SetPriority(4);
+								activieExObjList[objId].SetPriority(4);
 							}
 						}
 						else
 						{
-							activieExObjList[num4].SetPriority(0);
+							activieExObjList[objId].SetPriority(0);
 						}
 					}
 				}
-				else if (num4 < 64)
+				else if (objId < 64)
 				{
-					num4 -= 60;
+					objId -= 60;
 					if (!RingKizunaObjManager.Priority_flg)
 					{
-						activeRingKizunaObjList[num4].SetPriority(4 * (88 - num3));
+						activeRingKizunaObjList[objId].SetPriority(4 * (88 - sortIndex));
 					}
 					else
 					{
-						activeRingKizunaObjList[num4].SetPriority(856);
+						activeRingKizunaObjList[objId].SetPriority(856);
 					}
 				}
-				else if (num4 < 68)
+				else if (objId < 68)
 				{
-					num4 -= 64;
-					if (activeBombList[num4].HighPriority)
+					objId -= 64;
+					if (activeBombList[objId].HighPriority)
 					{
-						activeBombList[num4].SetPriority(892);
+						activeBombList[objId].SetPriority(892);
 					}
 					else
 					{
-						activeBombList[num4].SetPriority(4 * (88 - num3));
+						activeBombList[objId].SetPriority(4 * (88 - sortIndex));
 					}
 				}
 				else
 				{
-					num4 -= 68;
-					if (StageDataManager.Instance.GetExobjSortF(activeExObjList[num4].G_ObjType))
+					objId -= 68;
+					if (StageDataManager.Instance.GetExobjSortF(activeExObjList[objId].G_ObjType))
 					{
-						if (activeExObjList[num4].G_ObjType.GetParam().enableSortDepth)
+						if (activeExObjList[objId].G_ObjType.GetParam().enableSortDepth)
 						{
-							activeExObjList[num4].SetPriority(4 * (88 - num3));
+							activeExObjList[objId].SetPriority(4 * (88 - sortIndex));
 						}
 						else
 						{
-							activeExObjList[num4].SetPriority(4);
+							activeExObjList[objId].SetPriority(4);
 						}
 					}
 					else
 					{
-						activeExObjList[num4].SetPriority(0);
+						activeExObjList[objId].SetPriority(0);
 					}
 				}
 			}
@@ -610,7 +609,7 @@ public partial class SeqBattle : UIBase
 
 	private void _DelayedSortChrBallPvP()
 	{
-		int num = 0;
+		int entryCount = 0;
 		for (int i = 0; i < 88; i++)
 		{
 			this.G_ChrIDTBL[i] = -1;
@@ -624,154 +623,153 @@ public partial class SeqBattle : UIBase
 		{
 			if (this.G_Ring.ChrList[j].chkUseChara())
 			{
-				this.G_ChrIDTBL[num] = j;
-				this.G_ChrSortTBL[num] = this.G_Ring.ChrList[j].nowpos.y;
-				num++;
+				this.G_ChrIDTBL[entryCount] = j;
+				this.G_ChrSortTBL[entryCount] = this.G_Ring.ChrList[j].nowpos.y;
+				entryCount++;
 			}
 		}
 		for (int k = 0; k < activeItemList.Count; k++)
 		{
-			this.G_ChrIDTBL[num] = 20 + k;
-			this.G_ChrSortTBL[num] = activeItemList[k].Position.y;
-			num++;
+			this.G_ChrIDTBL[entryCount] = 20 + k;
+			this.G_ChrSortTBL[entryCount] = activeItemList[k].Position.y;
+			entryCount++;
 		}
 		for (int l = 0; l < activieExObjList.Count; l++)
 		{
-			this.G_ChrIDTBL[num] = 40 + l;
-			this.G_ChrSortTBL[num] = activieExObjList[l].G_Position.y;
-			num++;
+			this.G_ChrIDTBL[entryCount] = 40 + l;
+			this.G_ChrSortTBL[entryCount] = activieExObjList[l].G_Position.y;
+			entryCount++;
 		}
 		for (int m = 0; m < activeRingKizunaObjList.Count; m++)
 		{
-			this.G_ChrIDTBL[num] = 60 + m;
+			this.G_ChrIDTBL[entryCount] = 60 + m;
 			// In versus mode the radius comes from stage data by box type and is scaled, rather
 			// than read from the object.
-			float num2 = StageDataManager.Instance.GetKizunaobjRadious((RingKizunaObj.KIZUNABOX_TYPE)activeRingKizunaObjList[m].G_KizunaBoxType) * StageDataManager.Instance.GetKizunaobjScale();
-			this.G_ChrSortTBL[num] = activeRingKizunaObjList[m].G_Position.y + num2;
-			num++;
+			this.G_ChrSortTBL[entryCount] = activeRingKizunaObjList[m].G_Position.y + StageDataManager.Instance.GetKizunaobjRadious((RingKizunaObj.KIZUNABOX_TYPE)activeRingKizunaObjList[m].G_KizunaBoxType) * StageDataManager.Instance.GetKizunaobjScale();
+			entryCount++;
 		}
 		for (int n = 0; n < activeItemList2.Count; n++)
 		{
-			this.G_ChrIDTBL[num] = 64 + n;
-			this.G_ChrSortTBL[num] = activeItemList2[n].Position.y;
-			num++;
+			this.G_ChrIDTBL[entryCount] = 64 + n;
+			this.G_ChrSortTBL[entryCount] = activeItemList2[n].Position.y;
+			entryCount++;
 		}
-		for (int num3 = 0; num3 < activeExObjList.Count; num3++)
+		for (int exObjIndex = 0; exObjIndex < activeExObjList.Count; exObjIndex++)
 		{
-			this.G_ChrIDTBL[num] = 68 + num3;
-			this.G_ChrSortTBL[num] = activeExObjList[num3].G_Position.y;
-			num++;
+			this.G_ChrIDTBL[entryCount] = 68 + exObjIndex;
+			this.G_ChrSortTBL[entryCount] = activeExObjList[exObjIndex].G_Position.y;
+			entryCount++;
 		}
 		Array.Sort<float, int>(this.G_ChrSortTBL, this.G_ChrIDTBL);
-		for (int num4 = 0; num4 < 88; num4++)
+		for (int sortIndex = 0; sortIndex < 88; sortIndex++)
 		{
-			int num5;
-			if ((num5 = this.G_ChrIDTBL[num4]) != -1)
+			int objId;
+			if ((objId = this.G_ChrIDTBL[sortIndex]) != -1)
 			{
-				if (num5 < 20)
+				if (objId < 20)
 				{
-					if (num5 == this.G_Ring.G_PhaseID && this.G_PhaseSts != SeqBattle.PHASE_STS.INPUTINIT && !this.G_Ring.ChrList[num5].chkStatusFlag(268435456uL))
+					if (objId == this.G_Ring.G_PhaseID && this.G_PhaseSts != SeqBattle.PHASE_STS.INPUTINIT && !this.G_Ring.ChrList[objId].chkStatusFlag(268435456uL))
 					{
-						this.G_ChrBall[num5].SetPriority(852);
-						this.G_ChrLife[num5].SetPriority(40);
+						this.G_ChrBall[objId].SetPriority(852);
+						this.G_ChrLife[objId].SetPriority(40);
 					}
-					else if (this.G_Ring.ChrList[num5].chkStatusFlag(134217728uL))
+					else if (this.G_Ring.ChrList[objId].chkStatusFlag(134217728uL))
 					{
-						this.G_ChrBall[num5].SetPriority(856);
-						this.G_ChrLife[num5].SetPriority(42);
+						this.G_ChrBall[objId].SetPriority(856);
+						this.G_ChrLife[objId].SetPriority(42);
 					}
-					else if (this.G_Ring.ChrList[num5].chkStatusFlag(131072uL) || this.G_Ring.ChrList[num5].chkStatusFlag(33554432uL))
+					else if (this.G_Ring.ChrList[objId].chkStatusFlag(131072uL) || this.G_Ring.ChrList[objId].chkStatusFlag(33554432uL))
 					{
-						this.G_ChrBall[num5].SetPriority(500 + 4 * (88 - num4));
-						this.G_ChrLife[num5].SetPriority(2 * (20 - num4));
+						this.G_ChrBall[objId].SetPriority(500 + 4 * (88 - sortIndex));
+						this.G_ChrLife[objId].SetPriority(2 * (20 - sortIndex));
 					}
 					else
 					{
-						this.G_ChrBall[num5].SetPriority(4 * (88 - num4));
+						this.G_ChrBall[objId].SetPriority(4 * (88 - sortIndex));
 						if (ChkSpFilter())
 						{
-							this.G_ChrLife[num5].SetPriority(2 * (20 - num4) - 700);
+							this.G_ChrLife[objId].SetPriority(2 * (20 - sortIndex) - 700);
 						}
 						else
 						{
-							this.G_ChrLife[num5].SetPriority(2 * (20 - num4));
+							this.G_ChrLife[objId].SetPriority(2 * (20 - sortIndex));
 						}
 					}
 				}
-				else if (num5 < 40)
+				else if (objId < 40)
 				{
-					num5 -= 20;
-					activeItemList[num5].SetPriority(4 * (88 - num4));
+					objId -= 20;
+					activeItemList[objId].SetPriority(4 * (88 - sortIndex));
 				}
-				else if (num5 < 60)
+				else if (objId < 60)
 				{
-					num5 -= 40;
-					if (activieExObjList[num5].HighPriorityFlag)
+					objId -= 40;
+					if (activieExObjList[objId].HighPriorityFlag)
 					{
-						activieExObjList[num5].SetPriority(856);
+						activieExObjList[objId].SetPriority(856);
 					}
-					else if (!StageDataManager.Instance.GetExobjFixPriorityFlag(activieExObjList[num5].G_ObjType))
+					else if (!StageDataManager.Instance.GetExobjFixPriorityFlag(activieExObjList[objId].G_ObjType))
 					{
-						if (StageDataManager.Instance.GetExobjSortF(activieExObjList[num5].G_ObjType))
+						if (StageDataManager.Instance.GetExobjSortF(activieExObjList[objId].G_ObjType))
 						{
 							// In versus mode only these two trap types get depth priority. The
 							// other sortable objects are pinned at 4.
-							if (activieExObjList[num5].G_ObjType == EnemyTrapData.Type.Tatumaki || activieExObjList[num5].G_ObjType == EnemyTrapData.Type.PanishmentX)
+							if (activieExObjList[objId].G_ObjType == EnemyTrapData.Type.Tatumaki || activieExObjList[objId].G_ObjType == EnemyTrapData.Type.PanishmentX)
 							{
-								activieExObjList[num5].SetPriority(4 * (88 - num4));
+								activieExObjList[objId].SetPriority(4 * (88 - sortIndex));
 							}
 							else
 							{
-								activieExObjList[num5].SetPriority(4);
+								activieExObjList[objId].SetPriority(4);
 							}
 						}
 						else
 						{
-							activieExObjList[num5].SetPriority(0);
+							activieExObjList[objId].SetPriority(0);
 						}
 					}
 				}
-				else if (num5 < 64)
+				else if (objId < 64)
 				{
-					num5 -= 60;
+					objId -= 60;
 					if (!RingKizunaObjManagerPvP.Priority_flg)
 					{
-						activeRingKizunaObjList[num5].SetPriority(4 * (88 - num4));
+						activeRingKizunaObjList[objId].SetPriority(4 * (88 - sortIndex));
 					}
 					else
 					{
-						activeRingKizunaObjList[num5].SetPriority(856);
+						activeRingKizunaObjList[objId].SetPriority(856);
 					}
 				}
-				else if (num5 < 68)
+				else if (objId < 68)
 				{
-					num5 -= 64;
-					if (activeItemList2[num5].HighPriority)
+					objId -= 64;
+					if (activeItemList2[objId].HighPriority)
 					{
-						activeItemList2[num5].SetPriority(892);
+						activeItemList2[objId].SetPriority(892);
 					}
 					else
 					{
-						activeItemList2[num5].SetPriority(4 * (88 - num4));
+						activeItemList2[objId].SetPriority(4 * (88 - sortIndex));
 					}
 				}
-				else if (num5 < 88)
+				else if (objId < 88)
 				{
-					num5 -= 68;
-					if (StageDataManager.Instance.GetExobjSortF(activeExObjList[num5].G_ObjType))
+					objId -= 68;
+					if (StageDataManager.Instance.GetExobjSortF(activeExObjList[objId].G_ObjType))
 					{
-						if (activeExObjList[num5].G_ObjType == EnemyTrapData.Type.Tatumaki || activeExObjList[num5].G_ObjType == EnemyTrapData.Type.PanishmentX)
+						if (activeExObjList[objId].G_ObjType == EnemyTrapData.Type.Tatumaki || activeExObjList[objId].G_ObjType == EnemyTrapData.Type.PanishmentX)
 						{
-							activeExObjList[num5].SetPriority(4 * (88 - num4));
+							activeExObjList[objId].SetPriority(4 * (88 - sortIndex));
 						}
 						else
 						{
-							activeExObjList[num5].SetPriority(4);
+							activeExObjList[objId].SetPriority(4);
 						}
 					}
 					else
 					{
-						activeExObjList[num5].SetPriority(0);
+						activeExObjList[objId].SetPriority(0);
 					}
 				}
 			}
@@ -922,7 +920,7 @@ public partial class SeqBattle : UIBase
 		{
 			return;
 		}
-		int num = 0;
+		int linkLineIndex = 0;
 		for (int i = 0; i < 4; i++)
 		{
 			int chrId = GetINFO2CHR(i, GetMyClientTeam());
@@ -943,8 +941,8 @@ public partial class SeqBattle : UIBase
 					if ((SeqBattle.isNotPvpMode && this._ChkSkillActTag(chrId, false, false) && this.G_Ring.ChrList[chrId].getSkillCnt(false) == 0) || (SeqBattle.isPvpMode && this._ChkSkillActTag(chrId, false, false) && (this.G_Ring.ChrList[chrId].chkSpecialBall() || this.G_Ring.ChrList[chrId].chkKKDBall())))
 					{
 						SetIconBlightON(i);
-						// num numbers the link lines in the order they are turned on.
-						this._SetLinkLineON(this.G_Ring.G_PhaseID, chrId, num++, true);
+						// linkLineIndex numbers the link lines in the order they are turned on.
+						this._SetLinkLineON(this.G_Ring.G_PhaseID, chrId, linkLineIndex++, true);
 					}
 					else
 					{
