@@ -134,17 +134,17 @@ public class MyPagePageScene : PageSceneRoot
     {
       // News shows when any of three holds: the scheduled next-show time has passed, the stored
       // latest id is below the server's latest id, or a forced show is flagged.
-      bool flag1 = DateTimeUtil.Now > ApplicationLogic.instance.nextNewsShow;
+      bool isNextShowTimePassed = DateTimeUtil.Now > ApplicationLogic.instance.nextNewsShow;
       int int32 = PlayerPrefsX.GetInt("niku_lates_news_id", 0);
       int latestNewsId = MyPagePageScene.mypageResponse.latestNewsId;
-      bool flag2 = int32 < latestNewsId;
-      bool flag3 = NewsData.IsForceShowNews();
-      bool flag4 = flag1 || flag2 || flag3;
+      bool hasNewerNews = int32 < latestNewsId;
+      bool isForceShow = NewsData.IsForceShowNews();
+      bool needShow = isNextShowTimePassed || hasNewerNews || isForceShow;
       // Reading this property has a side effect: it stores the latest id, so a second read in the
       // same session no longer counts the id as new.
-      if (flag4)
+      if (needShow)
         PlayerPrefsX.SetInt("niku_lates_news_id", latestNewsId);
-      return flag4;
+      return needShow;
     }
   }
 
@@ -152,12 +152,12 @@ public class MyPagePageScene : PageSceneRoot
   {
     get
     {
-      bool flag1 = DateTimeUtil.Now > ApplicationLogic.instance.nextChallengeShow;
-      bool flag2 = !PanelMissionHelper.isAllChallangeCleared;
-      bool flag3 = PanelMissionHelper.savedShownPanelID == 1;
+      bool isNextShowTimePassed = DateTimeUtil.Now > ApplicationLogic.instance.nextChallengeShow;
+      bool hasUnclearedChallenge = !PanelMissionHelper.isAllChallangeCleared;
+      bool isSavedPanelFirst = PanelMissionHelper.savedShownPanelID == 1;
       // All four conditions must hold; the panel-mission page is only offered when the saved shown
       // panel id is 1.
-      return flag1 && flag2 && (PanelMissionHelper.isPanelMissionEnabled && flag3);
+      return isNextShowTimePassed && hasUnclearedChallenge && (PanelMissionHelper.isPanelMissionEnabled && isSavedPanelFirst);
     }
   }
 
@@ -170,13 +170,13 @@ public class MyPagePageScene : PageSceneRoot
       // prompt fires once the stored step is 2 or lower. Integer division keeps ranks 90 to 119 in
       // the same step.
       bool isRankPointUpThanBefore = MyPagePageScene.lastRankPointShownBackupWindow < rank / 30;
-      bool flag = false;
+      bool isAlreadyRegistered = false;
       if (!PlayerDataManager.instance.playerData.sNSTransferTypes.IsNullOrEmpty())
-        flag = PlayerDataManager.instance.playerData.sNSTransferTypes.Count > 0;
-      DebugScreen.Log("MyPagePageScene#needShowBackupNotification isAlreadyRegistered : " + (object) flag + " isRankPointUpThanBefore : " + (object) isRankPointUpThanBefore, false);
+        isAlreadyRegistered = PlayerDataManager.instance.playerData.sNSTransferTypes.Count > 0;
+      DebugScreen.Log("MyPagePageScene#needShowBackupNotification isAlreadyRegistered : " + (object) isAlreadyRegistered + " isRankPointUpThanBefore : " + (object) isRankPointUpThanBefore, false);
       // The prompt is skipped once any transfer type is registered, and never offered above rank
       // 990.
-      return !flag && isRankPointUpThanBefore && rank <= 990;
+      return !isAlreadyRegistered && isRankPointUpThanBefore && rank <= 990;
     }
   }
 
@@ -214,12 +214,12 @@ public class MyPagePageScene : PageSceneRoot
   {
     get
     {
-      bool flag = this.isRestorePurchasedGacha || this.isRestorePremiumGacha || this.isRestoreBeginnersGacha;
+      bool needsRecovery = this.isRestorePurchasedGacha || this.isRestorePremiumGacha || this.isRestoreBeginnersGacha;
       // Reading this property clears stale recovery data whenever no restore case applies, so a
       // false result also resets state.
-      if (!flag)
+      if (!needsRecovery)
         GachaAnimation.ResetGachaRecoveryData();
-      return flag;
+      return needsRecovery;
     }
   }
 

@@ -261,15 +261,14 @@ public class RingExObj : MonoBehaviour, ISerializableState
 		Debug.Log("SetupDurabilityDisplay G_HitCount=" + G_HitCount);
 		// The number is shown only when the trap takes more than one hit. A break count of 1 shows
 		// no counter.
-		bool flag = G_HitCount > 1;
+		bool hasMultipleHits = G_HitCount > 1;
 		DurabilityNumber durabilityNumber = this.durabilityNumber;
 		if (durabilityNumber != null)
 		{
-			durabilityNumber.showNumber = flag;
+			durabilityNumber.showNumber = hasMultipleHits;
 			// Passing -1 leaves the displayed value as it is. Only a reset writes the current
 			// durability.
-			int num = ((!reset) ? (-1) : G_HitCount);
-			durabilityNumber.SetNumber(num);
+			durabilityNumber.SetNumber((!reset) ? (-1) : G_HitCount);
 		}
 	}
 
@@ -619,12 +618,12 @@ public class RingExObj : MonoBehaviour, ISerializableState
 		}
 		else
 		{
-			int num = RingExObjManager.ChkLinkSlotID(_objId);
+			int linkSlotId = RingExObjManager.ChkLinkSlotID(_objId);
 			// The slot index must fall between 0 and 19 before it is used to read character
 			// status. The bound reuses the PopNoEnemyFixDepth constant, which is 20.
-			if (PopNoEnemyFixDepth > num && num >= 0)
+			if (PopNoEnemyFixDepth > linkSlotId && linkSlotId >= 0)
 			{
-				result = StageDataManager.Instance.GetSpecialAbilityValue(num, _type, SeqBattle.GetChrStatus(num).isBreakOn);
+				result = StageDataManager.Instance.GetSpecialAbilityValue(linkSlotId, _type, SeqBattle.GetChrStatus(linkSlotId).isBreakOn);
 			}
 		}
 		return result;
@@ -884,19 +883,19 @@ public class RingExObj : MonoBehaviour, ISerializableState
 		{
 			G_Position = NORVIRIX.Fade.Lerp(g_stpos, g_edpos, _t, NORVIRIX.Easing.CubicOut);
 			g_gameobj.transform.localRotation = Quaternion.Euler(0f, 0f, NORVIRIX.Fade.Lerp(0f, (!g_direc) ? (-360) : 360, _t, NORVIRIX.Easing.CubicOut));
-			float num = 0f;
+			float phaseStart = 0f;
 			// Finds which bounce phase t falls in. For example, t = 0.85 lands in phase 2 with
 			// local progress (0.85 - 0.8) / 0.1325, about 0.38.
 			for (int i = 0; i < 4; i++)
 			{
-				if (_t < num + BisiPartTbl[i])
+				if (_t < phaseStart + BisiPartTbl[i])
 				{
-					float num2 = (_t - num) / BisiPartTbl[i];
-					g_gameobj.transform.localPosition = NikuMath.GetAng2Vect(NikuMath.LerpWave(0f, BisiOfsYtbl[i] * g_scale, num2, NikuMath.EASINGWAVE.SinWave), g_angle);
+					float phaseProgress = (_t - phaseStart) / BisiPartTbl[i];
+					g_gameobj.transform.localPosition = NikuMath.GetAng2Vect(NikuMath.LerpWave(0f, BisiOfsYtbl[i] * g_scale, phaseProgress, NikuMath.EASINGWAVE.SinWave), g_angle);
 					if (i == 0)
 					{
-						float num3 = NORVIRIX.Fade.Lerp(0.5f, 1f, num2, NORVIRIX.Easing.Linear);
-						G_Scale = new Vector3(num3, num3, 1f);
+						float growScale = NORVIRIX.Fade.Lerp(0.5f, 1f, phaseProgress, NORVIRIX.Easing.Linear);
+						G_Scale = new Vector3(growScale, growScale, 1f);
 					}
 					// The shadow appears and the depth drops at the first landing, when phase 1
 					// begins.
@@ -908,7 +907,7 @@ public class RingExObj : MonoBehaviour, ISerializableState
 					}
 					break;
 				}
-				num += BisiPartTbl[i];
+				phaseStart += BisiPartTbl[i];
 			}
 		}, 0.8f));
 		// Resets the child's spin and hop offset so the resting pose sits on the object's own

@@ -28,9 +28,9 @@ namespace Niku.Models.Data
         {
             get
             {
-                bool flag = this.itemTypeEnum == ItemType.Material;
+                bool isMaterial = this.itemTypeEnum == ItemType.Material;
                 MaterialData result;
-                if (flag)
+                if (isMaterial)
                 {
                     result = MaterialData.GetDataById(this.itemId);
                 }
@@ -49,9 +49,9 @@ namespace Niku.Models.Data
         {
             get
             {
-                bool flag = this.itemTypeEnum == ItemType.Hero;
+                bool isHero = this.itemTypeEnum == ItemType.Hero;
                 HeroData result;
-                if (flag)
+                if (isHero)
                 {
                     result = HeroData.GetDataById(this.itemId);
                 }
@@ -70,9 +70,9 @@ namespace Niku.Models.Data
         {
             get
             {
-                bool flag = this.itemTypeEnum == ItemType.Ticket;
+                bool isTicket = this.itemTypeEnum == ItemType.Ticket;
                 TicketData result;
-                if (flag)
+                if (isTicket)
                 {
                     result = TicketData.GetDataById(this.itemId);
                 }
@@ -91,9 +91,9 @@ namespace Niku.Models.Data
         {
             get
             {
-                bool flag = this.itemTypeEnum == ItemType.BattleSerif;
+                bool isBattleSerif = this.itemTypeEnum == ItemType.BattleSerif;
                 BattleSerifData result;
-                if (flag)
+                if (isBattleSerif)
                 {
                     result = BattleSerifData.GetDataById(this.itemId);
                 }
@@ -113,15 +113,13 @@ namespace Niku.Models.Data
             get
             {
                 string result = string.Empty;
-                bool flag = this.itemTypeEnum == ItemType.Hero;
-                if (flag)
+                if (this.itemTypeEnum == ItemType.Hero)
                 {
                     result = this.heroData.titleName;
                 }
                 else
                 {
-                    bool flag2 = this.itemTypeEnum == ItemType.BattleSerif;
-                    if (flag2)
+                    if (this.itemTypeEnum == ItemType.BattleSerif)
                     {
                         result = this.battleSerifData.title;
                     }
@@ -139,36 +137,31 @@ namespace Niku.Models.Data
             get
             {
                 string result = string.Empty;
-                bool flag = this.itemTypeEnum == ItemType.Hero;
-                if (flag)
+                if (this.itemTypeEnum == ItemType.Hero)
                 {
                     result = this.heroData.name;
                 }
                 else
                 {
-                    bool flag2 = this.itemTypeEnum == ItemType.Material;
-                    if (flag2)
+                    if (this.itemTypeEnum == ItemType.Material)
                     {
                         result = this.materialData.name;
                     }
                     else
                     {
-                        bool flag3 = this.itemTypeEnum == ItemType.Ticket;
-                        if (flag3)
+                        if (this.itemTypeEnum == ItemType.Ticket)
                         {
                             result = this.ticketData.name;
                         }
                         else
                         {
-                            bool flag4 = this.itemTypeEnum == ItemType.BattleSerif;
-                            if (flag4)
+                            if (this.itemTypeEnum == ItemType.BattleSerif)
                             {
                                 result = this.battleSerifData.serif;
                             }
                             else
                             {
-                                bool flag5 = this.itemTypeEnum == ItemType.ServiceGacha;
-                                if (flag5)
+                                if (this.itemTypeEnum == ItemType.ServiceGacha)
                                 {
                                     // ServiceGacha ids are looked up in GachaTicketData, not in a
                                     // table of their own.
@@ -194,8 +187,7 @@ namespace Niku.Models.Data
             get
             {
                 string text = string.Empty;
-                bool flag = this.itemTypeEnum == ItemType.Money;
-                if (flag)
+                if (this.itemTypeEnum == ItemType.Money)
                 {
                     text += this.itemTypeEnum.GetUnit();
                     text += this.itemAmount;
