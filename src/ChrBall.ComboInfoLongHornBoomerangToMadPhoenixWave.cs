@@ -250,13 +250,13 @@ public partial class ChrBall : UIPartsBase {
 		{
 			get
 			{
-				var flag = false;
+				var isOnRight = false;
 				// false when there is no target status.
 				if (TargetStatus != (null))
 				{
-					flag = (myStatus.nowpos.x < TargetStatus.nowpos.x);
+					isOnRight = (myStatus.nowpos.x < TargetStatus.nowpos.x);
 				}
-				return flag;
+				return isOnRight;
 			}
 		}
 

@@ -358,9 +358,9 @@ public partial class SeqBattle : UIBase
 		LIST.Sort( );
 		
 		// 近い順にチェック
-		for ( int num = 0; num < LIST.Count; ++num )
+		for ( int listIndex = 0; listIndex < LIST.Count; ++listIndex )
 		{
-			int chkSelf = LIST[num].BallID;
+			int chkSelf = LIST[listIndex].BallID;
 			ChrStatus chkData = G_Ring.ChrList[chkSelf];
 			// 重なり判定が高く、且つ近いポストを判定
 			foreach ( NIKU_ENUMS.ROPEINF postID in postinf )

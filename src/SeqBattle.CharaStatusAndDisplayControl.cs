@@ -541,7 +541,7 @@ public partial class SeqBattle : UIBase
 	//--------------------------------------------------------------------
 	public static bool hasActiveWeakPoint(int chrId)
 	{
-		bool flag = true;
+		bool isWeakPointActive = true;
 		// Outside PvP, the weak point is live only on the boss slot, or on the mid-boss slot when
 		// at least one mid-boss exists. Every other slot returns false.
 		if( isNotPvpMode )	// 救援時は1～3のスロットでのボス格増と、4スロットでのボスが有効です --2015/01/19
@@ -550,11 +550,11 @@ public partial class SeqBattle : UIBase
 			{
 				if( GetMBossCount() > 0 ){
 					if( chrId != GetMBossSlot() ){
-						flag = false;
+						isWeakPointActive = false;
 					}
 				}
 				else {
-					flag = false;
+					isWeakPointActive = false;
 				}
 			}
 		}
@@ -562,10 +562,10 @@ public partial class SeqBattle : UIBase
 		{				// 対人時は弱点特防のついているキャラが有効
 			// In PvP, only characters holding a special or KKD ball have a weak point.
 			if( G_instance.G_Ring.ChrList[chrId].hasSpecialOrKKDBall == false ){
-				flag = false;
+				isWeakPointActive = false;
 			}
 		}
-		return flag;
+		return isWeakPointActive;
 	}
 	
 	public static bool ChkHitWeak(int _chkid, int _myid, int _hitsize = -1, bool _skillFlag = false, bool _counterFlag = false, bool _isPvpWeakHitManual = false )

@@ -109,13 +109,13 @@ public partial class SeqBattle : UIBase
 				float toPostDistMax = 0f;
 				NIKU.PostPosList.ForEach(delegate(Vector2 aPostPos)
 				{
-						float num = Vector2.Distance(aPostPos, position);
+						float postDist = Vector2.Distance(aPostPos, position);
 						// Strict greater-than keeps the earlier post on equal distances, so ties
 						// go to the lower list index.
-						if (num > toPostDistMax)
+						if (postDist > toPostDistMax)
 						{
 								result = (Vector3)aPostPos;
-								toPostDistMax = num;
+								toPostDistMax = postDist;
 						}
 				});
 				return result;
@@ -155,7 +155,7 @@ public partial class SeqBattle : UIBase
 		}
 		private int CoralCrashDamageArea(SeqBattle.CoralCrashInfo _sklInfo)
 		{
-				int num = 0;
+				int totalDamage = 0;
 				this.ShowCommonShockWaveEffect(null, _sklInfo.rcvPos, _sklInfo.shockWaveRadius, null, true);
 				// Scans a fixed 20 fighter slots; isTargetChr decides which slots are hit, and the
 				// main target is skipped because CoralCrashDamage has already damaged it.
@@ -166,26 +166,25 @@ public partial class SeqBattle : UIBase
 								if (i != _sklInfo.rcvId)
 								{
 										ChrStatus chrStatus = this.G_Ring.ChrList[i];
-										double num2 = (double)(_sklInfo.rcvPos - chrStatus.nowpos).magnitude;
 										// The test adds the fighter's sizeH to the radius, so a
 										// fighter counts as hit when its edge, not its centre, is
 										// inside the shockwave. Example: radius 200 and sizeH 50
 										// hit fighters up to 250 away.
-										if (num2 <= (double)(_sklInfo.shockWaveRadius + chrStatus.sizeH))
+										if ((double)(_sklInfo.rcvPos - chrStatus.nowpos).magnitude <= (double)(_sklInfo.shockWaveRadius + chrStatus.sizeH))
 										{
 												this._SetSkillHitEffect(_sklInfo.atkId, i, chrStatus.nowpos2, 0.2f, false, false, _sklInfo.atkStatus, 1f, 1f, false);
 												// Splash damage is each fighter's own skill damage
 												// with no weak-point check, and the summed amount is
 												// returned so the caller adds it to allDamage.
-												int num3 = (int)this.ACTUAL_SP_UpdateDamageWithAddStatus(i, _sklInfo.atkId, (int)this.GetSkillDmage(i), 3, NIKU_ENUMS.HIT_COUNT_TYPE.LAST);
-												this.SetHitDmagePos(i, _sklInfo.atkId, num3, false, false, true);
+												int splashDamage = (int)this.ACTUAL_SP_UpdateDamageWithAddStatus(i, _sklInfo.atkId, (int)this.GetSkillDmage(i), 3, NIKU_ENUMS.HIT_COUNT_TYPE.LAST);
+												this.SetHitDmagePos(i, _sklInfo.atkId, splashDamage, false, false, true);
 												this.G_ChrBall[i].SetKnockBack();
-												num += num3;
+												totalDamage += splashDamage;
 										}
 								}
 						}
 				}
-				return num;
+				return totalDamage;
 		}
 		private IEnumerator CoralCrashReturnJump(SeqBattle.CoralCrashInfo _sklInfo)
 		{

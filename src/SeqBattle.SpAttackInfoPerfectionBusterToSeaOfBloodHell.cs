@@ -900,22 +900,22 @@ public partial class SeqBattle : UIBase
         public override void Initialize(int _atkId, int _rcvId)
         {
             base.Initialize(_atkId, _rcvId);
-            float num;
+            float x;
             // A receiver on the left half (x < 0) targets the right-hand post X (323). Otherwise,
             // including x == 0, it targets the left-hand post X (-323).
-            num = ((0f > rcvInitialPos.x) ? RingPostBRX : RingPostULX);
+            x = ((0f > rcvInitialPos.x) ? RingPostBRX : RingPostULX);
             float y;
             // The Y split is at 85, not 0, so the upper post is chosen only when the receiver
             // starts at y >= 85.
             y = ((85f <= rcvInitialPos.y) ? RingPostULY : RingPostBRY);
-            TargetRingPost = new Vector2(num, y);
-            float num2;
-            num2 = Mathf.Max(atkStatus.chrScale, rcvStatus.chrScale);
+            TargetRingPost = new Vector2(x, y);
+            float maxScale;
+            maxScale = Mathf.Max(atkStatus.chrScale, rcvStatus.chrScale);
             Legs = new SpSkillEffect<PlanetLegController>(rcvBall.G_TransChrBase.gameObject, SpSkillEffectPrefabType.Main);
             // Scales the legs to the larger of the two characters, relative to the receiver
             // because they are parented under it. For example, atk 1.2 and rcv 0.8 gives 1.2 / 0.8
             // = 1.5. A receiver chrScale of 0 would divide by zero.
-            Legs.localScale = Vector2.one * num2 / rcvStatus.chrScale;
+            Legs.localScale = Vector2.one * maxScale / rcvStatus.chrScale;
         }
 
         public void ClearEffects()

@@ -767,7 +767,7 @@ public partial class StageDataManager : MonoBehaviour
     /// <returns></returns>
     private shielded_int GetRingVolcanoGimmickValuePvP()
     {
-        var num = 0;
+        var gimmickValue = 0;
 
         var tmpCD = GetColiseumStageData.canvasData;
 
@@ -775,11 +775,11 @@ public partial class StageDataManager : MonoBehaviour
         {
             if (tmpCD.gimmickTypeEnum == CanvasData.GimmickType.Eruption)
             {
-                num = tmpCD.gimmickValue;
+                gimmickValue = tmpCD.gimmickValue;
             }
         }
 
-        return num;
+        return gimmickValue;
     }
 
     /// <summary>
@@ -850,16 +850,16 @@ public partial class StageDataManager : MonoBehaviour
     /// <returns></returns>
     private shielded_int GetRingPniXGimmickValuePvP()
     {
-        var num = 0;
+        var gimmickValue = 0;
         var tmpCD = GetColiseumStageData.canvasData;
         var isPniX = tmpCD.canvasType == CanvasData.Type.PanishmentX;
 
         if (isPniX)
         {
-            num = tmpCD.gimmickValue;
+            gimmickValue = tmpCD.gimmickValue;
         }
 
-        return num;
+        return gimmickValue;
     }
 
     #endregion
