@@ -27,8 +27,8 @@ public abstract class AbstractEditDeckSelectPageScene : PageSceneRoot
     protected virtual void EditDeckNameRequest(AbstractEditDeckSelectPanel panel, EditDeckType type, Action onFinish)
     {
         string value = panel.uiInput.value;
-        bool flag = panel.playerDeckData.name == value;
-        if (flag)
+        bool isSameName = panel.playerDeckData.name == value;
+        if (isSameName)
         {
             onFinish.Call();
         }
@@ -40,8 +40,8 @@ public abstract class AbstractEditDeckSelectPageScene : PageSceneRoot
             {
                 value = panel.playerDeckData.GetDeckName(type, value);
                 panel.uiInput.value = value;
-                flag = (panel.playerDeckData.name == value);
-                if (flag)
+                isSameName = (panel.playerDeckData.name == value);
+                if (isSameName)
                 {
                     onFinish.Call();
                     return;

@@ -262,32 +262,32 @@ public class AbstractMaterialBoxGridPageScene : AbstractHeroGridPageScene
 	{
 		if (!(heroCountLabel == null))
 		{
-			int num = 0;
-			int num2 = 0;
+			int boxCount = 0;
+			int boxCapacity = 0;
 			// Material tabs are measured against materialMaxValue; the hero tab replaces both
 			// values with the hero count and heroCapacity.
-			num2 = BattleValueData.materialMaxValue;
+			boxCapacity = BattleValueData.materialMaxValue;
 			if (heroToggleManager.IsHeroSelected)
 			{
-				num = GetPlayerHeroDataList().Count();
-				num2 = SceneRoot.playerDataManager.playerData.heroCapacity;
+				boxCount = GetPlayerHeroDataList().Count();
+				boxCapacity = SceneRoot.playerDataManager.playerData.heroCapacity;
 			}
 			else if (heroToggleManager.IsAwakingMaterialSelected)
 			{
-				num = BoxHelper.awakeMaterialBoxCount;
+				boxCount = BoxHelper.awakeMaterialBoxCount;
 			}
 			else if (heroToggleManager.IsEnhancementMaterialSelected)
 			{
-				num = BoxHelper.enhancementMaterialBoxCount;
+				boxCount = BoxHelper.enhancementMaterialBoxCount;
 			}
 			else if (heroToggleManager.IsSaleMaterialSelected)
 			{
-				num = BoxHelper.saleMaterialBoxCount;
+				boxCount = BoxHelper.saleMaterialBoxCount;
 			}
-			heroCountLabel.text = num + " / " + num2;
+			heroCountLabel.text = boxCount + " / " + boxCapacity;
 			// Red marks a count over capacity; a count equal to the limit, e.g. 300 / 300, stays
 			// white.
-			heroCountLabel.color = ((num <= num2) ? Color.white : Color.red);
+			heroCountLabel.color = ((boxCount <= boxCapacity) ? Color.white : Color.red);
 		}
 	}
 

@@ -34,30 +34,30 @@ public class CapsuleIcon : BaseScript
 	/// </summary>
 	public void SetHeroData(Niku.Models.Data.HeroData heroData, bool isRankup = false)
 	{
-		int num = heroData.rarity;
+		int rarity = heroData.rarity;
 		int type = (int)heroData.bonusType;
 		if (heroData.bonusType == Niku.Models.Data.HeroData.BonusType.Normal)
 		{
 			// Normal heroes use rarity 1 to 5, while bonus types only have capsule art for 3 to 5.
-			num = Mathf.Clamp(num, 1, 5);
+			rarity = Mathf.Clamp(rarity, 1, 5);
 		}
 		else
 		{
-			num = Mathf.Clamp(num, 3, 5);
+			rarity = Mathf.Clamp(rarity, 3, 5);
 		}
 		if (isRankup)
 		{
 			// Rank-up replaces the clamped rarity with the rank-up rarity and forces type 1, so
 			// the bonus-type sprites are skipped.
-			num = SectionDataManager.instance.gachaSectionData.GetRankupRarity(heroData);
+			rarity = SectionDataManager.instance.gachaSectionData.GetRankupRarity(heroData);
 			// The rank-up rarity is cast straight to the enum, so values other than 3, 4 or 5 give
 			// unnamed members.
-			SetAnimationStartRarity((rankupAnimationStartType)num);
+			SetAnimationStartRarity((rankupAnimationStartType)rarity);
 			type = 1;
 		}
-		string spriteName = string.Format("capsule_{0}_{1}", type, num);
-		string spriteName2 = string.Format("capsule_top_{0}_{1}", type, num);
-		string spriteName3 = string.Format("capsule_bottom_{0}_{1}", type, num);
+		string spriteName = string.Format("capsule_{0}_{1}", type, rarity);
+		string spriteName2 = string.Format("capsule_top_{0}_{1}", type, rarity);
+		string spriteName3 = string.Format("capsule_bottom_{0}_{1}", type, rarity);
 		// Each sprite reference is optional; prefabs without a top or bottom part still work.
 		if (capsuleSprite != null)
 		{

@@ -49,8 +49,7 @@ public class ChatEditPanel : BaseScript
             while (enumerator.MoveNext())
             {
                 ChatGridIcon current = enumerator.Current;
-                bool flag = current.playerBattleSerifData.battleSerifId == pickedPlayerBattleSerifData.battleSerifId;
-                if (flag)
+                if (current.playerBattleSerifData.battleSerifId == pickedPlayerBattleSerifData.battleSerifId)
                 {
                     current.SetState(ChatGridIcon.State.Picked);
                 }

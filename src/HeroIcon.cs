@@ -113,14 +113,14 @@ public class HeroIcon : BaseScript
 		{
 			this.heroData = heroData;
 			// Attribute 0 falls back to attribute 1 for the background, frame and type sprites.
-			int num = ((heroData.attribute != 0) ? heroData.attribute : 1);
+			int attribute = ((heroData.attribute != 0) ? heroData.attribute : 1);
 			// Background tier is (rarity + 1) / 2 in integer division, e.g. rarity 5 with
 			// attribute 3 gives "icnS_bg3_3".
-			bgSprite.spriteName = string.Format("icnS_bg{0}_{1}", (heroData.rarity + 1) / 2, num);
+			bgSprite.spriteName = string.Format("icnS_bg{0}_{1}", (heroData.rarity + 1) / 2, attribute);
 			bgSprite.MakePixelPerfect();
-			frameSprite.spriteName = string.Format("icnS_frame{0}", num);
+			frameSprite.spriteName = string.Format("icnS_frame{0}", attribute);
 			frameSprite.MakePixelPerfect();
-			attributeSprite.spriteName = string.Format("icnS_type{0}", num);
+			attributeSprite.spriteName = string.Format("icnS_type{0}", attribute);
 			attributeSprite.MakePixelPerfect();
 			SetHeroIconTexture(heroData.id, false);
 		}

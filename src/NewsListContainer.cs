@@ -20,11 +20,11 @@ public class NewsListContainer : ListContainer
 	/// </summary>
 	public float GetAdjustHeight(int index)
 	{
-		float num = 0f;
+		float totalHeight = 0f;
 		for (int i = 0; i <= index; i++)
 		{
-			num += this.indexInNewsListItem[i].listHeight;
+			totalHeight += this.indexInNewsListItem[i].listHeight;
 		}
-		return num;
+		return totalHeight;
 	}
 }

@@ -127,15 +127,15 @@ public class SutekaseShogun : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Shakes the body and closed player together in num steps of duration/num seconds, 0.05 s each
+	/// Shakes the body and closed player together in stepCount steps of duration/stepCount seconds, 0.05 s each
 	/// here, with power down 20% per step, then puts both back in place.
 	/// </summary>
-	private IEnumerator ShakeAnimation(float duration, int num, float power)
+	private IEnumerator ShakeAnimation(float duration, int stepCount, float power)
 	{
 		// 元の位置を保存する
 		Vector3 bodyOriginalPos = BaseTransform.localPosition;
 		Vector3 doorOriginalPos = ClosedCasette.transform.localPosition;
-		for (int i = 0; i < num; i++)
+		for (int i = 0; i < stepCount; i++)
 		{
 			// An even or odd random number picks the sign, so each step goes in one of four
 			// diagonal directions.
@@ -150,7 +150,7 @@ public class SutekaseShogun : MonoBehaviour
 						= bodyOriginalPos + new Vector3(Offset * x, Offset * y);
 					ClosedCasette.transform.localPosition
 						= doorOriginalPos + new Vector3(Offset * x, Offset * y);
-				}, duration/num, false)
+				}, duration/stepCount, false)
 			);
 			power *= 0.8f;
 		}

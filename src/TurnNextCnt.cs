@@ -54,14 +54,14 @@ public class TurnNextCnt : MonoBehaviour {
 		return true;
 	}
 	bool WaitTurnCntInit() {
-		var num = TurnNextCntObjects.Length;
+		var objectCount = TurnNextCntObjects.Length;
 		// The arrays are allocated once and then kept, so a retry after a failure only fills the
 		// entries that are still missing.
 		if(TurnNumObjects == null || TurnNumAnimation == null) {
-			TurnNumObjects = new GameObject[num];
-			TurnNumAnimation = new TurnNumberLeftAnimation[num];
+			TurnNumObjects = new GameObject[objectCount];
+			TurnNumAnimation = new TurnNumberLeftAnimation[objectCount];
 		}
-		for (var ix = 0; ix < num; ix ++) {
+		for (var ix = 0; ix < objectCount; ix ++) {
 			if (TurnNumObjects[ix] == null) {
 				TurnNumObjects[ix] = (GameObject)GameObject.Instantiate(TurnNextCntObjects[ix]);
 				// An instantiate or component failure stops setup here. FixedUpdate retries it on
