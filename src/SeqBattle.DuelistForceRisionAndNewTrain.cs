@@ -9,7 +9,7 @@ using Niku.Models.Data;
 public partial class SeqBattle : UIBase
 {
 	/// <summary>
-	/// Coroutine for a paired special move: the hitter (num2) and its partner (num3) leap beside
+	/// Coroutine for a paired special move: the hitter (hitterID) and its partner (partnerID) leap beside
 	/// the target, the hitter dashes onto it, and every enemy in range is hit. Always ends by
 	/// setting the phase to TURNEND.
 	/// </summary>
@@ -19,69 +19,69 @@ public partial class SeqBattle : UIBase
 		GameObject asset2 = _GetSpOtherEffectPrefab("FIre", "1");
 		int damageResult = 0;
 		int totalResult = 0;
-		int num = 0;
-		int num2 = this.G_SklUseID;
-		int num3 = this.G_TagRunID;
-		// For this sub type the skill user and tag runner swap roles, so num2 is always the one
+		int hitDamage = 0;
+		int hitterID = this.G_SklUseID;
+		int partnerID = this.G_TagRunID;
+		// For this sub type the skill user and tag runner swap roles, so hitterID is always the one
 		// that dashes and deals damage.
 		if (this.G_SkillType2 == TagSpecialData.Type.JohnDoesArrowSub)
 		{
-			num2 = this.G_TagRunID;
-			num3 = this.G_SklUseID;
+			hitterID = this.G_TagRunID;
+			partnerID = this.G_SklUseID;
 		}
 		SeqBattle.StartSP(NIKU_ENUMS.SP_STARTMODE.MODE2VSALL, false);
-		SeqBattle.SetCharaPat(num2, NIKU_ENUMS.DISPPAT.WAIT);
-		this.G_ChrBall[num2].SetOffsetRotZ(0f, false);
-		this.G_ChrBall[num3].SetOffsetRotZ(0f, false);
+		SeqBattle.SetCharaPat(hitterID, NIKU_ENUMS.DISPPAT.WAIT);
+		this.G_ChrBall[hitterID].SetOffsetRotZ(0f, false);
+		this.G_ChrBall[partnerID].SetOffsetRotZ(0f, false);
 		this.AnotherEffectsDispOnOff(false, new List<int>
 		{
-			num2,
-			num3
+			hitterID,
+			partnerID
 		}, true, false);
 		// Partner's start position, kept so the partner can jump back to it at the end.
-		Vector2 nowpos = this.G_Ring.ChrList[num3].nowpos2;
-		if (SeqBattle.ChkMyClientEnemy(num2))
+		Vector2 nowpos = this.G_Ring.ChrList[partnerID].nowpos2;
+		if (SeqBattle.ChkMyClientEnemy(hitterID))
 		{
-			this.G_ChrLife[num2].SetGuageDispOFF();
-			this.G_ChrLife[num3].SetGuageDispOFF();
+			this.G_ChrLife[hitterID].SetGuageDispOFF();
+			this.G_ChrLife[partnerID].SetGuageDispOFF();
 		}
-		SeqBattle.SetCharaPat(num3, NIKU_ENUMS.DISPPAT.WAIT);
+		SeqBattle.SetCharaPat(partnerID, NIKU_ENUMS.DISPPAT.WAIT);
 		// Freezes all 20 ring slots so nothing drifts during the scripted jumps; the same reset is
 		// repeated after the hits.
 		for (int k = 0; k < 20; k++)
 		{
 			this.G_Ring.ChrList[k].setMoveSpd(0.0);
 		}
-		float num4 = 0f;
-		float num5 = 0f;
+		float landX = 0f;
+		float landY = 0f;
 		// Lands the pair on the opposite side from the target: a target left of centre gives x =
 		// 315, otherwise -315.
 		if (this.G_Ring.ChrList[this.G_SklHitID].nowpos.x < 0f)
 		{
-			num4 = 315f;
+			landX = 315f;
 		}
 		else
 		{
-			num4 = -315f;
+			landX = -315f;
 		}
-		num5 = -240f;
+		landY = -240f;
 		// The hitter lands at 90% of the partner's offset, e.g. (283.5, -216) against (315, -240).
-		this.G_ChrBall[num2].SetCommonJumpTurn(this.G_Ring.ChrList[num2].nowpos, new Vector2(num4 * 0.9f, num5 * 0.9f), SD_ROT_RETURNJUMP, 2.4f, 0f, 0f, 0);
-		this.G_ChrBall[num3].SetCommonJumpTurn(this.G_Ring.ChrList[num3].nowpos, new Vector2(num4, num5), SD_ROT_RETURNJUMP, 2.4f, 0f, 0f, 0);
+		this.G_ChrBall[hitterID].SetCommonJumpTurn(this.G_Ring.ChrList[hitterID].nowpos, new Vector2(landX * 0.9f, landY * 0.9f), SD_ROT_RETURNJUMP, 2.4f, 0f, 0f, 0);
+		this.G_ChrBall[partnerID].SetCommonJumpTurn(this.G_Ring.ChrList[partnerID].nowpos, new Vector2(landX, landY), SD_ROT_RETURNJUMP, 2.4f, 0f, 0f, 0);
 		// Both jumps must finish before the cut-in; the loop waits on whichever lands last.
-		while (this.G_ChrBall[num2].GetConf() != ChrBall.CONF_STS.CONF_READY || this.G_ChrBall[num3].GetConf() != ChrBall.CONF_STS.CONF_READY)
+		while (this.G_ChrBall[hitterID].GetConf() != ChrBall.CONF_STS.CONF_READY || this.G_ChrBall[partnerID].GetConf() != ChrBall.CONF_STS.CONF_READY)
 		{
 			yield return YieldInstructionCache.WaitForFixedUpdate;
 		}
-		SeqBattle.SetCharaPat(num2, NIKU_ENUMS.DISPPAT.ATACK);
-		RingCamera.ZoomInFree(num4 * 0.35f, num5 * 0.35f, 0.1f, false, null);
+		SeqBattle.SetCharaPat(hitterID, NIKU_ENUMS.DISPPAT.ATACK);
+		RingCamera.ZoomInFree(landX * 0.35f, landY * 0.35f, 0.1f, false, null);
 		Vector3 targetPos = this.G_Ring.ChrList[this.G_SklHitID].nowpos;
-		Vector3 pos = this.G_Ring.ChrList[num3].nowpos;
+		Vector3 pos = this.G_Ring.ChrList[partnerID].nowpos;
 		Vector3 force = new Vector3(targetPos.x - pos.x, targetPos.y - pos.y, 0f).normalized;
 		// Converts the direction to degrees; the -90 and the later +180 orient the sprite along
 		// the dash line.
 		float angle = Mathf.Atan2(force.y, force.x) * 57.29578f - 90f;
-		this.G_ChrBall[num2].SetOffsetRotZ(angle + 180f, false);
+		this.G_ChrBall[hitterID].SetOffsetRotZ(angle + 180f, false);
 		while (!this._StartCutin(0, true))
 		{
 			yield return YieldInstructionCache.WaitForFixedUpdate;
@@ -100,7 +100,7 @@ public partial class SeqBattle : UIBase
 			fireObj = (UnityEngine.Object.Instantiate(asset2, Vector3.zero, Quaternion.LookRotation(Vector3.forward)) as GameObject);
 			if (fireObj != null)
 			{
-				fireObj.transform.parent = this.G_ChrBall[num2].transform;
+				fireObj.transform.parent = this.G_ChrBall[hitterID].transform;
 				fireObj.transform.localScale = Vector3.one;
 				fireObj.transform.localPosition = Vector3.zero;
 				fireParticle = fireObj.GetComponentInChildren<ParticleSystem>();
@@ -125,16 +125,16 @@ public partial class SeqBattle : UIBase
 		// to the target at once, so hit checks below use the target position.
 		StartCoroutine(NORVIRIX.Fade.FloatFade(delegate(float _t)
 		{
-			this.G_ChrBall[num2].SetPos(NORVIRIX.Fade.Lerp(pos, targetPos, _t, NORVIRIX.Easing.Linear));
+			this.G_ChrBall[hitterID].SetPos(NORVIRIX.Fade.Lerp(pos, targetPos, _t, NORVIRIX.Easing.Linear));
 		}, 0.25f, false));
-		this.G_Ring.ChrList[num2].setNowPos(targetPos, false);
-		SeqBattle.SetCharaPat(num2, NIKU_ENUMS.DISPPAT.ATACK);
-		this.G_ChrBall[num2].SetOffsetRotZ(angle + 180f, false);
+		this.G_Ring.ChrList[hitterID].setNowPos(targetPos, false);
+		SeqBattle.SetCharaPat(hitterID, NIKU_ENUMS.DISPPAT.ATACK);
+		this.G_ChrBall[hitterID].SetOffsetRotZ(angle + 180f, false);
 		this.G_BoundEffect.SetBoundEx(40.0, KUMO_SPD_WAIT, false, 15, false);
 		yield return this.WaitForFixedSeconds(0.35f);
 		this._StartSkillOnomatopoeia(this.G_SklUseID, 30f, 50f, false, 1f, 1f);
-		SeqBattle.SetCharaPat(num2, NIKU_ENUMS.DISPPAT.WAIT);
-		this.G_ChrBall[num2].SetOffsetRotZ(0f, false);
+		SeqBattle.SetCharaPat(hitterID, NIKU_ENUMS.DISPPAT.WAIT);
+		this.G_ChrBall[hitterID].SetOffsetRotZ(0f, false);
 		Vector2 nowPos = Vector2.zero;
 		bool firstEffect = false;
 		totalResult = 0;
@@ -170,22 +170,22 @@ public partial class SeqBattle : UIBase
 			fireParticle.Stop();
 		}
 		List<int> list = new List<int>();
-		ChrStatus chrStatus = this.G_Ring.ChrList[num2];
+		ChrStatus chrStatus = this.G_Ring.ChrList[hitterID];
 		// Hit radius defaults to 70 when the rank has no entry in _circlea_hit_area.
-		float num6 = 70f;
+		float hitRadius = 70f;
 		if (this._circlea_hit_area.ContainsKey(charaSkillRank))
 		{
-			num6 = this._circlea_hit_area[charaSkillRank];
+			hitRadius = this._circlea_hit_area[charaSkillRank];
 		}
 		// Enemies are skipped if they are the hitter, on the attacking team, unused, dead, summons
 		// or invisible.
-		for (int num7 = 0; num7 < 20; num7++)
+		for (int targetID = 0; targetID < 20; targetID++)
 		{
-			if (num7 != num2)
+			if (targetID != hitterID)
 			{
-				if (!SeqBattle.ChkTeamAtack(num7))
+				if (!SeqBattle.ChkTeamAtack(targetID))
 				{
-					ChrStatus chrStatus2 = this.G_Ring.ChrList[num7];
+					ChrStatus chrStatus2 = this.G_Ring.ChrList[targetID];
 					if (chrStatus2.chkUseChara())
 					{
 						if (chrStatus2.chkAliveChara(false))
@@ -194,44 +194,44 @@ public partial class SeqBattle : UIBase
 							{
 								if (!chrStatus2.IsInvisible)
 								{
-									Vector2 vector = this.G_Ring.ChrList[num7].nowpos;
+									Vector2 vector = this.G_Ring.ChrList[targetID].nowpos;
 									// Radius grows with target size, e.g. 70 + sizeH 20 * 1.5 =
 									// 100.
-									float rad = num6 + this.G_Ring.ChrList[num7].sizeH * 1.5f;
-									if (NikuMath.ChkHitPosition(chrStatus.nowpos.x, chrStatus.nowpos.y, this.G_Ring.ChrList[num7].nowpos.x, this.G_Ring.ChrList[num7].nowpos.y, rad))
+									float rad = hitRadius + this.G_Ring.ChrList[targetID].sizeH * 1.5f;
+									if (NikuMath.ChkHitPosition(chrStatus.nowpos.x, chrStatus.nowpos.y, this.G_Ring.ChrList[targetID].nowpos.x, this.G_Ring.ChrList[targetID].nowpos.y, rad))
 									{
 										if (!firstEffect)
 										{
 											Singleton<SoundManagerUI>.Instance.PlaySE(SeId.SE_28, 1f);
 											firstEffect = true;
 										}
-										bool bWeak = SeqBattle.ChkHitWeak(num7, this.G_Ring.G_PhaseID, -1, true, false, false);
-										damageResult = this.GetSkillDamageWeakCheck(num7, bWeak);
+										bool bWeak = SeqBattle.ChkHitWeak(targetID, this.G_Ring.G_PhaseID, -1, true, false, false);
+										damageResult = this.GetSkillDamageWeakCheck(targetID, bWeak);
 										if (bWeak)
 										{
-											this._SetSkillEffectWeak(this.G_Ring.G_PhaseID, num7, this.G_Ring.ChrList[this.G_Ring.G_PhaseID].nowpos2, vector, nowPos, 0.2f);
+											this._SetSkillEffectWeak(this.G_Ring.G_PhaseID, targetID, this.G_Ring.ChrList[this.G_Ring.G_PhaseID].nowpos2, vector, nowPos, 0.2f);
 										}
 										else
 										{
-											this._SetSkillHitEffect(this.G_Ring.G_PhaseID, num7, vector, 0.2f, false, bWeak, this.G_Ring.ChrList[this.G_Ring.G_PhaseID], 1f, 1f, false);
+											this._SetSkillHitEffect(this.G_Ring.G_PhaseID, targetID, vector, 0.2f, false, bWeak, this.G_Ring.ChrList[this.G_Ring.G_PhaseID], 1f, 1f, false);
 										}
-										this.G_ChrBall[num7].SetKnockBack();
+										this.G_ChrBall[targetID].SetKnockBack();
 										// Only the main target gets -1 in this argument; splash
 										// targets pass 3. Both count as the last hit.
-										if (num7 == this.G_SklHitID)
+										if (targetID == this.G_SklHitID)
 										{
-											num = (int)this.ACTUAL_SP_UpdateDmage(num7, this.G_SklUseID, damageResult, -1, NIKU_ENUMS.HIT_COUNT_TYPE.LAST);
+											hitDamage = (int)this.ACTUAL_SP_UpdateDmage(targetID, this.G_SklUseID, damageResult, -1, NIKU_ENUMS.HIT_COUNT_TYPE.LAST);
 										}
 										else
 										{
-											num = (int)this.ACTUAL_SP_UpdateDmage(num7, this.G_SklUseID, damageResult, 3, NIKU_ENUMS.HIT_COUNT_TYPE.LAST);
+											hitDamage = (int)this.ACTUAL_SP_UpdateDmage(targetID, this.G_SklUseID, damageResult, 3, NIKU_ENUMS.HIT_COUNT_TYPE.LAST);
 										}
-										this.SetHitDmagePos(num7, this.G_SklUseID, num, false, false, true);
-										SeqBattle.SetCharaPat(num7, NIKU_ENUMS.DISPPAT.DMAGE);
-										this.G_ChrBall[num7].ChgChrIdleON();
-										list.Add(num7);
+										this.SetHitDmagePos(targetID, this.G_SklUseID, hitDamage, false, false, true);
+										SeqBattle.SetCharaPat(targetID, NIKU_ENUMS.DISPPAT.DMAGE);
+										this.G_ChrBall[targetID].ChgChrIdleON();
+										list.Add(targetID);
 										// The summed damage drives the follow-up in spMobAnaStart.
-										totalResult += num;
+										totalResult += hitDamage;
 									}
 								}
 							}
@@ -241,38 +241,38 @@ public partial class SeqBattle : UIBase
 			}
 		}
 		yield return this.WaitForFixedSeconds(0.15f);
-		this.G_ChrBall[num2].SetOffsetRotZ(0f, false);
+		this.G_ChrBall[hitterID].SetOffsetRotZ(0f, false);
 		for (int k = 0; k < 20; k++)
 		{
 			this.G_Ring.ChrList[k].setMoveSpd(0.0);
 		}
-		if (SeqBattle.ChkMyClientEnemy(num2))
+		if (SeqBattle.ChkMyClientEnemy(hitterID))
 		{
-			if (!this.G_ChrBall[num2].G_DeadEffectFlg)
+			if (!this.G_ChrBall[hitterID].G_DeadEffectFlg)
 			{
-				this.G_ChrLife[num2].SetGuageDispON();
+				this.G_ChrLife[hitterID].SetGuageDispON();
 			}
-			if (!this.G_ChrBall[num3].G_DeadEffectFlg)
+			if (!this.G_ChrBall[partnerID].G_DeadEffectFlg)
 			{
-				this.G_ChrLife[num3].SetGuageDispON();
+				this.G_ChrLife[partnerID].SetGuageDispON();
 			}
 		}
 		yield return this.StartCoroutine(this.spMobAnaStart(totalResult));
 		this.AnotherEffectsDispOnOff(true, new List<int>
 		{
-			num2,
-			num3
+			hitterID,
+			partnerID
 		}, true, false);
-		this.G_ChrBall[num2].ChgChrIdleON();
-		this.G_ChrBall[num3].ChgChrIdleON();
-		SeqBattle.SetCharaPat(num2, NIKU_ENUMS.DISPPAT.WAIT);
+		this.G_ChrBall[hitterID].ChgChrIdleON();
+		this.G_ChrBall[partnerID].ChgChrIdleON();
+		SeqBattle.SetCharaPat(hitterID, NIKU_ENUMS.DISPPAT.WAIT);
 		// Only the partner jumps back to its saved spot; the hitter stays where it hit.
-		this.G_ChrBall[num3].SetCommonJump(this.G_Ring.ChrList[num3].nowpos, nowpos, 80f, 4f);
-		while (this.G_ChrBall[num2].GetConf() != ChrBall.CONF_STS.CONF_READY || this.G_ChrBall[num3].GetConf() != ChrBall.CONF_STS.CONF_READY)
+		this.G_ChrBall[partnerID].SetCommonJump(this.G_Ring.ChrList[partnerID].nowpos, nowpos, 80f, 4f);
+		while (this.G_ChrBall[hitterID].GetConf() != ChrBall.CONF_STS.CONF_READY || this.G_ChrBall[partnerID].GetConf() != ChrBall.CONF_STS.CONF_READY)
 		{
 			yield return YieldInstructionCache.WaitForFixedUpdate;
 		}
-		while (this.G_ChrBall[num2].GetConf() != ChrBall.CONF_STS.CONF_READY || this.G_ChrBall[num3].GetConf() != ChrBall.CONF_STS.CONF_READY)
+		while (this.G_ChrBall[hitterID].GetConf() != ChrBall.CONF_STS.CONF_READY || this.G_ChrBall[partnerID].GetConf() != ChrBall.CONF_STS.CONF_READY)
 		{
 			yield return YieldInstructionCache.WaitForFixedUpdate;
 		}
@@ -283,8 +283,8 @@ public partial class SeqBattle : UIBase
 			this.G_ChrBall[_chrID].ChgChrIdleON();
 		}
 		// Clears the same status bit on both fighters before the turn ends.
-		this.G_Ring.ChrList[num2].clrStatusFlag(134217728UL);
-		this.G_Ring.ChrList[num3].clrStatusFlag(134217728UL);
+		this.G_Ring.ChrList[hitterID].clrStatusFlag(134217728UL);
+		this.G_Ring.ChrList[partnerID].clrStatusFlag(134217728UL);
 		if (fireObj != null)
 		{
 			// The fire effect lives under the hitter, so it must be destroyed here or it stays
