@@ -64,8 +64,7 @@ public partial class SeqBattle : UIBase {
         _SetSkillHitEffect(G_Ring.G_PhaseID, G_SklHitID, _execInfo.rcvStatus.nowpos, 0.25f, false, _execInfo.isHitWeakPoint, _execInfo.atkStatus, 1f, 1f, false);
         // The number shown is the total minus the amount getSklDmage reports. For example, a total
         // of 300 with 120 reported shows 120 subtracted, so the figure is 180.
-        int num = _execInfo.rcvStatus.getSklDmage();
-        SetHitDmagePos(G_SklHitID, G_SklUseID, _execInfo.totalDamage - num, false, false, true);
+        SetHitDmagePos(G_SklHitID, G_SklUseID, _execInfo.totalDamage - _execInfo.rcvStatus.getSklDmage(), false, false, true);
         // This clears the status flag set in _ElbowRush_Preparation. Both sequences use the same
         // bit, 134217728 (1 << 27).
         _execInfo.rcvStatus.clrStatusFlag(134217728uL);
@@ -215,7 +214,7 @@ public partial class SeqBattle : UIBase {
         Vector2 atkHitPos = execData.atkStatus.nowpos2 - Vector2.up * execData.atkStatus.sizeH * 0.7f + posOffset;
         // Each hit adds to a pending backup damage. Only the last hit commits it, through the
         // zero-value ACTUAL call.
-        int num = (int)BKUP_SP_UpdateDmage(execData.rcvId, execData.atkId, execData.skillDamage, 1, NIKU_ENUMS.HIT_COUNT_TYPE.LAST);
+        int hitDamage = (int)BKUP_SP_UpdateDmage(execData.rcvId, execData.atkId, execData.skillDamage, 1, NIKU_ENUMS.HIT_COUNT_TYPE.LAST);
         if (execData.IsLastHit) {
             _SetSkillHitEffect(execData.atkId, execData.rcvId, atkHitPos, 0.2f, false, execData.isHitWeak, execData.atkStatus, 1f, 1f, false);
             ACTUAL_SP_UpdateDmage(execData.rcvId, execData.atkId, 0, 0, NIKU_ENUMS.HIT_COUNT_TYPE.LAST);
@@ -227,8 +226,8 @@ public partial class SeqBattle : UIBase {
             _SetSkillHitEffect(execData.atkId, execData.rcvId, atkHitPos, 0.2f, false, execData.isHitWeak, execData.atkStatus, 0.5f, 0.5f, false);
         }
         SoundManagerUI.Instance.PlaySE(SeId.SE_25, 1f);
-        execData.totalDamage += num;
-        SetHitDmagePos(execData.rcvId, execData.atkId, num, true, false, true);
+        execData.totalDamage += hitDamage;
+        SetHitDmagePos(execData.rcvId, execData.atkId, hitDamage, true, false, true);
         execData.rcvBall.SetKnockBack();
     }
 

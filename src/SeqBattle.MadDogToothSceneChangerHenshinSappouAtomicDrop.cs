@@ -47,12 +47,12 @@ public partial class SeqBattle : UIBase
 				gameObject.transform.localPosition = this._GetAttackOffset(_sklInfo) + this._GetCircleOffset(_sklInfo.rcvStatus.sizeH + 24.0, _side);
 				// Later bites get a random tilt of up to 20 degrees, mirrored for side 2 so the
 				// teeth lean in from that side.
-				float num = (float)NikuMath.GetRandF(20f, 0f);
+				float tiltAngle = (float)NikuMath.GetRandF(20f, 0f);
 				if (_side == 2)
 				{
-					num *= -1f;
+					tiltAngle *= -1f;
 				}
-				gameObject.transform.eulerAngles = Vector3.forward * num;
+				gameObject.transform.eulerAngles = Vector3.forward * tiltAngle;
 			}
 			// Each tooth object is destroyed by a timer after 2 seconds, so callers never have to
 			// clean it up.
@@ -80,28 +80,28 @@ public partial class SeqBattle : UIBase
 		// Distance is twice the size plus a random extra of up to half the size; e.g. 30 gives 60
 		// to 75.
 		_size = _size * 2f + (float)NikuMath.GetRandF(_size / 2f, 0f);
-		float num = (float)NikuMath.GetRandF(60f, 30f);
+		float wordAngle = (float)NikuMath.GetRandF(60f, 30f);
 		if (_side == 2)
 		{
 			// Side 2 moves the angle range by 90 degrees to put the sound word on the other side.
-			num += 90f;
+			wordAngle += 90f;
 		}
-		Vector2 ang2Vect = NikuMath.GetAng2Vect((double)_size, (double)num);
+		Vector2 ang2Vect = NikuMath.GetAng2Vect((double)_size, (double)wordAngle);
 		_pos += ang2Vect;
 		HitEffectManager.Instance.SetHitEffectPos(HitEffectManager.HIT_TYPE_STS.ONOMATOPEIA_S, _pos.x, _pos.y, 1f, 0f, 0f, 0.5f, 0.5f, HitEffect.HIT_REGIST_MODE.COMMON);
 	}
 
 	private int MadDogToothDamage(SeqBattle.MadDogToothInfo _sklInfo)
 	{
-		int num = (int)this.ACTUAL_SP_UpdateDmage(_sklInfo.rcvId, _sklInfo.atkId, 0, 0, HIT_COUNT_TYPE.LAST);
+		int damage = (int)this.ACTUAL_SP_UpdateDmage(_sklInfo.rcvId, _sklInfo.atkId, 0, 0, HIT_COUNT_TYPE.LAST);
 		if (this.isDownDead(this.G_SklHitID))
 		{
 			_sklInfo.rcvStatus.setStatusFlag(1024UL);
 		}
 		// Only the part beyond the first hit's damage is shown, so the first hit's number is not
 		// counted twice.
-		this.SetHitDmagePos(_sklInfo.rcvId, _sklInfo.atkId, num - _sklInfo.firstDamage, false, false, true);
-		return num;
+		this.SetHitDmagePos(_sklInfo.rcvId, _sklInfo.atkId, damage - _sklInfo.firstDamage, false, false, true);
+		return damage;
 	}
 
 	/// <summary>
@@ -183,20 +183,20 @@ public partial class SeqBattle : UIBase
 
 	private int SceneChangeGetDamage(SeqBattle.SceneChangerInfo _params, List<int> _hitCharaList)
 	{
-		int num = 0;
+		int totalDamage = 0;
 		SoundManagerUI.Instance.PlaySE(SeId.SE_29, 1f);
 		foreach (int current in _hitCharaList)
 		{
 			ChrStatus chrStatus = this.G_Ring.ChrList[current];
-			int num2 = (int)this.GetSkillDmage(current);
+			int damage = (int)this.GetSkillDmage(current);
 			// Each target is damaged once with its own skill damage, and the sum is returned for
 			// the final tally.
-			num2 = (int)this.ACTUAL_SP_UpdateDmage(current, _params.atkId, num2, -1, HIT_COUNT_TYPE.LAST);
-			num += num2;
+			damage = (int)this.ACTUAL_SP_UpdateDmage(current, _params.atkId, damage, -1, HIT_COUNT_TYPE.LAST);
+			totalDamage += damage;
 			this._SetSkillHitEffect(_params.atkId, current, (Vector2)chrStatus.nowpos, 0.25f, false, false, _params.atkStatus, 1f, 1f, false);
-			this.SetHitDmagePos(current, this.G_SklUseID, num2, false, false, true);
+			this.SetHitDmagePos(current, this.G_SklUseID, damage, false, false, true);
 		}
-		return num;
+		return totalDamage;
 	}
 
 	public void PhaseHenshinSappouStart()
@@ -345,12 +345,12 @@ public partial class SeqBattle : UIBase
 				if (chrid == this.G_Ring.G_PhaseID || ballID == this.G_Ring.G_PhaseID)
 				{
 					double moveDir = checkStatus.getMoveDir();
-					double num = chrStatus.getMoveSpd();
+					double ballMoveSpd = chrStatus.getMoveSpd();
 					double moveDir2 = chrStatus.getMoveDir();
-					double num2 = moveDir2;
-					bool flag = ballID == this.G_Ring.G_PhaseID;
-					int atkChrId = (!flag) ? chrid : ballID;
-					int recChrId = (!flag) ? ballID : chrid;
+					double ballMoveDirOld = moveDir2;
+					bool isPhaseBall = ballID == this.G_Ring.G_PhaseID;
+					int atkChrId = (!isPhaseBall) ? chrid : ballID;
+					int recChrId = (!isPhaseBall) ? ballID : chrid;
 					ChrStatus chrStatus2 = SeqBattle.G_instance.G_Ring.ChrList[atkChrId];
 					ChrStatus chrStatus3 = SeqBattle.G_instance.G_Ring.ChrList[recChrId];
 					double magnitude = (double)(chrStatus2.nowpos2 - chrStatus3.nowpos2).magnitude;
@@ -367,7 +367,7 @@ public partial class SeqBattle : UIBase
 						// allies, but the contact is still recorded.
 						if (!chrStatus3.isInKnockback && ChkTeamEnemy(chrid, ballID))
 						{
-							_execInfo.totalDamage += this.HenshinSappouChkHitAtkToEnemy(_execInfo, atkChrId, recChrId, num2, ref moveDir2, ref num);
+							_execInfo.totalDamage += this.HenshinSappouChkHitAtkToEnemy(_execInfo, atkChrId, recChrId, ballMoveDirOld, ref moveDir2, ref ballMoveSpd);
 						}
 						HitManager.setHit(chrid, ballID, this.G_Ring.ChrList[chrid].nowpos2);
 						HitManager.setHit(ballID, chrid, this.G_Ring.ChrList[ballID].nowpos2);
@@ -427,9 +427,8 @@ public partial class SeqBattle : UIBase
 
 	private void HenshinSappouChkBoundWall(SeqBattle.HenshinSappouInfo _execInfo, ChrStatus checkStatus)
 	{
-		int num = ChkWallBound(checkStatus.getChrid(), false, true, NIKUDIR.NONE);
 		// Any wall contact stops the ball at once.
-		if (num != 0)
+		if (ChkWallBound(checkStatus.getChrid(), false, true, NIKUDIR.NONE) != 0)
 		{
 			checkStatus.setMoveSpd(0.0);
 		}
@@ -437,18 +436,17 @@ public partial class SeqBattle : UIBase
 
 	private void HenshinSappouStart_HitEffect(ChrStatus atkStatus, ChrStatus rcvStatus, Vector2 hitPos, bool isHitWeak, float wait)
 	{
-		bool flag = RingCashManager.IsActiveAnyKiller(atkStatus.chrid, rcvStatus.chrid, atkStatus.isBreakOn, rcvStatus.isBreakOn);
+		bool isKillerHit = RingCashManager.IsActiveAnyKiller(atkStatus.chrid, rcvStatus.chrid, atkStatus.isBreakOn, rcvStatus.isBreakOn);
 		HitEffectHelper.ShowReductionHitEffectIfNeeded(atkStatus.chrid, rcvStatus.chrid, 0.5f);
-		if (flag)
+		if (isKillerHit)
 		{
 			HitEffectManager.Instance.SetHitEffectPos(HitEffectManager.HIT_TYPE_STS.HITEFFECT_KILLER, hitPos.x, hitPos.y, 0.5f, 0f, 0f, 1f, 1f, HitEffect.HIT_REGIST_MODE.COMMON);
 		}
 		if (isHitWeak)
 		{
-			float num = (float)(atkStatus.getMoveDir() - 90.0);
-			this.CallWeakPointHitEffect(atkStatus.chrid, rcvStatus.chrid, hitPos.x, hitPos.y, wait, num, 0f, 1f, 1f);
+			this.CallWeakPointHitEffect(atkStatus.chrid, rcvStatus.chrid, hitPos.x, hitPos.y, wait, (float)(atkStatus.getMoveDir() - 90.0), 0f, 1f, 1f);
 		}
-		else if (!flag)
+		else if (!isKillerHit)
 		{
 			HitEffectManager.Instance.SetHitEffectPos(HitEffectManager.HIT_TYPE_STS.HITEFFECT_01, hitPos.x, hitPos.y, wait, 0f, 0f, 1f, 1f, HitEffect.HIT_REGIST_MODE.COMMON);
 		}
@@ -554,9 +552,9 @@ public partial class SeqBattle : UIBase
 			isRcvMoved = true;
 			// Overshoot example: bound -300+40 = -260 and a planned x of -280 give a shift of 20
 			// to the right for both balls.
-			float num = Mathf.Abs(-300f + execInfo.atkStatus.sizeH - executeAtkPosition.x);
-			executeAtkPosition += Vector3.right * num;
-			executeRcvPosition += Vector3.right * num;
+			float overshoot = Mathf.Abs(-300f + execInfo.atkStatus.sizeH - executeAtkPosition.x);
+			executeAtkPosition += Vector3.right * overshoot;
+			executeRcvPosition += Vector3.right * overshoot;
 		}
 		float movAng = (float)NikuMath.GetPoint2Ang(execInfo.AtkPos, executeAtkPosition);
 		Vector3 atkPos = execInfo.AtkPos;
@@ -619,8 +617,7 @@ public partial class SeqBattle : UIBase
 		// of 10 and 15 more units of height.
 		if (execInfo.atkStatus.sizeH * 2f + execInfo.rcvStatus.sizeH * 0.5f < execInfo.rcvStatus.sizeH)
 		{
-			float num = execInfo.rcvStatus.sizeH - (execInfo.atkStatus.sizeH * 2f + execInfo.rcvStatus.sizeH * 0.5f);
-			overheadPos += Vector3.up * 1.5f * num;
+			overheadPos += Vector3.up * 1.5f * (execInfo.rcvStatus.sizeH - (execInfo.atkStatus.sizeH * 2f + execInfo.rcvStatus.sizeH * 0.5f));
 		}
 		// Jump height is measured from the receiver's current y, and the jump call below gets 20%
 		// more than that so the arc peaks above the final point.
