@@ -201,16 +201,16 @@ public partial class SeqBattle : UIBase
         private NIKU_ENUMS.ROPEINF GetNearestPostInf(Vector2 nowPos)
         {
             NIKU_ENUMS.ROPEINF result = NIKU_ENUMS.ROPEINF.ROPE_NONE;
-            float num = float.PositiveInfinity;
+            float nearestDist = float.PositiveInfinity;
             using (Dictionary<NIKU_ENUMS.ROPEINF, Vector2>.Enumerator enumerator = this.PostPosDict.GetEnumerator())
             {
                 while (enumerator.MoveNext())
                 {
                     KeyValuePair<NIKU_ENUMS.ROPEINF, Vector2> current = enumerator.Current;
-                    float num2 = Vector2.Distance(current.Value, nowPos);
-                    if (num2 < num)
+                    float dist = Vector2.Distance(current.Value, nowPos);
+                    if (dist < nearestDist)
                     {
-                        num = num2;
+                        nearestDist = dist;
                         result = current.Key;
                     }
                 }
@@ -315,10 +315,10 @@ public partial class SeqBattle : UIBase
                 // Wraps the involve count round the six face offsets, so the seventh target reuses
                 // slot 0; the bounds check below can only fail when the list is empty, because a
                 // modulo by zero would throw before reaching it.
-                int num = this.NowInvolveNum % this.FaceOffsetPosList.Count;
-                if (this.FaceOffsetPosList.Count > num)
+                int faceIndex = this.NowInvolveNum % this.FaceOffsetPosList.Count;
+                if (this.FaceOffsetPosList.Count > faceIndex)
                 {
-                    return this.FaceOffsetPosList[num];
+                    return this.FaceOffsetPosList[faceIndex];
                 }
                 return Vector3.zero;
             }
@@ -330,8 +330,7 @@ public partial class SeqBattle : UIBase
             {
                 // The lift rate grows by 12.5 per target and stops at six targets, so it ranges
                 // from 0 to 75; for example, three targets give 37.5.
-                float num = (this.TargetCharaList.Count >= this.FaceOffsetPosList.Count) ? ((float)this.FaceOffsetPosList.Count) : ((float)this.TargetCharaList.Count);
-                return num * 12.5f;
+                return ((this.TargetCharaList.Count >= this.FaceOffsetPosList.Count) ? ((float)this.FaceOffsetPosList.Count) : ((float)this.TargetCharaList.Count)) * 12.5f;
             }
         }
 
@@ -724,10 +723,9 @@ public partial class SeqBattle : UIBase
             // The direction is -1 when the receiver is left of centre (x < 0). It is +1 when x >=
             // 0.
             this.directionModifier = ((this.rcvStatus.nowpos.x < 0f) ? -1 : 1);
-            float num = this.atkStatus.sizeH + 20f;
             // Moves the start point diagonally in from the (300, 440) corner by the attacker's
             // width plus 20. For example, sizeH 80 gives (200, 340).
-            this.TechStartPos = new Vector2(300f, 440f) + Vector2.one * -num;
+            this.TechStartPos = new Vector2(300f, 440f) + Vector2.one * -(this.atkStatus.sizeH + 20f);
             this.topLayer = SeqBattle.Instance.G_Transform.FindChild("LayerMove/LayerTOP/R3500").gameObject;
             this.Body = new SeqBattle.SpSkillEffect<MechaKinnikuman>(this.atkBall.G_TransChrBase.gameObject, SeqBattle.SpSkillEffectPrefabType.Main, null, null, null);
             this.Meatkun = new SeqBattle.SpSkillEffect<UIWidget>(this.topLayer, SeqBattle.SpSkillEffectPrefabType.Other, "Meatkun", null, null);
@@ -746,8 +744,7 @@ public partial class SeqBattle : UIBase
                     ChrStatus chrStatus = SeqBattle.Instance.G_Ring.ChrList[i];
                     if (chrStatus.isTargetChr())
                     {
-                        float num2 = Vector2.Distance((Vector2)this.rcvInitialPos, chrStatus.nowpos2);
-                        if (num2 - (float)chrStatus.sizeH <= SkillRadius)
+                        if (Vector2.Distance((Vector2)this.rcvInitialPos, chrStatus.nowpos2) - (float)chrStatus.sizeH <= SkillRadius)
                         {
                             this.targets.Add(chrStatus);
                             Vector2 a = (Vector2)(chrStatus.nowpos - this.rcvInitialPos);

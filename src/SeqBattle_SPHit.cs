@@ -390,13 +390,13 @@ public partial class SeqBattle
         Dictionary<int, int> hitCharaDamageList = new Dictionary<int, int>();
 
         // 壁出現指定
-        for (int num = 0; num < crossCountMax; num++)
+        for (int crossIndex = 0; crossIndex < crossCountMax; crossIndex++)
         {
             // 角度調整
             float trainAng = 0.0f;
             List<int> oneceHitCharaList = new List<int>();
 
-            if (num == 0)
+            if (crossIndex == 0)
             {
                 // 最初はベースの角度
                 trainAng = (float)_params.atkStatus.getSklDir();
@@ -405,7 +405,7 @@ public partial class SeqBattle
                 Vector2 _trainHitStPos = _trainSTPos - (Vector2)(Quaternion.Euler(0.0f, 0.0f, trainAng) * Vector3.right * 550);
                 oneceHitCharaList = ShinkansenTobashiHitChrList(_trainHitStPos, _trainEDPos, trainAng, 80.0f, _params);
             }
-            else if (num == crossCountMax - 1)
+            else if (crossIndex == crossCountMax - 1)
             {
                 // 最後の１回はもう出てこなくていいので停止
                 trainAng = (float)_params.atkStatus.getSklDir();
@@ -616,19 +616,19 @@ public partial class SeqBattle
     {
         List<int> hitChrIDList = new List<int>();
 
-        for(int num = 0; num < 20; num ++)
+        for(int chrId = 0; chrId < 20; chrId ++)
         {
-            if (! isTargetChr(num)) continue;
+            if (! isTargetChr(chrId)) continue;
 
-            ChrStatus targetChr = G_Ring.ChrList[num];
+            ChrStatus targetChr = G_Ring.ChrList[chrId];
             Vector2 trainParallelPos = _ArrowParallelPos(_trainStPos, _trainEdPos, _trainHitLen, targetChr.sizeH);
             Vector2 trainPos0 = _trainStPos + trainParallelPos;
             Vector2 trainPos1 = _trainStPos - trainParallelPos;
             Vector2 trainPos0Xaxis = (Vector2)(Quaternion.Euler(0.0f, 0.0f, (float)_trainAng) * Vector3.right * 3000.0f) + trainPos0;
             Vector2 trainPos1Xaxis = (Vector2)(Quaternion.Euler(0.0f, 0.0f, (float)_trainAng) * Vector3.right * 3000.0f) + trainPos1;
-            if ( !_checkTrumpAtackArea(num, _trainStPos, _trainEdPos, trainPos0, trainPos0Xaxis, trainPos1, trainPos1Xaxis)) continue;
+            if ( !_checkTrumpAtackArea(chrId, _trainStPos, _trainEdPos, trainPos0, trainPos0Xaxis, trainPos1, trainPos1Xaxis)) continue;
 
-            hitChrIDList.Add(num);
+            hitChrIDList.Add(chrId);
         }
 
         return hitChrIDList;

@@ -84,12 +84,12 @@ public partial class SeqBattle : UIBase
 	/// </summary>
 	private void HurricaneCrossDropAuraChange( bool _b, params int[] _ids )
 	{
-		foreach( int num in _ids )
+		foreach( int _chrId in _ids )
 		{
-			ChrStatus _checkStatus = G_Ring.ChrList[ num ];
-			ChrBall _chrball = G_ChrBall[ num ];
+			ChrStatus _checkStatus = G_Ring.ChrList[ _chrId ];
+			ChrBall _chrball = G_ChrBall[ _chrId ];
 
-			_DispSpChrEffectJump( _b, num );
+			_DispSpChrEffectJump( _b, _chrId );
 
 			if( _b )
 			{
