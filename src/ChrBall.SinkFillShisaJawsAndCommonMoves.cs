@@ -145,44 +145,44 @@ public partial class ChrBall : UIPartsBase
 		if (direction == UIBasicSprite.FillDirection.Vertical)
 		{
 			// Maps fillRate onto a combined scale of 1.52, where sprite 2 covers 0.52 and sprite 1
-			// covers 1.0. For example fillRate 0.75 gives num 0.38, which falls in the sprite 2
+			// covers 1.0. For example fillRate 0.75 gives emptyLevel 0.38, which falls in the sprite 2
 			// band (0.38 / 0.52 ≈ 0.73 of the way from 1 to 0.52).
-			float num = (1f - fillRate) * 1.52f;
+			float emptyLevel = (1f - fillRate) * 1.52f;
 			if (fromBottom)
 			{
-				if (num <= 0f)
+				if (emptyLevel <= 0f)
 				{
 					G_SprList[2].fillAmount = 1f;
 					G_SprList[1].fillAmount = 1f;
 				}
-				else if (num <= 0.52f)
+				else if (emptyLevel <= 0.52f)
 				{
-					G_SprList[2].fillAmount = NORVIRIX.Fade.Lerp(1f, 0.52f, num / 0.52f, NORVIRIX.Easing.Linear);
+					G_SprList[2].fillAmount = NORVIRIX.Fade.Lerp(1f, 0.52f, emptyLevel / 0.52f, NORVIRIX.Easing.Linear);
 					G_SprList[1].fillAmount = 1f;
 				}
 				else
 				{
 					G_SprList[2].fillAmount = 0f;
-					// num - 0.52 runs from 0 to 1 in this band, so the Lerp input needs no further
+					// emptyLevel - 0.52 runs from 0 to 1 in this band, so the Lerp input needs no further
 					// scaling.
-					G_SprList[1].fillAmount = NORVIRIX.Fade.Lerp(1f, 0f, num - 0.52f, NORVIRIX.Easing.Linear);
+					G_SprList[1].fillAmount = NORVIRIX.Fade.Lerp(1f, 0f, emptyLevel - 0.52f, NORVIRIX.Easing.Linear);
 				}
 			}
-			else if (num <= 0f)
+			else if (emptyLevel <= 0f)
 			{
 				G_SprList[2].fillAmount = 1f;
 				G_SprList[1].fillAmount = 1f;
 			}
-			else if (num <= 1f)
+			else if (emptyLevel <= 1f)
 			{
 				G_SprList[2].fillAmount = 1f;
-				G_SprList[1].fillAmount = NORVIRIX.Fade.Lerp(1f, 0f, num, NORVIRIX.Easing.Linear);
+				G_SprList[1].fillAmount = NORVIRIX.Fade.Lerp(1f, 0f, emptyLevel, NORVIRIX.Easing.Linear);
 			}
 			else
 			{
-				// From the top the order is reversed: sprite 1 empties first across num 0 to 1,
+				// From the top the order is reversed: sprite 1 empties first across emptyLevel 0 to 1,
 				// then sprite 2 runs from 0.52 down to 0 across the last 0.52.
-				G_SprList[2].fillAmount = NORVIRIX.Fade.Lerp(0.52f, 0f, (num - 1f) / 0.52f, NORVIRIX.Easing.Linear);
+				G_SprList[2].fillAmount = NORVIRIX.Fade.Lerp(0.52f, 0f, (emptyLevel - 1f) / 0.52f, NORVIRIX.Easing.Linear);
 				G_SprList[1].fillAmount = 0f;
 			}
 		}
@@ -198,22 +198,22 @@ public partial class ChrBall : UIPartsBase
 		SetFillModeOn(false);
 		fillRate = Mathf.Clamp(fillRate, 0f, 1f);
 		// Same 1.52 scale as SetFill, but sprite 1 takes the first 0.52 band and sprite 2 the
-		// remaining 1.0. In the last branch num - 0.52 can reach 1, which brings sprite 2 down to
+		// remaining 1.0. In the last branch emptyLevel - 0.52 can reach 1, which brings sprite 2 down to
 		// 0.
-		float num = (1f - fillRate) * 1.52f;
-		if (num <= 0f)
+		float emptyLevel = (1f - fillRate) * 1.52f;
+		if (emptyLevel <= 0f)
 		{
 			G_SprList[2].fillAmount = 1f;
 			G_SprList[1].fillAmount = 1f;
 		}
-		else if (num <= 0.52f)
+		else if (emptyLevel <= 0.52f)
 		{
 			G_SprList[2].fillAmount = 1f;
-			G_SprList[1].fillAmount = NORVIRIX.Fade.Lerp(1f, 0f, num / 0.52f, NORVIRIX.Easing.Linear);
+			G_SprList[1].fillAmount = NORVIRIX.Fade.Lerp(1f, 0f, emptyLevel / 0.52f, NORVIRIX.Easing.Linear);
 		}
 		else
 		{
-			G_SprList[2].fillAmount = NORVIRIX.Fade.Lerp(0.52f, 0f, num - 0.52f, NORVIRIX.Easing.Linear);
+			G_SprList[2].fillAmount = NORVIRIX.Fade.Lerp(0.52f, 0f, emptyLevel - 0.52f, NORVIRIX.Easing.Linear);
 			G_SprList[1].fillAmount = 0f;
 		}
 	}
@@ -418,8 +418,8 @@ public partial class ChrBall : UIPartsBase
 
 	private void _ChrBallSub_RAINTAILCORNERJUMP()
 	{
-		float num = 0f;
-		float num2 = 0f;
+		float _posX = 0f;
+		float _posY = 0f;
 		// G_MoveFRM advances by speed times the frame time, so a speed of 2 completes the jump in
 		// about 0.5 seconds. On the last frame the position is not snapped to G_MoveED, and the
 		// landing sound plays instead.
@@ -430,9 +430,9 @@ public partial class ChrBall : UIPartsBase
 			SetConf(CONF_STS.CONF_READY);
 			return;
 		}
-		num = G_MoveST.x + (G_MoveED.x - G_MoveST.x) * G_MoveFRM;
-		num2 = G_MoveST.y + (G_MoveED.y - G_MoveST.y) * G_MoveFRM;
-		Vector3 _pos = new Vector3(num, num2, G_Transform.localPosition.z);
+		_posX = G_MoveST.x + (G_MoveED.x - G_MoveST.x) * G_MoveFRM;
+		_posY = G_MoveST.y + (G_MoveED.y - G_MoveST.y) * G_MoveFRM;
+		Vector3 _pos = new Vector3(_posX, _posY, G_Transform.localPosition.z);
 		SeqBattle.SetCharaPosi(G_ObjIndex, _pos);
 	}
 

@@ -60,8 +60,8 @@ public partial class ChrBall : UIPartsBase
 			G_SpBackFireRender.targetWidget = G_TransBodyImg.gameObject.GetComponent<UISprite>();
 			// The scale is the chara size divided by 0.56, so a chara size of 0.56 gives scale 1
 			// and a size of 1.12 gives scale 2. This overrides the unit scale set above.
-			float num = 1f * (float)RingCashManager.GetCharaSize(G_ObjIndex) / 0.56f;
-			G_SpBackFireObject.transform.localScale = new Vector3(num, num, 1f);
+			float scale = 1f * (float)RingCashManager.GetCharaSize(G_ObjIndex) / 0.56f;
+			G_SpBackFireObject.transform.localScale = new Vector3(scale, scale, 1f);
 		}
 	}
 
@@ -659,12 +659,12 @@ public partial class ChrBall : UIPartsBase
 		}
 		// SHOOT_MAX_CNT is taken off the distance only when the distance exceeds it. Otherwise the
 		// full distance is used.
-		int num = (int)NikuMath.GetPoint2Dist(G_Transform.localPosition, _pos);
-		if (num - SHOOT_MAX_CNT > 0)
+		int arrowLength = (int)NikuMath.GetPoint2Dist(G_Transform.localPosition, _pos);
+		if (arrowLength - SHOOT_MAX_CNT > 0)
 		{
-			num -= SHOOT_MAX_CNT;
+			arrowLength -= SHOOT_MAX_CNT;
 		}
-		G_LockonArrow.SetArrowLength(num);
+		G_LockonArrow.SetArrowLength(arrowLength);
 		G_LockonArrow.SetArrowDisp(_flag: true);
 		double point2Ang = NikuMath.GetPoint2Ang(G_Transform.localPosition, _pos);
 		// The angle is shifted by 90 degrees to match the arrow sprite's orientation.
@@ -691,8 +691,8 @@ public partial class ChrBall : UIPartsBase
 			NGUITools.SetLayer(G_ChargeEffectObj, base.gameObject.layer);
 			G_ChargeEffectObj.transform.parent = G_TransChara;
 			// The scale is 12.5/7, about 1.786, and the effect is flipped by 180 degrees.
-			float num = 12.5f / 7f;
-			G_ChargeEffectObj.transform.localScale = new Vector3(num, num, 1f);
+			float scale = 12.5f / 7f;
+			G_ChargeEffectObj.transform.localScale = new Vector3(scale, scale, 1f);
 			G_ChargeEffectObj.transform.localPosition = Vector3.zero;
 			G_ChargeEffectObj.transform.localRotation = Quaternion.Euler(0f, 0f, 180f);
 		}
@@ -716,8 +716,8 @@ public partial class ChrBall : UIPartsBase
 			G_LaunchEffectObj.transform.parent = G_TransHeadImg;
 			// The scale is 75/28, about 2.679. The effect sits on the head image rather than the
 			// chara.
-			float num = 75f / 28f;
-			G_LaunchEffectObj.transform.localScale = new Vector3(num, num, 1f);
+			float scale = 75f / 28f;
+			G_LaunchEffectObj.transform.localScale = new Vector3(scale, scale, 1f);
 			G_LaunchEffectObj.transform.localPosition = Vector3.zero;
 			G_LaunchEffectObj.transform.localRotation = Quaternion.Euler(0f, 0f, 180f);
 		}
@@ -747,8 +747,8 @@ public partial class ChrBall : UIPartsBase
 		{
 			NGUITools.SetLayer(_efcobj, base.gameObject.layer);
 			_efcobj.transform.parent = G_TransChara;
-			float num = 12.5f / 7f;
-			_efcobj.transform.localScale = new Vector3(num, num, 1f);
+			float scale = 12.5f / 7f;
+			_efcobj.transform.localScale = new Vector3(scale, scale, 1f);
 			_efcobj.transform.localPosition = Vector3.zero;
 		}
 	}
