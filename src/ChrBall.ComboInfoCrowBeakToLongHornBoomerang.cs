@@ -1016,16 +1016,16 @@ public partial class ChrBall : UIPartsBase
 		{
 			Vector2 medPoint = NikuMath.GetMedPoint(_target1Status.nowpos2, _target2Status.nowpos2);
 			Vector2 nowpos = this.myStatus.nowpos2;
-			int num = NikuMath.ChkSide(_target1Status.nowpos2, nowpos, medPoint);
-			int num2 = NikuMath.ChkSide(_target2Status.nowpos2, nowpos, medPoint);
-			int num3 = NikuMath.ChkSide(this.LeftDragonPos, nowpos, medPoint);
-			int num4 = NikuMath.ChkSide(this.RightDragonPos, nowpos, medPoint);
-			bool flag = _target1Status.nowpos2.x < this.myStatus.nowpos2.x;
-			bool flag2 = _target2Status.nowpos2.x < this.myStatus.nowpos2.x;
+			int target1Side = NikuMath.ChkSide(_target1Status.nowpos2, nowpos, medPoint);
+			int target2Side = NikuMath.ChkSide(_target2Status.nowpos2, nowpos, medPoint);
+			int leftDragonSide = NikuMath.ChkSide(this.LeftDragonPos, nowpos, medPoint);
+			int rightDragonSide = NikuMath.ChkSide(this.RightDragonPos, nowpos, medPoint);
+			bool isTarget1Left = _target1Status.nowpos2.x < this.myStatus.nowpos2.x;
+			bool isTarget2Left = _target2Status.nowpos2.x < this.myStatus.nowpos2.x;
 			// Both targets lie on the dividing line, so sides cannot decide. The same character
 			// picked twice keeps its order; otherwise the target with the smaller x than this
 			// character goes left.
-			if (num == num2 && num == 0 && num2 == 0)
+			if (target1Side == target2Side && target1Side == 0 && target2Side == 0)
 			{
 				if (_target1Status.chrid == _target2Status.chrid)
 				{
@@ -1034,28 +1034,28 @@ public partial class ChrBall : UIPartsBase
 				}
 				else
 				{
-					_leftTargetPos = ((!flag) ? _target2Status.nowpos : _target1Status.nowpos);
-					_rightTargetPos = ((!flag) ? _target1Status.nowpos : _target2Status.nowpos);
+					_leftTargetPos = ((!isTarget1Left) ? _target2Status.nowpos : _target1Status.nowpos);
+					_rightTargetPos = ((!isTarget1Left) ? _target1Status.nowpos : _target2Status.nowpos);
 				}
 			}
-			else if (num3 == num4 && num3 == 0 && num4 == 0)
+			else if (leftDragonSide == rightDragonSide && leftDragonSide == 0 && rightDragonSide == 0)
 			{
-				if (flag ^ flag2)
+				if (isTarget1Left ^ isTarget2Left)
 				{
-					_leftTargetPos = ((!flag) ? _target2Status.nowpos : _target1Status.nowpos);
-					_rightTargetPos = ((!flag) ? _target1Status.nowpos : _target2Status.nowpos);
+					_leftTargetPos = ((!isTarget1Left) ? _target2Status.nowpos : _target1Status.nowpos);
+					_rightTargetPos = ((!isTarget1Left) ? _target1Status.nowpos : _target2Status.nowpos);
 				}
 				else
 				{
-					bool flag3 = _target1Status.nowpos2.x > _target2Status.nowpos2.x;
-					_leftTargetPos = ((!(flag3 ^ flag)) ? _target1Status.nowpos : _target2Status.nowpos);
-					_rightTargetPos = ((!(flag3 ^ flag)) ? _target2Status.nowpos : _target1Status.nowpos);
+					bool isTarget1RightOfTarget2 = _target1Status.nowpos2.x > _target2Status.nowpos2.x;
+					_leftTargetPos = ((!(isTarget1RightOfTarget2 ^ isTarget1Left)) ? _target1Status.nowpos : _target2Status.nowpos);
+					_rightTargetPos = ((!(isTarget1RightOfTarget2 ^ isTarget1Left)) ? _target2Status.nowpos : _target1Status.nowpos);
 				}
 			}
 			else
 			{
-				_leftTargetPos = ((num3 != num) ? _target2Status.nowpos : _target1Status.nowpos);
-				_rightTargetPos = ((num3 != num) ? _target1Status.nowpos : _target2Status.nowpos);
+				_leftTargetPos = ((leftDragonSide != target1Side) ? _target2Status.nowpos : _target1Status.nowpos);
+				_rightTargetPos = ((leftDragonSide != target1Side) ? _target1Status.nowpos : _target2Status.nowpos);
 			}
 		}
 
@@ -1097,12 +1097,12 @@ public partial class ChrBall : UIPartsBase
 		{
 			get
 			{
-				double num = (double)(this.AttackLength - this.myStatus.sizeH);
-				if (this.comboEffect != null && num < this.comboEffect.BaseObjectLength)
+				double objectLength = (double)(this.AttackLength - this.myStatus.sizeH);
+				if (this.comboEffect != null && objectLength < this.comboEffect.BaseObjectLength)
 				{
-					num = this.comboEffect.BaseObjectLength;
+					objectLength = this.comboEffect.BaseObjectLength;
 				}
-				return num;
+				return objectLength;
 			}
 		}
 

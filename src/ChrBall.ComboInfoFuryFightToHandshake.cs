@@ -79,11 +79,10 @@ public partial class ChrBall : UIPartsBase
 			{
 				// When the target is gone, TargetBodySize falls back to 39.2 and TargetPosition to
 				// the origin, so this still yields a point beside the origin.
-				float num = this.myStatus.sizeH + this.TargetBodySize;
 				// Stands on the side facing this character, touching bodies: offset equals both
 				// half-heights summed. Example: 39.2 + 39.2 puts this character 78.4 units beside
 				// the target.
-				return this.TargetPosition + ((!this.IsEnemyOnRight) ? Vector3.right : Vector3.left) * num;
+				return this.TargetPosition + ((!this.IsEnemyOnRight) ? Vector3.right : Vector3.left) * (this.myStatus.sizeH + this.TargetBodySize);
 			}
 		}
 
@@ -207,13 +206,13 @@ public partial class ChrBall : UIPartsBase
 				// isLeftStand is true when the target is at or to the right of this character;
 				// equal x counts as left standing.
 				this.isLeftStand = (this.targetStatus.nowpos.x >= this.myStatus.nowpos.x);
-				float num = this.myStatus.sizeH + this.targetStatus.sizeH;
-				this.jumpHeight = num;
+				float bodySizeSum = this.myStatus.sizeH + this.targetStatus.sizeH;
+				this.jumpHeight = bodySizeSum;
 				// The kick starts one combined body size on this character's own side of the
 				// target and ends 0.7 of that size past it. Example: sizes 40 + 40 give a start
 				// offset of 80 and an end offset of 56 on the opposite side.
-				this.KickOffsetStart = Vector3.right * (float)((!this.isLeftStand) ? 1 : -1) * num;
-				this.KickOffsetEnd = Vector3.right * (float)((!this.isLeftStand) ? -1 : 1) * (num * 0.7f);
+				this.KickOffsetStart = Vector3.right * (float)((!this.isLeftStand) ? 1 : -1) * bodySizeSum;
+				this.KickOffsetEnd = Vector3.right * (float)((!this.isLeftStand) ? -1 : 1) * (bodySizeSum * 0.7f);
 				// The start and end angles swap with the side, so the kick sweeps between 0 and
 				// SPREAD_BULLET_ANGLE in the direction of travel.
 				this.KickAngleStart = ((!this.isLeftStand) ? SPREAD_BULLET_ANGLE : 0f);
@@ -550,9 +549,8 @@ public partial class ChrBall : UIPartsBase
 			{
 				this.targetStatus = SeqBattle.GetChrStatus(this.TargetId);
 				this.isLeftStand = (this.targetStatus.nowpos.x >= this.myStatus.nowpos.x);
-				float num = this.myStatus.sizeH + this.targetStatus.sizeH;
 				// Stands one combined body size away on this character's own side of the target.
-				this.StandOffset = (this.isLeftStand ? Vector3.left : Vector3.right) * num;
+				this.StandOffset = (this.isLeftStand ? Vector3.left : Vector3.right) * (this.myStatus.sizeH + this.targetStatus.sizeH);
 				// Hit reach scales with the character; at chrScale 1 it equals PoleHitSizeNormal.
 				this.HitLength = 120f * this.myStatus.chrScale;
 			}
@@ -778,21 +776,21 @@ public partial class ChrBall : UIPartsBase
 		{
 			this.rcvId = targetId;
 			// Fallback stake spacing when no target is given.
-			float num = 70f;
+			float stakeSpacing = 70f;
 			if (targetId >= 0)
 			{
 				this.rcvStatus = SeqBattle.GetChrStatus(targetId);
 				this.rcvBall = this.rcvStatus.chrBall;
-				num = this.rcvStatus.sizeH;
+				stakeSpacing = this.rcvStatus.sizeH;
 			}
 			this.StakeRelativePos = new List<Vector2>();
 			// Four stakes: one each side at the body size, and two below at half that width, one
 			// body size down. Example: size 70 puts side stakes at ±70 and lower ones at (±35,
 			// -70).
-			this.StakeRelativePos.Add(Vector2.left * num);
-			this.StakeRelativePos.Add(Vector2.right * num);
-			this.StakeRelativePos.Add(Vector2.left * num / 2f + Vector2.down * num);
-			this.StakeRelativePos.Add(Vector2.right * num / 2f + Vector2.down * num);
+			this.StakeRelativePos.Add(Vector2.left * stakeSpacing);
+			this.StakeRelativePos.Add(Vector2.right * stakeSpacing);
+			this.StakeRelativePos.Add(Vector2.left * stakeSpacing / 2f + Vector2.down * stakeSpacing);
+			this.StakeRelativePos.Add(Vector2.right * stakeSpacing / 2f + Vector2.down * stakeSpacing);
 			// Projectiles start at the bottom ring post on the opposite side from the target: a
 			// target left of center starts them at the right post.
 			float x = (this.TargetPos.x < 0.0f) ? 323f : -323f;
@@ -1335,8 +1333,7 @@ public partial class ChrBall : UIPartsBase
 			if (_myChrId != -1 && this.TargetId != -1)
 			{
 				this.targetStatus = SeqBattle.GetChrStatus(this.TargetId);
-				float num = this.myStatus.sizeH + this.targetStatus.sizeH;
-				this.StandOffset = Vector3.up * num;
+				this.StandOffset = Vector3.up * (this.myStatus.sizeH + this.targetStatus.sizeH);
 				this.HitLength = 120f * this.myStatus.chrScale;
 			}
 		}
