@@ -211,13 +211,13 @@ public class NewsListItem : ListItemBase
 			"[center]",
 			"[right]"
 		};
-		int num = tempDescription.Length;
+		int firstTagIndex = tempDescription.Length;
 		for (int i = 0; i < array2.Length; i++)
 		{
-			if (tempDescription.Contains(array2[i]) && num > tempDescription.IndexOf(array2[i]))
+			if (tempDescription.Contains(array2[i]) && firstTagIndex > tempDescription.IndexOf(array2[i]))
 			{
 				result = array[i];
-				num = tempDescription.IndexOf(array2[i]);
+				firstTagIndex = tempDescription.IndexOf(array2[i]);
 			}
 		}
 		return result;
@@ -231,31 +231,31 @@ public class NewsListItem : ListItemBase
 	{
 		StringBuilder stringBuilder = new StringBuilder();
 		string text = fixedDescriptionString;
-		string text2 = string.Empty;
-		float num = (float)this.contentsFullLable[0].width;
+		string tagBody = string.Empty;
+		float lineWidth = (float)this.contentsFullLable[0].width;
 		// Pad unit is one space's measured width less one.
-		int num2 = this.GetStringWidthSize(" ") - 1;
+		int padUnit = this.GetStringWidthSize(" ") - 1;
 		NewsListItem.TextAdjustments textAdjustments = this.ContainsTag(text);
-		string text3 = string.Empty;
+		string openTag = string.Empty;
 		string value = string.Empty;
 		while (textAdjustments != NewsListItem.TextAdjustments.NONE)
 		{
 			if (textAdjustments == NewsListItem.TextAdjustments.CENTER)
 			{
-				text3 = "[center]";
+				openTag = "[center]";
 				value = "[/center]";
 			}
 			else if (textAdjustments == NewsListItem.TextAdjustments.RIGHT)
 			{
-				text3 = "[right]";
+				openTag = "[right]";
 				value = "[/right]";
 			}
-			stringBuilder.Append(text.Substring(0, text.IndexOf(text3)));
-			text2 = text.Substring(text.IndexOf(text3) + text3.Length);
-			if (text2.Contains(value))
+			stringBuilder.Append(text.Substring(0, text.IndexOf(openTag)));
+			tagBody = text.Substring(text.IndexOf(openTag) + openTag.Length);
+			if (tagBody.Contains(value))
 			{
-				text = text2.Substring(text2.IndexOf(value) + value.Length);
-				text2 = text2.Substring(0, text2.IndexOf(value));
+				text = tagBody.Substring(tagBody.IndexOf(value) + value.Length);
+				tagBody = tagBody.Substring(0, tagBody.IndexOf(value));
 			}
 			else
 			{
@@ -263,41 +263,41 @@ public class NewsListItem : ListItemBase
 				text = string.Empty;
 			}
 			List<string> list = new List<string>();
-			list.AddRange(text2.Split(Environment.NewLine.ToCharArray()));
+			list.AddRange(tagBody.Split(Environment.NewLine.ToCharArray()));
 			StringBuilder stringBuilder2 = new StringBuilder();
-			bool flag = false;
+			bool hasPrevLine = false;
 			foreach (string current in list)
 			{
-				string text4 = current;
-				int stringWidthSize = this.GetStringWidthSize(text4);
-				if (num - (float)stringWidthSize < 0f)
+				string line = current;
+				int stringWidthSize = this.GetStringWidthSize(line);
+				if (lineWidth - (float)stringWidthSize < 0f)
 				{
 					// An overlong line is split once: the tail keeps the width left over. For
 					// example, with a width of 500 and a line of 1200, the tail is about 200 wide.
-					int val = stringWidthSize % Mathf.CeilToInt(num);
+					int val = stringWidthSize % Mathf.CeilToInt(lineWidth);
 					int i = 0;
-					while (this.GetStringWidthSize(text4.Substring(text4.Length - i)) < val)
+					while (this.GetStringWidthSize(line.Substring(line.Length - i)) < val)
 					{
 						i++;
 					}
-					stringBuilder2.Append(text4.Substring(0, text4.Length - i) + "\n");
-					text4 = text4.Substring(text4.Length - i);
+					stringBuilder2.Append(line.Substring(0, line.Length - i) + "\n");
+					line = line.Substring(line.Length - i);
 				}
-				float num3 = 0f;
+				float padWidth = 0f;
 				if (textAdjustments == NewsListItem.TextAdjustments.CENTER)
 				{
-					num3 = (num - (float)this.GetStringWidthSize(text4)) / 2f;
+					padWidth = (lineWidth - (float)this.GetStringWidthSize(line)) / 2f;
 				}
 				else if (textAdjustments == NewsListItem.TextAdjustments.RIGHT)
 				{
-					num3 = num - (float)this.GetStringWidthSize(text4);
+					padWidth = lineWidth - (float)this.GetStringWidthSize(line);
 				}
 				// For example, with 100 free pixels and a 5 pixel pad unit, the line gets 20
 				// leading spaces.
-				int totalWidth = Mathf.FloorToInt(num3 / (float)num2) + text4.Length;
-				text4 = (flag ? "\n" : string.Empty) + text4.PadLeft(totalWidth);
-				flag = true;
-				stringBuilder2.Append(text4);
+				int totalWidth = Mathf.FloorToInt(padWidth / (float)padUnit) + line.Length;
+				line = (hasPrevLine ? "\n" : string.Empty) + line.PadLeft(totalWidth);
+				hasPrevLine = true;
+				stringBuilder2.Append(line);
 			}
 			textAdjustments = this.ContainsTag(text);
 			stringBuilder.Append(stringBuilder2);
@@ -380,9 +380,9 @@ public class NewsListItem : ListItemBase
 				this.newsListContainer.TableReposition();
 			})));
 			// The summary fades in as the entry closes and fades out as it opens.
-			float num = (!value) ? 1f : 0f;
+			float alpha = (!value) ? 1f : 0f;
 			EaseType ease = (!value) ? EaseType.EaseInCirc : EaseType.EaseOutCirc;
-			HOTween.To(this.contentsSummaryLable, 0.2f, new TweenParms().Prop("alpha", num, false).Ease(ease));
+			HOTween.To(this.contentsSummaryLable, 0.2f, new TweenParms().Prop("alpha", alpha, false).Ease(ease));
 		}
 	}
 

@@ -115,12 +115,12 @@ public class SaleHeroPageData : AbstractSectionData
 	{
 		get
 		{
-			var num = 0;
+			var selectCount = 0;
 			if (this.materialDataDictionary.Any<KeyValuePair<int, List<PlayerHeroData>>>())
 			{
-				num = this.materialDataDictionary.Values.Sum((List<PlayerHeroData> list) => list.Count);
+				selectCount = this.materialDataDictionary.Values.Sum((List<PlayerHeroData> list) => list.Count);
 			}
-			return num;
+			return selectCount;
 		}
 	}
 

@@ -274,12 +274,12 @@ public class SaleHeroPageScene : AbstractMaterialBoxGridPageScene
 			MessageWindowScene.Open("注意", "1回の売却で選択できる\n素材数は50体迄です。", new Button.Params("OK"), null, null, null, false, false);
 			return;
 		}
-		bool flag = playerHeroGridIcon.state == PlayerHeroGridIcon.State.Default;
-		bool flag2 = !SaleHeroPageScene.saleHeroPageData.IsSelected(playerHeroData);
-		bool flag3 = !SaleHeroPageScene.saleHeroPageData.isMaxSelected;
+		bool isDefaultState = playerHeroGridIcon.state == PlayerHeroGridIcon.State.Default;
+		bool isNotSelected = !SaleHeroPageScene.saleHeroPageData.IsSelected(playerHeroData);
+		bool isBelowMax = !SaleHeroPageScene.saleHeroPageData.isMaxSelected;
 		// Any case that fails these checks falls through to removal, which is how a second tap
 		// deselects.
-		if (flag && flag2 && flag3)
+		if (isDefaultState && isNotSelected && isBelowMax)
 		{
 			SaleHeroPageScene.saleHeroPageData.AddHeroMaterial(playerHeroData);
 		}
@@ -352,8 +352,7 @@ public class SaleHeroPageScene : AbstractMaterialBoxGridPageScene
 		}
 		else
 		{
-			bool flag = playerHeroGridIcon.state == PlayerHeroGridIcon.State.Default;
-			if (flag)
+			if (playerHeroGridIcon.state == PlayerHeroGridIcon.State.Default)
 			{
 				base.SetSelectMaterialIcon(SaleHeroPageScene.saleHeroPageData, playerHeroGridIcon, dataListByHeroId, delegate(PlayerHeroData result)
 				{

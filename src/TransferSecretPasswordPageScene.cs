@@ -99,8 +99,7 @@ public class TransferSecretPasswordPageScene : AbstractMenuPageScene {
         {
             // Only an empty field disables sending; a value of only spaces passes here and reaches
             // the server as an empty answer after Trim.
-            bool flag = transferCodeInput.value.Length > 0;
-            return flag;
+            return transferCodeInput.value.Length > 0;
         }
     }
 
@@ -188,9 +187,9 @@ public class TransferSecretPasswordPageScene : AbstractMenuPageScene {
     {
         SystemServiceGenerated.New().CheckSecretPassword(delegate(CheckSecretPasswordResponse response)
         {
-            bool flag = response.isRegistered == 1;
-            this.overWriteLabel.gameObject.SetActive(flag);
-            Debug.LogError("ConfirmSave/registered:" + flag);
+            bool isRegistered = response.isRegistered == 1;
+            this.overWriteLabel.gameObject.SetActive(isRegistered);
+            Debug.LogError("ConfirmSave/registered:" + isRegistered);
         });
     }
 
@@ -200,8 +199,7 @@ public class TransferSecretPasswordPageScene : AbstractMenuPageScene {
         string pass = this.transferCodeInput.value.Trim();
         SystemServiceGenerated.New().EditSecretPassword(this.masterQuestion, pass, delegate(EditSecretPasswordResponse response)
         {
-            bool flag = response.ok == 1;
-            if (flag)
+            if (response.ok == 1)
             {
                 this.ShowCompleteWindow();
             }
@@ -253,8 +251,7 @@ public class TransferSecretPasswordPageScene : AbstractMenuPageScene {
         pullDownObj.SetActive(true);
         // The list is shown only when it exists and has rows; the shield and frame open either
         // way.
-        bool flag = this.pullDownList != null && 0 < base.listContainer.Count;
-        this.pullDownList.SetActive(flag);
+        this.pullDownList.SetActive(this.pullDownList != null && 0 < base.listContainer.Count);
     }
 
     public void OnClickListItem(ListItemParam param)
