@@ -68,11 +68,11 @@ public class CoopPlayerListItem : ListItemBase
         levelLabel.enabled = true;
         // Any hero after a player's first is drawn dimmed at half alpha, with a gray number
         // sprite.
-        bool flag = heroIndex > 0;
-        playerSprite.color = (flag ? Color.gray : Color.white);
+        bool isDimmed = heroIndex > 0;
+        playerSprite.color = (isDimmed ? Color.gray : Color.white);
         nameLabel.color = Color.yellow;
-        nameLabel.alpha = (flag ? 0.5f : 1f);
-        playerHeroIcon.widget.alpha = (flag ? 0.5f : 1f);
+        nameLabel.alpha = (isDimmed ? 0.5f : 1f);
+        playerHeroIcon.widget.alpha = (isDimmed ? 0.5f : 1f);
         this.onLongPress = onLongPress;
         this.onPress = onPress;
         // Only items whose hero may be rearranged accept drags.

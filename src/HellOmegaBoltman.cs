@@ -126,12 +126,12 @@ public class HellOmegaBoltman : MonoBehaviour
 	/// <summary>
 	/// 与えたパラメータに従って行われています
 	/// </summary>
-	public Coroutine PlayShakeAnimation(float shakeDuration, int num, float power = 1f)
+	public Coroutine PlayShakeAnimation(float shakeDuration, int shakeCount, float power = 1f)
 	{
-		return StartCoroutine(this.ShakeAnimation(shakeDuration, num, power));
+		return StartCoroutine(this.ShakeAnimation(shakeDuration, shakeCount, power));
 	}
 
-	private IEnumerator ShakeAnimation(float duration, int num, float power)
+	private IEnumerator ShakeAnimation(float duration, int shakeCount, float power)
 	{
 		// Positions are captured once and restored at the end; moving the parts elsewhere during a
 		// shake is overwritten.
@@ -139,7 +139,7 @@ public class HellOmegaBoltman : MonoBehaviour
 		Vector3 doorOriginalPos = this.ClosedDoor.localPosition;
 		Vector3 faceOriginalPos = this.FacePanel.transform.localPosition;
 
-		for (int i = 0; i < num; i++)
+		for (int i = 0; i < shakeCount; i++)
 		{
 			// Each wave picks a random diagonal, with x and y each +1 or -1.
 			int x = (UnityEngine.Random.Range(0, 100) % 2) == 0 ? 1 : -1;
@@ -154,7 +154,7 @@ public class HellOmegaBoltman : MonoBehaviour
 				this.FacePanel.transform.localPosition = faceOriginalPos + new Vector3(mod * x, mod * y);
 				this.ClosedDoor.localPosition = doorOriginalPos + new Vector3(mod * x, mod * y);
 				
-			}, duration / (float)num, false));
+			}, duration / (float)shakeCount, false));
 			power *= 0.95f;
 		}
 

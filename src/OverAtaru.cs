@@ -156,18 +156,18 @@ public class OverAtaru : MonoBehaviour
 		Vector3 basePos = G_AtaruTrans.localPosition;
 		yield return StartCoroutine(Fade.FloatFade(delegate
 		{
-			float num2 = 0f;
+			float waveOffset = 0f;
 			// Steps a fixed 1/60 per call rather than using real time, so the wave speed depends
 			// on the call rate.
 			animFrame += 0.016666668f;
-			num2 = NikuMath.GetWaveVal(animFrame, 0.05f, 3f);
+			waveOffset = NikuMath.GetWaveVal(animFrame, 0.05f, 3f);
 			if (NikuMath.GetRand(100) >= 50)
 			{
-				G_AtaruTrans.localPosition = basePos + new Vector3(0f, num2);
+				G_AtaruTrans.localPosition = basePos + new Vector3(0f, waveOffset);
 			}
 			else
 			{
-				G_AtaruTrans.localPosition = basePos + new Vector3(num2, 0f);
+				G_AtaruTrans.localPosition = basePos + new Vector3(waveOffset, 0f);
 			}
 		}, 1.2f));
 		// Restores the position captured at the start so the slide-out begins from the rest
@@ -182,14 +182,14 @@ public class OverAtaru : MonoBehaviour
 		yield return StartCoroutine(Fade.FloatFade(delegate
 		{
 			animFrame += 0.016666668f;
-			float num = NikuMath.GetWaveVal(animFrame, 0.02f, 15f);
+			float waveOffset = NikuMath.GetWaveVal(animFrame, 0.02f, 15f);
 			if (NikuMath.GetRand(100) >= 50)
 			{
-				G_FukidashiTrans.localPosition = basePos + new Vector3(0f, num);
+				G_FukidashiTrans.localPosition = basePos + new Vector3(0f, waveOffset);
 			}
 			else
 			{
-				G_FukidashiTrans.localPosition = basePos + new Vector3(num, 0f);
+				G_FukidashiTrans.localPosition = basePos + new Vector3(waveOffset, 0f);
 			}
 		}, 1.2f));
 		G_FukidashiTrans.localPosition = basePos;

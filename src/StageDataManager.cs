@@ -102,9 +102,9 @@ public partial class StageDataManager : MonoBehaviour
 
 	public int GetPvPLifeBarNum()
 	{
-		int num = 0;
-		num = ColiseumValueData.lifeBarNum;
-		return num;
+		int _lifeBarNum = 0;
+		_lifeBarNum = ColiseumValueData.lifeBarNum;
+		return _lifeBarNum;
 	}
 
 	public bool GetPvPHdDropTurn(int _TurnNum)

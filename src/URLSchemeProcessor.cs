@@ -125,9 +125,9 @@ public class URLSchemeProcessor
 				AndroidJavaClass androidJavaClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
 				AndroidJavaObject androidJavaObject = androidJavaClass.GetStatic<AndroidJavaObject>("currentActivity");
 				AndroidJavaObject androidJavaObject2 = androidJavaObject.Call<AndroidJavaObject>("getIntent", new object[0]);
-				int num = androidJavaObject2.Call<int>("hashCode", new object[0]);
-				DebugScreen.Log("GetURLSchemeAndroid intent.hashCode=" + num, false);
-				if (clearedIntentHashCode != num)
+				int intentHashCode = androidJavaObject2.Call<int>("hashCode", new object[0]);
+				DebugScreen.Log("GetURLSchemeAndroid intent.hashCode=" + intentHashCode, false);
+				if (clearedIntentHashCode != intentHashCode)
 				{
 					AndroidJavaObject androidJavaObject3 = androidJavaObject2.Call<AndroidJavaObject>("getData", new object[0]);
 					text += androidJavaObject3.Call<string>("toString", new object[0]);
