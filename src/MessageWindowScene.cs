@@ -110,7 +110,7 @@ public class MessageWindowScene : WindowSceneRoot
 			buttonInfos.Add(this.sceneParams.buttonParams3);
 		}
 
-		var flag = !string.IsNullOrEmpty(this.sceneParams.title);
+		var hasTitle = !string.IsNullOrEmpty(this.sceneParams.title);
 
 		// タイトル・ボディとも存在する場合のみ有効
 		if (bodyLabel != null && titleLabel != null)
@@ -118,7 +118,7 @@ public class MessageWindowScene : WindowSceneRoot
 			UIAnchor anchor = bodyLabel.GetComponent<UIAnchor>();
 			// The anchor only applies when there is a title; without one the body moves up to the
 			// title's spot.
-			anchor.enabled = flag;
+			anchor.enabled = hasTitle;
 			// タイトルがない場合は、bodyの位置を元の位置に戻す
 			if (!anchor.enabled)
 			{

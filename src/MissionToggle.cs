@@ -42,16 +42,16 @@ public class MissionToggle : Toggle
 			this.SetBadge(0);
 			return;
 		}
-		int num = 0;
+		int unshownCount = 0;
 		// A mission counts toward the badge only while its term key is missing from the shown set.
 		foreach (Niku.Models.Data.PlayerNotClearTermMissionTypeData current in data.missions)
 		{
 			if (!NewMissionManager.instance.IsTermMissionShown(current.termMissionInfoId, current.missionId))
 			{
-				num++;
+				unshownCount++;
 			}
 		}
-		this.SetBadge(num);
+		this.SetBadge(unshownCount);
 	}
 
 	/// <summary>

@@ -41,9 +41,9 @@ public class TrainingMaterialBottomPanel : BaseScript
 				component.enabled = isLevelMax2;
 			}
 		}
-		bool flag = heroTrainSectionData.allSelectItems.Count > 0;
+		bool hasSelectedItems = heroTrainSectionData.allSelectItems.Count > 0;
 		// Confirm needs both enough money and at least one selected material.
-		this.decideButton.isEnabled = (hasEnoughFightMoney && flag);
+		this.decideButton.isEnabled = (hasEnoughFightMoney && hasSelectedItems);
 	}
 
 	[SerializeField]
