@@ -64,23 +64,23 @@ public partial class SeqBattle : UIBase
 		// defender and post.
 		if (NikuMath.PostoStageBlockX(atkStatus.nowpos.x) <= 10)
 		{
-			double num = NikuMath.GetPoint2Ang(defStatus.nowpos2, NIKU_DATA.ComboPostTop[0]);
-			Vector2 value = new Vector2((float)(500.0 * Math.Cos(num / 180.0 * 3.1415926535897931)) + NIKU_DATA.ComboPostTop[0].x, (float)(500.0 * Math.Sin(num / 180.0 * 3.1415926535897931)) + NIKU_DATA.ComboPostTop[0].y);
+			double postAngle = NikuMath.GetPoint2Ang(defStatus.nowpos2, NIKU_DATA.ComboPostTop[0]);
+			Vector2 value = new Vector2((float)(500.0 * Math.Cos(postAngle / 180.0 * 3.1415926535897931)) + NIKU_DATA.ComboPostTop[0].x, (float)(500.0 * Math.Sin(postAngle / 180.0 * 3.1415926535897931)) + NIKU_DATA.ComboPostTop[0].y);
 			defBall.SetCommonJumpTurn(defStatus.nowpos2, value, 200f, 4f, 0f, 90f, 0);
 		}
 		else
 		{
-			double num2 = NikuMath.GetPoint2Ang(defStatus.nowpos2, NIKU_DATA.ComboPostTop[1]);
-			Vector2 value2 = new Vector2((float)(500.0 * Math.Cos(num2 / 180.0 * 3.1415926535897931)) + NIKU_DATA.ComboPostTop[1].x, (float)(500.0 * Math.Sin(num2 / 180.0 * 3.1415926535897931)) + NIKU_DATA.ComboPostTop[1].y);
+			double postAngle = NikuMath.GetPoint2Ang(defStatus.nowpos2, NIKU_DATA.ComboPostTop[1]);
+			Vector2 value2 = new Vector2((float)(500.0 * Math.Cos(postAngle / 180.0 * 3.1415926535897931)) + NIKU_DATA.ComboPostTop[1].x, (float)(500.0 * Math.Sin(postAngle / 180.0 * 3.1415926535897931)) + NIKU_DATA.ComboPostTop[1].y);
 			defBall.SetCommonJumpTurn(defStatus.nowpos2, value2, 200f, 4f, 0f, KMO_TURN_ROT, 0);
 		}
 		base.StartCoroutine(defBall.ShadowScaleOut(0.15f, 0f, 0f, 0f, NORVIRIX.Easing.Linear));
 		double point2Ang = NikuMath.GetPoint2Ang(this.G_VectED, this.G_VectST);
 		atkStatus.setMoveDir(point2Ang);
-		float num3 = (float)NikuMath.GetRot2RotVal(-90.0, point2Ang);
+		float turnRot = (float)NikuMath.GetRot2RotVal(-90.0, point2Ang);
 		if (zAttackMain)
 		{
-			atkBall.SetCommonJumpTurn(atkStatus.nowpos2, atkStatus.nowpos2, 200f, 4f, 0f, num3, 0);
+			atkBall.SetCommonJumpTurn(atkStatus.nowpos2, atkStatus.nowpos2, 200f, 4f, 0f, turnRot, 0);
 		}
 		else if (RingCashManager.GetBossSlot() == nAtkId)
 		{
@@ -104,11 +104,11 @@ public partial class SeqBattle : UIBase
 			{
 				vector.y = 440f - atkStatus.sizeH - 2f;
 			}
-			atkBall.SetCommonJumpTurn(atkStatus.nowpos2, vector, 200f, 4f, 0f, num3, 0);
+			atkBall.SetCommonJumpTurn(atkStatus.nowpos2, vector, 200f, 4f, 0f, turnRot, 0);
 		}
 		else
 		{
-			atkBall.SetCommonJumpTurn(atkStatus.nowpos2, pre_pos2, 200f, 4f, 0f, num3, 0);
+			atkBall.SetCommonJumpTurn(atkStatus.nowpos2, pre_pos2, 200f, 4f, 0f, turnRot, 0);
 		}
 		// Both jumps must finish before the defender is repositioned, because the jumps drive
 		// their positions.
@@ -122,7 +122,7 @@ public partial class SeqBattle : UIBase
 		// stops 100 units away along -point2Ang.
 		Vector2 vector2 = new Vector2((float)(-500.0 * Math.Cos(point2Ang / 180.0 * 3.1415926535897931)) + atkStatus.nowpos2.x, (float)(-500.0 * Math.Sin(point2Ang / 180.0 * 3.1415926535897931)) + atkStatus.nowpos2.y);
 		defStatus.setMoveDir(point2Ang);
-		defBall.SetOffsetRotZ(num3, false);
+		defBall.SetOffsetRotZ(turnRot, false);
 		defStatus.setNowPos(new Vector3(vector2.x, vector2.y, defStatus.nowpos.z), false);
 		defBall.SetPriority(856);
 		Vector2 ang2Vect = NikuMath.GetAng2Vect(-(float)(atkStatus.sizeH + defStatus.sizeH), point2Ang);
@@ -161,9 +161,9 @@ public partial class SeqBattle : UIBase
 		defStatus.setSklPow(1.0);
 		// The strike speed is 35% of the base speed, e.g. base 20 gives 7. Both balls must match
 		// or they would separate.
-		double num4 = SeqBattle.GetBaseSpd() * 1.0 * 0.34999999403953552;
-		atkStatus.setMoveSpd(num4);
-		defStatus.setMoveSpd(num4);
+		double strikeSpeed = SeqBattle.GetBaseSpd() * 1.0 * 0.34999999403953552;
+		atkStatus.setMoveSpd(strikeSpeed);
+		defStatus.setMoveSpd(strikeSpeed);
 		GameObject obj = ParticleEffect.Instance.SetEffect(NikuMath.GetMedPoint(atkStatus.nowpos2, defStatus.nowpos2).x, NikuMath.GetMedPoint(atkStatus.nowpos2, defStatus.nowpos2).y, atkBall.BallWidget, ParticleEffect.EFCNO.CNT, false, 0f, null, 1);
 		if (obj != null)
 		{
@@ -202,19 +202,18 @@ public partial class SeqBattle : UIBase
 					{
 						if (!dicHitChrID.ContainsKey(nChrId))
 						{
-							float num6 = target.nowpos.x - atkStatus.nowpos.x;
-							float num7 = target.nowpos.y - atkStatus.nowpos.y;
-							double num8 = Math.Sqrt((double)(num6 * num6 + num7 * num7));
-							if (num8 <= (double)atkStatus.sizeH + (double)target.sizeH)
+							float dx = target.nowpos.x - atkStatus.nowpos.x;
+							float dy = target.nowpos.y - atkStatus.nowpos.y;
+							if (Math.Sqrt((double)(dx * dx + dy * dy)) <= (double)atkStatus.sizeH + (double)target.sizeH)
 							{
 								target.setMoveDir(atkStatus.getMoveDir());
 								target.setMoveSpd(atkStatus.getMoveSpd());
-								bool flag = false;
+								bool isWeak = false;
 								if (SeqBattle.ChkHitWeak(nChrId, nAtkId, -1, true, false, false))
 								{
-									flag = true;
+									isWeak = true;
 								}
-								dicHitChrID.Add(nChrId, flag);
+								dicHitChrID.Add(nChrId, isWeak);
 							}
 						}
 					}
@@ -227,9 +226,9 @@ public partial class SeqBattle : UIBase
 			{
 				atkStatus.setMoveSpd(0.0);
 				defStatus.setMoveSpd(0.0);
-				foreach (int num5 in dicHitChrID.Keys)
+				foreach (int hitChrId in dicHitChrID.Keys)
 				{
-					this.G_Ring.ChrList[num5].setMoveSpd(0.0);
+					this.G_Ring.ChrList[hitChrId].setMoveSpd(0.0);
 				}
 				SeqBattle.SetBoundEffectValue(SeqBattle.PB_1ST_JUMP_SPEED);
 			}
@@ -240,7 +239,7 @@ public partial class SeqBattle : UIBase
 			}
 		}
 		bool zCheckWeak = false;
-		int num9 = 0;
+		int damage = 0;
 		Dictionary<int, bool>.Enumerator enumerator2 = dicHitChrID.GetEnumerator();
 		try
 		{
@@ -252,9 +251,9 @@ public partial class SeqBattle : UIBase
 				zCheckWeak = keyValuePair.Value;
 				int skillDamageWeakCheck = this.GetSkillDamageWeakCheck(keyValuePair.Key, zCheckWeak);
 				HitManager.setHit(nAtkId, keyValuePair.Key, atkStatus.nowpos2);
-				num9 = (int)this.ACTUAL_SP_UpdateDmage(keyValuePair.Key, this.G_Ring.G_PhaseID, skillDamageWeakCheck, -1, NIKU_ENUMS.HIT_COUNT_TYPE.LAST);
-				_nTotalDamage += num9;
-				this.SetHitDmagePos(keyValuePair.Key, nAtkId, num9, true, false, true);
+				damage = (int)this.ACTUAL_SP_UpdateDmage(keyValuePair.Key, this.G_Ring.G_PhaseID, skillDamageWeakCheck, -1, NIKU_ENUMS.HIT_COUNT_TYPE.LAST);
+				_nTotalDamage += damage;
+				this.SetHitDmagePos(keyValuePair.Key, nAtkId, damage, true, false, true);
 				// The finishing bound effect is skipped only for the boss slot once its dead
 				// effect has started. It is finished unconditionally after the 1.5 s wait anyway.
 				if (keyValuePair.Key != RingCashManager.GetBossSlot() || !this.G_ChrBall[keyValuePair.Key].G_DeadEffectFlg)
@@ -290,9 +289,9 @@ public partial class SeqBattle : UIBase
 		}
 		yield return this.WaitForFixedSeconds(0.5f);
 		yield return base.StartCoroutine(this.spMobAnaStart(_nTotalDamage));
-		// Both characters jump back to their pre-skill positions, unrotating from num3 to 0.
-		atkBall.SetCommonJumpTurn(atkStatus.nowpos2, pre_pos1, 200f, 4f, num3, 0f, 0);
-		defBall.SetCommonJumpTurn(defStatus.nowpos2, pre_pos2, 200f, 4f, num3, 0f, 0);
+		// Both characters jump back to their pre-skill positions, unrotating from turnRot to 0.
+		atkBall.SetCommonJumpTurn(atkStatus.nowpos2, pre_pos1, 200f, 4f, turnRot, 0f, 0);
+		defBall.SetCommonJumpTurn(defStatus.nowpos2, pre_pos2, 200f, 4f, turnRot, 0f, 0);
 		while (atkBall.GetConf() != ChrBall.CONF_STS.CONF_READY || defBall.GetConf() != ChrBall.CONF_STS.CONF_READY)
 		{
 			yield return new WaitForFixedUpdate();
@@ -369,13 +368,13 @@ public partial class SeqBattle : UIBase
 		_sklInfo.atkSubBall.SetPriority(853);
 		_sklInfo.rcvMainBall.SetPriority(848);
 		_sklInfo.rcvSubBall.SetPriority(844);
-		// num is the larger receiver radius. It keeps the stacked sub attacker clear of whichever
+		// maxRcvSize is the larger receiver radius. It keeps the stacked sub attacker clear of whichever
 		// receiver is bigger.
-		float num = (_sklInfo.rcvMainStatus.sizeH < _sklInfo.rcvSubStatus.sizeH) ? _sklInfo.rcvSubStatus.sizeH : _sklInfo.rcvMainStatus.sizeH;
-		float num2 = _sklInfo.atkMainStatus.sizeH * SeqBattle.PHANTOM_FALL_SCALE;
-		_sklInfo.atkSubStatus.setNowPos(_sklInfo.atkMainPos + Vector3.up * num + Vector3.up * (num2 + _sklInfo.atkSubStatus.sizeH), false);
-		_sklInfo.rcvMainStatus.setNowPos(_sklInfo.atkMainPos + Vector3.left * (_sklInfo.rcvMainStatus.sizeH / 2f) + Vector3.up * num2, false);
-		_sklInfo.rcvSubStatus.setNowPos(_sklInfo.atkMainPos + Vector3.right * (_sklInfo.rcvSubStatus.sizeH / 2f) + Vector3.up * num2, false);
+		float maxRcvSize = (_sklInfo.rcvMainStatus.sizeH < _sklInfo.rcvSubStatus.sizeH) ? _sklInfo.rcvSubStatus.sizeH : _sklInfo.rcvMainStatus.sizeH;
+		float stackHeight = _sklInfo.atkMainStatus.sizeH * SeqBattle.PHANTOM_FALL_SCALE;
+		_sklInfo.atkSubStatus.setNowPos(_sklInfo.atkMainPos + Vector3.up * maxRcvSize + Vector3.up * (stackHeight + _sklInfo.atkSubStatus.sizeH), false);
+		_sklInfo.rcvMainStatus.setNowPos(_sklInfo.atkMainPos + Vector3.left * (_sklInfo.rcvMainStatus.sizeH / 2f) + Vector3.up * stackHeight, false);
+		_sklInfo.rcvSubStatus.setNowPos(_sklInfo.atkMainPos + Vector3.right * (_sklInfo.rcvSubStatus.sizeH / 2f) + Vector3.up * stackHeight, false);
 		_sklInfo.atkSubBall.SetOffsetRotZ(0f, false);
 		_sklInfo.rcvMainBall.SetOffsetRotZ(180f, false);
 		_sklInfo.rcvSubBall.SetOffsetRotZ(180f, false);
@@ -400,21 +399,21 @@ public partial class SeqBattle : UIBase
 		this.G_BoundEffect.SetBoundEx(40.0, 0.5f, false, 15, false);
 		int SKillDmage = (int)this.GetSkillDmage(_sklInfo.rcvMainId);
 		int SKillDmage2 = (int)this.GetSkillDmage(_sklInfo.rcvSubId);
-		int num3 = (int)this.ACTUAL_SP_UpdateDamageWithAddStatus(_sklInfo.rcvMainId, _sklInfo.skillUseId, SKillDmage, -1, NIKU_ENUMS.HIT_COUNT_TYPE.LAST);
-		int num4 = (int)this.ACTUAL_SP_UpdateDamageWithAddStatus(_sklInfo.rcvSubId, _sklInfo.skillUseId, SKillDmage2, -1, NIKU_ENUMS.HIT_COUNT_TYPE.LAST);
-		this.SetHitDmagePos(_sklInfo.rcvMainId, _sklInfo.skillUseId, num3, false, false, true);
-		this.SetHitDmagePos(_sklInfo.rcvSubId, _sklInfo.skillUseId, num4, false, false, true);
+		int mainDamage = (int)this.ACTUAL_SP_UpdateDamageWithAddStatus(_sklInfo.rcvMainId, _sklInfo.skillUseId, SKillDmage, -1, NIKU_ENUMS.HIT_COUNT_TYPE.LAST);
+		int subDamage = (int)this.ACTUAL_SP_UpdateDamageWithAddStatus(_sklInfo.rcvSubId, _sklInfo.skillUseId, SKillDmage2, -1, NIKU_ENUMS.HIT_COUNT_TYPE.LAST);
+		this.SetHitDmagePos(_sklInfo.rcvMainId, _sklInfo.skillUseId, mainDamage, false, false, true);
+		this.SetHitDmagePos(_sklInfo.rcvSubId, _sklInfo.skillUseId, subDamage, false, false, true);
 		// Other hit characters register a hit with zero damage and are left out of allDamage.
 		using (List<int>.Enumerator enumerator = _sklInfo.hitIDList.GetEnumerator())
 		{
 			while (enumerator.MoveNext())
 			{
-				int num5 = enumerator.Current;
-				this.ACTUAL_SP_UpdateDamageWithAddStatus(num5, _sklInfo.skillUseId, 0, 0, NIKU_ENUMS.HIT_COUNT_TYPE.LAST);
-				this.SetHitDmagePos(num5, _sklInfo.skillUseId, 0, true, false, true);
+				int hitId = enumerator.Current;
+				this.ACTUAL_SP_UpdateDamageWithAddStatus(hitId, _sklInfo.skillUseId, 0, 0, NIKU_ENUMS.HIT_COUNT_TYPE.LAST);
+				this.SetHitDmagePos(hitId, _sklInfo.skillUseId, 0, true, false, true);
 			}
 		}
-		_sklInfo.allDamage = num3 + num4;
+		_sklInfo.allDamage = mainDamage + subDamage;
 		_sklInfo.rcvMainStatus.ShowLifeGaugeIfMyClientEnemy();
 		_sklInfo.rcvSubStatus.ShowLifeGaugeIfMyClientEnemy();
 		yield return this.WaitForFixedSeconds(0.5f);

@@ -13,12 +13,9 @@ public partial class SeqBattle : UIBase {
 		// runs the same curves in reverse, so both steps must keep the same 0.3 second length and
 		// QuadOut easing, or the attacker will not come back to rest.
 		yield return Fade.FloatFade(delegate(float _t) {
-			float num = NikuEase.Lerp(0f, 90f, _t, NikuEase.EASING.QuadOut) * (float)execInfo.DirectionMod;
-			execInfo.atkBall.SetOffsetRotZ(num, false);
-			float num2 = NikuEase.Lerp(0f, execInfo.atkSize, _t, NikuEase.EASING.QuadOut) * (float)execInfo.DirectionMod;
-			execInfo.atkBall.SetOffsetPos(Vector2.left * num2);
-			float num3 = NikuEase.Lerp(0f, 20f, _t, NikuEase.EASING.QuadOut) * (float)execInfo.DirectionMod;
-			execInfo.atkBall.SetHeadOnlyAngle(num3);
+			execInfo.atkBall.SetOffsetRotZ(NikuEase.Lerp(0f, 90f, _t, NikuEase.EASING.QuadOut) * (float)execInfo.DirectionMod, false);
+			execInfo.atkBall.SetOffsetPos(Vector2.left * (NikuEase.Lerp(0f, execInfo.atkSize, _t, NikuEase.EASING.QuadOut) * (float)execInfo.DirectionMod));
+			execInfo.atkBall.SetHeadOnlyAngle(NikuEase.Lerp(0f, 20f, _t, NikuEase.EASING.QuadOut) * (float)execInfo.DirectionMod);
 		}, 0.3f);
 		Vector3 rcvOriginPos = execInfo.rcvStatus.nowpos2;
 		// The catch point sits one attacker size behind the attacker, on the side given by
@@ -27,13 +24,11 @@ public partial class SeqBattle : UIBase {
 		yield return Fade.FloatFade(delegate(float _t) {
 			// The receiver copies the attacker's rotation each frame so the pair turns as one body
 			// while the receiver is dragged to rcvEndPos.
-			float num = NikuEase.Lerp(90f, 0f, _t, NikuEase.EASING.QuadOut) * (float)execInfo.DirectionMod;
-			execInfo.atkBall.SetOffsetRotZ(num, false);
-			execInfo.rcvBall.SetOffsetRotZ(num, false);
-			float num2 = NikuEase.Lerp(execInfo.atkSize, 0f, _t, NikuEase.EASING.QuadOut) * (float)execInfo.DirectionMod;
-			execInfo.atkBall.SetOffsetPos(Vector2.left * num2);
-			float num3 = NikuEase.Lerp(20f, 10f, _t, NikuEase.EASING.QuadOut) * (float)execInfo.DirectionMod;
-			execInfo.atkBall.SetHeadOnlyAngle(num3);
+			float rotZ = NikuEase.Lerp(90f, 0f, _t, NikuEase.EASING.QuadOut) * (float)execInfo.DirectionMod;
+			execInfo.atkBall.SetOffsetRotZ(rotZ, false);
+			execInfo.rcvBall.SetOffsetRotZ(rotZ, false);
+			execInfo.atkBall.SetOffsetPos(Vector2.left * (NikuEase.Lerp(execInfo.atkSize, 0f, _t, NikuEase.EASING.QuadOut) * (float)execInfo.DirectionMod));
+			execInfo.atkBall.SetHeadOnlyAngle(NikuEase.Lerp(20f, 10f, _t, NikuEase.EASING.QuadOut) * (float)execInfo.DirectionMod);
 			// Both the status position and the ball position are set together so that damage
 			// placement and hit effects, which read nowpos2, match what is drawn.
 			Vector2 vector = (Vector2)NikuEase.Lerp(rcvOriginPos, rcvEndPos, _t, NikuEase.EASING.QuadOut);
@@ -41,18 +36,17 @@ public partial class SeqBattle : UIBase {
 			execInfo.rcvBall.SetPos(vector);
 			// The receiver's downward offset shrinks from rcvSize to zero, so it begins lifted by
 			// its own size and lands at ground level as the drag ends.
-			float num4 = NikuEase.Lerp(execInfo.rcvSize, 0f, _t, NikuEase.EASING.QuadOut);
-			execInfo.rcvBall.SetOffsetPos(Vector2.down * num4);
-			float num5 = NikuEase.Lerp(0f, 10f, _t, NikuEase.EASING.QuadOut) * (float)execInfo.DirectionMod;
-			execInfo.rcvBall.SetBodyOnlyAngle(num5);
-			execInfo.rcvBall.SetHeadOnlyAngle(0f - num5);
+			execInfo.rcvBall.SetOffsetPos(Vector2.down * NikuEase.Lerp(execInfo.rcvSize, 0f, _t, NikuEase.EASING.QuadOut));
+			float bodyAngle = NikuEase.Lerp(0f, 10f, _t, NikuEase.EASING.QuadOut) * (float)execInfo.DirectionMod;
+			execInfo.rcvBall.SetBodyOnlyAngle(bodyAngle);
+			execInfo.rcvBall.SetHeadOnlyAngle(0f - bodyAngle);
 		}, 0.3f);
 		yield return Fade.FloatFade(delegate(float _t) {
 			// A 1.2 second shake of plus or minus 5 units applied to both balls, so the held pair
 			// shakes together.
-			float num = NikuEase.LerpWave(-5f, 5f, _t, NikuEase.EASINGWAVE.LinearWave, 40f, 0.25f);
-			execInfo.atkBall.SetOffsetPos(Vector2.right * num);
-			execInfo.rcvBall.SetOffsetPos(Vector2.right * num);
+			float shakeOffset = NikuEase.LerpWave(-5f, 5f, _t, NikuEase.EASINGWAVE.LinearWave, 40f, 0.25f);
+			execInfo.atkBall.SetOffsetPos(Vector2.right * shakeOffset);
+			execInfo.rcvBall.SetOffsetPos(Vector2.right * shakeOffset);
 		}, 1.2f);
 		_StartSkillOnomatopoeia(execInfo.rcvId, 0f, 150f, true, 1f, 1f);
 		HitStop.Instance.SetHitStop(G_SklUseID, NIKU_ENUMS.HITTYPE.SKILL, true, 0f);
@@ -67,11 +61,10 @@ public partial class SeqBattle : UIBase {
 		// set below.
 		execInfo.rcvBall.ChgChrIdleOFF();
 		yield return Fade.FloatFade(delegate(float _t) {
-			float num = NikuEase.Lerp(10f, 0f, _t, NikuEase.EASING.BackOut) * (float)execInfo.DirectionMod;
-			execInfo.atkBall.SetHeadOnlyAngle(num);
-			float num2 = NikuEase.Lerp(10f, 20f, _t, NikuEase.EASING.BackOut) * (float)execInfo.DirectionMod;
-			execInfo.rcvBall.SetHeadOnlyAngle(0f - num2);
-			execInfo.rcvBall.SetBodyOnlyAngle(num2);
+			execInfo.atkBall.SetHeadOnlyAngle(NikuEase.Lerp(10f, 0f, _t, NikuEase.EASING.BackOut) * (float)execInfo.DirectionMod);
+			float rcvAngle = NikuEase.Lerp(10f, 20f, _t, NikuEase.EASING.BackOut) * (float)execInfo.DirectionMod;
+			execInfo.rcvBall.SetHeadOnlyAngle(0f - rcvAngle);
+			execInfo.rcvBall.SetBodyOnlyAngle(rcvAngle);
 		}, 0.2f);
 		// The lift target is above the attacker by the larger of the two sizes, so the thrown
 		// receiver clears whichever body is taller.
@@ -80,16 +73,14 @@ public partial class SeqBattle : UIBase {
 		yield return Fade.FloatFade(delegate(float _t) {
 			// QuadOutInWave climbs to 200 and drops back, so the receiver arcs up and lands on
 			// rcvLiftPos while turning -450 degrees, one and a quarter turns.
-			float num = NikuEase.LerpWave(0f, 200f, _t, NikuEase.EASINGWAVE.QuadOutInWave, 1f, 0f);
-			execInfo.rcvBall.SetOffsetPos(Vector2.up * num);
-			float num2 = NikuEase.Lerp(0f, -450f, _t, NikuEase.EASING.QuadInOut) * (float)execInfo.DirectionMod;
-			execInfo.rcvBall.SetOffsetRotZ(num2, false);
+			execInfo.rcvBall.SetOffsetPos(Vector2.up * NikuEase.LerpWave(0f, 200f, _t, NikuEase.EASINGWAVE.QuadOutInWave, 1f, 0f));
+			execInfo.rcvBall.SetOffsetRotZ(NikuEase.Lerp(0f, -450f, _t, NikuEase.EASING.QuadInOut) * (float)execInfo.DirectionMod, false);
 			Vector2 vector = (Vector2)NikuEase.Lerp(rcvEndPos, rcvLiftPos, _t, NikuEase.EASING.Linear);
 			execInfo.rcvStatus.setNowPos(vector, false);
 			execInfo.rcvBall.SetPos(vector);
-			float num3 = NikuEase.Lerp(20f, 0f, _t, NikuEase.EASING.BackOut) * (float)execInfo.DirectionMod;
-			execInfo.rcvBall.SetHeadOnlyAngle(0f - num3);
-			execInfo.rcvBall.SetBodyOnlyAngle(num3);
+			float rcvAngle = NikuEase.Lerp(20f, 0f, _t, NikuEase.EASING.BackOut) * (float)execInfo.DirectionMod;
+			execInfo.rcvBall.SetHeadOnlyAngle(0f - rcvAngle);
+			execInfo.rcvBall.SetBodyOnlyAngle(rcvAngle);
 		}, 0.6f);
 		SoundManagerUI.Instance.PlaySE(SeId.SE_24, 1f);
 		int catchDmg = (int)BKUP_SP_UpdateDmage(execInfo.rcvId, execInfo.atkId, execInfo.skillDamage, 2, NIKU_ENUMS.HIT_COUNT_TYPE.LAST);
@@ -105,9 +96,9 @@ public partial class SeqBattle : UIBase {
 		yield return Fade.FloatFade(delegate(float _t) {
 			// Squash to 80% height, with the offset lowered by the height lost (for example
 			// atkSize 100 gives 20 down) so the feet stay on the ground.
-			float num = NikuEase.Lerp(1f, 0.8f, _t, NikuEase.EASING.QuadOut);
-			execInfo.atkBall.SetBodyOnlyScale(new Vector2(1f, num));
-			Vector2 vector = Vector2.down * execInfo.atkSize * (1f - num);
+			float scaleY = NikuEase.Lerp(1f, 0.8f, _t, NikuEase.EASING.QuadOut);
+			execInfo.atkBall.SetBodyOnlyScale(new Vector2(1f, scaleY));
+			Vector2 vector = Vector2.down * execInfo.atkSize * (1f - scaleY);
 			execInfo.atkBall.SetOffsetPos(vector);
 			execInfo.rcvBall.SetOffsetPos(vector);
 		}, 0.2f);
@@ -122,23 +113,22 @@ public partial class SeqBattle : UIBase {
 		StartCoroutine(Fade.FloatFade(delegate(float _t) {
 			// _t * 4 makes the squash recover in the first quarter of the jump, assuming Lerp
 			// clamps the extra input.
-			float num = NikuEase.Lerp(0.8f, 1f, _t * 4f, NikuEase.EASING.QuadOut);
-			execInfo.atkBall.SetBodyOnlyScale(new Vector2(1f, num));
-			Vector2 vector = Vector2.down * execInfo.atkSize * (1f - num);
-			float num2 = NikuEase.LerpWave(0f, 600f, _t, NikuEase.EASINGWAVE.QuadOutInWave, 1f, 0f);
-			execInfo.atkBall.SetOffsetPos(vector + Vector2.up * num2);
-			execInfo.rcvBall.SetOffsetPos(vector + Vector2.up * num2);
+			float scaleY = NikuEase.Lerp(0.8f, 1f, _t * 4f, NikuEase.EASING.QuadOut);
+			execInfo.atkBall.SetBodyOnlyScale(new Vector2(1f, scaleY));
+			Vector2 vector = Vector2.down * execInfo.atkSize * (1f - scaleY);
+			float jumpHeight = NikuEase.LerpWave(0f, 600f, _t, NikuEase.EASINGWAVE.QuadOutInWave, 1f, 0f);
+			execInfo.atkBall.SetOffsetPos(vector + Vector2.up * jumpHeight);
+			execInfo.rcvBall.SetOffsetPos(vector + Vector2.up * jumpHeight);
 			Vector2 vector2 = (Vector2)NikuEase.Lerp(atkOriginPos, atkEndPos, _t, NikuEase.EASING.Linear);
 			execInfo.atkStatus.setNowPos(vector2, false);
 			execInfo.atkBall.SetPos(vector2);
 			// The receiver is held at a right angle to the attacker and placed at distance along
 			// the attacker's rotated up vector, so it swings through a half circle around the
 			// attacker.
-			float num3 = NikuEase.Lerp(0f, -180f, _t, NikuEase.EASING.QuadInOut) * (float)execInfo.DirectionMod;
-			execInfo.atkBall.SetOffsetRotZ(num3, false);
-			float num4 = num3 - 90f * (float)execInfo.DirectionMod;
-			execInfo.rcvBall.SetOffsetRotZ(num4, false);
-			Vector2 vector3 = vector2 + Vector2Extensions.GetRotated(Vector2.up, num3) * distance;
+			float atkRotZ = NikuEase.Lerp(0f, -180f, _t, NikuEase.EASING.QuadInOut) * (float)execInfo.DirectionMod;
+			execInfo.atkBall.SetOffsetRotZ(atkRotZ, false);
+			execInfo.rcvBall.SetOffsetRotZ(atkRotZ - 90f * (float)execInfo.DirectionMod, false);
+			Vector2 vector3 = vector2 + Vector2Extensions.GetRotated(Vector2.up, atkRotZ) * distance;
 			execInfo.rcvStatus.setNowPos(vector3, false);
 			execInfo.rcvBall.SetPos(vector3);
 		}, 0.6f));
