@@ -178,14 +178,14 @@ public partial class SeqBattle : UIBase
 
     private int PhaseJikiArashiDriverDamage(JikiArashiDriverInfo _sklInfo)
     {
-        int num = (int)ACTUAL_SP_UpdateDmage(G_SklHitID, G_SklUseID, (int)GetSkillDmage(G_SklHitID), -1, NIKU_ENUMS.HIT_COUNT_TYPE.LAST);
+        int damage = (int)ACTUAL_SP_UpdateDmage(G_SklHitID, G_SklUseID, (int)GetSkillDmage(G_SklHitID), -1, NIKU_ENUMS.HIT_COUNT_TYPE.LAST);
         // Flag 1024 is set on the receiver only when the hit leaves it down-dead.
         if (isDownDead(G_SklHitID))
         {
             _sklInfo.rcvStatus.setStatusFlag(1024UL);
         }
-        SetHitDmagePos(G_SklHitID, G_SklUseID, num, false, false, true);
-        return num;
+        SetHitDmagePos(G_SklHitID, G_SklUseID, damage, false, false, true);
+        return damage;
     }
 
     public void PhaseTexasTwisterStart()
@@ -352,42 +352,42 @@ public partial class SeqBattle : UIBase
 
     private void TexasTwisterHideTornade(TexasTwisterInfo _execInfo, double _angleZ)
     {
-        float num = 200f;
-        double num2 = _angleZ;
+        float margin = 200f;
+        double turnedAngle = _angleZ;
         Vector2 bulletPos = BulletManager.GetBulletPos(_execInfo.bulletId);
-        bool flag = false;
+        bool isOutOfBounds = false;
         // Soft limits are the field edges widened by 200: x beyond -500/500, y below -460 or above
         // 640. Reaching any of them starts the fade-out and stop of the shared bullets.
-        if (bulletPos.x <= -300f - num)
+        if (bulletPos.x <= -300f - margin)
         {
-            bulletPos.x = -300f - num + 2f;
+            bulletPos.x = -300f - margin + 2f;
             // The turned angle and the clamped position are only kept locally; the sole effect of
             // this method is starting StopTexasTwister when a limit is crossed.
-            num2 = NikuMath.ChkTurnDir(num2, NIKU_ENUMS.NIKUDIR.RT);
-            flag = true;
+            turnedAngle = NikuMath.ChkTurnDir(turnedAngle, NIKU_ENUMS.NIKUDIR.RT);
+            isOutOfBounds = true;
         }
-        if (bulletPos.x >= 300f + num)
+        if (bulletPos.x >= 300f + margin)
         {
-            bulletPos.x = 300f + num - 2f;
-            num2 = NikuMath.ChkTurnDir(num2, NIKU_ENUMS.NIKUDIR.LT);
-            flag = true;
+            bulletPos.x = 300f + margin - 2f;
+            turnedAngle = NikuMath.ChkTurnDir(turnedAngle, NIKU_ENUMS.NIKUDIR.LT);
+            isOutOfBounds = true;
         }
-        if (bulletPos.y <= -260f - num)
+        if (bulletPos.y <= -260f - margin)
         {
-            bulletPos.y = -260f - num + 2f;
-            num2 = NikuMath.ChkTurnDir(num2, NIKU_ENUMS.NIKUDIR.UP);
-            flag = true;
+            bulletPos.y = -260f - margin + 2f;
+            turnedAngle = NikuMath.ChkTurnDir(turnedAngle, NIKU_ENUMS.NIKUDIR.UP);
+            isOutOfBounds = true;
         }
-        if (bulletPos.y >= 440f + num)
+        if (bulletPos.y >= 440f + margin)
         {
-            bulletPos.y = 440f + num - 2f;
-            num2 = NikuMath.ChkTurnDir(num2, NIKU_ENUMS.NIKUDIR.DW);
-            flag = true;
+            bulletPos.y = 440f + margin - 2f;
+            turnedAngle = NikuMath.ChkTurnDir(turnedAngle, NIKU_ENUMS.NIKUDIR.DW);
+            isOutOfBounds = true;
         }
         // This runs every fixed update while the tornado moves, so StopTexasTwister may be started
         // on several consecutive frames until the bullet leaves the hard bounds in
         // TexasTwisterMove.
-        if (flag)
+        if (isOutOfBounds)
         {
             StartCoroutine(StopTexasTwister(_execInfo));
         }
@@ -420,11 +420,11 @@ public partial class SeqBattle : UIBase
             {
                 // Hit keys are offset by 20, which matches the 20 character slots scanned here, so
                 // each bullet id gets its own hit record per character.
-                int num = 20 + _execInfo.bulletId;
-                double num2 = Vector3.Distance(chrStatus.nowpos, _execInfo.atkStatus.nowpos);
+                int hitKey = 20 + _execInfo.bulletId;
+                double distance = Vector3.Distance(chrStatus.nowpos, _execInfo.atkStatus.nowpos);
                 // The rope-post check never calls setHit, so chkHit here only skips characters
                 // already marked by another source under the same key.
-                if (num2 <= chrStatus.sizeH + _execInfo.ropePostHitAreaRadius && !HitManager.chkHit(num, i))
+                if (distance <= chrStatus.sizeH + _execInfo.ropePostHitAreaRadius && !HitManager.chkHit(hitKey, i))
                 {
                     StartCoroutine(TexasTwisterSetSkillHitEffect(_execInfo, _execInfo.atkId, i, chrStatus.nowpos2, 0.4f, _execInfo.atkStatus));
                 }
@@ -440,14 +440,14 @@ public partial class SeqBattle : UIBase
             if (chrStatus.isTargetChr())
             {
                 Vector2 bulletPos = BulletManager.GetBulletPos(_execInfo.bulletId);
-                int num = 20 + _execInfo.bulletId;
-                double num2 = Vector3.Distance(chrStatus.nowpos, bulletPos);
-                if (num2 <= chrStatus.sizeH + _execInfo.twisterHitAreaRadius)
+                int hitKey = 20 + _execInfo.bulletId;
+                double distance = Vector3.Distance(chrStatus.nowpos, bulletPos);
+                if (distance <= chrStatus.sizeH + _execInfo.twisterHitAreaRadius)
                 {
                     // setHit is recorded in the same frame as the hit starts, so a character
                     // inside the radius is damaged at most once per bullet even though this check
                     // runs every frame.
-                    if (HitManager.chkHit(num, i))
+                    if (HitManager.chkHit(hitKey, i))
                     {
                         continue;
                     }
@@ -455,7 +455,7 @@ public partial class SeqBattle : UIBase
                     // (100,0) and (140,40) give (120,20).
                     Vector3 pos2d = (chrStatus.nowpos + (Vector3)BulletManager.GetBulletPos(_execInfo.bulletId)) * 0.5f;
                     StartCoroutine(TexasTwisterSetSkillHitEffect(_execInfo, _execInfo.atkId, i, pos2d, 0.1f, _execInfo.atkStatus));
-                    HitManager.setHit(num, i, bulletPos);
+                    HitManager.setHit(hitKey, i, bulletPos);
                 }
             }
         }
@@ -594,10 +594,10 @@ public partial class SeqBattle : UIBase
                 ChrStatus chrStatus = G_Ring.ChrList[i];
                 if (chrStatus.isTargetChr())
                 {
-                    double num = Vector3.Distance(chrStatus.nowpos, execInfo.atkStatus.nowpos);
+                    double distance = Vector3.Distance(chrStatus.nowpos, execInfo.atkStatus.nowpos);
                     // A secondary target counts when its edge, not its centre, is within
                     // skillRadius of the attacker.
-                    if (num - chrStatus.sizeH <= execInfo.skillRadius)
+                    if (distance - chrStatus.sizeH <= execInfo.skillRadius)
                     {
                         execInfo.OtherSts.Add(i);
                     }

@@ -309,10 +309,10 @@ public partial class SeqBattle : UIBase
 
 	private void RookSkyTwisterChangeEffect(bool _b, params int[] _ids)
 	{
-		foreach (int num in _ids)
+		foreach (int chrId in _ids)
 		{
-			ChrStatus chrStatus = G_Ring.ChrList[num];
-			ChrBall chrBall = G_ChrBall[num];
+			ChrStatus chrStatus = G_Ring.ChrList[chrId];
+			ChrBall chrBall = G_ChrBall[chrId];
 			if (_b)
 			{
 				chrStatus.ShowLifeGaugeIfMyClientEnemy();
@@ -498,10 +498,10 @@ public partial class SeqBattle : UIBase
 	{
 		foreach (ChrStatus targetChr in _sklInfo.targetChrList)
 		{
-			int num = targetChr.getChrid();
+			int targetId = targetChr.getChrid();
 			// Each piece uses its own hit slot, offset by 20 from its bullet ID, so the top and
 			// bottom pieces record hits on the same character separately.
-			int num2 = 20 + _bulletId;
+			int hitKey = 20 + _bulletId;
 			float magnitude = (targetChr.nowpos2 - _bulletPos).magnitude;
 			// Contact is a circle test: the target's height plus the piece size. The top piece
 			// passes the full attacker height and the bottom piece half of it, so the bottom piece
@@ -510,15 +510,15 @@ public partial class SeqBattle : UIBase
 			{
 				// A target already marked as hit stays marked until the piece moves out of range,
 				// so one pass through a character deals damage once rather than every frame.
-				if (HitManager.chkHit(num2, num))
+				if (HitManager.chkHit(hitKey, targetId))
 				{
 					continue;
 				}
-				HitManager.setHit(num2, num, _bulletPos);
-				RookSkyTwisterOtherDamage(_sklInfo, num);
+				HitManager.setHit(hitKey, targetId, _bulletPos);
+				RookSkyTwisterOtherDamage(_sklInfo, targetId);
 				// The main target is kept out of this list, and its bounce damage is not added to
 				// the total in RookSkyTwisterOtherDamage either; it is settled by the drop damage.
-				if (!_sklInfo.otherHitChrList.Contains(targetChr) && num != _sklInfo.rcvId)
+				if (!_sklInfo.otherHitChrList.Contains(targetChr) && targetId != _sklInfo.rcvId)
 				{
 					_sklInfo.otherHitChrList.Add(targetChr);
 				}
@@ -527,7 +527,7 @@ public partial class SeqBattle : UIBase
 			{
 				// Clearing on separation lets the same piece hit that character again on a later
 				// bounce.
-				HitManager.clrHit(num2, num);
+				HitManager.clrHit(hitKey, targetId);
 			}
 		}
 	}
@@ -537,8 +537,7 @@ public partial class SeqBattle : UIBase
 		NIKU_ENUMS.RING_AREA ringArea = NikuMath.GetRingArea(_nowPos);
 		// Picks a random entry among the move points listed for the ring area the piece is in now,
 		// so each bounce goes to a point chosen by its current area.
-		int num = (int)NikuMath.GetRandLogic(RookSkyTwisterConst.BlockIdList[ringArea].Length, 0, true);
-		RookSkyTwisterConst.MovePointID key = RookSkyTwisterConst.BlockIdList[ringArea][num];
+		RookSkyTwisterConst.MovePointID key = RookSkyTwisterConst.BlockIdList[ringArea][(int)NikuMath.GetRandLogic(RookSkyTwisterConst.BlockIdList[ringArea].Length, 0, true)];
 		return RookSkyTwisterConst.BlockPosList[key];
 	}
 
@@ -547,13 +546,13 @@ public partial class SeqBattle : UIBase
 		ChrStatus chrStatus = G_Ring.ChrList[_rcvId];
 		Singleton<SoundManagerUI>.Instance.PlaySE(SeId.SE_33);
 		_SetSkillHitEffect(_sklInfo.atkId, _rcvId, chrStatus.nowpos, 0.25f, false, false, _sklInfo.atkStatus);
-		int num = (int)BKUP_SP_UpdateDmage(_rcvId, _sklInfo.atkId, (int)GetSkillDmage(_rcvId), 1);
+		int damage = (int)BKUP_SP_UpdateDmage(_rcvId, _sklInfo.atkId, (int)GetSkillDmage(_rcvId), 1);
 		// Only bystanders get a damage popup here and count toward the total later passed to
 		// spMobAnaStart.
 		if (_rcvId != _sklInfo.rcvId)
 		{
-			SetHitDmagePos(_rcvId, _sklInfo.atkId, num, true, false, true);
-			_sklInfo.totalDamage += num;
+			SetHitDmagePos(_rcvId, _sklInfo.atkId, damage, true, false, true);
+			_sklInfo.totalDamage += damage;
 		}
 		chrStatus.chrBall.SetKnockBack();
 	}

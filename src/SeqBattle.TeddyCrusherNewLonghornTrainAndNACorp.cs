@@ -87,9 +87,9 @@ public partial class SeqBattle : UIBase
 		// Preview damage is the sum over both receivers, each computed as the last hit of the
 		// skill's hit count.
 		int skillDmage = (int)GetSkillDmage(G_SklHitID);
-		int num = (int)BKUP_SP_UpdateDmage(G_SklHitID, G_SklUseID, skillDmage, (int)_GetSkillHitNum(), NIKU_ENUMS.HIT_COUNT_TYPE.LAST);
+		int mainDamage = (int)BKUP_SP_UpdateDmage(G_SklHitID, G_SklUseID, skillDmage, (int)_GetSkillHitNum(), NIKU_ENUMS.HIT_COUNT_TYPE.LAST);
 		int skillDmage2 = (int)GetSkillDmage(G_SklHitIDSub);
-		return num + (int)BKUP_SP_UpdateDmage(G_SklHitIDSub, G_SklUseID, skillDmage2, (int)_GetSkillHitNum(), NIKU_ENUMS.HIT_COUNT_TYPE.LAST);
+		return mainDamage + (int)BKUP_SP_UpdateDmage(G_SklHitIDSub, G_SklUseID, skillDmage2, (int)_GetSkillHitNum(), NIKU_ENUMS.HIT_COUNT_TYPE.LAST);
 	}
 
 	private void TeddyCrusherTrueDamage()
@@ -128,12 +128,12 @@ public partial class SeqBattle : UIBase
 
 	private void TeddyCrusherGiveStun(params int[] _list)
 	{
-		foreach (int num in _list)
+		foreach (int chrId in _list)
 		{
 			// Only living targets get the stun, which lasts 2.
-			if (isChrAlive(num))
+			if (isChrAlive(chrId))
 			{
-				G_ChrBall[num].SetBatStatusEffect(NIKU_ENUMS.CHR_STS_ICON_EFECT_TYPE.STUN, 2);
+				G_ChrBall[chrId].SetBatStatusEffect(NIKU_ENUMS.CHR_STS_ICON_EFECT_TYPE.STUN, 2);
 			}
 		}
 	}
@@ -280,27 +280,27 @@ public partial class SeqBattle : UIBase
 				}
 				_DispSpChrEffectJump(false, targetID);
 				Beltelio.Singleton<SoundManagerUI>.Instance.PlaySE(SeId.SE_33, 1f);
-				bool flag = ChkHitWeak(targetID, G_SklUseID);
-				int skillDamageWeakCheck = (int)GetSkillDamageWeakCheck(targetID, flag);
+				bool isWeak = ChkHitWeak(targetID, G_SklUseID);
+				int skillDamageWeakCheck = (int)GetSkillDamageWeakCheck(targetID, isWeak);
 				Vector2 medPoint = NikuMath.GetMedPoint(mainID.nowpos2, tgtChr.nowpos2);
-				_SetSkillHitEffect(G_SklUseID, targetID, medPoint, 0.2f, true, flag, mainID);
+				_SetSkillHitEffect(G_SklUseID, targetID, medPoint, 0.2f, true, isWeak, mainID);
 				HitManager.setHit(_mainID, targetID, mainID.nowpos2);
-				int num = 0;
+				int damage = 0;
 				// On the first pass only the backup damage is computed and shown. Later passes
 				// apply actual damage, and each adds to the returned sum. The popup shows the
 				// difference from the stored skill damage, for example 120 applied minus 80 stored
 				// shows 40.
 				if (_firstflg)
 				{
-					num = (int)BKUP_SP_UpdateDmage(targetID, G_SklUseID, skillDamageWeakCheck, (int)_GetSkillHitNum(), NIKU_ENUMS.HIT_COUNT_TYPE.LAST);
-					SetHitDmagePos(targetID, G_SklUseID, num, true, false, true);
+					damage = (int)BKUP_SP_UpdateDmage(targetID, G_SklUseID, skillDamageWeakCheck, (int)_GetSkillHitNum(), NIKU_ENUMS.HIT_COUNT_TYPE.LAST);
+					SetHitDmagePos(targetID, G_SklUseID, damage, true, false, true);
 				}
 				else
 				{
 					int sklDmage = G_Ring.ChrList[targetID].getSklDmage();
-					num = (int)ACTUAL_SP_UpdateDmage(targetID, G_SklUseID, skillDamageWeakCheck, -1, NIKU_ENUMS.HIT_COUNT_TYPE.LAST);
-					_dmage_sum += num;
-					SetHitDmagePos(targetID, G_SklUseID, num - sklDmage, true, false, true);
+					damage = (int)ACTUAL_SP_UpdateDmage(targetID, G_SklUseID, skillDamageWeakCheck, -1, NIKU_ENUMS.HIT_COUNT_TYPE.LAST);
+					_dmage_sum += damage;
+					SetHitDmagePos(targetID, G_SklUseID, damage - sklDmage, true, false, true);
 				}
 				HitStop.Instance.SetHitStop(_mainID, NIKU_ENUMS.HITTYPE.HURRICANE, true);
 				HitStop.Instance.SetHitStop(_subID, NIKU_ENUMS.HITTYPE.HURRICANE, true);
@@ -591,24 +591,24 @@ public partial class SeqBattle : UIBase
 		Vector2 rcvStartPos = rcvStatus.nowpos2;
 		yield return StartCoroutine(Fade.FloatFade(delegate(float _t)
 		{
-			float num = Fade.Lerp(0f, 1f, _t, Easing.Linear);
+			float progress = Fade.Lerp(0f, 1f, _t, Easing.Linear);
 			// The receiver swings 45 degrees around the attacker's start position over 0.1 s, then
 			// after a 0.15 s hold swings back over 0.05 s. The attacker tilts to 30 degrees, then
 			// on to -15.
-			Vector2 vector = Vector2Extensions.GetRotated(Vector2.up, 45f * num) * positionOffset;
+			Vector2 vector = Vector2Extensions.GetRotated(Vector2.up, 45f * progress) * positionOffset;
 			rcvStatus.setNowPos(vector + atkStartPos);
-			rcvStatus.chrBall.SetOffsetRotZ(90f + 45f * num);
-			atkStatus.chrBall.SetOffsetRotZ(30f * num);
+			rcvStatus.chrBall.SetOffsetRotZ(90f + 45f * progress);
+			atkStatus.chrBall.SetOffsetRotZ(30f * progress);
 		}, 0.1f));
 		yield return this.WaitForFixedSeconds(0.15f);
 		yield return StartCoroutine(Fade.FloatFade(delegate(float _t)
 		{
-			float num = Fade.Lerp(0f, 1f, _t, Easing.Linear);
-			float num2 = 1f - num;
-			Vector2 vector = Vector2Extensions.GetRotated(Vector2.up, 45f * num2) * positionOffset;
+			float progress = Fade.Lerp(0f, 1f, _t, Easing.Linear);
+			float returnProgress = 1f - progress;
+			Vector2 vector = Vector2Extensions.GetRotated(Vector2.up, 45f * returnProgress) * positionOffset;
 			rcvStatus.setNowPos(vector + atkStartPos);
-			rcvStatus.chrBall.SetOffsetRotZ(90f + 45f * num2);
-			atkStatus.chrBall.SetOffsetRotZ(30f + -45f * num);
+			rcvStatus.chrBall.SetOffsetRotZ(90f + 45f * returnProgress);
+			atkStatus.chrBall.SetOffsetRotZ(30f + -45f * progress);
 		}, 0.05f));
 		// Snaps back to exact values, because the fade's last step may not land on them.
 		rcvStatus.chrBall.SetOffsetRotZ(90f);
