@@ -275,11 +275,11 @@ public partial class SeqBattle : UIBase
 			delList.AddRange( new List<int>(){ 9, 8 } );
 			break;
 		}
-		foreach( int num in delList )
+		foreach( int presentKey in delList )
 		{
-			if( !_spInfo.presentObjList.ContainsKey( num ) )
+			if( !_spInfo.presentObjList.ContainsKey( presentKey ) )
 				continue;
-			MachinegunKickInfo.PresentInfo info = _spInfo.presentObjList[ num ];
+			MachinegunKickInfo.PresentInfo info = _spInfo.presentObjList[ presentKey ];
 			// Presents that were already collected are skipped, so repeated contact with the same
 			// index is harmless.
 			if( info.isCollected )

@@ -166,9 +166,9 @@ public partial class SeqBattle : UIBase
         targetStatus.SetCharaPat(NIKU_ENUMS.DISPPAT.DMAGE);
         targetBall.SetBodyScale(scale);
     }
-    IEnumerator _MurdererElectricCurrent_ShakeAnimation(ChrBall myBall, float duration, int num, float power)
+    IEnumerator _MurdererElectricCurrent_ShakeAnimation(ChrBall myBall, float duration, int shakeCount, float power)
     {
-        for (int i = 0; i < num; i++)
+        for (int i = 0; i < shakeCount; i++)
         {
             // Each axis gets a random sign of +1 or -1, so every shake step jolts toward a random
             // diagonal.
@@ -179,7 +179,7 @@ public partial class SeqBattle : UIBase
                 float blendVal = NikuMath.LerpWave(0, 1, _t, NikuMath.EASINGWAVE.LinearWave);
                 float inpower = NikuEase.Lerp(0, power, blendVal, NikuEase.EASING.ElasticInOut);
                 myBall.SetOffsetPos(new Vector2(inpower * x, inpower * y));
-            }, duration / num));
+            }, duration / shakeCount));
             // Power decays by 5% per step. After 20 steps it is about 0.36 of the starting power
             // (0.95^20 ≈ 0.358).
             power *= 0.95f;

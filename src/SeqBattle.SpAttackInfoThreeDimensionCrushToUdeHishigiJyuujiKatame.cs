@@ -103,15 +103,15 @@ public partial class SeqBattle : UIBase
 		public Vector3 ClampAroundRing(Vector3 _pos, Vector3 _c, Vector3 _m)
 		{
 			// Box limits shared with IsAroundRing; change both together.
-			float num = Mathf.Clamp(_pos.x, -400f, PHANTOM_JUMP_MOVE);
+			float clampedX = Mathf.Clamp(_pos.x, -400f, PHANTOM_JUMP_MOVE);
 			// Projects along direction _m from _c to the clamped x. A zero _m.x divides by zero
 			// and yields an infinite or NaN y, which then fails the box test.
-			float y = _c.y + _m.y * ((num - _c.x) / _m.x);
-			Vector3 vector = new Vector3(num, y);
-			float num2 = Mathf.Clamp(_pos.y, KUMO_ROT_DOWNPC, 540f);
+			float y = _c.y + _m.y * ((clampedX - _c.x) / _m.x);
+			Vector3 vector = new Vector3(clampedX, y);
+			float clampedY = Mathf.Clamp(_pos.y, KUMO_ROT_DOWNPC, 540f);
 			// Same projection solved for x at the clamped y; a zero _m.y has the same effect here.
-			float x = _c.x + _m.x * ((num2 - _c.y) / _m.y);
-			Vector3 vector2 = new Vector3(x, num2);
+			float x = _c.x + _m.x * ((clampedY - _c.y) / _m.y);
+			Vector3 vector2 = new Vector3(x, clampedY);
 			// Prefers the point found by clamping x; if that point falls outside the ring box,
 			// falls back to the point found by clamping y.
 			return (!IsAroundRing(vector)) ? vector2 : vector;
@@ -261,12 +261,12 @@ public partial class SeqBattle : UIBase
 			Vector2 vector = new Vector2(startPos.x + WoolDistance * Mathf.Sin(attackAngle * ((float)Math.PI / 180f)), startPos.y - WoolDistance * Mathf.Cos(attackAngle * ((float)Math.PI / 180f)));
 			// Spread radius is WoolDistance * tan(22.5 degrees), half of the 45 degree FAN_ANGLE;
 			// for WoolDistance 150 that is about 62.
-			float num = WoolDistance * Mathf.Tan((float)Math.PI / 8f);
+			float spreadRadius = WoolDistance * Mathf.Tan((float)Math.PI / 8f);
 			for (int i = 0; i < skillProjectileCount; i++)
 			{
 				// Each spawn point is a random length up to that spread, rotated by a random
 				// angle, so points scatter in a disc around the centre.
-				Vector2 vector2 = (Vector2)(Vector3.right * (float)NikuMath.GetRandFLogic(num, 0f)).GetZRotated((float)NikuMath.GetRandFLogic(SD_ROT_RETURNJUMP, 0f));
+				Vector2 vector2 = (Vector2)(Vector3.right * (float)NikuMath.GetRandFLogic(spreadRadius, 0f)).GetZRotated((float)NikuMath.GetRandFLogic(SD_ROT_RETURNJUMP, 0f));
 				WoolSpawnPoint.Add(vector + vector2);
 			}
 			// Facing is read from the same sin and cos terms used to place the centre, so it

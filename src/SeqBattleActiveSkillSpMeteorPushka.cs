@@ -61,8 +61,8 @@ public partial class SeqBattle
 		execData.atkStatus.setMoveDir(point2Ang);
 		// The charge runs at 1.5 times the character's base speed, with the break state taken into
 		// account.
-		double num = RingCashManager.GetCharaBaseSpd(execData.atkId, execData.atkStatus.isBreakOn) * 1.5f;
-		execData.atkStatus.setMoveSpd(num);
+		double chargeSpeed = RingCashManager.GetCharaBaseSpd(execData.atkId, execData.atkStatus.isBreakOn) * 1.5f;
+		execData.atkStatus.setMoveSpd(chargeSpeed);
 		_MeteorPushka_UpdateBallAngle(execData);
 		_MeteorPushka_PrepareAnimation(execData);
 		StartSP(NIKU_ENUMS.SP_STARTMODE.MODE1VSALL, false);
@@ -225,14 +225,14 @@ public partial class SeqBattle
 			}
 			if (chrid == execData.atkId || ballID == execData.atkId)
 			{
-				bool flag = ballID == execData.atkId;
-				bool flag2 = false;
-				if (!(flag ? chrStatus : chkStatus1).isInKnockback && ChkTeamEnemy(chrid, ballID))
+				bool isBallAttacker = ballID == execData.atkId;
+				bool isMoveStopped = false;
+				if (!(isBallAttacker ? chrStatus : chkStatus1).isInKnockback && ChkTeamEnemy(chrid, ballID))
 				{
-					flag2 = ((!flag) ? _MeteorPushka_ChkHit_AtkToEnemy(chrid, ballID) : _MeteorPushka_ChkHit_AtkToEnemy(ballID, chrid));
+					isMoveStopped = ((!isBallAttacker) ? _MeteorPushka_ChkHit_AtkToEnemy(chrid, ballID) : _MeteorPushka_ChkHit_AtkToEnemy(ballID, chrid));
 				}
 				// A hit that stops movement zeroes both speeds, ending the charge on that target.
-				if (flag2)
+				if (isMoveStopped)
 				{
 					moveSpd = 0.0;
 					moveSpd2 = 0.0;
@@ -268,13 +268,12 @@ public partial class SeqBattle
 		{
 			return false;
 		}
-		bool flag = ChkHitWeak(_hitid, _atkid);
-		int skillDamageWeakCheck = GetSkillDamageWeakCheck(_hitid, flag);
+		bool isWeak = ChkHitWeak(_hitid, _atkid);
+		int skillDamageWeakCheck = GetSkillDamageWeakCheck(_hitid, isWeak);
 		Vector2 hitEffectPos = NikuMath.GetMedPoint(chrStatus.nowpos2, chrStatus2.nowpos2);
 		SeId id = ((!chrStatus.isPVEComChara) ? SeId.SE_01 : SeId.SE_19);
 		Beltelio.Singleton<SoundManagerUI>.Instance.PlaySE(id, 1f);
-		int num = (int)ACTUAL_SP_UpdateDmage(_hitid, _atkid, skillDamageWeakCheck);
-		SetHitDmagePos(_hitid, _atkid, num);
+		SetHitDmagePos(_hitid, _atkid, (int)ACTUAL_SP_UpdateDmage(_hitid, _atkid, skillDamageWeakCheck));
 		if (CanStopMove(_atkid, _hitid))
 		{
 			chrBall.SetStopAtk(_hitid, _atkid);
@@ -286,7 +285,7 @@ public partial class SeqBattle
 		{
 			chrBall2.SetKnockBack();
 		}
-		_SetSkillHitEffect(_atkid, _hitid, hitEffectPos, 0.25f, false, flag, chrStatus);
+		_SetSkillHitEffect(_atkid, _hitid, hitEffectPos, 0.25f, false, isWeak, chrStatus);
 		HitManager.setHit(_atkid, _hitid, chrStatus.nowpos2);
 		// Each hit uses up one count of the receiver's stop ability, and its effect is cleared
 		// once it runs out.
