@@ -21,15 +21,15 @@ public partial class ChrBall : UIPartsBase
                 return;
             }
             Vector2 nowpos2 = _execInfo.myStatus.nowpos2;
-            double num = (double)Vector2.Distance((Vector2)checkStatus.nowpos, nowpos2);
-            float num2 = nowpos2.y - _execInfo.myStatus.sizeH;
-            float num3 = num2 + _execInfo.tatsumakiRange * 2.2f;
+            double distance = (double)Vector2.Distance((Vector2)checkStatus.nowpos, nowpos2);
+            float bandBottom = nowpos2.y - _execInfo.myStatus.sizeH;
+            float bandTop = bandBottom + _execInfo.tatsumakiRange * 2.2f;
             // A target is hit only if two tests pass. First, its edge (distance minus sizeH) must
             // lie within the tornado radius, scaled by curSize over the start scale. Second, its y
             // must fall in a band that starts at this character's base (y minus sizeH) and rises
             // 2.2 times the range. For example, with a range of 100 and curSize at half the start
             // scale, the radius is 50 and the band is 220 tall.
-            if (num - (double)checkStatus.sizeH <= (double)(_execInfo.tatsumakiRange * (curSize / _execInfo.tatsumakiStartScale)) && num2 < checkStatus.nowpos2.y && num3 > checkStatus.nowpos2.y)
+            if (distance - (double)checkStatus.sizeH <= (double)(_execInfo.tatsumakiRange * (curSize / _execInfo.tatsumakiStartScale)) && bandBottom < checkStatus.nowpos2.y && bandTop > checkStatus.nowpos2.y)
             {
                 SeqBattle.Instance._TurbineStorm2Hit(_execInfo.myChrId, checkStatus);
             }
@@ -194,10 +194,10 @@ public partial class ChrBall : UIPartsBase
             float t = NikuMath.LerpWave(0f, 1f, _t, NikuMath.EASINGWAVE.LinearWave);
             // Squashes the height to 0.75 and sinks the body 17 units, as a crouch before the
             // jump.
-            float num = Fade.Lerp(1f, 0.75f, t, Easing.QuadOut);
-            float num2 = Fade.Lerp(0f, 17f, t, Easing.QuadOut);
-            jumpChr.chrBall.SetBodyScale(new Vector2(1f, num));
-            jumpChr.nowpos = curAtkPos - Vector3.up * num2;
+            float scaleY = Fade.Lerp(1f, 0.75f, t, Easing.QuadOut);
+            float sinkDepth = Fade.Lerp(0f, 17f, t, Easing.QuadOut);
+            jumpChr.chrBall.SetBodyScale(new Vector2(1f, scaleY));
+            jumpChr.nowpos = curAtkPos - Vector3.up * sinkDepth;
         }, 0.2f, false));
         // Restores the exact position, since the squash sank the character by up to 17 units.
         jumpChr.nowpos = curAtkPos;
@@ -291,8 +291,8 @@ public partial class ChrBall : UIPartsBase
             {
                 return;
             }
-            double num = (double)Vector2.Distance((Vector2)checkStatus.nowpos, curPos);
-            if (num - (double)checkStatus.sizeH <= (double)_execInfo.mySize)
+            double distance = (double)Vector2.Distance((Vector2)checkStatus.nowpos, curPos);
+            if (distance - (double)checkStatus.sizeH <= (double)_execInfo.mySize)
             {
                 SeqBattle.Instance.EnchantingBicycleHit(_execInfo.myChrId, checkStatus, curPos);
             }
@@ -357,8 +357,7 @@ public partial class ChrBall : UIPartsBase
         {
             // Sideways shake of plus or minus 7 units for 0.6 s while the head fills red. Both
             // fades run in parallel with the particle loop.
-            float num = NikuEase.LerpWave(-7f, 7f, _t, NikuEase.EASINGWAVE.LinearWave, 3f, 0.25f);
-            execData.myBall.SetOffsetPos(Vector2.right * num);
+            execData.myBall.SetOffsetPos(Vector2.right * NikuEase.LerpWave(-7f, 7f, _t, NikuEase.EASINGWAVE.LinearWave, 3f, 0.25f));
         }, 0.6f, false));
         // Two particles 0.3 s apart, then a third right before the jump. That puts the hop about
         // 0.6 s in, as the shake ends.
@@ -370,10 +369,8 @@ public partial class ChrBall : UIPartsBase
         execData.Body.script.PlayParticle();
         yield return base.StartCoroutine(Fade.FloatFade(delegate (float _t)
         {
-            float num = NikuEase.Lerp(0f, 1f, _t, NikuEase.EASING.QuintIn);
             // The hop peaks 50 units up. The QuintIn timing makes it start slowly and finish fast.
-            float num2 = NikuEase.LerpWave(0f, 50f, num, NikuEase.EASINGWAVE.QuadOutInWave, 1f, 0f);
-            execData.myBall.SetOffsetPos(Vector2.up * num2);
+            execData.myBall.SetOffsetPos(Vector2.up * NikuEase.LerpWave(0f, 50f, NikuEase.Lerp(0f, 1f, _t, NikuEase.EASING.QuintIn), NikuEase.EASINGWAVE.QuadOutInWave, 1f, 0f));
         }, 0.3f, false));
         yield return this.WaitForFixedSeconds(0.1f);
         yield break;
@@ -408,12 +405,9 @@ public partial class ChrBall : UIPartsBase
                 // 30 degrees, body to -35, and a lift equal to the target's size.
                 if (_t > 0.5f)
                 {
-                    float num2 = NikuEase.Lerp(0f, 30f, (_t - 0.5f) * 2f, NikuEase.EASING.Linear) * (float)direction;
-                    execData.Body.script.SetHeadAngle(num2);
-                    float num3 = NikuEase.Lerp(0f, -35f, (_t - 0.5f) * 2f, NikuEase.EASING.Linear) * (float)direction;
-                    execData.Body.script.SetBodyAngle(num3);
-                    float num4 = NikuEase.Lerp(0f, execData.rcvStatus.sizeH, (_t - 0.5f) * 2f, NikuEase.EASING.QuadOut);
-                    execData.myBall.SetOffsetPos(Vector2.up * num4);
+                    execData.Body.script.SetHeadAngle(NikuEase.Lerp(0f, 30f, (_t - 0.5f) * 2f, NikuEase.EASING.Linear) * (float)direction);
+                    execData.Body.script.SetBodyAngle(NikuEase.Lerp(0f, -35f, (_t - 0.5f) * 2f, NikuEase.EASING.Linear) * (float)direction);
+                    execData.myBall.SetOffsetPos(Vector2.up * NikuEase.Lerp(0f, execData.rcvStatus.sizeH, (_t - 0.5f) * 2f, NikuEase.EASING.QuadOut));
                 }
             }, travelDuration, false);
             SeqBattle.Instance._PromiscuousHipAttack_ApplyHit(execData.myStatus, execData.rcvStatus);
@@ -425,12 +419,9 @@ public partial class ChrBall : UIPartsBase
                 Vector2 nowpos = NikuEase.Lerp(myImpactPos, myEndPos, _t, NikuEase.EASING.Linear);
                 execData.myStatus.setNowPos(nowpos, false);
                 // The body angle unwinds from -30, not -35, so it snaps by 5 degrees at impact.
-                float num2 = NikuEase.Lerp(30f, 0f, _t, NikuEase.EASING.Linear) * (float)direction;
-                execData.Body.script.SetHeadAngle(num2);
-                float num3 = NikuEase.Lerp(-30f, 0f, _t, NikuEase.EASING.Linear) * (float)direction;
-                execData.Body.script.SetBodyAngle(num3);
-                float num4 = NikuEase.Lerp(execData.rcvStatus.sizeH, 0f, _t, NikuEase.EASING.QuadIn);
-                execData.myBall.SetOffsetPos(Vector2.up * num4);
+                execData.Body.script.SetHeadAngle(NikuEase.Lerp(30f, 0f, _t, NikuEase.EASING.Linear) * (float)direction);
+                execData.Body.script.SetBodyAngle(NikuEase.Lerp(-30f, 0f, _t, NikuEase.EASING.Linear) * (float)direction);
+                execData.myBall.SetOffsetPos(Vector2.up * NikuEase.Lerp(execData.rcvStatus.sizeH, 0f, _t, NikuEase.EASING.QuadIn));
             }, 0.15f, false);
         }
         yield break;

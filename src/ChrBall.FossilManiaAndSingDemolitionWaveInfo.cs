@@ -96,12 +96,12 @@ public partial class ChrBall : UIPartsBase
 			get {
 				// A null comboEff list is not counted as a failure, but maEff and waveEff must be
 				// set or this throws.
-				bool flag1 = comboEff != null && comboEff.Exists(_cse=>!_cse.isPreparationOk);
-				bool flag2 = !maEff.isPreparationOk;
-				bool flag3 = !waveEff.isPreparationOk;
+				bool comboEffFailed = comboEff != null && comboEff.Exists(_cse=>!_cse.isPreparationOk);
+				bool maEffFailed = !maEff.isPreparationOk;
+				bool waveEffFailed = !waveEff.isPreparationOk;
 				// Fewer bullet ids than onomatope effects also counts as a preparation failure.
-				bool flag4 = BulletIdSet.Count < OnomatopeCount;
-				return flag1 || flag2 || flag3 || flag4;
+				bool lacksBulletIds = BulletIdSet.Count < OnomatopeCount;
+				return comboEffFailed || maEffFailed || waveEffFailed || lacksBulletIds;
 			}
 		}
 

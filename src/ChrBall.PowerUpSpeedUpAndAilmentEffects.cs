@@ -149,16 +149,16 @@ public partial class ChrBall : UIPartsBase
     /// </summary>
     private bool CheckAbilityPowerUpIconDisp()
     {
-        bool flag = true;
+        bool showIcon = true;
 
         //ダメージ付加分のアタックアップを、ステータスにて無視して計算している場合は外す
         //(このツリーではダメージアタックアップのアビリティはどれも全攻撃の倍率に乗るので、アビリティが無い時だけ)
         if(SeqBattle.GetChrStatus(G_ObjIndex).ability_damage_attackup_type == Niku.Models.Data.AbilityData.Type.None)
         {
-            flag = false;
+            showIcon = false;
         }
 
-        return flag;
+        return showIcon;
     }
 
 	/// <summary>
