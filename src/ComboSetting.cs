@@ -123,12 +123,12 @@ public abstract class ComboSetting
         }
     }
     /// <summary>
-    /// Packs the move type and a sequence number into one id, for example type 12 with num 1 gives
-    /// 1201. A num of 100 or more runs into the range of the next type.
+    /// Packs the move type and a sequence number into one id, for example type 12 with sequenceNo 1 gives
+    /// 1201. A sequenceNo of 100 or more runs into the range of the next type.
     /// </summary>
-    protected int GetDebugAssetId(int num)
+    protected int GetDebugAssetId(int sequenceNo)
     {
-        return (int)type * 100 + num;
+        return (int)type * 100 + sequenceNo;
     }
 
     public virtual int debugValueAOnRank4

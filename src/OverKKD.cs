@@ -162,18 +162,18 @@ public class OverKKD : UIBase
                 // until the gauge has finished filling.
                 if ((AuthModel.PlayData.over_kkdsts == 2 || AuthModel.PlayData.over_kkdsts == 6) && GaugeMode == GAUGEGROW_MODE.MAX)
                 {
-                    bool flag = false;
+                    bool allBallsReady = false;
                     ChrBall[] playerChrBall = PlayerChrBall;
                     foreach (ChrBall chrBall in playerChrBall)
                     {
                         if (chrBall.GetConf() == ChrBall.CONF_STS.CONF_PCREBIRTH)
                         {
-                            flag = false;
+                            allBallsReady = false;
                             break;
                         }
-                        flag = true;
+                        allBallsReady = true;
                     }
-                    if (flag)
+                    if (allBallsReady)
                     {
                         _OverKKDConf = ((AuthModel.PlayData.over_kkdsts != 2) ? OVERKKD_CONF_STS.WAIT_COOP : OVERKKD_CONF_STS.GAUGE_START);
                         AuthModel.PlayData.over_kkdsts = 3;

@@ -404,21 +404,21 @@ public partial class StageDataManager : MonoBehaviour
     /// <returns></returns>
     private bool _isHaveAbility(List<AbilityData> _list, AbilityData.Type _type)
     {
-        bool flag = false;
+        bool hasAbility = false;
 
         // A null list means the ability is absent.
-        if (_list == null) return flag;
+        if (_list == null) return hasAbility;
 
         foreach (AbilityData data in _list)
         {
             if (_type == data.abilityType)
             {
-                flag = true;
+                hasAbility = true;
                 break;
             }
         }
 
-        return flag;
+        return hasAbility;
     }
 
     /// <summary>
@@ -774,16 +774,14 @@ public partial class StageDataManager : MonoBehaviour
     {
         ChrStatus chrData = RingStatus.Instance.ChrList[_chrid];
         // The break flag is ignored; the result comes from the slot's special data.
-        bool flag = chrData.specialData.IsAffectedCanvas();
-        return flag;
+        return chrData.specialData.IsAffectedCanvas();
     }
 
     public bool CheckTagSpecialIsAffectedCanvas(int _chrid, bool _obBreakFlag)
     {
         ChrStatus chrData = RingStatus.Instance.ChrList[_chrid];
         // The break flag is ignored here as well; the tag special data decides.
-        bool flag = chrData.tagSpecialData.IsAffectedCanvas();
-        return flag;
+        return chrData.tagSpecialData.IsAffectedCanvas();
     }
 
     private double GetRingDmage()
@@ -911,16 +909,16 @@ public partial class StageDataManager : MonoBehaviour
     /// <returns></returns>
     private int GetRingVolcanoNumBond(int _timing)
     {
-        int num = 0;
+        int volcanoCount = 0;
         if (RoundDataList.ContainsKey(NowRoundInt))
         {
             CanvasData data = RoundDataList[NowRoundInt].canvasData;
-            num = data.GetVolcanoPositionListByTiming(_timing).Count;
+            volcanoCount = data.GetVolcanoPositionListByTiming(_timing).Count;
         }
 
         // A timing with no volcano positions still reports one occurrence, so callers always get
         // at least 1.
-        return num == 0 ? 1 : num;
+        return volcanoCount == 0 ? 1 : volcanoCount;
     }
 
     /// <summary>
@@ -1153,7 +1151,7 @@ public partial class StageDataManager : MonoBehaviour
 
     private int GetBossHpBarNumBond(bool _obBreakFlag = false)
     {
-        int num = 0;
+        int hpBarNum = 0;
         Dictionary<int, List<RoundEnemyData>> enemyList = RoundEnemyDataList;
         if (enemyList.ContainsKey(NowRoundInt))
         {
@@ -1164,11 +1162,11 @@ public partial class StageDataManager : MonoBehaviour
                 {
                     if (_obBreakFlag == false)
                     {
-                        num = enemyList[NowRoundInt][i].lifeBarNum;
+                        hpBarNum = enemyList[NowRoundInt][i].lifeBarNum;
                     }
                     else
                     {
-                        num = enemyList[NowRoundInt][i].overBodyEnemyData.lifeBarNum;
+                        hpBarNum = enemyList[NowRoundInt][i].overBodyEnemyData.lifeBarNum;
                     }
                     // Only the first non-over-body Boss is used, and a Middle Boss never supplies
                     // the bar count. The result is 0 when no Boss is present.
@@ -1177,7 +1175,7 @@ public partial class StageDataManager : MonoBehaviour
             }
         }
 
-        return num;
+        return hpBarNum;
     }
 
     public List<int> GetDropItemNumList(int _slotno)
