@@ -117,15 +117,15 @@ public class CoopDeckSelectPageScene : PageSceneRoot
         {
             // A looping container has an extra page on each end, so page i shows deck i-1,
             // wrapped. With 5 decks, page 0 shows deck 4 and page 6 shows deck 0.
-            int num = (pageContainer.IsFlickableLoop ? IntExtensions.CustomModulo(i - 1, playerDeckDataList.Count) : i);
+            int deckIndex = (pageContainer.IsFlickableLoop ? IntExtensions.CustomModulo(i - 1, playerDeckDataList.Count) : i);
             CoopDeckPanel coopDeckPanel = coopDeckPanelList[i];
-            coopDeckPanel.SetDeckData(playerDeckDataList[num], num);
+            coopDeckPanel.SetDeckData(playerDeckDataList[deckIndex], deckIndex);
         }
-        int num2 = PlayerRegularDeckData.currentDeckIndex;
+        int currentPage = PlayerRegularDeckData.currentDeckIndex;
         // The same one-page offset applies when the current deck is selected: deck 0 sits on page
         // 1 when the container loops.
-        num2 = (pageContainer.IsFlickableLoop ? (num2 + 1) : num2);
-        pageContainer.SetCurrentPage(coopDeckPanelList[num2].gameObject, false);
+        currentPage = (pageContainer.IsFlickableLoop ? (currentPage + 1) : currentPage);
+        pageContainer.SetCurrentPage(coopDeckPanelList[currentPage].gameObject, false);
         base.InitAsync(onComplete);
     }
 

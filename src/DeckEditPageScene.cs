@@ -119,23 +119,23 @@ public class DeckEditPageScene : AbstractHeroGridPageScene
     {
         base.UpdatePlayerHeroGridIcon(playerHeroGridIcon);
         PlayerHeroData playerHeroData = playerHeroGridIcon.playerHeroData;
-        bool flag = deckEditDeckPanel.IsInDeck(playerHeroData);
-        playerHeroGridIcon.SetUsing(flag);
+        bool isInDeck = deckEditDeckPanel.IsInDeck(playerHeroData);
+        playerHeroGridIcon.SetUsing(isInDeck);
         playerHeroGridIcon.SetFriend(false);
         playerHeroGridIcon.SetFlashing(false);
-        // flag2 marks a hero above the quest's rarity cap and flag3 a hero of the wrong attribute;
+        // isOverRarity marks a hero above the quest's rarity cap and isWrongAttribute a hero of the wrong attribute;
         // a quest value of zero means no limit.
-        bool flag2 = false;
-        bool flag3 = false;
+        bool isOverRarity = false;
+        bool isWrongAttribute = false;
         if (!SceneRoot.sectionDataManager.battleSectionData.playerQuestData.isNull)
         {
             PlayerQuestData playerQuestData = SceneRoot.sectionDataManager.battleSectionData.playerQuestData;
-            flag2 = playerQuestData.maxRarity != 0 && playerHeroData.rarity > playerQuestData.maxRarity;
-            flag3 = (playerQuestData.allowedHeroAttribute != 0 && playerQuestData.allowedHeroAttribute != playerHeroData.heroAttribute);
+            isOverRarity = playerQuestData.maxRarity != 0 && playerHeroData.rarity > playerQuestData.maxRarity;
+            isWrongAttribute = (playerQuestData.allowedHeroAttribute != 0 && playerQuestData.allowedHeroAttribute != playerHeroData.heroAttribute);
         }
         // Greying out wins over the picked and flashing states, so a hero already in the deck or
         // banned by the quest is never shown as pickable.
-        if (flag || !playerHeroData.canAddDeck || flag2 || flag3)
+        if (isInDeck || !playerHeroData.canAddDeck || isOverRarity || isWrongAttribute)
         {
             playerHeroGridIcon.SetState(PlayerHeroGridIcon.State.MaskedHeavy);
         }

@@ -102,7 +102,7 @@ public class LevelParameterPanel : BaseScript
 			maxIconGameObject.SetActive(false);
 		}
 		string text = playerHeroData.level.ToString();
-		string text2 = string.Empty;
+		string longText = string.Empty;
 		kizunaParameterLabel.text = string.Empty;
 		comboIconSprite.enabled = false;
 		if (attackTypeIconSprite != null)
@@ -152,7 +152,7 @@ public class LevelParameterPanel : BaseScript
 			state = State.Level;
 			break;
 		case SortParameter.HeroGroup:
-			text2 = playerHeroData.heroCategoryName;
+			longText = playerHeroData.heroCategoryName;
 			state = State.LongParameter;
 			break;
 		case SortParameter.ReflectAndPierce:
@@ -190,6 +190,6 @@ public class LevelParameterPanel : BaseScript
 		// The labels are written last so every case's text, including the level default, takes
 		// effect.
 		anyParameterLabel.text = text;
-		longParameterLabel.text = text2;
+		longParameterLabel.text = longText;
 	}
 }

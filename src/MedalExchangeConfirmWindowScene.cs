@@ -59,8 +59,7 @@ public class MedalExchangeConfirmWindowScene : WindowSceneRoot
 		// Any type other than Niku, including the default Kin, gets the KIN title.
 		string text = (this.sceneParams.medalExchangeType == MedalExchangeData.MedalType.Niku) ? "NIKUメダル交換" : "KINメダル交換";
 		medalExchangeTitleLabel.text = text;
-		string text2 = string.Format("{0}{1}枚と、\n{2}{3}を交換します。", dataById.name, medalExchangeItemData.medalAmount, medalExchangeItemData.name, medalExchangeItemData.itemAmountAndUnit);
-		medalExchangeTextLabel.text = text2;
+		medalExchangeTextLabel.text = string.Format("{0}{1}枚と、\n{2}{3}を交換します。", dataById.name, medalExchangeItemData.medalAmount, medalExchangeItemData.name, medalExchangeItemData.itemAmountAndUnit);
 	}
 
 	public static void Open(MedalExchangeItemData medalExchangeItemData, MedalExchangeData.MedalType medalExchangeType, System.Action onExchangeSuccess)

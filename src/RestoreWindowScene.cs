@@ -116,9 +116,9 @@ public class RestoreWindowScene : WindowSceneRoot
         int count = list2.Count;
         DebugScreen.Log("<color=red>------------------------</color>heroCount = " + count + "<color=red>------------------------</color>");
         // The large layout is used only on a later view that lists more than one hero.
-        bool flag = (!this.sceneParams.isFirstView && count > 1);
-        this.SetBackgroundImage(flag);
-        this.SetLabelPosition(flag);
+        bool isLargeLayout = (!this.sceneParams.isFirstView && count > 1);
+        this.SetBackgroundImage(isLargeLayout);
+        this.SetLabelPosition(isLargeLayout);
         string body = string.Format(HeroBallRestoreMessageTemp, this.sceneParams.shopResponse.shopName);
         DebugScreen.Log("<color=red>------------------------</color>isBeginnersGacha = " + isBeginnersGacha + "<color=red>------------------------</color>");
         if (isBeginnersGacha)

@@ -117,8 +117,7 @@ public class TrainingHeroPageScene : PageSceneRoot
 		// base itself counts as one.
 		if (this.heroTrainSectionData.basePlayerHeroData.heroData.isAwakeMaterial)
 		{
-			bool flag = BoxHelper.awakeMaterialBoxPlayerHeroDataList.Count((PlayerHeroData f) => f.heroId == this.heroTrainSectionData.basePlayerHeroData.heroId) < 2;
-			if (flag)
+			if (BoxHelper.awakeMaterialBoxPlayerHeroDataList.Count((PlayerHeroData f) => f.heroId == this.heroTrainSectionData.basePlayerHeroData.heroId) < 2)
 			{
 				MessageWindowScene.Open("注意", "\n同一の素材が存在しません。", new Button.Params("OK", null, 0), null, null, null, false, false);
 				return;
