@@ -494,7 +494,7 @@ public partial class StageDataManager : MonoBehaviour
 					ChrStatus chrStatus = RingStatus.Instance.ChrList[_chrid];
 					foreach (AbilityData abilityData in chrStatus.abilityDataList)
 					{
-						if (!!abilityData.abilityType.ContainsRopeGuard())
+						if (abilityData.abilityType.ContainsRopeGuard())
 						{
 							// Matches by bound type: a rope-guard ability covers every rope whose
 							// bound type equals that of the rope type stored in its valueA.
