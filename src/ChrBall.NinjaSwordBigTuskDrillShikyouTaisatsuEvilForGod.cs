@@ -259,18 +259,16 @@ public partial class ChrBall : UIPartsBase
 		Vector2 knockbackTargetPos = startPos + NikuMath.GetAng2Vect(20.0, this.G_AtkComAngle + 180.0);
 		yield return base.StartCoroutine(Fade.FloatFade(delegate(float _t)
 		{
-			Vector2 vector2 = Fade.Lerp(startPos, knockbackTargetPos, _t, Easing.QuadInOut);
-			Vector3 vector3 = vector2.ToVector3();
-			myStatus.setNowPos(vector3, false);
-			this.G_Transform.localPosition = vector3;
+			Vector3 nowPos = Fade.Lerp(startPos, knockbackTargetPos, _t, Easing.QuadInOut).ToVector3();
+			myStatus.setNowPos(nowPos, false);
+			this.G_Transform.localPosition = nowPos;
 		}, 0.05f, false));
 		this.ChgChrIdleOFF();
 		yield return base.StartCoroutine(Fade.FloatFade(delegate(float _t)
 		{
-			Vector2 vector2 = Fade.Lerp(knockbackTargetPos, startPos, _t, Easing.QuadInOut);
-			Vector3 vector3 = vector2.ToVector3();
-			myStatus.setNowPos(vector3, false);
-			this.G_Transform.localPosition = vector3;
+			Vector3 nowPos = Fade.Lerp(knockbackTargetPos, startPos, _t, Easing.QuadInOut).ToVector3();
+			myStatus.setNowPos(nowPos, false);
+			this.G_Transform.localPosition = nowPos;
 		}, 0.02f, false));
 		this.ChgChrIdleOFF();
 		yield break;
@@ -360,8 +358,7 @@ public partial class ChrBall : UIPartsBase
 			this.G_AimTransform.gameObject.SetActive(true);
 			base.StartCoroutine(Fade.FloatFade(delegate(float _t)
 			{
-				Vector3 vector = Fade.Lerp(fromPos, toPos, _t, Easing.QuadInOut);
-				this.G_AimTransform.localPosition = vector;
+				this.G_AimTransform.localPosition = Fade.Lerp(fromPos, toPos, _t, Easing.QuadInOut);
 			}, 0.3f, false));
 			yield return this.WaitForFixedSeconds(0.3f);
 		}

@@ -135,9 +135,9 @@ public class MyPagePageScene : PageSceneRoot
       // News shows when any of three holds: the scheduled next-show time has passed, the stored
       // latest id is below the server's latest id, or a forced show is flagged.
       bool isNextShowTimePassed = DateTimeUtil.Now > ApplicationLogic.instance.nextNewsShow;
-      int int32 = PlayerPrefsX.GetInt("niku_lates_news_id", 0);
+      int storedNewsId = PlayerPrefsX.GetInt("niku_lates_news_id", 0);
       int latestNewsId = MyPagePageScene.mypageResponse.latestNewsId;
-      bool hasNewerNews = int32 < latestNewsId;
+      bool hasNewerNews = storedNewsId < latestNewsId;
       bool isForceShow = NewsData.IsForceShowNews();
       bool needShow = isNextShowTimePassed || hasNewerNews || isForceShow;
       // Reading this property has a side effect: it stores the latest id, so a second read in the
@@ -838,7 +838,7 @@ public class MyPagePageScene : PageSceneRoot
 
   private void SetLayerOnAll(GameObject obj, int layer)
   {
-    foreach (UnityEngine.Component component in obj.GetComponentsInChildren<Transform>(true))
-      component.gameObject.layer = layer;
+    foreach (UnityEngine.Component child in obj.GetComponentsInChildren<Transform>(true))
+      child.gameObject.layer = layer;
   }
 }

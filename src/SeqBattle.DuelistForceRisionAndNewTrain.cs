@@ -194,7 +194,7 @@ public partial class SeqBattle : UIBase
 							{
 								if (!chrStatus2.IsInvisible)
 								{
-									Vector2 vector = this.G_Ring.ChrList[targetID].nowpos;
+									Vector2 enemyPos = this.G_Ring.ChrList[targetID].nowpos;
 									// Radius grows with target size, e.g. 70 + sizeH 20 * 1.5 =
 									// 100.
 									float rad = hitRadius + this.G_Ring.ChrList[targetID].sizeH * 1.5f;
@@ -209,11 +209,11 @@ public partial class SeqBattle : UIBase
 										damageResult = this.GetSkillDamageWeakCheck(targetID, bWeak);
 										if (bWeak)
 										{
-											this._SetSkillEffectWeak(this.G_Ring.G_PhaseID, targetID, this.G_Ring.ChrList[this.G_Ring.G_PhaseID].nowpos2, vector, nowPos, 0.2f);
+											this._SetSkillEffectWeak(this.G_Ring.G_PhaseID, targetID, this.G_Ring.ChrList[this.G_Ring.G_PhaseID].nowpos2, enemyPos, nowPos, 0.2f);
 										}
 										else
 										{
-											this._SetSkillHitEffect(this.G_Ring.G_PhaseID, targetID, vector, 0.2f, false, bWeak, this.G_Ring.ChrList[this.G_Ring.G_PhaseID], 1f, 1f, false);
+											this._SetSkillHitEffect(this.G_Ring.G_PhaseID, targetID, enemyPos, 0.2f, false, bWeak, this.G_Ring.ChrList[this.G_Ring.G_PhaseID], 1f, 1f, false);
 										}
 										this.G_ChrBall[targetID].SetKnockBack();
 										// Only the main target gets -1 in this argument; splash

@@ -166,13 +166,13 @@ public partial class SeqBattle : UIBase
         {
             return;
         }
-        UnityEngine.Vector2 vector = _sklInfo.atkStatus.nowpos2 + _sklInfo.atkBall.GetOffsetPos();
-        UnityEngine.Vector2 vector2 = _sklInfo.rcvStatus.nowpos2 + _sklInfo.rcvBall.GetOffsetPos();
+        UnityEngine.Vector2 atkAnchorPos = _sklInfo.atkStatus.nowpos2 + _sklInfo.atkBall.GetOffsetPos();
+        UnityEngine.Vector2 rcvAnchorPos = _sklInfo.rcvStatus.nowpos2 + _sklInfo.rcvBall.GetOffsetPos();
         // Called every frame while the characters move, so the beam stays anchored on the
         // attacker's offset and stretches to the receiver.
         _sklInfo.ThunderObject.transform.localPosition = _sklInfo.atkBall.GetOffsetPos();
-        _sklInfo.ThunderObject.transform.localEulerAngles = Vector3.forward * (float)NikuMath.GetPoint2Ang(vector, vector2);
-        float tmpScale = (float)NikuMath.GetPoint2Dist(vector, vector2) / XROSS_THUNDER_H;
+        _sklInfo.ThunderObject.transform.localEulerAngles = Vector3.forward * (float)NikuMath.GetPoint2Ang(atkAnchorPos, rcvAnchorPos);
+        float tmpScale = (float)NikuMath.GetPoint2Dist(atkAnchorPos, rcvAnchorPos) / XROSS_THUNDER_H;
         _sklInfo.ThunderObject.transform.localScale = new Vector3(tmpScale, 1f, 1f);
     }
 

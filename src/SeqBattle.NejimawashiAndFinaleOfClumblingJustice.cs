@@ -87,24 +87,24 @@ public partial class SeqBattle : UIBase
 			// The boss attacker's landing point is clamped so its radius stays 2 units inside x in
 			// [-300, 300] and y in [-260, 440]. For example, sizeH 50 at x -280 gives -330 <=
 			// -300, so x becomes -300 + 50 + 2 = -248.
-			Vector2 vector = pre_pos2;
-			if (vector.x - atkStatus.sizeH <= -300f)
+			Vector2 landPos = pre_pos2;
+			if (landPos.x - atkStatus.sizeH <= -300f)
 			{
-				vector.x = -300f + atkStatus.sizeH + 2f;
+				landPos.x = -300f + atkStatus.sizeH + 2f;
 			}
-			if (vector.x + atkStatus.sizeH >= 300f)
+			if (landPos.x + atkStatus.sizeH >= 300f)
 			{
-				vector.x = 300f - atkStatus.sizeH - 2f;
+				landPos.x = 300f - atkStatus.sizeH - 2f;
 			}
-			if (vector.y - atkStatus.sizeH <= -260f)
+			if (landPos.y - atkStatus.sizeH <= -260f)
 			{
-				vector.y = -260f + atkStatus.sizeH + 2f;
+				landPos.y = -260f + atkStatus.sizeH + 2f;
 			}
-			if (vector.y + atkStatus.sizeH >= 440f)
+			if (landPos.y + atkStatus.sizeH >= 440f)
 			{
-				vector.y = 440f - atkStatus.sizeH - 2f;
+				landPos.y = 440f - atkStatus.sizeH - 2f;
 			}
-			atkBall.SetCommonJumpTurn(atkStatus.nowpos2, vector, 200f, 4f, 0f, turnRot, 0);
+			atkBall.SetCommonJumpTurn(atkStatus.nowpos2, landPos, 200f, 4f, 0f, turnRot, 0);
 		}
 		else
 		{
@@ -120,32 +120,32 @@ public partial class SeqBattle : UIBase
 		// The defender is placed 500 units from the attacker, on the side opposite point2Ang. It
 		// then slides back until the centres are exactly sizeH apart summed: with 40 and 60 it
 		// stops 100 units away along -point2Ang.
-		Vector2 vector2 = new Vector2((float)(-500.0 * Math.Cos(point2Ang / 180.0 * 3.1415926535897931)) + atkStatus.nowpos2.x, (float)(-500.0 * Math.Sin(point2Ang / 180.0 * 3.1415926535897931)) + atkStatus.nowpos2.y);
+		Vector2 defStartPos = new Vector2((float)(-500.0 * Math.Cos(point2Ang / 180.0 * 3.1415926535897931)) + atkStatus.nowpos2.x, (float)(-500.0 * Math.Sin(point2Ang / 180.0 * 3.1415926535897931)) + atkStatus.nowpos2.y);
 		defStatus.setMoveDir(point2Ang);
 		defBall.SetOffsetRotZ(turnRot, false);
-		defStatus.setNowPos(new Vector3(vector2.x, vector2.y, defStatus.nowpos.z), false);
+		defStatus.setNowPos(new Vector3(defStartPos.x, defStartPos.y, defStatus.nowpos.z), false);
 		defBall.SetPriority(856);
 		Vector2 ang2Vect = NikuMath.GetAng2Vect(-(float)(atkStatus.sizeH + defStatus.sizeH), point2Ang);
 		Vector2 _end = new Vector2(ang2Vect.x + atkStatus.nowpos2.x, ang2Vect.y + atkStatus.nowpos2.y);
-		defBall.SetCommonMove(vector2, _end, 7f);
+		defBall.SetCommonMove(defStartPos, _end, 7f);
 		base.StartCoroutine(defBall.ShadowScaleIn(0.15f, 0f, 0f, 0f, NORVIRIX.Easing.Linear));
 		while (defBall.GetConf() != ChrBall.CONF_STS.CONF_READY)
 		{
 			yield return new WaitForFixedUpdate();
 		}
 		// The recoil both balls share is 20% of the combined radii: 40 + 60 gives a 20-unit shove.
-		Vector2 vector3 = NikuMath.GetAng2Vect((float)(atkStatus.sizeH + defStatus.sizeH) * 0.2f, point2Ang);
+		Vector2 recoilOffset = NikuMath.GetAng2Vect((float)(atkStatus.sizeH + defStatus.sizeH) * 0.2f, point2Ang);
 		yield return base.StartCoroutine(NORVIRIX.Fade.FloatFade(delegate(float _t)
 		{
 			atkBall.SetBodyScale(new Vector2(1f, NORVIRIX.Fade.Lerp(1f, 0.85f, _t, NORVIRIX.Easing.QuadOut)));
-			atkBall.SetOffsetPos(NORVIRIX.Fade.Lerp(Vector2.zero, vector3, _t, NORVIRIX.Easing.QuadOut));
-			defBall.SetOffsetPos(NORVIRIX.Fade.Lerp(Vector2.zero, vector3, _t, NORVIRIX.Easing.QuadOut));
+			atkBall.SetOffsetPos(NORVIRIX.Fade.Lerp(Vector2.zero, recoilOffset, _t, NORVIRIX.Easing.QuadOut));
+			defBall.SetOffsetPos(NORVIRIX.Fade.Lerp(Vector2.zero, recoilOffset, _t, NORVIRIX.Easing.QuadOut));
 		}, 0.15f, false));
 		yield return base.StartCoroutine(NORVIRIX.Fade.FloatFade(delegate(float _t)
 		{
 			atkBall.SetBodyScale(new Vector2(1f, NORVIRIX.Fade.Lerp(0.85f, 1f, _t, NORVIRIX.Easing.QuadOut)));
-			atkBall.SetOffsetPos(NORVIRIX.Fade.Lerp(vector3, Vector2.zero, _t, NORVIRIX.Easing.QuadOut));
-			defBall.SetOffsetPos(NORVIRIX.Fade.Lerp(vector3, Vector2.zero, _t, NORVIRIX.Easing.QuadOut));
+			atkBall.SetOffsetPos(NORVIRIX.Fade.Lerp(recoilOffset, Vector2.zero, _t, NORVIRIX.Easing.QuadOut));
+			defBall.SetOffsetPos(NORVIRIX.Fade.Lerp(recoilOffset, Vector2.zero, _t, NORVIRIX.Easing.QuadOut));
 		}, 0.15f, false));
 		// _StartCutin is polled until it accepts, and only then is the cutin's end awaited.
 		while (!this._StartCutin(0, true))

@@ -107,14 +107,14 @@ public partial class SeqBattle : UIBase
 			// Projects along direction _m from _c to the clamped x. A zero _m.x divides by zero
 			// and yields an infinite or NaN y, which then fails the box test.
 			float y = _c.y + _m.y * ((clampedX - _c.x) / _m.x);
-			Vector3 vector = new Vector3(clampedX, y);
+			Vector3 clampedXPos = new Vector3(clampedX, y);
 			float clampedY = Mathf.Clamp(_pos.y, KUMO_ROT_DOWNPC, 540f);
 			// Same projection solved for x at the clamped y; a zero _m.y has the same effect here.
 			float x = _c.x + _m.x * ((clampedY - _c.y) / _m.y);
-			Vector3 vector2 = new Vector3(x, clampedY);
+			Vector3 clampedYPos = new Vector3(x, clampedY);
 			// Prefers the point found by clamping x; if that point falls outside the ring box,
 			// falls back to the point found by clamping y.
-			return (!IsAroundRing(vector)) ? vector2 : vector;
+			return (!IsAroundRing(clampedXPos)) ? clampedYPos : clampedXPos;
 		}
 
 		private bool IsAroundRing(Vector3 _pos)
@@ -258,7 +258,7 @@ public partial class SeqBattle : UIBase
 			WoolSpawnPoint = new List<Vector2>();
 			// Centre of the spawn area: WoolDistance from the start along attackAngle, where 0
 			// degrees points straight down, since y uses minus cos.
-			Vector2 vector = new Vector2(startPos.x + WoolDistance * Mathf.Sin(attackAngle * ((float)Math.PI / 180f)), startPos.y - WoolDistance * Mathf.Cos(attackAngle * ((float)Math.PI / 180f)));
+			Vector2 spawnCenter = new Vector2(startPos.x + WoolDistance * Mathf.Sin(attackAngle * ((float)Math.PI / 180f)), startPos.y - WoolDistance * Mathf.Cos(attackAngle * ((float)Math.PI / 180f)));
 			// Spread radius is WoolDistance * tan(22.5 degrees), half of the 45 degree FAN_ANGLE;
 			// for WoolDistance 150 that is about 62.
 			float spreadRadius = WoolDistance * Mathf.Tan((float)Math.PI / 8f);
@@ -266,8 +266,7 @@ public partial class SeqBattle : UIBase
 			{
 				// Each spawn point is a random length up to that spread, rotated by a random
 				// angle, so points scatter in a disc around the centre.
-				Vector2 vector2 = (Vector2)(Vector3.right * (float)NikuMath.GetRandFLogic(spreadRadius, 0f)).GetZRotated((float)NikuMath.GetRandFLogic(SD_ROT_RETURNJUMP, 0f));
-				WoolSpawnPoint.Add(vector + vector2);
+				WoolSpawnPoint.Add(spawnCenter + (Vector2)(Vector3.right * (float)NikuMath.GetRandFLogic(spreadRadius, 0f)).GetZRotated((float)NikuMath.GetRandFLogic(SD_ROT_RETURNJUMP, 0f)));
 			}
 			// Facing is read from the same sin and cos terms used to place the centre, so it
 			// agrees with the spawn direction.

@@ -486,12 +486,12 @@ public partial class SeqBattle : UIBase
             // Targets are placed from the attacker's stored start position, not from the orbiting
             // position just set. This keeps each target at touching distance (sum of both sizes)
             // on the same angle as its attacker.
-            Vector3 vector = _sklInfo.atkMainPos + (Vector3)NikuMath.GetAng2Vect(distMain, startMainAngle + swingAngle);
-            Vector3 vector2 = _sklInfo.atkSubPos + (Vector3)NikuMath.GetAng2Vect(distSub, startSubAngle + swingAngle);
-            _sklInfo.rcvMainStatus.setNowPos(vector, false);
-            _sklInfo.rcvSubStatus.setNowPos(vector2, false);
-            _sklInfo.rcvMainBall.SetPos(vector);
-            _sklInfo.rcvSubBall.SetPos(vector2);
+            Vector3 rcvMainSwingPos = _sklInfo.atkMainPos + (Vector3)NikuMath.GetAng2Vect(distMain, startMainAngle + swingAngle);
+            Vector3 rcvSubSwingPos = _sklInfo.atkSubPos + (Vector3)NikuMath.GetAng2Vect(distSub, startSubAngle + swingAngle);
+            _sklInfo.rcvMainStatus.setNowPos(rcvMainSwingPos, false);
+            _sklInfo.rcvSubStatus.setNowPos(rcvSubSwingPos, false);
+            _sklInfo.rcvMainBall.SetPos(rcvMainSwingPos);
+            _sklInfo.rcvSubBall.SetPos(rcvSubSwingPos);
             _sklInfo.rcvMainBall.SetOffsetRotZ((float)(startMainAngle + 90.0 + swingAngle), false);
             _sklInfo.rcvSubBall.SetOffsetRotZ((float)(startSubAngle + 90.0 + swingAngle), false);
             // Multi-hits fire each time the swing passes another 180 degrees. The first pass

@@ -31,9 +31,9 @@ public partial class SeqBattle : UIBase {
 			execInfo.atkBall.SetHeadOnlyAngle(NikuEase.Lerp(20f, 10f, _t, NikuEase.EASING.QuadOut) * (float)execInfo.DirectionMod);
 			// Both the status position and the ball position are set together so that damage
 			// placement and hit effects, which read nowpos2, match what is drawn.
-			Vector2 vector = (Vector2)NikuEase.Lerp(rcvOriginPos, rcvEndPos, _t, NikuEase.EASING.QuadOut);
-			execInfo.rcvStatus.setNowPos(vector, false);
-			execInfo.rcvBall.SetPos(vector);
+			Vector2 rcvDragPos = (Vector2)NikuEase.Lerp(rcvOriginPos, rcvEndPos, _t, NikuEase.EASING.QuadOut);
+			execInfo.rcvStatus.setNowPos(rcvDragPos, false);
+			execInfo.rcvBall.SetPos(rcvDragPos);
 			// The receiver's downward offset shrinks from rcvSize to zero, so it begins lifted by
 			// its own size and lands at ground level as the drag ends.
 			execInfo.rcvBall.SetOffsetPos(Vector2.down * NikuEase.Lerp(execInfo.rcvSize, 0f, _t, NikuEase.EASING.QuadOut));
@@ -75,9 +75,9 @@ public partial class SeqBattle : UIBase {
 			// rcvLiftPos while turning -450 degrees, one and a quarter turns.
 			execInfo.rcvBall.SetOffsetPos(Vector2.up * NikuEase.LerpWave(0f, 200f, _t, NikuEase.EASINGWAVE.QuadOutInWave, 1f, 0f));
 			execInfo.rcvBall.SetOffsetRotZ(NikuEase.Lerp(0f, -450f, _t, NikuEase.EASING.QuadInOut) * (float)execInfo.DirectionMod, false);
-			Vector2 vector = (Vector2)NikuEase.Lerp(rcvEndPos, rcvLiftPos, _t, NikuEase.EASING.Linear);
-			execInfo.rcvStatus.setNowPos(vector, false);
-			execInfo.rcvBall.SetPos(vector);
+			Vector2 rcvThrowPos = (Vector2)NikuEase.Lerp(rcvEndPos, rcvLiftPos, _t, NikuEase.EASING.Linear);
+			execInfo.rcvStatus.setNowPos(rcvThrowPos, false);
+			execInfo.rcvBall.SetPos(rcvThrowPos);
 			float rcvAngle = NikuEase.Lerp(20f, 0f, _t, NikuEase.EASING.BackOut) * (float)execInfo.DirectionMod;
 			execInfo.rcvBall.SetHeadOnlyAngle(0f - rcvAngle);
 			execInfo.rcvBall.SetBodyOnlyAngle(rcvAngle);
@@ -98,9 +98,9 @@ public partial class SeqBattle : UIBase {
 			// atkSize 100 gives 20 down) so the feet stay on the ground.
 			float scaleY = NikuEase.Lerp(1f, 0.8f, _t, NikuEase.EASING.QuadOut);
 			execInfo.atkBall.SetBodyOnlyScale(new Vector2(1f, scaleY));
-			Vector2 vector = Vector2.down * execInfo.atkSize * (1f - scaleY);
-			execInfo.atkBall.SetOffsetPos(vector);
-			execInfo.rcvBall.SetOffsetPos(vector);
+			Vector2 squashOffset = Vector2.down * execInfo.atkSize * (1f - scaleY);
+			execInfo.atkBall.SetOffsetPos(squashOffset);
+			execInfo.rcvBall.SetOffsetPos(squashOffset);
 		}, 0.2f);
 		float distance = Mathf.Max(execInfo.atkSize, execInfo.rcvSize);
 		Vector3 atkOriginPos = execInfo.atkStatus.nowpos2;
@@ -115,22 +115,22 @@ public partial class SeqBattle : UIBase {
 			// clamps the extra input.
 			float scaleY = NikuEase.Lerp(0.8f, 1f, _t * 4f, NikuEase.EASING.QuadOut);
 			execInfo.atkBall.SetBodyOnlyScale(new Vector2(1f, scaleY));
-			Vector2 vector = Vector2.down * execInfo.atkSize * (1f - scaleY);
+			Vector2 squashOffset = Vector2.down * execInfo.atkSize * (1f - scaleY);
 			float jumpHeight = NikuEase.LerpWave(0f, 600f, _t, NikuEase.EASINGWAVE.QuadOutInWave, 1f, 0f);
-			execInfo.atkBall.SetOffsetPos(vector + Vector2.up * jumpHeight);
-			execInfo.rcvBall.SetOffsetPos(vector + Vector2.up * jumpHeight);
-			Vector2 vector2 = (Vector2)NikuEase.Lerp(atkOriginPos, atkEndPos, _t, NikuEase.EASING.Linear);
-			execInfo.atkStatus.setNowPos(vector2, false);
-			execInfo.atkBall.SetPos(vector2);
+			execInfo.atkBall.SetOffsetPos(squashOffset + Vector2.up * jumpHeight);
+			execInfo.rcvBall.SetOffsetPos(squashOffset + Vector2.up * jumpHeight);
+			Vector2 atkFlipPos = (Vector2)NikuEase.Lerp(atkOriginPos, atkEndPos, _t, NikuEase.EASING.Linear);
+			execInfo.atkStatus.setNowPos(atkFlipPos, false);
+			execInfo.atkBall.SetPos(atkFlipPos);
 			// The receiver is held at a right angle to the attacker and placed at distance along
 			// the attacker's rotated up vector, so it swings through a half circle around the
 			// attacker.
 			float atkRotZ = NikuEase.Lerp(0f, -180f, _t, NikuEase.EASING.QuadInOut) * (float)execInfo.DirectionMod;
 			execInfo.atkBall.SetOffsetRotZ(atkRotZ, false);
 			execInfo.rcvBall.SetOffsetRotZ(atkRotZ - 90f * (float)execInfo.DirectionMod, false);
-			Vector2 vector3 = vector2 + Vector2Extensions.GetRotated(Vector2.up, atkRotZ) * distance;
-			execInfo.rcvStatus.setNowPos(vector3, false);
-			execInfo.rcvBall.SetPos(vector3);
+			Vector2 rcvCarryPos = atkFlipPos + Vector2Extensions.GetRotated(Vector2.up, atkRotZ) * distance;
+			execInfo.rcvStatus.setNowPos(rcvCarryPos, false);
+			execInfo.rcvBall.SetPos(rcvCarryPos);
 		}, 0.6f));
 		yield return this.WaitForFixedSeconds(0.3f);
 		// The receiver's shadow returns during the second half of the jump, before impact.

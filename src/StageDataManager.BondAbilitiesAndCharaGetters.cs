@@ -692,9 +692,9 @@ public partial class StageDataManager : MonoBehaviour
 	/// </summary>
 	public Vector2 GetCharaPOS(int _slotno, int _stgno = -1)
 	{
-		Vector2 vector = new Vector2(0f, 0f);
-		vector = this.GetCharaPOSBond(_slotno);
-		return vector;
+		Vector2 charaPos = new Vector2(0f, 0f);
+		charaPos = this.GetCharaPOSBond(_slotno);
+		return charaPos;
 	}
 
 	/// <summary>
@@ -704,7 +704,7 @@ public partial class StageDataManager : MonoBehaviour
 	/// </summary>
 	public Vector2 GetPlayerStartPos2(int _slotno)
 	{
-		Vector2 vector = Vector2.zero;
+		Vector2 startPos = Vector2.zero;
 		bool isNotPvpMode = SeqBattle.isNotPvpMode;
 		if (isNotPvpMode)
 		{
@@ -723,13 +723,13 @@ public partial class StageDataManager : MonoBehaviour
 				blockX = (int)NikuMath.GetRandLogic(NIKU_DATA.PlayerStartBlockPvPTeamBTbl[teamBSlot][1] + 1, NIKU_DATA.PlayerStartBlockPvPTeamBTbl[teamBSlot][0], true);
 				blockY = (int)NikuMath.GetRandLogic(NIKU_DATA.PlayerStartBlockPvPTeamBTbl[teamBSlot][3] + 1, NIKU_DATA.PlayerStartBlockPvPTeamBTbl[teamBSlot][2], true);
 			}
-			vector = NikuMath.StageBlocktoPos(blockX, blockY);
+			startPos = NikuMath.StageBlocktoPos(blockX, blockY);
 		}
 		else
 		{
-			vector = this.GetPlayerStartPos2PvP(_slotno);
+			startPos = this.GetPlayerStartPos2PvP(_slotno);
 		}
-		return vector;
+		return startPos;
 	}
 
 	public int GetCharaHP(int _slotno, int _stgno = -1, bool _obBreakFlag = false)
