@@ -48,11 +48,11 @@ public partial class ChrBall : UIPartsBase
 		int index = 37 + ((int)_heroattr - 1);
 		if (G_SpBackFireObject == null)
 		{
-			Vector3 vector = new Vector3(0f, -70f, 1f);
-			G_SpBackFireObject = Object.Instantiate(G_EffectObjects[index], vector, Quaternion.LookRotation(Vector3.forward)) as GameObject;
+			Vector3 effectPos = new Vector3(0f, -70f, 1f);
+			G_SpBackFireObject = Object.Instantiate(G_EffectObjects[index], effectPos, Quaternion.LookRotation(Vector3.forward)) as GameObject;
 			G_SpBackFireObject.transform.parent = G_TransChara;
 			G_SpBackFireObject.transform.localScale = new Vector3(1f, 1f, 1f);
-			G_SpBackFireObject.transform.localPosition = vector;
+			G_SpBackFireObject.transform.localPosition = effectPos;
 			G_SpBackFireObject.transform.localRotation = Quaternion.identity;
 			G_SpBackFireRender = G_SpBackFireObject.GetComponentInChildren<RenderQueueAdjuster>();
 			// Binds the adjuster to the body sprite so the effect's render order follows that
@@ -91,12 +91,12 @@ public partial class ChrBall : UIPartsBase
 	{
 		if (G_KKDFireEfc[0] == null)
 		{
-			Vector3 vector = new Vector3(0f, 0f, 0f);
+			Vector3 effectPos = new Vector3(0f, 0f, 0f);
 			Vector3 euler = new Vector3(0f, 0f, 0f - G_TurnAng);
-			G_KKDFireEfc[0] = (Object.Instantiate(G_EffectObjects[0], vector, Quaternion.Euler(euler)) as GameObject);
+			G_KKDFireEfc[0] = (Object.Instantiate(G_EffectObjects[0], effectPos, Quaternion.Euler(euler)) as GameObject);
 			G_KKDFireEfc[0].transform.parent = G_TransChara;
 			G_KKDFireEfc[0].transform.localScale = new Vector3(1f, 1f, 1f);
-			G_KKDFireEfc[0].transform.localPosition = vector;
+			G_KKDFireEfc[0].transform.localPosition = effectPos;
 			G_KKDFireEfc[0].transform.localEulerAngles = new Vector3(0f, 0f, 0f - G_TurnAng);
 			G_KKDFireParticle = G_KKDFireEfc[0].GetComponentInChildren<ParticleSystem>();
 		}
@@ -110,11 +110,11 @@ public partial class ChrBall : UIPartsBase
 	{
 		if (G_KKDFireEfc[1] == null)
 		{
-			Vector3 vector = new Vector3(0f, 0f, 0f);
-			G_KKDFireEfc[1] = Object.Instantiate(G_EffectObjects[1], vector, Quaternion.Euler(Vector3.zero)) as GameObject;
+			Vector3 effectPos = new Vector3(0f, 0f, 0f);
+			G_KKDFireEfc[1] = Object.Instantiate(G_EffectObjects[1], effectPos, Quaternion.Euler(Vector3.zero)) as GameObject;
 			G_KKDFireEfc[1].transform.parent = G_TransChara;
 			G_KKDFireEfc[1].transform.localScale = new Vector3(1f, 1f, 1f);
-			G_KKDFireEfc[1].transform.localPosition = vector;
+			G_KKDFireEfc[1].transform.localPosition = effectPos;
 		}
 	}
 

@@ -140,10 +140,10 @@ public class NewsListItem : ListItemBase
 		list.Add(this.newsData.description2);
 		list.Add(this.newsData.description3);
 		list.Add(this.newsData.description4);
-		List<string> list2 = new List<string>();
-		list2.Add(this.newsData.imageUrl1);
-		list2.Add(this.newsData.imageUrl2);
-		list2.Add(this.newsData.imageUrl3);
+		List<string> imageUrls = new List<string>();
+		imageUrls.Add(this.newsData.imageUrl1);
+		imageUrls.Add(this.newsData.imageUrl2);
+		imageUrls.Add(this.newsData.imageUrl3);
 		StringBuilder stringBuilder = new StringBuilder();
 		for (int i = 0; i < list.Count; i++)
 		{
@@ -168,11 +168,11 @@ public class NewsListItem : ListItemBase
 				this.contentsLableList[j + 1].transform.localScale = new Vector3(1f, 0f, 1f);
 			}
 		}
-		for (int k = 0; k < list2.Count; k++)
+		for (int k = 0; k < imageUrls.Count; k++)
 		{
-			if (!string.IsNullOrEmpty(list2[k]))
+			if (!string.IsNullOrEmpty(imageUrls[k]))
 			{
-				this.contentsFullImage[k].SetUrlTexture(list2[k], true, delegate
+				this.contentsFullImage[k].SetUrlTexture(imageUrls[k], true, delegate
 				{
 					if (this != null)
 					{
@@ -206,18 +206,18 @@ public class NewsListItem : ListItemBase
 			NewsListItem.TextAdjustments.CENTER,
 			NewsListItem.TextAdjustments.RIGHT
 		};
-		string[] array2 = new string[]
+		string[] tagTexts = new string[]
 		{
 			"[center]",
 			"[right]"
 		};
 		int firstTagIndex = tempDescription.Length;
-		for (int i = 0; i < array2.Length; i++)
+		for (int i = 0; i < tagTexts.Length; i++)
 		{
-			if (tempDescription.Contains(array2[i]) && firstTagIndex > tempDescription.IndexOf(array2[i]))
+			if (tempDescription.Contains(tagTexts[i]) && firstTagIndex > tempDescription.IndexOf(tagTexts[i]))
 			{
 				result = array[i];
-				firstTagIndex = tempDescription.IndexOf(array2[i]);
+				firstTagIndex = tempDescription.IndexOf(tagTexts[i]);
 			}
 		}
 		return result;
@@ -364,15 +364,15 @@ public class NewsListItem : ListItemBase
 			NewNewsManager.instance.SetShown(this.newsData.id);
 			this.newSprite.gameObject.SetActive(this.newsData.isNew);
 		}
-		Vector3 vector = (!value) ? new Vector3(1f, 0f, 1f) : Vector3.one;
-		if (this.accordionWidget.transform.localScale != vector)
+		Vector3 targetScale = (!value) ? new Vector3(1f, 0f, 1f) : Vector3.one;
+		if (this.accordionWidget.transform.localScale != targetScale)
 		{
 			HOTween.Kill(this.accordionWidget.transform);
 			HOTween.Kill(this.accordionWidget);
 			HOTween.Kill(this.contentsSummaryLable);
 			// The table is laid out again on every tween step, so items below follow the opening
 			// animation.
-			HOTween.To(this.accordionWidget.transform, 0.3f, new TweenParms().Prop("localScale", vector).OnUpdate(new TweenDelegate.TweenCallback(delegate()
+			HOTween.To(this.accordionWidget.transform, 0.3f, new TweenParms().Prop("localScale", targetScale).OnUpdate(new TweenDelegate.TweenCallback(delegate()
 			{
 				this.newsListContainer.TableReposition();
 			})).OnComplete(new TweenDelegate.TweenCallback(delegate()

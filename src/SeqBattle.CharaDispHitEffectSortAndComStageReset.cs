@@ -126,8 +126,7 @@ public partial class SeqBattle : UIBase
 		// Either id may be -1, which means no fighter. Each lookup is guarded, and the position
 		// falls back to Vector2.zero, so the midpoint is then pulled toward the origin.
 		bool isKiller = (atkid >= 0) ? this.G_Ring.ChrList[atkid].isBreakOn : false;
-		bool isKiller2 = (defid >= 0) ? this.G_Ring.ChrList[defid].isBreakOn : false;
-		bool isKillerActive = RingCashManager.IsActiveAnyKiller(atkid, defid, isKiller, isKiller2);
+		bool isKillerActive = RingCashManager.IsActiveAnyKiller(atkid, defid, isKiller, (defid >= 0) ? this.G_Ring.ChrList[defid].isBreakOn : false);
 		Vector2 p_pos = (defid != -1) ? this.G_Ring.ChrList[defid].nowpos2 : Vector2.zero;
 		Vector2 p_pos2 = (atkid != -1) ? this.G_Ring.ChrList[atkid].nowpos2 : Vector2.zero;
 		Vector2 medPoint = NikuMath.GetMedPoint(p_pos, p_pos2);
@@ -146,10 +145,8 @@ public partial class SeqBattle : UIBase
 			}
 			// The sound-effect text is placed 60-80 right and 80-100 above the midpoint of the two
 			// fighters.
-			float d3 = (float)NikuMath.GetRandFloat(60f, 80f);
-			d = medPoint.x + d3;
-			float d4 = (float)NikuMath.GetRandFloat(80f, 100f);
-			d2 = medPoint.y + d4;
+			d = medPoint.x + (float)NikuMath.GetRandFloat(60f, 80f);
+			d2 = medPoint.y + (float)NikuMath.GetRandFloat(80f, 100f);
 			if (_hittype == HitEffectManager.HIT_TYPE_STS.HITEFFECT_02)
 			{
 				Singleton<SoundManagerUI>.Instance.PlaySE(SeId.SE_21, 1f);
@@ -207,10 +204,8 @@ public partial class SeqBattle : UIBase
 		{
 			if (_combotype == ComboData.Type.FlyingAttack || _combotype == ComboData.Type.FlyingAttackB || _combotype == ComboData.Type.AztecaRush)
 			{
-				float d5 = (float)NikuMath.GetRandFloat(60f, 80f);
-				d = medPoint.x + d5;
-				float d6 = (float)NikuMath.GetRandFloat(80f, 100f);
-				d2 = medPoint.y + d6;
+				d = medPoint.x + (float)NikuMath.GetRandFloat(60f, 80f);
+				d2 = medPoint.y + (float)NikuMath.GetRandFloat(80f, 100f);
 				HitEffectManager.Instance.SetHitEffectPos(HitEffectManager.HIT_TYPE_STS.ONOMATOPE_05, d, d2, 0.55f, 0f, 0f, 1f, 1f, HitEffect.HIT_REGIST_MODE.COMMON);
 			}
 			boss_KO_TYPE = this._GetComboBossKoType(_combotype);
@@ -255,8 +250,7 @@ public partial class SeqBattle : UIBase
 	{
 		NIKU_ENUMS.BOSS_KO_TYPE boss_KO_TYPE = NIKU_ENUMS.BOSS_KO_TYPE.DOWN;
 		bool isKiller = (atkid >= 0) ? this.G_Ring.ChrList[atkid].isBreakOn : false;
-		bool isKiller2 = (defid >= 0) ? this.G_Ring.ChrList[defid].isBreakOn : false;
-		bool isKillerActive = RingCashManager.IsActiveAnyKiller(atkid, defid, isKiller, isKiller2);
+		bool isKillerActive = RingCashManager.IsActiveAnyKiller(atkid, defid, isKiller, (defid >= 0) ? this.G_Ring.ChrList[defid].isBreakOn : false);
 		Vector2 p_pos = (defid != -1) ? this.G_Ring.ChrList[defid].nowpos2 : Vector2.zero;
 		Vector2 p_pos2 = (atkid != -1) ? this.G_Ring.ChrList[atkid].nowpos2 : Vector2.zero;
 		Vector2 medPoint = NikuMath.GetMedPoint(p_pos, p_pos2);

@@ -16,8 +16,7 @@ public partial class SeqBattle : UIBase
 		NGUITools.SetLayer(game_object, _myball.G_TransChrBase.gameObject.layer);
 		game_object.transform.parent = _myball.G_TransChrBase;
 		game_object.transform.localScale = new Vector3(1f, 1f, 1f);
-		Vector3 vector = new Vector3(0f, 0f, 0f);
-		game_object.transform.localPosition = vector;
+		game_object.transform.localPosition = new Vector3(0f, 0f, 0f);
 		return game_object;
 	}
 

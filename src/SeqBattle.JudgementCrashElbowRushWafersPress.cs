@@ -53,8 +53,8 @@ public partial class SeqBattle : UIBase {
         G_BoundEffect.SetBoundEx(40d, 0.5f, false, 15, false);
         SoundManagerUI.Instance.PlaySE(SeId.SE_29, 1f);
         _StartSkillOnomatopoeia(G_SklUseID, 30f, 50f, false, 1f, 1f);
-        Vector2 vector = _execInfo.rcvStatus.nowpos;
-        GimicManager.Instance.SetGimicPrefab(vector.x, vector.y, GimicManager.GIMIC_OBJ_ID.CRACK, 5f, 1f, 1f, null);
+        Vector2 crackPos = _execInfo.rcvStatus.nowpos;
+        GimicManager.Instance.SetGimicPrefab(crackPos.x, crackPos.y, GimicManager.GIMIC_OBJ_ID.CRACK, 5f, 1f, 1f, null);
         // The attacker is left tilted at 100 degrees on the landing side;
         // JudgementCrashRecoverMotion starts its untilt from this same angle.
         _execInfo.atkBall.SetOffsetRotZ((float)_execInfo.rightOrLeft * 100f, false);

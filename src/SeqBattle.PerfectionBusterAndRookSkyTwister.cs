@@ -27,9 +27,9 @@ public partial class SeqBattle : UIBase
 		yield return StartCoroutine(Fade.FloatFade(delegate(float _t)
 		{
 			float value = Fade.Lerp(0f, -750f, _t, Easing.QuadIn);
-			Vector3 vector = Vector3.up * value;
-			_spInfo.atkBall.SetOffsetPos(vector);
-			_spInfo.rcvBall.SetOffsetPos(vector);
+			Vector3 fallOffset = Vector3.up * value;
+			_spInfo.atkBall.SetOffsetPos(fallOffset);
+			_spInfo.rcvBall.SetOffsetPos(fallOffset);
 		}, 0.3f));
 		if (_spInfo.bgChangeEffect != null)
 		{
@@ -66,13 +66,11 @@ public partial class SeqBattle : UIBase
 		{
 			// 720 * 1.5 gives 1080 degrees, three full turns, eased in so the spin speeds up.
 			float value = Fade.Lerp(0f, 720f * 1.5f, _t, Easing.QuadIn);
-			Vector3 vector = Vector3Extensions.GetZRotated(Vector3.down, value) * (_spInfo.standWidth * 0.5f);
+			Vector3 orbitOffset = Vector3Extensions.GetZRotated(Vector3.down, value) * (_spInfo.standWidth * 0.5f);
 			_spInfo.atkBall.SetOffsetRotZ(value);
-			Vector3 vector2 = axisPos + vector;
-			_spInfo.atkStatus.setNowPos(vector2, true);
+			_spInfo.atkStatus.setNowPos(axisPos + orbitOffset, true);
 			_spInfo.rcvBall.SetOffsetRotZ(value);
-			Vector3 vector3 = axisPos - vector;
-			_spInfo.rcvStatus.setNowPos(vector3, true);
+			_spInfo.rcvStatus.setNowPos(axisPos - orbitOffset, true);
 		}, 1.05f));
 		yield return StartCoroutine(Fade.FloatFade(delegate(float _t)
 		{
@@ -418,8 +416,8 @@ public partial class SeqBattle : UIBase
 		yield return StartCoroutine(Fade.FloatFade(delegate(float _t)
 		{
 			_sklInfo.topObject.script.UpdatePosition(NikuEase.Lerp(startPos, endPos, _t));
-			Vector2 vector = NikuEase.Lerp(Vector2.zero, jumpOffset, _t);
-			_sklInfo.rcvBall.SetOffsetPos(vector);
+			Vector2 riseOffset = NikuEase.Lerp(Vector2.zero, jumpOffset, _t);
+			_sklInfo.rcvBall.SetOffsetPos(riseOffset);
 		}, 0.4f));
 		yield return StartCoroutine(_sklInfo.topObject.script.MeatShadow());
 		startPos = _sklInfo.botObject.script.positionList;
@@ -448,9 +446,9 @@ public partial class SeqBattle : UIBase
 		StartCoroutine(_sklInfo.rcvBall.ShadowScaleIn(0.3f, 0f, 0f, 0f, Easing.Linear));
 		yield return StartCoroutine(Fade.FloatFade(delegate(float _t)
 		{
-			Vector2 vector2 = NikuEase.Lerp(jumpOffset, Vector2.zero, _t);
-			_sklInfo.rcvBall.SetOffsetPos(vector2);
-			_sklInfo.topObject.script.UpdatePosition(endPos + vector2);
+			Vector2 dropOffset = NikuEase.Lerp(jumpOffset, Vector2.zero, _t);
+			_sklInfo.rcvBall.SetOffsetPos(dropOffset);
+			_sklInfo.topObject.script.UpdatePosition(endPos + dropOffset);
 		}, 0.3f));
 		RookSkyTwisterTopDamage(_sklInfo);
 		yield return StartCoroutine(_sklInfo.topObject.script.MeatShadow());
@@ -458,8 +456,8 @@ public partial class SeqBattle : UIBase
 		_sklInfo.botObject.script.imgRotationZ = 180f;
 		yield return StartCoroutine(Fade.FloatFade(delegate(float _t)
 		{
-			Vector2 vector3 = NikuEase.Lerp(jumpOffset, Vector2.zero, _t);
-			_sklInfo.botObject.script.UpdatePosition(endPos + vector3);
+			Vector2 dropOffset = NikuEase.Lerp(jumpOffset, Vector2.zero, _t);
+			_sklInfo.botObject.script.UpdatePosition(endPos + dropOffset);
 		}, 0.3f));
 		Singleton<SoundManagerUI>.Instance.PlaySE(SeId.SE_28);
 		G_BoundEffect.SetBoundEx(50.0, 0.2f, false, 15);

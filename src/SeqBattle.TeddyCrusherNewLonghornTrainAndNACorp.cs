@@ -39,13 +39,13 @@ public partial class SeqBattle : UIBase
 			// 0 to 270 degrees. Both fall with quad easing toward the ring centre, the sub ending
 			// lower.
 			_parames.rcvMainBall.SetOffsetRotZ(Fade.Lerp(180f, 90f, _t, Easing.Linear));
-			Vector3 vector = Fade.Lerp(EnemyMainPos, endMainPos, _t, Easing.QuadIn);
-			_parames.rcvMainBall.SetPos(vector);
-			SetCharaPosi(_parames.rcvMainId, vector);
+			Vector3 mainPos = Fade.Lerp(EnemyMainPos, endMainPos, _t, Easing.QuadIn);
+			_parames.rcvMainBall.SetPos(mainPos);
+			SetCharaPosi(_parames.rcvMainId, mainPos);
 			_parames.rcvSubBall.SetOffsetRotZ(Fade.Lerp(0f, 270f, _t, Easing.Linear));
-			Vector3 vector2 = Fade.Lerp(EnemySubPos, endSubPos, _t, Easing.QuadIn);
-			_parames.rcvSubBall.SetPos(vector2);
-			SetCharaPosi(_parames.rcvSubId, vector2);
+			Vector3 subPos = Fade.Lerp(EnemySubPos, endSubPos, _t, Easing.QuadIn);
+			_parames.rcvSubBall.SetPos(subPos);
+			SetCharaPosi(_parames.rcvSubId, subPos);
 		}, 0.2f));
 	}
 
@@ -595,8 +595,7 @@ public partial class SeqBattle : UIBase
 			// The receiver swings 45 degrees around the attacker's start position over 0.1 s, then
 			// after a 0.15 s hold swings back over 0.05 s. The attacker tilts to 30 degrees, then
 			// on to -15.
-			Vector2 vector = Vector2Extensions.GetRotated(Vector2.up, 45f * progress) * positionOffset;
-			rcvStatus.setNowPos(vector + atkStartPos);
+			rcvStatus.setNowPos(Vector2Extensions.GetRotated(Vector2.up, 45f * progress) * positionOffset + atkStartPos);
 			rcvStatus.chrBall.SetOffsetRotZ(90f + 45f * progress);
 			atkStatus.chrBall.SetOffsetRotZ(30f * progress);
 		}, 0.1f));
@@ -605,8 +604,7 @@ public partial class SeqBattle : UIBase
 		{
 			float progress = Fade.Lerp(0f, 1f, _t, Easing.Linear);
 			float returnProgress = 1f - progress;
-			Vector2 vector = Vector2Extensions.GetRotated(Vector2.up, 45f * returnProgress) * positionOffset;
-			rcvStatus.setNowPos(vector + atkStartPos);
+			rcvStatus.setNowPos(Vector2Extensions.GetRotated(Vector2.up, 45f * returnProgress) * positionOffset + atkStartPos);
 			rcvStatus.chrBall.SetOffsetRotZ(90f + 45f * returnProgress);
 			atkStatus.chrBall.SetOffsetRotZ(30f + -45f * progress);
 		}, 0.05f));

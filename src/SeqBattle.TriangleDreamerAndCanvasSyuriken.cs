@@ -260,9 +260,9 @@ public partial class SeqBattle : UIBase
 		}
 		if (tmpgo2 != null)
 		{
-			GameObject gameObject2 = tmpgo2;
+			GameObject effectObject = tmpgo2;
 			tmpgo2 = null;
-			UnityEngine.Object.Destroy(gameObject2);
+			UnityEngine.Object.Destroy(effectObject);
 		}
 		MyBall.SetCommonJump(MySts.nowpos, this.G_MainSmashStartPos, 160f, 4f);
 		yield return base.StartCoroutine(this.spMobAnaStart(_bkupDamage));
