@@ -83,10 +83,10 @@ public class EnemyGimmick_DirectionalFloor : RoundGimmickBase
 
 	IEnumerator _AnimationPlayIN(float _frame)
 	{
-		this.isPlayAnimation = true;
-
 		var gimmickState = this.nextRoundGimmickStateData;
 		if (gimmickState.actionTypeEnum != RoundGimmickActionData.ActionType.DirectionalFloorTurn) { yield break; }
+
+		this.isPlayAnimation = true;
 
 		var startAngle = 0f;
 		var targetAngle = gimmickState.valueCAsDirection;

@@ -200,6 +200,11 @@ public class MessageWindowScene : WindowSceneRoot
 		// FIFO: the oldest request is shown first.
 		var sceneParams = _queuedWindowParams[0];
 		_queuedWindowParams.RemoveAt(0);
+		if (sceneParams.openFromQueue != null)
+		{
+			sceneParams.openFromQueue();
+			return;
+		}
 
 		Open(
 			sceneParams.title,
@@ -245,5 +250,7 @@ public class MessageWindowScene : WindowSceneRoot
 		public bool isBackgroundTapClose;
 		public string title = string.Empty;
 		public string body = string.Empty;
+		// Set by a window type whose parameters hold more than these, to open itself from the queue.
+		public Action openFromQueue;
 	}
 }

@@ -305,16 +305,16 @@ public class MotionObject : ColorObject {
 	/// </summary>
 	public void Scaling(Vector3 from , Vector3 to , float duration , Action callback , EaseType easeType = EaseType.Linear) {
 		
-		// Shares _callback with Shake and Move, so starting one replaces the pending callback of
-		// another.
-		_callback = callback;
 		transform.localScale = from;
 		
 		// Finishing any running tween on this transform first prevents two tweens fighting over
-		// the scale.
+		// the scale; its callback is still the old one at this point.
 		if(HOTween.IsTweening(this.transform)){
 			HOTween.Complete(transform);
 		}
+		// Shares _callback with Shake and Move, so starting one replaces the pending callback of
+		// another.
+		_callback = callback;
 		HOTween.To(transform , duration , new TweenParms()
 			.Prop("localScale" , to)
 			.Ease(easeType)

@@ -141,8 +141,9 @@ public class OpeReserveClearWindowScene: MessageWindowScene {
 			isActivating = true;			
 			SceneRoot.sceneManager.AddScene<OpeReserveClearWindowScene>(() => isActivating = false, customSceneParam);
 		}else {
-			// Only the plain SceneParams are queued, so a window opened from the queue loses
-			// body2, the footer and the alignment.
+			// The queued window opens through this method again, so it keeps body2, the footer and
+			// the alignment.
+			sceneParam.openFromQueue = () => Open(title, body, body2, footerBody, body2Alignment, buttonParams1, buttonParams2, buttonParams3, onCloseComplete, isDelayButtonEvent);
 			_queuedWindowParams.Add(sceneParam);
 		}
 	}

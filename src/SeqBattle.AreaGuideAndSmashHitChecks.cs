@@ -258,14 +258,14 @@ public partial class SeqBattle : UIBase
 						if(_myFocused) _RetF = _ChkHit_AtkToEnemy(
 																	_hitchid,
 																	_mychid,
-																	_myDirOld,
+																	_hitDirOld,
 																	ref _hitDir,
 																	ref _hitSpd
 																);
 						else _RetF = _ChkHit_AtkToEnemy(
 																	_mychid,
 																	_hitchid,
-																	_hitDirOld,
+																	_myDirOld,
 																	ref _myDir,
 																	ref _mySpd
 																);

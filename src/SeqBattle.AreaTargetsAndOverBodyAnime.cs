@@ -792,9 +792,6 @@ public partial class SeqBattle : UIBase
 
         OverBodyEffect.Instance.SetEffect(_BossPos, _type);
 
-        // The parameter cache is refreshed before the change coroutine starts, so later reads see
-        // the new status.
-        UpdateStatusParamCache(_boss_id);
         Coroutine crStatus = StartCoroutine(_ChangeParamEffectDefault(_boss_id));
 
         yield return this.WaitForFixedSeconds(3.5f);
@@ -814,6 +811,10 @@ public partial class SeqBattle : UIBase
         // The status coroutine must finish before the flags are cleared, or it could set them
         // again afterwards.
         yield return crStatus;
+
+        // The parameter cache is refreshed once the boss parameters have changed, so later reads
+        // see the new status.
+        UpdateStatusParamCache(_boss_id);
 
         SetSpFilterOFF();
         for (int _ix = 0; _ix < 20; _ix++)

@@ -358,7 +358,7 @@ public partial class SeqBattle : UIBase
     {
         execInfo.hitChrList.ForEach(_cs => {
             var damage = (int)GetSkillDmage(_cs.chrid);
-            var totalDamage = (int)BKUP_SP_UpdateDmage(_cs.chrid, execInfo.atkId, damage, _hitcnt: 1, _hitCntType: NIKU_ENUMS.HIT_COUNT_TYPE.LAST);
+            execInfo.totalDamage += (int)BKUP_SP_UpdateDmage(_cs.chrid, execInfo.atkId, damage, _hitcnt: 1, _hitCntType: NIKU_ENUMS.HIT_COUNT_TYPE.LAST);
         });
     }
 

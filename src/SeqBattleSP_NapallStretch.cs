@@ -275,12 +275,12 @@ public partial class SeqBattle : UIBase
         while (moveTimer < 1)
         {
             // Fall back to the spots where the throw began, at 5 per second (about 0.2 s).
-            MySts.setNowPos(Vector3.Lerp(myStartPos, enThrowStartPos + grabOffset, moveTimer));
-            EnSts.setNowPos(Vector3.Lerp(enStartPos, enThrowStartPos, moveTimer));
             moveTimer += Time.deltaTime * 5.0f;
             if (moveTimer > 1) {
                 moveTimer = 1;
             }
+            MySts.setNowPos(Vector3.Lerp(myStartPos, enThrowStartPos + grabOffset, moveTimer));
+            EnSts.setNowPos(Vector3.Lerp(enStartPos, enThrowStartPos, moveTimer));
             yield return YieldInstructionCache.WaitForFixedUpdate;
         }
         //ここまで待たないとWorkMax値 0扱いされちゃう

@@ -208,5 +208,33 @@ namespace Game.Tests
 			var gimmick = new RoundGimmickData(1, (int)RoundGimmickData.Type.Kenzan);
 			Assert.Equal(new[] { 1, 1, 1, 2, 1 }, new[] { 1, 2, 3, 4, 5 }.Select(turn => gimmick.GetStateByRoundTurn(turn).id));
 		}
+
+		// A directional floor whose next state is no floor turn skips its entry animation, and so stays free to
+		// turn at the next turn's start.
+		[Fact]
+		public void AFloorWithNoTurnAheadSkipsItsEntryAnimationAndStaysFreeToTurn()
+		{
+			EngineLoop.Reset();
+			new GameObject("battle").AddComponent<SeqBattle>();
+			RoundGimmickActionData.SetDataList(new List<RoundGimmickActionData> {
+				new RoundGimmickActionData(1, 1, 1, (int)RoundGimmickActionData.ActionType.KenzanEnable, 1, 0, 0) });
+			RoundGimmickData.SetDataList(new List<RoundGimmickData> { new RoundGimmickData(1, (int)RoundGimmickData.Type.DirectionalFloor) });
+			var exObj = new GameObject("exobj").AddComponent<RingExObj>();
+			typeof(RingExObj).GetProperty("G_OptionValue").SetValue(exObj, 1);
+			var floor = new GameObject("floor");
+			floor.SetActive(false);
+			floor.transform.SetParent(exObj.transform, false);
+			var gimmick = floor.AddComponent<EnemyGimmick_DirectionalFloor>();
+			DataJobTests.Set(gimmick, "plate", new GameObject("plate"));
+			DataJobTests.Set(gimmick, "shadow", new GameObject("shadow"));
+			DataJobTests.Set(gimmick, "spriteAnimations", new List<UISpriteAnimation>());
+			DataJobTests.Set(gimmick, "speedUpWidgets", new List<UIWidget> { new GameObject("up").AddComponent<UIWidget>() });
+			DataJobTests.Set(gimmick, "speedDownWidgets", new List<UIWidget> { new GameObject("down").AddComponent<UIWidget>() });
+			floor.SetActive(true);
+
+			gimmick.AnimationPlayIN(0.1f);
+			EngineLoop.RunFrames(10);
+			Assert.False((bool)typeof(EnemyGimmick_DirectionalFloor).GetField("isPlayAnimation", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(gimmick));
+		}
 	}
 }

@@ -160,5 +160,17 @@ namespace Game.Tests
 			RunUntil(() => loaded || invalid != null);
 			Assert.Equal("secret_question", Assert.Single(invalid).tableName);
 		}
+
+		// The music table is kept by row id, which names each clip for the asset list, and by bgm id,
+		// by which the sound manager finds a row.
+		[Fact]
+		public void MusicRowsAreFoundByRowIdAndByBgmId()
+		{
+			StartScene();
+			ApplicationLogic.instance.versionInfo = JsonConvert.DeserializeObject<RequiredVersionResponse>("{\"master_data_table_versions\":[{\"table_name\":\"bgm\",\"version\":\"1\"}]}");
+			MasterDataManager.instance.SetMasterData(JsonConvert.DeserializeObject<MasterData>("{\"bgm\":[{\"id\":1,\"bgm_id\":12},{\"id\":2,\"bgm_id\":5}]}"));
+			Assert.Equal(new[] { "BGM_12", "BGM_5" }, BgmData.GetBgmName());
+			Assert.Equal(2, BgmData.GetDataByBgmId(5).id);
+		}
 	}
 }

@@ -131,5 +131,40 @@ namespace Game.Tests
 			Assert.True(shields.isEnableWindowBackShield);
 			Assert.Empty(EngineLoop.Exceptions);
 		}
+
+		// A window asked for while another is open waits, and then opens as its own kind, with its own
+		// second body.
+		[Fact]
+		public void AWindowQueuedBehindAnotherOpensAsItsOwnKind()
+		{
+			var scenes = StartToTitle();
+			MessageWindowScene.Open("first", "body");
+			RunUntil(() => scenes.IsActive<MessageWindowScene>() && !scenes.isLoading);
+			OpeReserveClearWindowScene.Open("title", "body", "second body", "footer");
+			EngineLoop.RunFrames(30);
+			Assert.False(scenes.IsActive<OpeReserveClearWindowScene>());
+
+			scenes.GetActiveScene<MessageWindowScene>().Close();
+			RunUntil(() => scenes.IsActive<OpeReserveClearWindowScene>() && !scenes.isLoading);
+			var body2 = typeof(OpeReserveClearWindowScene).GetField("body2", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+			Assert.Equal("second body", ((UILabel)body2.GetValue(scenes.GetActiveScene<OpeReserveClearWindowScene>())).text);
+			Assert.Empty(EngineLoop.Exceptions);
+		}
+
+		// A scale tween started over one still running ends that one with its own callback; the new
+		// callback waits for its own end.
+		[Fact]
+		public void ARestartedScaleTweenCallsEachCallbackAtItsOwnEnd()
+		{
+			EngineLoop.Reset();
+			var motion = new GameObject("motion").AddComponent<MotionObject>();
+			var ended = new System.Collections.Generic.List<string>();
+			motion.Scaling(0f, 1f, 1f, () => ended.Add("first"));
+			EngineLoop.RunFrames(2);
+			motion.Scaling(0f, 2f, 0.1f, () => ended.Add("second"));
+			Assert.Equal(new[] { "first" }, ended);
+			EngineLoop.RunFrames(30);
+			Assert.Equal(new[] { "first", "second" }, ended);
+		}
 	}
 }

@@ -15,7 +15,8 @@ namespace Niku.Models.Data
 
         public static void SetDataList(List<BgmData> dataList)
         {
-            // Indexed by bgmId, not by row id; GetDataList still returns the id-ordered list.
+            // Indexed by row id for GetDataList and by bgmId for GetDataByBgmId.
+            masterDataManager.SetDataListById(dataList);
             masterDataManager.SetDataListByIntKey(keyBgmIdName, dataList, (aData) => aData.bgmId);
         }
 

@@ -36,9 +36,9 @@ namespace Niku.Models.Data.Request
         {
             get
             {
-                // A request needs a session whenever "session" is declared as a key at all,
+                // A request needs a session whenever "session_id" is declared as a key at all,
                 // whether required or optional.
-                return parameterKeys.ContainsKey("session");
+                return parameterKeys.ContainsKey("session_id");
             }
         }
 
@@ -46,8 +46,8 @@ namespace Niku.Models.Data.Request
         {
             get
             {
-                // A connection id is sent only for POST requests that also declare "session".
-                return parameterKeys.ContainsKey("session") && requestMethod == BackendRequest.RequestMethod.POST;
+                // A connection id is sent only for POST requests that also declare "session_id".
+                return parameterKeys.ContainsKey("session_id") && requestMethod == BackendRequest.RequestMethod.POST;
             }
         }
 
