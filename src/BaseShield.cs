@@ -139,12 +139,12 @@ public class BaseShield : MonoBehaviour {
 		showingCount++;
 
 		if (showingCount == 1) {
+			// Completes any fade-out still in flight before the shield is shown, so its caller's
+			// callback still runs and the fade can't deactivate the shield afterwards.
+			HOTween.Complete(this);
 			gameObject.SetActive(true);
 			currentLoadingType = loadingType;
 			ShowLoading(loadingType, true);
-			// Kills any running fade on this shield first, so a fade-out still in flight can't
-			// finish afterwards and deactivate the shield just shown.
-			HOTween.Kill(this);
 			// The fade ignores time scale, so it still finishes while the game is paused.
 			HOTween.To(this, Duration, new TweenParms().Prop("alpha", 1.0f).UpdateType(UpdateType.TimeScaleIndependentUpdate).OnComplete(() => { onComplete.Call(); }));
 		} else {
@@ -171,10 +171,11 @@ public class BaseShield : MonoBehaviour {
 			showingCount = 0;
 			onComplete.Call();
 		} else if (showingCount == 0) {
-			HOTween.Kill(this);
+			// Completes a fade-in still in flight, so the Show caller's callback still runs.
+			HOTween.Complete(this);
 			HOTween.To (this, Duration, new TweenParms ().Prop ("alpha", 0.0f).UpdateType(UpdateType.TimeScaleIndependentUpdate).OnComplete(() => {
-				// Deactivation waits for the fade-out to end; a Show arriving mid-fade kills this
-				// tween, so the shield stays active.
+				// Deactivation waits for the fade-out to end; a Show arriving mid-fade completes
+				// this tween first and then activates the shield again.
 				gameObject.SetActive(false);
 				currentLoadingType = loadingType;
 				onComplete.Call(); 

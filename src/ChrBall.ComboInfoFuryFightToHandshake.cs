@@ -186,6 +186,8 @@ public partial class ChrBall : UIPartsBase
 
 		public ChrBall.ComboSkillEffect<SkullCrushAnime> comEffect;
 
+		public bool isEnded;
+
 		private int targetId = -1;
 
 		public NORVIRIX.Fade Fade = new NORVIRIX.Fade();

@@ -612,9 +612,12 @@ public partial class ChrBall : UIPartsBase
 
 		// 初動移動
         yield return StartCoroutine(SkullCrushSearchMove(_comboInfo));
+        // A break in a step has already run the end cleanup there.
+        if (_comboInfo.isEnded) yield break;
 
 		// 近接
         yield return StartCoroutine(SkullCrushInclose(_comboInfo));
+        if (_comboInfo.isEnded) yield break;
 
 		// 攻撃
         yield return StartCoroutine(SkullCrushDamageAction(_comboInfo));

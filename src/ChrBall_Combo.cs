@@ -213,6 +213,7 @@ public partial class ChrBall
     /// </summary>
     private void EndComboSkullCrush(SkullCrushComboInfo _comboInfo)
     {
+        _comboInfo.isEnded = true;
         SeqBattle.ClrComboAtack(G_ObjIndex);
 
         if (_comboInfo.comEffect != null) ///< 必ず帰ってくる

@@ -136,7 +136,6 @@ public class LoadingManager : Singleton<LoadingManager>
             // Set while the shield's show animation runs, so a hide during it is deferred.
             _displayingTransition = true;
             Singleton<SceneManager>.Instance.WaitStartScene();
-            _transitionShieldPanel.gameObject.SetActive(true);
             _transitionShield.Show(() => {
                 Singleton<SceneManager>.Instance.CancelWaitStartScene();
                 _displayingTransition = false;
@@ -156,6 +155,9 @@ public class LoadingManager : Singleton<LoadingManager>
                 }
             }, ShieldLoadingType.Short);
 
+            // Activated after Show, which first completes a hide still fading out; that hide's
+            // callback deactivates this panel.
+            _transitionShieldPanel.gameObject.SetActive(true);
             _loadingPanel.gameObject.SetActive(true);
         }
     }

@@ -305,13 +305,13 @@ public class MotionObject : ColorObject {
 	/// </summary>
 	public void Scaling(Vector3 from , Vector3 to , float duration , Action callback , EaseType easeType = EaseType.Linear) {
 		
-		transform.localScale = from;
-		
 		// Finishing any running tween on this transform first prevents two tweens fighting over
-		// the scale; its callback is still the old one at this point.
+		// the scale; its callback is still the old one at this point. The start scale is set
+		// after it, so the old tween's end value does not replace it.
 		if(HOTween.IsTweening(this.transform)){
 			HOTween.Complete(transform);
 		}
+		transform.localScale = from;
 		// Shares _callback with Shake and Move, so starting one replaces the pending callback of
 		// another.
 		_callback = callback;

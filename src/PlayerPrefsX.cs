@@ -367,7 +367,9 @@ public static class PlayerPrefsX
     if( HasKey( key ) )
     {
       List<string> tmpResult = new List<string>() ;
-      string[] stringArray = GetString( key , string.Empty ).Split( '|' ) ;
+      string storedString = GetString( key , string.Empty ) ;
+      // An empty list is stored as an empty string, which Split would read as one empty entry.
+      string[] stringArray = ( storedString.Length > 0 ) ? storedString.Split( '|' ) : new string[ 0 ] ;
       stringArray.ForEach( aString =>
       {
         tmpResult.Add( aString ) ;

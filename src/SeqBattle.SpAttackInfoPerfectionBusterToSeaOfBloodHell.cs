@@ -85,10 +85,8 @@ public partial class SeqBattle : UIBase
             kanAnimeEffect = null;
             flashEffect = null;
             bombEffect = null;
-            // Standing gap: 90% of the attacker's sizeH plus the receiver's sizeH scaled by
-            // KUMO_SPD_WAIT. The receiver term depends on that constant's value, which is declared
-            // outside this class.
-            standWidth = atkStatus.sizeH * 0.9f + rcvStatus.sizeH * KUMO_SPD_WAIT;
+            // Standing gap: 90% of the attacker's sizeH plus 60% of the receiver's.
+            standWidth = atkStatus.sizeH * 0.9f + rcvStatus.sizeH * 0.6f;
             UIAtlas sdChrAtlas = StageDataManager.Instance.GetSdChrAtlas(_atkId, null);
             // If no atlas is found, characterAtlasName stays null.
             if (sdChrAtlas != null)

@@ -553,8 +553,9 @@ public partial class SeqBattle : UIBase {
 
         
         yield return StartCoroutine(spJustStayInMyArea(_sklInfo.atkStatus, 15f));
-        // Comes down from the holding height to Vector3.zero in the same time it took to go up.
-        yield return StartCoroutine(DangerousDragonSuplexMovePos(_sklInfo, stayPos, Vector3.zero, upMoveSpd));
+        // Comes down from the holding height to the start position in the same time it took to go
+        // up.
+        yield return StartCoroutine(DangerousDragonSuplexMovePos(_sklInfo, stayPos, startPos, upMoveSpd));
     }
 
     IEnumerator DangerousDragonSuplexRiftUp(DangerousDragonSuplexInfo _sklInfo) {

@@ -600,7 +600,7 @@ public class SoundManagerUI : Beltelio.Singleton<SoundManagerUI>
 					else if (isLoopPart && _primaryBGMSource.time > loopEnd) // （エピソード曲限定）ループポイントにジャンプ
 					{
 						var volume = currentBgmData.volume;
-						Crossfade(currentBgmData.GetFilename(), 0.2f, CrossFadeTypes.JumpToLoopStart, false, null, 0f, 0f, volume);
+						Crossfade(currentBgmData.GetFilename(), 0.2f, CrossFadeTypes.JumpToLoopStart, true, null, 0f, 0f, volume);
 						yield break;
 					}
 					yield return null;
@@ -625,9 +625,11 @@ public class SoundManagerUI : Beltelio.Singleton<SoundManagerUI>
 	/// <param name="volume">目標ボリューム</param>
 	private IEnumerator CoCrossfade(AudioClip clip, float duration, CrossFadeTypes crossFadeType, System.Action onComplete, float startTime, float delay, float volume)
 	{
-		// The same clip is already playing, so there is nothing to swap.
+		// The same clip is already playing, so there is nothing to swap: it restarts at startTime
+		// in place, with a new looper.
 		if (crossFadeType == CrossFadeTypes.JumpToLoopStart)
 		{
+			PlayNextBGM(startTime);
 			yield break;
 		}
 		// クロスフェードの対象となるsourceの音を指定

@@ -463,8 +463,9 @@ public class UIManager : MonoBehaviour
 	//==============================================================================
 	public static Coroutine PrevScene(int prevIndex = 1, bool dispNowLoading = true)
 	{
-		// No history means nothing to return to; callers get a null Coroutine.
-		if ( g_PrevSceneNameIndex == 0 )
+		// No history, or only the current screen, means nothing to return to; callers get a null
+		// Coroutine.
+		if ( g_PrevSceneNameIndex <= 1 )
 		{
 			return null;
 		}
@@ -473,9 +474,9 @@ public class UIManager : MonoBehaviour
 
 		for ( int cnt = 0; cnt < prevIndex; cnt++ )
 		{
-			// Each step removes the top entry and picks the one below it. Index 1 would read slot
-			// -1 and throw, so Back needs at least two entries.
-			if ( g_PrevSceneNameIndex <= g_PrevSceneNameList.Length )
+			// Each step removes the top entry and picks the one below it. Steps stop at the first
+			// entry, so a prevIndex beyond the history goes back to the first screen.
+			if ( g_PrevSceneNameIndex > 1 && g_PrevSceneNameIndex <= g_PrevSceneNameList.Length )
 			{
 				g_PrevSceneNameIndex--;
 				prev_scene_name = g_PrevSceneNameList[ g_PrevSceneNameIndex - 1 ];

@@ -32,6 +32,8 @@ public class WebViewPageScene : PageSceneRoot
 
     private static bool isShowPageHeaderTitle;
 
+    private static string pageHeaderTitle = string.Empty;
+
     private static bool hasButton;
 
     private static int currentBottomDistance;
@@ -60,6 +62,14 @@ public class WebViewPageScene : PageSceneRoot
         get
         {
             return "-";
+        }
+    }
+
+    public override string pageTitle
+    {
+        get
+        {
+            return isShowPageHeaderTitle ? pageHeaderTitle : string.Empty;
         }
     }
 
@@ -111,6 +121,8 @@ public class WebViewPageScene : PageSceneRoot
         isShowCommonUI = showCommonUI;
 
         isShowPageHeaderTitle = showPageHeaderTitle;
+
+        pageHeaderTitle = title;
 
         // When this page is already showing, it restarts in place and reloads the header title
         // instead of stacking another page change.

@@ -46,6 +46,24 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void ATransitionShownAgainWhileItsShieldFadesOutLeavesNoShieldUp()
+		{
+			StartToTitle();
+			var loading = Beltelio.Singleton<LoadingManager>.Instance;
+			loading.ShowTransitionLoading();
+			EngineLoop.RunFrames(30);
+			loading.HideTransitionLoading();
+			EngineLoop.RunFrames(1);
+			loading.ShowTransitionLoading();
+			EngineLoop.RunFrames(30);
+			Assert.True(shields.isEnableAnyShield);
+			loading.HideTransitionLoading();
+			EngineLoop.RunFrames(30);
+			Assert.False(shields.isEnableAnyShield);
+			Assert.Empty(EngineLoop.Exceptions);
+		}
+
+		[Fact]
 		public void CacheKindDecidesWhetherARemovedSceneIsKeptOrUnloaded()
 		{
 			var scenes = StartToTitle();
@@ -154,7 +172,7 @@ namespace Game.Tests
 		// A scale tween started over one still running ends that one with its own callback; the new
 		// callback waits for its own end.
 		[Fact]
-		public void ARestartedScaleTweenCallsEachCallbackAtItsOwnEnd()
+		public void ARestartedScaleTweenStartsFromItsOwnScaleAndCallsEachCallbackAtItsOwnEnd()
 		{
 			EngineLoop.Reset();
 			var motion = new GameObject("motion").AddComponent<MotionObject>();
@@ -163,6 +181,7 @@ namespace Game.Tests
 			EngineLoop.RunFrames(2);
 			motion.Scaling(0f, 2f, 0.1f, () => ended.Add("second"));
 			Assert.Equal(new[] { "first" }, ended);
+			Assert.Equal(0f, motion.transform.localScale.x);
 			EngineLoop.RunFrames(30);
 			Assert.Equal(new[] { "first", "second" }, ended);
 		}
