@@ -169,8 +169,8 @@ namespace Game.Tests
 			Assert.Empty(EngineLoop.Exceptions);
 		}
 
-		// A scale tween started over one still running ends that one with its own callback; the new
-		// callback waits for its own end.
+		// A scale tween started over one still running ends that one with its own callback, then starts
+		// from its own start scale; the new callback waits for its own end.
 		[Fact]
 		public void ARestartedScaleTweenStartsFromItsOwnScaleAndCallsEachCallbackAtItsOwnEnd()
 		{
